@@ -1,0 +1,20 @@
+using Common.Data;
+using Common.Settings;
+using Common.Settings.TablesV2.I2.Languages;
+using Engine.Message;
+
+public class AnnouncementPokeObj : BaseAnnouncementObj {
+
+    public void OnClick()
+    {
+	    if (GameDatasManager.Get<LoginData>().IsFullMember)
+	    {
+		    LobbyController.OnSlot(1001, 0);
+	    }
+	    else
+	    {
+		    var messageData = MessageNormalData.CreateYes(CSSettingsV3.String.Get(20862));
+		    MessageManager.AddMessageAsync(messageData);
+	    }
+    }	
+}

@@ -1,0 +1,14 @@
+using Common.Data;
+
+public class AnnouncementPopularizeObj : BaseAnnouncementObj {	
+	
+	public override void Initial()
+	{
+		base.Initial();
+		SetState(StateType.Idle);
+	}
+
+    public void OnClick()
+    {
+    }	
+}

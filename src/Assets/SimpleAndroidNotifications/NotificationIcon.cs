@@ -1,0 +1,13 @@
+namespace Assets.SimpleAndroidNotifications
+{
+    public enum NotificationIcon
+    {
+        Bell,
+        Clock,
+        Event,
+        Heart,
+        Message,
+        Star,
+        GLife
+    }
+}

@@ -1,0 +1,7 @@
+using Casino.Data;
+using Common.Settings;
+using UnityEngine;
+
+public class BonusGameState_14 : BaseBonusState
+{
+}

@@ -1,0 +1,3 @@
+public class BonusGameState_48 : BaseBonusState {
+
+}

@@ -1,0 +1,3 @@
+public class BonusGameState_51: BaseBonusState
+{
+}

@@ -1,0 +1,6 @@
+namespace Common.Data
+{
+    public class UpdateBaccaratEvent : BaseEvent<UpdateBaccaratType>
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Common.Data
+{
+    public class UpdateJpEvent : BaseEvent<UpdateSlotType>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Net.Internal {
+    public enum RpcState {
+        Closed,
+        Closing,
+        Connected,
+        Connecting,
+        Listening
+    }
+}

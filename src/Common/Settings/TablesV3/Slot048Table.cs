@@ -1,0 +1,183 @@
+using System;
+using Engine.TableV3;
+namespace Common.Settings.TablesV3
+{
+    public class Slot048Table : ITable
+    {
+        #region table definition
+        ITableRow ITable.this[int id]
+        {
+            get
+            {
+                return NullableRow.Instance;
+            }
+        }
+        void ITable.AddRow(object row)
+        {
+            throw new NotSupportedException();
+        }
+        bool ITable.ContainsRow(int id)
+        {
+            throw new NotSupportedException();
+        }
+        public class BetSettingTable : TableBase<BetSettingTable.Row>
+        {
+            public class Row : TableRowBase
+            {
+                [JsonName(0)]
+                public override int Id { get; set; }
+                [JsonName(1)]
+                public Json BetShow { get; set; }
+                [JsonName(2)]
+                public int BetSpecail { get; set; }
+            }
+        }
+        public class FixedTable : TableBase<FixedTable.Row>
+        {
+            public class Row : TableRowBase
+            {
+                [JsonName(0)]
+                public override int Id { get; set; }
+                [JsonName(1)]
+                public float BValue { get; set; }
+                [JsonName(2)]
+                public string BName { get; set; }
+                [JsonName(3)]
+                public float CValue { get; set; }
+                [JsonName(4)]
+                public string CName { get; set; }
+            }
+        }
+        public class MainInfoTable : TableBase<MainInfoTable.Row>
+        {
+            public class Row : TableRowBase
+            {
+                [JsonName(0)]
+                public override int Id { get; set; }
+                [JsonName(1)]
+                public Json WildMulti { get; set; }
+            }
+        }
+        public class FreeInfoTable : TableBase<FreeInfoTable.Row>
+        {
+            public class Row : TableRowBase
+            {
+                [JsonName(0)]
+                public override int Id { get; set; }
+                [JsonName(1)]
+                public int Spins { get; set; }
+                [JsonName(2)]
+                public Json WildMulti { get; set; }
+            }
+        }
+        public class SymbolTable : TableBase<SymbolTable.Row>
+        {
+            public class Row : TableRowBase
+            {
+                [JsonName(0)]
+                public override int Id { get; set; }
+                [JsonName(1)]
+                public int PicIndex { get; set; }
+                [JsonName(2)]
+                public int SameShift { get; set; }
+            }
+        }
+        public class PayTable : TableBase<PayTable.Row>
+        {
+            public class Row : TableRowBase
+            {
+                [JsonName(0)]
+                public override int Id { get; set; }
+                [JsonName(1)]
+                public float X1 { get; set; }
+                [JsonName(2)]
+                public float X2 { get; set; }
+                [JsonName(3)]
+                public float X3 { get; set; }
+            }
+        }
+        public class WheelFormTable : TableBase<WheelFormTable.Row>
+        {
+            public class Row : TableRowBase
+            {
+                [JsonName(0)]
+                public override int Id { get; set; }
+            }
+        }
+        public class WheelClientTable : TableBase<WheelClientTable.Row>
+        {
+            public class Row : TableRowBase
+            {
+                [JsonName(0)]
+                public override int Id { get; set; }
+                [JsonName(1)]
+                public Json SymbolList { get; set; }
+            }
+        }
+        #endregion
+        private BetSettingTable _betSetting;
+        private FixedTable _fixed;
+        private MainInfoTable _mainInfo;
+        private FreeInfoTable _freeInfo;
+        private SymbolTable _symbol;
+        private PayTable _pay;
+        private WheelFormTable _wheelForm;
+        private WheelClientTable _wheelClient;
+        public BetSettingTable BetSetting
+        {
+            get
+            {
+                return _betSetting ?? (_betSetting = (BetSettingTable)TableManager.GetTable("#slot_048#bet_setting"));
+            }
+        }
+        public FixedTable Fixed
+        {
+            get
+            {
+                return _fixed ?? (_fixed = (FixedTable)TableManager.GetTable("#slot_048#fixed"));
+            }
+        }
+        public MainInfoTable MainInfo
+        {
+            get
+            {
+                return _mainInfo ?? (_mainInfo = (MainInfoTable)TableManager.GetTable("#slot_048#main_info"));
+            }
+        }
+        public FreeInfoTable FreeInfo
+        {
+            get
+            {
+                return _freeInfo ?? (_freeInfo = (FreeInfoTable)TableManager.GetTable("#slot_048#free_info"));
+            }
+        }
+        public SymbolTable Symbol
+        {
+            get
+            {
+                return _symbol ?? (_symbol = (SymbolTable)TableManager.GetTable("#slot_048#symbol"));
+            }
+        }
+        public PayTable Pay
+        {
+            get
+            {
+                return _pay ?? (_pay = (PayTable)TableManager.GetTable("#slot_048#pay"));
+            }
+        }
+        public WheelFormTable WheelForm
+        {
+            get
+            {
+                return _wheelForm ?? (_wheelForm = (WheelFormTable)TableManager.GetTable("#slot_048#wheel_form"));
+            }
+        }
+        public WheelClientTable WheelClient
+        {
+            get
+            {
+                return _wheelClient ?? (_wheelClient = (WheelClientTable)TableManager.GetTable("#slot_048#wheel_client"));
+            }
+        }
+    }
+}

@@ -1,0 +1,208 @@
+namespace Common.Settings.TablesV3
+{
+    public class Slot028Table : Engine.TableV3.ITable
+    {
+        Engine.TableV3.ITableRow Engine.TableV3.ITable.this[int id]
+        {
+            get
+            {
+                return Engine.TableV3.NullableRow.Instance;
+            }
+        }
+
+        void Engine.TableV3.ITable.AddRow(object row)
+        {
+            throw new System.NotSupportedException();
+        }
+
+        bool Engine.TableV3.ITable.ContainsRow(int id)
+        {
+            throw new System.NotSupportedException();
+        }
+                                                      
+        private BetSettingTable _betSetting;         
+        private FixedTable _fixed;                   
+        private SymbolTable _symbol;                 
+        private PayTable _pay;                       
+        private WheelFormTable _wheelForm;           
+        private WheelTable _wheel;                   
+        private WheelClientTable _wheelClient;       
+        private StringRuleTable _stringRule;         
+        public BetSettingTable BetSetting
+        {
+            get
+            {
+                return this._betSetting ?? (this._betSetting = (BetSettingTable)Engine.TableV3.TableManager.GetTable("#slot_028#bet_setting"));
+            }
+        }
+        public FixedTable Fixed
+        {
+            get
+            {
+                return this._fixed ?? (this._fixed = (FixedTable)Engine.TableV3.TableManager.GetTable("#slot_028#fixed"));
+            }
+        }
+        public SymbolTable Symbol
+        {
+            get
+            {
+                return this._symbol ?? (this._symbol = (SymbolTable)Engine.TableV3.TableManager.GetTable("#slot_028#symbol"));
+            }
+        }
+        public PayTable Pay
+        {
+            get
+            {
+                return this._pay ?? (this._pay = (PayTable)Engine.TableV3.TableManager.GetTable("#slot_028#pay"));
+            }
+        }
+        public WheelFormTable WheelForm
+        {
+            get
+            {
+                return this._wheelForm ?? (this._wheelForm = (WheelFormTable)Engine.TableV3.TableManager.GetTable("#slot_028#wheel_form"));
+            }
+        }
+        public WheelTable Wheel
+        {
+            get
+            {
+                return this._wheel ?? (this._wheel = (WheelTable)Engine.TableV3.TableManager.GetTable("#slot_028#wheel"));
+            }
+        }
+        public WheelClientTable WheelClient
+        {
+            get
+            {
+                return this._wheelClient ?? (this._wheelClient = (WheelClientTable)Engine.TableV3.TableManager.GetTable("#slot_028#wheel_client"));
+            }
+        }
+        public StringRuleTable StringRule
+        {
+            get
+            {
+                return this._stringRule ?? (this._stringRule = (StringRuleTable)Engine.TableV3.TableManager.GetTable("#slot_028#string_rule"));
+            }
+        }
+            public class BetSettingTable : Engine.TableV3.TableBase<BetSettingTable.Row>
+    {
+        
+        public class Row : Engine.TableV3.TableRowBase
+        {
+            [global::JsonName(0)]
+            public override int Id { get; set; }
+
+            [global::JsonName(1)]
+            public Json BetShow { get; set; }
+
+            [global::JsonName(2)]
+            public int BetSpecail { get; set; }
+        }
+    }
+    public class FixedTable : Engine.TableV3.TableBase<FixedTable.Row>
+    {
+        
+        public class Row : Engine.TableV3.TableRowBase
+        {
+            [global::JsonName(0)]
+            public override int Id { get; set; }
+
+            [global::JsonName(1)]
+            public float BValue { get; set; }
+
+            [global::JsonName(2)]
+            public string BName { get; set; }
+
+            [global::JsonName(3)]
+            public float CValue { get; set; }
+
+            [global::JsonName(4)]
+            public string CName { get; set; }
+        }
+    }
+    public class SymbolTable : Engine.TableV3.TableBase<SymbolTable.Row>
+    {
+        
+        public class Row : Engine.TableV3.TableRowBase
+        {
+            [global::JsonName(0)]
+            public override int Id { get; set; }
+
+            [global::JsonName(1)]
+            public int PicIndex { get; set; }
+
+            [global::JsonName(2)]
+            public int SameShift { get; set; }
+        }
+    }
+    public class PayTable : Engine.TableV3.TableBase<PayTable.Row>
+    {
+        
+        public class Row : Engine.TableV3.TableRowBase
+        {
+            [global::JsonName(0)]
+            public override int Id { get; set; }
+
+            [global::JsonName(1)]
+            public float X1 { get; set; }
+
+            [global::JsonName(2)]
+            public float X2 { get; set; }
+
+            [global::JsonName(3)]
+            public float X3 { get; set; }
+
+            [global::JsonName(4)]
+            public float X4 { get; set; }
+
+            [global::JsonName(5)]
+            public float X5 { get; set; }
+        }
+    }
+    public class WheelFormTable : Engine.TableV3.TableBase<WheelFormTable.Row>
+    {
+        
+        public class Row : Engine.TableV3.TableRowBase
+        {
+            [global::JsonName(0)]
+            public override int Id { get; set; }
+        }
+    }
+    public class WheelTable : Engine.TableV3.TableBase<WheelTable.Row>
+    {
+        
+        public class Row : Engine.TableV3.TableRowBase
+        {
+            [global::JsonName(0)]
+            public override int Id { get; set; }
+        }
+    }
+    public class WheelClientTable : Engine.TableV3.TableBase<WheelClientTable.Row>
+    {
+        
+        public class Row : Engine.TableV3.TableRowBase
+        {
+            [global::JsonName(0)]
+            public override int Id { get; set; }
+
+            [global::JsonName(1)]
+            public Json SymbolList { get; set; }
+        }
+    }
+    public class StringRuleTable : Engine.TableV3.TableBase<StringRuleTable.Row>
+    {
+        
+        public class Row : Engine.TableV3.TableRowBase
+        {
+            [global::JsonName(0)]
+            public override int Id { get; set; }
+
+            [global::JsonName(1)]
+            public string MsgEn { get; set; }
+
+            [global::JsonName(2)]
+            public string MsgCh { get; set; }
+        }
+    }
+    }
+}

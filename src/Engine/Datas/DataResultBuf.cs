@@ -1,0 +1,45 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Engine.Datas
+{
+    public class DataResultBuf
+    {
+        private IDictionary<string, object> _datas;
+
+        public DataResultBuf()
+        {
+            _datas = new Dictionary<string, object>();
+        }
+
+        public void AddData(string key, object data)
+        {
+            if (_datas.ContainsKey(key))
+            {
+                DebugEx.LogError("Err!! DataResultBuf key [" + key + "] already exist.");
+            }
+            else
+            {
+                _datas.Add(key, data);
+            }
+        }
+
+        public object this[string key]
+        {
+            get
+            {
+                if (_datas.ContainsKey(key))
+                {
+                    return _datas[key];
+                }
+                return null;
+            }
+        }
+
+        public int Count
+        {
+            get { return _datas.Count; }
+        }
+    }
+}

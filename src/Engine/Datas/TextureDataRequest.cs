@@ -1,0 +1,6 @@
+using UnityEngine;
+using Engine.Loader;
+
+namespace Engine.Datas
+{
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// 資料接口
+/// </summary>
+public interface IGameDatas {
+
+    /// <summary>
+    /// 清空資料
+    /// </summary>
+    void Clear();
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Loader_Test2 : MonoBehaviour 
+{
+	public void Back()
+    {
+        Application.LoadLevel("Loader_Test");
+    }
+}

@@ -1,0 +1,6 @@
+using Engine.Stage;
+
+public class LoginStageRequest : StageRequest
+{
+	public override SID Target => SID.LoginController;
+}

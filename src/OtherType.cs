@@ -1,0 +1,4 @@
+public enum OtherType
+{
+    GoldWheel = 1//輪盤
+}

@@ -1,0 +1,5 @@
+public enum RecordUpdateType
+{
+    Update = 0,
+    FixedUpdate = 1,
+}

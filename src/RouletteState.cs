@@ -1,0 +1,7 @@
+public enum RouletteState
+{
+    WaitBet,
+    Bet,
+    WaitResult,
+    Result
+}

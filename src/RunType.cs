@@ -1,0 +1,6 @@
+public enum RunType
+{
+	Update,
+	NewTween,
+	OriTween,
+}

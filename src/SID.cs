@@ -1,0 +1,12 @@
+public enum SID
+{
+    NONE = -1,
+    LoginController,
+    LobbyController,
+    SlotController,
+    FishController,
+    DiceController,
+    CardController,
+    RouletteController,
+    SlotPortraitController,
+}

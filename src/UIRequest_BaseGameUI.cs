@@ -1,0 +1,21 @@
+using UnityEngine;
+using Engine.UI;
+
+public class UIRequest_BaseGameUI : UIRequest
+{
+    private string _path;
+
+    public UIRequest_BaseGameUI(string path, SlotController controller, BaseState state, BaseSlotSetting setting)
+    {
+        this._path = path;
+        this.InitData = new object[] { controller, state, setting };
+    }
+
+    public override string Path
+    {
+        get
+        {
+            return this._path;
+        }
+    }
+}

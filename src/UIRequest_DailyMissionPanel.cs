@@ -1,0 +1,23 @@
+using UnityEngine;
+using Engine;
+using Engine.NetManagerV2;
+using Common.Net;
+using Common.Settings;
+using Common.Data;
+using Engine.Utility.TweenV2;
+
+public class UIRequest_DailyMissionPanel : UIRequest
+{
+    public UIRequest_DailyMissionPanel()
+    {
+
+    }
+
+    public override string Path
+    {
+        get
+        {
+            return !(MainControl.Instance.IsPortrait) ? "prefabs/Mission/LobbyDailyAwardPanel_N" : "prefabs/Mission/LobbyDailyAwardPanel_Portrait_N";
+        }
+    }
+}

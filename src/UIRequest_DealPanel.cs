@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Engine;
+using Common.Data;
+using RayisProduction.ImageVariations;
+using Common.Settings;
+using Common.Settings.TablesV3.ShopTable;
+
+public class UIRequest_DealPanel : UIRequest
+{
+    public override string Path
+    {
+        get
+        {
+            return MainControl.Instance.IsPortrait ? "prefabs/UI/Deal/DealPanel_Portrait" : "prefabs/UI/Deal/DealPanel";
+
+        }
+    }
+}

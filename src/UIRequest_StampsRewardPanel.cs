@@ -1,0 +1,15 @@
+using DoozyUI3;
+using UnityEngine;
+
+public class UIRequest_StampsRewardPanel : UIRequest
+{
+	public UIRequest_StampsRewardPanel()
+	{
+		ShowData = new object[] { };
+	}
+
+	public override string Path
+	{
+		get { return @"prefabs/UI/BonusStamp/BonusStampsRewardPanel"; }
+	}
+}

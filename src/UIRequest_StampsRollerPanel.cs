@@ -1,0 +1,17 @@
+using UnityEngine;
+using Common.Adapters.LitJsonAdapter;
+
+public class UIRequest_StampsRollerPanel : UIRequest
+{
+	public UIRequest_StampsRollerPanel(int sid, Json data = null)
+	{
+		ShowData = new object[] { sid, data };
+	}
+
+	public override string Path
+	{
+		get { return @"prefabs/UI/BonusStamp/BonusStampsRoller"; }
+	}
+
+
+}
