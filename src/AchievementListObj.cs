@@ -5,7 +5,6 @@ using Engine.Stage;
 using HeavyDutyInspector;
 using UnityEngine;
 using UnityEngine.UI;
-using SlotAndLocal;
 
 public class AchievementListObj : MonoBehaviour
 {

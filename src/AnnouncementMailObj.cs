@@ -1,5 +1,4 @@
 using Common.Data;
-using Common.Data.UpdateEvent;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using Common.Data;
 using Common.Net;
 using Common.Settings;
-using Common.Settings.TablesV2.I2.Languages;
 using Engine.GameDatas;
 using Engine.Message;
 using Engine.Resource;

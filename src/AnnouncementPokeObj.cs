@@ -1,6 +1,5 @@
 using Common.Data;
 using Common.Settings;
-using Common.Settings.TablesV2.I2.Languages;
 using Engine.Message;
 
 public class AnnouncementPokeObj : BaseAnnouncementObj {

@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using DG.Tweening;
-using LotusLib.SoundExtension;
-using LotusLib.UnityExtension;
 using Roulette;
-using Roulette.Roulette4.Physics;
 
 public class BallSound : MonoBehaviour
 {

@@ -1,5 +1,3 @@
-using GameSpace.Sound;
-using Engine.Game;
 
 /// <summary>
 /// Slot 基本 Bonus 狀態

@@ -1,12 +1,7 @@
 using System.Collections;
-using GameSpace.Sound;
-using Engine.Game;
-using Common.Model;
-using Common.Module;
 using UnityEngine;
 using Common.Utility;
 using Engine.Resource;
-using SimpleJson;
 
 /// <summary>
 /// Slot 基本免費轉輪狀態

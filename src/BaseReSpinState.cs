@@ -1,5 +1,4 @@
 using Engine.UI;
-using frame8.Logic.Misc.Other.Extensions;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 

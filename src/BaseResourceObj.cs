@@ -1,12 +1,8 @@
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 using HeavyDutyInspector;
 using Engine;
 using Engine.GameDatas;
-using Engine.StoreKits;
-using Engine.Helpers;
-using Events = NewResourceManager.ResourceEvents;
 
 /// <summary>
 /// 用來縮減 CanvasUI 重複

@@ -2,14 +2,10 @@ using System;
 using System.Collections.Generic;
 using Common.Settings;
 using Engine.Datas;
-using Engine.Core;
 using Engine.GameDatas;
 using Common.Data;
-using Common.Setting;
 using UnityEngine;
-using Common.Module;
 using System.Collections;
-using Common.Module.SoundHandler;
 using Common.Utility;
 
 /// <summary>

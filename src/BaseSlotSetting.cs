@@ -1,8 +1,6 @@
 using Common.Net.Internal;
 using Common.Settings;
-using Common.Settings.Internal;
 using Engine.Datas;
-using EngineU5.UIControlV2;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,10 +1,7 @@
-using Common.Settings.Internal;
-using frame8.Logic.Misc.Other.Extensions;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Common.Json;
 using Common;
 
 public abstract class BaseState

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using Engine.Managers;
 using Common.Audio;
 using Common.Utility;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using Casino.Data;
 using Common.Settings;
 using UnityEngine;
 

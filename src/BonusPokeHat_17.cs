@@ -1,6 +1,4 @@
-using Common.Utils;
 using System;
-using Common.Model;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;

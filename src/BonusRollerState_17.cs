@@ -1,6 +1,4 @@
 using Common.Settings;
-using Common.Settings.Classes;
-using P31;
 using System.Collections;
 
 public class BonusRollerState_17 : BaseMainState

@@ -2,11 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Engine.UIElementAddin;
-using Engine.UISystem;
-using Engine.Utility.Language;
 using HeavyDutyInspector;
-using StateExtend.Tween;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

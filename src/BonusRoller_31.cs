@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using HeavyDutyInspector;
 using Common.Settings;
-using Engine.Sound.SECore;
 using Common.Audio;
 
 public class BonusRoller_31 : BaseGameUI

@@ -2,14 +2,11 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using Slot.SlotCommon;
-using Utils;
 using Slot;
 using UnityEngine.UI;
 using DG.Tweening;
 using HeavyDutyInspector;
 using Common.Settings;
-using Coroutine2;
 using UniLinq;
 
 /// <summary>

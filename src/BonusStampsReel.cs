@@ -9,7 +9,6 @@ using Json = Common.Adapters.LitJsonAdapter.Json;
 using Common.Settings.CSSettingsV3;
 using Engine.GameDatas;
 using Common.Data;
-using ExternalLibs.Extensions;
 
 public class BonusStampsReel : MonoBehaviour
 {

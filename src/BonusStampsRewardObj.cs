@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Common.Settings.CSSettingsV3;
-using ExternalLibs.Extensions;
 using Engine.GameDatas;
 using Common.Data;
 using HeavyDutyInspector;

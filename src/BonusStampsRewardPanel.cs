@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using System;
 using Cyrevio.UI;
 using Common.Settings.CSSettingsV3;
-using ExternalLibs.Extensions;
 using Engine.GameDatas;
 using Common.Data;
 using HeavyDutyInspector;

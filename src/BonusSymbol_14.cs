@@ -1,4 +1,3 @@
-using DragonU3DSDK.Asset;
 using HeavyDutyInspector;
 using System.Collections;
 using System.Collections.Generic;

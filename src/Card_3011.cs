@@ -1,7 +1,5 @@
 using Casino;
 using Casino.Card;
-using Casino.Chip;
-using Casino.CoinsPanel;
 using Common;
 using Common.Audio;
 using Common.Data;

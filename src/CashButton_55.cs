@@ -5,19 +5,11 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using DG.Tweening;
-using Dirichlet.Numerics;
-using Slot.Binding;
 using HeavyDutyInspector;
 using Common.Audio;
-using P31;
 using Common.Net;
 using EngineU5.NetManagerV2;
-using DanielLochner.Assets.SimpleScrollSnap;
-using UdpKit;
-using Common.Profiles;
 using Common.Settings;
-using Common.Utilities;
-using Dirichlet.LINQ;
 
 public class CashButton_55 : MonoBehaviour,IPointerEnterHandler,IPointerClickHandler
 {

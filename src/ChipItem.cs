@@ -1,8 +1,6 @@
-using Common.Utils;
 using Common.Utils.Json;
 using DG.Tweening;
 using HeavyDutyInspector;
-using Log;
 using System;
 using System.Collections;
 using System.Collections.Generic;

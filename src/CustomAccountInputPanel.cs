@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
-using EngineU5.UI.Request;
 
 public class UIRequest_CustomAccountInputPanel : UIRequest
 {

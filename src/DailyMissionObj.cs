@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Common.Data;
-using EngineU5.Coroutine;
 using Common.Settings;
 using HeavyDutyInspector;
 

@@ -10,7 +10,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Common.Settings.TablesV3.ProductTable;
 using HeavyDutyInspector;
 
 public class DealPanel : UIPanel

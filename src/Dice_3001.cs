@@ -1,6 +1,5 @@
 using Casino;
 using Casino.Dice;
-using Casino.Settings;
 using Common.Audio;
 using Common.Data;
 using Common.Net;
@@ -10,7 +9,6 @@ using Engine.GameDatas;
 using Engine.Message;
 using Engine.Resource;
 using EngineU5;
-using LitJson;
 using System;
 using System.Collections;
 using System.Collections.Generic;

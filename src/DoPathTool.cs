@@ -4,12 +4,9 @@ using System.Collections.Generic;
 using Common.Settings.TablesV3.Fish001Table;
 using Common.Settings;
 using Engine;
-using DynamicShadowProjector;
 using HeavyDutyInspector;
-using Them.CSharp;
 using Engine.GameDatas;
 using Engine.Loader;
-using E;
 
 [System.Serializable]
 public class PathClass

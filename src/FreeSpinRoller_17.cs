@@ -1,14 +1,10 @@
 using DG.Tweening;
-using Engine.Components;
-using Json;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.UI;
-using Common.Utils;
 using Common.Settings;
-using Unity.Linq;
 
 public class FreeSpinRoller_17 : Roller_17
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using P31.Utility;
 using DG.Tweening;
 using UnityEngine.UI;
 using HeavyDutyInspector;

@@ -5,7 +5,6 @@ using DG.Tweening;
 using HeavyDutyInspector;
 using EngineU5;
 using Common.Audio;
-using Json = Common.Utility.Json;
 using UniLinq;
 using Common.Settings;
 using UnityEngine;

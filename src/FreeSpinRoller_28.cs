@@ -2,10 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Com.LukasLechner.MiniJSON;
 using DG.Tweening;
-using DotEngine.Sound;
-using MiniJSON;
 using UnityEngine;
 using UnityEngine.UI;
 

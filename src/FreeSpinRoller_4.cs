@@ -1,17 +1,12 @@
 using System.Collections;
 using System.Collections.Generic;
 using Common;
-using EngineU5.Audios;
-using EngineU5.Components;
 using EngineU5.Coroutines;
-using EngineU5.Easing;
 using EngineU5.UI;
-using EngineU5.View.Behaviours;
 using HeavyDutyInspector;
 using UnityEngine;
 using UnityEngine.UI;
 using static EngineU5.Network.WebSockets.SimulateEngine;
-using static EngineU5.UI.RectTransformExtension;
 using static EngineU5.UI.ImageExtension;
 using static EngineU5.UI.GameObjectExtension;
 using static EngineU5.Network.WebSockets.SimulateEngine.Action_BlockingNetReceive.Scope;

@@ -1,4 +1,3 @@
-using EngineU5.UISystem;
 using System.Collections;
 using UnityEngine;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Common.Settings;
 using DG.Tweening;
 using HeavyDutyInspector;
-using SimpleAssetBundles;
 using UnityEngine;
 using UnityEngine.UI;
 

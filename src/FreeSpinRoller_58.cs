@@ -1,9 +1,6 @@
 using Common.Data;
 using Common.Settings;
 using DG.Tweening;
-using Foundation.DebugTools;
-using Game.Utility;
-using GeneralPopUpView;
 using HeavyDutyInspector;
 using System;
 using System.Collections;

@@ -1,5 +1,4 @@
 using System.Collections;
-using Common.CSData;
 using Common.Net;
 using Common.Settings;
 using EngineU5.NetManagerV2;

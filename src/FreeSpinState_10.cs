@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Common.CSData;
 using Common.Net;
 using Common.Settings;
 using DG.Tweening;

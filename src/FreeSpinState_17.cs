@@ -1,8 +1,6 @@
 using System;
 using DG.Tweening;
-using Engine.Components;
 using Engine.Resource;
-using Json;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,10 +9,7 @@ using Common.Audio;
 using Common.Net;
 using Common.Net.Internal;
 using Common.Settings;
-using Common.Settings.Models;
-using Common.Utils;
 using EngineU5.NetManagerV2;
-using Unity.Linq;
 using UnityEngine;
 
 public class FreeSpinState_17 : BaseFreeSpinState

@@ -1,24 +1,18 @@
 using DG.Tweening;
-using DG.Tweening.Core;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine;
 using Common.Net;
 using Common.Net.Internal;
-using EngineV10;
-using Order;
 using Common;
 using Common.Audio;
 using UnityEngine.Events;
-using DG.Tweening.Plugins.Options;
 using EngineU5.NetManagerV2;
 using EngineU5;
 using Common.Config;
-using SimpleJson;
 using EngineU5.UI;
 using Common.Settings;
-using Common.Settings.Internal;
 
 public class FreeSpinState_20 : BaseFreeSpinState
 {

@@ -6,16 +6,11 @@ using Common.Net;
 using Common.Resource;
 using Common.Settings;
 using Engine;
-using Engine.Helper;
 using Engine.Net;
 using Engine.Resource;
-using Common.UI;
 using Random = Engine.RandomEx;
 using UnityEngine;
 using UnityEngine.UI;
-using Common.Sound;
-using Engine.View.Extension;
-using EngineU5.Extension;
 using EngineU5.NetManagerV2;
 
 public class FreeSpinState_28 : BaseFreeSpinState

@@ -6,7 +6,6 @@ using Common.Net.Internal;
 using Common.Settings;
 using EngineU5;
 using EngineU5.NetManagerV2;
-using Json = Common.Json;
 
 public class FreeSpinState_34 : BaseFreeSpinState
 {

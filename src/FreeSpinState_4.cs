@@ -2,16 +2,12 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Common;
-using Common.Network;
 using Common.Net;
 using Common.Net.Internal;
 using EngineU5;
-using EngineU5.Components;
-using EngineU5.Locale;
 using EngineU5.Network;
 using EngineU5.NetManagerV2;
 using EngineU5.UI;
-using EngineU5.View.Behaviours;
 using UnityEngine;
 
 public class FreeSpinState_4 : BaseFreeSpinState

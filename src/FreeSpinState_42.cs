@@ -3,7 +3,6 @@ using Common.Settings;
 using Common.Net;
 using EngineU5.NetManagerV2;
 using Common.Net.Internal;
-using Engine.UtilV2;
 using Common.Audio;
 using EngineU5;
 

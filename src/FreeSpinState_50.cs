@@ -5,12 +5,8 @@ using System.Linq;
 using Common.Data;
 using Common.Net;
 using Common.Settings;
-using EngineU5.CoroutineV2;
-using U3D.Thread.Timer;
-using UI2.Slot;
 using UnityEngine;
 using UnityEngine.UI;
-using Common.Settings.NewReservoir;
 using DG.Tweening;
 using Random = UnityEngine.Random;
 public class FreeSpinState_50 : BaseFreeSpinState

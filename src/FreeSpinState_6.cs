@@ -3,10 +3,8 @@ using Common;
 using Common.Audio;
 using Common.Net;
 using Common.Settings;
-using Common.Settings.CSSettingEntity;
 using EngineU5;
 using EngineU5.NetManagerV2;
-using LitJson;
 
 public class FreeSpinState_6 : BaseFreeSpinState
 {

@@ -1,9 +1,7 @@
 using System.Collections;
-using _LibGame;
 using UnityEngine;
 using DG.Tweening;
 using EngineU5;
-using NJG;
 using Common.Settings;
 using System.Collections.Generic;
 using System;

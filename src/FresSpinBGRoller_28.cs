@@ -1,7 +1,6 @@
 using Common.Resource;
 using Engine;
 using Engine.Resource;
-using Engine.View;
 using Random = Engine.RandomEx;
 using UnityEngine;
 using UnityEngine.UI;

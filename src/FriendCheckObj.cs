@@ -9,8 +9,6 @@ using Engine.Message;
 using Common.Settings;
 using Common.Data;
 using Engine.GameDatas;
-using Engine.Net.NetManagers;
-using Engine.Utils;
 
 public class FriendCheckObj : FriendListObj
 {

@@ -7,9 +7,7 @@ using Common.Settings;
 using Common.Data;
 using Engine.GameDatas;
 using Engine.Net;
-using Engine.Net.NetManagers;
 using Engine;
-using Engine.Events;
 using HeavyDutyInspector;
 
 public class FriendCheckPanel : FriendSubPanel

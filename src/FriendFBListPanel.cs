@@ -10,7 +10,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Engine.Message;
 using Engine;
-using Engine.Events;
 using HeavyDutyInspector;
 
 public class FriendFBListPanel : FriendSubPanel

@@ -1,7 +1,6 @@
 #define CLOSE_FUNCTION
 using Common.Net;
 using Common.Settings;
-using EngineU5.UI.Request;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,11 +1,9 @@
 #define CLOSE_FUNCTION
 using Common.Data;
-using Common.Domain.Product;
 using Common.Net;
 using Common.Settings;
 using Engine.GameDatas;
 using EngineU5.NetManagerV2;
-using EngineU5.UI.Request;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 /// <summary>
 /// 資料接口
 /// </summary>
-public interface IGameDatas {
+public interface IGameDatas : Engine.GameDatas.IGameDatas {
 
     /// <summary>
     /// 清空資料

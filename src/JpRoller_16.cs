@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using Common;
 
 using Common.Audio;
-using Common.Manager;
 using DG.Tweening;
 using HeavyDutyInspector;
-using UIWidgets;
 using UnityEngine;
 public class JpRoller_16 : RollerType1
 {

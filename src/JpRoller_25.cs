@@ -1,15 +1,9 @@
 using Common;
-using Common.Controller;
 using Common.Data;
-using Common.Machine;
-using Common.ResourceManager;
 using Common.Utility;
 using Engine;
-using Engine.DataHelper;
 using Engine.GameDatas;
-using Engine.ObjectPool;
 using Engine.Utility;
-using EngineU5.Chat;
 using System;
 using System.Collections;
 using System.Collections.Generic;

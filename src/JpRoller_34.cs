@@ -4,11 +4,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using GameUtilV3.Configs;
 using HeavyDutyInspector;
 using UnityEngine;
 using UnityEngine.UI;
-using Json = Common.Json;
 
 public class JpRoller_34 : RollerType1
 {

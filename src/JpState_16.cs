@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Common;
 using Common.Utility;
-using Common.Interface;
 
 public class JpState_16 : BaseMainState
 {

@@ -2,11 +2,8 @@ using System;
 using System.Collections;
 using Common;
 using EngineU5;
-using EngineU5.Collections;
-using GameUtilV3.Configs;
 using HeavyDutyInspector;
 using DG.Tweening;
-using Json = Common.Json;
 using Common.Net;
 using UnityEngine;
 

@@ -12,11 +12,9 @@ using System;
 
 using System.Collections.Generic;
 
-using LZ4s;
 
 using UnityEngine.UI;
 
-using Common.Protocols;
 
 using Common.Settings;
 

@@ -5,7 +5,6 @@ using Common.Data;
 using Common.Net;
 using Common.Net.Internal;
 using Common.Settings;
-using Common.Settings.TablesV2.I2.Languages;
 using Common.Settings.TablesV3.ShopTable;
 using Engine;
 using Engine.GameDatas;

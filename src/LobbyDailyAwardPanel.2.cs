@@ -14,9 +14,7 @@ using Common.Settings;
 using EngineU5.NetManagerV2;
 
 using Engine;
-using Engine.Event;
 using Engine.GameDatas;
-using Engine.Multimedia;
 using Engine.Resource;
 using Engine.Message;
 

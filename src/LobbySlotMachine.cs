@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Common.Data;
-using Common.Protocol;
 using Common.Settings;
 using DG.Tweening;
 using Engine.GameDatas;

@@ -1,4 +1,3 @@
-using DragonU3DSDK.Asset;
 using System.Collections;
 using UnityEngine;
 

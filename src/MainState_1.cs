@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
-using Common.CSData;
 using Common.Net;
 using Common.Settings;
 using EngineU5.NetManagerV2;

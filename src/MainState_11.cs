@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Common.Net;
-using SlotAction;
 using UI;
 using UnityEngine;
 using Common.Net.Internal;

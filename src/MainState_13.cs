@@ -1,15 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
-using Controller.View.Lobby;
-using Engine.Utility.Language;
-using Analytics;
-using Common.ValueType;
 using EngineU5.NetManagerV2;
 using Common.Net;
-using Common.States.GlobalState;
 using Common.Net.Internal;
 using System.Linq;
-using EngineU5.Resource.ValueType;
 using System;
 
 public class MainState_13 : BaseMainState

@@ -1,10 +1,8 @@
-using Casino.Data;
 using Common.Net;
 using EngineU5.NetManagerV2;
 using System;
 using System.Collections;
 using System.Linq;
-using Casino.Data.Enums;
 using Common.Settings;
 using UnityEngine;
 

@@ -8,7 +8,6 @@ using Engine.GameDatas;
 using System.Collections;
 using System.Linq;
 using UnityEngine;
-using EngineU.NetV1;
 using EngineU5.NetManagerV2;
 using Common.Net.Internal;
 

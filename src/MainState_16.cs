@@ -6,7 +6,6 @@ using Common.Utility;
 using Common.Settings;
 using Common.Net;
 using Common.Net.Internal;
-using Common.Interface;
 using EngineU5.NetManagerV2;
 
 public class MainState_16 : BaseMainState

@@ -6,17 +6,12 @@ using UnityEngine.UI;
 using UnityEngine;
 using Common.Net;
 using Common.Net.Internal;
-using EngineV10;
-using Order;
 using Common;
-using DG.Tweening.Core;
 using Common.Audio;
 using UnityEngine.Events;
-using DG.Tweening.Plugins.Options;
 using EngineU5.NetManagerV2;
 using Random = UnityEngine.Random;
 using Common.Config;
-using SimpleJson;
 using EngineU5.UI;
 using Common.Settings;
 

@@ -1,5 +1,4 @@
 using Engine.Utility;
-using Engine.DataHelper;
 using Engine.GameDatas;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
@@ -9,18 +8,13 @@ using System.Collections.Generic;
 using EngineU5.NetManagerV2;
 using Common;
 using Common.Utility;
-using Common.Controller;  // SlotGame
 using Common.Data;
-using Common.Machine;  // BaseMainState
 using System.Linq;  // Take
 using Common.Audio;
 using Common.Resource;
-using Engine.ObjectPool;
-using Common.ResourceManager;
 using Common.Net;
 using Common.Net.Internal;
 using Common.Settings;
-using Engine.Localization;
 
 public class JpState_25 : BaseMainState
 {

@@ -4,7 +4,6 @@ using Common.Net.Internal;
 using Common.Utility;
 using EngineU5.NetManagerV2;
 using Common.Settings;
-using Json = Common.Utility.Json;
 using Common.Audio;
 
 public class MainState_27 : BaseMainState

@@ -1,11 +1,8 @@
-using AllElementsItemDefine;
 using Common;
 using Common.Net;
 using Common.Net.Internal;
 using Common.Settings;
-using EngineU5.DITemplate;
 using EngineU5.NetManagerV2;
-using LitJson;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,10 +1,8 @@
-using AllElementsItemDefine;
 using Common;
 using Common.Net;
 using Common.Net.Internal;
 using Common.Settings;
 using Common.Settings.TablesV3;
-using EngineU5.DITemplate;
 using EngineU5.NetManagerV2;
 using HeavyDutyInspector;
 using System;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Common.Audio;
 using Common.Settings;
-using Engine.Sound.SECore;
 using UnityEngine;
 using EngineU5.NetManagerV2;
 using Common.Net.Internal;

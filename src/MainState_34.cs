@@ -6,10 +6,7 @@ using Common.Net.Internal;
 using Common.Settings;
 using DG.Tweening;
 using EngineU5;
-using EngineU5.Collections;
 using EngineU5.NetManagerV2;
-using GameUtilV3.Configs;
-using Json = Common.Json;
 
 public class MainState_34 : BaseMainState
 {

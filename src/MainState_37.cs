@@ -1,17 +1,11 @@
 using UnityEngine;
-using Common.Settings.Internal;
-using Common.Settings.Unity;
-using EngineU5.Coroutine;
-using Message;
 using Common.Utility;
 using Common.Language;
 using Common.Audio;
-using Common.Package;
 using Common.Net;
 using Common.Net.Internal;
 using EngineU5.NetManagerV2;
 using System.Collections;
-using Message.UIMessage;
 using Common.Settings;
 
 

@@ -2,16 +2,12 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Common;
-using Common.Network;
 using Common.Net;
 using Common.Net.Internal;
 using Common.Settings;
 using EngineU5;
-using EngineU5.Locale;
 using EngineU5.Network;
 using EngineU5.NetManagerV2;
-using EngineU5.View.Behaviours;
-using GlobalActivityV2;
 using UnityEngine;
 
 public class MainState_4 : BaseMainState

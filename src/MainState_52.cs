@@ -5,7 +5,6 @@ using Common.Settings;
 using Common.Net;
 using EngineU5.NetManagerV2;
 using Common.Net.Internal;
-using Coroutine2;
 using System.Collections.Generic;
 using System;
 public class MainState_52 : BaseMainState

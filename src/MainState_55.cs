@@ -1,7 +1,5 @@
 using Utility;
-using Common.Log;
 using Dirichlet;
-using Dirichlet.Numerics;
 using Engine.Resource;
 using Slot;
 using Common.Net;
@@ -16,8 +14,6 @@ using System.Linq;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using HeavyDutyInspector;
-using Common.Utilities;
-using Dirichlet.LINQ;
 
 public class MainState_55 : BaseMainState
 {

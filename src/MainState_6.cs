@@ -1,9 +1,8 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using Common; using Common.LanreFen; using Common.Settings; using Common.Audio; using Common.Animation;
+using Common; using Common.Settings; using Common.Audio;
 using EngineU5; using DG.Tweening;
-using Common.Settings.CSSettingEntity;
 using Common.Net;
 using EngineU5.NetManagerV2;
 

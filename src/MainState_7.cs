@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using Slot.Setting;
 using System.Collections.Generic;
 using System.Linq;
 using Engine.Resource;

@@ -2,12 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using _LibGame;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using EngineU5;
-using NJG;
 using Common.Settings;
 using Common.Audio;
 //玩法機制程式化註解說明範例

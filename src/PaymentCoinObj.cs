@@ -4,13 +4,11 @@ using Engine;
 using Common.Settings;
 using Common.Settings.TablesV3;
 using HeavyDutyInspector;
-using Engine.Helper;
 using Common.Data;
 using Engine.IAP;
 using Common.Net;
 using DG.Tweening;
 using Common.Resource;
-using Engine.Audio;
 
 public class PaymentCoinObj : MonoBehaviour
 {

@@ -10,17 +10,12 @@ using System.Collections.Generic;
 using System;
 using Engine.Utility;
 using UnityEngine.UI;
-using DarkTonic.MasterAudio;
 using System.Linq;
 using Common.Settings;
 using Common.Resource;
-using Engine.Helper;
 using Common.Settings.TablesV3;
-using Engine.Tween;
 using HeavyDutyInspector;
 using Engine.GameDatas;
-using Engine.Animation;
-using Engine.Sound;
 using Engine.IAP;
 using Common;
 

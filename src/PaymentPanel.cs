@@ -13,7 +13,6 @@ using Engine.Resource;
 using Engine.Message;
 using EngineU5.NetManagerV2;
 using Common.Net.Internal;
-using Common.Android;
 using UI.RewardPanel;
 
 public class PaymentPanel : UIPanel

@@ -7,10 +7,6 @@ using UnityEngine.UI;
 using Engine;
 using Engine.GameDatas;
 using Engine.Datas;
-using Engine.NumberExtension;
-using Engine.StringExtension;
-using Engine.ImageExtension;
-using Engine.GameObjectExtension;
 using Engine.Message;
 
 using Common;

@@ -14,20 +14,15 @@ using Common.Net;
 using Common.Net.Internal;
 using Common.Operation;
 using Common.Resource;
-using Common.Reporter;
 using Common.Settings;
 
 using Engine;
-using Engine.Audio;
-using Engine.Data;
 using Engine.Facebook;
 using Engine.GameDatas;
-using Engine.Helper;
 using Engine.Message;
 using Engine.Net;
 using Engine.Utility;
 
-using Payment;
 
 using Cyrevio.UI;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using Common;
 using Common.Data;
 using UnityEngine.UI;
-using TW.Localization.Runtime;
 using Common.Settings;
 
 

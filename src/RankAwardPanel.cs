@@ -3,11 +3,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Common.Data;
-using Engine.Helpers;
 using UnityEngine.UI;
 using Common;
 using Common.Settings;
-using TW.Localization.Runtime;
 public class UIRequest_RankAwardPanel : UIRequest
 {
     public UIRequest_RankAwardPanel()

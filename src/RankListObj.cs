@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using Common;
 using Engine.Facebook;
 using Common.Settings;
-using TW.Localization.Runtime;
 using Cyrevio.UI;
 
 

@@ -2,13 +2,10 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Ui;
 using Common;
 using UnityEngine.UI;
 using Common.Data;
-using Engine.Helpers;
 using Common.Settings;
-using TW.Localization.Runtime;
 using Cyrevio.UI;
 
 public class UIRequest_RankPanel : UIRequest

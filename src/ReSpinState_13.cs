@@ -1,7 +1,5 @@
 using System.Collections;
-using Common.States.GlobalState;
 using UnityEngine;
-using Engine.Utility.Language;
 
 public class ReSpinState_13 : BaseReSpinState
 {

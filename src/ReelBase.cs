@@ -6,7 +6,6 @@ using Engine.TableV3;
 using HeavyDutyInspector;
 using UnityEngine;
 using Common.Settings;
-using twoDimensional;
 
 public class ReelBase : MonoBehaviour
 {

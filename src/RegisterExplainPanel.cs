@@ -6,9 +6,6 @@ using UnityEngine.UI;
 
 using Engine;
 using Engine.Datas;
-using Engine.ImageExtension;
-using Engine.NumberExtension;
-using Engine.Values;
 
 using Common.Settings;
 

@@ -9,7 +9,6 @@ using HeavyDutyInspector;
 
 using Engine;
 using Engine.Datas;
-using Engine.NumberExtension;
 
 using EngineU5.Analytics;
 using Common.Settings;

@@ -2,14 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using Engine.Rest;
 using Common;
 using Common.Settings;
-using Common.Operations;
-using Common.Connection;
-using Common.Constant;
 using UnityEngine.UI;
-using TW.Localization.Runtime;
 
 public class UIRequest_RenamePanel : UIRequest
 {

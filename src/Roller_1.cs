@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Common.CSData;
 using HeavyDutyInspector;
 using UnityEngine;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using Common.Net;
 using Common.Net.Internal;
 using Common.Settings;
-using SlotAction;
 using UnityEngine;
 using UnityEngine.UI;
 using Common.Audio;

@@ -1,8 +1,6 @@
 using DG.Tweening;
 using Engine;
 using Engine.GameDatas;
-using Engine.Version3.GameDatas;
-using Engine.Version3.GameDatas.Slots;
 using Common;
 using Common.Data;
 using Common.Settings;
@@ -10,7 +8,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using Engine.PersistencePlatform.Apis.Slots;
 
 public class Roller_15 : RollerType1
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Common.Settings;
-using Common.Utils;
 using UnityEngine;
 
 /// <summary>

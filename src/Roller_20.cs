@@ -5,7 +5,6 @@ using UnityEngine;
 using HeavyDutyInspector;
 using DG.Tweening;
 using UnityEngine.UI;
-using UnityEngine.Assertions;
 
 public class Roller_20 : RollerType1
 {

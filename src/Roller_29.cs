@@ -1,8 +1,6 @@
-using AllElementsItemDefine;
 using Common.Settings;
 using Common.Settings.TablesV3;
 using DG.Tweening;
-using EngineU5.DITemplate;
 using HeavyDutyInspector;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,7 +1,5 @@
-using AllElementsItemDefine;
 using Common.Settings;
 using DG.Tweening;
-using EngineU5.DITemplate;
 using HeavyDutyInspector;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,13 +1,8 @@
-using Common.Settings.Internal;
-using Common.Settings.Unity;
-using EngineU5.Coroutine;
-using Common.ObjectPool;
 using System;
 using System.Collections;
 using Common.Audio;
 using System.Collections.Generic;
 using UnityEngine;
-using Common.LoadData;
 using HeavyDutyInspector;
 
 public class Roller_35 : RollerType1

@@ -1,11 +1,6 @@
-using Common.Settings.Internal;
-using Common.Settings.Unity;
-using EngineU5.Coroutine;
-using Common.ObjectPool;
 using System.Collections;
 using Common.Audio;
 using UnityEngine;
-using Common.LoadData;
 using HeavyDutyInspector;
 
 public class Roller_36 : RollerType1

@@ -3,16 +3,12 @@ using System.Collections.Generic;
 using Common;
 using Common.Settings;
 using EngineU5;
-using EngineU5.Components;
 using EngineU5.Coroutines;
-using EngineU5.Easing;
 using EngineU5.UI;
-using EngineU5.View.Behaviours;
 using HeavyDutyInspector;
 using UnityEngine;
 using UnityEngine.UI;
 
-using static EngineU5.UI.RectTransformExtension;
 using static EngineU5.UI.ImageExtension;
 using static EngineU5.UI.GameObjectExtension;
 

@@ -1,14 +1,8 @@
-using GameEngine.DataStruct.GameStruct.SlotBase;
-using Common.Sound;
-using Sound;
-using GameEngine.Component.Language;
-using GameEngine.Component.View.SlotBase;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using Common.Audio;
-using Common.Util;
 using Common.Settings;
 using DG.Tweening;
 using Engine.GameDatas;

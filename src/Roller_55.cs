@@ -1,11 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Common.Calculate;
 using Common.Data;
 using Common.Resource;
 using Common.Settings;
-using Engine.DataHelpers.DataCalculateII;
 using Engine.GameDatas;
 using Facebook.Unity;
 using UnityEngine;

@@ -1,12 +1,12 @@
 using EngineU5; using DG.Tweening;
-using Auto.Uri; using Common;
+using Common;
 using System.Collections;
 using System.Collections.Generic;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
 using HeavyDutyInspector;
-using Common.LanreFen; using Common.Settings;
+using Common.Settings;
 
 public class Roller_6 : RollerType1
 {

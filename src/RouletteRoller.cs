@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using DG;
 using HeavyDutyInspector;
 
 /// <summary>

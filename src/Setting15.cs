@@ -1,5 +1,4 @@
 using Common.Settings;
-using Engine.Version3.GameDatas.Slots;
 using UnityEngine;
 
 public class Setting15 : BaseSlotSetting

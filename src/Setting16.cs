@@ -1,6 +1,3 @@
-using Common.Utils;
-using Common.Utils.DataFlowController;
-using Slot.BonusGame.UI;
 using UnityEngine;
 
 public class Setting16 : BaseSlotSetting

@@ -1,5 +1,3 @@
-using Common.Managers;
-using Slot.Input;
 using UnityEngine;
 using UnityEngine.UI;
 using Debug = FishDebug;

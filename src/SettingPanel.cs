@@ -4,27 +4,21 @@ using System.Collections;
 using Common.Data;
 using Common.Net;
 using Common.Net.Internal;
-using Common.Net.Protocol;
 using Common.Settings;
 
 using Engine.AudioV2;
-using Engine.Collections.Extensions;
 using Engine.GameDatas;
 using Engine.Message;
-using Engine.NICLang;
 
 using EngineU5;
 using EngineU5.NetManagerV2;
 using Engine.UI;
-using Engine.UI.NGUI;
 
 using Engine.Utility;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Json = Utility.Json;
 
-using Engine.Sound;
 
 using Cyrevio.UI;
 

@@ -2,7 +2,6 @@ using Common.Settings;
 using Common.Data;
 using UnityEngine;
 using System;
-using Json = Utility.Json;
 using UnityEngine.UI;
 using Engine.GameDatas;
 using Engine;

@@ -8,10 +8,7 @@ using Common.Data;
 using System;
 using System.Linq;
 using Common;
-using Common.Log.Event;
-using Common.Log.LogDefine;
 using Common.BalanceSystem;
-using Common.ClubModel;
 using Engine.GameDatas;
 using HeavyDutyInspector;
 

@@ -6,7 +6,6 @@ using DG.Tweening;
 using Engine;
 using UnityEngine;
 using UnityEngine.UI;
-using Engine.Version3.GameDatas.Slots;
 using Engine.GameDatas;
 using Common.Settings;
 using Common.Data;

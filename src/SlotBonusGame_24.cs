@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Common.Managers;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;

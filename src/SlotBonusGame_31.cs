@@ -6,7 +6,6 @@ using System.Linq;
 using Common.Audio;
 using Common.Settings;
 using DG.Tweening;
-using P31RestKit;
 using UnityEngine;
 using UnityEngine.UI;
 using Debug = UnityEngine.Debug;

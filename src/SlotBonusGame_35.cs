@@ -1,8 +1,5 @@
 using Common.Settings;
 using Common.Utility;
-using EngineU5.Coroutine;
-using Message;
-using Message.UIMessage;
 using System.Collections;
 using UnityEngine;
 

@@ -7,7 +7,6 @@ using DG.Tweening;
 using HeavyDutyInspector;
 using UnityEngine;
 using UnityEngine.UI;
-using GARRATEC;
 
 /// <summary>
 /// 三倍Bonus

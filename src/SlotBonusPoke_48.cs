@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using P31;
 using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;

@@ -4,10 +4,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using GameEngine.Component.View.SlotBase;
-using GameEngine.Component.Language;
 using Common.Audio;
-using Sound;
 
 public class SlotChoicePage_42 : BaseChoicePage
 {

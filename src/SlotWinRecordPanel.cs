@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using CSProtocol;
 using Cyrevio;
 
 using Cyrevio.UI;
@@ -15,7 +14,6 @@ using DG.Tweening;
 using Engine.GameDatas;
 using Engine.Utility;
 
-using Hotfix.Game.Common;
 
 using UnityEngine;
 using UnityEngine.UI;

@@ -5,7 +5,6 @@ using Engine.GameDatas;
 using HeavyDutyInspector;
 using UnityEngine;
 using UnityEngine.UI;
-using Common.Protocol;
 
 public class SourceCarouselItem : MonoBehaviour
 {

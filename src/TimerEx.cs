@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System;
 using Cyrevio.Timer.Core;
-using Cyrevio.Timer;
 using UnityEngine;
 
 [Serializable]

@@ -4,13 +4,11 @@ using Common.Net;
 using Common.Resource;
 using Common.Settings;
 
-using Engine.Audio;
 using Engine.Facebook;
 using Engine.GameDatas;
 using Engine.Utility;
 
 using HeavyDutyInspector;
-using Hotfix.Game.Common;
 
 using UnityEngine;
 using UnityEngine.UI;

@@ -5,13 +5,10 @@ using DG.Tweening;
 using Common.Data;
 using System;
 using Common.Resource;
-using Common.Log;
 using Common.Settings;
 using Common.Net;
 using UniLinq;
 using Engine.Tip;
-using Common.Web;
-using Common.Settings.Googles;
 using Engine.GameDatas;
 using HeavyDutyInspector;
 

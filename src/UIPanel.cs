@@ -8,6 +8,7 @@ using EngineU5.SamUtils.Attributes;
 using Engine.TableV3.Additional;
 using Engine.AudioV2;
 
+[RequireComponent(typeof(Canvas), typeof(GraphicRaycaster))]
 public abstract class UIPanel : MonoBehaviour
 {
     [Serializable()]

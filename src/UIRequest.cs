@@ -11,11 +11,9 @@ using EngineU5.NetManagerV2;
 using Common.Net.Internal;
 using Engine.GameDatas;
 using Engine.ISys;
-using Engine.Audio;
 using Engine.Resource;
 using HeavyDutyInspector;
 using System;
-using SlotAndLocal;
 ///<summary>開啟小黑機</summary>
 public class UIRequest_SlotAchievementPanel : UIRequest
 {

@@ -1,5 +1,3 @@
-using Common.Utils;
-using Common.Model;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,10 +1,8 @@
 using UnityEngine;
 using Engine;
-using Engine.NetManagerV2;
 using Common.Net;
 using Common.Settings;
 using Common.Data;
-using Engine.Utility.TweenV2;
 
 public class UIRequest_DailyMissionPanel : UIRequest
 {

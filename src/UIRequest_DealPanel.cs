@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Engine;
 using Common.Data;
-using RayisProduction.ImageVariations;
 using Common.Settings;
 using Common.Settings.TablesV3.ShopTable;
 

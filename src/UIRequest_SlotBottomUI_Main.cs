@@ -1,10 +1,8 @@
 using Common.Settings;
 using Engine;
-using Engine.Components;
 using UnityEngine.UI;
 using UnityEngine;
 using Common.Data;
-using HotUpdateScript.Lobby;
 using Common.Audio;
 using DG.Tweening;
 

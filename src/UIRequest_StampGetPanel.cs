@@ -3,15 +3,12 @@ using System.Collections.Generic;
 using UnityEngine;
 using Common;
 using DG.Tweening;
-using Engine.Audio;
 using Engine.GameDatas;
 using Common.Audio;
 using Common.Settings;
 using UnityEngine.UI;
 using Common.Data;
-using GameFramework;
 using HeavyDutyInspector;
-using UnifyNotch.FullScreen;
 
 public class UIRequest_StampGetPanel : UIRequest
 {

@@ -1,4 +1,3 @@
-using DoozyUI3;
 using UnityEngine;
 
 public class UIRequest_StampsRewardPanel : UIRequest

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Cyrevio.UI;
-using Common.Log;
 using Common.Settings;
 using HeavyDutyInspector;
 using Transform = UnityEngine.Transform;

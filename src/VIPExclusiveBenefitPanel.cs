@@ -1,15 +1,12 @@
 using System;
 using System.Collections;
 using Common.Data;
-using Common.Log;
 using Common.Settings;
-using Common.Web;
 using Engine.GameDatas;
 using UnityEngine;
 using UnityEngine.UI;
 using UniLinq;
 using Common.Net;
-using Common.Settings.Googles;
 using Cyrevio.UI;
 using Engine.Tip;
 using HeavyDutyInspector;

@@ -11,7 +11,6 @@ using UniLinq;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Engine.TipV2;
 
 using Common.Resource;
 

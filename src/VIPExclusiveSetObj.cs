@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using Common.Settings;
-using Engine.TipV2;
 using UniLinq;
 
 public class VIPExclusiveSetObj : MonoBehaviour{

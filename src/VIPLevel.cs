@@ -4,7 +4,6 @@ using Common.Resource;
 using Common.Settings;
 using Common.Utility;
 using Engine.GameDatas;
-using Service.Data;
 using UnityEngine;
 using UnityEngine.UI;
 

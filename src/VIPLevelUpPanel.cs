@@ -4,11 +4,8 @@ using Common.Data;
 using Common.Resource;
 using Common.Utility;
 using Engine.GameDatas;
-using Fan;
-using Service.Data;
 using UnityEngine.UI;
 
-using Core.Base;
 using System;
 
 /// <summary>

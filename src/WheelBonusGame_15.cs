@@ -1,6 +1,5 @@
 using System;
 using Common.Audio;
-using Common.Manager;
 using DG.Tweening;
 using HeavyDutyInspector;
 using UnityEngine;

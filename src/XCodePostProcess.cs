@@ -1,9 +1,6 @@
 using System.Diagnostics;
 
 using UnityEngine;
-using UnityEditor.iOS.Xcode;
-using UnityEditor.Callbacks;
-using Ionic.Zip;
 
 public static class XCodePostProcess{
     public static void Log(string message) {

@@ -10,12 +10,10 @@ namespace Casino.Fish
     using Engine.Facebook;
     using Engine.GameDatas;
     using EngineU5;
-    using EngineU5.AssetBundles.Internal;
     using Facebook.Unity;
     using HeavyDutyInspector;
     using UnityEngine;
     using UnityEngine.UI;
-    using UnityEngine.Video;
 
     public class TowerManager : MonoBehaviour
     {

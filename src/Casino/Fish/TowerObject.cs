@@ -8,7 +8,6 @@ namespace Casino.Fish
     using Common.Settings;
     using DG.Tweening;
     using EngineU5;
-    using EngineU5.AssetBundles.Internal;
     using EngineU5.NetManagerV2;
     using HeavyDutyInspector;
     using UnityEngine;

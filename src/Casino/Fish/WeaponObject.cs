@@ -5,7 +5,6 @@ namespace Casino.Fish
     using Common.Net;
     using Common.Net.Internal;
     using EngineU5;
-    using EngineU5.AssetBundles.Internal;
     using EngineU5.NetManagerV2;
     using HeavyDutyInspector;
     using UnityEngine;

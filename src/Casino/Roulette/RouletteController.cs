@@ -1,5 +1,4 @@
 using Common.Data;
-using Common.Message;
 using Common.Settings;
 using Engine.GameDatas;
 using Engine.Message;

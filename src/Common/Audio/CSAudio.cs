@@ -6,7 +6,6 @@ using Common.Settings.TablesV3.Sound001Table;
 using Engine;
 using Engine.AudioV2;
 using Engine.GameDatas;
-using Engine.Messaging;
 using Engine.TableV3;
 using Engine.Utility;
 using UnityEngine;

@@ -2,12 +2,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 
 using Engine.Stage;
 using Engine.Loader;
 using Engine.Utility;
-using Engine.Platforms;
 
 
 namespace Common.Data

@@ -6,7 +6,6 @@ using EngineU5.Debugging;
 using EngineU5.NetManagerV2;
 using Engine.Facebook;
 using Engine.GameDatas;
-using Engine.Localize;
 using Engine.Utility;
 using System;
 using System.Collections;

@@ -2,7 +2,6 @@ using UnityEngine;
 
 using Common.Net;
 
-using DataEvent;
 
 using EngineU5.NetManagerV2;
 

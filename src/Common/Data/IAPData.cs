@@ -8,7 +8,6 @@ using Engine.IAP;
 using Engine.Message;
 using Engine.Resource;
 using EngineU5;
-using Json = JsonFx.Json;
 using UniLinq;
 using UniRx;
 using System;

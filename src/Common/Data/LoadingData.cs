@@ -3,7 +3,6 @@ namespace Common.Data {
 using Engine.GameDatas;
 using Engine.Resource;
 using UniRx;
-using Json = JsonFx.Json;
 using System.Collections.Generic;
 
 public class LoadingData : IGameDatas {

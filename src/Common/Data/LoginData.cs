@@ -4,7 +4,6 @@ using Engine.Facebook;
 using Engine.GameDatas;
 using Engine.Resource;
 using Engine.TableV3;
-using Json = JsonFx.Json;
 using UniRx;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 namespace Common.Data {
 using Engine.GameDatas;
-using Json = JsonFx.Json;
 
 public class OtherProductData : ProductData {
 

@@ -2,10 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Engine.Stage;
 using Engine.Utility;
-using Engine.Platforms;
 
 namespace Common.Data
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Common;
-using Deltax;
 using EngineU5;
 using Net = Common.Net;
 

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Internal;
-using P31;
 using UnityEngine;
 
 namespace Common.Net

@@ -147,6 +147,7 @@ namespace Engine.Facebook
 		public enum LoginStateResult
 		{
 			Complete = 0,
+			Success = Complete,
 			CancelLogin = 11,
 			FailLogin = 12,
 			CancelOwnInfo = 13,

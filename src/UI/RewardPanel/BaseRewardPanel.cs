@@ -1,6 +1,5 @@
 using Engine;
 using Engine.Datas;
-using Engine.ImageExtension;
 using System;
 using System.Collections;
 using UnityEngine;
@@ -14,7 +13,6 @@ using Con = EngineU5.Analytics.SendAnalytics.EventCategory;
 using Ction = EngineU5.Analytics.SendAnalytics.EventAction;
 using Label = EngineU5.Analytics.SendAnalytics.EventLabel;
 using GA = EngineU5.Analytics.SendAnalytics;
-using Common.DataV2;
 using Common.Utility;
 
 namespace UI.RewardPanel

@@ -4,11 +4,9 @@ using Common.Data;
 using Common.Settings;
 using Common.Net;
 using EngineU5.NetManagerV2;
-using Engine.Sound;
 using Engine.GameDatas;
 using Engine.Utility;
 
-using Common.Setting.SetV3;
 using UnityEngine.UI;
 using UI.RewardPanel;
 namespace UI.RewardPanel

@@ -5,11 +5,9 @@ using Common.Settings;
 using Common.Net;
 using Common.Net.Internal;
 using EngineU5.NetManagerV2;
-using Engine.Sound;
 using Engine.GameDatas;
 using Engine.Utility;
 
-using Common.Setting.SetV3;
 using UnityEngine.UI;
 using UI.RewardPanel;
 using Engine;

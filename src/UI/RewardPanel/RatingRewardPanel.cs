@@ -4,14 +4,11 @@ using Common.Data;
 using Common.Settings;
 using Common.Net;
 using EngineU5.NetManagerV2;
-using Engine.Sound;
 using Engine.Utility;
 
-using Common.Setting.SetV3;
 using UnityEngine.UI;
 using UI.RewardPanel;
 using Engine;
-using Json = Utility.Json;
 
 
 namespace UI.RewardPanel

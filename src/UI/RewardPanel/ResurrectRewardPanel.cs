@@ -4,10 +4,8 @@ using Common.Data;
 using Common.Settings;
 using Common.Net;
 using EngineU5.NetManagerV2;
-using Engine.Sound;
 using Engine.GameDatas;
 
-using Common.Setting.SetV3;
 using UnityEngine.UI;
 using UI.RewardPanel;
 

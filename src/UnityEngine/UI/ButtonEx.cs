@@ -3,10 +3,8 @@ using UnityEngine.UI;
 using Engine.TableV3.Additional;
 using UnityEngine;
 using System.Collections;
-using Engine.Async;
 using Engine.AudioV2;
 using HeavyDutyInspector;
-using EngineU5.RenroNex.Attributes;
 
 namespace UnityEngine.UI
 {

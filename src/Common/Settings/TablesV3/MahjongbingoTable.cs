@@ -1,4 +1,3 @@
-using Common.BaseVIewController;
 
 namespace Common.Settings.TablesV3
 {

@@ -4,7 +4,7 @@ namespace Common.Settings.TablesV3
 	using Common.Resource;
 	using Engine.TableV3;
 
-	using CSTable = Common.Settings.TablesV3.CSSettingsV3;
+	using CSTable = Common.Settings.CSSettingsV3;
 
 	public class NotificationTable : TableBase<NotificationTable.Row>
 	{

@@ -17,7 +17,7 @@ namespace Common.Settings.TablesV3
             throw new NotSupportedException();
         }
 
-        public class BetSettingTable : TableBase<Row>
+        public class BetSettingTable : TableBase<BetSettingTable.Row>
         {
             public class Row : TableRowBase
             {
@@ -34,7 +34,7 @@ namespace Common.Settings.TablesV3
         private BetSettingTable _betSetting;
         public BetSettingTable BetSetting { get { return _betSetting ?? (_betSetting = (BetSettingTable)TableManager.GetTable("#slot_011#bet_setting")); } }
 
-        public class FixedTable : TableBase<Row>
+        public class FixedTable : TableBase<FixedTable.Row>
         {
             public class Row : TableRowBase
             {
@@ -57,7 +57,7 @@ namespace Common.Settings.TablesV3
         private FixedTable _fixed;
         public FixedTable Fixed { get { return _fixed ?? (_fixed = (FixedTable)TableManager.GetTable("#slot_011#fixed")); } }
 
-        public class SymbolTable : TableBase<Row>
+        public class SymbolTable : TableBase<SymbolTable.Row>
         {
             public class Row : TableRowBase
             {
@@ -83,7 +83,7 @@ namespace Common.Settings.TablesV3
         private SymbolTable _symbol;
         public SymbolTable Symbol { get { return _symbol ?? (_symbol = (SymbolTable)TableManager.GetTable("#slot_011#symbol")); } }
 
-        public class PayTable : TableBase<Row>
+        public class PayTable : TableBase<PayTable.Row>
         {
             public class Row : TableRowBase
             {
@@ -109,7 +109,7 @@ namespace Common.Settings.TablesV3
         private PayTable _pay;
         public PayTable Pay { get { return _pay ?? (_pay = (PayTable)TableManager.GetTable("#slot_011#pay")); } }
 
-        public class LineTable : TableBase<Row>
+        public class LineTable : TableBase<LineTable.Row>
         {
             public class Row : TableRowBase
             {
@@ -123,7 +123,7 @@ namespace Common.Settings.TablesV3
         private LineTable _line;
         public LineTable Line { get { return _line ?? (_line = (LineTable)TableManager.GetTable("#slot_011#line")); } }
 
-        public class WheelFormTable : TableBase<Row>
+        public class WheelFormTable : TableBase<WheelFormTable.Row>
         {
             public class Row : TableRowBase
             {
@@ -134,7 +134,7 @@ namespace Common.Settings.TablesV3
         private WheelFormTable _wheelForm;
         public WheelFormTable WheelForm { get { return _wheelForm ?? (_wheelForm = (WheelFormTable)TableManager.GetTable("#slot_011#wheel_form")); } }
 
-        public class WheelTable : TableBase<Row>
+        public class WheelTable : TableBase<WheelTable.Row>
         {
             public class Row : TableRowBase
             {
@@ -145,7 +145,7 @@ namespace Common.Settings.TablesV3
         private WheelTable _wheel;
         public WheelTable Wheel { get { return _wheel ?? (_wheel = (WheelTable)TableManager.GetTable("#slot_011#wheel")); } }
 
-        public class WheelClientTable : TableBase<Row>
+        public class WheelClientTable : TableBase<WheelClientTable.Row>
         {
             public class Row : TableRowBase
             {
@@ -159,7 +159,7 @@ namespace Common.Settings.TablesV3
         private WheelClientTable _wheelClient;
         public WheelClientTable WheelClient { get { return _wheelClient ?? (_wheelClient = (WheelClientTable)TableManager.GetTable("#slot_011#wheel_client")); } }
 
-        public class StringRuleTable : TableBase<Row>
+        public class StringRuleTable : TableBase<StringRuleTable.Row>
         {
             public class Row : TableRowBase
             {

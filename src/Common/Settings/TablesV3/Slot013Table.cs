@@ -17,7 +17,7 @@ namespace Common.Settings.TablesV3
             throw new NotSupportedException();
         }
 
-        public class BetSettingTable : TableBase<Row>
+        public class BetSettingTable : TableBase<BetSettingTable.Row>
         {
             public class Row : TableRowBase
             {
@@ -34,7 +34,7 @@ namespace Common.Settings.TablesV3
         private BetSettingTable _betSetting;
         public BetSettingTable BetSetting { get { return _betSetting ?? (_betSetting = (BetSettingTable)TableManager.GetTable("#slot_013#bet_setting")); } }
 
-        public class FixedTable : TableBase<Row>
+        public class FixedTable : TableBase<FixedTable.Row>
         {
             public class Row : TableRowBase
             {
@@ -57,7 +57,7 @@ namespace Common.Settings.TablesV3
         private FixedTable _fixed;
         public FixedTable Fixed { get { return _fixed ?? (_fixed = (FixedTable)TableManager.GetTable("#slot_013#fixed")); } }
 
-        public class SymbolTable : TableBase<Row>
+        public class SymbolTable : TableBase<SymbolTable.Row>
         {
             public class Row : TableRowBase
             {
@@ -74,7 +74,7 @@ namespace Common.Settings.TablesV3
         private SymbolTable _symbol;
         public SymbolTable Symbol { get { return _symbol ?? (_symbol = (SymbolTable)TableManager.GetTable("#slot_013#symbol")); } }
 
-        public class PayTable : TableBase<Row>
+        public class PayTable : TableBase<PayTable.Row>
         {
             public class Row : TableRowBase
             {
@@ -100,7 +100,7 @@ namespace Common.Settings.TablesV3
         private PayTable _pay;
         public PayTable Pay { get { return _pay ?? (_pay = (PayTable)TableManager.GetTable("#slot_013#pay")); } }
 
-        public class WheelFormTable : TableBase<Row>
+        public class WheelFormTable : TableBase<WheelFormTable.Row>
         {
             public class Row : TableRowBase
             {
@@ -111,7 +111,7 @@ namespace Common.Settings.TablesV3
         private WheelFormTable _wheelForm;
         public WheelFormTable WheelForm { get { return _wheelForm ?? (_wheelForm = (WheelFormTable)TableManager.GetTable("#slot_013#wheel_form")); } }
 
-        public class WheelClientTable : TableBase<Row>
+        public class WheelClientTable : TableBase<WheelClientTable.Row>
         {
             public class Row : TableRowBase
             {
@@ -125,7 +125,7 @@ namespace Common.Settings.TablesV3
         private WheelClientTable _wheelClient;
         public WheelClientTable WheelClient { get { return _wheelClient ?? (_wheelClient = (WheelClientTable)TableManager.GetTable("#slot_013#wheel_client")); } }
 
-        public class StringRuleTable : TableBase<Row>
+        public class StringRuleTable : TableBase<StringRuleTable.Row>
         {
             public class Row : TableRowBase
             {

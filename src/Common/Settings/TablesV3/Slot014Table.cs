@@ -17,7 +17,7 @@ namespace Common.Settings.TablesV3
             throw new NotSupportedException();
         }
 
-        public class BetSettingTable : TableBase<Row>
+        public class BetSettingTable : TableBase<BetSettingTable.Row>
         {
             public class Row : TableRowBase
             {
@@ -34,7 +34,7 @@ namespace Common.Settings.TablesV3
         private BetSettingTable _betSetting;
         public BetSettingTable BetSetting { get { return _betSetting ?? (_betSetting = (BetSettingTable)TableManager.GetTable("#slot_014#bet_setting")); } }
 
-        public class FixedTable : TableBase<Row>
+        public class FixedTable : TableBase<FixedTable.Row>
         {
             public class Row : TableRowBase
             {
@@ -57,7 +57,7 @@ namespace Common.Settings.TablesV3
         private FixedTable _fixed;
         public FixedTable Fixed { get { return _fixed ?? (_fixed = (FixedTable)TableManager.GetTable("#slot_014#fixed")); } }
 
-        public class SymbolTable : TableBase<Row>
+        public class SymbolTable : TableBase<SymbolTable.Row>
         {
             public class Row : TableRowBase
             {
@@ -74,7 +74,7 @@ namespace Common.Settings.TablesV3
         private SymbolTable _symbol;
         public SymbolTable Symbol { get { return _symbol ?? (_symbol = (SymbolTable)TableManager.GetTable("#slot_014#symbol")); } }
 
-        public class PayTable : TableBase<Row>
+        public class PayTable : TableBase<PayTable.Row>
         {
             public class Row : TableRowBase
             {
@@ -100,7 +100,7 @@ namespace Common.Settings.TablesV3
         private PayTable _pay;
         public PayTable Pay { get { return _pay ?? (_pay = (PayTable)TableManager.GetTable("#slot_014#pay")); } }
 
-        public class LineTable : TableBase<Row>
+        public class LineTable : TableBase<LineTable.Row>
         {
             public class Row : TableRowBase
             {
@@ -114,7 +114,7 @@ namespace Common.Settings.TablesV3
         private LineTable _line;
         public LineTable Line { get { return _line ?? (_line = (LineTable)TableManager.GetTable("#slot_014#line")); } }
 
-        public class WheelFormTable : TableBase<Row>
+        public class WheelFormTable : TableBase<WheelFormTable.Row>
         {
             public class Row : TableRowBase
             {
@@ -125,7 +125,7 @@ namespace Common.Settings.TablesV3
         private WheelFormTable _wheelForm;
         public WheelFormTable WheelForm { get { return _wheelForm ?? (_wheelForm = (WheelFormTable)TableManager.GetTable("#slot_014#wheel_form")); } }
 
-        public class WheelTable : TableBase<Row>
+        public class WheelTable : TableBase<WheelTable.Row>
         {
             public class Row : TableRowBase
             {
@@ -136,7 +136,7 @@ namespace Common.Settings.TablesV3
         private WheelTable _wheel;
         public WheelTable Wheel { get { return _wheel ?? (_wheel = (WheelTable)TableManager.GetTable("#slot_014#wheel")); } }
 
-        public class WheelClientTable : TableBase<Row>
+        public class WheelClientTable : TableBase<WheelClientTable.Row>
         {
             public class Row : TableRowBase
             {

@@ -1,6 +1,4 @@
 using Engine.TableV3;
-using Engine.EngineUtilities.Json;
-using JetBrains.Annotations;
 
 namespace Common.Settings.TablesV3
 {

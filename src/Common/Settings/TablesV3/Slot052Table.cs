@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Engine.TableV3;
-using Json = System.Collections.Generic.Dictionary<string, object>;
 using JsonList = System.Collections.Generic.List<object>;
 
 namespace Common.Settings.TablesV3

@@ -1,5 +1,4 @@
 using Engine.TableV3;
-using JsonFx.Json;
 using System;
 
 namespace Common.Settings.TablesV3

@@ -6,7 +6,6 @@ using Engine;
 
 using Engine.GameDatas;
 
-using Common.Protocols;
 
 using Common.Settings;
 
