@@ -6,7 +6,6 @@ using Engine.GameDatas;
 using Common.Data;
 using UnityEngine;
 using System.Collections;
-using Common.Utility;
 
 /// <summary>
 /// Slot機台母函數

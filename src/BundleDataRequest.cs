@@ -6,7 +6,7 @@ using Engine.Loader;
 
 public class BundleDataRequest : BaseDataRequest
 {
-    public BundleDataRequest(string key, int ver, string[] objectKeys)
+    public BundleDataRequest(string key, int ver, params string[] objectKeys)
         : base(key, ver)
     {
         ObjectKeys = objectKeys;

@@ -100,6 +100,7 @@ public class Config
             case ServerType.Submit: return "http://dl.gamehost.example/casino/bc2/web/";
             case ServerType.Internal: return "http://203.0.113.1/public/bonus_casino/web/";
             case ServerType.Test: return "http://203.0.113.1/public/bc_release/web/";
+            case ServerType.Local: return "http://127.0.0.1:8080/";
             default: return "http://203.0.113.1/public/bonus_casino/web/";
         }
     }
@@ -117,6 +118,7 @@ public class Config
             case ServerType.Danny: return "192.168.7.138";
             case ServerType.Doudou: return "192.168.7.89";
             case ServerType.Test: return "203.0.113.1";
+            case ServerType.Local: return "127.0.0.1";
             default: return "192.168.7.139";
         }
     }
@@ -142,6 +144,7 @@ public class Config
             case ServerType.Out: return "http://dl.gamehost.example/casino/bc/announce/";
             case ServerType.Submit: return "http://dl.gamehost.example/casino/bc2/announce/";
             case ServerType.Test: return "http://203.0.113.1/public/bc_release/admin/application/upload/announce/";
+            case ServerType.Local: return "http://127.0.0.1:8080/announce/";
             default: return "http://203.0.113.1/public/bonus_casino/admin/application/upload/announce/";
         }
     }

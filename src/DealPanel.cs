@@ -1,7 +1,6 @@
 using Common.Net;
 using Common.Settings;
-using Common.Settings.ShopTable;
-using Common.Settings.TablesV3.ShopTable;
+using static Common.Settings.TablesV3.ShopTable;
 using Common.Data;
 using Engine.GameDatas;
 using Engine.IAP;
@@ -152,7 +151,7 @@ public class DealPanel : UIPanel
         req.StorageType = Engine.Datas.StorageType.Not;
         return Engine.Datas.DatasManager.Load(req, () =>
         {
-            UIImg.texture = req.MainData;
+            UIImg.texture = (Texture)req.MainData;
         });
     }
     #endregion Updata

@@ -4,7 +4,7 @@ using UnityEngine;
 //這個專門處理載入的bundle是Gameobject,而且搭配res
 public class GameObjBundleRequest : BundleDataRequest
 {
-	public GameObjBundleRequest(string key, int ver, string[] objectKeys)
+	public GameObjBundleRequest(string key, int ver, params string[] objectKeys)
 	 : base(key, ver, objectKeys)
 	{
 	}

@@ -54,6 +54,17 @@ public static class GameObjectExtension
     }
 
     /// <summary>
+    /// 以 prefab 複製一個物件放到 parent 底下, 名稱為 Unity 預設的 "名稱(Clone)"
+    /// </summary>
+    /// <param name="parent">父節點</param>
+    /// <param name="prefab">來源物件</param>
+    /// <param name="autoResetZ">true 時將新物件的 local z 歸零</param>
+    public static GameObject ExAddChild(this GameObject parent, GameObject prefab, bool autoResetZ)
+    {
+        return ExAddChild(parent, prefab, null, autoResetZ);
+    }
+
+    /// <summary>
     /// 新增子物件, 並將其渲染順序放在 b 之下 (兄弟節點中排在 b 之前)
     /// </summary>
     public static GameObject ExAddChildAUnderThenB(this GameObject parent, GameObject prefab, GameObject b)

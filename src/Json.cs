@@ -576,6 +576,14 @@ public class Json : IEnumerable<KeyValuePair<string, Json>>
         return false;
     }
 
+    /// <summary>
+    /// 陣列: 索引在範圍內; 物件: 有索引字串這個 key.
+    /// </summary>
+    public bool ContainsKey(int index)
+    {
+        return ContainsKey(index.ToString(CultureInfo.InvariantCulture));
+    }
+
     public bool TryGetValue(string key, out Json value)
     {
         if (ContainsKey(key))

@@ -163,12 +163,12 @@ public class MainControl : MonoBehaviour
 		return _dicMask[type];
 	}
 
-	public void ShowMask(MaskType type, object[] param = null)
+	public void ShowMask(MaskType type = MaskType.Empty, object[] param = null)
 	{
 		GetMask(type).Show(param);
 	}
 
-	public void HideMask(MaskType type, object[] param = null)
+	public void HideMask(MaskType type = MaskType.Empty, object[] param = null)
 	{
 		GetMask(type).Hide(param);
 	}

@@ -14,7 +14,7 @@ using Engine.GameDatas;
 using Common;
 using Common.Settings.TablesV3;
 using Common.Data.HourAward;
-using Common.Settings.TablesV3.ShopTable;
+using static Common.Settings.TablesV3.ShopTable;
 
 public enum ObtainUIStyle
 {

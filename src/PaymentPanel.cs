@@ -1,7 +1,7 @@
 using Common.Data;
 using Common.Net;
 using Common.Settings;
-using Common.Settings.TablesV3.LevelTable;
+using static Common.Settings.TablesV3.LevelTable;
 using Cyrevio.UI;
 using System;
 using System.Collections;

@@ -26,7 +26,6 @@ using Engine.Utility;
 
 using Cyrevio.UI;
 
-using NetManager = EngineU5.NetManagerV2.NetManager<Common.Net.Internal.CasinoConnector, Common.Net.CasinoRequest, Common.Net.CasinoResponse>;
 
 public class ProfilePanel : UIPanel {
 

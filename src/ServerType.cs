@@ -13,4 +13,5 @@ public enum ServerType
     Danny = 6,
     Doudou = 8,
     Gray = 9,
+    Local = 10,      //本機 (伺服器替身 stubs/GameServer)
 }

@@ -1,7 +1,7 @@
 using System.Collections;
 using Common.Data;
 using Common.Settings;
-using Common.Settings.TablesV3.MissionTable;
+using static Common.Settings.TablesV3.MissionTable;
 using Engine.Datas;
 using Engine.GameDatas;
 using UnityEngine;

@@ -99,7 +99,7 @@ public class StarterMissionItem : MonoBehaviour
     private IEnumerator ReceiveReward(int type)
     {
         var request = new Mission_StarterRecieveRequest(type);
-        yield return NetManagerV2.NetManager<Common.Net.Internal.CasinoConnector, CasinoRequest, CasinoResponse>.SendAsync(request);
+        yield return EngineU5.NetManagerV2.NetManager<Common.Net.Internal.CasinoConnector, CasinoRequest, CasinoResponse>.SendAsync(request);
 
         var response = request.Result;
 

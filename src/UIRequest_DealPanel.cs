@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Engine;
 using Common.Data;
 using Common.Settings;
-using Common.Settings.TablesV3.ShopTable;
+using static Common.Settings.TablesV3.ShopTable;
 
 public class UIRequest_DealPanel : UIRequest
 {

@@ -1,6 +1,6 @@
 using Common.Data;
 using Common.Settings;
-using Common.Settings.TablesV3.MissionTable;
+using static Common.Settings.TablesV3.MissionTable;
 using UnityEngine;
 using UnityEngine.UI;
 

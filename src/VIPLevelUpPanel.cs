@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Common.Data;
 using Common.Resource;
-using Common.Utility;
 using Engine.GameDatas;
 using UnityEngine.UI;
 

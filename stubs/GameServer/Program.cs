@@ -1,26 +1,42 @@
-// Stand-in for the game's server, run on this machine: serves src/Assets/_Web_/ over HTTP as the
-// patch server the game downloads its files from (submit.txt, login_statusV2.txt, the tables ...).
-using System.Net;
-
+// Part of the game-server stand-in, run on this machine: serves src/Assets/_Web_/ over HTTP as the
+// patch server the game downloads its files from (submit.txt, login_statusV2.txt, the tables ...),
+// and the RPC port the game's CasinoConnector talks to (see RpcServer.cs, the method table below).
 namespace GameServer;
 
 public static class Program
 {
     public static int HttpPort = 8080;
+    public static int RpcPort = 9030;
+    public static string DataFile = Path.Combine(AppContext.BaseDirectory, "accounts.json");
+
+    /// <summary>The RPC methods: adding one is one line here.</summary>
+    public static readonly Dictionary<string, RpcHandler> Methods = new()
+    {
+        ["account.create"] = AccountMethods.Create,
+        ["account.login"] = AccountMethods.Login,
+        ["account.data"] = AccountMethods.Data,
+    };
 
     public static void Main(string[] args)
     {
         for (int i = 0; i + 1 < args.Length; i += 2)
         {
             if (args[i] == "--http-port") HttpPort = int.Parse(args[i + 1]);
+            else if (args[i] == "--rpc-port") RpcPort = int.Parse(args[i + 1]);
+            else if (args[i] == "--data") DataFile = args[i + 1];
         }
+        AccountMethods.Store = new Accounts(DataFile);
         var web = new PatchServer(FindWebFolder(), HttpPort);
+        var rpc = new RpcServer(RpcPort, Methods);
         web.Start();
+        rpc.Start();
         Console.WriteLine($"patch server on http://127.0.0.1:{HttpPort}/ serving {web.Root}");
+        Console.WriteLine($"rpc on 127.0.0.1:{RpcPort}, {Methods.Count} methods, {AccountMethods.Store.Count} accounts in {AccountMethods.Store.File}");
         Console.WriteLine("press Ctrl+C to stop");
         var quit = new ManualResetEventSlim();
         Console.CancelKeyPress += (s, e) => { e.Cancel = true; quit.Set(); };
         quit.Wait();
+        rpc.Stop();
         web.Stop();
     }
 
@@ -33,50 +49,5 @@ public static class Program
             if (Directory.Exists(web)) return web;
         }
         throw new DirectoryNotFoundException("src/Assets/_Web_ not found above " + AppContext.BaseDirectory);
-    }
-}
-
-/// <summary>Serves the files of one folder over HTTP on 127.0.0.1.</summary>
-public class PatchServer
-{
-    private readonly HttpListener _listener = new HttpListener();
-    public string Root { get; }
-
-    public PatchServer(string root, int port)
-    {
-        Root = Path.GetFullPath(root);
-        _listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-    }
-
-    public void Start()
-    {
-        _listener.Start();
-        Task.Run(async () =>
-        {
-            while (_listener.IsListening)
-            {
-                HttpListenerContext ctx;
-                try { ctx = await _listener.GetContextAsync(); }
-                catch (Exception) { break; }
-                Serve(ctx);
-            }
-        });
-    }
-
-    public void Stop() => _listener.Close();
-
-    private void Serve(HttpListenerContext ctx)
-    {
-        string rel = Uri.UnescapeDataString(ctx.Request.Url.AbsolutePath).TrimStart('/');
-        string path = Path.GetFullPath(Path.Combine(Root, rel));
-        using var resp = ctx.Response;
-        if (!path.StartsWith(Root) || !File.Exists(path))
-        {
-            resp.StatusCode = 404;
-            return;
-        }
-        byte[] data = File.ReadAllBytes(path);
-        resp.ContentLength64 = data.Length;
-        resp.OutputStream.Write(data, 0, data.Length);
     }
 }

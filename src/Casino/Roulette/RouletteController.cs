@@ -9,7 +9,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Attr = HeavyDutyInspector.CommentAttribute;
-using NetManager = EngineU5.NetManagerV2.NetManager<Common.Net.Internal.CasinoConnector, Common.Net.CasinoRequest, Common.Net.CasinoResponse>;
 
 namespace Casino.Roulette
 {

@@ -2,7 +2,6 @@ using Common.Net;
 using Common.Net.Internal;
 using Common.Settings;
 using Engine;
-using EngineU5.Debugging;
 using EngineU5.NetManagerV2;
 using Engine.Facebook;
 using Engine.GameDatas;
@@ -362,7 +361,7 @@ namespace Common.Data
                 if (req.FriendName.Count > limit)
                 {
                     //只能挑選固定人數的FB朋友
-                    fbList = RandomEx.GetMultiNoRepeat(limit, req.FriendName);
+                    fbList = RandomEx.GetMultiNoRepeat(limit, req.FriendName).ToList();
                 }
                 else
                 {

@@ -6,6 +6,8 @@ using Engine.GameDatas;
 using Engine.Utility;
 using Common.Net;
 using Common.Net.Internal;
+using Common.Settings;
+using EngineU5.NetManagerV2;
 
 namespace Common.Data
 {

@@ -9,6 +9,7 @@ using Engine.Message;
 using Engine.Resource;
 using Engine.Utility;
 using EngineU5;
+using EngineU5.NetManagerV2;
 using System;
 using System.Collections;
 using System.Collections.Generic;

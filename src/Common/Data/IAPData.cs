@@ -92,7 +92,7 @@ public class IAPData : IGameDatas {
 		switch(type) {
 			case PaymentType.Coin: {
 				var req = new Purchase_MoneyRequest();
-				yield return NetManagerV2.NetManager<Net.Internal.CasinoConnector, Common.Net.CasinoRequest, Common.Net.CasinoResponse>.SendAsync(req);
+				yield return EngineU5.NetManagerV2.NetManager<Net.Internal.CasinoConnector, Common.Net.CasinoRequest, Common.Net.CasinoResponse>.SendAsync(req);
 				var res = req.Result;
 				if(res.IsValid) {
 					foreach(var kv in res.Data) {
@@ -103,7 +103,7 @@ public class IAPData : IGameDatas {
 			break;
 			case PaymentType.Package: {
 				var req = new Purchase_PackageRequest();
-				yield return NetManagerV2.NetManager<Net.Internal.CasinoConnector, Common.Net.CasinoRequest, Common.Net.CasinoResponse>.SendAsync(req);
+				yield return EngineU5.NetManagerV2.NetManager<Net.Internal.CasinoConnector, Common.Net.CasinoRequest, Common.Net.CasinoResponse>.SendAsync(req);
 				var res = req.Result;
 				if(res.IsValid) {
 					foreach(var kv in res.Data) {
@@ -335,17 +335,17 @@ public class IAPData : IGameDatas {
 
 	public static void SendFtueReq(Ftue_IapRequest.FtuePage page, string bundleId) {
 		var req = new Ftue_IapRequest("req", page, bundleId, string.Empty);
-		NetManagerV2.NetManager<Net.Internal.CasinoConnector, Common.Net.CasinoRequest, Common.Net.CasinoResponse>.Send(req);
+		EngineU5.NetManagerV2.NetManager<Net.Internal.CasinoConnector, Common.Net.CasinoRequest, Common.Net.CasinoResponse>.Send(req);
 	}
 
 	public static void SendFtueSuccess(Ftue_IapRequest.FtuePage page, string bundleId) {
 		var req = new Ftue_IapRequest("success", page, bundleId, string.Empty);
-		NetManagerV2.NetManager<Net.Internal.CasinoConnector, Common.Net.CasinoRequest, Common.Net.CasinoResponse>.Send(req);
+		EngineU5.NetManagerV2.NetManager<Net.Internal.CasinoConnector, Common.Net.CasinoRequest, Common.Net.CasinoResponse>.Send(req);
 	}
 
 	public static void SendFtueError(Ftue_IapRequest.FtuePage page, string bundleId, string errmsg) {
 		var req = new Ftue_IapRequest("error", page, bundleId, errmsg);
-		NetManagerV2.NetManager<Net.Internal.CasinoConnector, Common.Net.CasinoRequest, Common.Net.CasinoResponse>.Send(req);
+		EngineU5.NetManagerV2.NetManager<Net.Internal.CasinoConnector, Common.Net.CasinoRequest, Common.Net.CasinoResponse>.Send(req);
 	}
 	#endregion
 }

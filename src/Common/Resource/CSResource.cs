@@ -45,6 +45,15 @@ namespace Common.Resource
 
         private static IResourceItem CreateItem(ResourceItemType type, int id, double num)
         {
+            switch (type)
+            {
+                case ResourceItemType.BonusCard:
+                    return new BonusCardItem(id, (int)num);
+                case ResourceItemType.Stamp:
+                    return new StampItem(id, (int)num);
+                case ResourceItemType.StampPackage:
+                    return new StampPackageItem(id, (int)num);
+            }
             return new ResourceItem(type, id, num);
         }
     }

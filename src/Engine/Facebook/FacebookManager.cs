@@ -148,6 +148,7 @@ namespace Engine.Facebook
 		{
 			Complete = 0,
 			Success = Complete,
+			Error = Complete, // 舊名 (RegisterFacebook): 臉書登入完成, 接著詢問綁定
 			CancelLogin = 11,
 			FailLogin = 12,
 			CancelOwnInfo = 13,
@@ -272,6 +273,7 @@ namespace Engine.Facebook
 		public enum UpdateFriendResult
 		{
 			Complete = 0,
+			OK = Complete,
 			NoUpdate = 11,
 			NoFriend = 12,
 			Fail = 13

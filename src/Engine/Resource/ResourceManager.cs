@@ -65,7 +65,7 @@ namespace Engine.Resource
         /// <summary>
         /// 資源加到玩家身上
         /// </summary>
-        public static void AddResourceItems(IResourceItem[] items)
+        public static void AddResourceItems(IEnumerable<IResourceItem> items)
         {
             if (items == null)
             {

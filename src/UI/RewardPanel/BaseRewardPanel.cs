@@ -13,7 +13,6 @@ using Con = EngineU5.Analytics.SendAnalytics.EventCategory;
 using Ction = EngineU5.Analytics.SendAnalytics.EventAction;
 using Label = EngineU5.Analytics.SendAnalytics.EventLabel;
 using GA = EngineU5.Analytics.SendAnalytics;
-using Common.Utility;
 
 namespace UI.RewardPanel
 {

@@ -161,17 +161,17 @@ namespace UnityEngine
                     foreach (var c in t.m_GameObject.m_Components) if (c is T x && !c.m_Destroyed) results.Add(x);
         }
 
-        // depth-first over this object and its descendants (pre-order), skipping inactive subtrees unless includeInactive
+        // depth-first over this object and its descendants (pre-order), skipping inactive child subtrees unless
+        // includeInactive; the object asked is searched whatever its own state (the game reads Texts under hidden objects)
         internal IEnumerable<GameObject> Walk(bool includeInactive)
         {
-            if (!includeInactive && !activeForLookup) yield break;
             var stack = new Stack<Transform>();
             stack.Push(m_Transform);
             while (stack.Count > 0)
             {
                 var t = stack.Pop();
                 var g = t.m_GameObject;
-                if (!includeInactive && !g.m_ActiveSelf) continue;
+                if (!includeInactive && !g.m_ActiveSelf && (object)g != this) continue;
                 yield return g;
                 for (int i = t.m_Children.Count - 1; i >= 0; i--) stack.Push(t.m_Children[i]);
             }

@@ -1,6 +1,5 @@
 using System;
 using Engine.TableV3;
-using Engine.UI;
 using UnityEngine;
 
 namespace Common.Settings.TablesV3

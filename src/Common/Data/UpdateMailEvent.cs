@@ -1,0 +1,6 @@
+namespace Common.Data
+{
+    public class UpdateMailEvent : BaseEvent<UpdateMailType>
+    {
+    }
+}

@@ -1,0 +1,91 @@
+// Part of the game-server stand-in: the accounts (coins, level ...), kept in a JSON file.
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json;
+
+namespace GameServer;
+
+public class Account
+{
+    public int Aid { get; set; }
+    public string Name { get; set; }
+    /// <summary>Kept plain: the client sends md5(md5(pw) + salt), see PasswordHash.</summary>
+    public string Password { get; set; }
+    public string Uuid { get; set; }
+    public int Device { get; set; }
+    public string Nickname { get; set; }
+    public string Message { get; set; } = "";
+    public string Flag { get; set; } = "CASINO";
+    public string Country { get; set; } = "TW";
+    public long Coins { get; set; }
+    public int Level { get; set; } = 1;
+    public long Exp { get; set; }
+    public DateTime Created { get; set; }
+    public DateTime LastLogin { get; set; }
+    public int LoginDays { get; set; }
+}
+
+/// <summary>All accounts, loaded from and saved to one JSON file; thread-safe.</summary>
+public class Accounts
+{
+    public const long StartCoins = 100000;
+    /// <summary>As LoginData.GetMd5Password salts it.</summary>
+    public const string PasswordSalt = "PASSWORD_SALT_PLACEHOLDER";
+
+    private static readonly JsonSerializerOptions Options = new() { WriteIndented = true };
+    private readonly object _lock = new();
+    private readonly List<Account> _list;
+    public string File { get; }
+
+    public Accounts(string file)
+    {
+        File = Path.GetFullPath(file);
+        _list = System.IO.File.Exists(File) ? JsonSerializer.Deserialize<List<Account>>(System.IO.File.ReadAllText(File)) ?? new() : new();
+    }
+
+    public int Count { get { lock (_lock) return _list.Count; } }
+
+    public Account Find(string name)
+    {
+        lock (_lock) return _list.Find(a => a.Name == name);
+    }
+
+    /// <summary>A new guest account: random password, StartCoins, level 1.</summary>
+    public Account CreateGuest(string uuid, int device)
+    {
+        lock (_lock)
+        {
+            int aid = _list.Count == 0 ? 10001 : _list.Max(a => a.Aid) + 1;
+            var account = new Account
+            {
+                Aid = aid, Name = "guest" + aid, Password = Convert.ToHexString(RandomNumberGenerator.GetBytes(6)).ToLowerInvariant(),
+                Uuid = uuid, Device = device, Nickname = "Guest" + aid, Coins = StartCoins, Created = DateTime.UtcNow,
+            };
+            _list.Add(account);
+            SaveLocked();
+            return account;
+        }
+    }
+
+    /// <summary>Runs a change on an account and saves.</summary>
+    public T Update<T>(Account account, Func<Account, T> change)
+    {
+        lock (_lock)
+        {
+            T result = change(account);
+            SaveLocked();
+            return result;
+        }
+    }
+
+    private void SaveLocked()
+    {
+        Directory.CreateDirectory(Path.GetDirectoryName(File));
+        System.IO.File.WriteAllText(File, JsonSerializer.Serialize(_list, Options));
+    }
+
+    /// <summary>md5(md5(pw) + salt) in lower-case hex, as the client's LoginData.GetMd5Password.</summary>
+    public static string PasswordHash(string password) => Md5(Md5(password) + PasswordSalt);
+
+    private static string Md5(string text) => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(text ?? ""))).ToLowerInvariant();
+}
