@@ -14,17 +14,18 @@ namespace Host
     public static class Program
     {
         const string Help = @"commands:
-  tree [path]             print the objects (active ones; 'tree all' also inactive) with their texts
+  tree [all] [path]       print the objects (active ones; 'all': inactive ones too) with their texts
   click <path>            click the object at path (e.g. Canvas/LoginBtnsObj/BtnGuest)
   type <path> <text>      type text into the input field at path
   choose <path> <index>   choose a dropdown entry by index or by its text
   wait <seconds>          let game time pass
-  quit";
+  quit
+a path with spaces goes in double quotes: click ""Canvas/List/item [0]""";
 
         public static void Main(string[] args)
         {
             Start();
-            Player.Run(2f);
+            Run(2f);
             Console.WriteLine(Help);
             string line;
             while (!Player.QuitRequested && (line = Console.ReadLine()) != null)
@@ -44,14 +45,20 @@ namespace Host
         /// <summary>Runs one typed command, then lets half a second of game time pass. False on quit.</summary>
         public static bool Command(string line)
         {
-            string[] words = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            string[] words = Words(line);
             if (words.Length == 0) return true;
             GameObject target = words.Length > 1 ? Find(words[1]) : null;
             switch (words[0])
             {
                 case "quit": return false;
-                case "tree": Console.Write(Tree(words.Length > 1 && words[1] != "all" ? target : null, line.EndsWith(" all"))); return true;
-                case "wait": Player.Run(float.Parse(words[1])); return true;
+                case "tree":
+                    bool all = words.Length > 1 && words[1] == "all";
+                    string path = all ? (words.Length > 2 ? words[2] : null) : (words.Length > 1 ? words[1] : null);
+                    GameObject from = path != null ? Find(path) : null;
+                    if (path != null && from == null) Console.WriteLine("not found: " + path);
+                    else Console.Write(Tree(from, all));
+                    return true;
+                case "wait": Run(float.Parse(words[1])); return true;
                 case "click": Report(target != null && UIInput.Click(target), line); break;
                 case "type": Report(target != null && UIInput.Type(target, words.Length > 2 ? words[2] : ""), line); break;
                 case "choose":
@@ -60,8 +67,29 @@ namespace Host
                     break;
                 default: Console.WriteLine(Help); return true;
             }
-            Player.Run(0.5f);
+            Run(0.5f);
             return true;
+        }
+
+        /// <summary>Runs frames for some seconds of game time, no faster than real time (the server answers in real time).</summary>
+        public static void Run(float seconds)
+        {
+            const float dt = 1f / 30f;
+            for (float t = 0; t < seconds && !Player.QuitRequested; t += dt)
+            {
+                Player.Frame(dt);
+                System.Threading.Thread.Sleep((int)(dt * 1000));
+            }
+        }
+
+        /// <summary>The command's words: a word in double quotes may hold spaces ("Canvas/List/item [0]").</summary>
+        static string[] Words(string line)
+        {
+            var words = new System.Collections.Generic.List<string>();
+            var m = System.Text.RegularExpressions.Regex.Matches(line, "\"([^\"]*)\"|(\\S+)");
+            foreach (System.Text.RegularExpressions.Match w in m) words.Add(w.Groups[1].Success ? w.Groups[1].Value : w.Groups[2].Value);
+            if (words.Count > 3) words[2] = string.Join(" ", words.Skip(2));
+            return words.Take(3).ToArray();
         }
 
         static void Report(bool ok, string line)
@@ -105,6 +133,8 @@ namespace Host
             if (!t.gameObject.activeSelf) sb.Append(" [off]");
             var text = t.GetComponent<Text>();
             if (text != null && !string.IsNullOrEmpty(text.text)) sb.Append(" \"").Append(text.text).Append('"');
+            var image = t.GetComponent<Image>();
+            if (image != null && image.sprite != null) sb.Append(" sprite=").Append(image.sprite.name);
             var input = t.GetComponent<InputField>();
             if (input != null) sb.Append(" input=\"").Append(input.text).Append('"');
             var dropdown = t.GetComponent<Dropdown>();

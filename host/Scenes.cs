@@ -23,11 +23,14 @@ namespace Host
             Placeholder.PrefabCreated += (path, template) =>
             {
                 if (path == "prefabs/MainCanvas/MainCanvas") BuildMainCanvas(template);
+                else LobbyPrefabs.Build(path, template);
             };
             Player.SceneLoader = name =>
             {
                 if (name == "Login") BuildLogin();
+                if (name == "Lobby") BuildLobby();
             };
+            Slot3D.Register();
         }
 
         /// <summary>The MainCanvas prefab: MainControl with its masks, message layer and camera.</summary>
@@ -73,6 +76,26 @@ namespace Host
             Button(login.LoginBtnsObj, "BtnLogin", "LOGIN", login.OnClick_Login);
             canvas.SetActive(true);
             return login;
+        }
+
+        /// <summary>The Lobby scene: its camera and the canvas holding LobbyController with the places its panels go.</summary>
+        public static LobbyController BuildLobby()
+        {
+            var camera = new GameObject("Main Camera");
+            camera.tag = "MainCamera";
+            camera.AddComponent<Camera>();
+            camera.AddComponent<AutoRectifyScreen>();
+
+            var canvas = new GameObject("Canvas");
+            canvas.tag = "MainCanvas";
+            canvas.SetActive(false);
+            canvas.AddComponent<Canvas>();
+            var lobby = canvas.AddComponent<LobbyController>();
+            lobby.SelectMachineContent = Child(canvas, "SelectMachineContent");
+            lobby.BottomContent = Child(canvas, "BottomContent");
+            lobby.TopBarContent = Child(canvas, "TopBarContent");
+            canvas.SetActive(true);
+            return lobby;
         }
 
         /// <summary>Sets the server on the login data once MainControl has made it, before the login stage loads.</summary>

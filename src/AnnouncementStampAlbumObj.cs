@@ -1,4 +1,5 @@
 using Common.Data;
+using Engine.GameDatas;
 using UnityEngine;
 
 public class AnnouncementStampAlbumObj : BaseAnnouncementObj

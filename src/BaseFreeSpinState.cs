@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using Common.Utility;
 using Engine.Resource;
 
 /// <summary>

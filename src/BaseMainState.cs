@@ -6,7 +6,6 @@ using DG.Tweening;
 using EngineU5.NetManagerV2;
 using Engine.Resource;
 using UnityEngine;
-using Engine.UI;
 using System.Collections.Generic;
 using Engine.Message;
 using Engine;

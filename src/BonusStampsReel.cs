@@ -5,8 +5,7 @@ using System.Linq;
 using DG.Tweening;
 using Engine.TableV3;
 using HeavyDutyInspector;
-using Json = Common.Adapters.LitJsonAdapter.Json;
-using Common.Settings.CSSettingsV3;
+using Common.Settings;
 using Engine.GameDatas;
 using Common.Data;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Common.Settings.CSSettingsV3;
+using Common.Settings;
 using Engine.GameDatas;
 using Common.Data;
 using HeavyDutyInspector;

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using System;
 using Cyrevio.UI;
-using Common.Settings.CSSettingsV3;
+using Common.Settings;
 using Engine.GameDatas;
 using Common.Data;
 using HeavyDutyInspector;

@@ -30,7 +30,7 @@ public static class CSMessage
     /// <param name="status">回應狀態碼</param>
     public static void NetError(string method, int status)
     {
-        NetError(method, status, string.Empty);
+        NetError(method, status, Common.Net.CasinoResponse.GetErrorMessage(method));
     }
 
     /// <summary>

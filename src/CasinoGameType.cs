@@ -13,6 +13,11 @@ public class CasinoGameType
         Dog,
     }
 
+    /// <summary>
+    /// 拉霸機台的類型 (與 Get 的結果比較)
+    /// </summary>
+    public const Type SLOT = Type.Slot;
+
     public const int POKE = 1001;
 
     public static Type Get(int id)

@@ -150,7 +150,7 @@ public class DailyMissionPanel : UIPanel {
 
     public IEnumerator GetNewDaiiyMissionData() {
         var request = new Mission_DailyInfoRequest();
-        yield return NetManagerV2.NetManager<Common.Net.Internal.CasinoConnector, CasinoRequest, CasinoResponse>.SendAsync(request);
+        yield return EngineU5.NetManagerV2.NetManager<Common.Net.Internal.CasinoConnector, CasinoRequest, CasinoResponse>.SendAsync(request);
 
         var response = request.Result;
         if (response.IsValid == true) {
@@ -172,7 +172,7 @@ public class DailyMissionPanel : UIPanel {
 
     public IEnumerator GetDailyReward() {
         var request = new Mission_DailyGetRewardRequest(GameDatasManager.Get<MissionData>().DailyMissions[GameDatasManager.Get<MissionData>().NowDailyMissionId].Id); 
-        yield return NetManagerV2.NetManager<Common.Net.Internal.CasinoConnector, CasinoRequest, CasinoResponse>.SendAsync(request);
+        yield return EngineU5.NetManagerV2.NetManager<Common.Net.Internal.CasinoConnector, CasinoRequest, CasinoResponse>.SendAsync(request);
 
         var response = request.Result;
 

@@ -165,9 +165,9 @@ public class EffectItemFly : MonoBehaviour {
     {
         CoroutineV2.StopCoroutinesBy(this);
     }
-    public static IEnumerator Show(GameObject parent, ResourceItemType type, GameObject[] effObj, Vector2 pos)
+    public static IEnumerator Show(GameObject parent, ResourceItemType type, GameObject[] effObj = null, Vector2 position = default(Vector2))
     {
-        return Show(parent.transform.position, type, effObj, pos);
+        return Show(parent.transform.position, type, effObj, position);
     }
 
     public static IEnumerator Show(Vector3 position, ResourceItemType type, GameObject[] effObj, Vector2 pos)

@@ -664,6 +664,14 @@ public class Json : IEnumerable<KeyValuePair<string, Json>>
         return false;
     }
 
+    /// <summary>
+    /// 以索引移除 (陣列: 移除該項; 物件: 移除索引字串這個 key)
+    /// </summary>
+    public bool Remove(int index)
+    {
+        return Remove(index.ToString(CultureInfo.InvariantCulture));
+    }
+
     public void RemoveAt(int index)
     {
         if (_type == JsonType.Array)

@@ -1,15 +1,35 @@
 using System.Collections;
+using Common.Data;
+using Engine.GameDatas;
 using Engine.Stage;
+using HeavyDutyInspector;
+using UnityEngine;
 
 /// <summary>
 /// 大廳 Stage
+/// 進入時在各自的位置建立上方資訊欄(TopBarPanel)、機台選單(LobbySelectMachinePanel)與下方公告欄(LobbyBottomPanel)
 /// </summary>
 public class LobbyController : BaseStage
 {
+    [Comment("上方Bar內容", CommentType.Info)]
+    public GameObject TopBarContent;
+
+    [Comment("機台選單內容", CommentType.Info)]
+    public GameObject SelectMachineContent;
+
+    [Comment("下方Bar內容", CommentType.Info)]
+    public GameObject BottomContent;
+
     /// <summary>
     /// 是否剛從登入進入大廳
     /// </summary>
     public bool IsFromLogin { get; private set; }
+
+    private TopBarPanel _topBarPanel;
+
+    private LobbySelectMachinePanel _selectMachinePanel;
+
+    private LobbyBottomPanel _bottomPanel;
 
     #region 進入遊戲狀態
 
@@ -22,7 +42,25 @@ public class LobbyController : BaseStage
 
         DebugEx.Log("進入大廳, 從登入: ", IsFromLogin);
 
-        yield break;
+        // 從遊戲回到大廳: 重新取得目前館別的機台資料 (解鎖、JP); 從登入進入時登入流程已經取過
+        if (!IsFromLogin)
+        {
+            yield return CoroutineV2.Single(SlotData.GetData(GameDatasManager.Get<SlotData>().SlotType)).Start();
+        }
+
+        // 上方資訊欄
+        var reqTopBarPanel = new UIRequest_TopBarPanel(TopBarPanel.TopBarType.No_1);
+        reqTopBarPanel.IsRecovery = true;
+        yield return CoroutineV2.Single(UIManager.Instance.CreateThenShow(TopBarContent, reqTopBarPanel, null)).Start();
+        _topBarPanel = (TopBarPanel)reqTopBarPanel.ResultPanel;
+
+        // 機台選單
+        yield return CoroutineV2.Single(CreateSelectMachinePanel()).Start();
+
+        // 下方公告欄 (每次重建: 顯示時依序加入公告物件)
+        var reqBottomPanel = new UIRequest_LobbyBottomPanel();
+        yield return CoroutineV2.Single(UIManager.Instance.CreateThenShow(BottomContent, reqBottomPanel, null)).Start();
+        _bottomPanel = (LobbyBottomPanel)reqBottomPanel.ResultPanel;
     }
 
     /// <summary>
@@ -30,7 +68,81 @@ public class LobbyController : BaseStage
     /// </summary>
     public override IEnumerator HideStage()
     {
-        yield break;
+        CoroutineV2.StopCoroutinesBy(this);
+
+        if (_selectMachinePanel != null)
+        {
+            yield return _selectMachinePanel.Close();
+            _selectMachinePanel = null;
+        }
+
+        if (_bottomPanel != null)
+        {
+            yield return _bottomPanel.Close();
+            _bottomPanel = null;
+        }
+
+        if (_topBarPanel != null)
+        {
+            yield return _topBarPanel.Close();
+            _topBarPanel = null;
+        }
+    }
+
+    /// <summary>
+    /// 建立機台選單
+    /// </summary>
+    private IEnumerator CreateSelectMachinePanel()
+    {
+        var request = new UIRequest_LobbySelectMachinePanel();
+        yield return CoroutineV2.Single(UIManager.Instance.CreateThenShow(SelectMachineContent, request, null)).Start();
+        _selectMachinePanel = (LobbySelectMachinePanel)request.ResultPanel;
+    }
+
+    #endregion
+
+    #region 館別
+
+    /// <summary>
+    /// 訊息 進入百服平台(體驗館)
+    /// </summary>
+    public void OnResultMessage_GoExperience()
+    {
+        CoroutineV2.Single(ChangeSlotType(SlotType.EXPERIENCE)).Start(this);
+    }
+
+    /// <summary>
+    /// 訊息 進入黃金平台(平民館)
+    /// </summary>
+    public void OnResultMessage_GoPlebeian()
+    {
+        CoroutineV2.Single(ChangeSlotType(SlotType.PLEBEIAN)).Start(this);
+    }
+
+    /// <summary>
+    /// 切換館別: 取得該館的機台資料後重建機台選單
+    /// </summary>
+    private IEnumerator ChangeSlotType(SlotType type)
+    {
+        MainControl.Instance.ShowMask(MainControl.MaskType.DelayLoad);
+
+        yield return CoroutineV2.Single(SlotData.GetData(type)).Start();
+
+        if (GameDatasManager.Get<SlotData>().SlotType == type)
+        {
+            //換館從第一台開始
+            GameDatasManager.Get<SlotData>().ClickSlotIndex = 0;
+
+            if (_selectMachinePanel != null)
+            {
+                yield return _selectMachinePanel.Close();
+                _selectMachinePanel = null;
+            }
+
+            yield return CoroutineV2.Single(CreateSelectMachinePanel()).Start();
+        }
+
+        MainControl.Instance.HideMask(MainControl.MaskType.DelayLoad);
     }
 
     #endregion
@@ -45,8 +157,23 @@ public class LobbyController : BaseStage
         int slotId = (int)param[0];
         int level = (param.Length > 1) ? (int)param[1] : 0;
 
-        // 進入機台的場景(SlotController 等)隨各遊戲一起加入
-        DebugEx.LogWarning("尚未能進入機台: ", slotId, " 押注等級: ", level);
+        if (StageManager.IsChanging)
+        {
+            return;
+        }
+
+        switch (CasinoGameType.Get(slotId))
+        {
+            case CasinoGameType.Type.Slot:
+                // 拉霸機台: 經 StageManager 切到機台場景
+                CoroutineV2.Single(SlotController.ChangeScene(slotId, level)).Start();
+                break;
+
+            default:
+                // 魚機、骰寶、百家樂、輪盤等桌檯遊戲隨各遊戲一起加入
+                DebugEx.LogWarning("尚未能進入遊戲: ", slotId, " (", CasinoGameType.Get(slotId), ")");
+                break;
+        }
     }
 
     #endregion

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using Common.Data;
+using Engine.GameDatas;
 using UnityEngine.UI;
 using Common;
 using Engine.Facebook;

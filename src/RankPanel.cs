@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using Common;
 using UnityEngine.UI;
 using Common.Data;
+using Engine.GameDatas;
 using Common.Settings;
 using Cyrevio.UI;
 

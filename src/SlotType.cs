@@ -12,4 +12,9 @@ public enum SlotType
     /// 平民
     /// </summary>
     PLEBEIAN = 1,
+
+    /// <summary>
+    /// 高額
+    /// </summary>
+    HIGH_ROLLER = 2,
 }

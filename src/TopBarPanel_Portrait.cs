@@ -104,7 +104,7 @@ public class TopBarPanel_Portrait : UIPanel
         var _model = (int)param[0];
         switch(_model)
         {
-            case (int)DealData.DealType.AllRed:{
+            case (int)DealData.UpateDealDataType.None:{
                 
                 Iaps[(int)DealData.ShopButtonType.IapPos].SetActive(true);
                 Iaps[(int)DealData.ShopButtonType.DealPos].SetActive(false);

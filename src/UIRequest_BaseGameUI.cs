@@ -1,5 +1,4 @@
 using UnityEngine;
-using Engine.UI;
 
 public class UIRequest_BaseGameUI : UIRequest
 {

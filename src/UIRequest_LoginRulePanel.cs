@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// 會員條款：建立新帳號前要同意 (IsAgree)
@@ -24,6 +25,17 @@ public class UIRequest_LoginRulePanel : UIRequestV2
 /// </summary>
 public class LoginRulePanel : UIPanelV2
 {
+    [HeavyDutyInspector.Comment("同意")]
+    public Button Enter;
+    [HeavyDutyInspector.Comment("不同意")]
+    public Button Cancel;
+
+    protected override void ImplementAwake()
+    {
+        Enter.onClick.AddListener(OnClick_Enter);
+        Cancel.onClick.AddListener(OnClick_Cancel);
+    }
+
     /// <summary>
     /// 同意
     /// </summary>

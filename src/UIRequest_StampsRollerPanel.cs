@@ -1,5 +1,4 @@
 using UnityEngine;
-using Common.Adapters.LitJsonAdapter;
 
 public class UIRequest_StampsRollerPanel : UIRequest
 {

@@ -2,7 +2,6 @@ using System;
 using Common.Data;
 using Common.Resource;
 using Common.Settings;
-using Common.Utility;
 using Engine.GameDatas;
 using UnityEngine;
 using UnityEngine.UI;

@@ -20,6 +20,7 @@ public class Account
     public long Coins { get; set; }
     public int Level { get; set; } = 1;
     public long Exp { get; set; }
+    public int VipPoint { get; set; }
     public DateTime Created { get; set; }
     public DateTime LastLogin { get; set; }
     public int LoginDays { get; set; }

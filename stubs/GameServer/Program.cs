@@ -15,6 +15,29 @@ public static class Program
         ["account.create"] = AccountMethods.Create,
         ["account.login"] = AccountMethods.Login,
         ["account.data"] = AccountMethods.Data,
+        ["res.update"] = GameDataMethods.ResUpdate,
+        ["profile.vip_timer"] = GameDataMethods.VipTimer,
+        ["slot.data"] = GameDataMethods.SlotData,
+        ["mail.list"] = GameDataMethods.MailList,
+        ["wheel_award.data"] = GameDataMethods.WheelAward,
+        ["online_award.data"] = GameDataMethods.OnlineAward,
+        ["hour_award.data"] = GameDataMethods.HourAward,
+        ["hour2_award.data"] = GameDataMethods.Hour2Award,
+        ["marquee.list"] = GameDataMethods.MarqueeList,
+        ["popularize.info"] = GameDataMethods.PopularizeInfo,
+        ["popularize.data_page"] = GameDataMethods.PopularizeDataPage,
+        ["mission.general_info"] = GameDataMethods.MissionGeneralInfo,
+        ["ad.state"] = GameDataMethods.AdState,
+        ["purchase.deal"] = GameDataMethods.PurchaseDeal,
+        ["friend.fb"] = GameDataMethods.FriendFb,
+        ["stamp.book"] = GameDataMethods.StampBook,
+        ["mission.general_remain"] = GameDataMethods.MissionGeneralRemain,
+        ["announcement.lobby"] = GameDataMethods.AnnouncementLobby,
+        ["slot1.spin"] = SlotMethods.Spin(1),
+        ["slot1.fgspin"] = SlotMethods.FreeSpin(1),
+        ["slot.gm"] = SlotMethods.Gm,
+        ["slot.out"] = SlotMethods.Out,
+        ["slot.jp"] = SlotMethods.Jp,
     };
 
     public static void Main(string[] args)
@@ -27,6 +50,7 @@ public static class Program
         }
         AccountMethods.Store = new Accounts(DataFile);
         var web = new PatchServer(FindWebFolder(), HttpPort);
+        Tables.WebRoot = web.Root;
         var rpc = new RpcServer(RpcPort, Methods);
         web.Start();
         rpc.Start();

@@ -2,42 +2,74 @@ using System;
 using System.IO;
 using UnityEngine;
 using UnityEngine.Headless;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Casino.Tests
 {
-    /// <summary>Starts the game the way host/ does, on a fresh stand-in, with or without the server stand-in.</summary>
-    public sealed class Game : IDisposable
+    /// <summary>One start of the game the way host/ does it (run it through Isolated for a fresh process).</summary>
+    public sealed class Game
     {
-        GameServer.PatchServer _patch;
+        public const string SystemMessage = "MainCanvas/SystemMsgLayer/MessagePanel(Clone)";
 
-        public Game(bool serverUp = true)
+        /// <summary>The PlayerPrefs file the tests' starts share, emptied by a test's first start.</summary>
+        public static readonly string Prefs = Path.Combine(Path.GetTempPath(), "casino-tests-prefs.txt");
+
+        public Game(bool keepPrefs = false)
         {
-            Player.PlayerPrefsFile = Path.Combine(Path.GetTempPath(), "casino-tests-prefs.txt");
+            if (!keepPrefs) File.Delete(Prefs);
+            Player.PlayerPrefsFile = Prefs;
             Player.PrintLogs = false;
-            Player.Reset(true);
-            if (serverUp) StartServer();
             Login = Host.Program.Start();
         }
 
         public LoginController Login { get; }
 
-        public void StartServer()
-        {
-            _patch = new GameServer.PatchServer(GameServer.Program.FindWebFolder(), GameServer.Program.HttpPort);
-            _patch.Start();
-        }
-
         public GameObject Find(string path) => Host.Program.Find(path);
 
-        public bool RunUntil(Func<bool> condition, float seconds = 10f) => Player.RunUntil(condition, seconds);
+        public string Text(string path) => Find(path).GetComponent<Text>().text;
 
-        public void Dispose()
+        /// <summary>Waits for the object at path to be there and active, then clicks it.</summary>
+        public void Click(string path)
         {
-            _patch?.Stop();
-            Player.Reset(true);
+            Assert.True(RunUntil(() => Find(path) != null && Find(path).activeInHierarchy), "not there: " + path);
+            Player.Run(0.5f);
+            Assert.True(UIInput.Click(Find(path)), "not clickable: " + path);
+        }
+
+        /// <summary>Runs frames until the condition holds, for at most some seconds of real time (the server answers in real time).</summary>
+        public bool RunUntil(Func<bool> condition, float seconds = 15f)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (watch.Elapsed.TotalSeconds > seconds) return false;
+                Player.Frame(1f / 30f);
+                System.Threading.Thread.Sleep(1);
+            }
+            return true;
+        }
+
+        /// <summary>Guest button, agree to the two panels, then on to the lobby.</summary>
+        public void LoginAsGuest()
+        {
+            Click("Canvas/LoginBtnsObj/BtnGuest");
+            Click("Canvas/MessagePanel(Clone)/Enter");
+            Click("Canvas/LoginRulePanel(Clone)/Enter");
+            AcceptMessagesUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController);
+        }
+
+        /// <summary>Clicks OK on system messages (billing is unsupported here) until the condition holds.</summary>
+        public void AcceptMessagesUntil(Func<bool> condition)
+        {
+            Assert.True(RunUntil(() =>
+            {
+                var ok = Find(SystemMessage + "/Enter");
+                if (ok != null && ok.activeInHierarchy) UIInput.Click(ok);
+                return condition();
+            }, 30f));
         }
     }
 }

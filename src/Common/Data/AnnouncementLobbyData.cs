@@ -5,7 +5,7 @@ namespace Common.Data
 /// </summary>
 public class AnnouncementLobbyData : SingleAnnouncementImageData
 {
-    public AnnouncementLobbyData(Common.Json data) :
+    public AnnouncementLobbyData(Json data) :
         base((string)data["url"],
             (SingleAnnouncementData.AnnouncementType)(int)data["func"][0],
             data["func"][1]) {

@@ -92,6 +92,15 @@ namespace Common.Data {
             None = 2
         }
 
+        /// <summary>
+        /// 上方Bar的商城按鈕位置 (TopBarPanel.Iaps 的索引)
+        /// </summary>
+        public enum ShopButtonType
+        {
+            IapPos = 0,     //儲值
+            DealPos = 1     //促銷
+        }
+
         public static IEnumerator GetDealData(int request)
         {
             Purchase_Deal reqDeal = new Purchase_Deal(request);

@@ -8,14 +8,14 @@ using Engine.Utility;
 namespace Common.Data
 {
 public abstract class SingleAnnouncementData {
-    public SingleAnnouncementData(AnnouncementType type, Common.Json value) {
+    public SingleAnnouncementData(AnnouncementType type, Json value) {
         Type = type;
         Value = value;
     }
 
     public AnnouncementType Type { private set; get; }
 
-    public Common.Json Value { private set; get; }
+    public Json Value { private set; get; }
     
     #region --------------功能實行--------------
     public void OnRun() {
@@ -97,6 +97,7 @@ public abstract class SingleAnnouncementData {
     #region --------------功能標示--------------
     public enum AnnouncementType {
         Empty,              //無功能
+        None = Empty,       //無功能 (LobbyAnnouncementPanel 的名稱)
         PaymentCoin,        //儲值
         PaymentMonthCard,   //月卡儲值
         HappyTime,          //開啟HappyTime

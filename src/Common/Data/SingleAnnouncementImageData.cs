@@ -9,7 +9,7 @@ namespace Common.Data
 {
 public abstract class SingleAnnouncementImageData : SingleAnnouncementData
 {
-    public SingleAnnouncementImageData(string url, AnnouncementType type, Common.Json value) 
+    public SingleAnnouncementImageData(string url, AnnouncementType type, Json value) 
         :base(type, value) {
         Url = Config.AnnouncementPath(GameDatasManager.Get<LoginData>().ServerType) + url;
         Texture = null;

@@ -5,7 +5,7 @@ namespace Common.Data
 /// </summary>
 public class SingleAnnouncementListData : SingleAnnouncementData
 {
-    public SingleAnnouncementListData(Common.Json data) : 
+    public SingleAnnouncementListData(Json data) : 
         base((SingleAnnouncementData.AnnouncementType)(int)data["func"][0], 
             data["func"][1]) {
         Title = (string)data["title"];

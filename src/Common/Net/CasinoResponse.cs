@@ -11,11 +11,35 @@ namespace Common.Net
         /// <summary>Status 沒有連線 (送不出去或等回答時斷線)</summary>
         public const int StatusNoConnection = -1;
 
+        /// <summary>各RPC方法最近一次失敗時伺服器給的訊息</summary>
+        private static readonly System.Collections.Generic.Dictionary<string, string> _errorMessages = new System.Collections.Generic.Dictionary<string, string>();
+
         public CasinoResponse(string method, int status, Json data)
         {
             Method = method;
             Status = status;
             Data = data;
+
+            if (!string.IsNullOrEmpty(method))
+            {
+                if (status != StatusOk && !ReferenceEquals(data, null) && data.IsString)
+                {
+                    _errorMessages[method] = (string)data;
+                }
+                else
+                {
+                    _errorMessages.Remove(method);
+                }
+            }
+        }
+
+        /// <summary>
+        /// 方法最近一次失敗時伺服器給的訊息 (沒有時為空字串)
+        /// </summary>
+        public static string GetErrorMessage(string method)
+        {
+            string message;
+            return method != null && _errorMessages.TryGetValue(method, out message) ? message : string.Empty;
         }
 
         /// <summary>RPC 方法</summary>

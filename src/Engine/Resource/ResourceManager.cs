@@ -63,6 +63,14 @@ namespace Engine.Resource
         }
 
         /// <summary>
+        /// 資源加到玩家身上 (一個或數個)
+        /// </summary>
+        public static void AddResourceItems(params IResourceItem[] items)
+        {
+            AddResourceItems((IEnumerable<IResourceItem>)items);
+        }
+
+        /// <summary>
         /// 資源加到玩家身上
         /// </summary>
         public static void AddResourceItems(IEnumerable<IResourceItem> items)

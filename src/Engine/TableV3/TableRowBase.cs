@@ -33,5 +33,14 @@ namespace Engine.TableV3
                 return Schema != null ? Schema.GetValue(this, column) : TableSchema.GetPropertyValue(this, column);
             }
         }
+
+        /// <summary>
+        /// 以欄位名稱取值, 沒有這個欄位時回傳false
+        /// </summary>
+        public bool TryGetValue(string column, out object value)
+        {
+            value = this[column];
+            return value != null;
+        }
     }
 }

@@ -718,7 +718,7 @@ namespace UnityEngine.UI
             return newPos;
         }
 
-        public void ScrollToItem(float itemIndex, bool animation = false)
+        public void ScrollToItem(float itemIndex = 0f, bool animation = false)
         {
             if (_isDragging) { return; }
 

@@ -23,7 +23,8 @@ namespace UnityEngine
 
             Object result;
             if (type == typeof(TextAsset)) result = LoadText(path);
-            else if (type == typeof(Object)) result = (Object)LoadText(path) ?? Placeholder.Prefab(path);   // untyped: a text file if one exists, else a prefab
+            // untyped: a text file if one exists, else art under images/ (a blank texture), else a prefab
+            else if (type == typeof(Object)) result = (Object)LoadText(path) ?? (path.StartsWith("images/") ? Placeholder.Asset(typeof(Texture2D), System.IO.Path.GetFileName(path)) : Placeholder.Prefab(path));
             else if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 var prefab = Placeholder.Prefab(path);

@@ -1,0 +1,162 @@
+// The start: what the lobby's prefabs would hold beyond their inspector fields (the placeholders fill those with blank
+// objects): the top bar's buttons, the machine list's item and the wiring their inspectors would hold. No game logic.
+using System;
+using UnityEngine;
+using UnityEngine.Headless;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static class LobbyPrefabs
+    {
+        public const string TopBarPanel = "prefabs/UI/TopBar/TopBarPanel";
+        public const string SelectMachinePanel = "Lobby/UI/LobbySelectMachine/LobbySelectMachinePanel";
+        const string SlotSource = "Lobby/UI/LobbySelectMachine/LobbySlotSource";
+
+        /// <summary>Builds the content of a lobby prefab placeholder; false if the path is not one of them.</summary>
+        public static bool Build(string path, GameObject template)
+        {
+            switch (path)
+            {
+                case TopBarPanel: BuildTopBar(template); return true;
+                case SelectMachinePanel: BuildSelectMachinePanel(template); return true;
+                default: return false;
+            }
+        }
+
+        /// <summary>The top bar (TopBarPanel, lobby and games): the shop buttons (Iaps) and the buttons its OnClick_* methods answer.</summary>
+        static void BuildTopBar(GameObject root)
+        {
+            var panel = root.GetComponent<TopBarPanel>();
+            if (panel == null) return;
+            var iap = Button(root, "BtnPayCoin");
+            var deal = Button(root, "BtnDeal");
+            panel.Iaps = new[] { iap, deal };   // indexed by DealData.ShopButtonType
+            Button(root, "BtnProfile");
+            Button(root, "BtnMoney");
+            Button(root, "BtnVip");
+            Button(root, "BtnMail");
+            Button(root, "BtnActivity");
+            Button(root, "BtnRank");
+            Button(panel.EventContent, "BtnEvent");
+            Button(panel.LobbySettingContent, "BtnSettingList");
+            Button(panel.SettingList, "BtnSetting");
+            Button(panel.HomeContent, "BtnLeave");
+            Button(panel.PaytableContent, "BtnPaytable");
+            Wire(root,
+                "BtnPayCoin", "OnClick_PayCoin",
+                "BtnDeal", "OnClick_Deal",
+                "BtnProfile", "OnClick_Profile",
+                "BtnMoney", "OnClick_Money",
+                "BtnVip", "OnClick_Vip",
+                "BtnMail", "OnClick_Mail",
+                "BtnActivity", "OnClick_Activity",
+                "BtnRank", "OnClick_Rank",
+                panel.EventContent.name + "/BtnEvent", "OnClick_Event",
+                panel.LobbySettingContent.name + "/BtnSettingList", "OnClick_SettingPanel",
+                panel.SettingList.name + "/BtnSetting", "OnClick_Setting",
+                panel.HomeContent.name + "/BtnLeave", "OnClick_Leave",
+                panel.PaytableContent.name + "/BtnPaytable", "OnClick_Paytable");
+        }
+
+        /// <summary>
+        /// The machine list (LobbySelectMachinePanel): the list's item (LobbySlotSource with its three machine places:
+        /// one 1x1, two halves of a 2x1) and the list events wired to SetGameBox / LobbyADCarousel.SetBox; lists start empty.
+        /// </summary>
+        static void BuildSelectMachinePanel(GameObject root)
+        {
+            var panel = root.GetComponent<LobbySelectMachinePanel>();
+            if (panel == null) return;
+            var adScroll = panel.ADCarousel.Scroll;
+            Placeholder.Fill(adScroll.scrollPoint);
+            adScroll.itemCount = 0;
+            panel.GameGroup.itemCount = 0;
+            panel.GameGroup.itemPrefab = BuildSlotSource();
+            root.AddComponent<SelectMachineWiring>();
+            Button(root, "BtnExperience");
+            Button(root, "BtnPlebeian");
+            Wire(root, "BtnExperience", "OnClick_Experience", "BtnPlebeian", "OnClick_Plebeian");
+        }
+
+        static GameObject BuildSlotSource()
+        {
+            var template = Placeholder.Prefab(SlotSource);
+            var source = template.GetComponent<LobbySlotSource>();
+            if (source.SlotMachines.Length > 0) return template;
+            var machines = new LobbySlotMachine[3];
+            string[] names = { "SlotMachine", "SlotMachineHalf1", "SlotMachineHalf2" };
+            for (int i = 0; i < machines.Length; i++)
+            {
+                var obj = Child(template, names[i]);
+                machines[i] = obj.AddComponent<LobbySlotMachine>();
+                Placeholder.Fill(machines[i]);
+                var download = Button(machines[i].DownloadContent, "BtnDownload");
+                Button(obj, "BtnRecording");
+                Wire(obj,
+                    machines[i].BtnInGame.name, "OnClick_InGame",
+                    machines[i].DownloadContent.name + "/" + download.name, "OnClick_Download",
+                    "BtnRecording", "OnClick_Recording");
+            }
+            source.SlotMachines = machines;
+            return template;
+        }
+
+        /// <summary>The list events the panel's inspector would wire (runtime listeners are not copied by Instantiate).</summary>
+        public class SelectMachineWiring : MonoBehaviour
+        {
+            void Awake()
+            {
+                var panel = GetComponent<LobbySelectMachinePanel>();
+                panel.GameGroup.OnItemIndexChanged.AddListener(panel.SetGameBox);
+                panel.ADCarousel.Scroll.OnItemIndexChanged.AddListener(panel.ADCarousel.SetBox);
+            }
+        }
+
+        /// <summary>Buttons wired to methods of the object this sits on, as an inspector's OnClick list would be.</summary>
+        public class ButtonWiring : MonoBehaviour
+        {
+            public string[] Paths;
+            public string[] Methods;
+
+            void Awake()
+            {
+                for (int i = 0; i < Paths.Length; i++)
+                {
+                    var target = transform.Find(Paths[i]);
+                    var button = target != null ? target.GetComponent<Button>() : null;
+                    if (button == null) { Debug.LogWarning("ButtonWiring: no button at " + name + "/" + Paths[i]); continue; }
+                    string method = Methods[i];
+                    button.onClick.AddListener(() => gameObject.SendMessage(method));
+                }
+            }
+        }
+
+        static void Wire(GameObject obj, params string[] pathsAndMethods)
+        {
+            var wiring = obj.AddComponent<ButtonWiring>();
+            int n = pathsAndMethods.Length / 2;
+            wiring.Paths = new string[n];
+            wiring.Methods = new string[n];
+            for (int i = 0; i < n; i++)
+            {
+                wiring.Paths[i] = pathsAndMethods[2 * i];
+                wiring.Methods[i] = pathsAndMethods[2 * i + 1];
+            }
+        }
+
+        static GameObject Child(GameObject parent, string name)
+        {
+            var obj = new GameObject(name);
+            obj.transform.SetParent(parent.transform, false);
+            return obj;
+        }
+
+        static GameObject Button(GameObject parent, string name)
+        {
+            var obj = parent.transform.Find(name) != null ? parent.transform.Find(name).gameObject : Child(parent, name);
+            if (obj.GetComponent<Image>() == null) obj.AddComponent<Image>();
+            if (obj.GetComponent<Button>() == null) obj.AddComponent<Button>();
+            return obj;
+        }
+    }
+}

@@ -1,0 +1,363 @@
+// The start: what the Slot3D scene and the slot machine prefabs would hold (the SlotController stage with its contents,
+// machine 1's roller, reel, symbol, bundle source, bottom bars, big win, GM and bet select panels), built here since
+// scenes and prefabs are not written. Buttons get their inspector-wired calls as PersistentCall components.
+using System;
+using System.Reflection;
+using Engine.Extension;
+using UnityEngine;
+using UnityEngine.Headless;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static class Slot3D
+    {
+        /// <summary>Symbol art of each machine's bundle, by symbol id (sprite names).</summary>
+        static readonly string[][] SymbolNames =
+        {
+            null,
+            new[] { "JackPot", "Wild", "Scatter", "M1", "M2", "M3", "M4", "M5", "A", "K", "Q", "J", "10", "9" },
+        };
+
+        const int LineCount = 25;
+
+        static bool registered;
+
+        /// <summary>Hooks the Slot3D scene and the slot prefabs into the stand-in (after Scenes.Register).</summary>
+        public static void Register()
+        {
+            if (registered) return;
+            registered = true;
+            Placeholder.PrefabCreated += OnPrefab;
+            var previous = Player.SceneLoader;
+            Player.SceneLoader = name =>
+            {
+                if (name == "Slot3D") BuildScene();
+                else previous?.Invoke(name);
+            };
+        }
+
+        /// <summary>The Slot3D scene: its camera and the canvas holding SlotController with its contents.</summary>
+        public static SlotController BuildScene()
+        {
+            var camera = new GameObject("Main Camera");
+            camera.tag = "MainCamera";
+            camera.AddComponent<Camera>();
+            camera.AddComponent<AutoRectifyScreen>();
+
+            var canvas = new GameObject("Canvas");
+            canvas.tag = "MainCanvas";
+            canvas.SetActive(false);
+            canvas.AddComponent<Canvas>();
+            var controller = canvas.AddComponent<SlotController>();
+            Placeholder.Fill(controller);
+            controller.SlotFreeSpinRollerContent.SetActive(false);
+            canvas.SetActive(true);
+            return controller;
+        }
+
+        static void OnPrefab(string path, GameObject template)
+        {
+            string name = template.name;
+            if (path.StartsWith("Slot/UI/Main/SlotRoller_") || path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name));
+            else if (path.StartsWith("Slot/UI/Reel/McReelType_")) Fill<ReelBase>(template);
+            else if (path.StartsWith("Slot/UI/Symbol/McSymbolType_")) Symbol(template);
+            else if (path.StartsWith("prefabs/Slot/BundleSource/")) BundleSource(template, Id(name));
+            else if (path.StartsWith("Slot/UI/BottomUI/SlotBottomUI_Main")) BottomMain(template);
+            else if (path.StartsWith("Slot/UI/BottomUI/SlotBottomUI_FreeSpin")) BottomFreeSpin(template);
+            else if (path.StartsWith("Slot/UI/BigWin/SlotBigWinPanel")) BigWin(template);
+            else if (path.StartsWith("Slot/UI/BigWin/BigWinButton")) BigWinButton(template);
+            else if (path == "prefabs/UI/GMPanel") GM(template);
+            else if (path == "prefabs/UI/SlotBetSelect/SlotBetSelectPanel") BetSelect(template);
+            else if (path.StartsWith("prefabs/UI/SlotBetSelect/MachineType/MType")) MachineType(template);
+            else if (path.StartsWith("prefabs/UI/SlotBetSelect/BetType/BetType_")) BetType(template, Id(name));
+        }
+
+        /// <summary>A machine's roller: Roller_N with its UI setting objects and the JP texts.</summary>
+        static void Roller(GameObject root, int id)
+        {
+            Panel(root);
+            var type = Placeholder.FindBehaviourType("Roller_" + id);
+            if (type == null) return;
+            var roller = (BaseRoller)root.AddComponent(type);
+            Placeholder.Fill(roller);
+            roller.UISettingParam.LineMoneyObj.SetActive(false);
+            roller.UISettingParam.RollerMask.SetActive(false);
+            for (int i = 1; i <= 5; i++) Child(roller.AllJPText, "Jp" + i).AddComponent<Text>();
+        }
+
+        /// <summary>McSymbolType_N: SymbolType1 with its layers; the middle layer shows the symbol's sprite.</summary>
+        static void Symbol(GameObject root)
+        {
+            var symbol = Fill<SymbolType1>(root);
+            symbol.Mg.AddComponent<Image>();
+        }
+
+        /// <summary>
+        /// SlotBundleSource_N: SourceSlotEffect (effects by SlotController.AniType number), SourceMainSymbol (SlotSymbolSource:
+        /// a sprite and an effect object per symbol id), SourceMainLine (a line object per line id).
+        /// </summary>
+        static void BundleSource(GameObject root, int id)
+        {
+            var names = id > 0 && id < SymbolNames.Length ? SymbolNames[id] : null;
+            if (names == null) return;
+
+            var effects = Child(root, "SourceSlotEffect");
+            foreach (SlotController.AniType type in Enum.GetValues(typeof(SlotController.AniType)))
+            {
+                var effect = Child(effects, ((int)type).ToString());
+                if (type == SlotController.AniType.ReSpinLoopAni)
+                {
+                    for (int reel = 1; reel <= 5; reel++) Child(effect, "Column" + reel);
+                    continue;
+                }
+                var ani = Child(effect, "0");
+                if (type == SlotController.AniType.BgEffect) Child(Child(ani, "Bg"), "back01").AddComponent<RawImage>();
+            }
+
+            var symbols = Child(root, "SourceMainSymbol");
+            var source = symbols.AddComponent<SlotSymbolSource>();
+            source.Symbols = new Sprite[names.Length];
+            source.SymbolEffects = new GameObject[names.Length];
+            for (int i = 0; i < names.Length; i++)
+            {
+                source.Symbols[i] = (Sprite)Placeholder.Asset(typeof(Sprite), (i + 1) + " " + names[i]);
+                var effect = Child(symbols, "SymbolEffect" + (i + 1));
+                Child(effect, "1");
+                Child(effect, "2");
+                source.SymbolEffects[i] = effect;
+            }
+
+            var lines = Child(root, "SourceMainLine");
+            for (int line = 1; line <= LineCount; line++) Child(lines, line.ToString()).SetActive(false);
+        }
+
+        /// <summary>SlotBottomUI_Main_N: its buttons wired, the auto panel's counts and buttons, the re-spin info in its own group.</summary>
+        static void BottomMain(GameObject root)
+        {
+            var ui = root.GetComponent<SlotBottomUI_Main>();
+            if (ui == null) return;
+            Panel(root);
+            var reSpinInfo = Child(root, "ReSpinInfo");
+            ui.UIReSpin.transform.SetParent(reSpinInfo.transform, false);
+            ui.UIReSpinMaxRound.text = "0";
+
+            Simple(ui.UISpinButton, ui, "OnClickSpin");
+            Simple(ui.UIAutoButtons, ui, "OnClickAutoButtons");
+            Click(ui.UIAutoButtonsRed, ui, "OnClickAutoButtons");
+            Click(ui.UIStopButton, ui, "OnClickStop");
+            Click(ui.UIGMButton, ui, "OnClickGM");
+            Click(ui.AutoPanelMask, ui, "OnClickAutoButtonsBack");
+            Call(ui.BtnUpBet.gameObject, ui, "OnClickUpBet");
+            Call(ui.BtnDownBet.gameObject, ui, "OnClickDownBet");
+            Call(ui.TipBtnUpBet.gameObject, ui, "OnClickUpBet");
+            Call(ui.TipBtnDownBet.gameObject, ui, "OnClickDownBet");
+
+            var num = Child(ui.UIAutoPanel, "Num");
+            for (int i = 1; i <= 5; i++)
+            {
+                Child(num, "Num" + i).AddComponent<Text>();
+                Click(Child(ui.UIAutoPanel, "BtnAuto" + i), ui, "OnClickAutoSpin", i);
+            }
+            Click(Child(ui.UIAutoPanel, "BtnTurbo"), ui, "OnClickTurboSpin");
+        }
+
+        static void BottomFreeSpin(GameObject root)
+        {
+            var ui = root.GetComponent<SlotBottomUI_FreeSpin>();
+            if (ui == null) return;
+            Panel(root);
+            ui.UIReSpinMaxRound.text = "0";
+        }
+
+        /// <summary>SlotBigWinPanel_N: its canvases, a window and a coin effect per big win level, the buttons' place.</summary>
+        static void BigWin(GameObject root)
+        {
+            var ui = root.GetComponent<SlotBigWinPanel>();
+            if (ui == null) return;
+            Panel(root);
+            SetField(ui, "_canvas", new[] { root.GetComponent<Canvas>() });
+            SetField(ui, "_graphicRaycaster", new[] { root.GetComponent<GraphicRaycaster>() });
+            ui.SlotBigWin = new GameObject[5];
+            ui.CoinAniContent = new GameObject[5];
+            for (int i = 0; i < 5; i++)
+            {
+                (ui.SlotBigWin[i] = Child(root, "BigWin" + (i + 1))).SetActive(false);
+                (ui.CoinAniContent[i] = Child(root, "Coin" + (i + 1))).SetActive(false);
+            }
+        }
+
+        /// <summary>BigWinButton: skip / ok / share buttons named as SlotBigWinPanel's click event reads them.</summary>
+        static void BigWinButton(GameObject root)
+        {
+            var ui = root.AddComponent<UISlotBigWinBtn>();
+            ui.skipBtn = Simple(Child(root, "Button_skip"), ui, "clickSkipBtn");
+            ui.okBtn = Simple(Child(root, "Button_ok"), ui, "clickOkBtn");
+            ui.shareBtn = Simple(Child(root, "Button_share"), ui, "clickShareBtn");
+            Placeholder.Fill(ui);
+        }
+
+        static void GM(GameObject root)
+        {
+            var ui = root.GetComponent<GMPanel>();
+            if (ui == null) return;
+            Panel(root);
+            Click(Child(root, "BtnSpin"), ui, "OnClick_SendSpin");
+            Click(Child(root, "BtnAuto"), ui, "OnClick_SendAuto");
+            Click(Child(root, "BtnTurbo"), ui, "OnClick_SendTurbo");
+            Click(Child(root, "BtnCancel"), ui, "OnClick_Cancel");
+        }
+
+        static void BetSelect(GameObject root)
+        {
+            var ui = root.GetComponent<SlotBetSelectPanel>();
+            if (ui == null) return;
+            Panel(root);
+            Click(Child(root, "BtnCancel"), ui, "OnClick_Cancel");
+            Click(Child(root, "BtnPre"), ui, "OnClick_PreSlot");
+            Click(Child(root, "BtnNext"), ui, "OnClick_NextSlot");
+        }
+
+        /// <summary>MTypeN: the machine picture of the bet select panel (MachineType_N).</summary>
+        static void MachineType(GameObject root)
+        {
+            var digits = root.name.Substring("MType".Length).Split('_')[0];
+            var type = Placeholder.FindBehaviourType("MachineType_" + digits);
+            if (type == null) return;
+            var c = root.AddComponent(type);
+            Placeholder.Fill(c);
+            var m1 = c as MachineType_1;
+            if (m1 == null) return;
+            // one JP, or three JPs (the first one's text, then the other two with their pictures)
+            m1.JPObj = new[] { Child(root, "JP1"), Child(root, "JP3") };
+            m1.JpTx = new Text[3];
+            for (int i = 0; i < 3; i++) m1.JpTx[i] = Child(m1.JPObj[i == 0 ? 0 : 1], "JpTx" + (i + 1)).AddComponent<Text>();
+            m1.JpSource = new[] { Child(m1.JPObj[1], "JpSource1").AddComponent<Image>(), Child(m1.JPObj[1], "JpSource2").AddComponent<Image>() };
+            m1.JpImg = new Sprite[5];
+            for (int i = 0; i < 5; i++) m1.JpImg[i] = (Sprite)Placeholder.Asset(typeof(Sprite), "JP" + (i + 1));
+        }
+
+        /// <summary>BetType_N: four bet buttons (each with Groups/Text) and their locks.</summary>
+        static void BetType(GameObject root, int id)
+        {
+            var type = Placeholder.FindBehaviourType("SlotBetBtnType_" + id);
+            if (type == null) return;
+            var ui = (SlotBetBtnTypeBase)root.AddComponent(type);
+            Placeholder.Fill(ui);
+            ui.BetBtn = new SimpleButton[4];
+            ui.Lock = new GameObject[4];
+            for (int i = 0; i < 4; i++)
+            {
+                ui.BetBtn[i] = Simple(Child(root, "BtnBet" + (i + 1)), ui, "OnClick_SlotBetSelect", i + 1);
+                (ui.Lock[i] = Child(root, "Lock" + (i + 1))).SetActive(false);
+            }
+        }
+
+        #region helpers
+
+        static int Id(string name)
+        {
+            int i = name.LastIndexOf('_');
+            return i >= 0 && int.TryParse(name.Substring(i + 1), out int id) ? id : 0;
+        }
+
+        /// <summary>A UIPanel prefab holds a Canvas and a GraphicRaycaster.</summary>
+        static void Panel(GameObject root)
+        {
+            if (root.GetComponent<Canvas>() == null) root.AddComponent<Canvas>();
+            if (root.GetComponent<GraphicRaycaster>() == null) root.AddComponent<GraphicRaycaster>();
+        }
+
+        static T Fill<T>(GameObject root) where T : Component
+        {
+            var c = root.GetComponent<T>() ?? root.AddComponent<T>();
+            Placeholder.Fill(c);
+            return c;
+        }
+
+        static GameObject Child(GameObject parent, string name)
+        {
+            var obj = new GameObject(name);
+            obj.transform.SetParent(parent.transform, false);
+            return obj;
+        }
+
+        /// <summary>A Button on obj calling target.method(arg) when clicked.</summary>
+        static Button Click(GameObject obj, MonoBehaviour target, string method, int? arg = null)
+        {
+            if (obj.GetComponent<Image>() == null) obj.AddComponent<Image>();
+            var button = obj.GetComponent<Button>() ?? obj.AddComponent<Button>();
+            Call(obj, target, method, arg);
+            return button;
+        }
+
+        /// <summary>A SimpleButton (it needs its Groups child) on obj calling target.method(arg).</summary>
+        static SimpleButton Simple(GameObject obj, MonoBehaviour target, string method, int? arg = null)
+        {
+            var groups = obj.transform.Find("Groups") != null ? obj.transform.Find("Groups").gameObject : Child(obj, "Groups");
+            if (groups.transform.Find("Text") == null) Child(groups, "Text").AddComponent<Text>();
+            if (obj.GetComponent<Image>() == null) obj.AddComponent<Image>();
+            var button = obj.GetComponent<SimpleButton>();
+            if (button == null)
+            {
+                button = obj.AddComponent<SimpleButton>();
+                Placeholder.Fill(button);
+            }
+            Call(obj, target, method, arg);
+            return button;
+        }
+
+        static void Call(GameObject obj, MonoBehaviour target, string method, int? arg = null)
+        {
+            var call = obj.AddComponent<PersistentCall>();
+            call.Target = target;
+            call.Method = method;
+            call.HasArg = arg.HasValue;
+            call.Arg = arg ?? 0;
+        }
+
+        static void SetField(object target, string name, object value)
+        {
+            for (var t = target.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+                if (f != null) { f.SetValue(target, value); return; }
+            }
+        }
+
+        #endregion
+    }
+
+    /// <summary>
+    /// A call wired in a prefab's inspector (Button.onClick → target's method with an optional int argument); Instantiate
+    /// keeps Target pointing into the copy, and the copy adds the listener when it wakes.
+    /// </summary>
+    public class PersistentCall : MonoBehaviour
+    {
+        public MonoBehaviour Target;
+        public string Method;
+        public bool HasArg;
+        public int Arg;
+
+        void Awake()
+        {
+            var button = GetComponent<Button>();
+            if (button != null) button.onClick.AddListener(Invoke);
+        }
+
+        void Invoke()
+        {
+            if (Target == null) return;
+            var method = Target.GetType().GetMethod(Method, HasArg ? new[] { typeof(int) } : Type.EmptyTypes);
+            if (method == null) { Debug.LogWarning("PersistentCall: no " + Target.GetType().Name + "." + Method); return; }
+            try
+            {
+                method.Invoke(Target, HasArg ? new object[] { Arg } : null);
+            }
+            catch (TargetInvocationException e)
+            {
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            }
+        }
+    }
+}

@@ -1,0 +1,281 @@
+// Part of the game-server stand-in: the slot machine methods (slotN.spin, slotN.fgspin, slot.gm, slot.out, slot.jp).
+// A spin takes the bet, draws its stops from the machine's wheel strips (#slot_NNN#wheel), pays the line wins of its
+// line and pay tables (#slot_NNN#line over #line#line3x5, #slot_NNN#pay_main / pay_free) and gives free spins on the
+// scatter count of its fixed table (#slot_NNN#fixed 1001: scatters, 1002: spins, 1003: times they can come again),
+// all read from the shipped table files (Tables). Answers have the shape MainState_N / BaseMainState read:
+//   {slot: [symbol ids, row by row], pay: [[1, 0, -bet]], get: [[1, 0, win]],
+//    line: [[[positions], line id, win] ...], scatter: [[[positions], win]], free: [[positions], spins], coins}
+using System.Text.Json.Nodes;
+
+namespace GameServer;
+
+public static class SlotMethods
+{
+    public const int StatusNotEnoughCoins = 30;
+    public const int StatusBadBet = 31;
+    public const int StatusNoFreeSpin = 32;
+    public const int StatusBadGm = 33;
+
+    // ResourceItemType.Money
+    private const int Money = 1;
+
+    /// <summary>Per account: the machine it last played and its free spins.</summary>
+    private class PlayState
+    {
+        public int SlotId = 1;
+        public int FreeSpins;
+        public int FreeTimes;
+        public long FreeBet;
+    }
+
+    private static readonly Dictionary<string, PlayState> States = new();
+    private static readonly Random Random = new();
+
+    private static PlayState State(Account a)
+    {
+        lock (States)
+        {
+            if (!States.TryGetValue(a.Name, out var s)) States[a.Name] = s = new PlayState();
+            return s;
+        }
+    }
+
+    /// <summary>slotN.spin {pay} → a main game spin of machine N.</summary>
+    public static RpcHandler Spin(int slotId) => (session, data) => MainSpin(session, slotId, (long)(double?)data?["pay"], null);
+
+    /// <summary>slotN.fgspin → one of the free spins the last main spin gave.</summary>
+    public static RpcHandler FreeSpin(int slotId) => (session, data) =>
+    {
+        var a = session.Need();
+        var state = State(a);
+        var machine = new Machine(slotId);
+        lock (state)
+        {
+            if (state.SlotId != slotId || state.FreeSpins <= 0) throw new RpcError(StatusNoFreeSpin, "no free spins");
+            state.FreeSpins--;
+            var grid = machine.Draw(1000, null);
+            var answer = machine.Result(grid, state.FreeBet, true);
+            int scatters = (int)answer["_scatters"];
+            answer.Remove("_scatters");
+            if (scatters >= machine.Fixed(1001) && state.FreeTimes < machine.Fixed(1003))
+            {
+                state.FreeTimes++;
+                state.FreeSpins += machine.Fixed(1002);
+                answer["free"] = new JsonArray(Positions(grid, machine.Scatter), machine.Fixed(1002));
+            }
+            return Pay(a, answer, 0);
+        }
+    };
+
+    /// <summary>slot.gm {pay, slot: "id,id,...", type} → a main game spin of the machine last played with the symbols asked
+    /// for (row by row from the top left; fewer than the board holds: the rest come from the strips).</summary>
+    public static JsonNode Gm(Session session, JsonNode data)
+    {
+        var a = session.Need();
+        var text = (string)data?["slot"] ?? "";
+        var forced = new List<int>();
+        foreach (var part in text.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+        {
+            if (!int.TryParse(part, out int id)) throw new RpcError(StatusBadGm, "not a symbol id: " + part);
+            forced.Add(id);
+        }
+        if (forced.Count == 0) throw new RpcError(StatusBadGm, "no symbols");
+        return MainSpin(session, State(a).SlotId, (long)(double?)data?["pay"], forced);
+    }
+
+    /// <summary>slot.out → {}: leaves the machine (free spins not played are lost).</summary>
+    public static JsonNode Out(Session session, JsonNode data)
+    {
+        var state = State(session.Need());
+        lock (state) state.FreeSpins = 0;
+        return new JsonObject();
+    }
+
+    /// <summary>slot.jp → {"machine id": {"jp type": amount}} (SlotData.SetJPData): #slot_NNN#fixed 2001~2005 for each machine of #slotset.</summary>
+    public static JsonNode Jp(Session session, JsonNode data)
+    {
+        session.Need();
+        var all = new JsonObject();
+        foreach (var row in Tables.Rows("#slotset"))
+        {
+            var machine = new Machine((int)Tables.Long(row, 0));
+            var jps = new JsonObject();
+            for (int type = 1; type <= 5; type++)
+            {
+                long value = machine.Fixed(2000 + type);
+                if (value > 0) jps[type.ToString()] = value;
+            }
+            if (jps.Count > 0) all[machine.Id.ToString()] = jps;
+        }
+        return all;
+    }
+
+    private static JsonNode MainSpin(Session session, int slotId, long bet, List<int> forced)
+    {
+        var a = session.Need();
+        var machine = new Machine(slotId);
+        if (!machine.IsBet(bet)) throw new RpcError(StatusBadBet, "not a bet of machine " + slotId + ": " + bet);
+        if (bet > a.Coins) throw new RpcError(StatusNotEnoughCoins, "not enough coins");
+        var state = State(a);
+        lock (state)
+        {
+            if (state.SlotId == slotId && state.FreeSpins > 0) throw new RpcError(StatusBadBet, "free spins to play first");
+            state.SlotId = slotId;
+            var grid = machine.Draw(0, forced);
+            var answer = machine.Result(grid, bet, false);
+            int scatters = (int)answer["_scatters"];
+            answer.Remove("_scatters");
+            if (scatters >= machine.Fixed(1001) && machine.Fixed(1002) > 0)
+            {
+                state.FreeSpins = machine.Fixed(1002);
+                state.FreeTimes = 0;
+                state.FreeBet = bet;
+                answer["free"] = new JsonArray(Positions(grid, machine.Scatter), state.FreeSpins);
+            }
+            answer["pay"] = new JsonArray(new JsonArray(Money, 0, -bet));
+            return Pay(a, answer, bet);
+        }
+    }
+
+    /// <summary>Takes the bet, adds the win to the account and notes the coins in the answer.</summary>
+    private static JsonObject Pay(Account a, JsonObject answer, long bet)
+    {
+        long win = 0;
+        if (answer["get"] is JsonArray get && get.Count > 0) win = (long)get[0][2];
+        long coins = AccountMethods.Store.Update(a, x => x.Coins += win - bet);
+        answer["coins"] = coins;
+        RpcServer.Log($"{a.Name} slot {answer["slot"]?.ToJsonString()} bet {bet} win {win} coins {coins}");
+        return answer;
+    }
+
+    private static JsonArray Positions(int[] grid, int symbol)
+    {
+        var list = new JsonArray();
+        for (int i = 0; i < grid.Length; i++) if (grid[i] == symbol) list.Add(i);
+        return list;
+    }
+
+    /// <summary>A machine's tables: wheel strips, lines, pays, fixed values, bets.</summary>
+    private class Machine
+    {
+        public const int Rows = 3, Reels = 5;
+        public readonly int Id;
+        public readonly int Wild, Scatter, JackPot;
+        private readonly string _prefix;
+
+        public Machine(int id)
+        {
+            Id = id;
+            _prefix = "#slot_" + id.ToString("D3") + "#";
+            foreach (var row in Tables.Rows(_prefix + "symbol"))
+            {
+                string name = row.Count > 3 ? (string)row[3] : null;
+                if (name == "Wild") Wild = (int)Tables.Long(row, 0);
+                else if (name == "Scatter") Scatter = (int)Tables.Long(row, 0);
+                else if (name == "JackPot") JackPot = (int)Tables.Long(row, 0);
+            }
+        }
+
+        /// <summary>#slot_NNN#fixed b_value of a row (0 when missing).</summary>
+        public int Fixed(int id) => (int)Number(Find(_prefix + "fixed", id), 1);
+
+        /// <summary>Bets of the machine: b_value of fixed 1 × bet_rate of each #level#level_bet row (any positive bet when that table is not shipped).</summary>
+        public bool IsBet(long bet)
+        {
+            if (bet <= 0) return false;
+            var levels = Tables.Rows("#level#level_bet");
+            if (levels.Count == 0) return true;
+            double unit = Number(Find(_prefix + "fixed", 1), 1);
+            foreach (var row in levels)
+                if ((long)Math.Round(unit * Number(row, 1)) == bet) return true;
+            return false;
+        }
+
+        /// <summary>The board, row by row: a random stop on each wheel strip (id reel + offset), the forced symbols first.</summary>
+        public int[] Draw(int offset, List<int> forced)
+        {
+            var grid = new int[Rows * Reels];
+            for (int reel = 0; reel < Reels; reel++)
+            {
+                var strip = Find(_prefix + "wheel", offset + reel + 1)?[1] as JsonArray ?? throw new RpcError(RpcServer.StatusServerError, "machine " + Id + " has no wheel " + (offset + reel + 1));
+                int stop;
+                lock (Random) stop = Random.Next(strip.Count);
+                for (int row = 0; row < Rows; row++) grid[row * Reels + reel] = (int)strip[(stop + row) % strip.Count];
+            }
+            for (int i = 0; forced != null && i < forced.Count && i < grid.Length; i++) grid[i] = forced[i];
+            return grid;
+        }
+
+        /// <summary>The wins of a board: line wins by the line and pay tables, the scatter pay; "_scatters" holds the scatter count.</summary>
+        public JsonObject Result(int[] grid, long bet, bool free)
+        {
+            var pays = Tables.Rows(_prefix + (free ? "pay_free" : "pay_main"));
+            var lineIds = Tables.Rows(_prefix + "line");
+            double lineBet = lineIds.Count > 0 ? (double)bet / lineIds.Count : 0;
+            var lines = new JsonArray();
+            double total = 0;
+            foreach (var lineRow in lineIds)
+            {
+                int lineId = (int)Tables.Long(lineRow, 1);
+                var shape = Find("#line#line3x5", lineId)?[1] as JsonArray;
+                if (shape == null) continue;
+                var cells = new int[Reels];
+                for (int reel = 0; reel < Reels; reel++) cells[reel] = (int)shape[reel] * Reels + reel;
+                var (count, symbol) = LineWin(grid, cells, pays);
+                if (count == 0) continue;
+                double win = Math.Round(lineBet * Pay(pays, symbol, count));
+                if (win <= 0) continue;
+                var at = new JsonArray();
+                for (int reel = 0; reel < count; reel++) at.Add(cells[reel]);
+                lines.Add(new JsonArray(at, lineId, win));
+                total += win;
+            }
+
+            var answer = new JsonObject { ["slot"] = new JsonArray(grid.Select(x => (JsonNode)x).ToArray()) };
+            if (lines.Count > 0) answer["line"] = lines;
+
+            int scatters = grid.Count(x => x == Scatter);
+            double scatterWin = Math.Round(bet * Pay(pays, Scatter, scatters));
+            if (Scatter != 0 && scatterWin > 0)
+            {
+                answer["scatter"] = new JsonArray(new JsonArray(Positions(grid, Scatter), scatterWin));
+                total += scatterWin;
+            }
+            answer["get"] = total > 0 ? new JsonArray(new JsonArray(Money, 0, (long)total)) : new JsonArray();
+            answer["_scatters"] = scatters;
+            return answer;
+        }
+
+        /// <summary>From the leftmost reel: the symbol and how many reels in a row show it (wilds stand in), or the wilds alone when they pay more.</summary>
+        private (int count, int symbol) LineWin(int[] grid, int[] cells, List<JsonArray> pays)
+        {
+            int wilds = 0;
+            while (wilds < cells.Length && grid[cells[wilds]] == Wild) wilds++;
+            int symbol = wilds < cells.Length ? grid[cells[wilds]] : Wild;
+            if (symbol == Scatter || symbol == JackPot) return wilds > 0 ? (wilds, Wild) : (0, 0);
+            int count = wilds;
+            while (count < cells.Length && (grid[cells[count]] == symbol || grid[cells[count]] == Wild)) count++;
+            if (wilds > 0 && Pay(pays, Wild, wilds) > Pay(pays, symbol, count)) return (wilds, Wild);
+            return (count, symbol);
+        }
+
+        /// <summary>x1..x6 of a symbol's pay row for a count (0 when none).</summary>
+        private static double Pay(List<JsonArray> pays, int symbol, int count)
+        {
+            if (count < 1 || count > 6) return 0;
+            foreach (var row in pays)
+                if (Tables.Long(row, 0) == symbol) return Number(row, count);
+            return 0;
+        }
+
+        private static JsonArray Find(string table, int id)
+        {
+            foreach (var row in Tables.Rows(table))
+                if (Tables.Long(row, 0) == id) return row;
+            return null;
+        }
+
+        private static double Number(JsonArray row, int i) =>
+            row != null && i < row.Count && row[i] is JsonValue v ? (v.TryGetValue(out double d) ? d : v.TryGetValue(out long l) ? l : 0) : 0;
+    }
+}

@@ -1,0 +1,79 @@
+using System.Linq;
+using Common.Settings;
+using UnityEngine;
+using Xunit;
+
+namespace Casino.Tests
+{
+    public class LobbyTests
+    {
+        [Fact]
+        public void GuestLoginReachesTheLobbyWithTheServersCoinsAndTheShippedMachines()
+        {
+            using (var server = new Server())
+            {
+                var shown = (string[])Isolated.Run(GetType(), nameof(GuestToLobby));
+
+                var account = server.Accounts.Find(shown[0]);
+                Assert.Equal(account.Coins.ToString("N0"), shown[1]);
+                Assert.Equal("Lv." + account.Level, shown[2]);
+                Assert.Equal(shown[3], shown[4]);
+            }
+        }
+
+        /// <summary>The account, the top bar's coins and level, the machines listed and the machines shipped.</summary>
+        public static string[] GuestToLobby()
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            TopBarPanel topBar = null;
+            Assert.True(game.RunUntil(() => (topBar = Object.FindObjectOfType<TopBarPanel>()) != null && topBar.UIMoney.text != ""
+                && Object.FindObjectsOfType<LobbySlotMachine>().Length > 0));
+            return new[] { PlayerPrefs.GetString(PlayerPrefsName.Account), topBar.UIMoney.text, topBar.UILevel.text,
+                Object.FindObjectsOfType<LobbySlotMachine>().Length.ToString(), CSSettingsV3.Slotset.Rows.Count().ToString() };
+        }
+
+        [Fact]
+        public void PlayNowAfterARestartLogsInToTheSameAccount()
+        {
+            using (var server = new Server())
+            {
+                var first = ((string[])Isolated.Run(GetType(), nameof(GuestToLobby)))[0];
+                var again = (string)Isolated.Run(GetType(), nameof(PlayNow));
+
+                Assert.Equal(first, again);
+                Assert.Equal(1, server.Accounts.Count);
+            }
+        }
+
+        public static string PlayNow()
+        {
+            var game = new Game(keepPrefs: true);
+            game.Click("Canvas/LoginBtnsObj/BtnPlayNow");
+            game.AcceptMessagesUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController);
+            return PlayerPrefs.GetString(PlayerPrefsName.Account);
+        }
+
+        [Fact]
+        public void ALoginTheServerRefusesShowsItsMessageAndStaysOnTheLoginScreen()
+        {
+            using (new Server()) Isolated.Run(GetType(), nameof(RefusedLogin));
+        }
+
+        public static void RefusedLogin()
+        {
+            System.IO.File.WriteAllText(Game.Prefs, "");
+            UnityEngine.Headless.Player.PlayerPrefsFile = Game.Prefs;
+            PlayerPrefs.SetString(PlayerPrefsName.Account, "nobody");
+            PlayerPrefs.SetString(PlayerPrefsName.Password, "secret");
+            var game = new Game(keepPrefs: true);
+            game.Click("Canvas/LoginBtnsObj/BtnPlayNow");
+
+            Assert.True(game.RunUntil(() => game.Find(Game.SystemMessage) != null));
+            Assert.Contains("unknown account", game.Text(Game.SystemMessage + "/Content"));
+            game.Click(Game.SystemMessage + "/Enter");
+            Assert.True(game.RunUntil(() => game.Find(Game.SystemMessage) == null));
+            Assert.IsType<LoginController>(Engine.Stage.StageManager.GetCurrentStage());
+        }
+    }
+}
