@@ -117,6 +117,14 @@ a path with spaces goes in double quotes: click ""Canvas/List/item [0]""";
             return null;
         }
 
+        /// <summary>The path of names from the root object, as Find takes it.</summary>
+        public static string Path(GameObject obj)
+        {
+            string path = obj.name;
+            for (Transform t = obj.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+            return path;
+        }
+
         /// <summary>The object tree with active states and what the UI shows.</summary>
         public static string Tree(GameObject from = null, bool all = false)
         {

@@ -53,16 +53,8 @@ namespace Host
         /// <summary>The Login scene: its camera and the canvas holding LoginController with its buttons.</summary>
         public static LoginController BuildLogin()
         {
-            var camera = new GameObject("Main Camera");
-            camera.tag = "MainCamera";
-            camera.AddComponent<Camera>();
-            camera.AddComponent<AutoRectifyScreen>();
-
-            var canvas = new GameObject("Canvas");
-            canvas.tag = "MainCanvas";
-            canvas.SetActive(false);
-            canvas.AddComponent<Canvas>();
-            var login = canvas.AddComponent<LoginController>();
+            var login = Stage<LoginController>();
+            var canvas = login.gameObject;
             login.UIVersion = Child(canvas, "UIVersion").AddComponent<Text>();
             login.Dropdown_Language = Child(canvas, "Dropdown_Language").AddComponent<Dropdown>();
             login.Dropdown_Language.onValueChanged.AddListener(login.OnClick_SwatchLanguage);
@@ -81,16 +73,8 @@ namespace Host
         /// <summary>The Lobby scene: its camera and the canvas holding LobbyController with the places its panels go.</summary>
         public static LobbyController BuildLobby()
         {
-            var camera = new GameObject("Main Camera");
-            camera.tag = "MainCamera";
-            camera.AddComponent<Camera>();
-            camera.AddComponent<AutoRectifyScreen>();
-
-            var canvas = new GameObject("Canvas");
-            canvas.tag = "MainCanvas";
-            canvas.SetActive(false);
-            canvas.AddComponent<Canvas>();
-            var lobby = canvas.AddComponent<LobbyController>();
+            var lobby = Stage<LobbyController>();
+            var canvas = lobby.gameObject;
             lobby.SelectMachineContent = Child(canvas, "SelectMachineContent");
             lobby.BottomContent = Child(canvas, "BottomContent");
             lobby.TopBarContent = Child(canvas, "TopBarContent");
@@ -105,6 +89,21 @@ namespace Host
             {
                 Engine.GameDatas.GameDatasManager.Get<Common.Data.LoginData>().ServerType = ServerType;
             }
+        }
+
+        /// <summary>What every stage's scene holds: the camera, and the inactive canvas with the stage on it.</summary>
+        public static T Stage<T>() where T : Component
+        {
+            var camera = new GameObject("Main Camera");
+            camera.tag = "MainCamera";
+            camera.AddComponent<Camera>();
+            camera.AddComponent<AutoRectifyScreen>();
+
+            var canvas = new GameObject("Canvas");
+            canvas.tag = "MainCanvas";
+            canvas.SetActive(false);
+            canvas.AddComponent<Canvas>();
+            return canvas.AddComponent<T>();
         }
 
         static GameObject Child(GameObject parent, string name)

@@ -40,16 +40,8 @@ namespace Host
         /// <summary>The Slot3D scene: its camera and the canvas holding SlotController with its contents.</summary>
         public static SlotController BuildScene()
         {
-            var camera = new GameObject("Main Camera");
-            camera.tag = "MainCamera";
-            camera.AddComponent<Camera>();
-            camera.AddComponent<AutoRectifyScreen>();
-
-            var canvas = new GameObject("Canvas");
-            canvas.tag = "MainCanvas";
-            canvas.SetActive(false);
-            canvas.AddComponent<Canvas>();
-            var controller = canvas.AddComponent<SlotController>();
+            var controller = Scenes.Stage<SlotController>();
+            var canvas = controller.gameObject;
             Placeholder.Fill(controller);
             controller.SlotFreeSpinRollerContent.SetActive(false);
             canvas.SetActive(true);

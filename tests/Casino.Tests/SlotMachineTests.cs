@@ -1,0 +1,107 @@
+using System;
+using UnityEngine;
+using UnityEngine.Headless;
+using Xunit;
+
+namespace Casino.Tests
+{
+    public class SlotMachineTests
+    {
+        const string Machine1 = "Canvas/SelectMachineContent/LobbySelectMachinePanel(Clone)/GameGroup/_itemContainer/item [0]/SlotMachineHalf1/BtnInGame";
+        const string Bottom = "Canvas/BottomUIContent/SlotBottomUI_Main_1(Clone)";
+
+        /// <summary>Guest login, machine 1 from the lobby, the first bet; the top bar's coins once settled.</summary>
+        static Game EnterMachine1()
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            game.Click(Machine1);
+            game.Click("Canvas/SlotBetSelectPanel(Clone)/BetObj/BetType_1(Clone)/BtnBet1");
+            Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is SlotController && game.Find(Bottom + "/UISpinButton") != null));
+            return game;
+        }
+
+        static string Coins() => UnityEngine.Object.FindObjectOfType<TopBarPanel>().UIMoney.text;
+
+        /// <summary>Spins with the symbols forced through the GM panel, as a tester types them.</summary>
+        static void GmSpin(Game game, string symbols)
+        {
+            game.Click(Bottom + "/UIGMButton");
+            Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<GMPanel>() != null));
+            var gm = UnityEngine.Object.FindObjectOfType<GMPanel>();
+            Assert.True(UIInput.Type(gm.UIInputData, symbols));
+            game.Click(Host.Program.Path(gm.transform.Find("BtnSpin").gameObject));
+        }
+
+        static bool Idle() => !SlotController.Instance.IsSpinning && !SlotController.Instance.IsInFreeSpin;
+
+        [Fact]
+        public void ASpinWithALineWinPaysItAndTheCoinsChangeByWinLessBet()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var shown = (string[])Isolated.Run(GetType(), nameof(LineWin), coins);
+                Assert.Equal(long.Parse(shown[1].Replace(",", "")) - 25 + long.Parse(shown[3].Replace(",", "")), long.Parse(shown[2].Replace(",", "")));
+            }
+        }
+
+        /// <summary>The account, coins before, coins after, the win shown.</summary>
+        public static string[] LineWin(Func<string, long> serverCoins)
+        {
+            var game = EnterMachine1();
+            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+            string before = Coins();
+            GmSpin(game, "4,4,4,4,4,4,4,4,4,4,4,4,4,4,4");
+            game.AcceptMessagesUntil(() => Idle() && Coins() != before && Coins() == serverCoins(account).ToString("N0"));
+            var win = game.Text(Bottom + "/UIWin");
+            Assert.NotEqual("0", win);
+            return new[] { PlayerPrefs.GetString(PlayerPrefsName.Account), before, Coins(), win };
+        }
+
+        [Fact]
+        public void ThreeScattersGiveFreeSpinsThatPlayOutAndReturnToTheMainGame()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                Isolated.Run(GetType(), nameof(FreeSpins), coins);
+            }
+        }
+
+        public static void FreeSpins(Func<string, long> serverCoins)
+        {
+            var game = EnterMachine1();
+            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+            GmSpin(game, "5,6,3,7,8,9,3,10,11,12,3,5,6,7,8");
+            Assert.True(game.RunUntil(() => SlotController.Instance.IsInFreeSpin, 30f));
+            game.AcceptMessagesUntil(() => !SlotController.Instance.IsInFreeSpin);
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0")));
+            Assert.True(game.Find(Bottom + "/UISpinButton").activeInHierarchy);
+        }
+
+        [Fact]
+        public void ASpinWithFewerCoinsThanTheBetIsRefusedAndTheCoinsStay()
+        {
+            using (var server = new Server())
+            {
+                Action<string> poor = name => server.Accounts.Update(server.Accounts.Find(name), a => a.Coins = 10);
+                var account = (string)Isolated.Run(GetType(), nameof(TooPoor), poor);
+                Assert.Equal(10, server.Accounts.Find(account).Coins);
+            }
+        }
+
+        public static string TooPoor(Action<string> setCoins)
+        {
+            var game = EnterMachine1();
+            setCoins(PlayerPrefs.GetString(PlayerPrefsName.Account));
+            game.Click(Bottom + "/UISpinButton");
+
+            Assert.True(game.RunUntil(() => game.Find(Game.SystemMessage) != null));
+            Assert.Contains("not enough coins", game.Text(Game.SystemMessage + "/Content"));
+            game.Click(Game.SystemMessage + "/Enter");
+            Assert.True(game.RunUntil(Idle));
+            return PlayerPrefs.GetString(PlayerPrefsName.Account);
+        }
+    }
+}
