@@ -23,6 +23,7 @@ namespace Host
             Placeholder.PrefabCreated += (path, template) =>
             {
                 if (path == "prefabs/MainCanvas/MainCanvas") BuildMainCanvas(template);
+                if (path == "prefabs/UI/Message/MessagePanel") BuildMessagePanel(template.GetComponent<MessagePanel>());
                 else LobbyPrefabs.Build(path, template);
             };
             Player.SceneLoader = name =>
@@ -48,6 +49,13 @@ namespace Host
             control.SystemMsgLayer = Child(root, "SystemMsgLayer");
             Placeholder.Fill(control);
             root.AddComponent<ServerSetting>();
+        }
+
+        /// <summary>The message panel prefab: its OK and Cancel texts are the buttons.</summary>
+        static void BuildMessagePanel(MessagePanel panel)
+        {
+            Slot3D.Click(panel.Enter.gameObject, panel, "OnClick_Enter");
+            Slot3D.Click(panel.Cancel.gameObject, panel, "OnClick_Cancel");
         }
 
         /// <summary>The Login scene: its camera and the canvas holding LoginController with its buttons.</summary>

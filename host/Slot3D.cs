@@ -275,7 +275,7 @@ namespace Host
         }
 
         /// <summary>A Button on obj calling target.method(arg) when clicked.</summary>
-        static Button Click(GameObject obj, MonoBehaviour target, string method, int? arg = null)
+        internal static Button Click(GameObject obj, MonoBehaviour target, string method, int? arg = null)
         {
             if (obj.GetComponent<Image>() == null) obj.AddComponent<Image>();
             var button = obj.GetComponent<Button>() ?? obj.AddComponent<Button>();

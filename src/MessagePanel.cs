@@ -44,34 +44,6 @@ public class MessagePanel : UIPanelV2
     [Comment("取消")]
     public Text Cancel;
 
-    private Button _enterButton;
-    private Button _cancelButton;
-
-    protected override void ImplementAwake()
-    {
-        _enterButton = BindButton(Enter, OnClick_Enter);
-        _cancelButton = BindButton(Cancel, OnClick_Cancel);
-    }
-
-    /// <summary>
-    /// 取得文字所屬的按鈕 (預製物沒有按鈕時補上並綁定點擊)
-    /// </summary>
-    private static Button BindButton(Text label, UnityEngine.Events.UnityAction onClick)
-    {
-        if (label == null)
-        {
-            return null;
-        }
-
-        Button button = label.GetComponentInParent<Button>();
-        if (button == null)
-        {
-            button = label.gameObject.AddComponent<Button>();
-            button.onClick.AddListener(onClick);
-        }
-        return button;
-    }
-
     protected override IEnumerator ImplementReadyShow(object[] showData)
     {
         //取得資料
@@ -79,12 +51,6 @@ public class MessagePanel : UIPanelV2
         Title.text = (string)showData[1];
         Enter.text = (string)showData[2];
         Cancel.text = (string)showData[3];
-
-        //沒有取消文字時只顯示確認鈕
-        if (_cancelButton != null)
-        {
-            _cancelButton.gameObject.SetActive(showData[3] != null);
-        }
 
         yield break;
     }
