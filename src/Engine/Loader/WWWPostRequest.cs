@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,67 +6,35 @@ namespace Engine.Loader
     /// <summary>
     /// 單次POST: yield return Start() 之後 Data 是結果, 失敗為null
     /// </summary>
-    public class WWWPostRequest
+    public class WWWPostRequest : WWWRequest
     {
         private readonly WWWForm _form;
         private readonly byte[] _postData;
         private readonly Dictionary<string, string> _headers;
 
         public WWWPostRequest(string url, WWWForm form)
+            : base(url)
         {
-            Url = url;
             _form = form;
         }
 
         public WWWPostRequest(string url, byte[] postData, Dictionary<string, string> headers = null)
+            : base(url)
         {
-            Url = url;
             _postData = postData;
             _headers = headers;
         }
 
-        public string Url { get; private set; }
-
         /// <summary>
-        /// 回應, 失敗為null
+        /// 建立POST
         /// </summary>
-        public WWW Data { get; private set; }
-
-        /// <summary>
-        /// 失敗原因
-        /// </summary>
-        public string Error { get; private set; }
-
-        public IEnumerator Start()
+        protected override WWW CreateWWW()
         {
-            Data = null;
-            Error = null;
-
-            WWW www;
             if (_form != null)
             {
-                www = new WWW(Url, _form);
+                return new WWW(Url, _form);
             }
-            else if (_headers != null)
-            {
-                www = new WWW(Url, _postData, _headers);
-            }
-            else
-            {
-                www = new WWW(Url, _postData);
-            }
-
-            yield return LoaderManager.WaitWWW(www);
-
-            if (www.isDone && string.IsNullOrEmpty(www.error))
-            {
-                Data = www;
-                yield break;
-            }
-
-            Error = www.isDone ? www.error : "timeout";
-            DebugEx.LogWarning("POST失敗: ", Url, " ", Error);
-            www.Dispose();
+            return (_headers != null) ? new WWW(Url, _postData, _headers) : new WWW(Url, _postData);
         }
     }
 }

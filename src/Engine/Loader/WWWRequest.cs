@@ -34,12 +34,20 @@ namespace Engine.Loader
         /// </summary>
         public string Error { get; private set; }
 
+        /// <summary>
+        /// 建立下載 (GET)
+        /// </summary>
+        protected virtual WWW CreateWWW()
+        {
+            return (_headers != null && _headers.Count > 0) ? new WWW(Url, null, _headers) : new WWW(Url);
+        }
+
         public IEnumerator Start()
         {
             Data = null;
             Error = null;
 
-            var www = (_headers != null && _headers.Count > 0) ? new WWW(Url, null, _headers) : new WWW(Url);
+            var www = CreateWWW();
             yield return LoaderManager.WaitWWW(www);
 
             if (www.isDone && string.IsNullOrEmpty(www.error))
