@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 
 namespace Cyrevio.CoroutineV2Core
@@ -7,12 +8,22 @@ namespace Cyrevio.CoroutineV2Core
     /// </summary>
     public class SingleEnumerator : BaseEnumerator
     {
-        private readonly RoutineStack _routine;
+        private Func<IEnumerator> _create;
+        private RoutineStack _routine;
         private object _current;
 
         public SingleEnumerator(IEnumerator routine)
         {
             _routine = new RoutineStack(routine);
+        }
+
+        /// <summary>
+        /// 開始執行時才呼叫 create 取得協程
+        /// </summary>
+        protected SingleEnumerator(Func<IEnumerator> create)
+        {
+            _create = create;
+            _stopped = create == null;
         }
 
         public override object Current { get { return _current; } }
@@ -23,7 +34,10 @@ namespace Cyrevio.CoroutineV2Core
             {
                 _stopped = true;
                 _current = null;
-                _routine.Stop();
+                if (_routine != null)
+                {
+                    _routine.Stop();
+                }
                 if (force) { CoroutineExecutor.instance.StopCoroutineAdv(this, true); }
             }
         }
@@ -39,6 +53,17 @@ namespace Cyrevio.CoroutineV2Core
             {
                 _current = null;
                 return true;
+            }
+
+            if (_routine == null)
+            {
+                var create = _create;
+                _create = null;
+                _routine = new RoutineStack(create());
+                if (_stopped)
+                {
+                    return false;
+                }
             }
 
             if (_routine.MoveNext())
