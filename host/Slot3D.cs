@@ -12,13 +12,6 @@ namespace Host
 {
     public static class Slot3D
     {
-        /// <summary>Symbol art of each machine's bundle, by symbol id (sprite names).</summary>
-        static readonly string[][] SymbolNames =
-        {
-            null,
-            new[] { "JackPot", "Wild", "Scatter", "M1", "M2", "M3", "M4", "M5", "A", "K", "Q", "J", "10", "9" },
-        };
-
         const int LineCount = 25;
 
         static bool registered;
@@ -91,8 +84,11 @@ namespace Host
         /// </summary>
         static void BundleSource(GameObject root, int id)
         {
-            var names = id > 0 && id < SymbolNames.Length ? SymbolNames[id] : null;
-            if (names == null) return;
+            // symbol art by symbol id, one per row of the machine's #slot_NNN#symbol table
+            var table = Common.Settings.CSSettingsV3.SlotSymbolTable(id);
+            int count = 0;
+            while (table != null && table.ContainsRow(count + 1)) count++;
+            if (count == 0) return;
 
             var effects = Child(root, "SourceSlotEffect");
             foreach (SlotController.AniType type in Enum.GetValues(typeof(SlotController.AniType)))
@@ -109,11 +105,11 @@ namespace Host
 
             var symbols = Child(root, "SourceMainSymbol");
             var source = symbols.AddComponent<SlotSymbolSource>();
-            source.Symbols = new Sprite[names.Length];
-            source.SymbolEffects = new GameObject[names.Length];
-            for (int i = 0; i < names.Length; i++)
+            source.Symbols = new Sprite[count];
+            source.SymbolEffects = new GameObject[count];
+            for (int i = 0; i < count; i++)
             {
-                source.Symbols[i] = (Sprite)Placeholder.Asset(typeof(Sprite), (i + 1) + " " + names[i]);
+                source.Symbols[i] = (Sprite)Placeholder.Asset(typeof(Sprite), "Symbol" + (i + 1));
                 var effect = Child(symbols, "SymbolEffect" + (i + 1));
                 Child(effect, "1");
                 Child(effect, "2");

@@ -9,7 +9,7 @@ public static class Program
     public static int RpcPort = 9030;
     public static string DataFile = Path.Combine(AppContext.BaseDirectory, "accounts.json");
 
-    /// <summary>The RPC methods: adding one is one line here.</summary>
+    /// <summary>The RPC methods: adding one is one line here; slotN.spin and slotN.fgspin are added for each machine of #slotset.</summary>
     public static readonly Dictionary<string, RpcHandler> Methods = new()
     {
         ["account.create"] = AccountMethods.Create,
@@ -33,12 +33,20 @@ public static class Program
         ["stamp.book"] = GameDataMethods.StampBook,
         ["mission.general_remain"] = GameDataMethods.MissionGeneralRemain,
         ["announcement.lobby"] = GameDataMethods.AnnouncementLobby,
-        ["slot1.spin"] = SlotMethods.Spin(1),
-        ["slot1.fgspin"] = SlotMethods.FreeSpin(1),
         ["slot.gm"] = SlotMethods.Gm,
         ["slot.out"] = SlotMethods.Out,
         ["slot.jp"] = SlotMethods.Jp,
     };
+
+    static Program()
+    {
+        foreach (var row in Tables.Rows("#slotset"))
+        {
+            int id = (int)Tables.Long(row, 0);
+            Methods["slot" + id + ".spin"] = SlotMethods.Spin(id);
+            Methods["slot" + id + ".fgspin"] = SlotMethods.FreeSpin(id);
+        }
+    }
 
     public static void Main(string[] args)
     {
