@@ -13,6 +13,14 @@ namespace Host
         public const string SelectMachinePanel = "Lobby/UI/LobbySelectMachine/LobbySelectMachinePanel";
         const string SlotSource = "Lobby/UI/LobbySelectMachine/LobbySlotSource";
 
+        /// <summary>
+        /// The panels whose prefab holds only buttons wired to the panel's own methods: prefab path → pairs of a button's
+        /// path under the panel (parents made as needed) and the method its inspector's OnClick list names.
+        /// </summary>
+        static readonly System.Collections.Generic.Dictionary<string, string[]> PanelButtons = new System.Collections.Generic.Dictionary<string, string[]>
+        {
+        };
+
         /// <summary>Builds the content of a lobby prefab placeholder; false if the path is not one of them.</summary>
         public static bool Build(string path, GameObject template)
         {
@@ -20,8 +28,26 @@ namespace Host
             {
                 case TopBarPanel: BuildTopBar(template); return true;
                 case SelectMachinePanel: BuildSelectMachinePanel(template); return true;
-                default: return false;
+                default:
+                    string[] buttons;
+                    if (!PanelButtons.TryGetValue(path, out buttons)) return false;
+                    BuildButtons(template, buttons);
+                    return true;
             }
+        }
+
+        /// <summary>A panel of PanelButtons: each button made at its path and wired to its method.</summary>
+        static void BuildButtons(GameObject root, string[] pathsAndMethods)
+        {
+            for (int i = 0; i < pathsAndMethods.Length; i += 2)
+            {
+                var parent = root;
+                var names = pathsAndMethods[i].Split('/');
+                for (int n = 0; n < names.Length - 1; n++)
+                    parent = parent.transform.Find(names[n]) != null ? parent.transform.Find(names[n]).gameObject : Child(parent, names[n]);
+                Button(parent, names[names.Length - 1]);
+            }
+            Wire(root, pathsAndMethods);
         }
 
         /// <summary>The top bar (TopBarPanel, lobby and games): the shop buttons (Iaps) and the buttons its OnClick_* methods answer.</summary>
