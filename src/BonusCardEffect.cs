@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using Common.Audio;
-using Common.Utility;
 using System.Collections.Generic;
 
 public class BonusCardEffect : MonoBehaviour

@@ -847,6 +847,11 @@ public class Json : IEnumerable<KeyValuePair<string, Json>>
     }
 
     /// <summary>
+    /// 原始值 (string / long / double / bool; 物件, 陣列與null時為null)
+    /// </summary>
+    public object Value { get { return _value; } }
+
+    /// <summary>
     /// 字串值; 非字串時為 ToString() 的結果
     /// </summary>
     public string StringValue

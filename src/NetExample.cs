@@ -12,7 +12,7 @@ public class NetExample : MonoBehaviour
 
     private void Start()
     {
-        NetManager.Initialize("https://gateway.example/includes/tools/mobile_gateway.php", NetMode.Version1);
+        Engine.Net.NetManager.Initialize("https://gateway.example/includes/tools/mobile_gateway.php", NetMode.Version1);
 
         //連線錯誤消息
         NetBaseEvent<NetConnectErrorEvent>.AddCallback(OnNetErrorEventTest);
@@ -55,7 +55,7 @@ public class NetExample : MonoBehaviour
     {
         DebugEx.Log("開始請求rid57");
         var req = new RID57Request();
-        yield return NetManager.Send(req);
+        yield return Engine.Net.NetManager.Send(req);
 
         if (req.Result == null)
         {
@@ -76,7 +76,7 @@ public class NetExample : MonoBehaviour
     {
         DebugEx.Log("開始請求rid72");
         var req = new RID72Request(1, 1);
-        yield return NetManager.Send(req);
+        yield return Engine.Net.NetManager.Send(req);
 
         if (req.Result == null)
         {
@@ -92,7 +92,7 @@ public class NetExample : MonoBehaviour
     {
         DebugEx.Log("開始請求Disconnect");
         //登出
-        NetManager.Logout();
+        Engine.Net.NetManager.Logout();
     }
 
     private void OnNetConnectEvent(NetConnectEvent data)
@@ -109,7 +109,7 @@ public class NetExample : MonoBehaviour
     {
         DebugEx.Log("SendRID0 : 登入遊戲");
         RID0Request login = new RID0Request(token, account);
-        yield return NetManager.Send(login);
+        yield return Engine.Net.NetManager.Send(login);
 
         if (login.Result == null)
         {
@@ -131,7 +131,7 @@ public class NetExample : MonoBehaviour
             if (newbie == 1)
             {
                 var session = login.Result["session"].StringValue;
-                NetManager.OnLoginSuccess(ssid, session);
+                Engine.Net.NetManager.OnLoginSuccess(ssid, session);
             }
         }
     }
@@ -145,7 +145,7 @@ public class NetExample : MonoBehaviour
     {
         DebugEx.Log("開始請求rid472");
         var req = new RID472Request(id);
-        yield return NetManager.Send(req);
+        yield return Engine.Net.NetManager.Send(req);
 
         if (req.Result == null)
         {

@@ -2,7 +2,7 @@ using HeavyDutyInspector;
 using UnityEngine;
 using UnityEngine.UI;
 using Engine.Tip;
-using Common.Settings.CSSettingsV3;
+using static Common.Settings.CSSettingsV3;
 
 public class NormalTipButton : Button
 {

@@ -56,6 +56,21 @@ public class SlotController : BaseStage
     [Attr("Bonus遊戲")]
     public GameObject SlotBonusGameContent;
 
+    [Attr("線下方的Symbol 3D圖層 (RollerType2, 每種遊戲一個子物件)")]
+    public GameObject UnderLineSymbol3DLayer;
+
+    [Attr("線的Canvas (RollerType2)")]
+    public GameObject LineCanvas;
+
+    [Attr("線上方的Symbol 3D圖層 (RollerType2)")]
+    public GameObject OverLineSymbol3DLayer;
+
+    [Attr("線獎金額的Canvas (RollerType2)")]
+    public GameObject MoneyCanvas;
+
+    [Attr("金額上方的3D圖層 (RollerType2)")]
+    public GameObject OverMoney3DLayer;
+
     [Attr("下方介面")]
     public GameObject BottomUIContent;
 

@@ -1,0 +1,6 @@
+/// <summary>
+/// 走馬燈的一個項目 (ITicker.ItemList)
+/// </summary>
+public interface IBasicTickerItem
+{
+}
