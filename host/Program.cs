@@ -18,13 +18,15 @@ namespace Host
   click <path>            click the object at path (e.g. Canvas/LoginBtnsObj/BtnGuest)
   type <path> <text>      type text into the input field at path
   choose <path> <index>   choose a dropdown entry by index or by its text
+  drag <path> <dx> [dy]   drag the object at path by dx, dy (a finger's swipe: scroll a list, turn a page)
   wait <seconds>          let game time pass
   quit
 a path with spaces goes in double quotes: click ""Canvas/List/item [0]""";
 
         public static void Main(string[] args)
         {
-            Start();
+            if (args.Length > 0) Examples.Start(args[0]);
+            else Start();
             Run(2f);
             Console.WriteLine(Help);
             string line;
@@ -59,6 +61,11 @@ a path with spaces goes in double quotes: click ""Canvas/List/item [0]""";
                     else Console.Write(Tree(from, all));
                     return true;
                 case "wait": Run(float.Parse(words[1])); return true;
+                case "drag":
+                    var d = (words.Length > 2 ? words[2] : "0").Split(' ');
+                    if (target == null) Report(false, line);
+                    else UIInput.Swipe(target, new Vector2(float.Parse(d[0]), d.Length > 1 ? float.Parse(d[1]) : 0));
+                    break;
                 case "click": Report(target != null && UIInput.Click(target), line); break;
                 case "type": Report(target != null && UIInput.Type(target, words.Length > 2 ? words[2] : ""), line); break;
                 case "choose":

@@ -109,7 +109,7 @@ public class NetExample : MonoBehaviour
     {
         DebugEx.Log("SendRID0 : 登入遊戲");
         RID0Request login = new RID0Request(token, account);
-        yield return Engine.Net.NetManager.Send(login);
+        yield return Engine.Net.NetManager.SendLogin(login);
 
         if (login.Result == null)
         {

@@ -1,4 +1,5 @@
-// Part of the game-server stand-in: the patch server (HTTP on 127.0.0.1) serving src/Assets/_Web_/.
+// Part of the game-server stand-in: the patch server (HTTP on 127.0.0.1) serving src/Assets/_Web_/; POSTs go to the
+// older request layer's gateway (Gateway.cs).
 using System.Net;
 
 namespace GameServer;
@@ -34,6 +35,11 @@ public class PatchServer
 
     private void Serve(HttpListenerContext ctx)
     {
+        if (ctx.Request.HttpMethod == "POST")
+        {
+            Gateway.Serve(ctx);
+            return;
+        }
         string rel = Uri.UnescapeDataString(ctx.Request.Url.AbsolutePath).TrimStart('/');
         string path = Path.GetFullPath(Path.Combine(Root, rel));
         using var resp = ctx.Response;
