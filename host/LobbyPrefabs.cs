@@ -19,6 +19,8 @@ namespace Host
         /// </summary>
         static readonly System.Collections.Generic.Dictionary<string, string[]> PanelButtons = new System.Collections.Generic.Dictionary<string, string[]>
         {
+            // shop, deals and VIP
+            ["prefabs/UI/Deal/DealPanel"] = new[] { "BtnBuy", "OnClick_Enter", "BtnCancel", "OnClick_Cancel" },
         };
 
         /// <summary>Builds the content of a lobby prefab placeholder; false if the path is not one of them.</summary>
@@ -28,6 +30,8 @@ namespace Host
             {
                 case TopBarPanel: BuildTopBar(template); return true;
                 case SelectMachinePanel: BuildSelectMachinePanel(template); return true;
+                case PaymentPanelPath: BuildPaymentPanel(template); return true;
+                case VipBenefitPanelPath: BuildVipBenefitPanel(template); return true;
                 default:
                     string[] buttons;
                     if (!PanelButtons.TryGetValue(path, out buttons)) return false;
@@ -184,5 +188,161 @@ namespace Host
             if (obj.GetComponent<Button>() == null) obj.AddComponent<Button>();
             return obj;
         }
+
+        #region Shop and VIP
+        const string PaymentPanelPath = "prefabs/UI/Payment/PaymentPanel";
+        const string VipBenefitPanelPath = "prefabs/UI/VIP/VIPExclusiveBenefitPanel ";   // as UIRequest_VIPExclusiveBenefitPanel names it
+
+        /// <summary>
+        /// The shop (PaymentPanel): its pages with their tabs (coins, month cards, and the VIP table: a page no SubPanelType
+        /// names, shown by its tab), each page's list item wired to its buy button, and the close button.
+        /// </summary>
+        static void BuildPaymentPanel(GameObject root)
+        {
+            var panel = root.GetComponent<PaymentPanel>();
+            if (panel == null) return;
+            var coin = Page<PaymentCoinPanel>(root, "CoinPanel");
+            ListItem(coin.gameObject, coin.List, "prefabs/UI/Payment/PaymentCoinObj", "SetBox", "BtnBuy", "OnClick");
+            var card = Page<PaymentMonthCardPanel>(root, "MonthCardPanel");
+            ListItem(card.gameObject, card.ScrollRectPackage, "prefabs/UI/Payment/PaymentMonthCardObj", "UpdateMonthCardItem", null, null);
+            var vip = Page<PaymentVipPanel>(root, "VipPanel");
+            int levels = Common.Settings.CSSettingsV3.Level.LevelVip.Count;
+            vip.VipIconPoints = Many(vip.gameObject, "VipIconPoint", levels);
+            ListItem(vip.gameObject, vip.SetList, "prefabs/UI/Payment/PaymentVipSetObj", "SetBox", null, null);
+            var set = vip.SetList.itemPrefab.GetComponent<PaymentVipSetObj>();
+            set.UIVipValues = Texts(set.gameObject, "UIVipValue", levels);
+            var pages = new[]
+            {
+                new PaymentPanel.SubStruct { Type = PaymentPanel.SubPanelType.Coin, Button = Tab(root, "TabCoin"), Panel = coin },
+                new PaymentPanel.SubStruct { Type = PaymentPanel.SubPanelType.MonthCard, Button = Tab(root, "TabMonthCard"), Panel = card },
+                new PaymentPanel.SubStruct { Type = (PaymentPanel.SubPanelType)2, Button = Tab(root, "TabVip"), Panel = vip },
+            };
+            typeof(PaymentPanel).GetField("_subPanels", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(panel, pages);
+            root.AddComponent<TabWiring>().Method = "OnClick_ChangeType";
+            Button(root, "BtnCancel");
+            Wire(root, "BtnCancel", "OnClick_Cancel");
+            var cardItem = card.ScrollRectPackage.itemPrefab.GetComponent<PaymentMonthCardObj>();
+            Wire(cardItem.gameObject, cardItem.UIPurchase.name, "OnClick_Buy");
+            InBox(cardItem.UIOffTime.gameObject, "OffTimeObj");      // the item hides these texts' parents
+            InBox(cardItem.UIShowInfo.gameObject, "ShowInfoObj");
+        }
+
+        /// <summary>
+        /// The VIP benefits (VIPExclusiveBenefitPanel): a page tab for each two VIP levels of the table ("Page1" ...), the
+        /// table's head row and benefit rows with a column for each of those levels, the bar's level places and close button.
+        /// </summary>
+        static void BuildVipBenefitPanel(GameObject root)
+        {
+            var panel = root.GetComponent<VIPExclusiveBenefitPanel>();
+            if (panel == null) Placeholder.Fill(panel = root.AddComponent<VIPExclusiveBenefitPanel>());   // the path's name ends in a space
+            int levels = Common.Settings.CSSettingsV3.Level.LevelVip.Count, columns = 2;
+            var tabs = new Cyrevio.UI.TabButton[(levels + columns - 1) / columns];
+            for (int i = 0; i < tabs.Length; i++) tabs[i] = Tab(root, "Page" + (i + 1));
+            panel.TabBtns = tabs;
+            root.AddComponent<TabWiring>().Method = "OnSwitchPage";
+            panel.TitleSet.UIVipValues = Texts(panel.TitleSet.gameObject, "UIVipValue", columns);
+            panel.TitleSet.VIPIcon = Images(panel.TitleSet.gameObject, "VIPIcon", columns);
+            ListItem(root, panel.Scroll, "prefabs/UI/VIP/VIPExclusiveSetObj", "SetBox", null, null);
+            var row = panel.Scroll.itemPrefab.GetComponent<VIPExclusiveSetObj>();
+            row.UIVipValues = Texts(row.gameObject, "UIVipValue", columns);
+            row.VIPIcon = Images(row.gameObject, "VIPIcon", columns);
+            var bar = panel.ExclusiveBar;
+            bar.LevelTitles = Texts(bar.gameObject, "LevelTitle", 2);
+            bar.LevelContainer = Many(bar.gameObject, "LevelContainer", 2);
+            if (bar.VIPLevelObj.GetComponent<VIPLevel>() == null) Placeholder.Fill(bar.VIPLevelObj.AddComponent<VIPLevel>());
+            Button(root, "BtnClose");
+            Wire(root, "BtnClose", "OnClose");
+        }
+
+        /// <summary>A page of a panel: a child carrying the page's component, filled as a placeholder is.</summary>
+        static T Page<T>(GameObject root, string name) where T : Component
+        {
+            var page = root.transform.Find(name) != null ? root.transform.Find(name).gameObject : Child(root, name);
+            var c = page.GetComponent<T>() ?? page.AddComponent<T>();
+            Placeholder.Fill(c);
+            return c;
+        }
+
+        /// <summary>A tab (TabButton, clicked through its NormalButton) whose changes TabWiring hands to the panel.</summary>
+        static Cyrevio.UI.TabButton Tab(GameObject root, string name)
+        {
+            var obj = root.transform.Find(name) != null ? root.transform.Find(name).gameObject : Child(root, name);
+            var tab = obj.GetComponent<Cyrevio.UI.TabButton>() ?? obj.AddComponent<Cyrevio.UI.TabButton>();
+            Placeholder.Fill(tab);
+            return tab;
+        }
+
+        /// <summary>
+        /// A list's item: the placeholder prefab at path (carrying the class of its name), set as the list's item, the list's
+        /// item event wired to the page's method, and the item's buy button (if named) to the item's method.
+        /// </summary>
+        static void ListItem(GameObject page, ScrollRectV2 list, string path, string pageMethod, string buyButton, string buyMethod)
+        {
+            var item = Placeholder.Prefab(path);
+            list.itemCount = 0;
+            list.itemPrefab = item;
+            var wiring = page.AddComponent<ListWiring>();
+            wiring.List = list;
+            wiring.Method = pageMethod;
+            if (string.IsNullOrEmpty(buyButton)) return;
+            Button(item, buyButton);
+            Wire(item, buyButton, buyMethod);
+        }
+
+        /// <summary>Puts the object in a box of its own under its parent.</summary>
+        static void InBox(GameObject obj, string box)
+        {
+            var parent = obj.transform.parent.gameObject;
+            if (parent.name == box) return;
+            obj.transform.SetParent(Child(parent, box).transform, false);
+        }
+
+        static GameObject[] Many(GameObject parent, string name, int n)
+        {
+            var objs = new GameObject[n];
+            for (int i = 0; i < n; i++) objs[i] = Child(parent, name + i);
+            return objs;
+        }
+
+        static Text[] Texts(GameObject parent, string name, int n) => Array.ConvertAll(Many(parent, name, n), o => o.AddComponent<Text>());
+
+        static Image[] Images(GameObject parent, string name, int n) => Array.ConvertAll(Many(parent, name, n), o => o.AddComponent<Image>());
+
+        /// <summary>A list's item event handed to a method (index, item) of the page, as its inspector would wire it.</summary>
+        public class ListWiring : MonoBehaviour
+        {
+            public ScrollRectV2 List;
+            public string Method;
+
+            void Awake()
+            {
+                foreach (var c in GetComponents<MonoBehaviour>())
+                {
+                    var m = c.GetType().GetMethod(Method, new[] { typeof(int), typeof(GameObject) });
+                    if (m == null) continue;
+                    var target = c;
+                    List.OnItemIndexChanged.AddListener((i, go) => m.Invoke(target, new object[] { i, go }));
+                    return;
+                }
+            }
+        }
+
+        /// <summary>Each tab under this object turned on is handed to the panel's method (TabButton), as its inspector would wire it.</summary>
+        public class TabWiring : MonoBehaviour
+        {
+            public string Method;
+
+            void Awake()
+            {
+                foreach (var tab in GetComponentsInChildren<Cyrevio.UI.TabButton>(true))
+                {
+                    if (tab.transform.parent != transform) continue;
+                    var t = tab;
+                    if (tab.OnValueChanged == null) tab.OnValueChanged = new Cyrevio.UI.TabButton.OnValueChangedEvent();
+                    tab.OnValueChanged.AddListener(on => { if (on) gameObject.SendMessage(Method, t); });
+                }
+            }
+        }
+        #endregion
     }
 }

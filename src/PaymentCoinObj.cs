@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using Engine;
 using Common.Settings;
 using Common.Settings.TablesV3;
+using static Common.Settings.TablesV3.ShopTable;
 using HeavyDutyInspector;
 using Common.Data;
 using Engine.IAP;

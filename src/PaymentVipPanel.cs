@@ -13,7 +13,7 @@ public class PaymentVipPanel : PaymentSubPanel
 
     void Awake()
     {
-        Common.Resource.CSResource.Event.AddCallback(Engine.Resource.ResourceItemType.VipPoint, UpdateVipPoint);
+        Common.Resource.CSResource.Event.AddCallback(ResourceItemType.VipPoint, UpdateVipPoint);
     }
 
     public override void Open(object[] param = null)
@@ -33,7 +33,7 @@ public class PaymentVipPanel : PaymentSubPanel
 
     void OnDestroy()
     {
-        Common.Resource.CSResource.Event.RemoveCallback(Engine.Resource.ResourceItemType.VipPoint, UpdateVipPoint);
+        Common.Resource.CSResource.Event.RemoveCallback(ResourceItemType.VipPoint, UpdateVipPoint);
     }
     
     public void UpdateVipPoint(object[] param = null)

@@ -2,6 +2,7 @@ public enum VipSet
 {
     Set_1 = 1,
     Set_9 = 9,
+    Set_10 = 10,
     Set_3 = 3,
     Set_4 = 4,
     Set_11 = 11,

@@ -24,6 +24,9 @@ public class Account
     public DateTime Created { get; set; }
     public DateTime LastLogin { get; set; }
     public int LoginDays { get; set; }
+    /// <summary>The shop: when the running deal ends; the billing orders already delivered.</summary>
+    public DateTime DealEnd { get; set; }
+    public List<string> Orders { get; set; } = new();
 }
 
 /// <summary>All accounts, loaded from and saved to one JSON file; thread-safe.</summary>

@@ -142,11 +142,24 @@ public static class GameDataMethods
         return new JsonObject();
     }
 
-    /// <summary>purchase.deal → {id, alive: seconds} (DealData); no "alive": no deal on offer (billing answers unpaid here).</summary>
+    /// <summary>How long a deal runs once offered (DealData counts it down).</summary>
+    public const int DealSeconds = 1800;
+
+    /// <summary>
+    /// purchase.deal getNew → {id, alive: seconds left} (DealData): asked anew (1, after the shop is closed) an account without a
+    /// running deal gets the first row of #shop#deal for DealSeconds; at login (0) the running deal, if any; otherwise no "alive".
+    /// </summary>
     public static JsonNode PurchaseDeal(Session session, JsonNode data)
     {
-        session.Need();
-        return new JsonObject { ["id"] = 0 };
+        var a = session.Need();
+        var deals = Tables.Rows("#shop#deal");
+        if (deals.Count == 0) return new JsonObject { ["id"] = 0 };
+        bool getNew = data is JsonValue v && v.TryGetValue(out int n) && n == 1;
+        var now = DateTime.UtcNow;
+        if (getNew && a.DealEnd <= now) AccountMethods.Store.Update(a, x => x.DealEnd = now.AddSeconds(DealSeconds));
+        var deal = new JsonObject { ["id"] = Tables.Long(deals[0], 0) };
+        if (a.DealEnd > now) deal["alive"] = (int)Math.Ceiling((a.DealEnd - now).TotalSeconds);
+        return deal;
     }
 
     /// <summary>friend.fb → {data: {aid: friend}, map: {aid: fb id}, got} (FriendData): no Facebook friends.</summary>

@@ -36,6 +36,12 @@ public static class Program
         ["slot.gm"] = SlotMethods.Gm,
         ["slot.out"] = SlotMethods.Out,
         ["slot.jp"] = SlotMethods.Jp,
+        // shop, deals and VIP
+        ["purchase.list"] = ShopMethods.List,
+        ["purchase.money"] = ShopMethods.MoneyList,
+        ["purchase.package"] = ShopMethods.PackageList,
+        ["purchase.receipt"] = ShopMethods.Receipt,
+        ["ftue.iap"] = ShopMethods.FtueIap,
     };
 
     static Program()

@@ -1,5 +1,7 @@
-// Stand-in for Prime31's Google Play in-app billing plug-in (Prime31): billing is not available here. Every call answers
-// on the next frame with its failure event; only a test's own call to a GoogleIABManager.Raise* hook reports success.
+// Stand-in for Prime31's Google Play in-app billing plug-in (Prime31): a store that lists what is asked and is never paid.
+// Billing answers as supported, an inventory query lists each product asked for (no price: nothing is on sale here, no
+// purchases left open), and a purchase answers on the next frame with a receipt whose state is pending (4: not paid), which
+// the game server refuses. Only a test's own call to GoogleIABManager.PayNextPurchase makes the next receipt a paid one (0).
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
@@ -10,17 +12,33 @@ namespace Prime31
 {
     public static class GoogleIAB
     {
-        const string NotAvailable = "billing is not available here";
-        const int BillingUnavailable = 3;   // Google Play's BILLING_RESPONSE_RESULT_BILLING_UNAVAILABLE
+        const int Paid = 0, Pending = 4;   // the receipt's purchaseState: purchased / pending (Play Billing's originalJson)
+        static int s_Orders;
 
-        public static void init(string publicKey) => NextFrame.Post(() => GoogleIABManager.OnBillingNotSupported(NotAvailable));
+        public static void init(string publicKey) => NextFrame.Post(() => GoogleIABManager.OnBillingSupported());
 
-        public static void queryInventory(string[] skus) => NextFrame.Post(() => GoogleIABManager.OnQueryInventoryFailed(NotAvailable));
+        public static void queryInventory(string[] skus)
+        {
+            var infos = new List<GoogleSkuInfo>();
+            foreach (var sku in skus ?? new string[0])
+                infos.Add(new GoogleSkuInfo { productId = sku, title = sku, description = "", price = "", priceCurrencyCode = "" });
+            NextFrame.Post(() => GoogleIABManager.OnQueryInventorySucceeded(new List<GooglePurchase>(), infos));
+        }
 
-        public static void purchaseProduct(string sku, string developerPayload = "") =>
-            NextFrame.Post(() => GoogleIABManager.OnPurchaseFailed(NotAvailable, BillingUnavailable));
+        public static void purchaseProduct(string sku, string developerPayload = "")
+        {
+            int state = GoogleIABManager.TakePaid() ? Paid : Pending;
+            string order = "GPA.standin-" + (++s_Orders);
+            var receipt = new Dictionary<string, object>
+            {
+                ["orderId"] = order, ["productId"] = sku, ["purchaseState"] = state, ["developerPayload"] = developerPayload ?? "",
+            };
+            var purchase = new GooglePurchase { productId = sku, orderId = order, originalJson = JsonConvert.SerializeObject(receipt), signature = "" };
+            NextFrame.Post(() => GoogleIABManager.OnPurchaseSucceeded(purchase));
+        }
 
-        public static void consumeProduct(string sku) => NextFrame.Post(() => GoogleIABManager.OnConsumePurchaseFailed(NotAvailable));
+        public static void consumeProduct(string sku) =>
+            NextFrame.Post(() => GoogleIABManager.OnConsumePurchaseSucceeded(new GooglePurchase { productId = sku }));
     }
 
     public static class GoogleIABManager
@@ -35,22 +53,25 @@ namespace Prime31
         public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
         public static event Action<string> consumePurchaseFailedEvent;
 
-        internal static void OnBillingNotSupported(string error) => billingNotSupportedEvent?.Invoke(error);
-        internal static void OnQueryInventoryFailed(string error) => queryInventoryFailedEvent?.Invoke(error);
-        internal static void OnPurchaseFailed(string error, int response) => purchaseFailedEvent?.Invoke(error, response);
-        internal static void OnConsumePurchaseFailed(string error) => consumePurchaseFailedEvent?.Invoke(error);
+        internal static void OnBillingSupported() => billingSupportedEvent?.Invoke();
+        internal static void OnQueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus) =>
+            queryInventorySucceededEvent?.Invoke(purchases, skus);
+        internal static void OnPurchaseSucceeded(GooglePurchase purchase) => purchaseSucceededEvent?.Invoke(purchase);
+        internal static void OnConsumePurchaseSucceeded(GooglePurchase purchase) => consumePurchaseSucceededEvent?.Invoke(purchase);
 
-        // ---- for tests only: nothing in a normal run calls these
+        // ---- for tests only: nothing in a normal run calls this
 
-        /// <summary>Test hook: reports billing as supported.</summary>
-        public static void RaiseBillingSupported() => billingSupportedEvent?.Invoke();
+        static bool s_PayNext;
 
-        /// <summary>Test hook: answers an inventory query with these purchases and products.</summary>
-        public static void RaiseQueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus) =>
-            queryInventorySucceededEvent?.Invoke(purchases ?? new List<GooglePurchase>(), skus ?? new List<GoogleSkuInfo>());
+        /// <summary>Test hook: the next purchase hands a paid receipt (every other purchase stays pending, unpaid).</summary>
+        public static void PayNextPurchase() => s_PayNext = true;
 
-        /// <summary>Test hook: reports this purchase as paid.</summary>
-        public static void RaisePurchaseSucceeded(GooglePurchase purchase) => purchaseSucceededEvent?.Invoke(purchase);
+        internal static bool TakePaid()
+        {
+            bool paid = s_PayNext;
+            s_PayNext = false;
+            return paid;
+        }
     }
 
     public class GooglePurchase

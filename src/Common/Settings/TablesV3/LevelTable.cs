@@ -152,6 +152,8 @@ namespace Common.Settings.TablesV3
                             return Set4 + "%";
                         case VipSet.Set_9:
                             return Set9 + "%";
+                        case VipSet.Set_10:
+                            return StringSet10;
                         case VipSet.Set_11:
                             return StringSet11;
                         case VipSet.Set_12:
