@@ -55,8 +55,8 @@ public static class ShopMethods
             x.Orders.Add(order);
             foreach (var item in get)
             {
-                if ((int)item[0] == Money) x.Coins += (long)item[2];
-                else if ((int)item[0] == VipPoint) x.VipPoint += (int)item[2];
+                if (Num(item[0]) == Money) x.Coins += Num(item[2]);
+                else if (Num(item[0]) == VipPoint) x.VipPoint += (int)Num(item[2]);
             }
             if (Tables.Rows("#shop#deal").Exists(r => (string)r[1] == product)) x.DealEnd = DateTime.UtcNow;
             return (JsonNode)new JsonObject { ["get"] = get };
@@ -79,6 +79,8 @@ public static class ShopMethods
         var package = Tables.Rows("#shop#shop_package").Find(r => (string)r[1] == product);
         return package == null ? null : new JsonArray(Item(package, 8), Item(package, 9));
     }
+
+    private static long Num(JsonNode n) => long.Parse(n.ToJsonString());
 
     private static long MoneyCoins(JsonArray row) => Tables.Long(row, 3) * (100 + Tables.Long(row, 6)) / 100;
 
