@@ -21,6 +21,8 @@ namespace Host
         {
             // shop, deals and VIP
             ["prefabs/UI/Deal/DealPanel"] = new[] { "BtnBuy", "OnClick_Enter", "BtnCancel", "OnClick_Cancel" },
+            ["prefabs/UI/TopBar/TopBarTipPanel"] = new[] { "BtnShop", "OnClick" },
+            ["prefabs/UI/Register/FullMemberExplainPanel"] = new[] { "BtnCancel", "OnClick_Cancel", "BtnBindPhone", "OnClick_BindPhone", "BtnFirstPurchase", "OnClick_FirstPurchase" },
         };
 
         /// <summary>Builds the content of a lobby prefab placeholder; false if the path is not one of them.</summary>
