@@ -19,6 +19,18 @@ namespace Host
         /// </summary>
         static readonly System.Collections.Generic.Dictionary<string, string[]> PanelButtons = new System.Collections.Generic.Dictionary<string, string[]>
         {
+            // sign in, register and bind accounts; settings (a TabButton or Dropdown at a path: its value event calls the method)
+            ["prefabs/UI/Login/LoginSignInPanel"] = new[] { "BtnMail", "OnClick_Mail", "BtnFacebook", "OnClick_Facebook", "BtnPhone", "OnClick_Phone", "BtnAccount", "OnClick_Account", "BtnCancel", "OnClick_Cancel" },
+            ["prefabs/UI/Register/MailInputPanel"] = new[] { "SendDataContent/BtnSend", "OnClick_SendData", "SendVerifyContent/BtnVerify", "OnClick_SendVerify", "BtnCancel", "OnClick_Cancel" },
+            ["prefabs/UI/Register/PhoneInputPanel"] = new[] { "SendDataContent/BtnSend", "OnClick_SendData", "SendVerifyContent/BtnVerify", "OnClick_SendVerify", "ResendBtn", "OnClick_Resend", "BtnCancel", "OnClick_Cancel" },
+            ["prefabs/UI/Register/CustomAccountInputPanel"] = new[] { "BtnSend", "OnClick_SendData", "BtnCancel", "OnClick_Cancel" },
+            ["prefabs/UI/Register/RegisterExplainPanel"] = new[] { "BtnEnter", "OnClick_Enter", "BtnCancel", "OnClick_Cancel" },
+            ["prefabs/UI/Register/RegisterTipsPanel"] = new[] { "BtnMailRegister", "OnClick_MailRegister", "BtnFbRegister", "OnClick_FbRegister", "BtnPhoneRegister", "OnClick_PhoneRegister", "BtnCancel", "OnClick_Cancel" },
+            ["prefabs/UI/RewardPanel/PhoneRewardPanel"] = new[] { "BtnEnter", "OnClick_Enter", "BtnCancel", "OnClick_Cancel", "FullMemberDeclarationObj", "OnClick_FullMemberDeclaration" },
+            ["prefabs/UI/RewardPanel/FacebookRewardPanel"] = new[] { "BtnEnter", "OnClick_Enter", "BtnCancel", "OnClick_Cancel" },
+            ["prefabs/UI/SettingPanel"] = new[] { "BtnFBRegister", "OnClick_FbRegister", "BtnMailRegister", "OnClick_MailRegister", "BtnPhoneRegister", "OnClick_PhoneRegister",
+                "BtnCAccountRegister", "OnClick_CustomAccountRegister", "BtnMusic", "OnClick_Music", "BtnSound", "OnClick_Sound", "BtnOnlineReward", "OnClick_OnlineReward",
+                "Dropdown_Language", "OnClick_SwatchLanguage", "BtnReport", "OnClick_Report", "BtnFanpage", "OnClick_Fanpage", "BtnLogout", "OnClick_Logout", "BtnCancel", "OnClick_Cancel" },
         };
 
         /// <summary>Builds the content of a lobby prefab placeholder; false if the path is not one of them.</summary>
@@ -45,7 +57,10 @@ namespace Host
                 var names = pathsAndMethods[i].Split('/');
                 for (int n = 0; n < names.Length - 1; n++)
                     parent = parent.transform.Find(names[n]) != null ? parent.transform.Find(names[n]).gameObject : Child(parent, names[n]);
-                Button(parent, names[names.Length - 1]);
+                var last = parent.transform.Find(names[names.Length - 1]);
+                var tab = last != null ? last.GetComponent<Cyrevio.UI.TabButton>() : null;
+                if (tab != null) tab.Group = null;   // a switch of its own: the placeholder's blank group would keep it from turning off
+                if (last == null || last.GetComponent<Selectable>() == null && tab == null) Button(parent, names[names.Length - 1]);
             }
             Wire(root, pathsAndMethods);
         }
@@ -149,9 +164,13 @@ namespace Host
                 for (int i = 0; i < Paths.Length; i++)
                 {
                     var target = transform.Find(Paths[i]);
+                    string method = Methods[i];
+                    var tab = target != null ? target.GetComponent<Cyrevio.UI.TabButton>() : null;
+                    var dropdown = target != null ? target.GetComponent<Dropdown>() : null;
+                    if (tab != null) { tab.OnValueChanged.AddListener(v => gameObject.SendMessage(method, v)); continue; }
+                    if (dropdown != null) { dropdown.onValueChanged.AddListener(v => gameObject.SendMessage(method, v)); continue; }
                     var button = target != null ? target.GetComponent<Button>() : null;
                     if (button == null) { Debug.LogWarning("ButtonWiring: no button at " + name + "/" + Paths[i]); continue; }
-                    string method = Methods[i];
                     button.onClick.AddListener(() => gameObject.SendMessage(method));
                 }
             }

@@ -74,6 +74,7 @@ namespace Host
             login.BtnPlayNow = Button(login.LoginBtnsObj, "BtnPlayNow", "PLAY", login.OnClick_ImmediateLogin);
             Button(login.LoginBtnsObj, "BtnFacebook", "FACEBOOK", login.OnClick_Facebook);
             Button(login.LoginBtnsObj, "BtnLogin", "LOGIN", login.OnClick_Login);
+            Button(login.LoginBtnsObj, "BtnPhone", "SMS", login.OnClick_Phone);
             canvas.SetActive(true);
             return login;
         }

@@ -31,7 +31,7 @@ public static class AccountMethods
         session.Account = account;
         return new JsonObject
         {
-            ["mail"] = false, ["fb"] = false, ["phone"] = false, ["consumer"] = false, ["c_account"] = false,
+            ["mail"] = account.Mail != null, ["fb"] = false, ["phone"] = account.Phone != null, ["consumer"] = false, ["c_account"] = account.CustomAccount != null,
             ["ad"] = false, ["ip"] = "127.0.0.1", ["country"] = account.Country, ["day"] = account.LoginDays,
             ["achv"] = false, ["first_rename"] = false, ["fb_rename"] = false,
         };

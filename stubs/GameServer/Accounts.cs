@@ -24,6 +24,11 @@ public class Account
     public DateTime Created { get; set; }
     public DateTime LastLogin { get; set; }
     public int LoginDays { get; set; }
+    /// <summary>Bound by register.*: the mail, the phone (+country code and number), the custom account and its password as the client hashes it.</summary>
+    public string Mail { get; set; }
+    public string Phone { get; set; }
+    public string CustomAccount { get; set; }
+    public string CustomPassword { get; set; }
 }
 
 /// <summary>All accounts, loaded from and saved to one JSON file; thread-safe.</summary>
@@ -49,6 +54,12 @@ public class Accounts
     public Account Find(string name)
     {
         lock (_lock) return _list.Find(a => a.Name == name);
+    }
+
+    /// <summary>The first account that matches, or null.</summary>
+    public Account Find(Predicate<Account> match)
+    {
+        lock (_lock) return _list.Find(match);
     }
 
     /// <summary>A new guest account: random password, StartCoins, level 1.</summary>

@@ -36,6 +36,22 @@ public static class Program
         ["slot.gm"] = SlotMethods.Gm,
         ["slot.out"] = SlotMethods.Out,
         ["slot.jp"] = SlotMethods.Jp,
+        // sign in, register and bind accounts; settings
+        ["register.mail"] = RegisterMethods.Mail,
+        ["register.mail_verify"] = RegisterMethods.MailVerify,
+        ["register.mail_login"] = RegisterMethods.MailLogin,
+        ["register.mail_login_verify"] = RegisterMethods.MailLoginVerify,
+        ["register.phone"] = RegisterMethods.Phone,
+        ["register.phone_verify"] = RegisterMethods.PhoneVerify,
+        ["register.phone_resend"] = RegisterMethods.PhoneResend,
+        ["register.phone_login"] = RegisterMethods.PhoneLogin,
+        ["register.phone_login_verify"] = RegisterMethods.PhoneLoginVerify,
+        ["register.phone_check"] = RegisterMethods.PhoneCheck,
+        ["register.c_account"] = RegisterMethods.CustomAccount,
+        ["register.c_account_login"] = RegisterMethods.CustomAccountLogin,
+        ["account.ip_country"] = RegisterMethods.IpCountry,
+        ["account.phone_country"] = RegisterMethods.PhoneCountry,
+        ["sys.report"] = RegisterMethods.Report,
     };
 
     static Program()

@@ -145,7 +145,19 @@ namespace UnityEngine.Headless
         static void CopyFields(object src, object dst, Dictionary<object, object> map)
         {
             foreach (var f in Plan(src.GetType())) f.SetValue(dst, Copy(f.GetValue(src), map));
+            // the engine deserializes every serialized UnityEvent field: the copy has its own (runtime listeners are not copied)
+            foreach (var f in EventPlan(src.GetType())) if (f.GetValue(dst) == null) f.SetValue(dst, NewInstance(f.FieldType));
         }
+
+        static readonly ConcurrentDictionary<Type, FieldInfo[]> s_EventPlans = new ConcurrentDictionary<Type, FieldInfo[]>();
+        static FieldInfo[] EventPlan(Type type) => s_EventPlans.GetOrAdd(type, t =>
+        {
+            var list = new List<FieldInfo>();
+            for (var k = t; k != null && k != typeof(object) && k.Assembly != s_Engine; k = k.BaseType)
+                foreach (var f in k.GetFields(Declared))
+                    if (IsEventType(f.FieldType) && !f.FieldType.IsAbstract && IsSerializedField(f)) list.Add(f);
+            return list.ToArray();
+        });
 
         internal static object Copy(object v, Dictionary<object, object> map)
         {
