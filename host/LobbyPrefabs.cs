@@ -61,6 +61,7 @@ namespace Host
                 var tab = last != null ? last.GetComponent<Cyrevio.UI.TabButton>() : null;
                 if (tab != null) tab.Group = null;   // a switch of its own: the placeholder's blank group would keep it from turning off
                 if (last == null || last.GetComponent<Selectable>() == null && tab == null) Button(parent, names[names.Length - 1]);
+                if (last != null && last.GetComponent<SimpleButton>() != null && last.Find("Groups") == null) Child(last.gameObject, "Groups");   // SimpleButton looks it up
             }
             Wire(root, pathsAndMethods);
         }

@@ -52,6 +52,7 @@ public static class Program
         ["account.ip_country"] = RegisterMethods.IpCountry,
         ["account.phone_country"] = RegisterMethods.PhoneCountry,
         ["sys.report"] = RegisterMethods.Report,
+        ["ftue.set"] = RegisterMethods.Ftue,
     };
 
     static Program()
