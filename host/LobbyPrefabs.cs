@@ -12,6 +12,7 @@ namespace Host
         public const string TopBarPanel = "prefabs/UI/TopBar/TopBarPanel";
         public const string SelectMachinePanel = "Lobby/UI/LobbySelectMachine/LobbySelectMachinePanel";
         const string SlotSource = "Lobby/UI/LobbySelectMachine/LobbySlotSource";
+        const string PhoneInputPanel = "prefabs/UI/Register/PhoneInputPanel";
 
         /// <summary>
         /// The panels whose prefab holds only buttons wired to the panel's own methods: prefab path → pairs of a button's
@@ -22,7 +23,7 @@ namespace Host
             // sign in, register and bind accounts; settings (a TabButton or Dropdown at a path: its value event calls the method)
             ["prefabs/UI/Login/LoginSignInPanel"] = new[] { "BtnMail", "OnClick_Mail", "BtnFacebook", "OnClick_Facebook", "BtnPhone", "OnClick_Phone", "BtnAccount", "OnClick_Account", "BtnCancel", "OnClick_Cancel" },
             ["prefabs/UI/Register/MailInputPanel"] = new[] { "SendDataContent/BtnSend", "OnClick_SendData", "SendVerifyContent/BtnVerify", "OnClick_SendVerify", "BtnCancel", "OnClick_Cancel" },
-            ["prefabs/UI/Register/PhoneInputPanel"] = new[] { "SendDataContent/BtnSend", "OnClick_SendData", "SendVerifyContent/BtnVerify", "OnClick_SendVerify", "ResendBtn", "OnClick_Resend", "BtnCancel", "OnClick_Cancel" },
+            ["prefabs/UI/Register/PhoneInputPanel"] = new[] { "SendDataContent/BtnSend", "OnClick_SendData", "SendVerifyContent/BtnVerify", "OnClick_SendVerify", "ResendBtn", "OnClick_Resend", "BtnSelectCountryCode", "OnClick_SelectCountryCode", "BtnCancel", "OnClick_Cancel" },
             ["prefabs/UI/Register/CustomAccountInputPanel"] = new[] { "BtnSend", "OnClick_SendData", "BtnCancel", "OnClick_Cancel" },
             ["prefabs/UI/Register/RegisterExplainPanel"] = new[] { "BtnEnter", "OnClick_Enter", "BtnCancel", "OnClick_Cancel" },
             ["prefabs/UI/Register/RegisterTipsPanel"] = new[] { "BtnMailRegister", "OnClick_MailRegister", "BtnFbRegister", "OnClick_FbRegister", "BtnPhoneRegister", "OnClick_PhoneRegister", "BtnCancel", "OnClick_Cancel" },
@@ -40,6 +41,7 @@ namespace Host
             {
                 case TopBarPanel: BuildTopBar(template); return true;
                 case SelectMachinePanel: BuildSelectMachinePanel(template); return true;
+                case PhoneInputPanel: BuildButtons(template, PanelButtons[path]); BuildCountryCodes(template); return true;
                 default:
                     string[] buttons;
                     if (!PanelButtons.TryGetValue(path, out buttons)) return false;
@@ -203,6 +205,36 @@ namespace Host
             if (obj.GetComponent<Image>() == null) obj.AddComponent<Image>();
             if (obj.GetComponent<Button>() == null) obj.AddComponent<Button>();
             return obj;
+        }
+
+        /// <summary>
+        /// The phone input's country list (its SourceSelectCodeObj, a SelectCountryCodeObj): the list's item (CountryCodeListObj,
+        /// its button calling OnClick) and the list event wired to SetBox; the list starts empty.
+        /// </summary>
+        static void BuildCountryCodes(GameObject root)
+        {
+            var panel = root.GetComponent<global::PhoneInputPanel>();
+            if (panel == null) return;
+            UnityEngine.Object.DestroyImmediate(panel.SourceSelectCodeObj, true);
+            var source = Placeholder.Prefab("prefabs/UI/Register/SelectCountryCodeObj");
+            var select = source.GetComponent<SelectCountryCodeObj>();
+            var item = Placeholder.Prefab("prefabs/UI/Register/CountryCodeListObj");
+            Button(item, "BtnSelect");
+            Wire(item, "BtnSelect", "OnClick");
+            select.List.itemCount = 0;
+            select.List.itemPrefab = item;
+            source.AddComponent<CountryCodeWiring>();
+            panel.SourceSelectCodeObj = source;
+        }
+
+        /// <summary>The country list's event its inspector would wire.</summary>
+        public class CountryCodeWiring : MonoBehaviour
+        {
+            void Awake()
+            {
+                var select = GetComponent<SelectCountryCodeObj>();
+                select.List.OnItemIndexChanged.AddListener(select.SetBox);
+            }
         }
     }
 }
