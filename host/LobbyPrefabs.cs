@@ -61,7 +61,12 @@ namespace Host
                     parent = parent.transform.Find(names[n]) != null ? parent.transform.Find(names[n]).gameObject : Child(parent, names[n]);
                 var last = parent.transform.Find(names[names.Length - 1]);
                 var tab = last != null ? last.GetComponent<Cyrevio.UI.TabButton>() : null;
-                if (tab != null) tab.Group = null;   // a switch of its own: the placeholder's blank group would keep it from turning off
+                if (tab != null && tab.Group != null)   // a switch of its own: the placeholder's blank group would keep it from turning off
+                {
+                    var group = tab.Group.gameObject;
+                    tab.Group = null;
+                    UnityEngine.Object.DestroyImmediate(group, true);
+                }
                 if (last == null || last.GetComponent<Selectable>() == null && tab == null) Button(parent, names[names.Length - 1]);
                 if (last != null && last.GetComponent<SimpleButton>() != null && last.Find("Groups") == null) Child(last.gameObject, "Groups");   // SimpleButton looks it up
             }
