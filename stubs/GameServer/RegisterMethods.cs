@@ -37,7 +37,7 @@ public static class RegisterMethods
     public static JsonNode Mail(Session session, JsonNode data)
     {
         var a = session.Need();
-        string mail = Mail(data);
+        string mail = ParseMail(data);
         if (mail == null) throw new RpcError(12, "not a mail");
         if (AccountOf("mail", mail) != null) throw new RpcError(11, "mail already bound");
         return Send("mail", mail, a.Aid, true);
@@ -56,7 +56,7 @@ public static class RegisterMethods
     /// <summary>register.mail_login [mail, lang] → {t}: a code to log in with the mail (11 no account has it).</summary>
     public static JsonNode MailLogin(Session session, JsonNode data)
     {
-        string mail = Mail(data?[0]);
+        string mail = ParseMail(data?[0]);
         var a = (mail != null ? AccountOf("mail", mail) : null) ?? throw new RpcError(11, "no account with this mail");
         return Send("mail", mail, a.Aid, false);
     }
@@ -64,7 +64,7 @@ public static class RegisterMethods
     /// <summary>register.mail_login_verify [mail, code] → {a, pw} (11 wrong or no code, 12 too many tries).</summary>
     public static JsonNode MailLoginVerify(Session session, JsonNode data)
     {
-        return Credentials(VerifyLogin("mail", Mail(data?[0]) ?? "", (string)data?[1], wrong: 11, tooMany: 12));
+        return Credentials(VerifyLogin("mail", ParseMail(data?[0]) ?? "", (string)data?[1], wrong: 11, tooMany: 12));
     }
     #endregion
 
@@ -73,7 +73,7 @@ public static class RegisterMethods
     public static JsonNode Phone(Session session, JsonNode data)
     {
         var a = session.Need();
-        string phone = Phone(data);
+        string phone = ParsePhone(data);
         if (phone == null) throw new RpcError(12, "not a phone number");
         if (AccountOf("phone", phone) != null) throw new RpcError(15, "phone already bound");
         if (a.Phone != null) throw new RpcError(11, "account has a phone");
@@ -93,21 +93,22 @@ public static class RegisterMethods
     /// <summary>register.phone_resend {phone, lang} → {t}: a new code (11 no code asked, 12 too soon, 13 too many resends).</summary>
     public static JsonNode PhoneResend(Session session, JsonNode data)
     {
-        string phone = Phone(data?["phone"]) ?? "";
+        string phone = ParsePhone(data?["phone"]) ?? "";
         Pending p;
         lock (Codes) Codes.TryGetValue("phone:" + phone, out p);
         if (p == null || p.Expires < DateTime.UtcNow) throw new RpcError(11, "no code asked");
         if ((DateTime.UtcNow - p.Sent).TotalSeconds < ResendSeconds) throw new RpcError(12, "too soon");
         if (p.Resends >= MaxResends) throw new RpcError(13, "too many resends");
+        int resends = p.Resends + 1;
         var answer = Send("phone", phone, p.Aid, p.Bind);
-        lock (Codes) Codes["phone:" + phone].Resends = p.Resends + 1;
+        lock (Codes) Codes["phone:" + phone].Resends = resends;
         return answer;
     }
 
     /// <summary>register.phone_login [phone, lang, autoCreate] → {t}: a code to log in (11 not a phone, 13 no account has it and none is to be made).</summary>
     public static JsonNode PhoneLogin(Session session, JsonNode data)
     {
-        string phone = Phone(data?[0]) ?? throw new RpcError(11, "not a phone number");
+        string phone = ParsePhone(data?[0]) ?? throw new RpcError(11, "not a phone number");
         var a = AccountOf("phone", phone);
         if (a == null && (int?)data[2] != 1) throw new RpcError(13, "phone not bound");
         return Send("phone", phone, a?.Aid ?? 0, false);
@@ -119,7 +120,7 @@ public static class RegisterMethods
     /// </summary>
     public static JsonNode PhoneLoginVerify(Session session, JsonNode data)
     {
-        string phone = Phone(data?["code"]?[0]) ?? "";
+        string phone = ParsePhone(data?["code"]?[0]) ?? "";
         var a = VerifyLogin("phone", phone, (string)data["code"][1], wrong: 11, tooMany: 12);
         if (a == null)
         {
@@ -235,13 +236,13 @@ public static class RegisterMethods
 
     private static JsonObject Credentials(Account a) => new JsonObject { ["a"] = a.Name, ["pw"] = a.Password };
 
-    private static string Mail(JsonNode node)
+    private static string ParseMail(JsonNode node)
     {
         string mail = (node as JsonValue)?.TryGetValue(out string s) == true ? s.Trim() : null;
         return mail != null && Regex.IsMatch(mail, @"^[^@\s]+@[^@\s]+\.[^@\s]+$") ? mail : null;
     }
 
-    private static string Phone(JsonNode node)
+    private static string ParsePhone(JsonNode node)
     {
         string phone = (node as JsonValue)?.TryGetValue(out string s) == true ? s.Trim() : null;
         return phone != null && Regex.IsMatch(phone, @"^\+\d{8,15}$") ? phone : null;

@@ -175,7 +175,10 @@ namespace Casino.Tests
             game.LoginAsGuest();
             OpenSettings(game);
             game.Click(Settings + "/BtnMailRegister");
-            SendAndVerify(game, MailInput, "me@example.com", code);
+            SendAndVerify(game, MailInput, "me@example.com", () => "000000");
+            Assert.Equal(DefaultString.Get(3012), Message(game));
+            Type(game, MailInput + "/UIInputVerify", code());
+            game.Click(MailInput + "/SendVerifyContent/BtnVerify");
             Assert.Equal(Common.Settings.CSSettingsV3.String.Get(269), Message(game));
             Assert.False(game.Find(Settings + "/BtnMailRegister").activeSelf);
             return Account();
