@@ -12,6 +12,7 @@ namespace Host
         public const string TopBarPanel = "prefabs/UI/TopBar/TopBarPanel";
         public const string SelectMachinePanel = "Lobby/UI/LobbySelectMachine/LobbySelectMachinePanel";
         const string SlotSource = "Lobby/UI/LobbySelectMachine/LobbySlotSource";
+        const string PhoneInputPanel = "prefabs/UI/Register/PhoneInputPanel";
 
         /// <summary>
         /// The panels whose prefab holds only buttons wired to the panel's own methods: prefab path → pairs of a button's
@@ -23,6 +24,18 @@ namespace Host
             ["prefabs/UI/Deal/DealPanel"] = new[] { "BtnBuy", "OnClick_Enter", "BtnCancel", "OnClick_Cancel" },
             ["prefabs/UI/TopBar/TopBarTipPanel"] = new[] { "BtnShop", "OnClick" },
             ["prefabs/UI/Register/FullMemberExplainPanel"] = new[] { "BtnCancel", "OnClick_Cancel", "BtnBindPhone", "OnClick_BindPhone", "BtnFirstPurchase", "OnClick_FirstPurchase" },
+            // sign in, register and bind accounts; settings (a TabButton or Dropdown at a path: its value event calls the method)
+            ["prefabs/UI/Login/LoginSignInPanel"] = new[] { "BtnMail", "OnClick_Mail", "BtnFacebook", "OnClick_Facebook", "BtnPhone", "OnClick_Phone", "BtnAccount", "OnClick_Account", "BtnCancel", "OnClick_Cancel" },
+            ["prefabs/UI/Register/MailInputPanel"] = new[] { "SendDataContent/BtnSend", "OnClick_SendData", "SendVerifyContent/BtnVerify", "OnClick_SendVerify", "BtnCancel", "OnClick_Cancel" },
+            ["prefabs/UI/Register/PhoneInputPanel"] = new[] { "SendDataContent/BtnSend", "OnClick_SendData", "SendVerifyContent/BtnVerify", "OnClick_SendVerify", "ResendBtn", "OnClick_Resend", "BtnSelectCountryCode", "OnClick_SelectCountryCode", "BtnCancel", "OnClick_Cancel" },
+            ["prefabs/UI/Register/CustomAccountInputPanel"] = new[] { "BtnSend", "OnClick_SendData", "BtnCancel", "OnClick_Cancel" },
+            ["prefabs/UI/Register/RegisterExplainPanel"] = new[] { "BtnEnter", "OnClick_Enter", "BtnCancel", "OnClick_Cancel" },
+            ["prefabs/UI/Register/RegisterTipsPanel"] = new[] { "BtnMailRegister", "OnClick_MailRegister", "BtnFbRegister", "OnClick_FbRegister", "BtnPhoneRegister", "OnClick_PhoneRegister", "BtnCancel", "OnClick_Cancel" },
+            ["prefabs/UI/RewardPanel/PhoneRewardPanel"] = new[] { "BtnEnter", "OnClick_Enter", "BtnCancel", "OnClick_Cancel", "FullMemberDeclarationObj", "OnClick_FullMemberDeclaration" },
+            ["prefabs/UI/RewardPanel/FacebookRewardPanel"] = new[] { "BtnEnter", "OnClick_Enter", "BtnCancel", "OnClick_Cancel" },
+            ["prefabs/UI/SettingPanel"] = new[] { "BtnFBRegister", "OnClick_FbRegister", "BtnMailRegister", "OnClick_MailRegister", "BtnPhoneRegister", "OnClick_PhoneRegister",
+                "BtnCAccountRegister", "OnClick_CustomAccountRegister", "BtnMusic", "OnClick_Music", "BtnSound", "OnClick_Sound", "BtnOnlineReward", "OnClick_OnlineReward",
+                "Dropdown_Language", "OnClick_SwatchLanguage", "BtnReport", "OnClick_Report", "BtnFanpage", "OnClick_Fanpage", "BtnLogout", "OnClick_Logout", "BtnCancel", "OnClick_Cancel" },
         };
 
         /// <summary>Builds the content of a lobby prefab placeholder; false if the path is not one of them.</summary>
@@ -34,6 +47,7 @@ namespace Host
                 case SelectMachinePanel: BuildSelectMachinePanel(template); return true;
                 case PaymentPanelPath: BuildPaymentPanel(template); return true;
                 case VipBenefitPanelPath: BuildVipBenefitPanel(template); return true;
+                case PhoneInputPanel: BuildButtons(template, PanelButtons[path]); BuildCountryCodes(template); return true;
                 default:
                     string[] buttons;
                     if (!PanelButtons.TryGetValue(path, out buttons)) return false;
@@ -51,7 +65,16 @@ namespace Host
                 var names = pathsAndMethods[i].Split('/');
                 for (int n = 0; n < names.Length - 1; n++)
                     parent = parent.transform.Find(names[n]) != null ? parent.transform.Find(names[n]).gameObject : Child(parent, names[n]);
-                Button(parent, names[names.Length - 1]);
+                var last = parent.transform.Find(names[names.Length - 1]);
+                var tab = last != null ? last.GetComponent<Cyrevio.UI.TabButton>() : null;
+                if (tab != null && tab.Group != null)   // a switch of its own: the placeholder's blank group would keep it from turning off
+                {
+                    var group = tab.Group.gameObject;
+                    tab.Group = null;
+                    UnityEngine.Object.DestroyImmediate(group, true);
+                }
+                if (last == null || last.GetComponent<Selectable>() == null && tab == null) Button(parent, names[names.Length - 1]);
+                if (last != null && last.GetComponent<SimpleButton>() != null && last.Find("Groups") == null) Child(last.gameObject, "Groups");   // SimpleButton looks it up
             }
             Wire(root, pathsAndMethods);
         }
@@ -155,9 +178,13 @@ namespace Host
                 for (int i = 0; i < Paths.Length; i++)
                 {
                     var target = transform.Find(Paths[i]);
+                    string method = Methods[i];
+                    var tab = target != null ? target.GetComponent<Cyrevio.UI.TabButton>() : null;
+                    var dropdown = target != null ? target.GetComponent<Dropdown>() : null;
+                    if (tab != null) { tab.OnValueChanged.AddListener(v => gameObject.SendMessage(method, v)); continue; }
+                    if (dropdown != null) { dropdown.onValueChanged.AddListener(v => gameObject.SendMessage(method, v)); continue; }
                     var button = target != null ? target.GetComponent<Button>() : null;
                     if (button == null) { Debug.LogWarning("ButtonWiring: no button at " + name + "/" + Paths[i]); continue; }
-                    string method = Methods[i];
                     button.onClick.AddListener(() => gameObject.SendMessage(method));
                 }
             }
@@ -346,5 +373,34 @@ namespace Host
             }
         }
         #endregion
+        /// <summary>
+        /// The phone input's country list (its SourceSelectCodeObj, a SelectCountryCodeObj): the list's item (CountryCodeListObj,
+        /// its button calling OnClick) and the list event wired to SetBox; the list starts empty.
+        /// </summary>
+        static void BuildCountryCodes(GameObject root)
+        {
+            var panel = root.GetComponent<global::PhoneInputPanel>();
+            if (panel == null) return;
+            UnityEngine.Object.DestroyImmediate(panel.SourceSelectCodeObj, true);
+            var source = Placeholder.Prefab("prefabs/UI/Register/SelectCountryCodeObj");
+            var select = source.GetComponent<SelectCountryCodeObj>();
+            var item = Placeholder.Prefab("prefabs/UI/Register/CountryCodeListObj");
+            Button(item, "BtnSelect");
+            Wire(item, "BtnSelect", "OnClick");
+            select.List.itemCount = 0;
+            select.List.itemPrefab = item;
+            source.AddComponent<CountryCodeWiring>();
+            panel.SourceSelectCodeObj = source;
+        }
+
+        /// <summary>The country list's event its inspector would wire.</summary>
+        public class CountryCodeWiring : MonoBehaviour
+        {
+            void Awake()
+            {
+                var select = GetComponent<SelectCountryCodeObj>();
+                select.List.OnItemIndexChanged.AddListener(select.SetBox);
+            }
+        }
     }
 }

@@ -27,6 +27,11 @@ public class Account
     /// <summary>The shop: when the running deal ends; the billing orders already delivered.</summary>
     public DateTime DealEnd { get; set; }
     public List<string> Orders { get; set; } = new();
+    /// <summary>Bound by register.*: the mail, the phone (+country code and number), the custom account and its password as the client hashes it.</summary>
+    public string Mail { get; set; }
+    public string Phone { get; set; }
+    public string CustomAccount { get; set; }
+    public string CustomPassword { get; set; }
 }
 
 /// <summary>All accounts, loaded from and saved to one JSON file; thread-safe.</summary>
@@ -52,6 +57,12 @@ public class Accounts
     public Account Find(string name)
     {
         lock (_lock) return _list.Find(a => a.Name == name);
+    }
+
+    /// <summary>The first account that matches, or null.</summary>
+    public Account Find(Predicate<Account> match)
+    {
+        lock (_lock) return _list.Find(match);
     }
 
     /// <summary>A new guest account: random password, StartCoins, level 1.</summary>
