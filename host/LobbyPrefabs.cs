@@ -19,6 +19,20 @@ namespace Host
         /// </summary>
         static readonly System.Collections.Generic.Dictionary<string, string[]> PanelButtons = new System.Collections.Generic.Dictionary<string, string[]>
         {
+            // mail, announcements and the marquee ("" is the prefab's own object)
+            ["prefabs/UI/Mail/MailPanel"] = new[] { "BtnCancel", "OnClick_Cancel", "BtnReward", "OnClick_Reward", "BtnDelete", "OnClick_Delete" },
+            [MailItem] = new[] { "", "OnClick" },
+            [AnnouncementListItem] = new[] { "Details_Btn", "OnClick_Details" },
+            ["Lobby/UI/LobbyAnnouncementListPanel"] = new[] { "BtnClose", "OnClick_Close" },
+            ["Lobby/UI/LobbyAnnouncementPanel"] = new[] { "BtnEnter", "OnClick_Enter", "BtnCancel", "OnClick_Cancel", "BtnNext", "OnClick_Next", "BtnPrevious", "OnClick_Previous" },
+            ["Lobby/UI/LobbyAnnouncementPanel_Portrait"] = new[] { "BtnEnter", "OnClick_Enter", "BtnCancel", "OnClick_Cancel", "BtnNext", "OnClick_Next", "BtnPrevious", "OnClick_Previous" },
+            [CarouselItem] = new[] { "", "OnClick" },
+            ["Lobby/UI/AnnouncementObj/AnnouncementPaymentObj"] = new[] { "", "OnClick" },
+            ["Lobby/UI/AnnouncementObj/AnnouncementRankObj"] = new[] { "", "OnClick" },
+            ["Lobby/UI/AnnouncementObj/AnnouncementStampAlbumObj"] = new[] { "", "OnClick" },
+            ["Lobby/UI/AnnouncementObj/AnnouncementCommunityObj"] = new[] { "", "OnClick" },
+            ["Lobby/UI/AnnouncementObj/AnnouncementMailObj"] = new[] { "", "OnClick" },
+            ["Lobby/UI/AnnouncementObj/AnnouncementVipObj"] = new[] { "", "OnClick" },
         };
 
         /// <summary>Builds the content of a lobby prefab placeholder; false if the path is not one of them.</summary>
@@ -29,8 +43,9 @@ namespace Host
                 case TopBarPanel: BuildTopBar(template); return true;
                 case SelectMachinePanel: BuildSelectMachinePanel(template); return true;
                 default:
+                    bool lists = BuildLists(path, template);
                     string[] buttons;
-                    if (!PanelButtons.TryGetValue(path, out buttons)) return false;
+                    if (!PanelButtons.TryGetValue(path, out buttons)) return lists;
                     BuildButtons(template, buttons);
                     return true;
             }
@@ -96,6 +111,7 @@ namespace Host
             var adScroll = panel.ADCarousel.Scroll;
             Placeholder.Fill(adScroll.scrollPoint);
             adScroll.itemCount = 0;
+            adScroll.itemPrefab = Placeholder.Prefab(CarouselItem);
             panel.GameGroup.itemCount = 0;
             panel.GameGroup.itemPrefab = BuildSlotSource();
             root.AddComponent<SelectMachineWiring>();
@@ -124,6 +140,8 @@ namespace Host
                     "BtnRecording", "OnClick_Recording");
             }
             source.SlotMachines = machines;
+            Button(source.ADScroller.gameObject, "");
+            Wire(source.ADScroller.gameObject, "", "OnClick");
             return template;
         }
 
@@ -183,6 +201,74 @@ namespace Host
             if (obj.GetComponent<Image>() == null) obj.AddComponent<Image>();
             if (obj.GetComponent<Button>() == null) obj.AddComponent<Button>();
             return obj;
+        }
+
+        const string MailItem = "prefabs/UI/Mail/MailObj";
+        const string AnnouncementListItem = "Lobby/UI/LobbyAnnouncementListObj";
+        const string CarouselItem = "Lobby/UI/LobbySelectMachine/SourceCarouselItem";
+
+        /// <summary>
+        /// The lists (ScrollRectV2 fields) a panel's code fills: prefab path → triples of the list's field, the panel method
+        /// its OnItemIndexChanged event calls and the item prefab's path (the item's buttons come from PanelButtons).
+        /// </summary>
+        static readonly System.Collections.Generic.Dictionary<string, string[]> PanelLists = new System.Collections.Generic.Dictionary<string, string[]>
+        {
+            ["prefabs/UI/Mail/MailPanel"] = new[] { "MailList", "SetMailBox", MailItem, "AwardList", "SetAwardBox", "prefabs/UI/Mail/MailAwardObj" },
+            ["Lobby/UI/LobbyAnnouncementListPanel"] = new[] { "List", "SetBox", AnnouncementListItem },
+        };
+
+        /// <summary>A panel of PanelLists: each list's item prefab, its event wired at Awake; what else the panel's code reads.</summary>
+        static bool BuildLists(string path, GameObject root)
+        {
+            string[] lists;
+            if (!PanelLists.TryGetValue(path, out lists)) return false;
+            var panel = root.GetComponent<UIPanel>();
+            for (int i = 0; i < lists.Length; i += 3)
+                ((ScrollRectV2)panel.GetType().GetField(lists[i]).GetValue(panel)).itemPrefab = Placeholder.Prefab(lists[i + 2]);
+            root.AddComponent<ListWiring>().Lists = lists;
+            var mail = panel as MailPanel;
+            if (mail != null)
+            {
+                Child(mail.BtnReward.gameObject, "Text").AddComponent<Text>();   // the reward button's label
+                mail.MailContentScroll.content = (RectTransform)Child(mail.MailContentScroll.gameObject, "Content").transform;
+            }
+            var bulletin = panel as LobbyAnnouncementListPanel;
+            if (bulletin != null)   // the two tabs: activities, notices (TabClick(1), TabClick(2))
+            {
+                bulletin.TabButtons = new Cyrevio.UI.TabButton[2];
+                for (int t = 0; t < 2; t++)
+                {
+                    var tab = Child(root, "Tab" + (t + 1)).AddComponent<Cyrevio.UI.TabButton>();
+                    Placeholder.Fill(tab);
+                    tab.NormalButton.gameObject.AddComponent<Image>();
+                    bulletin.TabButtons[t] = tab;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>The list events and tab buttons of a PanelLists panel, as its inspector would wire them.</summary>
+        public class ListWiring : MonoBehaviour
+        {
+            public string[] Lists;
+
+            void Awake()
+            {
+                var panel = GetComponent<UIPanel>();
+                for (int i = 0; i < Lists.Length; i += 3)
+                {
+                    var list = (ScrollRectV2)panel.GetType().GetField(Lists[i]).GetValue(panel);
+                    var method = panel.GetType().GetMethod(Lists[i + 1]);
+                    list.OnItemIndexChanged.AddListener((index, go) => method.Invoke(panel, new object[] { index, go }));
+                }
+                var bulletin = panel as LobbyAnnouncementListPanel;
+                if (bulletin == null) return;
+                for (int t = 0; t < bulletin.TabButtons.Length; t++)
+                {
+                    int idx = t + 1;
+                    bulletin.TabButtons[t].NormalButton.onClick.AddListener(() => bulletin.TabClick(idx));
+                }
+            }
         }
     }
 }

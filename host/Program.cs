@@ -143,6 +143,8 @@ a path with spaces goes in double quotes: click ""Canvas/List/item [0]""";
             if (text != null && !string.IsNullOrEmpty(text.text)) sb.Append(" \"").Append(text.text).Append('"');
             var image = t.GetComponent<Image>();
             if (image != null && image.sprite != null) sb.Append(" sprite=").Append(image.sprite.name);
+            var raw = t.GetComponent<RawImage>();
+            if (raw != null && raw.texture != null) sb.Append(" texture=").Append(raw.texture.name);
             var input = t.GetComponent<InputField>();
             if (input != null) sb.Append(" input=\"").Append(input.text).Append('"');
             var dropdown = t.GetComponent<Dropdown>();

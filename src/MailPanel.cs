@@ -252,7 +252,7 @@ public class MailPanel : UIPanel
         }
         else
         {
-            MailData.MailEvent.DispatchCallback(UpdateMailType.Select);
+            MailData.MailEvent.DispatchCallback(UpdateMailType.Select, null);
 
             SetInfoContent(false);
             SetAwardContent(false);

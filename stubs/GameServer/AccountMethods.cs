@@ -32,7 +32,7 @@ public static class AccountMethods
         return new JsonObject
         {
             ["mail"] = false, ["fb"] = false, ["phone"] = false, ["consumer"] = false, ["c_account"] = false,
-            ["ad"] = false, ["ip"] = "127.0.0.1", ["country"] = account.Country, ["day"] = account.LoginDays,
+            ["ad"] = MailMethods.HasEvents(account), ["ip"] = "127.0.0.1", ["country"] = account.Country, ["day"] = account.LoginDays,
             ["achv"] = false, ["first_rename"] = false, ["fb_rename"] = false,
         };
     }

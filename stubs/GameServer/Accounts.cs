@@ -24,6 +24,10 @@ public class Account
     public DateTime Created { get; set; }
     public DateTime LastLogin { get; set; }
     public int LoginDays { get; set; }
+    /// <summary>The account's mails (MailMethods).</summary>
+    public List<Mail> Mails { get; set; } = new();
+    /// <summary>The news file as last delivered to the account: its announcements and marquee lines (News).</summary>
+    public System.Text.Json.Nodes.JsonObject News { get; set; }
 }
 
 /// <summary>All accounts, loaded from and saved to one JSON file; thread-safe.</summary>

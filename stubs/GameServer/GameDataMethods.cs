@@ -55,11 +55,10 @@ public static class GameDataMethods
         return new JsonObject { ["type"] = type, ["slot"] = slots };
     }
 
-    /// <summary>mail.list → {"mail id": mail ...}: a new account has no mail.</summary>
+    /// <summary>mail.list → {"mail id": mail ...}: the account's mails (MailMethods; a new account's come from the news file).</summary>
     public static JsonNode MailList(Session session, JsonNode data)
     {
-        session.Need();
-        return new JsonObject();
+        return MailMethods.List(session);
     }
 
     /// <summary>wheel_award.data → {} (the wheel can be spun now) or {s: seconds until it can} (WheelAwardData).</summary>
@@ -92,11 +91,10 @@ public static class GameDataMethods
         throw new RpcError(StatusNoRecord, "no record");
     }
 
-    /// <summary>marquee.list → {"id": marquee ...} (MarqueeData): none.</summary>
+    /// <summary>marquee.list → {"id": marquee ...} (MarqueeData): the account's marquee lines (MailMethods).</summary>
     public static JsonNode MarqueeList(Session session, JsonNode data)
     {
-        session.Need();
-        return new JsonObject();
+        return MailMethods.MarqueeList(session);
     }
 
     /// <summary>popularize.info → {code: the account's invitation code, done: invited by someone, time} (PopularizeData).</summary>
@@ -128,11 +126,10 @@ public static class GameDataMethods
         return new JsonObject { ["dt"] = (int)info["dt"], ["remain"] = info["d"].AsArray().Count };
     }
 
-    /// <summary>announcement.lobby type → [banner ...] (LobbySelectMachinePanel's main and carousel banners): none.</summary>
+    /// <summary>announcement.lobby type → [banner ...] (LobbySelectMachinePanel's main and carousel banners): the account's (MailMethods).</summary>
     public static JsonNode AnnouncementLobby(Session session, JsonNode data)
     {
-        session.Need();
-        return new JsonArray();
+        return MailMethods.Lobby(session, data);
     }
 
     /// <summary>ad.state → ok when a reward video may be watched now (AnnouncementWatchAdObj.CheckStatus).</summary>

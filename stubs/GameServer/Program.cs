@@ -36,6 +36,13 @@ public static class Program
         ["slot.gm"] = SlotMethods.Gm,
         ["slot.out"] = SlotMethods.Out,
         ["slot.jp"] = SlotMethods.Jp,
+        // mail, announcements and the marquee (MailMethods.cs; mail.list, marquee.list, announcement.lobby above)
+        ["mail.read"] = MailMethods.MailRead,
+        ["mail.reward"] = MailMethods.MailReward,
+        ["mail.del"] = MailMethods.MailDel,
+        ["announcement.data"] = MailMethods.AnnouncementData,
+        ["announcement.get"] = MailMethods.AnnouncementGet,
+        ["announcement.bulletin"] = MailMethods.AnnouncementBulletin,
     };
 
     static Program()
