@@ -224,7 +224,12 @@ namespace Host
             if (!PanelLists.TryGetValue(path, out lists)) return false;
             var panel = root.GetComponent<UIPanel>();
             for (int i = 0; i < lists.Length; i += 3)
-                ((ScrollRectV2)panel.GetType().GetField(lists[i]).GetValue(panel)).itemPrefab = Placeholder.Prefab(lists[i + 2]);
+            {
+                var item = Placeholder.Prefab(lists[i + 2]);
+                foreach (var button in item.GetComponentsInChildren<SimpleButton>(true))   // SimpleButton.ReBind reads its Groups
+                    if (button.transform.Find("Groups") == null) Child(button.gameObject, "Groups");
+                ((ScrollRectV2)panel.GetType().GetField(lists[i]).GetValue(panel)).itemPrefab = item;
+            }
             root.AddComponent<ListWiring>().Lists = lists;
             var mail = panel as MailPanel;
             if (mail != null)
@@ -236,9 +241,11 @@ namespace Host
             if (bulletin != null)   // the two tabs: activities, notices (TabClick(1), TabClick(2))
             {
                 bulletin.TabButtons = new Cyrevio.UI.TabButton[2];
+                var group = Child(root, "Tabs").AddComponent<Cyrevio.UI.TabButtonGroup>();
                 for (int t = 0; t < 2; t++)
                 {
-                    var tab = Child(root, "Tab" + (t + 1)).AddComponent<Cyrevio.UI.TabButton>();
+                    var tab = Child(group.gameObject, "Tab" + (t + 1)).AddComponent<Cyrevio.UI.TabButton>();
+                    tab.Group = group;
                     Placeholder.Fill(tab);
                     tab.NormalButton.gameObject.AddComponent<Image>();
                     bulletin.TabButtons[t] = tab;
