@@ -1,5 +1,6 @@
 using Common.Data;
 using Common.Settings;
+using Engine.GameDatas;
 using Engine.Message;
 
 public class AnnouncementPokeObj : BaseAnnouncementObj {
