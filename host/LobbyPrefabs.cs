@@ -20,12 +20,12 @@ namespace Host
         static readonly System.Collections.Generic.Dictionary<string, string[]> PanelButtons = new System.Collections.Generic.Dictionary<string, string[]>
         {
             // mail, announcements and the marquee ("" is the prefab's own object)
-            ["prefabs/UI/Mail/MailPanel"] = new[] { "BtnCancel", "OnClick_Cancel", "BtnReward", "OnClick_Reward", "BtnDelete", "OnClick_Delete" },
+            ["prefabs/UI/Mail/MailPanel"] = new[] { "BtnCancel", "OnClick_Cancel", "ContentAward/BtnReward", "OnClick_Reward", "BtnDelete", "OnClick_Delete" },
             [MailItem] = new[] { "", "OnClick" },
             [AnnouncementListItem] = new[] { "Details_Btn", "OnClick_Details" },
             ["Lobby/UI/LobbyAnnouncementListPanel"] = new[] { "BtnClose", "OnClick_Close" },
-            ["Lobby/UI/LobbyAnnouncementPanel"] = new[] { "BtnEnter", "OnClick_Enter", "BtnCancel", "OnClick_Cancel", "BtnNext", "OnClick_Next", "BtnPrevious", "OnClick_Previous" },
-            ["Lobby/UI/LobbyAnnouncementPanel_Portrait"] = new[] { "BtnEnter", "OnClick_Enter", "BtnCancel", "OnClick_Cancel", "BtnNext", "OnClick_Next", "BtnPrevious", "OnClick_Previous" },
+            ["Lobby/UI/LobbyAnnouncementPanel"] = new[] { "CommonContent/BtnEnter", "OnClick_Enter", "BtnCancel", "OnClick_Cancel", "BtnNext", "OnClick_Next", "BtnPrevious", "OnClick_Previous" },
+            ["Lobby/UI/LobbyAnnouncementPanel_Portrait"] = new[] { "CommonContent/BtnEnter", "OnClick_Enter", "BtnCancel", "OnClick_Cancel", "BtnNext", "OnClick_Next", "BtnPrevious", "OnClick_Previous" },
             [CarouselItem] = new[] { "", "OnClick" },
             ["Lobby/UI/AnnouncementObj/AnnouncementPaymentObj"] = new[] { "", "OnClick" },
             ["Lobby/UI/AnnouncementObj/AnnouncementRankObj"] = new[] { "", "OnClick" },
@@ -236,6 +236,12 @@ namespace Host
             {
                 Child(mail.BtnReward.gameObject, "Text").AddComponent<Text>();   // the reward button's label
                 mail.MailContentScroll.content = (RectTransform)Child(mail.MailContentScroll.gameObject, "Content").transform;
+                // what the panel shows and hides together: the mail's text, and its award with the claim button
+                foreach (var part in new Component[] { mail.UIMailTitle, mail.UIMailTime, mail.MailContentScroll })
+                    part.transform.SetParent(mail.ContentInfo.transform, false);
+                mail.UIMailContent.transform.SetParent(mail.MailContentScroll.content, false);
+                mail.AwardList.transform.SetParent(mail.ContentAward.transform, false);
+                mail.BtnReward.transform.SetParent(mail.ContentAward.transform, false);
             }
             var bulletin = panel as LobbyAnnouncementListPanel;
             if (bulletin != null)   // the two tabs: activities, notices (TabClick(1), TabClick(2))

@@ -57,7 +57,7 @@ namespace Casino.Tests
             Assert.True(game.RunUntil(() => game.Find(Mail + "/MailList/_itemContainer") != null && Texts(game, Mail + "/MailList", "UITitle").Length > 0
                 && game.Text(MailCount) != before));
             Assert.Equal(serverTitles(Account()), Texts(game, Mail + "/MailList", "UITitle"));
-            Assert.Equal(serverTitles(Account())[0], game.Text(Mail + "/UIMailTitle"));
+            Assert.Equal(serverTitles(Account())[0], game.Text(Mail + "/ContentInfo/UIMailTitle"));
             return new[] { Account(), before, game.Text(MailCount) };
         }
 
@@ -66,7 +66,7 @@ namespace Casino.Tests
         {
             game.Click(TopBar + "/BtnMail");
             game.Click(Mail + "/MailList/_itemContainer/item [1]");
-            Assert.True(game.RunUntil(() => game.Find(Mail + "/BtnReward").activeInHierarchy && game.Text(Mail + "/BtnReward/Text") != ""));
+            Assert.True(game.RunUntil(() => game.Find(Mail + "/ContentAward/BtnReward").activeInHierarchy && game.Text(Mail + "/ContentAward/BtnReward/Text") != ""));
         }
 
         [Fact]
@@ -88,9 +88,9 @@ namespace Casino.Tests
             var game = ToLobby();
             string before = game.Text(TopBar + "/UIMoney");
             SelectRewardMail(game);
-            game.Click(Mail + "/BtnReward");
+            game.Click(Mail + "/ContentAward/BtnReward");
             Assert.True(game.RunUntil(() => game.Text(TopBar + "/UIMoney") != before && game.Text(TopBar + "/UIMoney") == serverCoins(Account()).ToString("N0")));
-            Assert.True(game.RunUntil(() => !game.Find(Mail + "/BtnReward").GetComponent<UnityEngine.UI.Button>().interactable));
+            Assert.True(game.RunUntil(() => !game.Find(Mail + "/ContentAward/BtnReward").GetComponent<UnityEngine.UI.Button>().interactable));
             return new[] { Account(), game.Text(TopBar + "/UIMoney") };
         }
 
@@ -110,8 +110,8 @@ namespace Casino.Tests
         {
             var game = ToLobby();
             SelectRewardMail(game);
-            Assert.True(UnityEngine.Headless.UIInput.Click(game.Find(Mail + "/BtnReward")));
-            Assert.True(UnityEngine.Headless.UIInput.Click(game.Find(Mail + "/BtnReward")));
+            Assert.True(UnityEngine.Headless.UIInput.Click(game.Find(Mail + "/ContentAward/BtnReward")));
+            Assert.True(UnityEngine.Headless.UIInput.Click(game.Find(Mail + "/ContentAward/BtnReward")));
             Assert.True(game.RunUntil(() => game.Find(Game.SystemMessage) != null));
             Assert.Equal(Common.Settings.CSSettingsV3.String.Get(1310), game.Text(Game.SystemMessage + "/Content"));
             return Account();
