@@ -59,6 +59,13 @@ public static class Program
         ["account.phone_country"] = RegisterMethods.PhoneCountry,
         ["sys.report"] = RegisterMethods.Report,
         ["ftue.set"] = RegisterMethods.Ftue,
+        // mail, announcements and the marquee (MailMethods.cs; mail.list, marquee.list, announcement.lobby above)
+        ["mail.read"] = MailMethods.MailRead,
+        ["mail.reward"] = MailMethods.MailReward,
+        ["mail.del"] = MailMethods.MailDel,
+        ["announcement.data"] = MailMethods.AnnouncementData,
+        ["announcement.get"] = MailMethods.AnnouncementGet,
+        ["announcement.bulletin"] = MailMethods.AnnouncementBulletin,
     };
 
     static Program()
