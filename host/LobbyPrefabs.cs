@@ -12,6 +12,9 @@ namespace Host
         public const string TopBarPanel = "prefabs/UI/TopBar/TopBarPanel";
         public const string SelectMachinePanel = "Lobby/UI/LobbySelectMachine/LobbySelectMachinePanel";
         const string SlotSource = "Lobby/UI/LobbySelectMachine/LobbySlotSource";
+        const string DailyAwardPanel = "Lobby/UI/LobbyDailyAwardPanel";
+        const string WheelAwardPanel = "Lobby/UI/LobbyWheelAwardPanel";
+        const string LobbyBottomPanel = "Lobby/UI/LobbyBottomPanel";
 
         /// <summary>
         /// The panels whose prefab holds only buttons wired to the panel's own methods: prefab path → pairs of a button's
@@ -19,6 +22,14 @@ namespace Host
         /// </summary>
         static readonly System.Collections.Generic.Dictionary<string, string[]> PanelButtons = new System.Collections.Generic.Dictionary<string, string[]>
         {
+            // awards, out of coins (p17)
+            [DailyAwardPanel] = new[] { "BtnCancel", "OnClick_Cancel" },
+            [WheelAwardPanel] = new[] { "skipBtn", "OnClick_Skip" },
+            ["prefabs/UI/ObtainItemPanel"] = new[] { "DefaultBtn", "OnClick_Enter_Default", "SecBtn", "OnClick_Enter_Ex" },
+            ["prefabs/UI/RewardPanel/ResurrectRewardPanel"] = new[] { "BtnEnter", "OnClick_Enter", "BtnCancel", "OnClick_Cancel" },
+            ["prefabs/UI/RewardPanel/RatingRewardPanel"] = new[] { "BtnEnter", "OnClick_Enter", "BtnCancel", "OnClick_Cancel" },
+            ["prefabs/UI/RewardPanel/FirstPurchaseRewardPanel"] = new[] { "BtnEnter", "OnClick_Enter", "BtnCancel", "OnClick_Cancel" },
+            ["prefabs/UI/RewardPanel/FacebookRewardPanel"] = new[] { "BtnEnter", "OnClick_Enter", "BtnCancel", "OnClick_Cancel" },
         };
 
         /// <summary>Builds the content of a lobby prefab placeholder; false if the path is not one of them.</summary>
@@ -28,6 +39,9 @@ namespace Host
             {
                 case TopBarPanel: BuildTopBar(template); return true;
                 case SelectMachinePanel: BuildSelectMachinePanel(template); return true;
+                case DailyAwardPanel: BuildDailyAwardPanel(template); goto default;
+                case WheelAwardPanel: BuildWheelAwardPanel(template); goto default;
+                case LobbyBottomPanel: BuildAwardObjs(template); return true;
                 default:
                     string[] buttons;
                     if (!PanelButtons.TryGetValue(path, out buttons)) return false;
@@ -183,6 +197,51 @@ namespace Host
             if (obj.GetComponent<Image>() == null) obj.AddComponent<Image>();
             if (obj.GetComponent<Button>() == null) obj.AddComponent<Button>();
             return obj;
+        }
+            /// <summary>The daily award panel: the day's item it copies six times (SourceAwardObj) carries LobbyDailyAwardObj.</summary>
+        static void BuildDailyAwardPanel(GameObject root)
+        {
+            var panel = root.GetComponent<LobbyDailyAwardPanel>();
+            if (panel != null && panel.SourceAwardObj.GetComponent<LobbyDailyAwardObj>() == null)
+                Placeholder.Fill(panel.SourceAwardObj.AddComponent<LobbyDailyAwardObj>());
+        }
+
+        /// <summary>
+        /// The wheel award panel: 16 zones, the wheel's body it rotates, the pointer's shadow, the 16 zones' money texts and
+        /// the bonus line it copies three times (LobbyWheelAwardBonusObj).
+        /// </summary>
+        static void BuildWheelAwardPanel(GameObject root)
+        {
+            var panel = root.GetComponent<LobbyWheelAwardPanel>();
+            if (panel == null || panel.wheelMoneyGroup.transform.childCount > 0) return;
+            panel.areaCount = 16;
+            panel.wheel.AddComponent<Rigidbody2D>();
+            Child(panel.wheelContent, "Pointer_Shadow");
+            for (int i = 0; i < 16; i++) Child(panel.wheelMoneyGroup, "Zone" + (i + 1)).AddComponent<Text>();
+            Placeholder.Fill(panel.sourceBonusObjPrefab.AddComponent<LobbyWheelAwardBonusObj>());
+        }
+
+        /// <summary>
+        /// What the lobby's bottom bar holds besides its announcement list: the award buttons (daily, wheel, online, watch-ad:
+        /// Announcement*Obj, their button wired to their OnClick) and the hourly award (LobbyBottomPanel_HourAward), with the
+        /// timer texts their code looks up.
+        /// </summary>
+        static void BuildAwardObjs(GameObject root)
+        {
+            if (root.transform.Find("AwardGroup") != null) return;
+            var group = Child(root, "AwardGroup");
+            foreach (var type in new[] { typeof(AnnouncementDailyAwardObj), typeof(AnnouncementWheelAwardObj), typeof(AnnouncementOnlineAwardObj), typeof(AnnouncementWatchAdObj), typeof(LobbyBottomPanel_HourAward) })
+            {
+                var obj = Child(group, type.Name);
+                var award = (MonoBehaviour)obj.AddComponent(type);
+                if (award is AnnouncementOnlineAwardObj online) online.UIRemind = new[] { Child(obj, "UIRemind1"), Child(obj, "UIRemind2"), Child(obj, "UIRemind3") };
+                Placeholder.Fill(award);
+                var time = type.GetField("UITime")?.GetValue(award) as GameObject;
+                if (time != null) Child(time, "TextTimer").AddComponent<Text>();
+                string button = award is AnnouncementWatchAdObj ? "BtnAd" : "Btn";
+                Button(obj, button);
+                Wire(obj, button, "OnClick");
+            }
         }
     }
 }

@@ -1,6 +1,7 @@
 using Common.Data;
 using Common.Net;
 using Common.Settings;
+using Engine.GameDatas;
 using EngineU5.NetManagerV2;
 using UnityEngine;
 using UnityEngine.UI;

@@ -61,6 +61,13 @@ public class LobbyController : BaseStage
         var reqBottomPanel = new UIRequest_LobbyBottomPanel();
         yield return CoroutineV2.Single(UIManager.Instance.CreateThenShow(BottomContent, reqBottomPanel, null)).Start();
         _bottomPanel = (LobbyBottomPanel)reqBottomPanel.ResultPanel;
+
+        // 每日簽到: 從登入進入時取得資料, 今天還沒領就顯示 (面板自己領取)
+        if (IsFromLogin)
+        {
+            yield return CoroutineV2.Single(DailyAwardData.GetData()).Start();
+            CoroutineV2.Single(LobbyDailyAwardPanel.ShowUIRoutines(MainControl.NowCanvas, GameDatasManager.Get<DailyAwardData>().Time <= 0)).Start();
+        }
     }
 
     /// <summary>

@@ -21,7 +21,7 @@ using Engine.Message;
 /// <summary>
 /// 大廳-每日簽到
 /// </summary>
-public class LobbyDailyAwardPanel : UIPanel
+public partial class LobbyDailyAwardPanel : UIPanel
 {
     #region Inspector
     [Comment("下一次領取時間", CommentType.Info)]

@@ -12,6 +12,6 @@ public class UIRequest_LobbyDailyAwardPanel : UIRequest
 }
 
 [UIRequest(typeof(UIRequest_LobbyDailyAwardPanel), true)]
-public class LobbyDailyAwardPanel : UIPanel
+public partial class LobbyDailyAwardPanel : UIPanel
 {
 }

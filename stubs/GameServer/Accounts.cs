@@ -24,6 +24,13 @@ public class Account
     public DateTime Created { get; set; }
     public DateTime LastLogin { get; set; }
     public int LoginDays { get; set; }
+    // awards (AwardMethods): when each was last taken, the daily award's run of days, the start of the online count
+    public DateTime DailyAwardTime { get; set; }
+    public int DailyAwardDays { get; set; }
+    public DateTime WheelAwardTime { get; set; }
+    public DateTime OnlineAwardTime { get; set; }
+    public DateTime HourAwardTime { get; set; }
+    public DateTime ResurrectTime { get; set; }
 }
 
 /// <summary>All accounts, loaded from and saved to one JSON file; thread-safe.</summary>

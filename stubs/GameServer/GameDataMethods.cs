@@ -65,24 +65,29 @@ public static class GameDataMethods
     /// <summary>wheel_award.data → {} (the wheel can be spun now) or {s: seconds until it can} (WheelAwardData).</summary>
     public static JsonNode WheelAward(Session session, JsonNode data)
     {
-        session.Need();
-        return new JsonObject();
+        var a = session.Need();
+        return AwardMethods.Wait(AwardMethods.WheelAwardWait(a));
     }
 
-    /// <summary>online_award.data → {d: awards ready, s: seconds until the next} (OnlineAwardData), counted from the login.</summary>
+    /// <summary>
+    /// online_award.data → {d: awards ready, s: seconds until the next} (OnlineAwardData), counted from the login or the
+    /// last award taken, at most OnlineAwardData.MAX_RECEIVE (3) ready; with 3 ready no more is counted (no "s").
+    /// </summary>
     public static JsonNode OnlineAward(Session session, JsonNode data)
     {
         var a = session.Need();
-        int online = (int)Math.Max(0, (DateTime.UtcNow - a.LastLogin).TotalSeconds);
-        int ready = online / OnlineAwardSeconds;
-        return new JsonObject { ["d"] = ready, ["s"] = OnlineAwardSeconds - online % OnlineAwardSeconds };
+        int online = AwardMethods.OnlineSeconds(a);
+        int ready = Math.Min(AwardMethods.OnlineAwardMax, online / OnlineAwardSeconds);
+        var answer = new JsonObject { ["d"] = ready };
+        if (ready < AwardMethods.OnlineAwardMax) answer["s"] = OnlineAwardSeconds - online % OnlineAwardSeconds;
+        return answer;
     }
 
     /// <summary>hour_award.data → {} (the hourly award can be taken now) or {s: seconds until it can} (HourAwardData).</summary>
     public static JsonNode HourAward(Session session, JsonNode data)
     {
-        session.Need();
-        return new JsonObject();
+        var a = session.Need();
+        return AwardMethods.Wait(AwardMethods.HourAwardWait(a));
     }
 
     /// <summary>hour2_award.data: the buyers' hourly award; an account that never bought has none (NO_RECORD).</summary>

@@ -36,6 +36,15 @@ public static class Program
         ["slot.gm"] = SlotMethods.Gm,
         ["slot.out"] = SlotMethods.Out,
         ["slot.jp"] = SlotMethods.Jp,
+        // awards, out of coins (AwardMethods.cs)
+        ["daily_award.data"] = AwardMethods.DailyData,
+        ["daily_award.get"] = AwardMethods.DailyGet,
+        ["wheel_award.get"] = AwardMethods.WheelGet,
+        ["online_award.get"] = AwardMethods.OnlineGet,
+        ["hour_award.get"] = AwardMethods.HourGet,
+        ["resurrect.check"] = AwardMethods.ResurrectCheck,
+        ["resurrect.get"] = AwardMethods.ResurrectGet,
+        ["announcement.nomoney"] = AwardMethods.NoMoney,
     };
 
     static Program()

@@ -4,6 +4,7 @@ using Engine;
 using Engine.GameDatas;
 using Common.Net;
 using Common.Net.Internal;
+using EngineU5.NetManagerV2;
 
 namespace Common.Data
 {
