@@ -15,6 +15,8 @@ namespace Host
         const string DailyAwardPanel = "Lobby/UI/LobbyDailyAwardPanel";
         const string WheelAwardPanel = "Lobby/UI/LobbyWheelAwardPanel";
         const string LobbyBottomPanel = "Lobby/UI/LobbyBottomPanel";
+        const string ItemDividObject = "prefabs/Effect/ItemDividObject";
+        const string ItemDividEnd = "prefabs/Effect/ItemDividEnd";
 
         /// <summary>
         /// The panels whose prefab holds only buttons wired to the panel's own methods: prefab path → pairs of a button's
@@ -42,6 +44,8 @@ namespace Host
                 case DailyAwardPanel: BuildDailyAwardPanel(template); goto default;
                 case WheelAwardPanel: BuildWheelAwardPanel(template); goto default;
                 case LobbyBottomPanel: BuildAwardObjs(template); return true;
+                case ItemDividObject: BuildItemFly(Child(template, "Path"), true); return true;
+                case ItemDividEnd: BuildItemFly(template, false); Child(template, "DividEnd_P"); return true;
                 default:
                     string[] buttons;
                     if (!PanelButtons.TryGetValue(path, out buttons)) return false;
@@ -208,7 +212,7 @@ namespace Host
 
         /// <summary>
         /// The wheel award panel: 16 zones, the wheel's body it rotates, the pointer's shadow, the 16 zones' money texts and
-        /// the bonus line it copies three times (LobbyWheelAwardBonusObj).
+        /// the bonus line it copies three times (LobbyWheelAwardBonusObj); its getMoneyBtn the panel wires itself.
         /// </summary>
         static void BuildWheelAwardPanel(GameObject root)
         {
@@ -218,7 +222,9 @@ namespace Host
             panel.wheel.AddComponent<Rigidbody2D>();
             Child(panel.wheelContent, "Pointer_Shadow");
             for (int i = 0; i < 16; i++) Child(panel.wheelMoneyGroup, "Zone" + (i + 1)).AddComponent<Text>();
-            Placeholder.Fill(panel.sourceBonusObjPrefab.AddComponent<LobbyWheelAwardBonusObj>());
+            var bonus = panel.sourceBonusObjPrefab.AddComponent<LobbyWheelAwardBonusObj>();
+            Placeholder.Fill(bonus);
+            Child(bonus.btn.gameObject, "Groups");   // SimpleButton looks its graphics up there
         }
 
         /// <summary>
@@ -242,6 +248,12 @@ namespace Host
                 Button(obj, button);
                 Wire(obj, button, "OnClick");
             }
+        }
+            /// <summary>The flying pieces of a reward (EffectItemFly): one child per resource type, named by its number, on an animated path.</summary>
+        static void BuildItemFly(GameObject path, bool animated)
+        {
+            if (animated) path.AddComponent<Animator>();
+            foreach (int type in Enum.GetValues(typeof(ResourceItemType))) Child(path, type.ToString());
         }
     }
 }

@@ -526,7 +526,46 @@ public class SlotController : BaseStage
             SpinTimes = 0;
         }
 
+        // 金幣不足: 停止自動, 改走沒錢流程 (破產復活或取得金幣)
+        double bet = CommonData.GetTotalBet(SlotId);
+        if (GameDatasManager.Get<UserData>().Money < bet)
+        {
+            IsAutoMode = AutoMode.None;
+            CoroutineV2.Single(NoMoney((long)bet)).Start(this);
+            return;
+        }
+
         CoroutineV2.Single(SpinRoutine(gmSymbols, gmType)).Start(this);
+    }
+
+    /// <summary>
+    /// 沒錢: 伺服器還給破產復活時顯示復活面板 (確認後領取), 否則開啟取得金幣面板
+    /// </summary>
+    private IEnumerator NoMoney(long bet)
+    {
+        var check = new ResurrectCheckRequest();
+        yield return NetManager.SendAsync(check);
+        if (!check.Result.IsValid)
+        {
+            GetCoinsPanel.ShowUI(MainControl.NowCanvas, bet);
+            yield break;
+        }
+
+        UI.RewardPanel.ResurrectRewardPanel.ShowUI(MainControl.NowCanvas, () => CoroutineV2.Single(GetResurrect()).Start(this));
+    }
+
+    private IEnumerator GetResurrect()
+    {
+        var request = new ResurrectGetRequest();
+        yield return NetManager.SendAsync(request);
+        if (request.Result.IsValid)
+        {
+            ObtainItemPanel.ShowUI(MainControl.NowCanvas, ResourceManager.GetResoureItemsFromServer(request.Result.Data));
+        }
+        else
+        {
+            CSMessage.NetError(request.Method, request.Result.Status);
+        }
     }
 
     public void OnStopUI()

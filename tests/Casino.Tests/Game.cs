@@ -52,13 +52,21 @@ namespace Casino.Tests
             return true;
         }
 
-        /// <summary>Guest button, agree to the two panels, then on to the lobby.</summary>
-        public void LoginAsGuest()
+        public const string DailyAwardPanel = "Canvas/LobbyDailyAwardPanel(Clone)";
+        public const string ObtainItemPanel = "Canvas/ObtainItemPanel(Clone)";
+
+        /// <summary>Guest button, agree to the two panels, then on to the lobby; the day's award (a new account's first) taken and its panel closed.</summary>
+        public void LoginAsGuest(bool takeDailyAward = true)
         {
             Click("Canvas/LoginBtnsObj/BtnGuest");
             Click("Canvas/MessagePanel(Clone)/Enter");
             Click("Canvas/LoginRulePanel(Clone)/Enter");
             AcceptMessagesUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController);
+            if (!takeDailyAward) return;
+            AcceptMessagesUntil(() => Find(ObtainItemPanel) != null);
+            Click(ObtainItemPanel + "/DefaultBtn");
+            Click(DailyAwardPanel + "/BtnCancel");
+            Assert.True(RunUntil(() => Find(DailyAwardPanel) == null && Find(ObtainItemPanel) == null));
         }
 
         /// <summary>Clicks OK on system messages (billing is unsupported here) until the condition holds.</summary>
