@@ -95,6 +95,13 @@ public static class AwardMethods
         return new JsonObject { ["d"] = day, ["fn"] = friends, ["wn"] = zone, ["get"] = Coins(num) };
     }
 
+    /// <summary>golden_wheel.data → {t: golden wheel spins held} (GoldenWheelData): they come with purchases, and billing answers unpaid here.</summary>
+    public static JsonNode GoldenWheelData(Session session, JsonNode data)
+    {
+        session.Need();
+        return new JsonObject { ["t"] = 0 };
+    }
+
     #endregion
 
     #region online_award, hour_award

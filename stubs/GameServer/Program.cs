@@ -40,6 +40,7 @@ public static class Program
         ["daily_award.data"] = AwardMethods.DailyData,
         ["daily_award.get"] = AwardMethods.DailyGet,
         ["wheel_award.get"] = AwardMethods.WheelGet,
+        ["golden_wheel.data"] = AwardMethods.GoldenWheelData,
         ["online_award.get"] = AwardMethods.OnlineGet,
         ["hour_award.get"] = AwardMethods.HourGet,
         ["resurrect.check"] = AwardMethods.ResurrectCheck,

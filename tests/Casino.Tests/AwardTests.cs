@@ -77,6 +77,25 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void TheDailyAwardsRunGoesOnAfterYesterdaysAndStartsAgainAfterADayMissed()
+        {
+            using (var server = new Server())
+            {
+                var account = server.Accounts.CreateGuest("", 0);
+                var session = new Session(Stream.Null) { Account = account };
+                Func<DateTime, int, int> claim = (last, days) =>
+                {
+                    Change(server, account.Name, a => { a.DailyAwardTime = last; a.DailyAwardDays = days; });
+                    return (int)AwardMethods.DailyGet(session, null)["d"];
+                };
+                Assert.Equal(3, claim(DateTime.UtcNow.AddDays(-1), 2));
+                Assert.Equal(1, claim(DateTime.UtcNow.AddDays(-2), 2));
+                Assert.Equal(1, claim(DateTime.UtcNow.AddDays(-1), 7));   // a run is seven days
+                Assert.Equal(Accounts.StartCoins + 3000 + 1000 + 1000, account.Coins);
+            }
+        }
+
+        [Fact]
         public void TheWheelStopsOnTheZoneTheServerPaysAndAddsIt()
         {
             using (var server = new Server())
