@@ -241,8 +241,11 @@ namespace Host
                 var obj = Child(group, type.Name);
                 var award = (MonoBehaviour)obj.AddComponent(type);
                 if (award is AnnouncementOnlineAwardObj online) online.UIRemind = new[] { Child(obj, "UIRemind1"), Child(obj, "UIRemind2"), Child(obj, "UIRemind3") };
+                var timeField = type.GetField("UITime");
+                if (timeField != null && timeField.FieldType == typeof(Text))
+                    timeField.SetValue(award, Child(Child(obj, "Time"), "UITime").AddComponent<Text>());   // shown and hidden through its parent
                 Placeholder.Fill(award);
-                var time = type.GetField("UITime")?.GetValue(award) as GameObject;
+                var time = timeField?.GetValue(award) as GameObject;
                 if (time != null) Child(time, "TextTimer").AddComponent<Text>();
                 string button = award is AnnouncementWatchAdObj ? "BtnAd" : "Btn";
                 Button(obj, button);
