@@ -127,6 +127,9 @@ public static class AwardMethods
         return new JsonObject { ["get"] = Coins(num) };
     }
 
+    /// <summary>hour2_award.get: the buyers' hourly award, as hour2_award.data: an account that never bought has none (NO_RECORD).</summary>
+    public static JsonNode Hour2Get(Session session, JsonNode data) => GameDataMethods.Hour2Award(session, data);
+
     #endregion
 
     #region out of coins

@@ -43,6 +43,7 @@ public static class Program
         ["golden_wheel.data"] = AwardMethods.GoldenWheelData,
         ["online_award.get"] = AwardMethods.OnlineGet,
         ["hour_award.get"] = AwardMethods.HourGet,
+        ["hour2_award.get"] = AwardMethods.Hour2Get,
         ["resurrect.check"] = AwardMethods.ResurrectCheck,
         ["resurrect.get"] = AwardMethods.ResurrectGet,
         ["announcement.nomoney"] = AwardMethods.NoMoney,
