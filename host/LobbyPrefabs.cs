@@ -13,6 +13,11 @@ namespace Host
         public const string SelectMachinePanel = "Lobby/UI/LobbySelectMachine/LobbySelectMachinePanel";
         const string SlotSource = "Lobby/UI/LobbySelectMachine/LobbySlotSource";
         const string PhoneInputPanel = "prefabs/UI/Register/PhoneInputPanel";
+        const string DailyAwardPanel = "Lobby/UI/LobbyDailyAwardPanel";
+        const string WheelAwardPanel = "Lobby/UI/LobbyWheelAwardPanel";
+        const string LobbyBottomPanel = "Lobby/UI/LobbyBottomPanel";
+        const string ItemDividObject = "prefabs/Effect/ItemDividObject";
+        const string ItemDividEnd = "prefabs/Effect/ItemDividEnd";
 
         /// <summary>
         /// The panels whose prefab holds only buttons wired to the panel's own methods: prefab path → pairs of a button's
@@ -50,6 +55,14 @@ namespace Host
             ["Lobby/UI/AnnouncementObj/AnnouncementCommunityObj"] = new[] { "", "OnClick" },
             ["Lobby/UI/AnnouncementObj/AnnouncementMailObj"] = new[] { "", "OnClick" },
             ["Lobby/UI/AnnouncementObj/AnnouncementVipObj"] = new[] { "", "OnClick" },
+            // awards, out of coins (p17)
+            [DailyAwardPanel] = new[] { "BtnCancel", "OnClick_Cancel" },
+            [WheelAwardPanel] = new[] { "skipBtn", "OnClick_Skip" },
+            ["prefabs/UI/ObtainItemPanel"] = new[] { "DefaultBtn", "OnClick_Enter_Default", "SecBtn", "OnClick_Enter_Ex" },
+            ["prefabs/UI/RewardPanel/ResurrectRewardPanel"] = new[] { "BtnEnter", "OnClick_Enter", "BtnCancel", "OnClick_Cancel" },
+            ["prefabs/UI/RewardPanel/RatingRewardPanel"] = new[] { "BtnEnter", "OnClick_Enter", "BtnCancel", "OnClick_Cancel" },
+            ["prefabs/UI/RewardPanel/FirstPurchaseRewardPanel"] = new[] { "BtnEnter", "OnClick_Enter", "BtnCancel", "OnClick_Cancel" },
+            ["prefabs/UI/RewardPanel/FacebookRewardPanel"] = new[] { "BtnEnter", "OnClick_Enter", "BtnCancel", "OnClick_Cancel" },
         };
 
         /// <summary>Builds the content of a lobby prefab placeholder; false if the path is not one of them.</summary>
@@ -62,6 +75,11 @@ namespace Host
                 case PaymentPanelPath: BuildPaymentPanel(template); return true;
                 case VipBenefitPanelPath: BuildVipBenefitPanel(template); return true;
                 case PhoneInputPanel: BuildButtons(template, PanelButtons[path]); BuildCountryCodes(template); return true;
+                case DailyAwardPanel: BuildDailyAwardPanel(template); goto default;
+                case WheelAwardPanel: BuildWheelAwardPanel(template); goto default;
+                case LobbyBottomPanel: BuildAwardObjs(template); return true;
+                case ItemDividObject: BuildItemFly(Child(template, "Path"), true); return true;
+                case ItemDividEnd: BuildItemFly(template, false); Child(template, "DividEnd_P"); return true;
                 default:
                     bool lists = BuildLists(path, template);
                     string[] buttons;
@@ -500,6 +518,63 @@ namespace Host
                     bulletin.TabButtons[t].NormalButton.onClick.AddListener(() => bulletin.TabClick(idx));
                 }
             }
+        }
+
+        /// <summary>The daily award panel: the day's item it copies six times (SourceAwardObj) carries LobbyDailyAwardObj.</summary>
+        static void BuildDailyAwardPanel(GameObject root)
+        {
+            var panel = root.GetComponent<LobbyDailyAwardPanel>();
+            if (panel != null && panel.SourceAwardObj.GetComponent<LobbyDailyAwardObj>() == null)
+                Placeholder.Fill(panel.SourceAwardObj.AddComponent<LobbyDailyAwardObj>());
+        }
+
+        /// <summary>
+        /// The wheel award panel: 16 zones, the wheel's body it rotates, the pointer's shadow, the 16 zones' money texts and
+        /// the bonus line it copies three times (LobbyWheelAwardBonusObj); its getMoneyBtn the panel wires itself.
+        /// </summary>
+        static void BuildWheelAwardPanel(GameObject root)
+        {
+            var panel = root.GetComponent<LobbyWheelAwardPanel>();
+            if (panel == null || panel.wheelMoneyGroup.transform.childCount > 0) return;
+            panel.areaCount = 16;
+            panel.wheel.AddComponent<Rigidbody2D>();
+            Child(panel.wheelContent, "Pointer_Shadow");
+            for (int i = 0; i < 16; i++) Child(panel.wheelMoneyGroup, "Zone" + (i + 1)).AddComponent<Text>();
+            var bonus = panel.sourceBonusObjPrefab.AddComponent<LobbyWheelAwardBonusObj>();
+            Placeholder.Fill(bonus);
+            Child(bonus.btn.gameObject, "Groups");   // SimpleButton looks its graphics up there
+        }
+
+        /// <summary>
+        /// What the lobby's bottom bar holds besides its announcement list: the award buttons (daily, wheel, online, watch-ad:
+        /// Announcement*Obj, their button wired to their OnClick) and the hourly award (LobbyBottomPanel_HourAward), with the
+        /// timer texts their code looks up.
+        /// </summary>
+        static void BuildAwardObjs(GameObject root)
+        {
+            if (root.transform.Find("AwardGroup") != null) return;
+            var group = Child(root, "AwardGroup");
+            foreach (var type in new[] { typeof(AnnouncementDailyAwardObj), typeof(AnnouncementWheelAwardObj), typeof(AnnouncementOnlineAwardObj), typeof(AnnouncementWatchAdObj), typeof(LobbyBottomPanel_HourAward) })
+            {
+                var obj = Child(group, type.Name);
+                var award = (MonoBehaviour)obj.AddComponent(type);
+                if (award is AnnouncementOnlineAwardObj online) online.UIRemind = new[] { Child(obj, "UIRemind1"), Child(obj, "UIRemind2"), Child(obj, "UIRemind3") };
+                var timeField = type.GetField("UITime");
+                if (timeField != null && timeField.FieldType == typeof(Text))
+                    timeField.SetValue(award, Child(Child(obj, "Time"), "UITime").AddComponent<Text>());   // shown and hidden through its parent
+                Placeholder.Fill(award);
+                var time = timeField?.GetValue(award) as GameObject;
+                if (time != null) Child(time, "TextTimer").AddComponent<Text>();
+                string button = award is AnnouncementWatchAdObj ? "BtnAd" : "Btn";
+                Button(obj, button);
+                Wire(obj, button, "OnClick");
+            }
+        }
+            /// <summary>The flying pieces of a reward (EffectItemFly): one child per resource type, named by its number, on an animated path.</summary>
+        static void BuildItemFly(GameObject path, bool animated)
+        {
+            if (animated) path.AddComponent<Animator>();
+            foreach (int type in Enum.GetValues(typeof(ResourceItemType))) Child(path, type.ToString());
         }
     }
 }

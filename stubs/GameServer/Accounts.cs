@@ -36,6 +36,13 @@ public class Account
     public List<Mail> Mails { get; set; } = new();
     /// <summary>The news file as last delivered to the account: its announcements and marquee lines (News).</summary>
     public System.Text.Json.Nodes.JsonObject News { get; set; }
+    // awards (AwardMethods): when each was last taken, the daily award's run of days, the start of the online count
+    public DateTime DailyAwardTime { get; set; }
+    public int DailyAwardDays { get; set; }
+    public DateTime WheelAwardTime { get; set; }
+    public DateTime OnlineAwardTime { get; set; }
+    public DateTime HourAwardTime { get; set; }
+    public DateTime ResurrectTime { get; set; }
 }
 
 /// <summary>All accounts, loaded from and saved to one JSON file; thread-safe.</summary>

@@ -66,6 +66,17 @@ public static class Program
         ["announcement.data"] = MailMethods.AnnouncementData,
         ["announcement.get"] = MailMethods.AnnouncementGet,
         ["announcement.bulletin"] = MailMethods.AnnouncementBulletin,
+        // awards, out of coins (AwardMethods.cs)
+        ["daily_award.data"] = AwardMethods.DailyData,
+        ["daily_award.get"] = AwardMethods.DailyGet,
+        ["wheel_award.get"] = AwardMethods.WheelGet,
+        ["golden_wheel.data"] = AwardMethods.GoldenWheelData,
+        ["online_award.get"] = AwardMethods.OnlineGet,
+        ["hour_award.get"] = AwardMethods.HourGet,
+        ["hour2_award.get"] = AwardMethods.Hour2Get,
+        ["resurrect.check"] = AwardMethods.ResurrectCheck,
+        ["resurrect.get"] = AwardMethods.ResurrectGet,
+        ["announcement.nomoney"] = AwardMethods.NoMoney,
     };
 
     static Program()
