@@ -37,6 +37,17 @@ public static class AccountMethods
         };
     }
 
+    /// <summary>
+    /// A guest becoming a full member (a phone bound, or a first paid purchase) holds #fixed 10354's coins from then on, as
+    /// the client's top bar sets them (TopBarPanel_Portrait.DirectBecomeMemberType); call inside Store.Update.
+    /// </summary>
+    public static void BecomeMember(Account x)
+    {
+        if (x.Phone != null || x.Orders.Count > 0) return;
+        var row = Tables.Rows("#fixed").Find(r => Tables.Long(r, 0) == 10354);
+        if (row != null) x.Coins = Tables.Long(row, 1);
+    }
+
     /// <summary>account.data → what UserData.SetData reads (and the coins).</summary>
     public static JsonNode Data(Session session, JsonNode data)
     {

@@ -225,7 +225,7 @@ public static class RegisterMethods
     private static void BindPhone(Account a, string phone)
     {
         long award = Tables.Rows("#fixed").Where(r => Tables.Long(r, 0) == PhoneAwardId).Select(r => Tables.Long(r, 1)).FirstOrDefault();
-        AccountMethods.Store.Update(a, x => { x.Phone = phone; return x.Coins += award; });
+        AccountMethods.Store.Update(a, x => { AccountMethods.BecomeMember(x); x.Phone = phone; return x.Coins += award; });
         Console.WriteLine($"[rpc] {a.Name} bound to {phone}, {award} coins");
     }
 

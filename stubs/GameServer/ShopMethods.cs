@@ -52,6 +52,7 @@ public static class ShopMethods
         return AccountMethods.Store.Update(a, x =>
         {
             if (x.Orders.Contains(order)) throw new RpcError(StatusDelivered, "delivered before: " + order);
+            AccountMethods.BecomeMember(x);
             x.Orders.Add(order);
             foreach (var item in get)
             {

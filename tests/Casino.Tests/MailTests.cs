@@ -78,11 +78,11 @@ namespace Casino.Tests
                 var shown = (string[])Isolated.Run(GetType(), nameof(Claim), coins);
                 var award = server.Accounts.Find(shown[0]).Mails.Single(m => m.Award != null);
                 Assert.True(award.Rewarded);
-                Assert.Equal(Accounts.StartCoins + (long)award.Award[0][2], long.Parse(shown[1].Replace(",", "")));
+                Assert.Equal(long.Parse(shown[2].Replace(",", "")) + (long)award.Award[0][2], long.Parse(shown[1].Replace(",", "")));
             }
         }
 
-        /// <summary>The account and the top bar's coins once they match the server's.</summary>
+        /// <summary>The account, the top bar's coins once they match the server's, and its coins before.</summary>
         public static string[] Claim(Func<string, long> serverCoins)
         {
             var game = ToLobby();
@@ -91,7 +91,7 @@ namespace Casino.Tests
             game.Click(Mail + "/ContentAward/BtnReward");
             Assert.True(game.RunUntil(() => game.Text(TopBar + "/UIMoney") != before && game.Text(TopBar + "/UIMoney") == serverCoins(Account()).ToString("N0")));
             Assert.True(game.RunUntil(() => !game.Find(Mail + "/ContentAward/BtnReward").GetComponent<UnityEngine.UI.Button>().interactable));
-            return new[] { Account(), game.Text(TopBar + "/UIMoney") };
+            return new[] { Account(), game.Text(TopBar + "/UIMoney"), before };
         }
 
         [Fact]
@@ -99,22 +99,23 @@ namespace Casino.Tests
         {
             using (var server = new Server())
             {
-                var account = (string)Isolated.Run(GetType(), nameof(ClaimTwice));
-                var award = server.Accounts.Find(account).Mails.Single(m => m.Award != null);
-                Assert.Equal(Accounts.StartCoins + (long)award.Award[0][2], server.Accounts.Find(account).Coins);
+                var shown = (string[])Isolated.Run(GetType(), nameof(ClaimTwice));
+                var award = server.Accounts.Find(shown[0]).Mails.Single(m => m.Award != null);
+                Assert.Equal(long.Parse(shown[1].Replace(",", "")) + (long)award.Award[0][2], server.Accounts.Find(shown[0]).Coins);
             }
         }
 
         /// <summary>Two clicks on the reward button before its coins have flown: the second claim is refused.</summary>
-        public static string ClaimTwice()
+        public static string[] ClaimTwice()
         {
             var game = ToLobby();
+            string before = game.Text(TopBar + "/UIMoney");
             SelectRewardMail(game);
             Assert.True(UnityEngine.Headless.UIInput.Click(game.Find(Mail + "/ContentAward/BtnReward")));
             Assert.True(UnityEngine.Headless.UIInput.Click(game.Find(Mail + "/ContentAward/BtnReward")));
             Assert.True(game.RunUntil(() => game.Find(Game.SystemMessage) != null));
             Assert.Equal(Common.Settings.CSSettingsV3.String.Get(1310), game.Text(Game.SystemMessage + "/Content"));
-            return Account();
+            return new[] { Account(), before };
         }
 
         [Fact]

@@ -20,7 +20,7 @@ namespace Casino.Tests
                 var shown = (string[])Isolated.Run(GetType(), nameof(UnpaidPurchase));
 
                 var account = server.Accounts.Find(shown[0]);
-                Assert.Equal(Accounts.StartCoins, account.Coins);
+                Assert.Equal(long.Parse(shown[1].Replace(",", "")), account.Coins);
                 Assert.Equal(0, account.VipPoint);
                 Assert.Empty(account.Orders);
             }
@@ -41,7 +41,7 @@ namespace Casino.Tests
             UnityEngine.Headless.Player.Run(2f);
             Assert.Equal(coins, game.Text(TopBar + "/UIMoney"));
             Assert.Null(UnityEngine.Object.FindObjectOfType<ObtainItemPanel>());
-            return new[] { PlayerPrefs.GetString(PlayerPrefsName.Account) };
+            return new[] { PlayerPrefs.GetString(PlayerPrefsName.Account), coins };
         }
 
         [Fact]
@@ -54,7 +54,7 @@ namespace Casino.Tests
                 var account = server.Accounts.Find(shown[0]);
                 var row = Tables.Rows("#shop#shop_money")[1];
                 long coins = Tables.Long(row, 3) * (100 + Tables.Long(row, 6)) / 100;
-                Assert.Equal(Accounts.StartCoins + coins, account.Coins);
+                Assert.Equal(Tables.Long(Tables.Rows("#fixed").Find(r => Tables.Long(r, 0) == 10354), 1) + coins, account.Coins);   // a guest's first purchase makes a member
                 Assert.Equal(Tables.Long(row, 4), account.VipPoint);
                 Assert.Equal(account.Coins.ToString("N0"), shown[1]);
             }
@@ -65,6 +65,7 @@ namespace Casino.Tests
         {
             var game = new Game();
             game.LoginAsGuest();
+            string before = CoinsShown(game);
             game.Click(TopBar + "/BtnPayCoin");
             Assert.True(game.RunUntil(() => game.Find(CoinList + "item [1]/BtnBuy") != null));
             Prime31.GoogleIABManager.PayNextPurchase();
@@ -74,7 +75,7 @@ namespace Casino.Tests
             Assert.True(game.RunUntil(() => (obtained = UnityEngine.Object.FindObjectOfType<ObtainItemPanel>()) != null));
             UnityEngine.Headless.Player.Run(1f);
             obtained.OnClick_Enter_Default();      // the panel's OK: the items go to the player
-            Assert.True(game.RunUntil(() => game.Text(TopBar + "/UIMoney") != Accounts.StartCoins.ToString("N0")));
+            Assert.True(game.RunUntil(() => game.Text(TopBar + "/UIMoney") != before));
             UnityEngine.Headless.Player.Run(1f);
             return new[] { PlayerPrefs.GetString(PlayerPrefsName.Account), game.Text(TopBar + "/UIMoney") };
         }
