@@ -1,6 +1,7 @@
 // The start: what the lobby's prefabs would hold beyond their inspector fields (the placeholders fill those with blank
 // objects): the top bar's buttons, the machine list's item and the wiring their inspectors would hold. No game logic.
 using System;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.Headless;
 using UnityEngine.UI;
@@ -12,6 +13,7 @@ namespace Host
         public const string TopBarPanel = "prefabs/UI/TopBar/TopBarPanel";
         public const string SelectMachinePanel = "Lobby/UI/LobbySelectMachine/LobbySelectMachinePanel";
         const string SlotSource = "Lobby/UI/LobbySelectMachine/LobbySlotSource";
+        const string GiftItemListObj = "prefabs/UI/Gift/GiftItemListObj";
 
         /// <summary>
         /// The panels whose prefab holds only buttons wired to the panel's own methods: prefab path → pairs of a button's
@@ -19,6 +21,39 @@ namespace Host
         /// </summary>
         static readonly System.Collections.Generic.Dictionary<string, string[]> PanelButtons = new System.Collections.Generic.Dictionary<string, string[]>
         {
+            // friends and the gift store (issue 19); a tab panel's parts are named "<panel folder>/<part's class>"
+            ["Lobby/UI/LobbyBottomPanel"] = new[] { "BtnGift", "OnClick_Gift" },
+            ["Lobby/UI/AnnouncementObj/AnnouncementCommunityObj"] = new[] { "BtnCommunity", "OnClick" },
+            ["prefabs/UI/FriendPanel/FriendPanel"] = new[] { "BtnCancel", "OnClick_Cancel" },
+            ["prefabs/UI/FriendPanel/FriendListPanel"] = new[] { "BtnSearch", "OnClick_Search" },
+            ["prefabs/UI/FriendPanel/FriendFBListPanel"] = new[] { "BindContent/BtnFBBind", "OnClick_FBBind", "InviContent/BtnFBInvi", "OnClick_FBInvi",
+                "InviContent/BtnUpdateFB", "OnClick_UpdateFB", "BtnFBGift", "OnClick_FBGift" },
+            ["prefabs/UI/FriendPanel/FriendListObj"] = new[] { "BtnMain", "OnClick_Main", "BtnHead", "OnClick_Head" },
+            ["prefabs/UI/FriendPanel/FriendCheckObj"] = new[] { "BtnMain", "OnClick_Main", "BtnHead", "OnClick_Head", "BtnOK", "OnClick_OK", "BtnNO", "OnClick_NO" },
+            ["prefabs/UI/FriendPanel/FriendInfoPanel"] = new[] { "BtnAdd", "OnClick_Add", "BtnRemove", "OnClick_Remove", "BtnCancel", "OnClick_Cancel" },
+            ["prefabs/UI/FriendPanel/FriendFBGiftPanel"] = new[] { "BtnGet", "OnClick_Get", "BtnCancel", "OnClick_Cancel" },
+            ["prefabs/UI/Gift/GiftPanel"] = new[] { "BtnCancel", "OnClick_Cancel" },
+            ["prefabs/UI/Gift/GiftItemListSubObj"] = new[] { "BtnExchange", "OnClick_Exchange" },
+        };
+
+        /// <summary>
+        /// The panels of tabs (their _subPanels: a SubPanelType, its TabButton and its sub-panel): prefab path → pairs of a
+        /// SubPanelType name and the sub-panel's class. A sub-panel's buttons are its PanelButtons row, its list's item is in ListItems.
+        /// </summary>
+        static readonly System.Collections.Generic.Dictionary<string, string[]> TabPanels = new System.Collections.Generic.Dictionary<string, string[]>
+        {
+            ["prefabs/UI/FriendPanel/FriendPanel"] = new[] { "List", "FriendListPanel", "FBList", "FriendFBListPanel", "Invite", "FriendInvitePanel", "Check", "FriendCheckPanel" },
+            ["prefabs/UI/Gift/GiftPanel"] = new[] { "Item", "GiftItemPanel", "Record", "GiftRecordPanel" },
+        };
+
+        /// <summary>The sub-panels holding a list (ScrollRectV2 List, items set by their SetBox): class → the prefab path of the list's item.</summary>
+        static readonly System.Collections.Generic.Dictionary<string, string> ListItems = new System.Collections.Generic.Dictionary<string, string>
+        {
+            ["FriendListPanel"] = "prefabs/UI/FriendPanel/FriendListObj",
+            ["FriendFBListPanel"] = "prefabs/UI/FriendPanel/FriendListObj",
+            ["FriendCheckPanel"] = "prefabs/UI/FriendPanel/FriendCheckObj",
+            ["GiftItemPanel"] = GiftItemListObj,
+            ["GiftRecordPanel"] = "prefabs/UI/Gift/GiftRecordListObj",
         };
 
         /// <summary>Builds the content of a lobby prefab placeholder; false if the path is not one of them.</summary>
@@ -28,6 +63,8 @@ namespace Host
             {
                 case TopBarPanel: BuildTopBar(template); return true;
                 case SelectMachinePanel: BuildSelectMachinePanel(template); return true;
+                case "prefabs/UI/FriendPanel/FriendPanel": case "prefabs/UI/Gift/GiftPanel": BuildTabPanel(template, path); return true;
+                case GiftItemListObj: BuildGiftItemList(template); return true;
                 default:
                     string[] buttons;
                     if (!PanelButtons.TryGetValue(path, out buttons)) return false;
@@ -183,6 +220,83 @@ namespace Host
             if (obj.GetComponent<Image>() == null) obj.AddComponent<Image>();
             if (obj.GetComponent<Button>() == null) obj.AddComponent<Button>();
             return obj;
+        }
+
+        /// <summary>
+        /// A panel of TabPanels: a TabButton (in one group) and a sub-panel for each of its rows, held in its _subPanels, and
+        /// the wiring their inspectors would hold (TabWiring). The wiring goes first on the object, to be awake before the
+        /// panel's Awake hides it (UIPanel.Awake) and its ReadyShow turns a tab on.
+        /// </summary>
+        static void BuildTabPanel(GameObject root, string path)
+        {
+            var blank = root.GetComponent<UIPanel>();
+            UnityEngine.Object.DestroyImmediate(blank);
+            root.AddComponent<TabWiring>();
+            var panel = (UIPanel)root.AddComponent(blank.GetType());
+            for (var k = blank.GetType(); k.Assembly != typeof(MonoBehaviour).Assembly; k = k.BaseType)
+                foreach (var f in k.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    f.SetValue(panel, f.GetValue(blank));
+            string[] rows = TabPanels[path], buttons;
+            if (PanelButtons.TryGetValue(path, out buttons)) BuildButtons(root, buttons);
+            string folder = path.Substring(0, path.LastIndexOf('/') + 1);
+            var field = panel.GetType().GetField("_subPanels", BindingFlags.Instance | BindingFlags.NonPublic);
+            var subs = Array.CreateInstance(field.FieldType.GetElementType(), rows.Length / 2);
+            var group = root.AddComponent<Cyrevio.UI.TabButtonGroup>();
+            for (int i = 0; i < rows.Length; i += 2)
+            {
+                var tab = Child(root, "Tab" + rows[i]).AddComponent<Cyrevio.UI.TabButton>();
+                tab.Group = group;
+                Placeholder.Fill(tab);
+                var sub = Child(root, rows[i + 1]);
+                var part = sub.AddComponent(Placeholder.FindBehaviourType(rows[i + 1]));
+                Placeholder.Fill(part);
+                if (PanelButtons.TryGetValue(folder + rows[i + 1], out buttons)) BuildButtons(sub, buttons);
+                string item;
+                if (ListItems.TryGetValue(rows[i + 1], out item))
+                {
+                    var list = (ScrollRectV2)part.GetType().GetField("List").GetValue(part);
+                    list.itemPrefab = Placeholder.Prefab(item);
+                    list.itemCount = 0;
+                }
+                object s = Activator.CreateInstance(subs.GetType().GetElementType());
+                var type = s.GetType().GetField("Type");
+                type.SetValue(s, Enum.Parse(type.FieldType, rows[i]));
+                s.GetType().GetField("Button").SetValue(s, tab);
+                s.GetType().GetField("Panel").SetValue(s, part);
+                subs.SetValue(s, i / 2);
+            }
+            field.SetValue(panel, subs);
+        }
+
+        /// <summary>A row of the gift store's list (GiftItemListObj): four places, each given a GiftItemListSubObj in its Awake.</summary>
+        static void BuildGiftItemList(GameObject root)
+        {
+            var row = root.GetComponent<global::GiftItemListObj>();
+            row.SourceSubObj = Placeholder.Prefab("prefabs/UI/Gift/GiftItemListSubObj");
+            row.ContentSubObjs = new GameObject[4];
+            for (int i = 0; i < row.ContentSubObjs.Length; i++) row.ContentSubObjs[i] = Child(root, "Content" + i);
+        }
+
+        /// <summary>
+        /// What a tab panel's inspector wires: each tab's OnValueChanged (turned on: the panel's OnClick_ChangeType with the
+        /// tab) and each sub-panel's list event (an item shown is set by the sub-panel's SetBox).
+        /// </summary>
+        public class TabWiring : MonoBehaviour
+        {
+            void Awake()
+            {
+                var panel = GetComponent<UIPanel>();
+                foreach (var s in (Array)panel.GetType().GetField("_subPanels", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel))
+                {
+                    var tab = (Cyrevio.UI.TabButton)s.GetType().GetField("Button").GetValue(s);
+                    tab.OnValueChanged.AddListener(on => { if (on) gameObject.SendMessage("OnClick_ChangeType", tab); });
+                    var part = (MonoBehaviour)s.GetType().GetField("Panel").GetValue(s);
+                    var setBox = part.GetType().GetMethod("SetBox", new[] { typeof(int), typeof(GameObject) });
+                    var list = part.GetType().GetField("List");
+                    if (setBox != null && list != null)
+                        ((ScrollRectV2)list.GetValue(part)).OnItemIndexChanged.AddListener((i, go) => setBox.Invoke(part, new object[] { i, go }));
+                }
+            }
         }
     }
 }

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Common.Data;
-using Engine.Extensions;
 using HeavyDutyInspector;
 using UnityEngine;
 

@@ -89,6 +89,7 @@ public class LobbyBottomPanel : UIPanel
     #region Events
     public void OnClick_Gift()
     {
+        GiftPanel.ShowUI(MainControl.NowCanvas, GiftPanel.SubPanelType.Item);
     }
     #endregion
 

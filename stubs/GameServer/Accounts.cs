@@ -24,6 +24,11 @@ public class Account
     public DateTime Created { get; set; }
     public DateTime LastLogin { get; set; }
     public int LoginDays { get; set; }
+    /// <summary>The aids this account added as friends, and the aids that added it and wait for its answer (friend.*).</summary>
+    public List<int> Friends { get; set; } = new();
+    public List<int> FriendChecks { get; set; } = new();
+    /// <summary>The gift store exchanges (gift_store.*).</summary>
+    public List<GiftRecord> GiftRecords { get; set; } = new();
 }
 
 /// <summary>All accounts, loaded from and saved to one JSON file; thread-safe.</summary>
@@ -49,6 +54,12 @@ public class Accounts
     public Account Find(string name)
     {
         lock (_lock) return _list.Find(a => a.Name == name);
+    }
+
+    /// <summary>The accounts that match, at this moment.</summary>
+    public List<Account> Where(Func<Account, bool> match)
+    {
+        lock (_lock) return _list.Where(match).ToList();
     }
 
     /// <summary>A new guest account: random password, StartCoins, level 1.</summary>

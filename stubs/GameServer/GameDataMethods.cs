@@ -149,10 +149,13 @@ public static class GameDataMethods
         return new JsonObject { ["id"] = 0 };
     }
 
-    /// <summary>friend.fb → {data: {aid: friend}, map: {aid: fb id}, got} (FriendData): no Facebook friends.</summary>
+    /// <summary>
+    /// friend.fb → {data: {aid: friend}, map: {aid: fb id}, got} (FriendData): no Facebook friends. Sent at every login:
+    /// the account is online from here on (FriendMethods).
+    /// </summary>
     public static JsonNode FriendFb(Session session, JsonNode data)
     {
-        session.Need();
+        FriendMethods.Need(session);
         return new JsonObject { ["data"] = new JsonObject(), ["map"] = new JsonObject(), ["got"] = 0 };
     }
 

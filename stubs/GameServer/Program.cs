@@ -36,6 +36,20 @@ public static class Program
         ["slot.gm"] = SlotMethods.Gm,
         ["slot.out"] = SlotMethods.Out,
         ["slot.jp"] = SlotMethods.Jp,
+        // friends and the gift store (FriendMethods.cs, GiftStoreMethods.cs; friend.fb above)
+        ["friend.data"] = FriendMethods.Data,
+        ["friend.search"] = FriendMethods.Search,
+        ["friend.add"] = FriendMethods.Add,
+        ["friend.remove"] = FriendMethods.Remove,
+        ["friend.check_data"] = FriendMethods.CheckData,
+        ["friend.check_answer"] = FriendMethods.CheckAnswer,
+        ["friend.fb_update"] = FriendMethods.FbUpdate,
+        ["friend.fb_gift_get"] = FriendMethods.FbGiftGet,
+        ["gift_store.data"] = GiftStoreMethods.Data,
+        ["gift_store.list"] = GiftStoreMethods.List,
+        ["gift_store.open"] = GiftStoreMethods.Open,
+        ["gift_store.get"] = GiftStoreMethods.Get,
+        ["gift_store.record"] = GiftStoreMethods.Record,
     };
 
     static Program()

@@ -63,6 +63,7 @@ public class RpcServer(int port, Dictionary<string, RpcHandler> methods)
         }
         catch (IOException) { }
         catch (ObjectDisposedException) { }
+        Session.Disconnected?.Invoke(session);
         Log($"{session} disconnected");
     }
 
@@ -97,6 +98,9 @@ public class Session(Stream stream)
 {
     private readonly object _lock = new();
     public Account Account { get; set; }
+
+    /// <summary>Raised when a client's connection ends (friend.update tells its friends).</summary>
+    public static Action<Session> Disconnected;
 
     public void Write(JsonObject message)
     {

@@ -52,6 +52,7 @@ public abstract class SingleAnnouncementData {
             case AnnouncementType.Poke:
                 break;
             case AnnouncementType.Gift:
+                GiftPanel.ShowUI(MainControl.NowCanvas, GiftPanel.SubPanelType.Item);
                 break;
             case AnnouncementType.Browser:
                 Application.OpenURL((string)Value);

@@ -56,6 +56,8 @@ namespace UnityEngine.Headless
             for (var k = t; k != null && k != typeof(object); k = k.BaseType)
                 foreach (var f in k.GetFields(Declared))
                 {
+                    // a game's serialized event: the copy gets a fresh one, as the engine deserializes it (runtime listeners stay behind)
+                    if (IsEventType(f.FieldType) && f.DeclaringType.Assembly != s_Engine && IsSerializedField(f)) { list.Add(f); continue; }
                     if (f.IsNotSerialized || f.IsLiteral || typeof(Delegate).IsAssignableFrom(f.FieldType) || IsEventType(f.FieldType)) continue;
                     if (f.DeclaringType.Assembly == s_Engine || IsSerializedField(f)) list.Add(f);
                 }
