@@ -272,6 +272,7 @@ namespace Host
         static void BuildGiftItemList(GameObject root)
         {
             var row = root.GetComponent<global::GiftItemListObj>();
+            UnityEngine.Object.DestroyImmediate(row.SourceSubObj);   // the blank the placeholder gave the field
             row.SourceSubObj = Placeholder.Prefab("prefabs/UI/Gift/GiftItemListSubObj");
             row.ContentSubObjs = new GameObject[4];
             for (int i = 0; i < row.ContentSubObjs.Length; i++) row.ContentSubObjs[i] = Child(root, "Content" + i);
