@@ -164,10 +164,13 @@ public static class GameDataMethods
         return deal;
     }
 
-    /// <summary>friend.fb → {data: {aid: friend}, map: {aid: fb id}, got} (FriendData): no Facebook friends.</summary>
+    /// <summary>
+    /// friend.fb → {data: {aid: friend}, map: {aid: fb id}, got} (FriendData): no Facebook friends. Sent at every login:
+    /// the account is online from here on (FriendMethods).
+    /// </summary>
     public static JsonNode FriendFb(Session session, JsonNode data)
     {
-        session.Need();
+        FriendMethods.Need(session);
         return new JsonObject { ["data"] = new JsonObject(), ["map"] = new JsonObject(), ["got"] = 0 };
     }
 
