@@ -1,6 +1,7 @@
 using Common.Data;
 using Common.Net;
 using Common.Settings;
+using Engine.GameDatas;
 using Engine.Resource;
 using EngineU5.NetManagerV2;
 using UnityEngine;
@@ -37,6 +38,7 @@ public class AnnouncementStarterMissionObj : BaseAnnouncementObj
 
     public void OnClick()
     {
+        StarterMissionPanel.ShowUI(MainControl.NowCanvas);
     }
 
     private void UpdateReward(object[] param)

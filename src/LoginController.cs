@@ -1119,6 +1119,7 @@ public class LoginController : BaseStage
             Common.Data.PopularizeData.GetData(),
             Common.Data.PopularizeData.GetMemberData(),
             Common.Data.MissionData.GetDaiiyMissonData(),
+            Common.Data.MissionData.GetData(true),
             AnnouncementWatchAdObj.CheckStatus(true),
             Common.Data.DealData.GetDealData(0)
         };

@@ -24,6 +24,9 @@ public class Account
     public DateTime Created { get; set; }
     public DateTime LastLogin { get; set; }
     public int LoginDays { get; set; }
+    public bool Renamed { get; set; }
+    /// <summary>What the account's spins gave: records, missions (ProfileMethods).</summary>
+    public PlayRecord Play { get; set; }
 }
 
 /// <summary>All accounts, loaded from and saved to one JSON file; thread-safe.</summary>
@@ -45,6 +48,12 @@ public class Accounts
     }
 
     public int Count { get { lock (_lock) return _list.Count; } }
+
+    /// <summary>A copy of the list of accounts.</summary>
+    public List<Account> All()
+    {
+        lock (_lock) return new List<Account>(_list);
+    }
 
     public Account Find(string name)
     {

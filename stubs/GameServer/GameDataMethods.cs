@@ -113,19 +113,36 @@ public static class GameDataMethods
         return 0;
     }
 
-    /// <summary>mission.general_info → {d: [daily missions], dt: seconds to the day's end} (MissionData.SetDailyMissionData).</summary>
+    /// <summary>
+    /// mission.general_info → {d: [{i: id, s: state, p: [progress, goal]} ...], dt: seconds to the day's end} (MissionData.SetDailyMissionData):
+    /// the rows of #mission#general one after the other; the one after those claimed today is open, done once the spins
+    /// counted for it (ProfileMethods.Spun) reach its goal.
+    /// </summary>
     public static JsonNode MissionGeneralInfo(Session session, JsonNode data)
     {
-        session.Need();
+        var a = session.Need();
+        var p = AccountMethods.Store.Update(a, x => { ProfileMethods.NewDay(x.Play ??= new PlayRecord()); return x.Play; });
+        var list = new JsonArray();
+        var rows = Tables.Rows("#mission#general");
+        for (int i = 0; i < rows.Count; i++)
+        {
+            long goal = ProfileMethods.Cond(rows[i]);
+            int state = i < p.DailyReceived ? ProfileMethods.Received : i > p.DailyReceived ? ProfileMethods.NoOpen
+                : p.DailyProgress >= goal ? ProfileMethods.Done : ProfileMethods.Open;
+            var m = new JsonObject { ["i"] = Tables.Long(rows[i], 0), ["s"] = state };
+            if (state == ProfileMethods.Open || state == ProfileMethods.Done) m["p"] = new JsonArray(p.DailyProgress, goal);
+            list.Add(m);
+        }
         var now = DateTime.UtcNow;
-        return new JsonObject { ["d"] = new JsonArray(), ["dt"] = (int)(now.Date.AddDays(1) - now).TotalSeconds };
+        return new JsonObject { ["d"] = list, ["dt"] = (int)(now.Date.AddDays(1) - now).TotalSeconds };
     }
 
-    /// <summary>mission.general_remain → {dt: seconds to the day's end, remain: daily missions left} (LobbyBottomPanel_DailyMission).</summary>
+    /// <summary>mission.general_remain → {dt: seconds to the day's end, remain: daily missions not yet claimed} (LobbyBottomPanel_DailyMission).</summary>
     public static JsonNode MissionGeneralRemain(Session session, JsonNode data)
     {
         var info = MissionGeneralInfo(session, data);
-        return new JsonObject { ["dt"] = (int)info["dt"], ["remain"] = info["d"].AsArray().Count };
+        int remain = info["d"].AsArray().Count(m => (int)m["s"] != ProfileMethods.Received);
+        return new JsonObject { ["dt"] = (int)info["dt"], ["remain"] = remain };
     }
 
     /// <summary>announcement.lobby type → [banner ...] (LobbySelectMachinePanel's main and carousel banners): none.</summary>

@@ -36,6 +36,22 @@ public static class Program
         ["slot.gm"] = SlotMethods.Gm,
         ["slot.out"] = SlotMethods.Out,
         ["slot.jp"] = SlotMethods.Jp,
+        // profile, rank, missions, achievements and win records (ProfileMethods)
+        ["profile.info"] = ProfileMethods.Info,
+        ["profile.name"] = ProfileMethods.Name,
+        ["profile.fb_name"] = ProfileMethods.FbName,
+        ["profile.flag"] = ProfileMethods.Flag,
+        ["profile.msg"] = ProfileMethods.Msg,
+        ["rank.money"] = ProfileMethods.RankMoney,
+        ["rank.now_win"] = ProfileMethods.RankNowWin,
+        ["rank.last_win"] = ProfileMethods.RankLastWin,
+        ["rank.achievement"] = ProfileMethods.RankAchievement,
+        ["mission.general_reward"] = ProfileMethods.DailyReward,
+        ["mission.newbie_info"] = ProfileMethods.StarterInfo,
+        ["mission.newbie_receive"] = ProfileMethods.StarterReceive,
+        ["achievement.info"] = ProfileMethods.AchievementInfo,
+        ["slot.win_record"] = ProfileMethods.WinRecord,
+        ["ftue.set"] = ProfileMethods.FtueSet,
     };
 
     static Program()

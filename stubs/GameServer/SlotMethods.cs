@@ -63,7 +63,7 @@ public static class SlotMethods
                 state.FreeSpins += machine.Fixed(1002);
                 answer["free"] = new JsonArray(Positions(grid, machine.Scatter), machine.Fixed(1002));
             }
-            return Pay(a, answer, 0);
+            return Pay(session, answer, 0);
         }
     };
 
@@ -133,17 +133,19 @@ public static class SlotMethods
                 answer["free"] = new JsonArray(Positions(grid, machine.Scatter), state.FreeSpins);
             }
             answer["pay"] = new JsonArray(new JsonArray(Money, 0, -bet));
-            return Pay(a, answer, bet);
+            return Pay(session, answer, bet);
         }
     }
 
     /// <summary>Takes the bet, adds the win to the account and notes the coins in the answer.</summary>
-    private static JsonObject Pay(Account a, JsonObject answer, long bet)
+    private static JsonObject Pay(Session session, JsonObject answer, long bet)
     {
+        var a = session.Account;
         long win = 0;
         if (answer["get"] is JsonArray get && get.Count > 0) win = (long)get[0][2];
         long coins = AccountMethods.Store.Update(a, x => x.Coins += win - bet);
         answer["coins"] = coins;
+        ProfileMethods.Spun(session, State(a).SlotId, bet, win);
         RpcServer.Log($"{a.Name} slot {answer["slot"]?.ToJsonString()} bet {bet} win {win} coins {coins}");
         return answer;
     }
