@@ -31,8 +31,9 @@ namespace Host
             ["prefabs/UI/Rank/RankListObj"] = new[] { "BtnHead", "OnClick_HeadPic" },
             ["prefabs/UI/Rank/RankListObj2"] = new[] { "BtnHead", "OnClick_HeadPic" },
             ["prefabs/UI/Rank/RankAwardPanel"] = new[] { "BtnClose", "OnClick_Close" },
-            ["prefabs/Mission/LobbyDailyAwardPanel_N"] = new[] { "BtnClose", "OnClick_Cancel", "MissionParentPage/BtnGetReward", "OnClick_GetReward", "RewardButton", "GetRewardAniButton" },
-            ["prefabs/Mission/LobbyDailyAwardPanel_Portrait_N"] = new[] { "BtnClose", "OnClick_Cancel", "MissionParentPage/BtnGetReward", "OnClick_GetReward", "RewardButton", "GetRewardAniButton" },
+            ["prefabs/Mission/LobbyDailyAwardPanel_N"] = new[] { "BtnClose", "OnClick_Cancel", "RewardButton", "GetRewardAniButton" },
+            ["prefabs/Mission/LobbyDailyAwardPanel_Portrait_N"] = new[] { "BtnClose", "OnClick_Cancel", "RewardButton", "GetRewardAniButton" },
+            ["prefabs/Mission/DailyMissionObj"] = new[] { "WaitToGetResObj", "OnClick_GetReward" },
             ["Lobby/UI/LobbyBottomPanel"] = new[] { "DailyMission", "OnClick_Mission" },
             ["prefabs/UI/Mission/StarterMissionPanel"] = new[] { "BtnClose", "OnClick_Cancel", "BtnInfo", "OnClick_Info" },
             ["prefabs/UI/Mission/StarterMissionItem"] = new[] { "BtnInfo", "OnClick_Info", "UIReceive", "OnClick_Receive" },
@@ -47,7 +48,7 @@ namespace Host
         /// field (a.b: field b of the object in field a) and what it holds: an array the names of its elements ("a,b")
         /// or their count ("#3"), made under a child named after the field; a ScrollRectV2 the path of its item prefab and
         /// the panel's method each shown item is handed to ("path>Method"); a GameObject the component it carries; an enum
-        /// its value; a GameObject with a "/" the prefab at that path. A name that is no field: a child of that name carrying the component named; "": the prefab's
+        /// its value; a GameObject with a "/" the prefab at that path; a component a child of its object (a SimpleButton's "Groups"). A name that is no field: a child of that name carrying the component named; "": the prefab's
         /// component, where the prefab is not named after its class.
         /// </summary>
         static readonly System.Collections.Generic.Dictionary<string, string[]> PanelParts = new System.Collections.Generic.Dictionary<string, string[]>
@@ -59,6 +60,7 @@ namespace Host
             ["prefabs/UI/Rank/RankPanel"] = new[] { "TabButtons", "Button_1,Button_2,Button_3,Button_4",
                 "ThisWeekRankLists", "prefabs/UI/Rank/RankListObj>SetThisWeekRankListContent", "OtherRankLists", "prefabs/UI/Rank/RankListObj2>SetOtherRankListContent",
                 "MyThisWeekDatas.pic", "#3", "MyOtherDatas.pic", "#3", "MyOtherDatas.Type", "Other" },
+            ["prefabs/UI/Profile/AchievementListObj"] = new[] { "achievementGetImgs", "#5", "achievementTexts", "#5", "achievementNewObjs", "#5" },
             ["prefabs/UI/Rank/RankListObj"] = new[] { "pic", "#3" },
             ["prefabs/UI/Rank/RankListObj2"] = new[] { "pic", "#3", "Type", "Other" },
             ["prefabs/UI/Rank/RankAwardPanel"] = new[] { "Lists", "prefabs/UI/Rank/RankAwardListObj>SetListContent" },
@@ -67,6 +69,7 @@ namespace Host
                 "scrollRect", "prefabs/Mission/DailyMissionObj>SetMissionChange" },
             ["prefabs/Mission/LobbyDailyAwardPanel_Portrait_N"] = new[] { "", "DailyMissionPanel", "RewardItemObjs", "#3", "RewardItemTexts", "#3", "RewardItemImgs", "#3",
                 "scrollRect", "prefabs/Mission/DailyMissionObj>SetMissionChange" },
+            ["prefabs/Mission/DailyMissionObj"] = new[] { "Btn", "Groups" },
             ["Lobby/UI/LobbyBottomPanel"] = new[] { "DailyMission", "LobbyBottomPanel_DailyMission" },
             ["prefabs/UI/Mission/StarterMissionPanel"] = new[] { "UIMissionItemResource", "prefabs/UI/Mission/StarterMissionItem" },
             ["prefabs/UI/SlotWinRecord/SlotWinRecordPanel"] = new[] { "TabButtons", "Button_1,Button_2",
@@ -213,7 +216,7 @@ namespace Host
             }
 
             /// <summary>
-            /// Calls the method on the nearest object from the button up to this one that has it; "Method(arg)" passes an
+            /// Calls the method on the nearest object from the button up that has it (an item's button may call its list's panel); "Method(arg)" passes an
             /// int, or the object at that path under this one (as the component the method takes), as an inspector's argument.
             /// </summary>
             void Call(Transform button, string method)
@@ -225,7 +228,7 @@ namespace Host
                     arg = method.Substring(open + 1, method.Length - open - 2);
                     method = method.Substring(0, open);
                 }
-                for (var t = button; t != null; t = t == transform ? null : t.parent)
+                for (var t = button; t != null; t = t.parent)
                     foreach (var c in t.GetComponents<MonoBehaviour>())
                     {
                         var m = c.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
@@ -349,6 +352,11 @@ namespace Host
                 return list;
             }
             if (type == typeof(GameObject) && part.Contains("/")) return Placeholder.Prefab(part);
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                Child(((Component)current).gameObject, part);
+                return current;
+            }
             if (type == typeof(GameObject))
             {
                 var obj = (GameObject)current;

@@ -135,7 +135,7 @@ namespace Host
             Click(ui.UIAutoButtonsRed, ui, "OnClickAutoButtons");
             Click(ui.UIStopButton, ui, "OnClickStop");
             Click(ui.UIGMButton, ui, "OnClickGM");
-            Click(ui.UIDailyMissionGift, ui, "OnClickDailyMission");
+            Click(ui.UIDailyMissionGift, ui, "OnClickDailyMission").gameObject.AddComponent<Animator>();
             Click(ui.AutoPanelMask, ui, "OnClickAutoButtonsBack");
             Call(ui.BtnUpBet.gameObject, ui, "OnClickUpBet");
             Call(ui.BtnDownBet.gameObject, ui, "OnClickDownBet");

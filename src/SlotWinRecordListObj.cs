@@ -110,6 +110,6 @@ public class SlotWinRecordListObj : MonoBehaviour
 
     public void OnClick_HeadPic()
     {
-        ProfilePanel.ShowUI(MainControl.NowCanvas,SingleData.Aid,string.Empty);
+        CoroutineV2.Single(ProfilePanel.ShowUI(MainControl.NowCanvas,SingleData.Aid,string.Empty)).Start();
     }
 }
