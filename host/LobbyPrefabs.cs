@@ -46,7 +46,8 @@ namespace Host
         /// <summary>
         /// What the panels' prefabs hold beyond buttons, by the fields of the prefab's component: prefab path → pairs of a
         /// field (a.b: field b of the object in field a) and what it holds: an array the names of its elements ("a,b")
-        /// or their count ("#3"), made under a child named after the field; a ScrollRectV2 the path of its item prefab and
+        /// or their count ("#3"), made under a child named after the field ("Group:a,b": that child carries a Group the
+        /// elements' field of that type points at, as tab buttons share theirs); a ScrollRectV2 the path of its item prefab and
         /// the panel's method each shown item is handed to ("path>Method"); a GameObject the component it carries; an enum
         /// its value; a GameObject with a "/" the prefab at that path; a component a child of its object (a SimpleButton's "Groups"). A name that is no field: a child of that name carrying the component named; "": the prefab's
         /// component, where the prefab is not named after its class.
@@ -54,10 +55,10 @@ namespace Host
         static readonly System.Collections.Generic.Dictionary<string, string[]> PanelParts = new System.Collections.Generic.Dictionary<string, string[]>
         {
             // profile, rank, missions, achievements and win records
-            ["prefabs/UI/Profile/ProfilePanel"] = new[] { "TabButtons", "Button1,Button2,Button3", "TabPages", "#3", "SlotScoreTxt", "#4",
+            ["prefabs/UI/Profile/ProfilePanel"] = new[] { "TabButtons", "TabButtonGroup:Button1,Button2,Button3", "TabPages", "#3", "SlotScoreTxt", "#4",
                 "SourceSlotInfo", "ProfileSlotInfoObj", "Lists", "prefabs/UI/SlotWinRecord/SlotWinRecordListObj>SetListContent",
                 "AchievementLists", "prefabs/UI/Profile/AchievementListObj>SetAchievementListContent" },
-            ["prefabs/UI/Rank/RankPanel"] = new[] { "TabButtons", "Button_1,Button_2,Button_3,Button_4",
+            ["prefabs/UI/Rank/RankPanel"] = new[] { "TabButtons", "TabButtonGroup:Button_1,Button_2,Button_3,Button_4",
                 "ThisWeekRankLists", "prefabs/UI/Rank/RankListObj>SetThisWeekRankListContent", "OtherRankLists", "prefabs/UI/Rank/RankListObj2>SetOtherRankListContent",
                 "MyThisWeekDatas.pic", "#3", "MyOtherDatas.pic", "#3", "MyOtherDatas.Type", "Other" },
             ["prefabs/UI/Profile/AchievementListObj"] = new[] { "achievementGetImgs", "#5", "achievementTexts", "#5", "achievementNewObjs", "#5" },
@@ -72,7 +73,7 @@ namespace Host
             ["prefabs/Mission/DailyMissionObj"] = new[] { "Btn", "Groups" },
             ["Lobby/UI/LobbyBottomPanel"] = new[] { "DailyMission", "LobbyBottomPanel_DailyMission" },
             ["prefabs/UI/Mission/StarterMissionPanel"] = new[] { "UIMissionItemResource", "prefabs/UI/Mission/StarterMissionItem" },
-            ["prefabs/UI/SlotWinRecord/SlotWinRecordPanel"] = new[] { "TabButtons", "Button_1,Button_2",
+            ["prefabs/UI/SlotWinRecord/SlotWinRecordPanel"] = new[] { "TabButtons", "TabButtonGroup:Button_1,Button_2",
                 "Lists", "prefabs/UI/SlotWinRecord/SlotWinRecordListObj>SetListContent" },
             ["prefabs/UI/SlotWinRecord/SlotWinRecordListObj"] = new[] { "pic", "#3" },
         };
@@ -320,9 +321,12 @@ namespace Host
             if (type.IsArray)
             {
                 var element = type.GetElementType();
+                string shared = part.Contains(":") ? part.Substring(0, part.IndexOf(':')) : null;
+                if (shared != null) part = part.Substring(shared.Length + 1);
                 var names = part.StartsWith("#") ? Enumerable.Range(0, int.Parse(part.Substring(1))).Select(n => name + n).ToArray() : part.Split(',');
                 var array = Array.CreateInstance(element, names.Length);
                 var container = typeof(UnityEngine.Object).IsAssignableFrom(element) && element != typeof(Sprite) ? Child(host, name) : null;
+                var group = shared != null ? container.AddComponent(Placeholder.FindBehaviourType(shared)) : null;
                 for (int n = 0; n < names.Length; n++)
                 {
                     object value;
@@ -332,6 +336,8 @@ namespace Host
                     {
                         var obj = Child(container, names[n]);
                         var c = obj.AddComponent(element);
+                        var groupField = group != null ? c.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).FirstOrDefault(x => x.FieldType == group.GetType()) : null;
+                        if (groupField != null) groupField.SetValue(c, group);
                         if (c is MonoBehaviour) Placeholder.Fill(c);
                         value = c;
                     }

@@ -90,6 +90,33 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void ANameAnotherPlayerHoldsIsRefusedWithTheGamesMessage()
+        {
+            using (var server = new Server())
+            {
+                var other = server.Accounts.CreateGuest("other", 0);
+                server.Accounts.Update(other, a => a.Nickname = "Lucky Star");
+                var shown = (string[])Isolated.Run(GetType(), nameof(RenameTaken));
+                Assert.Equal("This nickname is taken", shown[1]);
+                Assert.Equal("Guest" + (other.Aid + 1), server.Accounts.Find(shown[0]).Nickname);
+                Assert.False(server.Accounts.Find(shown[0]).Renamed);
+            }
+        }
+
+        /// <summary>The account and the message shown for a name already held.</summary>
+        public static string[] RenameTaken()
+        {
+            var game = Lobby();
+            game.Click(TopBar + "/BtnProfile");
+            game.Click(Profile + "/RenameBtn");
+            Assert.True(game.RunUntil(() => Shown(game, "Canvas/RenamePanel(Clone)/UINickname")));
+            Assert.True(UnityEngine.Headless.UIInput.Type(game.Find("Canvas/RenamePanel(Clone)/UINickname"), "Lucky Star"));
+            game.Click("Canvas/RenamePanel(Clone)/BtnYes");
+            Assert.True(game.RunUntil(() => game.Find(Game.SystemMessage) != null));
+            return new[] { PlayerPrefs.GetString(PlayerPrefsName.Account), game.Text(Game.SystemMessage + "/Content") };
+        }
+
+        [Fact]
         public void TheRankListsTheAccountsByCoinsAndOpensAPlayersProfile()
         {
             using (var server = new Server())
