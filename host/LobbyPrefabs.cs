@@ -352,7 +352,7 @@ namespace Host
                 Placeholder.Fill(list.scrollPoint);
                 list.itemCount = 0;
                 list.itemPrefab = Placeholder.Prefab(itemAndMethod[0]);
-                var wiring = host.GetComponent<ListWiring>() ?? host.AddComponent<ListWiring>();
+                var wiring = host.GetComponent<PartListWiring>() ?? host.AddComponent<PartListWiring>();
                 wiring.Lists.Add(name);
                 wiring.Methods.Add(itemAndMethod[1]);
                 return list;
@@ -374,7 +374,7 @@ namespace Host
         }
 
         /// <summary>The list events the panel's inspector would wire: each shown item handed to the panel's method (runtime listeners are not copied by Instantiate).</summary>
-        public class ListWiring : MonoBehaviour
+        public class PartListWiring : MonoBehaviour
         {
             public System.Collections.Generic.List<string> Lists = new System.Collections.Generic.List<string>();
             public System.Collections.Generic.List<string> Methods = new System.Collections.Generic.List<string>();

@@ -55,12 +55,15 @@ public static class ProfileMethods
     /// <summary>Days a new account has for its starter missions.</summary>
     public const int StarterDays = 7;
 
-    // ResourceItemType.Money; ReceiveType (daily) and StarterMissionItemData.ReceiveType
-    private const int Money = 1;
+    // ResourceItemType.Money, ServerEventType.SpinNum; ReceiveType (daily) and StarterMissionItemData.ReceiveType
+    private const int Money = 1, SpinNum = 2;
     public const int NoOpen = 0, Open = 1, Done = 2, Received = 3;
     private const int StarterNo = 0, StarterWaiting = 1, StarterReceived = 2;
 
-    /// <summary>Called once for every spin paid: counts it, pushes the daily mission's progress and a starter step done.</summary>
+    /// <summary>
+    /// Called once for every spin paid: counts it, pushes the daily mission's progress, a starter step done, and the
+    /// spin count at each power of ten as a server event (ftue.server [ServerEventType.SpinNum, spins], LogEvent).
+    /// </summary>
     public static void Spun(Session session, int slotId, long bet, long win)
     {
         var a = session.Account;
@@ -96,6 +99,8 @@ public static class ProfileMethods
             return 0;
         });
         if (progress != null) session.Push("mission.general_progress", progress);
+        long spins = a.Play.Spins;
+        if (spins >= 10 && Math.Pow(10, Math.Round(Math.Log10(spins))) == spins) session.Push("ftue.server", new JsonArray(SpinNum, spins));
         if (!starterBefore && AnyStarterDone(a)) session.Push("mission.newbie_completed", new JsonObject());
     }
 

@@ -50,13 +50,14 @@ namespace UnityEngine.Headless
             !(t.Namespace ?? "").StartsWith("System", StringComparison.Ordinal) && t.Assembly != typeof(object).Assembly;
 
         // Fields copied from original to clone; the rest keep the fresh instance's initial values (as the engine does).
+        // A serialized UnityEvent field gets a fresh event (Copy): never null, runtime listeners not copied.
         static FieldInfo[] Plan(Type type) => s_Plans.GetOrAdd(type, t =>
         {
             var list = new List<FieldInfo>();
             for (var k = t; k != null && k != typeof(object); k = k.BaseType)
                 foreach (var f in k.GetFields(Declared))
                 {
-                    if (f.IsNotSerialized || f.IsLiteral || typeof(Delegate).IsAssignableFrom(f.FieldType) || IsEventType(f.FieldType) && !IsSerializedField(f)) continue;
+                    if (f.IsNotSerialized || f.IsLiteral || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     if (f.DeclaringType.Assembly == s_Engine || IsSerializedField(f)) list.Add(f);
                 }
             return list.ToArray();
