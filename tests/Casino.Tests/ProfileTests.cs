@@ -220,6 +220,42 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void AStarterStepDoneBySpinsIsClaimedAndTheNextStepShows()
+        {
+            using (var server = new Server())
+            {
+                string name = null;
+                Func<long> spins = () => name == null ? 0 : server.Accounts.Find(name).Play?.Spins ?? 0;
+                Action<string> account = n => name = n;
+                Func<long> coins = () => server.Accounts.Find(name).Coins;
+                var shown = (string[])Isolated.Run(GetType(), nameof(StarterStep), account, spins, coins);
+                Assert.Equal(new[] { "True", "5 / 5", "Spin 20 times", "5 / 20" }, shown[0..4]);
+                Assert.Equal(long.Parse(shown[4]) + 2000, long.Parse(shown[5]));
+            }
+        }
+
+        /// <summary>Whether the game was told a step is done; the step's progress; the next step and its progress; the server's coins before and after.</summary>
+        public static string[] StarterStep(Action<string> setAccount, Func<long> spins, Func<long> serverCoins)
+        {
+            var game = Lobby();
+            setAccount(PlayerPrefs.GetString(PlayerPrefsName.Account));
+            const string NoWin = "5,6,7,8,9,10,11,12,13,14,5,6,7,8,9";
+            SpinOnMachine1(game, spins, NoWin, NoWin, NoWin, NoWin, NoWin);
+            var missions = Engine.GameDatas.GameDatasManager.Get<Common.Data.MissionData>();
+            Assert.True(game.RunUntil(() => missions.CanReceive));
+            StarterMissionPanel.ShowUI(MainControl.NowCanvas);
+            Assert.True(game.RunUntil(() => Shown(game, "Canvas/StarterMissionPanel(Clone)/UIContainer/StarterMissionItem(Clone)/UIReceive")));
+            var first = game.Find("Canvas/StarterMissionPanel(Clone)/UIContainer").transform.GetChild(0).GetComponent<StarterMissionItem>();
+            var shown = new[] { missions.CanReceive.ToString(), first.UIProgress.text, "", "", serverCoins().ToString(), "" };
+            game.Click(Host.Program.Path(first.UIReceive));
+            game.AcceptMessagesUntil(() => first.UITitle.text != "Spin 5 times");
+            shown[2] = first.UITitle.text;
+            shown[3] = first.UIProgress.text;
+            shown[5] = serverCoins().ToString();
+            return shown;
+        }
+
+        [Fact]
         public void TheWinRecordOfMachine1ListsTheWinJustMadeAndItsPlayersAchievements()
         {
             using (var server = new Server())
