@@ -36,7 +36,7 @@ namespace Host
             ["prefabs/Mission/LobbyDailyAwardPanel_N"] = new[] { "BtnClose", "OnClick_Cancel", "RewardButton", "GetRewardAniButton" },
             ["prefabs/Mission/LobbyDailyAwardPanel_Portrait_N"] = new[] { "BtnClose", "OnClick_Cancel", "RewardButton", "GetRewardAniButton" },
             ["prefabs/Mission/DailyMissionObj"] = new[] { "WaitToGetResObj", "OnClick_GetReward" },
-            ["Lobby/UI/LobbyBottomPanel"] = new[] { "DailyMission", "OnClick_Mission" },
+            ["Lobby/UI/LobbyBottomPanel_DailyMission"] = new[] { "", "OnClick_Mission" },
             ["prefabs/UI/Mission/StarterMissionPanel"] = new[] { "BtnClose", "OnClick_Cancel", "BtnInfo", "OnClick_Info" },
             ["prefabs/UI/Mission/StarterMissionItem"] = new[] { "BtnInfo", "OnClick_Info", "UIReceive", "OnClick_Receive" },
             ["prefabs/UI/Mission/StarterMissionInfoPanel"] = new[] { "BtnClose", "OnClick_Cancel" },
@@ -49,10 +49,12 @@ namespace Host
         /// What the panels' prefabs hold beyond buttons, by the fields of the prefab's component: prefab path → pairs of a
         /// field (a.b: field b of the object in field a) and what it holds: an array the names of its elements ("a,b")
         /// or their count ("#3"), made under a child named after the field ("Group:a,b": that child carries a Group the
-        /// elements' field of that type points at, as tab buttons share theirs); a ScrollRectV2 the path of its item prefab and
-        /// the panel's method each shown item is handed to ("path>Method"); a GameObject the component it carries; an enum
-        /// its value; a GameObject with a "/" the prefab at that path; a component a child of its object (a SimpleButton's "Groups"). A name that is no field: a child of that name carrying the component named; "": the prefab's
-        /// component, where the prefab is not named after its class.
+        /// elements' field of that type points at, as tab buttons share theirs); a ScrollRectV2 the path of its item
+        /// prefab and the panel's method each shown item is handed to ("path>Method"); a GameObject the component it
+        /// carries, or with a "/" the prefab at that path; another component a child of its object (a SimpleButton's
+        /// "Groups"); an enum its value. A name that is no field: a child of that name carrying the component named, or
+        /// the prefab at the path named (a part with buttons of its own); "": the prefab's component, where the prefab is
+        /// not named after its class.
         /// </summary>
         static readonly System.Collections.Generic.Dictionary<string, string[]> PanelParts = new System.Collections.Generic.Dictionary<string, string[]>
         {
@@ -74,7 +76,7 @@ namespace Host
             ["prefabs/Mission/LobbyDailyAwardPanel_Portrait_N"] = new[] { "", "DailyMissionPanel", "RewardItemObjs", "#3", "RewardItemTexts", "#3", "RewardItemImgs", "#3",
                 "scrollRect", "prefabs/Mission/DailyMissionObj>SetMissionChange" },
             ["prefabs/Mission/DailyMissionObj"] = new[] { "Btn", "Groups" },
-            ["Lobby/UI/LobbyBottomPanel"] = new[] { "DailyMission", "LobbyBottomPanel_DailyMission" },
+            ["Lobby/UI/LobbyBottomPanel"] = new[] { "DailyMission", "Lobby/UI/LobbyBottomPanel_DailyMission" },
             ["prefabs/UI/Mission/StarterMissionPanel"] = new[] { "UIMissionItemResource", "prefabs/UI/Mission/StarterMissionItem" },
             ["prefabs/UI/SlotWinRecord/SlotWinRecordPanel"] = new[] { "TabButtons", "TabButtonGroup:Button_1,Button_2",
                 "Lists", "prefabs/UI/SlotWinRecord/SlotWinRecordListObj>SetListContent" },
@@ -296,6 +298,13 @@ namespace Host
                 object owner = root.GetComponents<MonoBehaviour>().FirstOrDefault(c => FieldOf(c, names[0]) != null);
                 for (int n = 0; n < names.Length - 1 && owner != null; n++) owner = FieldOf(owner, names[n])?.GetValue(owner);
                 var f = owner != null ? FieldOf(owner, names[names.Length - 1]) : null;
+                if (f == null && part.Contains("/"))
+                {
+                    var prefab = Placeholder.Prefab(part);
+                    prefab.name = field;
+                    prefab.transform.SetParent(root.transform, false);
+                    continue;
+                }
                 if (f == null)
                 {
                     var child = root.transform.Find(field) != null ? root.transform.Find(field).gameObject : Child(root, field);
