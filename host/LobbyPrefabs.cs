@@ -26,6 +26,7 @@ namespace Host
                 "TabButtons/Button2/NormalButton", "OnClick_ChangeType(TabButtons/Button2)", "TabButtons/Button3/NormalButton", "OnClick_ChangeType(TabButtons/Button3)" },
             ["prefabs/UI/Profile/RenamePanel"] = new[] { "BtnYes", "OnClick_Yes", "BtnNo", "OnClick_No" },
             ["prefabs/UI/Profile/FlagListObj"] = new[] { "", "OnClick" },
+            ["prefabs/UI/Profile/ProfileSlotInfoObj"] = new[] { "", "OnClick_Select" },
             ["prefabs/UI/Profile/InfoInputPanel"] = new[] { "BtnEnter", "OnClick_Enter", "BtnFlag", "OnClick_SelectFlag", "BtnRandom", "OnClick_RandomNam" },
             ["prefabs/UI/Rank/RankPanel"] = new[] { "BtnClose", "OnClick_Cancel", "BtnAward", "OnClick_RankAward",
                 "TabButtons/Button_1/NormalButton", "OnClick_ChangeType(TabButtons/Button_1)", "TabButtons/Button_2/NormalButton", "OnClick_ChangeType(TabButtons/Button_2)",
@@ -60,7 +61,7 @@ namespace Host
         {
             // profile, rank, missions, achievements and win records
             ["prefabs/UI/Profile/ProfilePanel"] = new[] { "TabButtons", "TabButtonGroup:Button1,Button2,Button3", "TabPages", "#3", "SlotScoreTxt", "#4",
-                "SourceSlotInfo", "ProfileSlotInfoObj", "Lists", "prefabs/UI/SlotWinRecord/SlotWinRecordListObj>SetListContent",
+                "SourceSlotInfo", "prefabs/UI/Profile/ProfileSlotInfoObj", "Lists", "prefabs/UI/SlotWinRecord/SlotWinRecordListObj>SetListContent",
                 "AchievementLists", "prefabs/UI/Profile/AchievementListObj>SetAchievementListContent" },
             ["prefabs/UI/Profile/ProfileSelectFlagObj"] = new[] { "List", "prefabs/UI/Profile/FlagListObj>SetBox" },
             ["prefabs/UI/Rank/RankPanel"] = new[] { "TabButtons", "TabButtonGroup:Button_1,Button_2,Button_3,Button_4",
