@@ -38,6 +38,7 @@ public class AnnouncementStarterMissionObj : BaseAnnouncementObj
 
     public void OnClick()
     {
+        StarterMissionPanel.ShowUI(MainControl.NowCanvas);
     }
 
     private void UpdateReward(object[] param)
