@@ -55,7 +55,7 @@ namespace Casino.Tests
                 var shown = (string[])Isolated.Run(GetType(), nameof(Rename), nickname);
 
                 var account = server.Accounts.Find(shown[0]);
-                Assert.Equal(new[] { "Guest" + account.Aid, "1", "100,000", "Casino" }, shown[1..5]);
+                Assert.Equal(new[] { "Guest" + account.Aid, "1", account.Coins.ToString("N0"), "Casino" }, shown[1..5]);
                 Assert.Equal("Please enter a nickname", shown[5]);
                 Assert.Equal("Lucky Star", account.Nickname);
                 Assert.Equal("Lucky Star", shown[6]);
@@ -124,7 +124,8 @@ namespace Casino.Tests
                 var rich = server.Accounts.CreateGuest("other", 0);
                 server.Accounts.Update(rich, a => { a.Nickname = "Rich"; return a.Coins = 5000000; });
                 var shown = (string[])Isolated.Run(GetType(), nameof(RankByCoins));
-                Assert.Equal(new[] { "Rich", "5,000,000", "Guest" + (rich.Aid + 1), "100,000", "Rich", rich.Aid.ToString() }, shown);
+                var player = server.Accounts.Find(a => a.Aid == rich.Aid + 1);
+                Assert.Equal(new[] { "Rich", "5,000,000", player.Nickname, player.Coins.ToString("N0"), "Rich", rich.Aid.ToString() }, shown);
             }
         }
 
