@@ -4,7 +4,6 @@ using System.Collections;
 
 using Engine;
 
-using Engine.Framework;
 
 using Engine.GameDatas;
 
@@ -850,7 +849,7 @@ public class TableSeatObj : MonoBehaviour {
 
     if (aid != 0) {
 
-        CoroutineV2.Single(ProfilePanel.ShowUI(Engine.Framework.MainControl.NowCanvas, aid, fb_id)).Start(null);
+        CoroutineV2.Single(ProfilePanel.ShowUI(MainControl.NowCanvas, aid, fb_id)).Start(null);
 
     }
 

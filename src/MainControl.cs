@@ -183,7 +183,7 @@ public class MainControl : MonoBehaviour
 		return IsPortrait ? GetMask(MaskType.InGameLoadPortrait) : GetMask(MaskType.InGameLoad);
 	}
 
-	public void ShowInGameLoadMask(object[] param = null)
+	public void ShowInGameLoadMask(params object[] param)
 	{
 		GetInGameLoadMask().Show(param);
 	}

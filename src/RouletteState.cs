@@ -1,6 +1,6 @@
 public enum RouletteState
 {
-    WaitBet,
+    Init,
     Bet,
     WaitResult,
     Result

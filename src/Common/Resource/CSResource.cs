@@ -53,6 +53,8 @@ namespace Common.Resource
                     return new StampItem(id, (int)num);
                 case ResourceItemType.StampPackage:
                     return new StampPackageItem(id, (int)num);
+                case ResourceItemType.Money:
+                    return new MoneyItem(num);
             }
             return new ResourceItem(type, id, num);
         }

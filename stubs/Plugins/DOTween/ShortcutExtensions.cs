@@ -1,4 +1,4 @@
-// Stand-in for DOTween (DG.Tweening): the DO* shortcuts on Transform, Rigidbody2D and any Component that the game calls.
+// Stand-in for DOTween (DG.Tweening): the DO* shortcuts on Transform, Rigidbody, Rigidbody2D and any Component that the game calls.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -112,6 +112,12 @@ namespace DG.Tweening
             return tweener;
         }
 
+        // ---- Rigidbody
+
+        /// <summary>Turns the body as the transform's DORotate does (the body's rotation is the transform's).</summary>
+        public static Tweener DORotate(this Rigidbody target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
+            Rotate(target, endValue, duration, mode, () => target.rotation, q => target.rotation = q);
+
         // ---- Rigidbody2D
 
         /// <summary>Turns the body to <paramref name="endValue"/> degrees (whole turns included); the transform follows.</summary>
@@ -142,7 +148,7 @@ namespace DG.Tweening
 
         // ---- helpers
 
-        static Tweener Rotate(Transform target, Vector3 endValue, float duration, RotateMode mode, Func<Quaternion> get, Action<Quaternion> set)
+        static Tweener Rotate(Component target, Vector3 endValue, float duration, RotateMode mode, Func<Quaternion> get, Action<Quaternion> set)
         {
             switch (mode)
             {
