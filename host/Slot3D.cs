@@ -193,6 +193,7 @@ namespace Host
             Click(Child(root, "BtnSpin"), ui, "OnClick_SendSpin");
             Click(Child(root, "BtnAuto"), ui, "OnClick_SendAuto");
             Click(Child(root, "BtnTurbo"), ui, "OnClick_SendTurbo");
+            Click(Child(root, "BtnRoulette"), ui, "OnClick_RouletteSend");
             Click(Child(root, "BtnCancel"), ui, "OnClick_Cancel");
         }
 

@@ -169,8 +169,13 @@ public class LobbyController : BaseStage
                 CoroutineV2.Single(SlotController.ChangeScene(slotId, level)).Start();
                 break;
 
+            case CasinoGameType.Type.Roulette:
+                // 輪盤: 以 0 號座位進桌 (伺服器讓每個玩家都從自己的座位看桌面)
+                CoroutineV2.Single(Casino.Roulette.RouletteController.ChangeScene(BaseRouletteSetting.CreateRouletteInstance(slotId), new CommonData<RouletteBet>(), 0)).Start();
+                break;
+
             default:
-                // 魚機、骰寶、百家樂、輪盤等桌檯遊戲隨各遊戲一起加入
+                // 魚機、骰寶、百家樂等桌檯遊戲隨各遊戲一起加入
                 DebugEx.LogWarning("尚未能進入遊戲: ", slotId, " (", CasinoGameType.Get(slotId), ")");
                 break;
         }

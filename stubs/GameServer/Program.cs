@@ -36,6 +36,17 @@ public static class Program
         ["slot.gm"] = SlotMethods.Gm,
         ["slot.out"] = SlotMethods.Out,
         ["slot.jp"] = SlotMethods.Jp,
+        // table games (roulette): table.ready, table.out, table.emoji and each game's <game>.* methods, see TableMethods.cs
+        ["table.ready"] = TableMethods.Ready,
+        ["table.out"] = TableMethods.Out,
+        ["table.emoji"] = TableMethods.Emoji,
+        ["roulette.info"] = TableMethods.Info("roulette"),
+        ["roulette.result_history"] = TableMethods.ResultHistory("roulette"),
+        ["roulette.bet"] = TableMethods.Bet("roulette"),
+        ["roulette.rebet"] = TableMethods.ReBet("roulette"),
+        ["roulette.cancel_bet"] = TableMethods.CancelBet("roulette"),
+        ["roulette.cancel_all"] = TableMethods.CancelAll("roulette"),
+        ["roulette.gm"] = TableMethods.Gm("roulette"),
     };
 
     static Program()

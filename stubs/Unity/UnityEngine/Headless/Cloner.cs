@@ -56,7 +56,8 @@ namespace UnityEngine.Headless
             for (var k = t; k != null && k != typeof(object); k = k.BaseType)
                 foreach (var f in k.GetFields(Declared))
                 {
-                    if (f.IsNotSerialized || f.IsLiteral || typeof(Delegate).IsAssignableFrom(f.FieldType) || IsEventType(f.FieldType)) continue;
+                    // a UnityEvent field is copied as a fresh event (Copy): the copy has one, without the runtime listeners
+                    if (f.IsNotSerialized || f.IsLiteral || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     if (f.DeclaringType.Assembly == s_Engine || IsSerializedField(f)) list.Add(f);
                 }
             return list.ToArray();
