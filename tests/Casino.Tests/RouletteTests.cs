@@ -1,0 +1,110 @@
+using System;
+using System.Reflection;
+using GameServer;
+using UnityEngine;
+using UnityEngine.Headless;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Casino.Tests
+{
+    public class RouletteTests
+    {
+        const string Roulette = "Canvas/SelectMachineContent/LobbySelectMachinePanel(Clone)/GameGroup/_itemContainer/item [0]/SlotMachineHalf2/BtnInGame";
+        const string Ui = "Canvas/SlotRollerContent/SlotRoller_3021(Clone)";
+
+        /// <summary>The server's round clock in real seconds: long enough to place the bets, short enough for a test.</summary>
+        static Server ShortRounds()
+        {
+            TableMethods.BetSeconds = 6;
+            TableMethods.WaitSeconds = 0.5;
+            TableMethods.ResultSeconds = 2;
+            return new Server();
+        }
+
+        /// <summary>Guest login, roulette from the lobby, until its table is shown.</summary>
+        static Game EnterRoulette()
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            game.Click(Roulette);
+            Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<Roulette_3021>() != null && game.Find(Ui + "/Seats/Seat7/nameText") != null));
+            return game;
+        }
+
+        static Roulette_3021 Table() => UnityEngine.Object.FindObjectOfType<Roulette_3021>();
+
+        static bool Betting() =>
+            (RouletteState)typeof(Roulette_3021).GetField("nowState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Table()) == RouletteState.Bet;
+
+        static string Coins() => UnityEngine.Object.FindObjectOfType<TopBarPanel>().UIMoney.text;
+
+        [Fact]
+        public void ARoundPaysTheWinningBetsByTheirOddsAndTakesTheLosingOne()
+        {
+            using (var server = ShortRounds())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var shown = (string[])Isolated.Run(GetType(), nameof(WinAndLose), coins);
+                // 100 on 3 (35 to 1), 100 on the first dozen (2 to 1), 100 on black: 3 is red
+                Assert.Equal("103,600", shown[0]);
+                Assert.Equal("$3,900", shown[1]);
+                Assert.Equal("3", shown[2]);
+            }
+        }
+
+        /// <summary>The coins, the win shown and the last number of the record after a round forced to 3.</summary>
+        public static string[] WinAndLose(Func<string, long> serverCoins)
+        {
+            var game = EnterRoulette();
+            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+
+            // the game's GM request: the next number is 3
+            GMPanel.ShowUI(UnityEngine.Object.FindObjectOfType<Casino.Roulette.RouletteController>().gameObject);
+            Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<GMPanel>() != null));
+            var gm = UnityEngine.Object.FindObjectOfType<GMPanel>();
+            Assert.True(UIInput.Type(gm.UIInputData, "3"));
+            game.Click(Host.Program.Path(gm.transform.Find("BtnRoulette").gameObject));
+
+            Assert.True(game.RunUntil(Betting, 30f));
+            game.Click(Ui + "/Chips/Chip1");
+            game.Click(Ui + "/Table/SingleBet3/Btn");
+            game.Click(Ui + "/Table/Bet1st12/Btn");
+            game.Click(Ui + "/Table/Black/Btn");
+            Assert.True(game.RunUntil(() => Coins() == "99,700" && serverCoins(account) == 99700));
+            Assert.Equal("$300", game.Text(Ui + "/TotalBetText"));
+
+            Assert.True(game.RunUntil(() => Coins() == serverCoins(account).ToString("N0") && serverCoins(account) != 99700, 30f));
+            Assert.True(game.RunUntil(() => game.Text(Ui + "/TotalWinText") != "$0"));
+            var record = game.Find("Canvas/OtherOverlapRouletteContent/RecordPanel/Content").transform;
+            return new[] { Coins(), game.Text(Ui + "/TotalWinText"), record.GetChild(0).GetComponentInChildren<Text>(true).text };
+        }
+
+        [Fact]
+        public void ABetAboveTheServersCoinsIsRefusedAndItsChipsGoBack()
+        {
+            using (var server = ShortRounds())
+            {
+                Action<string> poor = name => server.Accounts.Update(server.Accounts.Find(name), a => a.Coins = 50);
+                var account = (string)Isolated.Run(GetType(), nameof(Refused), poor);
+                Assert.Equal(50, server.Accounts.Find(account).Coins);
+            }
+        }
+
+        public static string Refused(Action<string> setCoins)
+        {
+            var game = EnterRoulette();
+            Assert.True(game.RunUntil(Betting, 30f));
+            // the coins are spent elsewhere after the table has shown them
+            setCoins(PlayerPrefs.GetString(PlayerPrefsName.Account));
+            game.Click(Ui + "/Table/Red/Btn");
+
+            Assert.True(game.RunUntil(() => game.Find(Game.SystemMessage) != null));
+            Assert.Contains("[43]", game.Text(Game.SystemMessage + "/Content"));
+            Assert.Equal("$0", game.Text(Ui + "/TotalBetText"));
+            Assert.Equal(0, game.Find(Ui + "/Table/Red").GetComponent<RouletteBetPoint>().totalNum);
+            Assert.Equal("$100,000", game.Text(Ui + "/Seats/Seat7/moneyText"));
+            return PlayerPrefs.GetString(PlayerPrefsName.Account);
+        }
+    }
+}
