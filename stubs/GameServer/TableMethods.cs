@@ -281,7 +281,13 @@ public static class TableMethods
     private static readonly Dictionary<Session, Table> Watching = new();
 
     public static readonly RpcHandler Ready = (s, d) => { s.Need(); Sit(s); return new JsonObject(); };
-    public static readonly RpcHandler Out = (s, d) => { var (t, seat) = Seated(s); t.Leave(seat); return new JsonObject(); };
+    public static readonly RpcHandler Out = (s, d) =>
+    {
+        var (table, seat) = Seated(s);
+        table.Leave(seat);
+        lock (Watching) Watching.Remove(s);
+        return new JsonObject();
+    };
 
     /// <summary>A game's methods, each for its table: "<game>.info" and so on.</summary>
     public static RpcHandler Info(string game) => (s, d) => Info(s, Watch(s, Games[game]));
