@@ -47,17 +47,18 @@ namespace Casino.Tests
                 Func<string, long> coins = name => server.Accounts.Find(name).Coins;
                 var shown = (string[])Isolated.Run(GetType(), nameof(WinAndLose), coins);
                 // 100 on 3 (35 to 1), 100 on the first dozen (2 to 1), 100 on black: 3 is red
-                Assert.Equal("103,600", shown[0]);
+                Assert.Equal((long.Parse(shown[3]) + 3600).ToString("N0"), shown[0]);
                 Assert.Equal("$3,900", shown[1]);
                 Assert.Equal("3", shown[2]);
             }
         }
 
-        /// <summary>The coins, the win shown and the last number of the record after a round forced to 3.</summary>
+        /// <summary>The coins, the win shown and the last number of the record after a round forced to 3; the coins before.</summary>
         public static string[] WinAndLose(Func<string, long> serverCoins)
         {
             var game = EnterRoulette();
             string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+            long start = serverCoins(account);
 
             // the game's GM request: the next number is 3
             GMPanel.ShowUI(UnityEngine.Object.FindObjectOfType<Casino.Roulette.RouletteController>().gameObject);
@@ -71,13 +72,13 @@ namespace Casino.Tests
             game.Click(Ui + "/Table/SingleBet3/Btn");
             game.Click(Ui + "/Table/Bet1st12/Btn");
             game.Click(Ui + "/Table/Black/Btn");
-            Assert.True(game.RunUntil(() => Coins() == "99,700" && serverCoins(account) == 99700));
+            Assert.True(game.RunUntil(() => Coins() == (start - 300).ToString("N0") && serverCoins(account) == start - 300));
             Assert.Equal("$300", game.Text(Ui + "/TotalBetText"));
 
-            Assert.True(game.RunUntil(() => Coins() == serverCoins(account).ToString("N0") && serverCoins(account) != 99700, 30f));
+            Assert.True(game.RunUntil(() => Coins() == serverCoins(account).ToString("N0") && serverCoins(account) != start - 300, 30f));
             Assert.True(game.RunUntil(() => game.Text(Ui + "/TotalWinText") != "$0"));
             var record = game.Find("Canvas/OtherOverlapRouletteContent/RecordPanel/Content").transform;
-            return new[] { Coins(), game.Text(Ui + "/TotalWinText"), record.GetChild(0).GetComponentInChildren<Text>(true).text };
+            return new[] { Coins(), game.Text(Ui + "/TotalWinText"), record.GetChild(0).GetComponentInChildren<Text>(true).text, start.ToString() };
         }
 
         [Fact]
@@ -95,6 +96,7 @@ namespace Casino.Tests
         {
             var game = EnterRoulette();
             Assert.True(game.RunUntil(Betting, 30f));
+            string shown = game.Text(Ui + "/Seats/Seat7/moneyText");
             // the coins are spent elsewhere after the table has shown them
             setCoins(PlayerPrefs.GetString(PlayerPrefsName.Account));
             game.Click(Ui + "/Table/Red/Btn");
@@ -103,7 +105,7 @@ namespace Casino.Tests
             Assert.Contains("[43]", game.Text(Game.SystemMessage + "/Content"));
             Assert.Equal("$0", game.Text(Ui + "/TotalBetText"));
             Assert.Equal(0, game.Find(Ui + "/Table/Red").GetComponent<RouletteBetPoint>().totalNum);
-            Assert.Equal("$100,000", game.Text(Ui + "/Seats/Seat7/moneyText"));
+            Assert.Equal(shown, game.Text(Ui + "/Seats/Seat7/moneyText"));
             return PlayerPrefs.GetString(PlayerPrefsName.Account);
         }
     }
