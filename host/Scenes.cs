@@ -32,6 +32,7 @@ namespace Host
                 if (name == "Lobby") BuildLobby();
             };
             Slot3D.Register();
+            FishScene.Register();
         }
 
         /// <summary>The MainCanvas prefab: MainControl with its masks, message layer and camera.</summary>

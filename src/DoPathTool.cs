@@ -1,7 +1,7 @@
 using UnityEngine;
 using DG.Tweening;
 using System.Collections.Generic;
-using Common.Settings.TablesV3.Fish001Table;
+using static Common.Settings.TablesV3.Fish001Table;
 using Common.Settings;
 using Engine;
 using HeavyDutyInspector;

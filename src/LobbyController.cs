@@ -169,6 +169,10 @@ public class LobbyController : BaseStage
                 CoroutineV2.Single(SlotController.ChangeScene(slotId, level)).Start();
                 break;
 
+            case CasinoGameType.Type.Fish:
+                CoroutineV2.Single(Casino.Fish.FishController.ChangeScene(slotId)).Start();
+                break;
+
             default:
                 // 魚機、骰寶、百家樂、輪盤等桌檯遊戲隨各遊戲一起加入
                 DebugEx.LogWarning("尚未能進入遊戲: ", slotId, " (", CasinoGameType.Get(slotId), ")");

@@ -36,6 +36,14 @@ public static class Program
         ["slot.gm"] = SlotMethods.Gm,
         ["slot.out"] = SlotMethods.Out,
         ["slot.jp"] = SlotMethods.Jp,
+        // the fish-shooting game (FishMethods.cs); its slot.out also ends the fish seat
+        ["fish.bet"] = FishMethods.Bet,
+        ["fish.fire"] = FishMethods.Fire,
+        ["fish.atk"] = FishMethods.Atk,
+        ["fish.weapon_type"] = FishMethods.WeaponType,
+        ["fish.skill_check"] = FishMethods.SkillCheck,
+        ["fish.skill_end"] = FishMethods.SkillEnd,
+        ["slot.out"] = FishMethods.Out,
     };
 
     static Program()

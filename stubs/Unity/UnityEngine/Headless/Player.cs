@@ -86,6 +86,7 @@ namespace UnityEngine.Headless
             foreach (var mb in behaviours)
                 if (!mb.m_Started && mb.m_OnEnableCalled && !mb.m_Destroyed) { mb.m_Started = true; Messages.Send(mb, "Start"); }
             Phase(behaviours, "FixedUpdate");
+            Triggers.Step();
             Phase(behaviours, "Update");
             Invokes.Step();
             Coroutines.Step();
