@@ -98,7 +98,7 @@ namespace Host
         static void OnPrefab(string path, GameObject template)
         {
             if (path.StartsWith("Fish/Weapon/WeaponObject_")) Weapon(template);
-            else if (path.StartsWith("Fish/Bullet/BulletObject_")) template.GetComponent<BaseBulletObject>().Explosion = Placeholder.Prefab("Fish/Effect/Explosion");
+            else if (path.StartsWith("Fish/Bullet/BulletObject_")) Bullet(template.GetComponent<BaseBulletObject>());
             else if (path == "Fish/Effect/Explosion") template.AddComponent<EffectLife>();
             else if (path.StartsWith(FishSourceType.BULLET)) Collider<SphereCollider>(template).radius = 20f;
             else if (path.StartsWith(FishSourceType.FISH)) Collider<BoxCollider>(template).size = new Vector3(140f, 80f, 200f);
@@ -114,7 +114,11 @@ namespace Host
             var weapon = root.GetComponent<WeaponObject>();
             if (weapon == null || weapon.GetType() == typeof(WeaponObject))
             {
-                if (weapon != null) Object.DestroyImmediate(weapon, true);
+                if (weapon != null)
+                {
+                    foreach (var part in new[] { weapon.MyFire3D, weapon.MyFirepos, weapon.OtherFire3D, weapon.OtherFirepos }) Object.DestroyImmediate(part, true);
+                    Object.DestroyImmediate(weapon, true);
+                }
                 weapon = root.AddComponent<WeaponObject_1>();
                 Placeholder.Fill(weapon);
             }
@@ -125,7 +129,16 @@ namespace Host
                 muzzle.transform.localPosition = new Vector3(0f, 60f, 0f);
             }
             var cannon = weapon as WeaponObject_1;
-            if (cannon != null) cannon.SourceBullet = Placeholder.Prefab("Fish/Bullet/BulletObject_1");
+            if (cannon == null) return;
+            Object.DestroyImmediate(cannon.SourceBullet, true);
+            cannon.SourceBullet = Placeholder.Prefab("Fish/Bullet/BulletObject_1");
+        }
+
+        /// <summary>BulletObject_N: its explosion is the effect prefab.</summary>
+        static void Bullet(BaseBulletObject bullet)
+        {
+            Object.DestroyImmediate(bullet.Explosion, true);
+            bullet.Explosion = Placeholder.Prefab("Fish/Effect/Explosion");
         }
 
         /// <summary>A trigger collider; a bullet's body also has the Rigidbody and passes its hits up to the bullet.</summary>

@@ -154,6 +154,7 @@ a path with spaces goes in double quotes: click ""Canvas/List/item [0]""";
             if (input != null) sb.Append(" input=\"").Append(input.text).Append('"');
             var dropdown = t.GetComponent<Dropdown>();
             if (dropdown != null) sb.Append(" dropdown=[").Append(string.Join(", ", dropdown.options.Select(o => o.text))).Append("] value=").Append(dropdown.value);
+            if (t.GetComponent<Collider>() != null) sb.Append(" at (").Append(t.position.x.ToString("0")).Append(", ").Append(t.position.y.ToString("0")).Append(")");
             var button = t.GetComponent<Button>();
             if (button != null) sb.Append(button.interactable ? " (button)" : " (button, disabled)");
             sb.AppendLine();

@@ -107,7 +107,7 @@ namespace DG.Tweening
                     now = distance >= lengths[i + 1] ? i + 1 : i;
                 }
                 else target.position = points[0];
-                while (reached < now) tweener.onWaypointChange?.Invoke(++reached);
+                while (reached < now) { reached++; tweener.onWaypointChange?.Invoke(reached); }
             });
             return tweener;
         }
