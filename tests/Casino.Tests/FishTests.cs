@@ -41,6 +41,7 @@ namespace Casino.Tests
                 Assert.Contains(pay / bet, Tables.Rows("#fish_001#fish").Select(row => Tables.Long(row, 7)));
                 Assert.Equal(0, pay % bet);
                 Assert.Equal(after, server.Accounts.Find(shown[0]).Coins);
+                FishMethods.KillRandom = new System.Random();
             }
         }
 
