@@ -3,6 +3,7 @@ namespace Casino.Fish
     using System.Collections;
     using System.Collections.Generic;
     using Common.Net;
+    using Engine.Resource;
     using Engine.Stage;
     using EngineU5.NetManagerV2;
     using HeavyDutyInspector;
@@ -292,7 +293,7 @@ namespace Casino.Fish
             // 自己打死的: 得分加到身上
             if (index == CommonData.IndexMine)
             {
-                Engine.Resource.ResourceManager.AddResourceItemsFromServer(Json.Parse("[1, 0, " + pay + "]"));
+                ResourceManager.AddResourceItems(ResourceManager.CreateItem(ResourceItemType.Money, 0, pay));
             }
         }
 
