@@ -33,6 +33,7 @@ namespace Host
             };
             Slot3D.Register();
             Tables.Register();
+            FishScene.Register();
         }
 
         /// <summary>The MainCanvas prefab: MainControl with its masks, message layer and camera.</summary>

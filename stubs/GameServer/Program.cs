@@ -34,7 +34,6 @@ public static class Program
         ["mission.general_remain"] = GameDataMethods.MissionGeneralRemain,
         ["announcement.lobby"] = GameDataMethods.AnnouncementLobby,
         ["slot.gm"] = SlotMethods.Gm,
-        ["slot.out"] = SlotMethods.Out,
         ["slot.jp"] = SlotMethods.Jp,
         // shop, deals and VIP
         ["purchase.list"] = ShopMethods.List,
@@ -118,6 +117,14 @@ public static class Program
         ["roulette.cancel_bet"] = TableMethods.CancelBet("roulette"),
         ["roulette.cancel_all"] = TableMethods.CancelAll("roulette"),
         ["roulette.gm"] = TableMethods.Gm("roulette"),
+        // the fish-shooting game (FishMethods.cs); its slot.out also ends the fish seat
+        ["fish.bet"] = FishMethods.Bet,
+        ["fish.fire"] = FishMethods.Fire,
+        ["fish.atk"] = FishMethods.Atk,
+        ["fish.weapon_type"] = FishMethods.WeaponType,
+        ["fish.skill_check"] = FishMethods.SkillCheck,
+        ["fish.skill_end"] = FishMethods.SkillEnd,
+        ["slot.out"] = FishMethods.Out,
     };
 
     static Program()
