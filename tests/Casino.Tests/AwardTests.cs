@@ -13,7 +13,6 @@ namespace Casino.Tests
     {
         const string Awards = "Canvas/BottomContent/LobbyBottomPanel(Clone)/AwardGroup";
         const string WheelPanel = "Canvas/LobbyWheelAwardPanel(Clone)";
-        const string Machine1 = "Canvas/SelectMachineContent/LobbySelectMachinePanel(Clone)/GameGroup/_itemContainer/item [0]/SlotMachineHalf1/BtnInGame";
 
         /// <summary>Waits for the top bar's coins to move from an amount and settle (its count runs half a second).</summary>
         static long Changed(Game game, long from)
@@ -235,7 +234,7 @@ namespace Casino.Tests
         {
             game.Click("Canvas/LoginBtnsObj/BtnPlayNow");
             game.AcceptMessagesUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController);
-            game.Click(Machine1);
+            game.Click(game.Machine(1));
             game.Click("Canvas/SlotBetSelectPanel(Clone)/BetObj/BetType_1(Clone)/BtnBet1");
             Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is SlotController && game.Find("Canvas/BottomUIContent/SlotBottomUI_Main_1(Clone)/UISpinButton") != null));
             game.Click("Canvas/BottomUIContent/SlotBottomUI_Main_1(Clone)/UISpinButton");

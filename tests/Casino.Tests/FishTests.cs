@@ -10,7 +10,6 @@ namespace Casino.Tests
 {
     public class FishTests
     {
-        const string FishGame = "Canvas/SelectMachineContent/LobbySelectMachinePanel(Clone)/GameGroup/_itemContainer/item [0]/SlotMachineHalf2/BtnInGame";
 
         static string Coins() => UnityEngine.Object.FindObjectOfType<TopBarPanel>().UIMoney.text;
 
@@ -19,7 +18,7 @@ namespace Casino.Tests
         /// <summary>From the lobby into the fish game: seated, and a fish in the pond; its first fish.</summary>
         static GameObject EnterFishGame(Game game)
         {
-            game.Click(FishGame);
+            game.Click(game.Machine(2001));
             Assert.True(game.RunUntil(() => FishController.Instance != null && FishController.CommonData != null
                 && FishController.CommonData.GetTower(FishController.CommonData.IndexMine) != null
                 && FishController.Instance.FishContent.transform.childCount > 0));

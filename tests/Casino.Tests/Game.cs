@@ -69,6 +69,24 @@ namespace Casino.Tests
             Assert.True(RunUntil(() => Find(DailyAwardPanel) == null && Find(ObtainItemPanel) == null));
         }
 
+        /// <summary>The path of a machine's play button in the lobby's list (by the machine's id), the list scrolled to it.</summary>
+        public string Machine(int id)
+        {
+            var data = typeof(LobbySlotMachine).GetField("_data", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            LobbySlotMachine found = null;
+            int item = 0;
+            Assert.True(RunUntil(() =>
+            {
+                foreach (var m in UnityEngine.Object.FindObjectsOfType<LobbySlotMachine>())
+                    if (m.gameObject.activeInHierarchy && data.GetValue(m) is Common.Data.SlotMachineData d && d.ID == id) found = m;
+                if (found != null) return true;
+                var list = UnityEngine.Object.FindObjectOfType<LobbySelectMachinePanel>()?.GameGroup;
+                if (list != null && list.itemCount > 0) list.ScrollToItem(item++ % list.itemCount, false);
+                return false;
+            }), "not in the lobby: machine " + id);
+            return Host.Program.Path(found.BtnInGame.gameObject);
+        }
+
         /// <summary>Clicks OK on system messages (billing is unsupported here) until the condition holds.</summary>
         public void AcceptMessagesUntil(Func<bool> condition)
         {

@@ -12,7 +12,6 @@ namespace Casino.Tests
     {
         const string TopBar = "Canvas/TopBarContent/TopBarPanel(Clone)";
         const string Profile = "Canvas/ProfilePanel(Clone)";
-        const string Machine1 = "Canvas/SelectMachineContent/LobbySelectMachinePanel(Clone)/GameGroup/_itemContainer/item [0]/SlotMachineHalf1";
         const string Bottom = "Canvas/BottomUIContent/SlotBottomUI_Main_1(Clone)";
         const string Missions = "Canvas/LobbyDailyAwardPanel_N(Clone)";
 
@@ -20,7 +19,7 @@ namespace Casino.Tests
         {
             var game = new Game();
             game.LoginAsGuest();
-            Assert.True(game.RunUntil(() => game.Find(TopBar + "/BtnProfile") != null && game.Find(Machine1) != null));
+            Assert.True(game.RunUntil(() => game.Find(TopBar + "/BtnProfile") != null));
             return game;
         }
 
@@ -31,7 +30,7 @@ namespace Casino.Tests
         /// <summary>Machine 1 at the first bet, then spins with the symbols typed into the GM panel until the server has paid them.</summary>
         static void SpinOnMachine1(Game game, Func<long> spins, params string[] symbols)
         {
-            game.Click(Machine1 + "/BtnInGame");
+            game.Click(game.Machine(1));
             game.Click("Canvas/SlotBetSelectPanel(Clone)/BetObj/BetType_1(Clone)/BtnBet1");
             Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is SlotController && game.Find(Bottom + "/UISpinButton") != null));
             for (int i = 0; i < symbols.Length; i++)
@@ -277,8 +276,8 @@ namespace Casino.Tests
             setAccount(PlayerPrefs.GetString(PlayerPrefsName.Account));
             SpinOnMachine1(game, spins, "4,4,4,4,4,4,4,4,4,4,4,4,4,4,4");
             game.Click(TopBar + "/HomeContent/BtnLeave");
-            game.AcceptMessagesUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController && Shown(game, Machine1 + "/BtnRecording"));
-            game.Click(Machine1 + "/BtnRecording");
+            game.AcceptMessagesUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController && UnityEngine.Object.FindObjectOfType<LobbySelectMachinePanel>() != null);
+            game.Click(game.Machine(1).Replace("/BtnInGame", "/BtnRecording"));
             const string First = "Canvas/SlotWinRecordPanel(Clone)/Lists/_itemContainer/item [0]";
             Assert.True(game.RunUntil(() => Shown(game, First + "/TxScore")));
             var shown = new[] { Text(game, First + "/TxName"), Text(game, First + "/TxScore"), "" };

@@ -7,7 +7,6 @@ namespace Casino.Tests
 {
     public class SlotMachineTests
     {
-        const string Machine1 = "Canvas/SelectMachineContent/LobbySelectMachinePanel(Clone)/GameGroup/_itemContainer/item [0]/SlotMachineHalf1/BtnInGame";
         const string Bottom = "Canvas/BottomUIContent/SlotBottomUI_Main_1(Clone)";
 
         /// <summary>Guest login, machine 1 from the lobby, the first bet; the top bar's coins once settled.</summary>
@@ -15,7 +14,7 @@ namespace Casino.Tests
         {
             var game = new Game();
             game.LoginAsGuest();
-            game.Click(Machine1);
+            game.Click(game.Machine(1));
             game.Click("Canvas/SlotBetSelectPanel(Clone)/BetObj/BetType_1(Clone)/BtnBet1");
             Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is SlotController && game.Find(Bottom + "/UISpinButton") != null));
             return game;
