@@ -30,6 +30,7 @@ namespace Host
             Player.SceneLoader = name =>
             {
                 if (name == "Roulette") BuildRouletteScene();
+                else if (name == "Card") BuildCardScene();
                 else previous?.Invoke(name);
             };
         }
@@ -60,6 +61,9 @@ namespace Host
             else if (roulette && path.StartsWith("prefabs/Slot/BundleSource/")) RouletteSource(template);
             else if (roulette && path.StartsWith("Info/Slotinfo_")) InfoPage(template);
             else if (path == EmojiController.PrefabPath) Emoji(template);
+            else if (IsCard(id) && path.StartsWith("Main/SlotRoller_")) CardUI(template);
+            else if (IsCard(id) && path.StartsWith("prefabs/Slot/BundleSource/")) CardSource(template);
+            else if (IsCard(id) && path.StartsWith("Info/Slotinfo_")) InfoPage(template);
         }
 
         static bool IsRoulette(int id)
@@ -211,6 +215,196 @@ namespace Host
                 ui.emojiAni[i - 1] = Child(ui.emojiAniGroup, "EmojiAni" + i);
             }
         }
+
+        #region baccarat
+
+        static bool IsCard(int id)
+        {
+            try { return id > 0 && id < int.MaxValue && CasinoGameType.Get(id) == CasinoGameType.Type.Card; }
+            catch (NotSupportedException) { return false; }
+        }
+
+        /// <summary>The Card scene: the canvas holding CardController with its contents.</summary>
+        public static Casino.Card.CardController BuildCardScene()
+        {
+            var controller = Scenes.Stage<Casino.Card.CardController>();
+            var canvas = controller.gameObject;
+            controller.SlotWaitBetMask = Child(canvas, "SlotWaitBetMask");
+            Child(controller.SlotWaitBetMask, "Bg");
+            Child(Child(controller.SlotWaitBetMask, "Group"), "Content");
+            controller.SlotWaitBetText = Child(controller.SlotWaitBetMask, "SlotWaitBetText").AddComponent<Text>();
+            controller.SlotWaitBetMask.SetActive(false);
+            controller.TopBarMask = Child(canvas, "TopBarMask");
+            Click(controller.TopBarMask, controller, "OnClick_TopBarMask");
+            controller.TopBarMask.SetActive(false);
+            Placeholder.Fill(controller);
+            canvas.SetActive(true);
+            return controller;
+        }
+
+        /// <summary>The first name a CardBet value has (Banker stands for BankerWin).</summary>
+        static string CardBetName(int value)
+        {
+            foreach (var f in typeof(CardBet).GetFields(BindingFlags.Public | BindingFlags.Static))
+                if ((int)f.GetValue(null) == value) return f.Name;
+            return "Bet" + value;
+        }
+
+        /// <summary>
+        /// Main/SlotRoller_N of a card table: Card_N with a bet point per row of #baccarat#paytable (its Btn bets the chosen
+        /// chip there), the seats, the chips, the cards dealt, the result, the roads and the buttons.
+        /// </summary>
+        static void CardUI(GameObject root)
+        {
+            Panel(root);
+            var type = Placeholder.FindBehaviourType("Card_" + Id(root.name));
+            if (type == null) return;
+            var ui = (Card_3011)root.AddComponent(type);
+
+            var pool = Child(root, "ChipPool").AddComponent<ChipItemController>();
+            pool.chipsPoolObj = Child(pool.gameObject, "Pool");
+            SetField(ui, "chipPool", pool);
+
+            var table = Child(root, "Table");
+            var points = new List<CardBetPoint>();
+            foreach (var row in Common.Settings.CSSettingsV3.Baccarat.Paytable)
+            {
+                var obj = Child(table, CardBetName(row.Id - 1));
+                var point = obj.AddComponent<CardBetPoint>();
+                point.BetType = (CardBet)(row.Id - 1);
+                point.ChipPos = Child(obj, "ChipPos");
+                point.lightObj = Child(obj, "light");
+                point.lightObj.AddComponent<Image>();
+                SetField(point, "chipPool", pool);
+                Click(Child(obj, "Btn"), ui, "OnClick_Bet", point);
+                points.Add(point);
+            }
+            ui.AllBetPoint = points.ToArray();
+
+            var seat = new TableSeat();
+            seat.SetData(ChipGameType.Card);
+            var seats = Child(root, "Seats");
+            ui.AllTableSeat = new TableSeatObj[seat.MaxPlayerNum];
+            for (int i = 0; i < seat.MaxPlayerNum; i++)
+            {
+                ui.AllTableSeat[i] = Child(seats, "Seat" + i).AddComponent<TableSeatObj>();
+                Placeholder.Fill(ui.AllTableSeat[i]);
+            }
+
+            var chips = Child(root, "Chips");
+            ui.ChipObjs = new TableChipObj[ChipButtons];
+            for (int i = 0; i < ChipButtons; i++)
+            {
+                var chip = ui.ChipObjs[i] = Child(chips, "Chip" + (i + 1)).AddComponent<TableChipObj>();
+                Placeholder.Fill(chip);
+                chip.chipId = i;
+                chip.lightObj.SetActive(i == 0);
+                Click(chip.gameObject, ui, "OnClick_ChangeChipValue", chip);
+            }
+
+            // the cards dealt in order: player, banker, player, banker, the player's third, the banker's third
+            ui.ShowUpObjContent = Child(root, "ShowUpObjContent");
+            var cardGroup = Child(ui.ShowUpObjContent, "CardGroup");
+            var cardNames = new[] { "Player1", "Banker1", "Player2", "Banker2", "Player3", "Banker3" };
+            ui.Cards = new GameObject[cardNames.Length];
+            for (int i = 0; i < cardNames.Length; i++)
+            {
+                ui.Cards[i] = Child(cardGroup, cardNames[i]);
+                ui.Cards[i].AddComponent<Image>();
+                ui.Cards[i].SetActive(false);
+            }
+            ui.ShowResultUI = Child(root, "ShowResultUI");
+            ui.PlayerPoint = Child(ui.ShowResultUI, "PlayerPoint").AddComponent<Text>();
+            ui.BankerPoint = Child(ui.ShowResultUI, "BankerPoint").AddComponent<Text>();
+            ui.winners = new GameObject[3];
+            for (int i = 0; i < ui.winners.Length; i++) ui.winners[i] = Child(ui.ShowResultUI, CardBetName(i));
+            ui.superSixObj = Child(ui.ShowResultUI, "SuperSix");
+            ui.ShowResultUI.SetActive(false);
+
+            ui.HistoryBar = Child(root, "HistoryBar").AddComponent<HistoryBar>();
+            ui.HistoryBar.beadRoadForm = Roads(ui.HistoryBar.gameObject);
+
+            ui.TimeText = Child(Child(root, "Time"), "TimeText").AddComponent<Text>();
+            ui.WaitServerObj = Child(root, "WaitServerObj");
+            Child(ui.WaitServerObj, "Bg");
+            Child(Child(ui.WaitServerObj, "Group"), "Text").AddComponent<Text>();
+            ui.WaitServerObj.SetActive(false);
+
+            ui.GMButton = Child(root, "BtnGM").AddComponent<ButtonEx>();
+            Click(ui.GMButton.gameObject, ui, "OnClick_GM");
+            Click(Child(root, "BtnInfo"), ui, "OnClick_OpenInfo");
+            Click(Child(root, "BtnCancelAll"), ui, "OnClick_CancelAllChip");
+            var reBet = Child(root, "BtnReBet");
+            Click(reBet, ui, "OnClick_ReChip", reBet);
+
+            Placeholder.Fill(ui);
+            foreach (var obj in new[] { ui.CanBetObj, ui.LimitObj, ui.ShuffleObj, ui.OperationMask, ui.superSixObj })
+                obj.SetActive(false);
+            foreach (var winner in ui.winners) winner.SetActive(false);
+        }
+
+        /// <summary>The roads: the bead plate and the big road (a cell prefab each), the three roads derived from the big road.</summary>
+        static BeadRoadForm Roads(GameObject parent)
+        {
+            var form = Child(parent, "BeadRoadForm").AddComponent<BeadRoadForm>();
+            form.sw = false;
+            form.beadPlateRoadForm = Child(form.gameObject, "BeadPlateRoad");
+            form.bigRoadForm = Child(form.gameObject, "BigRoad");
+            form.bottomRoadForm = new[] { Child(form.gameObject, "BigEyeRoad"), Child(form.gameObject, "SmallRoad"), Child(form.gameObject, "CockroachRoad") };
+            var templates = Child(form.gameObject, "Templates");
+            templates.SetActive(false);
+
+            var bead = Child(templates, "Bead").AddComponent<BeadPlateRoad>();
+            bead.winnerImg = bead.gameObject.AddComponent<Image>();
+            bead.winnerText = Child(bead.gameObject, "Text").AddComponent<Text>();
+            bead.bPair = Child(bead.gameObject, "BankerPair");
+            bead.pPair = Child(bead.gameObject, "PlayerPair");
+            form.beadPlateRoadPrefab = bead.gameObject;
+
+            var big = Child(templates, "Cell").AddComponent<BigRoad>();
+            big.winnerImg = big.gameObject.AddComponent<Image>();
+            big.bPair = Child(big.gameObject, "BankerPair");
+            big.pPair = Child(big.gameObject, "PlayerPair");
+            big.tieSlash = Child(big.gameObject, "TieSlash");
+            big.tieCountObj = Child(big.gameObject, "TieCount");
+            big.tieCountObj.AddComponent<Text>();
+            form.bigRoadPrefab = big.gameObject;
+
+            Placeholder.Fill(form);
+            return form;
+        }
+
+        /// <summary>
+        /// SlotBundleSource_N of a card table: SourceSlotEffect/0 (a crown per seat, then the big crown), /1 (the card
+        /// machine, then the six cards on their way), /2 (the card turning, its face Num), /3 (the 52 card faces, then the back).
+        /// </summary>
+        static void CardSource(GameObject root)
+        {
+            var effects = Child(root, "SourceSlotEffect");
+            var crowns = Child(effects, Casino.Card.CardAction._3011_Start_Draw.ToString());
+            var seat = new TableSeat();
+            seat.SetData(ChipGameType.Card);
+            for (int i = 0; i < seat.MaxPlayerNum; i++) Child(crowns, "Crown" + i);
+            Child(crowns, "crown");
+
+            var send = Child(effects, Casino.Card.CardAction._3011_SendCard.ToString());
+            Child(send, "SendMachine").AddComponent<Animator>();
+            for (int i = 1; i <= 6; i++) Child(send, "SendCard" + i);
+
+            var flip = Child(effects, Casino.Card.CardAction._3011_FlipCard.ToString());
+            Child(Child(flip, "FlipCard"), "Num").AddComponent<Image>();
+
+            var faces = Child(effects, Casino.Card.CardAction._3011_CardSetting.ToString());
+            string[] ranks = { "K", "A", "2", "3", "4", "5", "6", "7", "8", "9", "10", "J", "Q" };
+            string suits = "SHDC";
+            for (int card = 1; card <= 53; card++)
+            {
+                string name = card <= 52 ? ranks[card % 13] + suits[(card - 1) / 13] : "Back";
+                Child(faces, name).AddComponent<Image>().sprite = (Sprite)Placeholder.Asset(typeof(Sprite), name);
+            }
+        }
+
+        #endregion
 
         #region helpers
 

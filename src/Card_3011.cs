@@ -3,8 +3,6 @@ using Casino.Card;
 using Common;
 using Common.Audio;
 using Common.Data;
-using Common.Settings.CSSettingsV3;
-using static Common.Settings.CSSettingsV3.Baccarat;
 using DG.Tweening;
 using Engine;
 using Engine.GameDatas;
@@ -585,7 +583,7 @@ public class Card_3011 : BaseCardGameUI
 
     public bool CheckChipLimit(CardBet bet, double num)
     {
-        short iVipLevel = GameDatasManager.Get<UserData>().VipLevel;
+        short iVipLevel = (short)GameDatasManager.Get<UserData>().VipLevel;
         double tBValue;
         if (bet == CardBet.Banker || bet == CardBet.PlayerWin)
         {
@@ -691,7 +689,7 @@ public class Card_3011 : BaseCardGameUI
 
     public bool CheckReChipLimit()
     {
-        short iVipLevel = GameDatasManager.Get<UserData>().VipLevel;
+        short iVipLevel = (short)GameDatasManager.Get<UserData>().VipLevel;
         double tBankerBValue = Fixed[11 + iVipLevel].BValue;
         double tAnotherBValue = Fixed[18 + iVipLevel].BValue;
         foreach (int iBetType in Enum.GetValues(typeof(CardBet)))

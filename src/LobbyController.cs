@@ -181,8 +181,13 @@ public class LobbyController : BaseStage
                 CoroutineV2.Single(Casino.Roulette.RouletteController.ChangeScene(BaseRouletteSetting.CreateRouletteInstance(slotId), new CommonData<RouletteBet>(), 0)).Start();
                 break;
 
+            case CasinoGameType.Type.Card:
+                // 百家樂: 以 0 號座位進桌 (伺服器讓每個玩家都從自己的座位看桌面)
+                CoroutineV2.Single(Casino.Card.CardController.ChangeScene(BaseCardSetting.CreateCardInstance(slotId), new CommonData<CardBet>(), 0)).Start();
+                break;
+
             default:
-                // 魚機、骰寶、百家樂等桌檯遊戲隨各遊戲一起加入
+                // 魚機、骰寶等桌檯遊戲隨各遊戲一起加入
                 DebugEx.LogWarning("尚未能進入遊戲: ", slotId, " (", CasinoGameType.Get(slotId), ")");
                 break;
         }

@@ -118,6 +118,13 @@ public static class Program
         ["roulette.cancel_bet"] = TableMethods.CancelBet("roulette"),
         ["roulette.cancel_all"] = TableMethods.CancelAll("roulette"),
         ["roulette.gm"] = TableMethods.Gm("roulette"),
+        // baccarat (3011) at the tables of TableMethods.cs, the game in BaccaratGame.cs
+        ["baccarat.info"] = TableMethods.Info("baccarat"),
+        ["baccarat.result_history"] = TableMethods.ResultHistory("baccarat"),
+        ["baccarat.bet"] = TableMethods.Bet("baccarat"),
+        ["baccarat.rebet"] = TableMethods.ReBet("baccarat"),
+        ["baccarat.cancel"] = TableMethods.CancelAll("baccarat"),
+        ["baccarat.gm"] = TableMethods.Gm("baccarat"),
     };
 
     static Program()

@@ -37,6 +37,12 @@ public abstract class TableGame
 
     /// <summary>The result as the game's history lists it.</summary>
     public abstract JsonNode HistoryValue(object result);
+
+    /// <summary>The bet types whose stakes go back on the result, pushed as "refund" (baccarat's player and banker on a tie).</summary>
+    public virtual IEnumerable<int> Refunds(object result) => Enumerable.Empty<int>();
+
+    /// <summary>The answer to "<game>.result_history" from the history's values.</summary>
+    public virtual JsonNode HistoryData(JsonArray history) => new JsonObject { ["nums"] = history };
 }
 
 /// <summary>Roulette (3021): a number 0..36 on a path of #roulette#path; bets and odds from #roulette#odds {id, numbers, odds}.</summary>
@@ -232,18 +238,25 @@ public class Table
                 if (get > 0) AccountMethods.Store.Update(seat.Session.Account, a => a.Coins += get);
             }
             var wins = Game.Wins(result).ToList();
+            var refunds = Game.Refunds(result).ToList();
             foreach (var seat in seats)
             {
-                var hit = new JsonObject();
-                foreach (int type in wins)
+                // each bet type: {n: [seat as this seat sees it, what its stake returns]}
+                JsonObject Players(IEnumerable<int> types)
                 {
-                    var players = new JsonObject();
-                    foreach (var other in seats.Where(s => returns[s].ContainsKey(type)))
-                        players[players.Count.ToString()] = new JsonArray(View(other.Index, seat).ToString(), returns[other][type]);
-                    hit[type.ToString()] = players;
+                    var hit = new JsonObject();
+                    foreach (int type in types)
+                    {
+                        var players = new JsonObject();
+                        foreach (var other in seats.Where(s => returns[s].ContainsKey(type)))
+                            players[players.Count.ToString()] = new JsonArray(View(other.Index, seat).ToString(), returns[other][type]);
+                        hit[type.ToString()] = players;
+                    }
+                    return hit;
                 }
                 var data = Game.ResultData(result);
-                data["hit"] = hit;
+                data["hit"] = Players(wins);
+                if (refunds.Count > 0) data["refund"] = Players(refunds);
                 data["pay"] = seat.Bets.Values.Sum();
                 long get = returns[seat].Values.Sum();
                 if (get > 0) data["get"] = new JsonArray(new JsonArray(TableMethods.Money, 0, get));
@@ -277,7 +290,7 @@ public static class TableMethods
     public static double BetSeconds = 15, WaitSeconds = 1, ResultSeconds = 12;
     public static int KickRounds = 10;
 
-    private static readonly Dictionary<string, Table> Games = new[] { new Table(new RouletteGame()) }.ToDictionary(t => t.Game.Name);
+    private static readonly Dictionary<string, Table> Games = new[] { new Table(new RouletteGame()), new Table(new BaccaratGame()) }.ToDictionary(t => t.Game.Name);
     private static readonly Dictionary<Session, Table> Watching = new();
 
     public static readonly RpcHandler Ready = (s, d) => { s.Need(); Sit(s); return new JsonObject(); };
@@ -295,7 +308,7 @@ public static class TableMethods
     public static RpcHandler ResultHistory(string game) => (s, d) =>
     {
         var table = Watch(s, Games[game]);
-        lock (table.Lock) return new JsonObject { ["nums"] = new JsonArray(table.History.Select(h => h.DeepClone()).ToArray()) };
+        lock (table.Lock) return table.Game.HistoryData(new JsonArray(table.History.Select(h => h.DeepClone()).ToArray()));
     };
 
     public static RpcHandler Bet(string game) => (s, d) => Bets(Watch(s, Games[game]), s, new Dictionary<int, long> { [(int)d["type"]] = (long)(double)d["num"] });
