@@ -4,7 +4,8 @@
 // the account file), the result is drawn at random or as the game's GM request asked, and each bet returns stake x
 // (odds + 1) when it wins, its odds read from the game's table. A game plugs in with a TableGame (roulette: RouletteGame
 // below; baccarat and sic bo can come the same way). A session's table is the game whose methods it last called
-// (the client asks for the game's history before "table.ready"); the lobby enters every player at seat 0, so each
+// (roulette asks for the game's history before "table.ready"; baccarat sends "table.ready" first, and is seated at its
+// game's first method); the lobby enters every player at seat 0, so each
 // player is shown the table from its own seat: its real seat and seat 0 swap places in what it is sent.
 using System.Text.Json.Nodes;
 
@@ -292,8 +293,17 @@ public static class TableMethods
 
     private static readonly Dictionary<string, Table> Games = new[] { new Table(new RouletteGame()), new Table(new BaccaratGame()) }.ToDictionary(t => t.Game.Name);
     private static readonly Dictionary<Session, Table> Watching = new();
+    /// <summary>Sessions ready before they named their game: seated at its first method.</summary>
+    private static readonly HashSet<Session> ReadyFirst = new();
 
-    public static readonly RpcHandler Ready = (s, d) => { s.Need(); Sit(s); return new JsonObject(); };
+    public static readonly RpcHandler Ready = (s, d) =>
+    {
+        s.Need();
+        lock (Watching)
+            if (!Watching.ContainsKey(s)) { ReadyFirst.Add(s); return new JsonObject(); }
+        Sit(s);
+        return new JsonObject();
+    };
     public static readonly RpcHandler Out = (s, d) =>
     {
         var (table, seat) = Seated(s);
@@ -325,7 +335,13 @@ public static class TableMethods
     private static Table Watch(Session session, Table table)
     {
         session.Need();
-        lock (Watching) Watching[session] = table;
+        bool sit;
+        lock (Watching)
+        {
+            Watching[session] = table;
+            sit = ReadyFirst.Remove(session);
+        }
+        if (sit) table.Sit(session);
         return table;
     }
 
