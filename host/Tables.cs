@@ -1,7 +1,9 @@
 // The start: what the table games' scenes and prefabs would hold, built here since scenes and prefabs are not written
 // (roulette: the Roulette scene with RouletteController; its game UI Main/SlotRoller_N with Roulette_N: a bet point per
 // row of the game's #roulette#odds table, the seats of its TableSeat, the chip buttons, the record; its bundle source
-// (the wheel, the ball, the digit board and the crowns); its info page; the emoji prefab). Buttons get their
+// (the wheel, the ball, the digit board and the crowns); its info page; the emoji prefab; baccarat: the Card scene with
+// CardController, Main/SlotRoller_N with Card_N: a bet point per row of #baccarat#paytable, the seats, the chips, the
+// cards dealt, the result, the roads; its bundle source (crowns, the card machine, the card faces); its info page). Buttons get their
 // inspector-wired calls as TableCall components. No game logic.
 using System;
 using System.Collections.Generic;
