@@ -12,9 +12,6 @@ public class HistoryBar : MonoBehaviour
     /// </summary>
     public void AddRecord(CardBet[] bets)
     {
-        if (bets.Length == 0)
-            return;
-
         beadRoadForm.AddRecord(bets);
     }
 
