@@ -125,6 +125,13 @@ public static class Program
         ["fish.skill_check"] = FishMethods.SkillCheck,
         ["fish.skill_end"] = FishMethods.SkillEnd,
         ["slot.out"] = FishMethods.Out,
+        // baccarat (3011) at the tables of TableMethods.cs, the game in BaccaratGame.cs
+        ["baccarat.info"] = TableMethods.Info("baccarat"),
+        ["baccarat.result_history"] = TableMethods.ResultHistory("baccarat"),
+        ["baccarat.bet"] = TableMethods.Bet("baccarat"),
+        ["baccarat.rebet"] = TableMethods.ReBet("baccarat"),
+        ["baccarat.cancel"] = TableMethods.CancelAll("baccarat"),
+        ["baccarat.gm"] = TableMethods.Gm("baccarat"),
     };
 
     static Program()

@@ -4,7 +4,8 @@
 // the account file), the result is drawn at random or as the game's GM request asked, and each bet returns stake x
 // (odds + 1) when it wins, its odds read from the game's table. A game plugs in with a TableGame (roulette: RouletteGame
 // below; baccarat and sic bo can come the same way). A session's table is the game whose methods it last called
-// (the client asks for the game's history before "table.ready"); the lobby enters every player at seat 0, so each
+// (roulette asks for the game's history before "table.ready"; baccarat sends "table.ready" first, and is seated at its
+// game's first method); the lobby enters every player at seat 0, so each
 // player is shown the table from its own seat: its real seat and seat 0 swap places in what it is sent.
 using System.Text.Json.Nodes;
 
@@ -37,6 +38,12 @@ public abstract class TableGame
 
     /// <summary>The result as the game's history lists it.</summary>
     public abstract JsonNode HistoryValue(object result);
+
+    /// <summary>The bet types whose stakes go back on the result, pushed as "refund" (baccarat's player and banker on a tie).</summary>
+    public virtual IEnumerable<int> Refunds(object result) => Enumerable.Empty<int>();
+
+    /// <summary>The answer to "<game>.result_history" from the history's values.</summary>
+    public virtual JsonNode HistoryData(JsonArray history) => new JsonObject { ["nums"] = history };
 }
 
 /// <summary>Roulette (3021): a number 0..36 on a path of #roulette#path; bets and odds from #roulette#odds {id, numbers, odds}.</summary>
@@ -232,18 +239,25 @@ public class Table
                 if (get > 0) AccountMethods.Store.Update(seat.Session.Account, a => a.Coins += get);
             }
             var wins = Game.Wins(result).ToList();
+            var refunds = Game.Refunds(result).ToList();
             foreach (var seat in seats)
             {
-                var hit = new JsonObject();
-                foreach (int type in wins)
+                // each bet type: {n: [seat as this seat sees it, what its stake returns]}
+                JsonObject Players(IEnumerable<int> types)
                 {
-                    var players = new JsonObject();
-                    foreach (var other in seats.Where(s => returns[s].ContainsKey(type)))
-                        players[players.Count.ToString()] = new JsonArray(View(other.Index, seat).ToString(), returns[other][type]);
-                    hit[type.ToString()] = players;
+                    var hit = new JsonObject();
+                    foreach (int type in types)
+                    {
+                        var players = new JsonObject();
+                        foreach (var other in seats.Where(s => returns[s].ContainsKey(type)))
+                            players[players.Count.ToString()] = new JsonArray(View(other.Index, seat).ToString(), returns[other][type]);
+                        hit[type.ToString()] = players;
+                    }
+                    return hit;
                 }
                 var data = Game.ResultData(result);
-                data["hit"] = hit;
+                data["hit"] = Players(wins);
+                if (refunds.Count > 0) data["refund"] = Players(refunds);
                 data["pay"] = seat.Bets.Values.Sum();
                 long get = returns[seat].Values.Sum();
                 if (get > 0) data["get"] = new JsonArray(new JsonArray(TableMethods.Money, 0, get));
@@ -277,10 +291,19 @@ public static class TableMethods
     public static double BetSeconds = 15, WaitSeconds = 1, ResultSeconds = 12;
     public static int KickRounds = 10;
 
-    private static readonly Dictionary<string, Table> Games = new[] { new Table(new RouletteGame()) }.ToDictionary(t => t.Game.Name);
+    private static readonly Dictionary<string, Table> Games = new[] { new Table(new RouletteGame()), new Table(new BaccaratGame()) }.ToDictionary(t => t.Game.Name);
     private static readonly Dictionary<Session, Table> Watching = new();
+    /// <summary>Sessions ready before they named their game: seated at its first method.</summary>
+    private static readonly HashSet<Session> ReadyFirst = new();
 
-    public static readonly RpcHandler Ready = (s, d) => { s.Need(); Sit(s); return new JsonObject(); };
+    public static readonly RpcHandler Ready = (s, d) =>
+    {
+        s.Need();
+        lock (Watching)
+            if (!Watching.ContainsKey(s)) { ReadyFirst.Add(s); return new JsonObject(); }
+        Sit(s);
+        return new JsonObject();
+    };
     public static readonly RpcHandler Out = (s, d) =>
     {
         var (table, seat) = Seated(s);
@@ -295,7 +318,7 @@ public static class TableMethods
     public static RpcHandler ResultHistory(string game) => (s, d) =>
     {
         var table = Watch(s, Games[game]);
-        lock (table.Lock) return new JsonObject { ["nums"] = new JsonArray(table.History.Select(h => h.DeepClone()).ToArray()) };
+        lock (table.Lock) return table.Game.HistoryData(new JsonArray(table.History.Select(h => h.DeepClone()).ToArray()));
     };
 
     public static RpcHandler Bet(string game) => (s, d) => Bets(Watch(s, Games[game]), s, new Dictionary<int, long> { [(int)d["type"]] = (long)(double)d["num"] });
@@ -312,7 +335,13 @@ public static class TableMethods
     private static Table Watch(Session session, Table table)
     {
         session.Need();
-        lock (Watching) Watching[session] = table;
+        bool sit;
+        lock (Watching)
+        {
+            Watching[session] = table;
+            sit = ReadyFirst.Remove(session);
+        }
+        if (sit) table.Sit(session);
         return table;
     }
 
