@@ -51,6 +51,7 @@ namespace Casino.Tests
             game.LoginAsGuest();
             var fish = EnterFishGame(game);
             string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+            Assert.True(game.RunUntil(() => Coins() == serverCoins(account).ToString("N0")));
             string before = Coins();
             long bet = (long)FishController.CommonData.GetTotalBet(FishController.CommonData.GetBetLevel(FishController.Instance.Setting.ID));
 

@@ -9,12 +9,13 @@ namespace Casino.Tests
     {
         readonly PatchServer _patch;
         readonly RpcServer _rpc;
+        readonly string _accounts;
 
         public Server()
         {
-            string accounts = Path.Combine(Path.GetTempPath(), "casino-tests-accounts.json");
-            File.Delete(accounts);
-            AccountMethods.Store = new Accounts(accounts);
+            // a file of its own: the last test's server threads may still be saving theirs
+            _accounts = Path.Combine(Path.GetTempPath(), "casino-tests-accounts-" + Guid.NewGuid().ToString("N") + ".json");
+            AccountMethods.Store = new Accounts(_accounts);
             _patch = new PatchServer(GameServer.Program.FindWebFolder(), GameServer.Program.HttpPort);
             Tables.WebRoot = _patch.Root;
             _rpc = new RpcServer(GameServer.Program.RpcPort, GameServer.Program.Methods);
@@ -28,6 +29,7 @@ namespace Casino.Tests
         {
             _rpc.Stop();
             _patch.Stop();
+            try { File.Delete(_accounts); } catch (IOException) { }
         }
     }
 }
