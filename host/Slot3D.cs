@@ -195,6 +195,7 @@ namespace Host
             Click(Child(root, "BtnAuto"), ui, "OnClick_SendAuto");
             Click(Child(root, "BtnTurbo"), ui, "OnClick_SendTurbo");
             Click(Child(root, "BtnRoulette"), ui, "OnClick_RouletteSend");
+            Click(Child(root, "BtnDice"), ui, "OnClick_DiceSend", 0);
             Click(Child(root, "BtnCancel"), ui, "OnClick_Cancel");
         }
 

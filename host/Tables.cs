@@ -6,6 +6,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using Casino.Dice;
 using Casino.Roulette;
 using UnityEngine;
 using UnityEngine.Headless;
@@ -30,6 +31,7 @@ namespace Host
             Player.SceneLoader = name =>
             {
                 if (name == "Roulette") BuildRouletteScene();
+                else if (name == "Dice") BuildDiceScene();
                 else previous?.Invoke(name);
             };
         }
@@ -60,6 +62,7 @@ namespace Host
             else if (roulette && path.StartsWith("prefabs/Slot/BundleSource/")) RouletteSource(template);
             else if (roulette && path.StartsWith("Info/Slotinfo_")) InfoPage(template);
             else if (path == EmojiController.PrefabPath) Emoji(template);
+            else if (id > 0 && id < int.MaxValue && IsDice(id)) DicePrefab(path, template);
         }
 
         static bool IsRoulette(int id)
@@ -211,6 +214,198 @@ namespace Host
                 ui.emojiAni[i - 1] = Child(ui.emojiAniGroup, "EmojiAni" + i);
             }
         }
+
+        #region sic bo
+
+        static bool IsDice(int id)
+        {
+            try { return CasinoGameType.Get(id) == CasinoGameType.Type.Dice; }
+            catch (NotSupportedException) { return false; }
+        }
+
+        /// <summary>The Dice scene: the canvas holding DiceController with its contents.</summary>
+        public static DiceController BuildDiceScene()
+        {
+            var controller = Scenes.Stage<DiceController>();
+            var canvas = controller.gameObject;
+            controller.SlotWaitBatMask = Child(canvas, "SlotWaitBatMask");
+            Child(controller.SlotWaitBatMask, "Bg");
+            Child(Child(controller.SlotWaitBatMask, "Group"), "Content");
+            controller.SlotWaitBatText = Child(controller.SlotWaitBatMask, "SlotWaitBatText").AddComponent<Text>();
+            controller.SlotWaitBatMask.SetActive(false);
+            controller.SlotMask = Child(canvas, "SlotMask");
+            controller.SlotMask.SetActive(false);
+            Placeholder.Fill(controller);
+            canvas.SetActive(true);
+            return controller;
+        }
+
+        static void DicePrefab(string path, GameObject template)
+        {
+            if (path.StartsWith("Main/SlotRoller_")) DiceUI(template);
+            else if (path.StartsWith("prefabs/Slot/BundleSource/")) DiceSource(template);
+            else if (path.StartsWith("Info/Slotinfo_")) DiceInfo(template);
+        }
+
+        /// <summary>
+        /// Main/SlotRoller_N: Dice_N with a bet area per row of #sicbo#odds (named after its DiceBet; its Btn bets the chosen
+        /// chip there), the seats, chips, the result, the record page and the buttons.
+        /// </summary>
+        static void DiceUI(GameObject root)
+        {
+            Panel(root);
+            var type = Placeholder.FindBehaviourType("Dice_" + Id(root.name));
+            if (type == null) return;
+            var ui = (Dice_3001)root.AddComponent(type);
+
+            var table = Child(root, "Table");
+            var bets = new List<DiceBetButton>();
+            var odds = new List<Text> { Child(table, "OddsText").AddComponent<Text>() };
+            foreach (var row in Common.Settings.CSSettingsV3.Sicbo.Odds)
+            {
+                var obj = Child(table, ((DiceBet)row.Id).ToString());
+                var bet = obj.AddComponent<DiceBetButton>();
+                bet.BetId = (DiceBet)row.Id;
+                bet.ChipPos = Child(obj, "ChipPos");
+                bet.lightObj = Child(obj, "Light");
+                bet.lightObj.AddComponent<Image>();
+                bet.playerNumObj = Child(obj, "PlayerNum");
+                Child(bet.playerNumObj, "Text").AddComponent<Text>();
+                odds.Add(Child(obj, "OddsText").AddComponent<Text>());
+                Click(Child(obj, "Btn"), ui, "ClickBet", bet);
+                bets.Add(bet);
+            }
+            ui.BetsObj = bets.ToArray();
+            ui.BetsText = odds.ToArray();
+
+            var seat = new TableSeat();
+            seat.SetData(ChipGameType.Galaxy);
+            var seats = Child(root, "Seats");
+            ui.Seatobjs = new TableSeatObj[seat.MaxPlayerNum];
+            ui.crownObjs = new GameObject[seat.MaxPlayerNum];
+            for (int i = 0; i < seat.MaxPlayerNum; i++)
+            {
+                ui.Seatobjs[i] = Child(seats, "Seat" + i).AddComponent<TableSeatObj>();
+                Placeholder.Fill(ui.Seatobjs[i]);
+                ui.crownObjs[i] = Child(ui.Seatobjs[i].gameObject, "Crown");
+            }
+
+            var chips = Child(root, "Chips");
+            ui.Chipbjs = new TableChipObj[ChipButtons];
+            for (int i = 0; i < ChipButtons; i++)
+            {
+                var chip = ui.Chipbjs[i] = Child(chips, "Chip" + (i + 1)).AddComponent<TableChipObj>();
+                Placeholder.Fill(chip);
+                chip.chipId = i;
+                chip.lightObj.SetActive(i == 0);
+                Click(chip.gameObject, ui, "ChangeChipValue", chip);
+            }
+
+            // the three panels the game reads by child index: Bg, then Group with its parts
+            ui.WaitServerObj = Child(root, "WaitServerObj");
+            Child(ui.WaitServerObj, "Bg");
+            var wait = Child(ui.WaitServerObj, "Group");
+            Child(wait, "Dice");
+            var waitTexts = Child(wait, "Texts");
+            Child(waitTexts, "Text1").AddComponent<Text>();
+            Child(waitTexts, "Text2").AddComponent<Text>();
+            ui.WaitServerObj.SetActive(false);
+            ui.CanBetObj = Child(root, "CanBetObj");
+            Child(ui.CanBetObj, "Bg");
+            var canBet = Child(ui.CanBetObj, "Group");
+            Child(canBet, "Bg");
+            Child(Child(canBet, "Texts"), "Text").AddComponent<Text>();
+            ui.CanBetObj.SetActive(false);
+            ui.LimitObj = Child(root, "LimitObj");
+            Child(ui.LimitObj, "Bg");
+            Child(ui.LimitObj, "Text").AddComponent<Text>();
+            ui.LimitObj.SetActive(false);
+
+            ui.RewardObj = Child(root, "RewardObj");
+            DiceResult(ui.RewardObj);
+            ui.RewardObj.SetActive(false);
+            ui.resultObj = DiceResult(Child(root, "Result"));
+            ui.recordPage = Child(root, "RecordPage");
+            ui.resultPageObjs = new DiceResultButton[10];
+            for (int i = 0; i < ui.resultPageObjs.Length; i++) ui.resultPageObjs[i] = DiceResult(Child(ui.recordPage, "Record" + i));
+            ui.resultPageNoThriceBetTimeText = Child(ui.recordPage, "NoTripleText").AddComponent<Text>();
+            Click(Child(ui.recordPage, "BtnClose"), ui, "CloseRecord");
+            ui.recordPage.SetActive(false);
+            ui.NoThriceBetTimeText = Child(root, "NoTripleText").AddComponent<Text>();
+
+            ui.mainText = Texts(Child(root, "MainTexts"), "Text", 7);
+            ui.betText = Texts(Child(root, "BetTexts"), "Text", 9);
+            ui.totalPlayerNumText = Child(root, "TotalBetText").AddComponent<Text>();
+            ui.winText = Child(root, "WinText").AddComponent<Text>();
+            ui.timeText = Child(Child(root, "Time"), "TimeText").AddComponent<Text>();
+
+            ui.GMButton = Child(root, "BtnGM").AddComponent<ButtonEx>();
+            Click(ui.GMButton.gameObject, ui, "OnClickGM");
+            Click(Child(root, "BtnRecord"), ui, "OpenRecord");
+            Click(Child(root, "BtnInfo"), ui, "OpenInfo");
+            Click(Child(root, "BtnCancel"), ui, "ClickCancel");
+            var reBet = Child(root, "BtnReBet");
+            Click(reBet, ui, "ClickRechip", reBet);
+
+            Placeholder.Fill(ui);
+        }
+
+        /// <summary>A DiceResultButton: the three dice, the total, big / small / triple.</summary>
+        static DiceResultButton DiceResult(GameObject obj)
+        {
+            var result = obj.AddComponent<DiceResultButton>();
+            result.diceImgs = new Image[3];
+            for (int i = 0; i < 3; i++) result.diceImgs[i] = Child(obj, "Dice" + (i + 1)).AddComponent<Image>();
+            result.sumText = Child(obj, "SumText").AddComponent<Text>();
+            result.bigObj = Child(obj, "Big");
+            result.smallObj = Child(obj, "Small");
+            result.cofferdamObj = Child(obj, "Triple");
+            return result;
+        }
+
+        static Text[] Texts(GameObject parent, string name, int count)
+        {
+            var texts = new Text[count];
+            for (int i = 0; i < count; i++) texts[i] = Child(parent, name + i).AddComponent<Text>();
+            return texts;
+        }
+
+        /// <summary>
+        /// SlotBundleSource_N of a sic bo: SourceSlotEffect/0 (the roll: dice/left, center, right, each with its image 1),
+        /// SourceSlotEffect/1 (a crown per seat, then the big crown), SourceDicePic (SlotSymbolSource: six faces a die, left,
+        /// center, right).
+        /// </summary>
+        static void DiceSource(GameObject root)
+        {
+            var effects = Child(root, "SourceSlotEffect");
+            var dice = Child(Child(effects, "0"), "dice");
+            foreach (var side in new[] { "left", "center", "right" }) Child(Child(dice, side), "1").AddComponent<Image>();
+            var crowns = Child(effects, "1");
+            var seat = new TableSeat();
+            seat.SetData(ChipGameType.Galaxy);
+            for (int i = 0; i < seat.MaxPlayerNum; i++) Child(crowns, "Crown" + i);
+            Child(crowns, "crown");
+
+            var pic = Child(root, "SourceDicePic");
+            var source = pic.AddComponent<SlotSymbolSource>();
+            source.Symbols = new Sprite[18];
+            string[] sides = { "Left", "Center", "Right" };
+            for (int i = 0; i < source.Symbols.Length; i++)
+            {
+                source.Symbols[i] = (Sprite)Placeholder.Asset(typeof(Sprite), "Dice" + sides[i / 6] + (i % 6 + 1));
+                Child(pic, source.Symbols[i].name);
+            }
+        }
+
+        /// <summary>Info/Slotinfo_N of a sic bo: DiceInfoPage with the bet limits by VIP level.</summary>
+        static void DiceInfo(GameObject root)
+        {
+            var page = root.AddComponent<DiceInfoPage>();
+            page.numText = Texts(Child(root, "Limits"), "Limit", 12);
+            Child(root, "Page");
+        }
+
+        #endregion
 
         #region helpers
 

@@ -777,7 +777,7 @@ public class Dice_3001 : BaseDiceGameUI
         })));
         actions.Add((IEnumerator)CoroutineV2.Action((System.Action)(() =>
         {
-            MessageManager.AddMessage(MessageNormalData.CreateYes((string)CSSettingsV3.Sicbo.StringSicBo.Get(302), (Action)null, (string)CSSettingsV3.Sicbo.StringSicBo.Get(301), (Action)null, (Action)null));
+            MessageManager.AddMessage(MessageNormalData.CreateYes((string)CSSettingsV3.Sicbo.StringSicBo.Get(302), null, (string)CSSettingsV3.Sicbo.StringSicBo.Get(301), null, null));
         })));
         CoroutineV2.Serial(actions).Start();
     }

@@ -181,6 +181,11 @@ public class LobbyController : BaseStage
                 CoroutineV2.Single(Casino.Roulette.RouletteController.ChangeScene(BaseRouletteSetting.CreateRouletteInstance(slotId), new CommonData<RouletteBet>(), 0)).Start();
                 break;
 
+            case CasinoGameType.Type.Dice:
+                // 骰寶: 同輪盤, 以 0 號座位進桌
+                CoroutineV2.Single(Casino.Dice.DiceController.ChangeScene(BaseDiceSetting.CreateDiceInstance(slotId), new CommonData<DiceBet>(), 0)).Start();
+                break;
+
             default:
                 // 魚機、骰寶、百家樂等桌檯遊戲隨各遊戲一起加入
                 DebugEx.LogWarning("尚未能進入遊戲: ", slotId, " (", CasinoGameType.Get(slotId), ")");

@@ -118,6 +118,13 @@ public static class Program
         ["roulette.cancel_bet"] = TableMethods.CancelBet("roulette"),
         ["roulette.cancel_all"] = TableMethods.CancelAll("roulette"),
         ["roulette.gm"] = TableMethods.Gm("roulette"),
+        // sic bo (3001): its sicbo.* methods on TableMethods' round loop, see SicboGame.cs
+        ["sicbo.info"] = TableMethods.Info("sicbo"),
+        ["sicbo.result_history"] = TableMethods.ResultHistory("sicbo"),
+        ["sicbo.bet"] = TableMethods.Bet("sicbo"),
+        ["sicbo.rebet"] = TableMethods.ReBet("sicbo"),
+        ["sicbo.cancel"] = TableMethods.CancelAll("sicbo"),
+        ["sicbo.gm"] = TableMethods.Gm("sicbo"),
     };
 
     static Program()

@@ -37,6 +37,10 @@ public abstract class TableGame
 
     /// <summary>The result as the game's history lists it.</summary>
     public abstract JsonNode HistoryValue(object result);
+
+    /// <summary>The answer to "<game>.result_history" from the results, oldest first (roulette: {nums}).</summary>
+    public virtual JsonObject HistoryData(List<JsonNode> history) =>
+        new JsonObject { ["nums"] = new JsonArray(history.Select(h => h.DeepClone()).ToArray()) };
 }
 
 /// <summary>Roulette (3021): a number 0..36 on a path of #roulette#path; bets and odds from #roulette#odds {id, numbers, odds}.</summary>
@@ -277,7 +281,7 @@ public static class TableMethods
     public static double BetSeconds = 15, WaitSeconds = 1, ResultSeconds = 12;
     public static int KickRounds = 10;
 
-    private static readonly Dictionary<string, Table> Games = new[] { new Table(new RouletteGame()) }.ToDictionary(t => t.Game.Name);
+    private static readonly Dictionary<string, Table> Games = new[] { new Table(new RouletteGame()), new Table(new SicboGame()) }.ToDictionary(t => t.Game.Name);
     private static readonly Dictionary<Session, Table> Watching = new();
 
     public static readonly RpcHandler Ready = (s, d) => { s.Need(); Sit(s); return new JsonObject(); };
@@ -295,7 +299,7 @@ public static class TableMethods
     public static RpcHandler ResultHistory(string game) => (s, d) =>
     {
         var table = Watch(s, Games[game]);
-        lock (table.Lock) return new JsonObject { ["nums"] = new JsonArray(table.History.Select(h => h.DeepClone()).ToArray()) };
+        lock (table.Lock) return table.Game.HistoryData(table.History);
     };
 
     public static RpcHandler Bet(string game) => (s, d) => Bets(Watch(s, Games[game]), s, new Dictionary<int, long> { [(int)d["type"]] = (long)(double)d["num"] });
