@@ -10,7 +10,7 @@ namespace Casino.Tests
 {
     public class RouletteTests
     {
-        const string Roulette = "Canvas/SelectMachineContent/LobbySelectMachinePanel(Clone)/GameGroup/_itemContainer/item [0]/SlotMachineHalf2/BtnInGame";
+        const string Roulette = "Canvas/SelectMachineContent/LobbySelectMachinePanel(Clone)/GameGroup/_itemContainer/item [1]/SlotMachineHalf1/BtnInGame";
         const string Ui = "Canvas/SlotRollerContent/SlotRoller_3021(Clone)";
 
         /// <summary>The server's round clock in real seconds: long enough to place the bets, short enough for a test.</summary>

@@ -1,0 +1,118 @@
+using System;
+using System.Reflection;
+using GameServer;
+using UnityEngine;
+using UnityEngine.Headless;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Casino.Tests
+{
+    public class SicboTests
+    {
+        const string Lobby = "Canvas/SelectMachineContent/LobbySelectMachinePanel(Clone)/GameGroup/_itemContainer";
+        const string Ui = "Canvas/SlotRollerContent/SlotRoller_3001(Clone)";
+
+        /// <summary>The server's round clock in real seconds: long enough to place the bets, short enough for a test.</summary>
+        static Server ShortRounds()
+        {
+            TableMethods.BetSeconds = 8;
+            TableMethods.WaitSeconds = 0.5;
+            TableMethods.ResultSeconds = 2;
+            return new Server();
+        }
+
+        /// <summary>Guest login, sic bo from the lobby (the machine whose icon is 3001's), until its table is shown.</summary>
+        static Game EnterSicbo()
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            Assert.True(game.RunUntil(() => game.Find(Lobby) != null));
+            string enter = null;
+            foreach (var icon in game.Find(Lobby).GetComponentsInChildren<RawImage>(true))
+                if (icon.texture != null && icon.texture.name == "SlotSmallIcon_3001")
+                    enter = Host.Program.Path(icon.transform.parent.Find("BtnInGame").gameObject);
+            game.Click(enter);
+            Assert.True(game.RunUntil(() => Table() != null && game.Find(Ui + "/Seats/Seat8/nameText") != null && game.Text(Ui + "/Seats/Seat8/nameText") != ""));
+            return game;
+        }
+
+        static Dice_3001 Table() => UnityEngine.Object.FindObjectOfType<Dice_3001>();
+
+        static bool Betting() =>
+            (sicboState)typeof(Dice_3001).GetField("nowState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Table()) == sicboState.Bat;
+
+        static string Coins() => UnityEngine.Object.FindObjectOfType<TopBarPanel>().UIMoney.text;
+
+        [Fact]
+        public void ARoundPaysTheWinningBetsByTheirOddsAndTakesTheLosingOnes()
+        {
+            using (var server = ShortRounds())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var shown = (string[])Isolated.Run(GetType(), nameof(WinAndLose), coins);
+                // 100 each on big (1 to 1), a total of 11 (6 to 1), small and the triple of 3: 5, 3, 3 make 11
+                Assert.Equal((long.Parse(shown[3]) - 400 + 200 + 700).ToString("N0"), shown[0]);
+                Assert.Equal("$900", shown[1]);
+                Assert.Equal("11", shown[2]);
+            }
+        }
+
+        /// <summary>The coins, the win shown and the total of the record's last roll after a round forced to 5, 3, 3; the coins before.</summary>
+        public static string[] WinAndLose(Func<string, long> serverCoins)
+        {
+            var game = EnterSicbo();
+            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+            long start = serverCoins(account);
+
+            // at the start of a round's betting time, the game's GM request: this round's roll is 5, 3, 3
+            Assert.True(game.RunUntil(() => !Betting(), 30f));
+            Assert.True(game.RunUntil(Betting, 30f));
+            GMPanel.ShowUI(Table().gameObject);
+            Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<GMPanel>() != null));
+            var gm = UnityEngine.Object.FindObjectOfType<GMPanel>();
+            Assert.True(UIInput.Type(gm.UIInputData, "5,3,3"));
+            game.Click(Host.Program.Path(gm.transform.Find("BtnDice").gameObject));
+
+            game.Click(Ui + "/Chips/Chip1");
+            game.Click(Ui + "/Table/Big/Btn");
+            game.Click(Ui + "/Table/Small/Btn");
+            game.Click(Ui + "/Table/Sum11/Btn");
+            game.Click(Ui + "/Table/Triple3/Btn");
+            Assert.True(game.RunUntil(() => Coins() == (start - 400).ToString("N0") && serverCoins(account) == start - 400));
+            Assert.Equal("$400", game.Text(Ui + "/TotalBetText"));
+
+            Assert.True(game.RunUntil(() => Coins() == serverCoins(account).ToString("N0") && serverCoins(account) != start - 400, 30f));
+            Assert.True(game.RunUntil(() => game.Text(Ui + "/WinText") != "$0"));
+            return new[] { Coins(), game.Text(Ui + "/WinText"), game.Text(Ui + "/RecordPage/Record0/SumText"), start.ToString() };
+        }
+
+        [Fact]
+        public void ABetAboveTheServersCoinsIsRefusedAndItsChipsGoBack()
+        {
+            using (var server = ShortRounds())
+            {
+                Action<string> poor = name => server.Accounts.Update(server.Accounts.Find(name), a => a.Coins = 50);
+                var account = (string)Isolated.Run(GetType(), nameof(Refused), poor);
+                Assert.Equal(50, server.Accounts.Find(account).Coins);
+            }
+        }
+
+        public static string Refused(Action<string> setCoins)
+        {
+            var game = EnterSicbo();
+            Assert.True(game.RunUntil(Betting, 30f));
+            string shown = game.Text(Ui + "/Seats/Seat8/moneyText");
+            // the coins are spent elsewhere after the table has shown them
+            setCoins(PlayerPrefs.GetString(PlayerPrefsName.Account));
+            game.Click(Ui + "/Table/Big/Btn");
+
+            Assert.True(game.RunUntil(() => game.Find(Game.SystemMessage) != null));
+            Assert.Contains("[43]", game.Text(Game.SystemMessage + "/Content"));
+            Assert.Equal("$0", game.Text(Ui + "/TotalBetText"));
+            Assert.Equal(0, game.Find(Ui + "/Table/Big").GetComponent<DiceBetButton>().playerNum);
+            Assert.Equal(shown, game.Text(Ui + "/Seats/Seat8/moneyText"));
+            return PlayerPrefs.GetString(PlayerPrefsName.Account);
+        }
+    }
+}
