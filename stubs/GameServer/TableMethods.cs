@@ -96,6 +96,8 @@ public class Table
         public Dictionary<int, long> Bets = new();
         public Dictionary<int, long> LastBets = new();
         public int IdleRounds;
+        /// <summary>The coins the other seats were last shown (changed by the table's bets and wins as they see them).</summary>
+        public long Shown;
     }
 
     public readonly TableGame Game;
@@ -129,7 +131,7 @@ public class Table
             if (seat != null) return seat;
             int index = Array.IndexOf(Seats, null);
             if (index < 0) throw new RpcError(TableMethods.StatusTableFull, "the table is full");
-            seat = Seats[index] = new Seat { Index = index, Session = session };
+            seat = Seats[index] = new Seat { Index = index, Session = session, Shown = session.Account.Coins };
             foreach (var other in Others(seat))
                 Push(other, "table.other_in", new JsonObject { ["index"] = View(index, other), ["data"] = PlayerData(seat) });
             if (_loop == null) (_loop = new Thread(Run) { IsBackground = true, Name = Game.Name + " table" }).Start();
@@ -166,6 +168,7 @@ public class Table
             cancel.Add(new JsonObject { ["type"] = type, ["num"] = num });
         }
         if (total > 0) AccountMethods.Store.Update(seat.Session.Account, a => a.Coins += total);
+        seat.Shown += total;
         return cancel;
     }
 
@@ -202,12 +205,27 @@ public class Table
         }
     }
 
+    /// <summary>"<game>.money_change" {index, change}: the others see a seat's coins changed away from the table (a purchase, a mail ...).</summary>
+    private void PushMoneyChanges()
+    {
+        lock (Lock)
+            foreach (var seat in Seats.Where(s => s != null).ToList())
+            {
+                long change = seat.Session.Account.Coins - seat.Shown;
+                if (change == 0) continue;
+                seat.Shown += change;
+                foreach (var other in Others(seat))
+                    Push(other, Game.Name + ".money_change", new JsonObject { ["index"] = View(seat.Index, other), ["change"] = change });
+            }
+    }
+
     /// <summary>The rounds: betting time, the result, the time to show it, the next round.</summary>
     private void Run()
     {
         while (true)
         {
             PushState(Init, 0);
+            PushMoneyChanges();
             PushState(Bet, TableMethods.BetSeconds);
             Thread.Sleep(TimeSpan.FromSeconds(TableMethods.BetSeconds));
             PushState(WaitResult, TableMethods.WaitSeconds);
@@ -234,6 +252,7 @@ public class Table
             {
                 long get = returns[seat].Values.Sum();
                 if (get > 0) AccountMethods.Store.Update(seat.Session.Account, a => a.Coins += get);
+                seat.Shown += get;
             }
             var wins = Game.Wins(result).ToList();
             foreach (var seat in seats)
@@ -377,6 +396,7 @@ public static class TableMethods
                 if (a.Coins < total) throw new RpcError(StatusNotEnoughCoins, "not enough coins");
                 return a.Coins -= total;
             });
+            seat.Shown -= total;
             foreach (var bet in bets)
             {
                 seat.Bets[bet.Key] = seat.Bets.GetValueOrDefault(bet.Key) + bet.Value;
