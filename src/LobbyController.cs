@@ -190,8 +190,13 @@ public class LobbyController : BaseStage
                 CoroutineV2.Single(Casino.Card.CardController.ChangeScene(BaseCardSetting.CreateCardInstance(slotId), new CommonData<CardBet>(), 0)).Start();
                 break;
 
+            case CasinoGameType.Type.Dice:
+                // 骰寶: 同輪盤, 以 0 號座位進桌
+                CoroutineV2.Single(Casino.Dice.DiceController.ChangeScene(BaseDiceSetting.CreateDiceInstance(slotId), new CommonData<DiceBet>(), 0)).Start();
+                break;
+
             default:
-                // 骰寶等桌檯遊戲隨各遊戲一起加入
+                // 其他遊戲類型
                 DebugEx.LogWarning("尚未能進入遊戲: ", slotId, " (", CasinoGameType.Get(slotId), ")");
                 break;
         }

@@ -132,6 +132,13 @@ public static class Program
         ["baccarat.rebet"] = TableMethods.ReBet("baccarat"),
         ["baccarat.cancel"] = TableMethods.CancelAll("baccarat"),
         ["baccarat.gm"] = TableMethods.Gm("baccarat"),
+        // sic bo (3001): its sicbo.* methods on TableMethods' round loop, see SicboGame.cs
+        ["sicbo.info"] = TableMethods.Info("sicbo"),
+        ["sicbo.result_history"] = TableMethods.ResultHistory("sicbo"),
+        ["sicbo.bet"] = TableMethods.Bet("sicbo"),
+        ["sicbo.rebet"] = TableMethods.ReBet("sicbo"),
+        ["sicbo.cancel"] = TableMethods.CancelAll("sicbo"),
+        ["sicbo.gm"] = TableMethods.Gm("sicbo"),
     };
 
     static Program()

@@ -23,14 +23,12 @@ namespace Casino.Tests
             return new Server();
         }
 
-        /// <summary>Guest login, baccarat's machine of the lobby (found by its icon), until its table is shown.</summary>
+        /// <summary>Guest login, baccarat from the lobby, until its table is shown.</summary>
         static Game EnterBaccarat()
         {
             var game = new Game();
             game.LoginAsGuest();
-            var machine = UnityEngine.Object.FindObjectOfType<LobbySelectMachinePanel>().GetComponentsInChildren<RawImage>()
-                .First(i => i.texture != null && i.texture.name == "SlotSmallIcon_3011").transform.parent.Find("BtnInGame");
-            game.Click(Host.Program.Path(machine.gameObject));
+            game.Click(game.Machine(3011));
             Assert.True(game.RunUntil(() => Table() != null && game.Find(Ui + "/Seats/Seat8/nameText") != null));
             return game;
         }
