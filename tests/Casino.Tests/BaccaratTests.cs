@@ -81,6 +81,7 @@ namespace Casino.Tests
             long start = serverCoins(account);
             var shown = new List<string> { start.ToString() };
 
+            Assert.True(game.RunUntil(() => !Betting(), 30f));   // a betting time from its start
             Assert.True(game.RunUntil(Betting, 30f));
             Deal(game, "1,4,2,5");
             game.Click(Ui + "/Chips/Chip2");
@@ -93,12 +94,14 @@ namespace Casino.Tests
             var cards = string.Join(" ", Table().Cards.Take(4).Select(c => c.GetComponent<Image>().sprite.name));
             shown.AddRange(new[] { Coins(), game.Text(Ui + "/TotalWinText"), cards + " " + Table().PlayerPoint.text + " " + Table().BankerPoint.text });
 
+            Assert.True(game.RunUntil(() => !Betting(), 30f));   // a betting time from its start
             Assert.True(game.RunUntil(Betting, 30f));
             Deal(game, "4,1,5,2");
             game.Click(Ui + "/Table/BankerWin/Btn");
             Assert.True(game.RunUntil(() => serverCoins(account) == start - 1050 && Coins() == (start - 1050).ToString("N0"), 30f));
             Assert.True(game.RunUntil(() => Table().ShowResultUI.activeSelf, 30f));
             Assert.Equal("9", Table().PlayerPoint.text);
+            Assert.True(game.RunUntil(() => !Betting(), 30f));   // a betting time from its start
             Assert.True(game.RunUntil(Betting, 30f));
             shown.AddRange(new[] { Coins(), game.Text(Ui + "/TotalWinText") });
             return shown.ToArray();
@@ -141,6 +144,7 @@ namespace Casino.Tests
         public static string[] Roads()
         {
             var game = EnterBaccarat();
+            Assert.True(game.RunUntil(() => !Betting(), 30f));   // a betting time from its start
             Assert.True(game.RunUntil(Betting, 30f));
             foreach (var deal in new[] { "1,4,2,5", "1,4,2,5", "4,1,5,2", "4,5,5,4" })
             {
@@ -180,6 +184,7 @@ namespace Casino.Tests
             long start = serverCoins(account);
             Assert.InRange(start, 100000, 149999);
 
+            Assert.True(game.RunUntil(() => !Betting(), 30f));   // a betting time from its start
             Assert.True(game.RunUntil(Betting, 30f));
             game.Click(Ui + "/Chips/Chip5");
             game.Click(Ui + "/Table/BankerWin/Btn");

@@ -57,7 +57,8 @@ namespace Casino.Tests
 
             Assert.True(UIInput.Click(fish));
             Assert.Equal(Number(before) - bet, Engine.GameDatas.GameDatasManager.Get<Common.Data.UserData>().Money);
-            Assert.True(game.RunUntil(() => serverCoins(account) > Number(before) - bet && Coins() == serverCoins(account).ToString("N0")));
+            // a kill pays two bets or more: the coins then pass what they were before the shot
+            Assert.True(game.RunUntil(() => serverCoins(account) > Number(before) && Coins() == serverCoins(account).ToString("N0")));
             return new[] { account, before, Coins(), bet.ToString() };
         }
 

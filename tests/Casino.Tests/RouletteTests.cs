@@ -94,6 +94,7 @@ namespace Casino.Tests
         public static string Refused(Action<string> setCoins)
         {
             var game = EnterRoulette();
+            Assert.True(game.RunUntil(() => !Betting(), 30f));   // a betting time from its start
             Assert.True(game.RunUntil(Betting, 30f));
             string shown = game.Text(Ui + "/Seats/Seat7/moneyText");
             // the coins are spent elsewhere after the table has shown them

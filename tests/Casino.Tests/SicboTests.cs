@@ -95,6 +95,7 @@ namespace Casino.Tests
         public static string Refused(Action<string> setCoins)
         {
             var game = EnterSicbo();
+            Assert.True(game.RunUntil(() => !Betting(), 30f));   // a betting time from its start
             Assert.True(game.RunUntil(Betting, 30f));
             string shown = game.Text(Ui + "/Seats/Seat8/moneyText");
             // the coins are spent elsewhere after the table has shown them
