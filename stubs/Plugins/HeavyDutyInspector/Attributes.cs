@@ -80,6 +80,20 @@ namespace HeavyDutyInspector
         }
     }
 
+    /// <summary>A list shown as a reorderable list in the inspector (whether items can be added / removed there).</summary>
+    [AttributeUsage(AttributeTargets.Field)]
+    public class ReorderableListAttribute : Attribute
+    {
+        public bool canAdd;
+        public bool canRemove;
+
+        public ReorderableListAttribute(bool canAdd = true, bool canRemove = true)
+        {
+            this.canAdd = canAdd;
+            this.canRemove = canRemove;
+        }
+    }
+
     /// <summary>The placeholder field type that inspector buttons are put on.</summary>
     public class Void { }
 }
