@@ -24,6 +24,11 @@ public class Account
     public DateTime Created { get; set; }
     public DateTime LastLogin { get; set; }
     public int LoginDays { get; set; }
+    /// <summary>Bonus stamps held (stamp id → count), the ones seen in their collection, the collections and books claimed.</summary>
+    public Dictionary<int, long> Stamps { get; set; } = new();
+    public List<int> StampsSeen { get; set; } = new();
+    public List<int> StampCollectionsClaimed { get; set; } = new();
+    public List<int> StampBooksClaimed { get; set; } = new();
 }
 
 /// <summary>All accounts, loaded from and saved to one JSON file; thread-safe.</summary>

@@ -155,17 +155,4 @@ public static class GameDataMethods
         session.Need();
         return new JsonObject { ["data"] = new JsonObject(), ["map"] = new JsonObject(), ["got"] = 0 };
     }
-
-    /// <summary>
-    /// stamp.book [id] → {all: [open book ids], reward, now: current book, collection: {cid: ...}} (BonusStampsData):
-    /// the books of the shipped #stamp_book table, no stamps collected yet.
-    /// </summary>
-    public static JsonNode StampBook(Session session, JsonNode data)
-    {
-        session.Need();
-        var all = new JsonArray();
-        foreach (var row in Tables.Rows("#stamp_book")) all.Add((int)Tables.Long(row, 0));
-        int now = all.Count > 0 ? (int)all[0] : 0;
-        return new JsonObject { ["all"] = all, ["reward"] = 0, ["now"] = now, ["collection"] = new JsonObject() };
-    }
 }

@@ -30,12 +30,16 @@ public static class Program
         ["ad.state"] = GameDataMethods.AdState,
         ["purchase.deal"] = GameDataMethods.PurchaseDeal,
         ["friend.fb"] = GameDataMethods.FriendFb,
-        ["stamp.book"] = GameDataMethods.StampBook,
+        ["stamp.book"] = StampMethods.Book,
         ["mission.general_remain"] = GameDataMethods.MissionGeneralRemain,
         ["announcement.lobby"] = GameDataMethods.AnnouncementLobby,
         ["slot.gm"] = SlotMethods.Gm,
         ["slot.out"] = SlotMethods.Out,
         ["slot.jp"] = SlotMethods.Jp,
+        // bonus stamps and popularize
+        ["stamp.collection"] = StampMethods.Collection,
+        ["stamp.collection_reward"] = StampMethods.CollectionClaim,
+        ["stamp.book_reward"] = StampMethods.BookClaim,
     };
 
     static Program()
