@@ -29,6 +29,10 @@ public class Account
     public List<int> StampsSeen { get; set; } = new();
     public List<int> StampCollectionsClaimed { get; set; } = new();
     public List<int> StampBooksClaimed { get; set; } = new();
+    /// <summary>The account's mails (MailMethods).</summary>
+    public List<Mail> Mails { get; set; } = new();
+    /// <summary>The news file as last delivered to the account: its announcements and marquee lines (News).</summary>
+    public System.Text.Json.Nodes.JsonObject News { get; set; }
 }
 
 /// <summary>All accounts, loaded from and saved to one JSON file; thread-safe.</summary>

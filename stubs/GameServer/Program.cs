@@ -40,6 +40,13 @@ public static class Program
         ["stamp.collection"] = StampMethods.Collection,
         ["stamp.collection_reward"] = StampMethods.CollectionClaim,
         ["stamp.book_reward"] = StampMethods.BookClaim,
+        // mail, announcements and the marquee (MailMethods.cs; mail.list, marquee.list, announcement.lobby above)
+        ["mail.read"] = MailMethods.MailRead,
+        ["mail.reward"] = MailMethods.MailReward,
+        ["mail.del"] = MailMethods.MailDel,
+        ["announcement.data"] = MailMethods.AnnouncementData,
+        ["announcement.get"] = MailMethods.AnnouncementGet,
+        ["announcement.bulletin"] = MailMethods.AnnouncementBulletin,
     };
 
     static Program()
