@@ -33,6 +33,10 @@ namespace Host
             ["Lobby/UI/AnnouncementObj/AnnouncementCommunityObj"] = new[] { "", "OnClick" },
             ["Lobby/UI/AnnouncementObj/AnnouncementMailObj"] = new[] { "", "OnClick" },
             ["Lobby/UI/AnnouncementObj/AnnouncementVipObj"] = new[] { "", "OnClick" },
+            // bonus stamps
+            [StampsMainPanel] = new[] { "BtnCancel", "OnClick_Cancel", "BtnBonusStamps", "OnClick_BonusStamps", "BtnAward", "OnClick_Award", "BtnStampBook", "OnClick_StampBook", "BtnRule", "OnClick_Rule", "PreBtn_top", "OnClick_Pre", "NextBtn_top", "OnClick_Next" },
+            [StampsBookItem] = new[] { "", "OnClick_Book" },
+            ["prefabs/UI/BonusStamp/BonusStampsPagePanel"] = new[] { "BackBtn", "OnClick_return", "PreBtn", "OnClick_PrePage", "NextBtn", "OnClick_NextPage", "BonusContent", "OnClick_bonus" },
         };
 
         /// <summary>Builds the content of a lobby prefab placeholder; false if the path is not one of them.</summary>
@@ -42,6 +46,7 @@ namespace Host
             {
                 case TopBarPanel: BuildTopBar(template); return true;
                 case SelectMachinePanel: BuildSelectMachinePanel(template); return true;
+                case StampObj: BuildStampObj(template); return true;
                 default:
                     bool lists = BuildLists(path, template);
                     string[] buttons;
@@ -206,6 +211,8 @@ namespace Host
         const string MailItem = "prefabs/UI/Mail/MailObj";
         const string AnnouncementListItem = "Lobby/UI/LobbyAnnouncementListObj";
         const string CarouselItem = "Lobby/UI/LobbySelectMachine/SourceCarouselItem";
+        const string StampsMainPanel = "prefabs/UI/BonusStamp/BonusStampsMainPanel";
+        const string StampsBookItem = "prefabs/UI/BonusStamp/BonusStampsBookObj";
 
         /// <summary>
         /// The lists (ScrollRectV2 fields) a panel's code fills: prefab path → triples of the list's field, the panel method
@@ -215,6 +222,7 @@ namespace Host
         {
             ["prefabs/UI/Mail/MailPanel"] = new[] { "MailList", "SetMailBox", MailItem, "AwardList", "SetAwardBox", "prefabs/UI/Mail/MailAwardObj" },
             ["Lobby/UI/LobbyAnnouncementListPanel"] = new[] { "List", "SetBox", AnnouncementListItem },
+            [StampsMainPanel] = new[] { "List", "SetBox", StampsBookItem },
         };
 
         /// <summary>A panel of PanelLists: each list's item prefab, its event wired at Awake; what else the panel's code reads.</summary>
@@ -276,6 +284,16 @@ namespace Host
                     bulletin.TabButtons[t].NormalButton.onClick.AddListener(() => bulletin.TabClick(idx));
                 }
             }
+        }
+    
+        const string StampObj = "prefabs/UI/BonusStamp/BonusStampObj";
+
+        /// <summary>BonusStampObj, a stamp of an album page: its ticket (BonusStampsTicketObj) is a button that shows the stamp.</summary>
+        static void BuildStampObj(GameObject root)
+        {
+            var ticket = Button(root, "Ticket");
+            Placeholder.Fill(ticket.AddComponent<BonusStampsTicketObj>());
+            Wire(ticket, "", "OnClick_Stamp");
         }
     }
 }
