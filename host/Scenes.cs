@@ -32,6 +32,7 @@ namespace Host
                 if (name == "Lobby") BuildLobby();
             };
             Slot3D.Register();
+            Tables.Register();
         }
 
         /// <summary>The MainCanvas prefab: MainControl with its masks, message layer and camera.</summary>
@@ -74,6 +75,7 @@ namespace Host
             login.BtnPlayNow = Button(login.LoginBtnsObj, "BtnPlayNow", "PLAY", login.OnClick_ImmediateLogin);
             Button(login.LoginBtnsObj, "BtnFacebook", "FACEBOOK", login.OnClick_Facebook);
             Button(login.LoginBtnsObj, "BtnLogin", "LOGIN", login.OnClick_Login);
+            Button(login.LoginBtnsObj, "BtnPhone", "SMS", login.OnClick_Phone);
             canvas.SetActive(true);
             return login;
         }

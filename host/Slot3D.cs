@@ -135,6 +135,7 @@ namespace Host
             Click(ui.UIAutoButtonsRed, ui, "OnClickAutoButtons");
             Click(ui.UIStopButton, ui, "OnClickStop");
             Click(ui.UIGMButton, ui, "OnClickGM");
+            Click(ui.UIDailyMissionGift, ui, "OnClickDailyMission").gameObject.AddComponent<Animator>();
             Click(ui.AutoPanelMask, ui, "OnClickAutoButtonsBack");
             Call(ui.BtnUpBet.gameObject, ui, "OnClickUpBet");
             Call(ui.BtnDownBet.gameObject, ui, "OnClickDownBet");
@@ -193,6 +194,7 @@ namespace Host
             Click(Child(root, "BtnSpin"), ui, "OnClick_SendSpin");
             Click(Child(root, "BtnAuto"), ui, "OnClick_SendAuto");
             Click(Child(root, "BtnTurbo"), ui, "OnClick_SendTurbo");
+            Click(Child(root, "BtnRoulette"), ui, "OnClick_RouletteSend");
             Click(Child(root, "BtnCancel"), ui, "OnClick_Cancel");
         }
 

@@ -61,6 +61,13 @@ public class LobbyController : BaseStage
         var reqBottomPanel = new UIRequest_LobbyBottomPanel();
         yield return CoroutineV2.Single(UIManager.Instance.CreateThenShow(BottomContent, reqBottomPanel, null)).Start();
         _bottomPanel = (LobbyBottomPanel)reqBottomPanel.ResultPanel;
+
+        // 每日簽到: 從登入進入時取得資料, 今天還沒領就顯示 (面板自己領取)
+        if (IsFromLogin)
+        {
+            yield return CoroutineV2.Single(DailyAwardData.GetData()).Start();
+            CoroutineV2.Single(LobbyDailyAwardPanel.ShowUIRoutines(MainControl.NowCanvas, GameDatasManager.Get<DailyAwardData>().Time <= 0)).Start();
+        }
     }
 
     /// <summary>
@@ -169,8 +176,13 @@ public class LobbyController : BaseStage
                 CoroutineV2.Single(SlotController.ChangeScene(slotId, level)).Start();
                 break;
 
+            case CasinoGameType.Type.Roulette:
+                // 輪盤: 以 0 號座位進桌 (伺服器讓每個玩家都從自己的座位看桌面)
+                CoroutineV2.Single(Casino.Roulette.RouletteController.ChangeScene(BaseRouletteSetting.CreateRouletteInstance(slotId), new CommonData<RouletteBet>(), 0)).Start();
+                break;
+
             default:
-                // 魚機、骰寶、百家樂、輪盤等桌檯遊戲隨各遊戲一起加入
+                // 魚機、骰寶、百家樂等桌檯遊戲隨各遊戲一起加入
                 DebugEx.LogWarning("尚未能進入遊戲: ", slotId, " (", CasinoGameType.Get(slotId), ")");
                 break;
         }

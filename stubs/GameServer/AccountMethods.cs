@@ -31,10 +31,21 @@ public static class AccountMethods
         session.Account = account;
         return new JsonObject
         {
-            ["mail"] = false, ["fb"] = false, ["phone"] = false, ["consumer"] = false, ["c_account"] = false,
+            ["mail"] = account.Mail != null, ["fb"] = false, ["phone"] = account.Phone != null, ["consumer"] = false, ["c_account"] = account.CustomAccount != null,
             ["ad"] = MailMethods.HasEvents(account), ["ip"] = "127.0.0.1", ["country"] = account.Country, ["day"] = account.LoginDays,
             ["achv"] = false, ["first_rename"] = false, ["fb_rename"] = false,
         };
+    }
+
+    /// <summary>
+    /// A guest becoming a full member (a phone bound, or a first paid purchase) holds #fixed 10354's coins from then on, as
+    /// the client's top bar sets them (TopBarPanel_Portrait.DirectBecomeMemberType); call inside Store.Update.
+    /// </summary>
+    public static void BecomeMember(Account x)
+    {
+        if (x.Phone != null || x.Orders.Count > 0) return;
+        var row = Tables.Rows("#fixed").Find(r => Tables.Long(r, 0) == 10354);
+        if (row != null) x.Coins = Tables.Long(row, 1);
     }
 
     /// <summary>account.data → what UserData.SetData reads (and the coins).</summary>

@@ -29,10 +29,33 @@ public class Account
     public List<int> StampsSeen { get; set; } = new();
     public List<int> StampCollectionsClaimed { get; set; } = new();
     public List<int> StampBooksClaimed { get; set; } = new();
+    /// <summary>The shop: when the running deal ends; the billing orders already delivered.</summary>
+    public DateTime DealEnd { get; set; }
+    public List<string> Orders { get; set; } = new();
+    /// <summary>Bound by register.*: the mail, the phone (+country code and number), the custom account and its password as the client hashes it.</summary>
+    public string Mail { get; set; }
+    public string Phone { get; set; }
+    public string CustomAccount { get; set; }
+    public string CustomPassword { get; set; }
     /// <summary>The account's mails (MailMethods).</summary>
     public List<Mail> Mails { get; set; } = new();
     /// <summary>The news file as last delivered to the account: its announcements and marquee lines (News).</summary>
     public System.Text.Json.Nodes.JsonObject News { get; set; }
+    // awards (AwardMethods): when each was last taken, the daily award's run of days, the start of the online count
+    public DateTime DailyAwardTime { get; set; }
+    public int DailyAwardDays { get; set; }
+    public DateTime WheelAwardTime { get; set; }
+    public DateTime OnlineAwardTime { get; set; }
+    public DateTime HourAwardTime { get; set; }
+    public DateTime ResurrectTime { get; set; }
+    /// <summary>The aids this account added as friends, and the aids that added it and wait for its answer (friend.*).</summary>
+    public List<int> Friends { get; set; } = new();
+    public List<int> FriendChecks { get; set; } = new();
+    /// <summary>The gift store exchanges (gift_store.*).</summary>
+    public List<GiftRecord> GiftRecords { get; set; } = new();
+    public bool Renamed { get; set; }
+    /// <summary>What the account's spins gave: records, missions (ProfileMethods).</summary>
+    public PlayRecord Play { get; set; }
 }
 
 /// <summary>All accounts, loaded from and saved to one JSON file; thread-safe.</summary>
@@ -55,9 +78,27 @@ public class Accounts
 
     public int Count { get { lock (_lock) return _list.Count; } }
 
+    /// <summary>A copy of the list of accounts.</summary>
+    public List<Account> All()
+    {
+        lock (_lock) return new List<Account>(_list);
+    }
+
     public Account Find(string name)
     {
         lock (_lock) return _list.Find(a => a.Name == name);
+    }
+
+    /// <summary>The first account that matches, or null.</summary>
+    public Account Find(Predicate<Account> match)
+    {
+        lock (_lock) return _list.Find(match);
+    }
+
+    /// <summary>The accounts that match, at this moment.</summary>
+    public List<Account> Where(Func<Account, bool> match)
+    {
+        lock (_lock) return _list.Where(match).ToList();
     }
 
     /// <summary>A new guest account: random password, StartCoins, level 1.</summary>

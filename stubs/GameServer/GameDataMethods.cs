@@ -64,24 +64,29 @@ public static class GameDataMethods
     /// <summary>wheel_award.data → {} (the wheel can be spun now) or {s: seconds until it can} (WheelAwardData).</summary>
     public static JsonNode WheelAward(Session session, JsonNode data)
     {
-        session.Need();
-        return new JsonObject();
+        var a = session.Need();
+        return AwardMethods.Wait(AwardMethods.WheelAwardWait(a));
     }
 
-    /// <summary>online_award.data → {d: awards ready, s: seconds until the next} (OnlineAwardData), counted from the login.</summary>
+    /// <summary>
+    /// online_award.data → {d: awards ready, s: seconds until the next} (OnlineAwardData), counted from the login or the
+    /// last award taken, at most OnlineAwardData.MAX_RECEIVE (3) ready; with 3 ready no more is counted (no "s").
+    /// </summary>
     public static JsonNode OnlineAward(Session session, JsonNode data)
     {
         var a = session.Need();
-        int online = (int)Math.Max(0, (DateTime.UtcNow - a.LastLogin).TotalSeconds);
-        int ready = online / OnlineAwardSeconds;
-        return new JsonObject { ["d"] = ready, ["s"] = OnlineAwardSeconds - online % OnlineAwardSeconds };
+        int online = AwardMethods.OnlineSeconds(a);
+        int ready = Math.Min(AwardMethods.OnlineAwardMax, online / OnlineAwardSeconds);
+        var answer = new JsonObject { ["d"] = ready };
+        if (ready < AwardMethods.OnlineAwardMax) answer["s"] = OnlineAwardSeconds - online % OnlineAwardSeconds;
+        return answer;
     }
 
     /// <summary>hour_award.data → {} (the hourly award can be taken now) or {s: seconds until it can} (HourAwardData).</summary>
     public static JsonNode HourAward(Session session, JsonNode data)
     {
-        session.Need();
-        return new JsonObject();
+        var a = session.Need();
+        return AwardMethods.Wait(AwardMethods.HourAwardWait(a));
     }
 
     /// <summary>hour2_award.data: the buyers' hourly award; an account that never bought has none (NO_RECORD).</summary>
@@ -111,19 +116,36 @@ public static class GameDataMethods
         return 0;
     }
 
-    /// <summary>mission.general_info → {d: [daily missions], dt: seconds to the day's end} (MissionData.SetDailyMissionData).</summary>
+    /// <summary>
+    /// mission.general_info → {d: [{i: id, s: state, p: [progress, goal]} ...], dt: seconds to the day's end} (MissionData.SetDailyMissionData):
+    /// the rows of #mission#general one after the other; the one after those claimed today is open, done once the spins
+    /// counted for it (ProfileMethods.Spun) reach its goal.
+    /// </summary>
     public static JsonNode MissionGeneralInfo(Session session, JsonNode data)
     {
-        session.Need();
+        var a = session.Need();
+        var p = AccountMethods.Store.Update(a, x => { ProfileMethods.NewDay(x.Play ??= new PlayRecord()); return x.Play; });
+        var list = new JsonArray();
+        var rows = Tables.Rows("#mission#general");
+        for (int i = 0; i < rows.Count; i++)
+        {
+            long goal = ProfileMethods.Cond(rows[i]);
+            int state = i < p.DailyReceived ? ProfileMethods.Received : i > p.DailyReceived ? ProfileMethods.NoOpen
+                : p.DailyProgress >= goal ? ProfileMethods.Done : ProfileMethods.Open;
+            var m = new JsonObject { ["i"] = Tables.Long(rows[i], 0), ["s"] = state };
+            if (state == ProfileMethods.Open || state == ProfileMethods.Done) m["p"] = new JsonArray(p.DailyProgress, goal);
+            list.Add(m);
+        }
         var now = DateTime.UtcNow;
-        return new JsonObject { ["d"] = new JsonArray(), ["dt"] = (int)(now.Date.AddDays(1) - now).TotalSeconds };
+        return new JsonObject { ["d"] = list, ["dt"] = (int)(now.Date.AddDays(1) - now).TotalSeconds };
     }
 
-    /// <summary>mission.general_remain → {dt: seconds to the day's end, remain: daily missions left} (LobbyBottomPanel_DailyMission).</summary>
+    /// <summary>mission.general_remain → {dt: seconds to the day's end, remain: daily missions not yet claimed} (LobbyBottomPanel_DailyMission).</summary>
     public static JsonNode MissionGeneralRemain(Session session, JsonNode data)
     {
         var info = MissionGeneralInfo(session, data);
-        return new JsonObject { ["dt"] = (int)info["dt"], ["remain"] = info["d"].AsArray().Count };
+        int remain = info["d"].AsArray().Count(m => (int)m["s"] != ProfileMethods.Received);
+        return new JsonObject { ["dt"] = (int)info["dt"], ["remain"] = remain };
     }
 
     /// <summary>announcement.lobby type → [banner ...] (LobbySelectMachinePanel's main and carousel banners): the account's (MailMethods).</summary>
@@ -139,17 +161,33 @@ public static class GameDataMethods
         return new JsonObject();
     }
 
-    /// <summary>purchase.deal → {id, alive: seconds} (DealData); no "alive": no deal on offer (billing answers unpaid here).</summary>
+    /// <summary>How long a deal runs once offered (DealData counts it down).</summary>
+    public const int DealSeconds = 1800;
+
+    /// <summary>
+    /// purchase.deal getNew → {id, alive: seconds left} (DealData): asked anew (1, after the shop is closed) an account without a
+    /// running deal gets the first row of #shop#deal for DealSeconds; at login (0) the running deal, if any; otherwise no "alive".
+    /// </summary>
     public static JsonNode PurchaseDeal(Session session, JsonNode data)
     {
-        session.Need();
-        return new JsonObject { ["id"] = 0 };
+        var a = session.Need();
+        var deals = Tables.Rows("#shop#deal");
+        if (deals.Count == 0) return new JsonObject { ["id"] = 0 };
+        bool getNew = data is JsonValue v && v.TryGetValue(out int n) && n == 1;
+        var now = DateTime.UtcNow;
+        if (getNew && a.DealEnd <= now) AccountMethods.Store.Update(a, x => x.DealEnd = now.AddSeconds(DealSeconds));
+        var deal = new JsonObject { ["id"] = Tables.Long(deals[0], 0) };
+        if (a.DealEnd > now) deal["alive"] = (int)Math.Ceiling((a.DealEnd - now).TotalSeconds);
+        return deal;
     }
 
-    /// <summary>friend.fb → {data: {aid: friend}, map: {aid: fb id}, got} (FriendData): no Facebook friends.</summary>
+    /// <summary>
+    /// friend.fb → {data: {aid: friend}, map: {aid: fb id}, got} (FriendData): no Facebook friends. Sent at every login:
+    /// the account is online from here on (FriendMethods).
+    /// </summary>
     public static JsonNode FriendFb(Session session, JsonNode data)
     {
-        session.Need();
+        FriendMethods.Need(session);
         return new JsonObject { ["data"] = new JsonObject(), ["map"] = new JsonObject(), ["got"] = 0 };
     }
 }
