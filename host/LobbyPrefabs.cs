@@ -62,6 +62,13 @@ namespace Host
             [StampsMainPanel] = new[] { "BtnCancel", "OnClick_Cancel", "BtnBonusStamps", "OnClick_BonusStamps", "BtnAward", "OnClick_Award", "BtnStampBook", "OnClick_StampBook", "BtnRule", "OnClick_Rule", "PreBtn_top", "OnClick_Pre", "NextBtn_top", "OnClick_Next" },
             [StampsBookItem] = new[] { "", "OnClick_Book" },
             ["prefabs/UI/BonusStamp/BonusStampsPagePanel"] = new[] { "BackBtn", "OnClick_return", "PreBtn", "OnClick_PrePage", "NextBtn", "OnClick_NextPage", "BonusContent", "OnClick_bonus" },
+            [StampsCompletePanel] = new[] { "BtnOK", "OnClick_Comple(false)" },
+            [StampsPackagePanel] = new[] { "BtnOpen", "OnClick_BonusPackage", "BtnCancel", "OnClick_Cancel" },
+            [StampsGetPanel] = new[] { "Button", "OnClick_OK" },
+            // popularize (FriendPanel's tabs PopularizeCode, PopularizeSystem, GetBonusList)
+            ["prefabs/UI/FriendPanel/PopularizeCodePanel"] = new[] { "BtnSendCode", "OnClick_SendCode", "BtnPhoneBind", "OnClick_PhoneBind" },
+            ["prefabs/UI/FriendPanel/PopularizeSystemPanel"] = new[] { "BtnGetPoint", "OnClick_GetAllPoint", "BtnSearch", "OnClick_Search", "BtnHelp", "OnClick_Help", "BtnShare", "OnClick_Share" },
+            ["prefabs/UI/FriendPanel/PopularizeMemberListObj"] = new[] { "BtnHead", "OnClick_Head" },
             // awards, out of coins (p17)
             [DailyAwardPanel] = new[] { "BtnCancel", "OnClick_Cancel" },
             [WheelAwardPanel] = new[] { "skipBtn", "OnClick_Skip" },
@@ -114,7 +121,8 @@ namespace Host
         /// </summary>
         static readonly System.Collections.Generic.Dictionary<string, string[]> TabPanels = new System.Collections.Generic.Dictionary<string, string[]>
         {
-            ["prefabs/UI/FriendPanel/FriendPanel"] = new[] { "List", "FriendListPanel", "FBList", "FriendFBListPanel", "Invite", "FriendInvitePanel", "Check", "FriendCheckPanel" },
+            ["prefabs/UI/FriendPanel/FriendPanel"] = new[] { "List", "FriendListPanel", "FBList", "FriendFBListPanel", "Invite", "FriendInvitePanel", "Check", "FriendCheckPanel",
+                "PopularizeCode", "PopularizeCodePanel", "PopularizeSystem", "PopularizeSystemPanel", "GetBonusList", "GetBonusListPanel" },
             ["prefabs/UI/Gift/GiftPanel"] = new[] { "Item", "GiftItemPanel", "Record", "GiftRecordPanel" },
         };
 
@@ -126,6 +134,7 @@ namespace Host
             ["FriendCheckPanel"] = "prefabs/UI/FriendPanel/FriendCheckObj",
             ["GiftItemPanel"] = GiftItemListObj,
             ["GiftRecordPanel"] = "prefabs/UI/Gift/GiftRecordListObj",
+            ["PopularizeSystemPanel"] = "prefabs/UI/FriendPanel/PopularizeMemberListObj",
         };
 
         /// <summary>
@@ -164,6 +173,13 @@ namespace Host
             ["prefabs/UI/SlotWinRecord/SlotWinRecordPanel"] = new[] { "TabButtons", "TabButtonGroup:Button_1,Button_2",
                 "Lists", "prefabs/UI/SlotWinRecord/SlotWinRecordListObj>SetListContent" },
             ["prefabs/UI/SlotWinRecord/SlotWinRecordListObj"] = new[] { "pic", "#3" },
+            // bonus stamps (prefabs not named after their class) and popularize
+            [StampsCompletePanel] = new[] { "", "BonusStampCompletePanel", "ImagObjAry", "#2" },
+            [StampsPackagePanel] = new[] { "", "BonusStampPackagePanel" },
+            [StampsGetPanel] = new[] { "", "BonusStampGetPanel", "StampObjs", "#10" },
+            ["prefabs/UI/BonusStamp/BonusStampSource"] = new[] { "Symbols", "#6" },
+            ["prefabs/UI/FriendPanel/PopularizeCodePanel"] = new[] { "forAndroid", "#1", "forIOS", "#1", "UITimer", "#2", "UIInputCode", "#2" },
+            ["prefabs/UI/FriendPanel/GetBonusListPanel"] = new[] { "Fullmebmer", "#1", "Expmember", "#1" },
         };
 
         /// <summary>Builds the content of a lobby prefab placeholder; false if the path is not one of them.</summary>
@@ -359,6 +375,7 @@ namespace Host
             object Argument(string arg, Type type)
             {
                 int number;
+                if (type == typeof(bool)) return arg == "true";
                 if (int.TryParse(arg, out number)) return number;
                 var obj = transform.Find(arg);
                 if (type == typeof(GameObject)) return obj.gameObject;
@@ -584,6 +601,9 @@ namespace Host
         const string CarouselItem = "Lobby/UI/LobbySelectMachine/SourceCarouselItem";
         const string StampsMainPanel = "prefabs/UI/BonusStamp/BonusStampsMainPanel";
         const string StampsBookItem = "prefabs/UI/BonusStamp/BonusStampsBookObj";
+        const string StampsCompletePanel = "prefabs/UI/BonusStamp/BonusStampsCompletePanel";
+        const string StampsPackagePanel = "prefabs/UI/BonusStamp/BonusStampsPackagePanel";
+        const string StampsGetPanel = "prefabs/UI/BonusStamp/BonusStampsGetPanel";
 
         /// <summary>
         /// The lists (ScrollRectV2 fields) a panel's code fills: prefab path → triples of the list's field, the panel method
@@ -748,6 +768,7 @@ namespace Host
                 var part = sub.AddComponent(Placeholder.FindBehaviourType(rows[i + 1]));
                 Placeholder.Fill(part);
                 if (PanelButtons.TryGetValue(folder + rows[i + 1], out buttons)) BuildButtons(sub, buttons);
+                if (PanelParts.TryGetValue(folder + rows[i + 1], out buttons)) BuildParts(sub, buttons);
                 string item;
                 if (ListItems.TryGetValue(rows[i + 1], out item))
                 {

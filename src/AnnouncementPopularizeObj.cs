@@ -10,5 +10,6 @@ public class AnnouncementPopularizeObj : BaseAnnouncementObj {
 
     public void OnClick()
     {
+        FriendPanel.ShowUI(MainControl.NowCanvas, FriendPanel.SubPanelType.PopularizeCode);
     }	
 }

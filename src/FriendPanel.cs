@@ -63,6 +63,8 @@ public class FriendPanel : UIPanel
                     s.Button.gameObject.SetActive(GameDatasManager.Get<PopularizeData>().GetMemberNum() > 0);
                     break;
                 case SubPanelType.PopularizeCode:
+                    s.Button.gameObject.SetActive(IsIncludePopularizeCode());
+                    break;
                 case SubPanelType.GetBonusList:
                     s.Button.gameObject.SetActive(false);
                     break;

@@ -48,6 +48,7 @@ public class ObtainItemPanel : UIPanel
     {
         content.SetActive(true);
         vip[0] = GameDatasManager.Get<UserData>().VipLevel;
+        OldIsFullMember = GameDatasManager.Get<LoginData>().IsFullMember;
         IResourceItem[] items = (IResourceItem[])showData[0];
         for (int i = 0; i < items.Length; i++)
         {

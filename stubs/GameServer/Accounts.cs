@@ -56,6 +56,14 @@ public class Account
     public bool Renamed { get; set; }
     /// <summary>What the account's spins gave: records, missions (ProfileMethods).</summary>
     public PlayRecord Play { get; set; }
+    /// <summary>Popularize (PopularizeMethods): the inviter whose code it entered (0: none) and when; the points it earned its
+    /// inviter not yet taken, all it earned, the last day counted; the points this account took from its members.</summary>
+    public int Inviter { get; set; }
+    public DateTime InvitedAt { get; set; }
+    public int PopularizePoint { get; set; }
+    public int PopularizeAccumulate { get; set; }
+    public DateTime PopularizeDay { get; set; }
+    public List<PopularizeBonus> PopularizeBonuses { get; set; } = new();
 }
 
 /// <summary>All accounts, loaded from and saved to one JSON file; thread-safe.</summary>

@@ -102,18 +102,16 @@ public static class GameDataMethods
         return MailMethods.MarqueeList(session);
     }
 
-    /// <summary>popularize.info → {code: the account's invitation code, done: invited by someone, time} (PopularizeData).</summary>
+    /// <summary>popularize.info → {code: the account's invitation code, done: invited by someone, time} (PopularizeData, PopularizeMethods).</summary>
     public static JsonNode PopularizeInfo(Session session, JsonNode data)
     {
-        var a = session.Need();
-        return new JsonObject { ["code"] = a.Aid.ToString(), ["done"] = false, ["time"] = 0 };
+        return PopularizeMethods.Info(session, data);
     }
 
-    /// <summary>popularize.data_page → number of pages of invited members: none.</summary>
+    /// <summary>popularize.data_page → number of pages of invited members (PopularizeMethods).</summary>
     public static JsonNode PopularizeDataPage(Session session, JsonNode data)
     {
-        session.Need();
-        return 0;
+        return PopularizeMethods.DataPage(session, data);
     }
 
     /// <summary>

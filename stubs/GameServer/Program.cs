@@ -122,6 +122,12 @@ public static class Program
         ["roulette.cancel_bet"] = TableMethods.CancelBet("roulette"),
         ["roulette.cancel_all"] = TableMethods.CancelAll("roulette"),
         ["roulette.gm"] = TableMethods.Gm("roulette"),
+        // popularize (PopularizeMethods.cs; popularize.info and popularize.data_page above)
+        ["popularize.data"] = PopularizeMethods.Data,
+        ["popularize.counter"] = PopularizeMethods.Counter,
+        ["popularize.input_code"] = PopularizeMethods.InputCode,
+        ["popularize.get_point"] = PopularizeMethods.GetPoint,
+        ["popularize.bonus_list"] = PopularizeMethods.BonusList,
     };
 
     static Program()

@@ -144,7 +144,7 @@ public static class SlotMethods
         long win = 0;
         if (answer["get"] is JsonArray get && get.Count > 0) win = (long)get[0][2];
         long coins = AccountMethods.Store.Update(a, x => x.Coins += win - bet);
-        StampMethods.Won(a);
+        StampMethods.Won(session);
         answer["coins"] = coins;
         ProfileMethods.Spun(session, State(a).SlotId, bet, win);
         RpcServer.Log($"{a.Name} slot {answer["slot"]?.ToJsonString()} bet {bet} win {win} coins {coins}");

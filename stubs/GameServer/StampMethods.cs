@@ -1,6 +1,6 @@
 // Part of the game-server stand-in: the bonus stamps (stamp.*), from the shipped #stamp_book tables and what each account
-// holds in its file. Each slot spin wins one stamp of the active book (the first of #stamp_book), drawn at random, so an
-// album fills by playing. A collection (a page) whose stamps are all held can be claimed once, then the book once all its
+// holds in its file. Each slot spin wins one stamp of the active book (the first of #stamp_book): the first the account
+// does not hold yet, then (all held) one at random, so an album fills by playing, a page in as many spins as it has stamps. A collection (a page) whose stamps are all held can be claimed once, then the book once all its
 // collections are; a reward [800, money type, count] pays #level#level_money's money10N at the account's level times
 // #level#level_vip's set14 (type 1) / set19 (type 4) at its VIP level, times count (BonusStampsData.CountRewardMoney).
 using System.Text.Json.Nodes;
@@ -15,8 +15,8 @@ public static class StampMethods
 
     // BonusStampsData.RewardType
     private const int RewardNone = 0, RewardWaitGet = 1, RewardComplete = 2;
-    // ResourceItemType.Money
-    private const int Money = 1;
+    // ResourceItemType.Money, .Stamp
+    private const int Money = 1, Stamp = 10;
 
     private static readonly Random Random = new();
 
@@ -78,16 +78,32 @@ public static class StampMethods
         return Pay(a, Find("#stamp_book", bid)[2], x => x.StampBooksClaimed.Add(bid));
     }
 
-    /// <summary>A spin's stamp: one stamp of the active book at random, added to the account.</summary>
-    public static void Won(Account a)
+    /// <summary>A spin's stamp (Draw), pushed to the client as a res.update of one stamp item [10, sid, 1].</summary>
+    public static void Won(Session session)
     {
+        var stamps = Draw(session.Account, 1);
+        if (stamps.Count > 0) session.Push("res.update", new JsonArray(new JsonArray(Stamp, stamps[0], 1)));
+    }
+
+    /// <summary>Adds count stamps of the active book to the account, each its first stamp lacking, else one at random; their ids.</summary>
+    public static List<int> Draw(Account a, int count)
+    {
+        var drawn = new List<int>();
         var book = Find("#stamp_book", ActiveBook());
-        if (book == null) return;
-        var all = Ids(book[1]).SelectMany(Stamps).ToList();
-        if (all.Count == 0) return;
-        int sid;
-        lock (Random) sid = all[Random.Next(all.Count)];
-        AccountMethods.Store.Update(a, x => x.Stamps[sid] = Held(x, sid) + 1);
+        var all = book != null ? Ids(book[1]).SelectMany(Stamps).ToList() : new List<int>();
+        if (all.Count == 0) return drawn;
+        AccountMethods.Store.Update(a, x =>
+        {
+            for (int i = 0; i < count; i++)
+            {
+                int sid = all.FirstOrDefault(s => Held(x, s) == 0);
+                if (sid == 0) lock (Random) sid = all[Random.Next(all.Count)];
+                x.Stamps[sid] = Held(x, sid) + 1;
+                drawn.Add(sid);
+            }
+            return 0;
+        });
+        return drawn;
     }
 
     private static JsonArray Pay(Account a, JsonNode reward, Action<Account> claim)

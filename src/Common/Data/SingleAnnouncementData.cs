@@ -48,6 +48,7 @@ public abstract class SingleAnnouncementData {
                 RankPanel.ShowUI(MainControl.NowCanvas);
                 break;
             case AnnouncementType.Popularize:
+                FriendPanel.ShowUI(MainControl.NowCanvas, FriendPanel.SubPanelType.PopularizeCode);
                 break;
             case AnnouncementType.Poke:
                 break;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Common.Event;
 using Engine.Resource;
 
@@ -43,7 +44,7 @@ namespace Common.Resource
             return ResourceManager.GetResoureItemsFromServer(package);
         }
 
-        private static IResourceItem CreateItem(ResourceItemType type, int id, double num)
+        private static IResourceItem CreateItem(ResourceItemType type, int id, double num, Json data)
         {
             switch (type)
             {
@@ -52,11 +53,22 @@ namespace Common.Resource
                 case ResourceItemType.Stamp:
                     return new StampItem(id, (int)num);
                 case ResourceItemType.StampPackage:
-                    return new StampPackageItem(id, (int)num);
+                    return new StampPackageItem(id, (int)num, StampIds(data));
                 case ResourceItemType.Money:
                     return new MoneyItem(num);
             }
             return new ResourceItem(type, id, num);
+        }
+
+        /// <summary>
+        /// 樂透包 [類型, 編號, 數量, [開出的章編號...]] 的章編號
+        /// </summary>
+        private static List<int> StampIds(Json data)
+        {
+            var ids = new List<int>();
+            if (ReferenceEquals(data, null) || data.Count < 4 || !data[3].IsArray) return ids;
+            for (int i = 0; i < data[3].Count; i++) ids.Add((int)data[3][i]);
+            return ids;
         }
     }
 }

@@ -114,8 +114,18 @@ namespace Common.Resource
                 case ResourceItemType.CollectToken:
                     user.AddCollectToken(Id, (long)Num);
                     break;
+                case ResourceItemType.Stamp:
+                    GameDatasManager.Get<BonusStampsData>().AddStamp(Id, (long)Num);
+                    CSResource.Event.DispatchCallback(ResourceType, Id, Num);
+                    break;
+                case ResourceItemType.StampPackage:
+                    // 樂透包: 開出的章加到集郵冊
+                    foreach (var sid in ((StampPackageItem)this).IDs)
+                        GameDatasManager.Get<BonusStampsData>().AddStamp(sid, 1);
+                    CSResource.Event.DispatchCallback(ResourceType, Id, Num);
+                    break;
                 default:
-                    // 其他資源(樂透章、樂透包、快樂券)由各自的資料處理, 這裡只通知
+                    // 其他資源(快樂券)由各自的資料處理, 這裡只通知
                     CSResource.Event.DispatchCallback(ResourceType, Id, Num);
                     break;
             }

@@ -13,9 +13,9 @@ namespace Engine.Resource
     public static class ResourceManager
     {
         /// <summary>
-        /// 建立資源物件 (類型, 編號, 數量)
+        /// 建立資源物件 (類型, 編號, 數量, 伺服器的整筆資料: 第四格起為資源的附加內容, 如樂透包開出的章)
         /// </summary>
-        public delegate IResourceItem ItemCreator(ResourceItemType type, int id, double num);
+        public delegate IResourceItem ItemCreator(ResourceItemType type, int id, double num, Json data);
 
         private static ItemCreator _creator;
 
@@ -92,7 +92,7 @@ namespace Engine.Resource
         /// <summary>
         /// 建立單一資源物件
         /// </summary>
-        public static IResourceItem CreateItem(ResourceItemType type, int id, double num)
+        public static IResourceItem CreateItem(ResourceItemType type, int id, double num, Json data = null)
         {
             if (_creator == null)
             {
@@ -100,7 +100,7 @@ namespace Engine.Resource
                 return null;
             }
 
-            return _creator(type, id, num);
+            return _creator(type, id, num, data);
         }
 
         /// <summary>
@@ -129,7 +129,7 @@ namespace Engine.Resource
             int id = data.Count >= 3 ? (int)data[1] : 0;
             double num = (double)data[data.Count >= 3 ? 2 : 1];
 
-            var item = CreateItem(type, id, num);
+            var item = CreateItem(type, id, num, data);
             if (item == null)
             {
                 return;
