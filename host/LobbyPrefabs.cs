@@ -64,7 +64,7 @@ namespace Host
             ["prefabs/UI/BonusStamp/BonusStampsPagePanel"] = new[] { "BackBtn", "OnClick_return", "PreBtn", "OnClick_PrePage", "NextBtn", "OnClick_NextPage", "BonusContent", "OnClick_bonus" },
             [StampsCompletePanel] = new[] { "BtnOK", "OnClick_Comple(false)" },
             [StampsPackagePanel] = new[] { "BtnOpen", "OnClick_BonusPackage", "BtnCancel", "OnClick_Cancel" },
-            [StampsGetPanel] = new[] { "Button", "OnClick_OK" },
+            [StampsGetPanel] = Enumerable.Range(0, 10).SelectMany(i => new[] { "StampObjs/StampObjs" + i, "OnClick_Stamp" }).Concat(new[] { "Button", "OnClick_OK" }).ToArray(),
             // popularize (FriendPanel's tabs PopularizeCode, PopularizeSystem, GetBonusList)
             ["prefabs/UI/FriendPanel/PopularizeCodePanel"] = new[] { "BtnSendCode", "OnClick_SendCode", "BtnPhoneBind", "OnClick_PhoneBind" },
             ["prefabs/UI/FriendPanel/PopularizeSystemPanel"] = new[] { "BtnGetPoint", "OnClick_GetAllPoint", "BtnSearch", "OnClick_Search", "BtnHelp", "OnClick_Help", "BtnShare", "OnClick_Share" },
@@ -177,7 +177,7 @@ namespace Host
             [StampsCompletePanel] = new[] { "", "BonusStampCompletePanel", "ImagObjAry", "#2" },
             [StampsPackagePanel] = new[] { "", "BonusStampPackagePanel" },
             [StampsGetPanel] = new[] { "", "BonusStampGetPanel", "StampObjs", "#10" },
-            ["prefabs/UI/BonusStamp/BonusStampSource"] = new[] { "Symbols", "#6" },
+            ["prefabs/UI/BonusStamp/BonusStampSource"] = new[] { "", "BonusStampSymbolSource", "Symbols", "#6" },
             ["prefabs/UI/FriendPanel/PopularizeCodePanel"] = new[] { "forAndroid", "#1", "forIOS", "#1", "UITimer", "#2", "UIInputCode", "#2" },
             ["prefabs/UI/FriendPanel/GetBonusListPanel"] = new[] { "Fullmebmer", "#1", "Expmember", "#1" },
         };
