@@ -69,6 +69,8 @@ namespace Host
             ["prefabs/UI/FriendPanel/PopularizeCodePanel"] = new[] { "BtnSendCode", "OnClick_SendCode", "BtnPhoneBind", "OnClick_PhoneBind" },
             ["prefabs/UI/FriendPanel/PopularizeSystemPanel"] = new[] { "BtnGetPoint", "OnClick_GetAllPoint", "BtnSearch", "OnClick_Search", "BtnHelp", "OnClick_Help", "BtnShare", "OnClick_Share" },
             ["prefabs/UI/FriendPanel/PopularizeMemberListObj"] = new[] { "BtnHead", "OnClick_Head" },
+            ["prefabs/UI/FriendPanel/PopularizeHelp"] = new[] { "BtnClose", "OnClickClose" },
+            ["prefabs/UI/FriendPanel/PopularizeSystemHelpPanel"] = new[] { "BtnCancel", "OnClick_Cancel" },
             // awards, out of coins (p17)
             [DailyAwardPanel] = new[] { "BtnCancel", "OnClick_Cancel" },
             [WheelAwardPanel] = new[] { "skipBtn", "OnClick_Skip" },
@@ -180,6 +182,7 @@ namespace Host
             ["prefabs/UI/BonusStamp/BonusStampSource"] = new[] { "", "BonusStampSymbolSource", "Symbols", "#6" },
             ["prefabs/UI/FriendPanel/PopularizeCodePanel"] = new[] { "forAndroid", "#1", "forIOS", "#1", "UITimer", "#2", "UIInputCode", "#2" },
             ["prefabs/UI/FriendPanel/GetBonusListPanel"] = new[] { "Fullmebmer", "#1", "Expmember", "#1" },
+            ["prefabs/UI/FriendPanel/PopularizeHelp"] = new[] { "", "PopularizeSystemHelp" },
         };
 
         /// <summary>Builds the content of a lobby prefab placeholder; false if the path is not one of them.</summary>
