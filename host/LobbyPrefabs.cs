@@ -58,6 +58,19 @@ namespace Host
             ["Lobby/UI/AnnouncementObj/AnnouncementCommunityObj"] = new[] { "", "OnClick" },
             ["Lobby/UI/AnnouncementObj/AnnouncementMailObj"] = new[] { "", "OnClick" },
             ["Lobby/UI/AnnouncementObj/AnnouncementVipObj"] = new[] { "", "OnClick" },
+            // bonus stamps
+            [StampsMainPanel] = new[] { "BtnCancel", "OnClick_Cancel", "BtnBonusStamps", "OnClick_BonusStamps", "BtnAward", "OnClick_Award", "BtnStampBook", "OnClick_StampBook", "BtnRule", "OnClick_Rule", "PreBtn_top", "OnClick_Pre", "NextBtn_top", "OnClick_Next" },
+            [StampsBookItem] = new[] { "", "OnClick_Book" },
+            ["prefabs/UI/BonusStamp/BonusStampsPagePanel"] = new[] { "BackBtn", "OnClick_return", "PreBtn", "OnClick_PrePage", "NextBtn", "OnClick_NextPage", "BonusContent", "OnClick_bonus" },
+            [StampsCompletePanel] = new[] { "BtnOK", "OnClick_Comple(false)" },
+            [StampsPackagePanel] = new[] { "BtnOpen", "OnClick_BonusPackage", "BtnCancel", "OnClick_Cancel" },
+            [StampsGetPanel] = Enumerable.Range(0, 10).SelectMany(i => new[] { "StampObjs/StampObjs" + i, "OnClick_Stamp" }).Concat(new[] { "Button", "OnClick_OK" }).ToArray(),
+            // popularize (FriendPanel's tabs PopularizeCode, PopularizeSystem, GetBonusList)
+            ["prefabs/UI/FriendPanel/PopularizeCodePanel"] = new[] { "BtnSendCode", "OnClick_SendCode", "BtnPhoneBind", "OnClick_PhoneBind" },
+            ["prefabs/UI/FriendPanel/PopularizeSystemPanel"] = new[] { "BtnGetPoint", "OnClick_GetAllPoint", "BtnSearch", "OnClick_Search", "BtnHelp", "OnClick_Help", "BtnShare", "OnClick_Share" },
+            ["prefabs/UI/FriendPanel/PopularizeMemberListObj"] = new[] { "BtnHead", "OnClick_Head" },
+            ["prefabs/UI/FriendPanel/PopularizeHelp"] = new[] { "BtnClose", "OnClickClose" },
+            ["prefabs/UI/FriendPanel/PopularizeSystemHelpPanel"] = new[] { "BtnCancel", "OnClick_Cancel" },
             // awards, out of coins (p17)
             [DailyAwardPanel] = new[] { "BtnCancel", "OnClick_Cancel" },
             [WheelAwardPanel] = new[] { "skipBtn", "OnClick_Skip" },
@@ -110,7 +123,8 @@ namespace Host
         /// </summary>
         static readonly System.Collections.Generic.Dictionary<string, string[]> TabPanels = new System.Collections.Generic.Dictionary<string, string[]>
         {
-            ["prefabs/UI/FriendPanel/FriendPanel"] = new[] { "List", "FriendListPanel", "FBList", "FriendFBListPanel", "Invite", "FriendInvitePanel", "Check", "FriendCheckPanel" },
+            ["prefabs/UI/FriendPanel/FriendPanel"] = new[] { "List", "FriendListPanel", "FBList", "FriendFBListPanel", "Invite", "FriendInvitePanel", "Check", "FriendCheckPanel",
+                "PopularizeCode", "PopularizeCodePanel", "PopularizeSystem", "PopularizeSystemPanel", "GetBonusList", "GetBonusListPanel" },
             ["prefabs/UI/Gift/GiftPanel"] = new[] { "Item", "GiftItemPanel", "Record", "GiftRecordPanel" },
         };
 
@@ -122,6 +136,7 @@ namespace Host
             ["FriendCheckPanel"] = "prefabs/UI/FriendPanel/FriendCheckObj",
             ["GiftItemPanel"] = GiftItemListObj,
             ["GiftRecordPanel"] = "prefabs/UI/Gift/GiftRecordListObj",
+            ["PopularizeSystemPanel"] = "prefabs/UI/FriendPanel/PopularizeMemberListObj",
         };
 
         /// <summary>
@@ -160,6 +175,14 @@ namespace Host
             ["prefabs/UI/SlotWinRecord/SlotWinRecordPanel"] = new[] { "TabButtons", "TabButtonGroup:Button_1,Button_2",
                 "Lists", "prefabs/UI/SlotWinRecord/SlotWinRecordListObj>SetListContent" },
             ["prefabs/UI/SlotWinRecord/SlotWinRecordListObj"] = new[] { "pic", "#3" },
+            // bonus stamps (prefabs not named after their class) and popularize
+            [StampsCompletePanel] = new[] { "", "BonusStampCompletePanel", "ImagObjAry", "#2" },
+            [StampsPackagePanel] = new[] { "", "BonusStampPackagePanel" },
+            [StampsGetPanel] = new[] { "", "BonusStampGetPanel", "StampObjs", "#10" },
+            ["prefabs/UI/BonusStamp/BonusStampSource"] = new[] { "", "BonusStampSymbolSource", "Symbols", "#6" },
+            ["prefabs/UI/FriendPanel/PopularizeCodePanel"] = new[] { "forAndroid", "#1", "forIOS", "#1", "UITimer", "#2", "UIInputCode", "#2" },
+            ["prefabs/UI/FriendPanel/GetBonusListPanel"] = new[] { "Fullmebmer", "#1", "Expmember", "#1" },
+            ["prefabs/UI/FriendPanel/PopularizeHelp"] = new[] { "", "PopularizeSystemHelp" },
         };
 
         /// <summary>Builds the content of a lobby prefab placeholder; false if the path is not one of them.</summary>
@@ -172,6 +195,7 @@ namespace Host
             {
                 case TopBarPanel: BuildTopBar(template); return true;
                 case SelectMachinePanel: BuildSelectMachinePanel(template); return true;
+                case StampObj: BuildStampObj(template); return true;
                 case PaymentPanelPath: BuildPaymentPanel(template); return true;
                 case VipBenefitPanelPath: BuildVipBenefitPanel(template); return true;
                 case PhoneInputPanel: BuildButtons(template, PanelButtons[path]); BuildCountryCodes(template); return true;
@@ -354,6 +378,7 @@ namespace Host
             object Argument(string arg, Type type)
             {
                 int number;
+                if (type == typeof(bool)) return arg == "true";
                 if (int.TryParse(arg, out number)) return number;
                 var obj = transform.Find(arg);
                 if (type == typeof(GameObject)) return obj.gameObject;
@@ -577,6 +602,11 @@ namespace Host
         const string MailItem = "prefabs/UI/Mail/MailObj";
         const string AnnouncementListItem = "Lobby/UI/LobbyAnnouncementListObj";
         const string CarouselItem = "Lobby/UI/LobbySelectMachine/SourceCarouselItem";
+        const string StampsMainPanel = "prefabs/UI/BonusStamp/BonusStampsMainPanel";
+        const string StampsBookItem = "prefabs/UI/BonusStamp/BonusStampsBookObj";
+        const string StampsCompletePanel = "prefabs/UI/BonusStamp/BonusStampsCompletePanel";
+        const string StampsPackagePanel = "prefabs/UI/BonusStamp/BonusStampsPackagePanel";
+        const string StampsGetPanel = "prefabs/UI/BonusStamp/BonusStampsGetPanel";
 
         /// <summary>
         /// The lists (ScrollRectV2 fields) a panel's code fills: prefab path → triples of the list's field, the panel method
@@ -586,6 +616,7 @@ namespace Host
         {
             ["prefabs/UI/Mail/MailPanel"] = new[] { "MailList", "SetMailBox", MailItem, "AwardList", "SetAwardBox", "prefabs/UI/Mail/MailAwardObj" },
             ["Lobby/UI/LobbyAnnouncementListPanel"] = new[] { "List", "SetBox", AnnouncementListItem },
+            [StampsMainPanel] = new[] { "List", "SetBox", StampsBookItem },
         };
 
         /// <summary>A panel of PanelLists: each list's item prefab, its event wired at Awake; what else the panel's code reads.</summary>
@@ -740,6 +771,7 @@ namespace Host
                 var part = sub.AddComponent(Placeholder.FindBehaviourType(rows[i + 1]));
                 Placeholder.Fill(part);
                 if (PanelButtons.TryGetValue(folder + rows[i + 1], out buttons)) BuildButtons(sub, buttons);
+                if (PanelParts.TryGetValue(folder + rows[i + 1], out buttons)) BuildParts(sub, buttons);
                 string item;
                 if (ListItems.TryGetValue(rows[i + 1], out item))
                 {
@@ -908,6 +940,16 @@ namespace Host
                     list.OnItemIndexChanged.AddListener((index, item) => method.Invoke(panel, new object[] { index, item }));
                 }
             }
+        }
+    
+        const string StampObj = "prefabs/UI/BonusStamp/BonusStampObj";
+
+        /// <summary>BonusStampObj, a stamp of an album page: its ticket (BonusStampsTicketObj) is a button that shows the stamp.</summary>
+        static void BuildStampObj(GameObject root)
+        {
+            var ticket = Button(root, "Ticket");
+            Placeholder.Fill(ticket.AddComponent<BonusStampsTicketObj>());
+            Wire(ticket, "", "OnClick_Stamp");
         }
     }
 }

@@ -24,6 +24,11 @@ public class Account
     public DateTime Created { get; set; }
     public DateTime LastLogin { get; set; }
     public int LoginDays { get; set; }
+    /// <summary>Bonus stamps held (stamp id → count), the ones seen in their collection, the collections and books claimed.</summary>
+    public Dictionary<int, long> Stamps { get; set; } = new();
+    public List<int> StampsSeen { get; set; } = new();
+    public List<int> StampCollectionsClaimed { get; set; } = new();
+    public List<int> StampBooksClaimed { get; set; } = new();
     /// <summary>The shop: when the running deal ends; the billing orders already delivered.</summary>
     public DateTime DealEnd { get; set; }
     public List<string> Orders { get; set; } = new();
@@ -51,6 +56,14 @@ public class Account
     public bool Renamed { get; set; }
     /// <summary>What the account's spins gave: records, missions (ProfileMethods).</summary>
     public PlayRecord Play { get; set; }
+    /// <summary>Popularize (PopularizeMethods): the inviter whose code it entered (0: none) and when; the points it earned its
+    /// inviter not yet taken, all it earned, the last day counted; the points this account took from its members.</summary>
+    public int Inviter { get; set; }
+    public DateTime InvitedAt { get; set; }
+    public int PopularizePoint { get; set; }
+    public int PopularizeAccumulate { get; set; }
+    public DateTime PopularizeDay { get; set; }
+    public List<PopularizeBonus> PopularizeBonuses { get; set; } = new();
 }
 
 /// <summary>All accounts, loaded from and saved to one JSON file; thread-safe.</summary>

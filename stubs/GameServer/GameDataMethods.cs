@@ -102,18 +102,16 @@ public static class GameDataMethods
         return MailMethods.MarqueeList(session);
     }
 
-    /// <summary>popularize.info → {code: the account's invitation code, done: invited by someone, time} (PopularizeData).</summary>
+    /// <summary>popularize.info → {code: the account's invitation code, done: invited by someone, time} (PopularizeData, PopularizeMethods).</summary>
     public static JsonNode PopularizeInfo(Session session, JsonNode data)
     {
-        var a = session.Need();
-        return new JsonObject { ["code"] = a.Aid.ToString(), ["done"] = false, ["time"] = 0 };
+        return PopularizeMethods.Info(session, data);
     }
 
-    /// <summary>popularize.data_page → number of pages of invited members: none.</summary>
+    /// <summary>popularize.data_page → number of pages of invited members (PopularizeMethods).</summary>
     public static JsonNode PopularizeDataPage(Session session, JsonNode data)
     {
-        session.Need();
-        return 0;
+        return PopularizeMethods.DataPage(session, data);
     }
 
     /// <summary>
@@ -189,18 +187,5 @@ public static class GameDataMethods
     {
         FriendMethods.Need(session);
         return new JsonObject { ["data"] = new JsonObject(), ["map"] = new JsonObject(), ["got"] = 0 };
-    }
-
-    /// <summary>
-    /// stamp.book [id] → {all: [open book ids], reward, now: current book, collection: {cid: ...}} (BonusStampsData):
-    /// the books of the shipped #stamp_book table, no stamps collected yet.
-    /// </summary>
-    public static JsonNode StampBook(Session session, JsonNode data)
-    {
-        session.Need();
-        var all = new JsonArray();
-        foreach (var row in Tables.Rows("#stamp_book")) all.Add((int)Tables.Long(row, 0));
-        int now = all.Count > 0 ? (int)all[0] : 0;
-        return new JsonObject { ["all"] = all, ["reward"] = 0, ["now"] = now, ["collection"] = new JsonObject() };
     }
 }

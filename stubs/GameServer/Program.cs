@@ -30,11 +30,15 @@ public static class Program
         ["ad.state"] = GameDataMethods.AdState,
         ["purchase.deal"] = GameDataMethods.PurchaseDeal,
         ["friend.fb"] = GameDataMethods.FriendFb,
-        ["stamp.book"] = GameDataMethods.StampBook,
+        ["stamp.book"] = StampMethods.Book,
         ["mission.general_remain"] = GameDataMethods.MissionGeneralRemain,
         ["announcement.lobby"] = GameDataMethods.AnnouncementLobby,
         ["slot.gm"] = SlotMethods.Gm,
         ["slot.jp"] = SlotMethods.Jp,
+        // bonus stamps and popularize
+        ["stamp.collection"] = StampMethods.Collection,
+        ["stamp.collection_reward"] = StampMethods.CollectionClaim,
+        ["stamp.book_reward"] = StampMethods.BookClaim,
         // shop, deals and VIP
         ["purchase.list"] = ShopMethods.List,
         ["purchase.money"] = ShopMethods.MoneyList,
@@ -139,6 +143,12 @@ public static class Program
         ["sicbo.rebet"] = TableMethods.ReBet("sicbo"),
         ["sicbo.cancel"] = TableMethods.CancelAll("sicbo"),
         ["sicbo.gm"] = TableMethods.Gm("sicbo"),
+        // popularize (PopularizeMethods.cs; popularize.info and popularize.data_page above)
+        ["popularize.data"] = PopularizeMethods.Data,
+        ["popularize.counter"] = PopularizeMethods.Counter,
+        ["popularize.input_code"] = PopularizeMethods.InputCode,
+        ["popularize.get_point"] = PopularizeMethods.GetPoint,
+        ["popularize.bonus_list"] = PopularizeMethods.BonusList,
     };
 
     static Program()
