@@ -2,6 +2,7 @@
 // machine 1's roller, reel, symbol, bundle source, bottom bars, big win, GM and bet select panels), built here since
 // scenes and prefabs are not written. Buttons get their inspector-wired calls as PersistentCall components.
 using System;
+using System.Linq;
 using System.Reflection;
 using Engine.Extension;
 using UnityEngine;
@@ -15,6 +16,15 @@ namespace Host
         const int LineCount = 25;
 
         static bool registered;
+
+        /// <summary>
+        /// Per machine, the parts its SourceSlotEffect holds beyond each numbered effect's "0" and Column1..5, as the machine's
+        /// code finds them: "effect number/path[:Component]" (e.g. machine 6's roulette with its Animator under effect 2).
+        /// </summary>
+        static readonly System.Collections.Generic.Dictionary<int, string[]> EffectParts = new System.Collections.Generic.Dictionary<int, string[]>
+        {
+            [6] = new[] { "2/Roulette:Animator", "4/F" },
+        };
 
         /// <summary>Hooks the Slot3D scene and the slot prefabs into the stand-in (after Scenes.Register).</summary>
         public static void Register()
@@ -91,17 +101,17 @@ namespace Host
             if (count == 0) return;
 
             var effects = Child(root, "SourceSlotEffect");
-            foreach (SlotController.AniType type in Enum.GetValues(typeof(SlotController.AniType)))
+            EffectParts.TryGetValue(id, out var parts);
+            int last = Math.Max((int)SlotController.AniType.ReSpinLoopAni, parts?.Max(p => int.Parse(p.Split('/')[0])) ?? 0);
+            for (int number = 1; number <= last; number++)
             {
-                var effect = Child(effects, ((int)type).ToString());
-                if (type == SlotController.AniType.ReSpinLoopAni)
-                {
-                    for (int reel = 1; reel <= 5; reel++) Child(effect, "Column" + reel);
-                    continue;
-                }
+                var effect = Child(effects, number.ToString());
+                // each effect: its animation "0" (the background one showing the free spin picture), then the ready-hand lights by reel
                 var ani = Child(effect, "0");
-                if (type == SlotController.AniType.BgEffect) Child(Child(ani, "Bg"), "back01").AddComponent<RawImage>();
+                if (number == (int)SlotController.AniType.BgEffect) Child(Child(ani, "Bg"), "back01").AddComponent<RawImage>();
+                for (int reel = 1; reel <= 5; reel++) Child(effect, "Column" + reel);
             }
+            foreach (var part in parts ?? new string[0]) Part(effects, part);
 
             var symbols = Child(root, "SourceMainSymbol");
             var source = symbols.AddComponent<SlotSymbolSource>();
@@ -242,6 +252,17 @@ namespace Host
         }
 
         #region helpers
+
+        /// <summary>A path of children under root ("a/b/c:Component"), made where missing; the last one gets the component.</summary>
+        static GameObject Part(GameObject root, string part)
+        {
+            var split = part.Split(':');
+            var obj = root;
+            foreach (var name in split[0].Split('/'))
+                obj = obj.transform.Find(name) != null ? obj.transform.Find(name).gameObject : Child(obj, name);
+            if (split.Length > 1) obj.AddComponent(Placeholder.FindBehaviourType(split[1]) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + split[1]) ?? typeof(Image).Assembly.GetType("UnityEngine.UI." + split[1]));
+            return obj;
+        }
 
         static int Id(string name)
         {

@@ -26,6 +26,7 @@ public static class SlotMethods
         public int FreeSpins;
         public int FreeTimes;
         public long FreeBet;
+        public int FreeType = 1;
     }
 
     private static readonly Dictionary<string, PlayState> States = new();
@@ -53,7 +54,7 @@ public static class SlotMethods
         {
             if (state.SlotId != slotId || state.FreeSpins <= 0) throw new RpcError(StatusNoFreeSpin, "no free spins");
             state.FreeSpins--;
-            var grid = machine.Draw(1000, null);
+            var grid = machine.Draw(1000 * state.FreeType, null);
             var answer = machine.Result(grid, state.FreeBet, true);
             int scatters = (int)answer["_scatters"];
             answer.Remove("_scatters");
@@ -83,11 +84,11 @@ public static class SlotMethods
         return MainSpin(session, State(a).SlotId, (long)(double?)data?["pay"], forced);
     }
 
-    /// <summary>slot.out → {}: leaves the machine (free spins not played are lost).</summary>
+    /// <summary>slot.out → {}: leaves the machine (free spins not played are lost; the machine played is forgotten).</summary>
     public static JsonNode Out(Session session, JsonNode data)
     {
-        var state = State(session.Need());
-        lock (state) state.FreeSpins = 0;
+        var a = session.Need();
+        lock (States) States.Remove(a.Name);
         return new JsonObject();
     }
 
@@ -131,6 +132,13 @@ public static class SlotMethods
                 state.FreeTimes = 0;
                 state.FreeBet = bet;
                 answer["free"] = new JsonArray(Positions(grid, machine.Scatter), state.FreeSpins);
+                // a machine with free game types (fixed 1004: how many) draws one: its wheels are type * 1000 + reel
+                state.FreeType = 1;
+                if (machine.Fixed(1004) > 0)
+                {
+                    lock (Random) state.FreeType = Random.Next(1, machine.Fixed(1004) + 1);
+                    answer["free"].AsArray().Add(state.FreeType);
+                }
             }
             answer["pay"] = new JsonArray(new JsonArray(Money, 0, -bet));
             return Pay(a, answer, bet);
@@ -209,7 +217,9 @@ public static class SlotMethods
         /// <summary>The wins of a board: line wins by the line and pay tables, the scatter pay; "_scatters" holds the scatter count.</summary>
         public JsonObject Result(int[] grid, long bet, bool free)
         {
+            // pay_main / pay_free, or one pay table for both
             var pays = Tables.Rows(_prefix + (free ? "pay_free" : "pay_main"));
+            if (pays.Count == 0) pays = Tables.Rows(_prefix + "pay");
             var lineIds = Tables.Rows(_prefix + "line");
             double lineBet = lineIds.Count > 0 ? (double)bet / lineIds.Count : 0;
             var lines = new JsonArray();

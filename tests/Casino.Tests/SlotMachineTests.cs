@@ -10,21 +10,23 @@ namespace Casino.Tests
         const string Machine1 = "Canvas/SelectMachineContent/LobbySelectMachinePanel(Clone)/GameGroup/_itemContainer/item [0]/SlotMachineHalf1/BtnInGame";
         const string Bottom = "Canvas/BottomUIContent/SlotBottomUI_Main_1(Clone)";
 
-        /// <summary>Guest login, machine 1 from the lobby, the first bet; the top bar's coins once settled.</summary>
-        static Game EnterMachine1()
+        static Game EnterMachine1() => EnterMachine(Machine1);
+
+        /// <summary>Guest login, the machine at the lobby list's button, the first bet; the top bar's coins once settled.</summary>
+        internal static Game EnterMachine(string button)
         {
             var game = new Game();
             game.LoginAsGuest();
-            game.Click(Machine1);
+            game.Click(button);
             game.Click("Canvas/SlotBetSelectPanel(Clone)/BetObj/BetType_1(Clone)/BtnBet1");
             Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is SlotController && game.Find(Bottom + "/UISpinButton") != null));
             return game;
         }
 
-        static string Coins() => UnityEngine.Object.FindObjectOfType<TopBarPanel>().UIMoney.text;
+        internal static string Coins() => UnityEngine.Object.FindObjectOfType<TopBarPanel>().UIMoney.text;
 
         /// <summary>Spins with the symbols forced through the GM panel, as a tester types them.</summary>
-        static void GmSpin(Game game, string symbols)
+        internal static void GmSpin(Game game, string symbols)
         {
             game.Click(Bottom + "/UIGMButton");
             Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<GMPanel>() != null));
@@ -33,7 +35,7 @@ namespace Casino.Tests
             game.Click(Host.Program.Path(gm.transform.Find("BtnSpin").gameObject));
         }
 
-        static bool Idle() => !SlotController.Instance.IsSpinning && !SlotController.Instance.IsInFreeSpin;
+        internal static bool Idle() => !SlotController.Instance.IsSpinning && !SlotController.Instance.IsInFreeSpin;
 
         [Fact]
         public void ASpinWithALineWinPaysItAndTheCoinsChangeByWinLessBet()

@@ -1,0 +1,48 @@
+using System;
+using UnityEngine;
+using Xunit;
+using static Casino.Tests.SlotMachineTests;
+
+namespace Casino.Tests
+{
+    /// <summary>Machines 3 to 9: each entered from the lobby, its main feature reached by a GM board and played out, then left.</summary>
+    public class SlotMachines3To9Tests
+    {
+        const string List = "Canvas/SelectMachineContent/LobbySelectMachinePanel(Clone)/GameGroup/_itemContainer/";
+        const string Bottom = "Canvas/BottomUIContent/SlotBottomUI_Main_1(Clone)";
+
+        /// <summary>Runs Feature in a start of its own against a server stand-in; the coins the client shows must be the server's.</summary>
+        void Play(string button, string board)
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                Isolated.Run(GetType(), nameof(Feature), button, board, coins);
+            }
+        }
+
+        /// <summary>
+        /// Enters the machine, spins once (the server then knows the machine), spins the GM board, waits for the feature to
+        /// start and to end back in the main game with the server's coins, then leaves to the lobby.
+        /// </summary>
+        public static void Feature(string button, string board, Func<string, long> serverCoins)
+        {
+            var game = EnterMachine(List + button);
+            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+            game.Click(Bottom + "/UISpinButton");
+            game.AcceptMessagesUntil(Idle);
+            GmSpin(game, board);
+            Assert.True(game.RunUntil(() => SlotController.Instance.IsInFreeSpin, 30f));
+            game.AcceptMessagesUntil(() => !SlotController.Instance.IsInFreeSpin);
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0")));
+
+            var leave = UnityEngine.Object.FindObjectOfType<TopBarPanel>().HomeContent.transform.Find("BtnLeave").gameObject;
+            game.Click(Host.Program.Path(leave));
+            Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController));
+        }
+
+        [Fact]
+        public void Machine6ThreeScattersSpinTheGoddessWheelAndItsFreeGamePlaysOut() =>
+            Play("item [0]/SlotMachineHalf2/BtnInGame", "2,4,2,5,2");
+    }
+}
