@@ -24,6 +24,20 @@ namespace Host
         static readonly System.Collections.Generic.Dictionary<int, string[]> EffectParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
             [6] = new[] { "2/Roulette:Animator", "4/F" },
+            [11] = new[] { "2/Girl:Animator", "3/Girl:Animator", "5/Present:Animator", "4/Column_D", "4/Column_U" },
+        };
+
+        /// <summary>
+        /// Per machine, the parts its SourceMainSymbol holds beyond each symbol's effects "1" and "2":
+        /// "SymbolEffectN/path[:Component]" (e.g. machine 11's wilds, whose effect holds WildAnimation_11 over a body of 5 layers).
+        /// </summary>
+        static readonly System.Collections.Generic.Dictionary<int, string[]> SymbolParts = new System.Collections.Generic.Dictionary<int, string[]>
+        {
+            [11] = new[]
+            {
+                "SymbolEffect2/2/Body/0", "SymbolEffect2/2/Body/1", "SymbolEffect2/2/Body/2", "SymbolEffect2/2/Body/3", "SymbolEffect2/2/Body/4", "SymbolEffect2/2:WildAnimation_11",
+                "SymbolEffect14/2/Body/0", "SymbolEffect14/2/Body/1", "SymbolEffect14/2/Body/2", "SymbolEffect14/2/Body/3", "SymbolEffect14/2/Body/4", "SymbolEffect14/2:WildAnimation_11",
+            },
         };
 
         /// <summary>Hooks the Slot3D scene and the slot prefabs into the stand-in (after Scenes.Register).</summary>
@@ -54,7 +68,8 @@ namespace Host
         static void OnPrefab(string path, GameObject template)
         {
             string name = template.name;
-            if (path.StartsWith("Slot/UI/Main/SlotRoller_") || path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name));
+            if (path.StartsWith("Slot/UI/Main/SlotRoller_")) Roller(template, Id(name), "Roller_");
+            else if (path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name), "FreeSpinRoller_");
             else if (path.StartsWith("Slot/UI/Reel/McReelType_")) Fill<ReelBase>(template);
             else if (path.StartsWith("Slot/UI/Symbol/McSymbolType_")) Symbol(template);
             else if (path.StartsWith("prefabs/Slot/BundleSource/")) BundleSource(template, Id(name));
@@ -68,11 +83,11 @@ namespace Host
             else if (path.StartsWith("prefabs/UI/SlotBetSelect/BetType/BetType_")) BetType(template, Id(name));
         }
 
-        /// <summary>A machine's roller: Roller_N with its UI setting objects and the JP texts.</summary>
-        static void Roller(GameObject root, int id)
+        /// <summary>A machine's roller: Roller_N (the free spin one: FreeSpinRoller_N where the machine has one) with its UI setting objects and the JP texts.</summary>
+        static void Roller(GameObject root, int id, string kind)
         {
             Panel(root);
-            var type = Placeholder.FindBehaviourType("Roller_" + id);
+            var type = Placeholder.FindBehaviourType(kind + id) ?? Placeholder.FindBehaviourType("Roller_" + id);
             if (type == null) return;
             var roller = (BaseRoller)root.AddComponent(type);
             Placeholder.Fill(roller);
@@ -125,6 +140,9 @@ namespace Host
                 Child(effect, "2");
                 source.SymbolEffects[i] = effect;
             }
+
+            if (SymbolParts.TryGetValue(id, out var symbolParts))
+                foreach (var part in symbolParts) Part(symbols, part);
 
             var lines = Child(root, "SourceMainLine");
             for (int line = 1; line <= LineCount; line++) Child(lines, line.ToString()).SetActive(false);
@@ -260,7 +278,7 @@ namespace Host
             var obj = root;
             foreach (var name in split[0].Split('/'))
                 obj = obj.transform.Find(name) != null ? obj.transform.Find(name).gameObject : Child(obj, name);
-            if (split.Length > 1) obj.AddComponent(Placeholder.FindBehaviourType(split[1]) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + split[1]) ?? typeof(Image).Assembly.GetType("UnityEngine.UI." + split[1]));
+            if (split.Length > 1) Placeholder.Fill(obj.AddComponent(Placeholder.FindBehaviourType(split[1]) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + split[1]) ?? typeof(Image).Assembly.GetType("UnityEngine.UI." + split[1])));
             return obj;
         }
 

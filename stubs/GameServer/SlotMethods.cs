@@ -166,8 +166,10 @@ public static class SlotMethods
     /// <summary>A machine's tables: wheel strips, lines, pays, fixed values, bets.</summary>
     private class Machine
     {
-        public const int Rows = 3, Reels = 5;
+        public const int Reels = 5;
         public readonly int Id;
+        /// <summary>Rows of the board: #slot_NNN#fixed 9001 (3 when missing); line shapes come from #line#line{Rows}x5.</summary>
+        public readonly int Rows;
         public readonly int Wild, Scatter, JackPot;
         private readonly string _prefix;
 
@@ -175,13 +177,17 @@ public static class SlotMethods
         {
             Id = id;
             _prefix = "#slot_" + id.ToString("D3") + "#";
+            // the symbol's name: its str_name column (4th when the table names none)
+            int at = Tables.Column(_prefix + "symbol", "str_name");
+            if (at < 0) at = 3;
             foreach (var row in Tables.Rows(_prefix + "symbol"))
             {
-                string name = row.Count > 3 ? (string)row[3] : null;
+                string name = row.Count > at ? (string)row[at] : null;
                 if (name == "Wild") Wild = (int)Tables.Long(row, 0);
                 else if (name == "Scatter") Scatter = (int)Tables.Long(row, 0);
                 else if (name == "JackPot") JackPot = (int)Tables.Long(row, 0);
             }
+            Rows = Fixed(9001) > 0 ? Fixed(9001) : 3;
         }
 
         /// <summary>#slot_NNN#fixed b_value of a row (0 when missing).</summary>
@@ -227,7 +233,7 @@ public static class SlotMethods
             foreach (var lineRow in lineIds)
             {
                 int lineId = (int)Tables.Long(lineRow, 1);
-                var shape = Find("#line#line3x5", lineId)?[1] as JsonArray;
+                var shape = Find("#line#line" + Rows + "x5", lineId)?[1] as JsonArray;
                 if (shape == null) continue;
                 var cells = new int[Reels];
                 for (int reel = 0; reel < Reels; reel++) cells[reel] = (int)shape[reel] * Reels + reel;

@@ -24,6 +24,11 @@ public static class Tables
         return rows;
     }
 
+    /// <summary>The place of a column of a table by its name ("str_name"), or -1 when the table names no such column.</summary>
+    public static int Column(string name, string column) =>
+        All().TryGetValue(name, out var table) && table is JsonObject o && o["columns"] is JsonArray columns
+            ? columns.Select(c => (string)c).ToList().IndexOf(column) : -1;
+
     /// <summary>A row's cell as a number (missing or non-number: 0), bool (true/1) or string.</summary>
     public static long Long(JsonArray row, int i) =>
         i < row.Count && row[i] is JsonValue v ? (v.TryGetValue(out long l) ? l : v.TryGetValue(out double d) ? (long)d : v.TryGetValue(out bool b) && b ? 1 : 0) : 0;

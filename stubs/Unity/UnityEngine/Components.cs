@@ -20,7 +20,10 @@ namespace UnityEngine
         public bool IsTag(string tag) => false;
     }
 
-    /// <summary>No animation runs: Play records the state, and the current state always reads as finished (normalizedTime 1).</summary>
+    /// <summary>
+    /// No animation runs: Play records the state, and the current state always reads as finished (normalizedTime 1 when
+    /// played, growing past 1 with game time as a finished non-looping state's does).
+    /// </summary>
     public class Animator : Behaviour
     {
         RuntimeAnimatorController m_Controller;
@@ -38,6 +41,7 @@ namespace UnityEngine
         /// <summary>Headless: name (or hash as text) of the last state played.</summary>
         public string CurrentStateName { get; private set; } = "";
         int m_StateHash;
+        [NonSerialized] float m_PlayedAt;
 
         public static int StringToHash(string name)
         {
@@ -45,14 +49,14 @@ namespace UnityEngine
         }
         public void Play(string stateName) => Play(stateName, -1, float.NegativeInfinity);
         public void Play(string stateName, int layer) => Play(stateName, layer, float.NegativeInfinity);
-        public void Play(string stateName, int layer, float normalizedTime) { CurrentStateName = stateName ?? ""; m_StateHash = StringToHash(stateName); }
+        public void Play(string stateName, int layer, float normalizedTime) { CurrentStateName = stateName ?? ""; m_StateHash = StringToHash(stateName); m_PlayedAt = Time.time; }
         public void Play(int stateNameHash) => Play(stateNameHash, -1, float.NegativeInfinity);
         public void Play(int stateNameHash, int layer) => Play(stateNameHash, layer, float.NegativeInfinity);
-        public void Play(int stateNameHash, int layer, float normalizedTime) { CurrentStateName = stateNameHash.ToString(); m_StateHash = stateNameHash; }
+        public void Play(int stateNameHash, int layer, float normalizedTime) { CurrentStateName = stateNameHash.ToString(); m_StateHash = stateNameHash; m_PlayedAt = Time.time; }
         public void CrossFade(string stateName, float transitionDuration) => Play(stateName);
         public void CrossFade(string stateName, float transitionDuration, int layer) => Play(stateName);
         public void CrossFade(int stateHashName, float transitionDuration) => Play(stateHashName);
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { m_Hash = m_StateHash, m_Length = 1f, m_NormalizedTime = 1f };
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { m_Hash = m_StateHash, m_Length = 1f, m_NormalizedTime = 1f + Math.Max(0f, Time.time - m_PlayedAt) };
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default;
         public bool IsInTransition(int layerIndex) => false;
         public bool HasState(int layerIndex, int stateID) => false;
