@@ -46,7 +46,7 @@ public class FreeSpinState_5 : BaseFreeSpinState
 
         for (var i = 1; i <= _rollerType1.RollerColumnNum; i++)
         {
-            var wheelData = Common.Settings.CSSettingsV3.Slot005.WheelClient[1000 + i]["symbol_list"];
+            var wheelData = (Json)Common.Settings.CSSettingsV3.Slot005.WheelClient[1000 + i]["symbol_list"];
             GameInData["reel"].AddItem(wheelData);
             GameInData["slot"].AddItem(RandomEx.GetInt(0, wheelData.Count - 1));
         }

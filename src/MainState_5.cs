@@ -61,7 +61,7 @@ public class MainState_5 : BaseMainState
 
         for (var i = 1; i <= _rollerType1.RollerColumnNum; i++)
         {
-            var wheelData = Common.Settings.CSSettingsV3.Slot005.WheelClient[i]["symbol_list"];
+            var wheelData = (Json)Common.Settings.CSSettingsV3.Slot005.WheelClient[i]["symbol_list"];
             GameInData["reel"].AddItem(wheelData);
             GameInData["slot"].AddItem(RandomEx.GetInt(0, wheelData.Count - 1));
         }

@@ -205,7 +205,7 @@ public static class SlotMethods
             var grid = new int[Rows * Reels];
             for (int reel = 0; reel < Reels; reel++)
             {
-                var strip = Find(_prefix + "wheel", offset + reel + 1)?[1] as JsonArray ?? throw new RpcError(RpcServer.StatusServerError, "machine " + Id + " has no wheel " + (offset + reel + 1));
+                var strip = (Find(_prefix + "wheel", offset + reel + 1) ?? Find(_prefix + "wheel_client", offset + reel + 1))?[1] as JsonArray ?? throw new RpcError(RpcServer.StatusServerError, "machine " + Id + " has no wheel " + (offset + reel + 1));
                 int stop;
                 lock (Random) stop = Random.Next(strip.Count);
                 for (int row = 0; row < Rows; row++) grid[row * Reels + reel] = (int)strip[(stop + row) % strip.Count];

@@ -10,14 +10,14 @@ namespace Casino.Tests
         const string Machine1 = "Canvas/SelectMachineContent/LobbySelectMachinePanel(Clone)/GameGroup/_itemContainer/item [0]/SlotMachineHalf1/BtnInGame";
         const string Bottom = "Canvas/BottomUIContent/SlotBottomUI_Main_1(Clone)";
 
-        static Game EnterMachine1() => EnterMachine(Machine1);
+        static Game EnterMachine1() => EnterMachine(() => Machine1);
 
-        /// <summary>Guest login, the machine at the lobby list's button, the first bet; the top bar's coins once settled.</summary>
-        internal static Game EnterMachine(string button)
+        /// <summary>Guest login, the machine at the lobby list's button (found once in the lobby), the first bet.</summary>
+        internal static Game EnterMachine(Func<string> button)
         {
             var game = new Game();
             game.LoginAsGuest();
-            game.Click(button);
+            game.Click(button());
             game.Click("Canvas/SlotBetSelectPanel(Clone)/BetObj/BetType_1(Clone)/BtnBet1");
             Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is SlotController && game.Find(Bottom + "/UISpinButton") != null));
             return game;

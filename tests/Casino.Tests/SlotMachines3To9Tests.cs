@@ -12,22 +12,34 @@ namespace Casino.Tests
         const string Bottom = "Canvas/BottomUIContent/SlotBottomUI_Main_1(Clone)";
 
         /// <summary>Runs Feature in a start of its own against a server stand-in; the coins the client shows must be the server's.</summary>
-        void Play(string button, string board)
+        void Play(int machine, string board)
         {
             using (var server = new Server())
             {
                 Func<string, long> coins = name => server.Accounts.Find(name).Coins;
-                Isolated.Run(GetType(), nameof(Feature), button, board, coins);
+                Isolated.Run(GetType(), nameof(Feature), machine, board, coins);
             }
+        }
+
+        /// <summary>The machine's button in the lobby's list: two machines an item, in the order of #slotset.</summary>
+        static string Button(int machine)
+        {
+            int k = 0;
+            foreach (var row in Common.Settings.CSSettingsV3.Slotset.Rows)
+            {
+                if (row.Id == machine) break;
+                k++;
+            }
+            return List + "item [" + k / 2 + "]/SlotMachineHalf" + (k % 2 + 1) + "/BtnInGame";
         }
 
         /// <summary>
         /// Enters the machine, spins once (the server then knows the machine), spins the GM board, waits for the feature to
         /// start and to end back in the main game with the server's coins, then leaves to the lobby.
         /// </summary>
-        public static void Feature(string button, string board, Func<string, long> serverCoins)
+        public static void Feature(int machine, string board, Func<string, long> serverCoins)
         {
-            var game = EnterMachine(List + button);
+            var game = EnterMachine(() => Button(machine));
             string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
             game.Click(Bottom + "/UISpinButton");
             game.AcceptMessagesUntil(Idle);
@@ -43,6 +55,10 @@ namespace Casino.Tests
 
         [Fact]
         public void Machine6ThreeScattersSpinTheGoddessWheelAndItsFreeGamePlaysOut() =>
-            Play("item [0]/SlotMachineHalf2/BtnInGame", "2,4,2,5,2");
+            Play(6, "2,4,2,5,2");
+
+        [Fact]
+        public void Machine5ThreeScattersGiveFreeSpinsThatPlayOut() =>
+            Play(5, "5,2,2,2,6");
     }
 }
