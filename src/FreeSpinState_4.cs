@@ -1,14 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Common;
 using Common.Net;
 using Common.Net.Internal;
-using EngineU5;
-using EngineU5.Network;
 using EngineU5.NetManagerV2;
-using EngineU5.UI;
-using UnityEngine;
 
 public class FreeSpinState_4 : BaseFreeSpinState
 {

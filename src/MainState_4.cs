@@ -1,14 +1,10 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Common;
 using Common.Net;
 using Common.Net.Internal;
-using Common.Settings;
-using EngineU5;
-using EngineU5.Network;
 using EngineU5.NetManagerV2;
-using UnityEngine;
+using Common.Settings;
 
 public class MainState_4 : BaseMainState
 {

@@ -1,14 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
-using EngineU5.Coroutines;
-using EngineU5.UI;
-using HeavyDutyInspector;
 using UnityEngine;
 using UnityEngine.UI;
-using static EngineU5.Network.WebSockets.SimulateEngine;
 using static EngineU5.UI.ImageExtension;
 using static EngineU5.UI.GameObjectExtension;
-using static EngineU5.Network.WebSockets.SimulateEngine.Action_BlockingNetReceive.Scope;
 
 public class Roller_4 : RollerType1
 {

@@ -166,8 +166,8 @@ public static class SlotMethods
     /// <summary>A machine's tables: wheel strips, lines, pays, fixed values, bets.</summary>
     private class Machine
     {
-        public const int Rows = 3, Reels = 5;
-        public readonly int Id;
+        public const int Reels = 5;
+        public readonly int Id, Rows;
         public readonly int Wild, Scatter, JackPot;
         private readonly string _prefix;
 
@@ -175,6 +175,8 @@ public static class SlotMethods
         {
             Id = id;
             _prefix = "#slot_" + id.ToString("D3") + "#";
+            // rows of the board: fixed 9001 (3 when missing)
+            Rows = Fixed(9001) > 0 ? Fixed(9001) : 3;
             foreach (var row in Tables.Rows(_prefix + "symbol"))
             {
                 string name = row.Count > 3 ? (string)row[3] : null;
@@ -227,7 +229,7 @@ public static class SlotMethods
             foreach (var lineRow in lineIds)
             {
                 int lineId = (int)Tables.Long(lineRow, 1);
-                var shape = Find("#line#line3x5", lineId)?[1] as JsonArray;
+                var shape = Find("#line#line" + Rows + "x5", lineId)?[1] as JsonArray;
                 if (shape == null) continue;
                 var cells = new int[Reels];
                 for (int reel = 0; reel < Reels; reel++) cells[reel] = (int)shape[reel] * Reels + reel;
@@ -243,6 +245,7 @@ public static class SlotMethods
 
             var answer = new JsonObject { ["slot"] = new JsonArray(grid.Select(x => (JsonNode)x).ToArray()) };
             if (lines.Count > 0) answer["line"] = lines;
+            if (lineIds.Count == 0) total += Ways(grid, bet, pays, answer);
 
             int scatters = grid.Count(x => x == Scatter);
             double scatterWin = Math.Round(bet * Pay(pays, Scatter, scatters));
@@ -254,6 +257,41 @@ public static class SlotMethods
             answer["get"] = total > 0 ? new JsonArray(new JsonArray(Money, 0, (long)total)) : new JsonArray();
             answer["_scatters"] = scatters;
             return answer;
+        }
+
+        /// <summary>
+        /// A machine without a line table pays ways: each symbol on 3 or more reels in a row from the left (wilds stand in)
+        /// pays x(reels) × the ways it makes × bet / fixed 1; "way": [[[positions], win] ...].
+        /// </summary>
+        private double Ways(int[] grid, long bet, List<JsonArray> pays, JsonObject answer)
+        {
+            var ways = new JsonArray();
+            double total = 0;
+            foreach (var symbol in grid.Distinct().Where(x => x != Wild && x != Scatter && x != JackPot).OrderBy(x => x))
+            {
+                var at = new JsonArray();
+                long count = 1;
+                int reels = 0;
+                for (; reels < Reels; reels++)
+                {
+                    int here = 0;
+                    for (int row = 0; row < Rows; row++)
+                    {
+                        int cell = row * Reels + reels;
+                        if (grid[cell] != symbol && grid[cell] != Wild) continue;
+                        here++;
+                        at.Add(cell);
+                    }
+                    if (here == 0) break;
+                    count *= here;
+                }
+                double win = Math.Round(Pay(pays, symbol, reels) * count * bet / Math.Max(1, Fixed(1)));
+                if (win <= 0) continue;
+                ways.Add(new JsonArray(at, win));
+                total += win;
+            }
+            if (ways.Count > 0) answer["way"] = ways;
+            return total;
         }
 
         /// <summary>From the leftmost reel: the symbol and how many reels in a row show it (wilds stand in), or the wilds alone when they pay more.</summary>

@@ -58,6 +58,10 @@ namespace Casino.Tests
             Play(6, "2,4,2,5,2");
 
         [Fact]
+        public void Machine4ThreeBonusSymbolsGiveFreeSpinsThatPlayOut() =>
+            Play(4, "2,3,2,4,2");
+
+        [Fact]
         public void Machine5ThreeScattersGiveFreeSpinsThatPlayOut() =>
             Play(5, "5,2,2,2,6");
     }
