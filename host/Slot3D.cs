@@ -27,6 +27,11 @@ namespace Host
             [6] = new[] { "2/Roulette:Animator", "4/F" },
         };
 
+        /// <summary>Per machine, the parts its rollers' fields hold that its code looks into: "field/path[:Component]".</summary>
+        static readonly System.Collections.Generic.Dictionary<int, string[]> RollerParts = new System.Collections.Generic.Dictionary<int, string[]>
+        {
+        };
+
         /// <summary>Hooks the Slot3D scene and the slot prefabs into the stand-in (after Scenes.Register).</summary>
         public static void Register()
         {
@@ -55,7 +60,8 @@ namespace Host
         static void OnPrefab(string path, GameObject template)
         {
             string name = template.name;
-            if (path.StartsWith("Slot/UI/Main/SlotRoller_") || path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name));
+            if (path.StartsWith("Slot/UI/Main/SlotRoller_")) Roller(template, Id(name), "Roller_");
+            else if (path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name), "FreeSpinRoller_");
             else if (path.StartsWith("Slot/UI/Reel/McReelType_")) Fill<ReelBase>(template);
             else if (path.StartsWith("Slot/UI/Symbol/McSymbolType_")) Symbol(template);
             else if (path.StartsWith("prefabs/Slot/BundleSource/")) BundleSource(template, Id(name));
@@ -69,14 +75,16 @@ namespace Host
             else if (path.StartsWith("prefabs/UI/SlotBetSelect/BetType/BetType_")) BetType(template, Id(name));
         }
 
-        /// <summary>A machine's roller: Roller_N with its UI setting objects and the JP texts.</summary>
-        static void Roller(GameObject root, int id)
+        /// <summary>A machine's roller: Roller_N (FreeSpinRoller_N for free spins when the machine has one) with its UI setting
+        /// objects, the JP texts and the parts of its RollerParts row.</summary>
+        static void Roller(GameObject root, int id, string kind)
         {
             Panel(root);
-            var type = Placeholder.FindBehaviourType("Roller_" + id);
+            var type = Placeholder.FindBehaviourType(kind + id) ?? Placeholder.FindBehaviourType("Roller_" + id);
             if (type == null) return;
             var roller = (BaseRoller)root.AddComponent(type);
             Placeholder.Fill(roller);
+            if (RollerParts.TryGetValue(id, out var parts)) foreach (var part in parts) Part(root, part);
             roller.UISettingParam.LineMoneyObj.SetActive(false);
             roller.UISettingParam.RollerMask.SetActive(false);
             for (int i = 1; i <= 5; i++) Child(roller.AllJPText, "Jp" + i).AddComponent<Text>();
