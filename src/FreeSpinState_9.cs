@@ -40,7 +40,7 @@ public class FreeSpinState_9 : BaseFreeSpinState
         GameInData["slot"] = Json.Parse("[]");
         for (int reelIndex = 1; reelIndex <= _rollerType1.RollerColumnNum; ++reelIndex)
         {
-            Json symbols = CSSettingsV3.Slot009.WheelClient[1000+reelIndex]["symbol_list"];
+            Json symbols = (Json)CSSettingsV3.Slot009.WheelClient[1000+reelIndex]["symbol_list"];
             GameInData["reel"].AddItem(symbols);
             GameInData["slot"].AddItem(RandomEx.GetInt(0, symbols.Count - 1));
         }

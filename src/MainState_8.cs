@@ -59,7 +59,7 @@ public class MainState_8 : BaseMainState
         //產生進場表演資料
         for (int reelIndex = 1; reelIndex <= _rollerType1.RollerColumnNum; ++reelIndex)
         {
-            Json symbols = CSSettingsV3.Slot008.WheelClient[reelIndex]["symbol_list"];
+            Json symbols = (Json)CSSettingsV3.Slot008.WheelClient[reelIndex]["symbol_list"];
             GameInData["reel"].AddItem(symbols);
             GameInData["slot"].AddItem(RandomEx.GetInt(0, symbols.Count - 1));
         }
