@@ -23,6 +23,7 @@ namespace Host
         /// </summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> EffectParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
+            [4] = new[] { "11/0/Image:RawImage", "12/0" },
             [6] = new[] { "2/Roulette:Animator", "4/F" },
             [11] = new[] { "2/Girl:Animator", "3/Girl:Animator", "5/Present:Animator", "4/Column_D", "4/Column_U" },
         };
@@ -38,6 +39,12 @@ namespace Host
                 "SymbolEffect2/2/Body/0", "SymbolEffect2/2/Body/1", "SymbolEffect2/2/Body/2", "SymbolEffect2/2/Body/3", "SymbolEffect2/2/Body/4", "SymbolEffect2/2:WildAnimation_11",
                 "SymbolEffect14/2/Body/0", "SymbolEffect14/2/Body/1", "SymbolEffect14/2/Body/2", "SymbolEffect14/2/Body/3", "SymbolEffect14/2/Body/4", "SymbolEffect14/2:WildAnimation_11",
             },
+        };
+
+        /// <summary>Per machine, the parts its rollers' fields hold that its code looks into: "field/path[:Component]".</summary>
+        static readonly System.Collections.Generic.Dictionary<int, string[]> RollerParts = new System.Collections.Generic.Dictionary<int, string[]>
+        {
+            [9] = new[] { "FadeIn/Bg1/Image:RawImage", "FadeIn/Bg2/Image:RawImage", "FadeIn/Effect:Animator", "FadeOut/Bg2/Image:RawImage" },
         };
 
         /// <summary>Hooks the Slot3D scene and the slot prefabs into the stand-in (after Scenes.Register).</summary>
@@ -83,7 +90,8 @@ namespace Host
             else if (path.StartsWith("prefabs/UI/SlotBetSelect/BetType/BetType_")) BetType(template, Id(name));
         }
 
-        /// <summary>A machine's roller: Roller_N (the free spin one: FreeSpinRoller_N where the machine has one) with its UI setting objects and the JP texts.</summary>
+        /// <summary>A machine's roller: Roller_N (FreeSpinRoller_N for free spins when the machine has one) with its UI setting
+        /// objects, the JP texts and the parts of its RollerParts row.</summary>
         static void Roller(GameObject root, int id, string kind)
         {
             Panel(root);
@@ -91,6 +99,7 @@ namespace Host
             if (type == null) return;
             var roller = (BaseRoller)root.AddComponent(type);
             Placeholder.Fill(roller);
+            if (RollerParts.TryGetValue(id, out var parts)) foreach (var part in parts) Part(root, part);
             roller.UISettingParam.LineMoneyObj.SetActive(false);
             roller.UISettingParam.RollerMask.SetActive(false);
             for (int i = 1; i <= 5; i++) Child(roller.AllJPText, "Jp" + i).AddComponent<Text>();

@@ -167,9 +167,7 @@ public static class SlotMethods
     private class Machine
     {
         public const int Reels = 5;
-        public readonly int Id;
-        /// <summary>Rows of the board: #slot_NNN#fixed 9001 (3 when missing); line shapes come from #line#line{Rows}x5.</summary>
-        public readonly int Rows;
+        public readonly int Id, Rows;
         public readonly int Wild, Scatter, JackPot;
         private readonly string _prefix;
 
@@ -177,6 +175,8 @@ public static class SlotMethods
         {
             Id = id;
             _prefix = "#slot_" + id.ToString("D3") + "#";
+            // rows of the board: fixed 9001 (3 when missing)
+            Rows = Fixed(9001) > 0 ? Fixed(9001) : 3;
             // the symbol's name: its str_name column (4th when the table names none)
             int at = Tables.Column(_prefix + "symbol", "str_name");
             if (at < 0) at = 3;
@@ -187,7 +187,6 @@ public static class SlotMethods
                 else if (name == "Scatter") Scatter = (int)Tables.Long(row, 0);
                 else if (name == "JackPot") JackPot = (int)Tables.Long(row, 0);
             }
-            Rows = Fixed(9001) > 0 ? Fixed(9001) : 3;
         }
 
         /// <summary>#slot_NNN#fixed b_value of a row (0 when missing).</summary>
@@ -211,7 +210,7 @@ public static class SlotMethods
             var grid = new int[Rows * Reels];
             for (int reel = 0; reel < Reels; reel++)
             {
-                var strip = Find(_prefix + "wheel", offset + reel + 1)?[1] as JsonArray ?? throw new RpcError(RpcServer.StatusServerError, "machine " + Id + " has no wheel " + (offset + reel + 1));
+                var strip = (Find(_prefix + "wheel", offset + reel + 1) ?? Find(_prefix + "wheel_client", offset + reel + 1))?[1] as JsonArray ?? throw new RpcError(RpcServer.StatusServerError, "machine " + Id + " has no wheel " + (offset + reel + 1));
                 int stop;
                 lock (Random) stop = Random.Next(strip.Count);
                 for (int row = 0; row < Rows; row++) grid[row * Reels + reel] = (int)strip[(stop + row) % strip.Count];
@@ -249,6 +248,7 @@ public static class SlotMethods
 
             var answer = new JsonObject { ["slot"] = new JsonArray(grid.Select(x => (JsonNode)x).ToArray()) };
             if (lines.Count > 0) answer["line"] = lines;
+            if (lineIds.Count == 0) total += Ways(grid, bet, pays, answer);
 
             int scatters = grid.Count(x => x == Scatter);
             double scatterWin = Math.Round(bet * Pay(pays, Scatter, scatters));
@@ -260,6 +260,41 @@ public static class SlotMethods
             answer["get"] = total > 0 ? new JsonArray(new JsonArray(Money, 0, (long)total)) : new JsonArray();
             answer["_scatters"] = scatters;
             return answer;
+        }
+
+        /// <summary>
+        /// A machine without a line table pays ways: each symbol on 3 or more reels in a row from the left (wilds stand in)
+        /// pays x(reels) × the ways it makes × bet / fixed 1; "way": [[[positions], win] ...].
+        /// </summary>
+        private double Ways(int[] grid, long bet, List<JsonArray> pays, JsonObject answer)
+        {
+            var ways = new JsonArray();
+            double total = 0;
+            foreach (var symbol in grid.Distinct().Where(x => x != Wild && x != Scatter && x != JackPot).OrderBy(x => x))
+            {
+                var at = new JsonArray();
+                long count = 1;
+                int reels = 0;
+                for (; reels < Reels; reels++)
+                {
+                    int here = 0;
+                    for (int row = 0; row < Rows; row++)
+                    {
+                        int cell = row * Reels + reels;
+                        if (grid[cell] != symbol && grid[cell] != Wild) continue;
+                        here++;
+                        at.Add(cell);
+                    }
+                    if (here == 0) break;
+                    count *= here;
+                }
+                double win = Math.Round(Pay(pays, symbol, reels) * count * bet / Math.Max(1, Fixed(1)));
+                if (win <= 0) continue;
+                ways.Add(new JsonArray(at, win));
+                total += win;
+            }
+            if (ways.Count > 0) answer["way"] = ways;
+            return total;
         }
 
         /// <summary>From the leftmost reel: the symbol and how many reels in a row show it (wilds stand in), or the wilds alone when they pay more.</summary>
