@@ -26,6 +26,7 @@ namespace Host
             [4] = new[] { "11/0/Image:RawImage", "12/0" },
             [6] = new[] { "2/Roulette:Animator", "4/F" },
             [11] = new[] { "2/Girl:Animator", "3/Girl:Animator", "5/Present:Animator", "4/Column_D", "4/Column_U" },
+            [14] = new[] { "3/Knight:Animator", "6/1/0", "6/2/0", "6/3/0", "6/4/0", "6/5/0", "6/6/0", "6/7/0", "6/8/0", "6/9/0", "6/10/0", "6/11/0" },
         };
 
         /// <summary>
@@ -45,6 +46,19 @@ namespace Host
         static readonly System.Collections.Generic.Dictionary<int, string[]> RollerParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
             [9] = new[] { "FadeIn/Bg1/Image:RawImage", "FadeIn/Bg2/Image:RawImage", "FadeIn/Effect:Animator", "FadeOut/Bg2/Image:RawImage" },
+        };
+
+        /// <summary>
+        /// Per machine, the parts of its bonus game panel (SlotBonusGamePanel_N carrying SlotBonusGame_N): "path[:Component][>field]",
+        /// "{1-11}" in a path making one part each, ">field" adding the component to the panel's list field of that name.
+        /// </summary>
+        static readonly System.Collections.Generic.Dictionary<int, string[]> BonusParts = new System.Collections.Generic.Dictionary<int, string[]>
+        {
+            [14] = new[]
+            {
+                ":Animator", "BtnSpin/Text:Text", "Symbols/S{1-11}/Img:Image", "Symbols/S{1-11}/Light", "Symbols/S{1-11}/Upgrade1", "Symbols/S{1-11}/Upgrade2",
+                "Symbols/S{1-11}/Zone", "Symbols/S{1-11}/Effect", "Symbols/S{1-11}/levellight", "Symbols/S{1-11}:Animator", "Symbols/S{1-11}:BonusSymbol_14>_symbolList",
+            },
         };
 
         /// <summary>Hooks the Slot3D scene and the slot prefabs into the stand-in (after Scenes.Register).</summary>
@@ -77,6 +91,7 @@ namespace Host
             string name = template.name;
             if (path.StartsWith("Slot/UI/Main/SlotRoller_")) Roller(template, Id(name), "Roller_");
             else if (path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name), "FreeSpinRoller_");
+            else if (path.StartsWith("Slot/UI/BonusGame/")) BonusGame(template, Id(name));
             else if (path.StartsWith("Slot/UI/Reel/McReelType_")) Fill<ReelBase>(template);
             else if (path.StartsWith("Slot/UI/Symbol/McSymbolType_")) Symbol(template);
             else if (path.StartsWith("prefabs/Slot/BundleSource/")) BundleSource(template, Id(name));
@@ -103,6 +118,31 @@ namespace Host
             roller.UISettingParam.LineMoneyObj.SetActive(false);
             roller.UISettingParam.RollerMask.SetActive(false);
             for (int i = 1; i <= 5; i++) Child(roller.AllJPText, "Jp" + i).AddComponent<Text>();
+        }
+
+        /// <summary>SlotBonusGamePanel_N: SlotBonusGame_N with the parts of its BonusParts row.</summary>
+        static void BonusGame(GameObject root, int id)
+        {
+            var type = Placeholder.FindBehaviourType("SlotBonusGame_" + id);
+            if (type == null) return;
+            Panel(root);
+            var game = root.AddComponent(type);
+            Placeholder.Fill(game);
+            if (!BonusParts.TryGetValue(id, out var parts)) return;
+            foreach (var row in parts)
+            {
+                var range = System.Text.RegularExpressions.Regex.Match(row, @"\{(\d+)-(\d+)\}");
+                int from = range.Success ? int.Parse(range.Groups[1].Value) : 0, to = range.Success ? int.Parse(range.Groups[2].Value) : 0;
+                for (int i = from; i <= to; i++)
+                {
+                    var split = (range.Success ? row.Replace(range.Value, i.ToString()) : row).Split('>');
+                    var obj = Part(root, split[0]);
+                    if (split.Length < 2) continue;
+                    var field = type.GetField(split[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    var list = (System.Collections.IList)field.GetValue(game);
+                    list.Add(obj.GetComponent(field.FieldType.GetGenericArguments()[0]));
+                }
+            }
         }
 
         /// <summary>McSymbolType_N: SymbolType1 with its layers; the middle layer shows the symbol's sprite.</summary>
@@ -285,7 +325,7 @@ namespace Host
         {
             var split = part.Split(':');
             var obj = root;
-            foreach (var name in split[0].Split('/'))
+            foreach (var name in split[0].Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
                 obj = obj.transform.Find(name) != null ? obj.transform.Find(name).gameObject : Child(obj, name);
             if (split.Length > 1) Placeholder.Fill(obj.AddComponent(Placeholder.FindBehaviourType(split[1]) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + split[1]) ?? typeof(Image).Assembly.GetType("UnityEngine.UI." + split[1])));
             return obj;

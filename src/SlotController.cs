@@ -688,12 +688,14 @@ public class SlotController : BaseStage
             _bottomMain.SetWin(0);
         }
 
-        CommonData.setGameRunData(state.TypeGame, null);
+        // 滾輪開始轉時還沒有這一轉的結果 (空的結果), 轉起來後等伺服器的結果
+        CommonData.setGameRunData(state.TypeGame, new Json());
         state.OneSpinWinMoney = 0;
 
         yield return CoroutineV2.Single(roller.InitialUI()).Start(this);
         SlotSoundPool.Play(SlotCommonData.GetSoundStartId(SlotId, SlotDefaultSound.EventClick));
         yield return CoroutineV2.Single(roller.Spin()).Start(this);
+        CommonData.setGameRunData(state.TypeGame, null);
         CoroutineV2.Single(RecoverStopButtonLater(roller.CanClickStop)).Start(this);
 
         if (string.IsNullOrEmpty(gmSymbols))
@@ -1143,10 +1145,57 @@ public class SlotController : BaseStage
 
     #region 機台1沒有的玩法
 
-    public IEnumerator OnBonusGame(object[] bonusData, SlotDefaultSound bgSound, object info)
+    /// <summary>
+    /// 進入 Bonus 遊戲: 開機台的 Bonus 介面 (BonusGameState_N 的 SlotBonusGamePanel_N), 給它 bonusData, 等它玩完自己關閉後回主遊戲
+    /// </summary>
+    /// <param name="info">(未使用)</param>
+    public IEnumerator OnBonusGame(object[] bonusData, SlotDefaultSound bgSound, object info = null)
     {
-        DebugEx.LogWarning("機台沒有 Bonus 遊戲: ", SlotId);
-        yield break;
+        var mainState = MainState;
+        var bonusState = (BaseBonusState)CreateState("BonusGameState_");
+        _states[GameType.BONUS] = bonusState;
+
+        BaseGameUI bonusGame = null;
+        yield return CoroutineV2.Single(BaseGameUI.Create(SlotBonusGameContent, _setting.BonusGamePath, this, bonusState, _setting, (x) =>
+        {
+            bonusGame = (BaseGameUI)x;
+        })).Start(this);
+        _gameUIs[GameType.BONUS] = bonusGame;
+        bonusState.SetData(this, _setting, bonusGame);
+
+        SlotSoundPool.Stop(SlotCommonData.GetSoundStartId(SlotId, SlotDefaultSound.Bg));
+        SlotSoundPool.Play(SlotCommonData.GetSoundStartId(SlotId, bgSound));
+        yield return CoroutineV2.Single(UIManager.Instance.Show(bonusGame, bonusData)).Start(this);
+
+        // Bonus 介面玩完後自己 Close
+        while (bonusGame != null && bonusGame.gameObject.activeSelf)
+        {
+            yield return null;
+        }
+        _gameUIs.Remove(GameType.BONUS);
+        _states.Remove(GameType.BONUS);
+
+        SlotSoundPool.Stop(SlotCommonData.GetSoundStartId(SlotId, bgSound));
+        SlotSoundPool.Play(SlotCommonData.GetSoundStartId(SlotId, SlotDefaultSound.Bg));
+        mainState.JoinWinMoney(bonusState.BonusGameTotalWin);
+    }
+
+    /// <summary>
+    /// 得到 Bonus 遊戲的提示 (次數)
+    /// </summary>
+    public IEnumerator ShowGetUI(int count)
+    {
+        DebugEx.Log("得到 Bonus 遊戲: ", count);
+        yield return CoroutineV2.WaitTime(1f).Start(this);
+    }
+
+    /// <summary>
+    /// 遊戲結束的總獎金提示
+    /// </summary>
+    public IEnumerator ShowEndUI(double winMoney)
+    {
+        DebugEx.Log("遊戲結束, 共贏得: ", winMoney);
+        yield return CoroutineV2.WaitTime(1f).Start(this);
     }
 
     public IEnumerator OnRespin(BaseState state, int reSpinTimes, bool isRetrigger)

@@ -9,7 +9,7 @@ using System.Text.Json.Nodes;
 
 namespace GameServer;
 
-public static class SlotMethods
+public static partial class SlotMethods
 {
     public const int StatusNotEnoughCoins = 30;
     public const int StatusBadBet = 31;
@@ -164,11 +164,11 @@ public static class SlotMethods
     }
 
     /// <summary>A machine's tables: wheel strips, lines, pays, fixed values, bets.</summary>
-    private class Machine
+    private partial class Machine
     {
         public const int Reels = 5;
         public readonly int Id, Rows;
-        public readonly int Wild, Scatter, JackPot;
+        public readonly int Wild, Scatter, JackPot, Bonus;
         private readonly string _prefix;
 
         public Machine(int id)
@@ -186,6 +186,7 @@ public static class SlotMethods
                 if (name == "Wild") Wild = (int)Tables.Long(row, 0);
                 else if (name == "Scatter") Scatter = (int)Tables.Long(row, 0);
                 else if (name == "JackPot") JackPot = (int)Tables.Long(row, 0);
+                else if (name == "Bonus") Bonus = (int)Tables.Long(row, 0);
             }
         }
 
@@ -249,6 +250,7 @@ public static class SlotMethods
             var answer = new JsonObject { ["slot"] = new JsonArray(grid.Select(x => (JsonNode)x).ToArray()) };
             if (lines.Count > 0) answer["line"] = lines;
             if (lineIds.Count == 0) total += Ways(grid, bet, pays, answer);
+            if (!free) total += BonusGame(grid, bet, answer);
 
             int scatters = grid.Count(x => x == Scatter);
             double scatterWin = Math.Round(bet * Pay(pays, Scatter, scatters));

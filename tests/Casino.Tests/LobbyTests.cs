@@ -29,8 +29,11 @@ namespace Casino.Tests
             TopBarPanel topBar = null;
             Assert.True(game.RunUntil(() => (topBar = Object.FindObjectOfType<TopBarPanel>()) != null && topBar.UIMoney.text != ""
                 && Object.FindObjectsOfType<LobbySlotMachine>().Length > 0));
+            // the machines of the list's items (the list shows only the items in view)
+            var items = (System.Collections.IList)typeof(LobbySelectMachinePanel).GetField("_slotScollerData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .GetValue(Object.FindObjectOfType<LobbySelectMachinePanel>());
             return new[] { PlayerPrefs.GetString(PlayerPrefsName.Account), topBar.UIMoney.text, topBar.UILevel.text,
-                Object.FindObjectsOfType<LobbySlotMachine>().Length.ToString(), CSSettingsV3.Slotset.Rows.Count().ToString() };
+                items.OfType<MachineScrollerItem>().Sum(x => x.Datas.Length).ToString(), CSSettingsV3.Slotset.Rows.Count().ToString() };
         }
 
         [Fact]

@@ -49,7 +49,7 @@ namespace Casino.Tests
         }
 
         /// <summary>Whether the machine is in the feature its GM board reaches.</summary>
-        static bool InFeature(int machine) => SlotController.Instance.IsInFreeSpin;
+        static bool InFeature(int machine) => SlotController.Instance.IsInFreeSpin || UnityEngine.Object.FindObjectOfType<BaseSlotBonusGame>() != null;
 
         /// <summary>The path of the machine's BtnInGame in the lobby's list (the list's places follow #slotset, so found by machine id).</summary>
         static string MachineButton(Game game, int machine)
@@ -68,5 +68,8 @@ namespace Casino.Tests
 
         [Fact]
         public void Machine11ThreeScattersGiveFreeSpinsThatPlayOut() => Play(11, "1,3,1,4,1");
+
+        [Fact]
+        public void Machine14ScattersOnReelsOneAndFiveStartTheKnightsWheelThatPlaysOut() => Play(14, "2,3,4,5,2");
     }
 }

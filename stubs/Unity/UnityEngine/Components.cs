@@ -62,7 +62,8 @@ namespace UnityEngine
         public bool HasState(int layerIndex, int stateID) => false;
         public void Update(float deltaTime) { }
         public void Rebind() { }
-        public void SetTrigger(string name) => m_Params[StringToHash(name)] = true;
+        /// <summary>Headless: a trigger also moves to the state of its name, as the game's controllers name them.</summary>
+        public void SetTrigger(string name) { m_Params[StringToHash(name)] = true; Play(name); }
         public void SetTrigger(int id) => m_Params[id] = true;
         public void ResetTrigger(string name) => m_Params.Remove(StringToHash(name));
         public void ResetTrigger(int id) => m_Params.Remove(id);
