@@ -30,6 +30,7 @@ namespace Host
         /// <summary>Per machine, the parts its rollers' fields hold that its code looks into: "field/path[:Component]".</summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> RollerParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
+            [8] = new[] { "FadeIn/Effect:Animator", "FadeOut/Effect:Animator" },
             [9] = new[] { "FadeIn/Bg1/Image:RawImage", "FadeIn/Bg2/Image:RawImage", "FadeIn/Effect:Animator", "FadeOut/Bg2/Image:RawImage" },
         };
 

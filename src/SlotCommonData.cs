@@ -135,6 +135,19 @@ public class SlotCommonData
     }
 
     /// <summary>
+    /// 把一條得獎線(或一路)的位置加進不重複的位置表 (位置 => 出現次數)
+    /// </summary>
+    public Dictionary<int, int> GetNoRepeatKey(Dictionary<int, int> indexs, Json lineIndexs)
+    {
+        foreach (var index in lineIndexs)
+        {
+            int key = (int)index.Value;
+            indexs[key] = indexs.ContainsKey(key) ? indexs[key] + 1 : 1;
+        }
+        return indexs;
+    }
+
+    /// <summary>
     /// 顯示訊息
     /// </summary>
     /// <param name="content">內容</param>

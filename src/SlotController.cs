@@ -995,7 +995,7 @@ public class SlotController : BaseStage
     /// </summary>
     /// <param name="spinRound">免費次數</param>
     /// <param name="info">(未使用)</param>
-    public IEnumerator OnFreeSpin(int spinRound, string info)
+    public IEnumerator OnFreeSpin(int spinRound, string info = null)
     {
         IsInFreeSpin = true;
         var mainState = MainState;

@@ -58,6 +58,10 @@ namespace Casino.Tests
             Play(6, "2,4,2,5,2");
 
         [Fact]
+        public void Machine8ThreeScattersGiveFreeSpinsThatPlayOut() =>
+            Play(8, "5,6,5,7,5");
+
+        [Fact]
         public void Machine9ThreeScattersGiveFreeSpinsThatPlayOut() =>
             Play(9, "2,4,2,5,2");
 
