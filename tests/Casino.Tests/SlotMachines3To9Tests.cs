@@ -21,17 +21,8 @@ namespace Casino.Tests
             }
         }
 
-        /// <summary>The machine's button in the lobby's list: two machines an item, in the order of #slotset.</summary>
-        static string Button(int machine)
-        {
-            int k = 0;
-            foreach (var row in Common.Settings.CSSettingsV3.Slotset.Rows)
-            {
-                if (row.Id == machine) break;
-                k++;
-            }
-            return List + "item [" + k / 2 + "]/SlotMachineHalf" + (k % 2 + 1) + "/BtnInGame";
-        }
+        /// <summary>The machine's button in the lobby's list, found by the machine id its place shows.</summary>
+        static string Button(int machine) => SlotMachines10To16Tests.MachineButton(machine);
 
         /// <summary>
         /// Enters the machine, spins once (the server then knows the machine), spins the GM board, waits for the feature to
@@ -56,6 +47,10 @@ namespace Casino.Tests
         [Fact]
         public void Machine6ThreeScattersSpinTheGoddessWheelAndItsFreeGamePlaysOut() =>
             Play(6, "2,4,2,5,2");
+
+        [Fact]
+        public void Machine8ThreeScattersGiveFreeSpinsThatPlayOut() =>
+            Play(8, "5,6,5,7,5");
 
         [Fact]
         public void Machine9ThreeScattersGiveFreeSpinsThatPlayOut() =>
