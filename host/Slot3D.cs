@@ -26,6 +26,7 @@ namespace Host
             [4] = new[] { "11/0/Image:RawImage", "12/0" },
             [6] = new[] { "2/Roulette:Animator", "4/F" },
             [11] = new[] { "2/Girl:Animator", "3/Girl:Animator", "5/Present:Animator", "4/Column_D", "4/Column_U" },
+            [15] = new[] { "2/0:Animator(atk=men atk)", "3/0:Animator(atk=girls_atk)", "4/door_close/Text:Text", "4/door_close:Animator", "4/door_open:Animator", "5/EffectsOpen/Wheel01", "5/EffectsOpen:Animator", "6/Slot15_BgSparkle 1", "6/Partcle", "7/WheelEffect", "8/WheelEffect_Win:Animator", "9/BonusWinMoney" },
             [14] = new[] { "3/Knight:Animator", "6/1/0", "6/2/0", "6/3/0", "6/4/0", "6/5/0", "6/6/0", "6/7/0", "6/8/0", "6/9/0", "6/10/0", "6/11/0" },
         };
 
@@ -49,12 +50,23 @@ namespace Host
             [9] = new[] { "FadeIn/Bg1/Image:RawImage", "FadeIn/Bg2/Image:RawImage", "FadeIn/Effect:Animator", "FadeOut/Bg2/Image:RawImage" },
         };
 
+        /// <summary>Per machine, the parts its bundle source holds beyond the effects, symbols and lines: "path[:Component]".</summary>
+        static readonly System.Collections.Generic.Dictionary<int, string[]> SourceParts = new System.Collections.Generic.Dictionary<int, string[]>
+        {
+            [15] = new[] { "SourceBonus/0/1:Image", "SourceBonus/0/2:Image", "SourceBonus/1/1:Image", "SourceBonus/1/2:Image", "SourceBonus/1/3:Image", "SourceBonus/1/4:Image" },
+        };
+
         /// <summary>
         /// Per machine, the parts of its bonus game panel (SlotBonusGamePanel_N carrying SlotBonusGame_N): "path[:Component][>field]",
         /// "{1-11}" in a path making one part each, ">field" adding the component to the panel's list field of that name.
         /// </summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> BonusParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
+            [15] = new[]
+            {
+                "Wheels/W{1-3}:WheelBonusGame_15>Wheels", "Wheels/W{1-3}/WheelItem:WheelItem_15", "Wheels/W{1-3}/EffectWinning/Image03", "WheelContents/C{1-3}>WheelContents", "WheelAnis/A{1-3}:Animator>WheelAniS",
+                "EffectChangeAni/Wheel01", "EffectChangeAni/Wheel02", "EffectChangeAni:Animator",
+            },
             [14] = new[]
             {
                 ":Animator", "BtnSpin/Text:Text", "Symbols/S{1-11}/Img:Image", "Symbols/S{1-11}/Light", "Symbols/S{1-11}/Upgrade1", "Symbols/S{1-11}/Upgrade2",
@@ -140,8 +152,15 @@ namespace Host
                     var obj = Part(root, split[0]);
                     if (split.Length < 2) continue;
                     var field = type.GetField(split[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    var itemType = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
+                    object item = itemType == typeof(GameObject) ? (object)obj : obj.GetComponent(itemType);
                     var list = (System.Collections.IList)field.GetValue(game);
-                    list.Add(obj.GetComponent(field.FieldType.GetGenericArguments()[0]));
+                    if (!field.FieldType.IsArray) { list.Add(item); continue; }
+                    // an array field: one longer, the item last
+                    var longer = Array.CreateInstance(itemType, list.Count + 1);
+                    ((Array)list).CopyTo(longer, 0);
+                    longer.SetValue(item, list.Count);
+                    field.SetValue(game, longer);
                 }
             }
         }
@@ -193,6 +212,9 @@ namespace Host
 
             if (SymbolParts.TryGetValue(id, out var symbolParts))
                 foreach (var part in symbolParts) Part(symbols, part);
+
+            if (SourceParts.TryGetValue(id, out var sourceParts))
+                foreach (var part in sourceParts) Part(root, part);
 
             var lines = Child(root, "SourceMainLine");
             for (int line = 1; line <= LineCount; line++) Child(lines, line.ToString()).SetActive(false);
@@ -328,7 +350,11 @@ namespace Host
             var obj = root;
             foreach (var name in split[0].Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
                 obj = obj.transform.Find(name) != null ? obj.transform.Find(name).gameObject : Child(obj, name);
+            // an Animator's transitions: "Animator(parameter=state,...)"
+            var transitions = split.Length > 1 && split[1].StartsWith("Animator(") ? split[1].Substring(9).TrimEnd(')').Split(',', '=') : null;
+            if (transitions != null) split[1] = "Animator";
             if (split.Length > 1) Placeholder.Fill(obj.AddComponent(Placeholder.FindBehaviourType(split[1]) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + split[1]) ?? typeof(Image).Assembly.GetType("UnityEngine.UI." + split[1])));
+            if (transitions != null) obj.GetComponent<Animator>().Transitions = transitions;
             return obj;
         }
 

@@ -1,5 +1,4 @@
 using Common.Data;
-using Common.Enum;
 using Common.Net;
 using Common.Settings;
 using DG.Tweening;

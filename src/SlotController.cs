@@ -1162,6 +1162,7 @@ public class SlotController : BaseStage
         })).Start(this);
         _gameUIs[GameType.BONUS] = bonusGame;
         bonusState.SetData(this, _setting, bonusGame);
+        bonusGame.SetData(new object[] { _setting.SourceBonus });
 
         SlotSoundPool.Stop(SlotCommonData.GetSoundStartId(SlotId, SlotDefaultSound.Bg));
         SlotSoundPool.Play(SlotCommonData.GetSoundStartId(SlotId, bgSound));

@@ -73,5 +73,8 @@ namespace Casino.Tests
 
         [Fact]
         public void Machine14ScattersOnReelsOneAndFiveStartTheKnightsWheelThatPlaysOut() => Play(14, "2,3,4,5,2");
+
+        [Fact]
+        public void Machine15ThreeBonusSymbolsStartTheThreeLevelWheelThatPlaysOut() => Play(15, "3,3,3,4,5");
     }
 }

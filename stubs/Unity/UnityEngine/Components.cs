@@ -62,12 +62,26 @@ namespace UnityEngine
         public bool HasState(int layerIndex, int stateID) => false;
         public void Update(float deltaTime) { }
         public void Rebind() { }
-        /// <summary>Headless: a trigger also moves to the state of its name, as the game's controllers name them.</summary>
-        public void SetTrigger(string name) { m_Params[StringToHash(name)] = true; Play(name); }
+        /// <summary>
+        /// Headless: what the controller asset would say of its transitions, "parameter", "state" pairs (set by whoever builds
+        /// the object): setting the parameter (a trigger, or a bool to true) moves to the state. A trigger with no pair moves
+        /// to the state of its own name, as the game's controllers name them.
+        /// </summary>
+        public string[] Transitions = new string[0];
+        void Move(string parameter, bool set)
+        {
+            for (int i = 0; set && i + 1 < Transitions.Length; i += 2)
+                if (Transitions[i] == parameter) { Play(Transitions[i + 1]); return; }
+        }
+        public void SetTrigger(string name)
+        {
+            m_Params[StringToHash(name)] = true;
+            if (Array.IndexOf(Transitions, name) >= 0) Move(name, true); else Play(name);
+        }
         public void SetTrigger(int id) => m_Params[id] = true;
         public void ResetTrigger(string name) => m_Params.Remove(StringToHash(name));
         public void ResetTrigger(int id) => m_Params.Remove(id);
-        public void SetBool(string name, bool value) => m_Params[StringToHash(name)] = value;
+        public void SetBool(string name, bool value) { m_Params[StringToHash(name)] = value; Move(name, value); }
         public void SetBool(int id, bool value) => m_Params[id] = value;
         public bool GetBool(string name) => m_Params.TryGetValue(StringToHash(name), out var v) && v is bool b && b;
         public bool GetBool(int id) => m_Params.TryGetValue(id, out var v) && v is bool b && b;
