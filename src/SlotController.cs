@@ -241,6 +241,11 @@ public class SlotController : BaseStage
             }
         }
         _gameUIs.Clear();
+        // 狀態的協程 (得獎輪播等) 不隨場景物件結束
+        foreach (var state in _states.Values)
+        {
+            CoroutineV2.StopCoroutinesBy(state, true);
+        }
         _states.Clear();
 
         if (_bottomMain != null)

@@ -40,6 +40,7 @@ namespace Casino.Tests
         public static void Feature(int machine, string board, Func<string, long> serverCoins)
         {
             var game = EnterMachine(() => Button(machine));
+            Assert.Equal(machine, Engine.GameDatas.GameDatasManager.Get<Common.Data.SlotData>().SlotID);
             string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
             game.Click(Bottom + "/UISpinButton");
             game.AcceptMessagesUntil(Idle);
