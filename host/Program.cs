@@ -19,6 +19,7 @@ namespace Host
   type <path> <text>      type text into the input field at path
   choose <path> <index>   choose a dropdown entry by index or by its text
   wait <seconds>          let game time pass
+  scroll <path> <item>    scroll the list at path to an item, as a drag would
   quit
 a path with spaces goes in double quotes: click ""Canvas/List/item [0]""";
 
@@ -64,6 +65,11 @@ a path with spaces goes in double quotes: click ""Canvas/List/item [0]""";
                 case "choose":
                     var dropdown = target != null ? target.GetComponent<Dropdown>() : null;
                     Report(dropdown != null && (int.TryParse(words[2], out int i) ? UIInput.Choose(dropdown, i) : UIInput.Choose(dropdown, words[2])), line);
+                    break;
+                case "scroll":
+                    var list = target != null ? target.GetComponent<ScrollRectV2>() : null;
+                    if (list != null) list.ScrollToItem(float.Parse(words[2]));
+                    Report(list != null, line);
                     break;
                 default: Console.WriteLine(Help); return true;
             }

@@ -23,6 +23,7 @@ namespace Host
         /// </summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> EffectParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
+            [3] = new[] { "4/0:Animator", "6/0:Animator", "9/0:Animator", "10/0:Animator" },
             [4] = new[] { "11/0/Image:RawImage", "12/0" },
             [6] = new[] { "2/Roulette:Animator", "4/F" },
         };

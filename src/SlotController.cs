@@ -1133,7 +1133,7 @@ public class SlotController : BaseStage
 
     #region 機台1沒有的玩法
 
-    public IEnumerator OnBonusGame(object[] bonusData, SlotDefaultSound bgSound, object info)
+    public IEnumerator OnBonusGame(object[] bonusData, SlotDefaultSound bgSound, object info = null)
     {
         DebugEx.LogWarning("機台沒有 Bonus 遊戲: ", SlotId);
         yield break;

@@ -21,7 +21,7 @@ namespace Casino.Tests
             }
         }
 
-        /// <summary>The account, the top bar's coins and level, the machines listed and the machines shipped.</summary>
+        /// <summary>The account, the top bar's coins and level, the machines listed (the list shows those in view) and the machines shipped.</summary>
         public static string[] GuestToLobby()
         {
             var game = new Game();
@@ -30,7 +30,7 @@ namespace Casino.Tests
             Assert.True(game.RunUntil(() => (topBar = Object.FindObjectOfType<TopBarPanel>()) != null && topBar.UIMoney.text != ""
                 && Object.FindObjectsOfType<LobbySlotMachine>().Length > 0));
             return new[] { PlayerPrefs.GetString(PlayerPrefsName.Account), topBar.UIMoney.text, topBar.UILevel.text,
-                Object.FindObjectsOfType<LobbySlotMachine>().Length.ToString(), CSSettingsV3.Slotset.Rows.Count().ToString() };
+                Engine.GameDatas.GameDatasManager.Get<Common.Data.SlotData>().GetAllSlotMachine().Count.ToString(), CSSettingsV3.Slotset.Rows.Count().ToString() };
         }
 
         [Fact]

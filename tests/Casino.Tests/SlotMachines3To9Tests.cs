@@ -30,6 +30,10 @@ namespace Casino.Tests
                 if (row.Id == machine) break;
                 k++;
             }
+            // the list makes the items in view: scroll to the machine's item as a drag would
+            string group = List.Replace("/_itemContainer/", "");
+            for (int i = 0; i < 60 && Host.Program.Find(group) == null; i++) Host.Program.Run(0.5f);
+            Host.Program.Command("scroll \"" + group + "\" " + k / 2);
             return List + "item [" + k / 2 + "]/SlotMachineHalf" + (k % 2 + 1) + "/BtnInGame";
         }
 
@@ -65,6 +69,32 @@ namespace Casino.Tests
         [Fact]
         public void Machine9ThreeScattersGiveFreeSpinsThatPlayOut() =>
             Play(9, "2,4,2,5,2");
+
+        /// <summary>Machine 3's bonus game is not served yet: its GM line win pays the win less the bet, then it is left.</summary>
+        [Fact]
+        public void Machine3ALineWinPaysTheWinLessTheBet()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var shown = (string[])Isolated.Run(GetType(), nameof(LineWin), 3, "4,4,4,4,4", coins);
+                Func<string, long> number = text => long.Parse(text.Replace(",", ""));
+                Assert.Equal(number(shown[0]) - 25 + number(shown[2]), number(shown[1]));
+            }
+        }
+
+        /// <summary>The coins before the GM spin, after it, the win shown.</summary>
+        public static string[] LineWin(int machine, string board, Func<string, long> serverCoins)
+        {
+            var game = EnterMachine(() => Button(machine));
+            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+            game.Click(Bottom + "/UISpinButton");
+            game.AcceptMessagesUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"));
+            string before = Coins();
+            GmSpin(game, board);
+            game.AcceptMessagesUntil(() => Idle() && Coins() != before && Coins() == serverCoins(account).ToString("N0"));
+            return new[] { before, Coins(), game.Text(Bottom + "/UIWin") };
+        }
 
         [Fact]
         public void Machine4ThreeBonusSymbolsGiveFreeSpinsThatPlayOut() =>
