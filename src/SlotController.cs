@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using Common.Data;
@@ -367,6 +368,14 @@ public class SlotController : BaseStage
     {
         BaseState state;
         return _states.TryGetValue(type, out state) ? state : null;
+    }
+
+    /// <summary>
+    /// ReSpin中用ReSpin狀態 (它的盤面), 否則用原本的狀態
+    /// </summary>
+    public BaseState CheckReSpinUseState(BaseState state)
+    {
+        return GetState(GameType.RESPIN) ?? state;
     }
 
     public BaseGameUI GetGameUI(GameType type)
@@ -776,6 +785,11 @@ public class SlotController : BaseStage
         if (state.TypeGame == GameType.MAIN)
         {
             _bottomMain.SetWin(0);
+        }
+        else if (state.ResourceList != null && !state.ResourceList.Any(x => _mainResources.Contains(x)))
+        {
+            // 免費遊戲狀態沒有自己存進來的 (自訂 CheckCanRun), 這裡存著回主遊戲時加到身上
+            AddResourceToMain(state.ResourceList);
         }
         yield break;
     }

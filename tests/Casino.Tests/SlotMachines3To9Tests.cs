@@ -63,6 +63,10 @@ namespace Casino.Tests
             Play(6, "2,4,2,5,2");
 
         [Fact]
+        public void Machine7ThreeScattersGiveFreeSpinsThatPlayOut() =>
+            Play(7, "1,3,1,4,1");
+
+        [Fact]
         public void Machine8ThreeScattersGiveFreeSpinsThatPlayOut() =>
             Play(8, "5,6,5,7,5");
 
