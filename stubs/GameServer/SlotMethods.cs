@@ -5,6 +5,8 @@
 // all read from the shipped table files (Tables). Answers have the shape MainState_N / BaseMainState read:
 //   {slot: [symbol ids, row by row], pay: [[1, 0, -bet]], get: [[1, 0, win]],
 //    line: [[[positions], line id, win] ...], scatter: [[[positions], win]], free: [[positions], spins], coins}
+// and, as a machine's tables ask: way: [[[positions], win] ...] (no line table), free[2]: the free game type
+// (fixed 1004), conv: {"new id": [positions]} (fixed 1005 / 1006), boards of fixed 9001 rows.
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -55,7 +57,18 @@ public static class SlotMethods
             if (state.SlotId != slotId || state.FreeSpins <= 0) throw new RpcError(StatusNoFreeSpin, "no free spins");
             state.FreeSpins--;
             var grid = machine.Draw(1000 * state.FreeType, null);
-            var answer = machine.Result(grid, state.FreeBet, true);
+            // a machine whose free spins turn a symbol (fixed 1005) into another (fixed 1006): wins count it turned,
+            // the board keeps it and "conv": {"new id": [positions]} tells the client
+            var turned = (int[])grid.Clone();
+            var conv = Positions(grid, machine.Fixed(1005));
+            if (machine.Fixed(1005) > 0 && conv.Count > 0)
+                foreach (var at in conv) turned[(int)at] = machine.Fixed(1006);
+            var answer = machine.Result(turned, state.FreeBet, true);
+            if (machine.Fixed(1005) > 0 && conv.Count > 0)
+            {
+                answer["slot"] = new JsonArray(grid.Select(x => (JsonNode)x).ToArray());
+                answer["conv"] = new JsonObject { [machine.Fixed(1006).ToString()] = conv };
+            }
             int scatters = (int)answer["_scatters"];
             answer.Remove("_scatters");
             if (scatters >= machine.Fixed(1001) && state.FreeTimes < machine.Fixed(1003))
