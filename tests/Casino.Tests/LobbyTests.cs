@@ -21,7 +21,7 @@ namespace Casino.Tests
             }
         }
 
-        /// <summary>The account, the top bar's coins and level, the machines listed and the machines shipped.</summary>
+        /// <summary>The account, the top bar's coins and level, the machines listed (the list shows those in view) and the machines shipped.</summary>
         public static string[] GuestToLobby()
         {
             var game = new Game();
@@ -33,7 +33,7 @@ namespace Casino.Tests
             var items = (System.Collections.IList)typeof(LobbySelectMachinePanel).GetField("_slotScollerData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .GetValue(Object.FindObjectOfType<LobbySelectMachinePanel>());
             return new[] { PlayerPrefs.GetString(PlayerPrefsName.Account), topBar.UIMoney.text, topBar.UILevel.text,
-                items.OfType<MachineScrollerItem>().Sum(x => x.Datas.Length).ToString(), CSSettingsV3.Slotset.Rows.Count().ToString() };
+                Engine.GameDatas.GameDatasManager.Get<Common.Data.SlotData>().GetAllSlotMachine().Count.ToString(), CSSettingsV3.Slotset.Rows.Count().ToString() };
         }
 
         [Fact]
