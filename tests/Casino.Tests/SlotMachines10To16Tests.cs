@@ -72,6 +72,9 @@ namespace Casino.Tests
         public void Machine11ThreeScattersGiveFreeSpinsThatPlayOut() => Play(11, "1,3,1,4,1");
 
         [Fact]
+        public void Machine12ThreeFreeSymbolsGiveFreeSpinsThatPlayOut() => Play(12, "2,4,2,5,2");
+
+        [Fact]
         public void Machine14ScattersOnReelsOneAndFiveStartTheKnightsWheelThatPlaysOut() => Play(14, "2,3,4,5,2");
 
         [Fact]
