@@ -6,7 +6,8 @@
 //   {slot: [symbol ids, row by row], pay: [[1, 0, -bet]], get: [[1, 0, win]],
 //    line: [[[positions], line id, win] ...], scatter: [[[positions], win]], free: [[positions], spins], coins}
 // and, as a machine's tables ask: way: [[[positions], win] ...] (no line table), free[2]: the free game type
-// (fixed 1004), conv: {"new id": [positions]} (fixed 1005 / 1006), boards of fixed 9001 rows.
+// (fixed 1004), conv: {"new id": [positions]} (fixed 1005 / 1006), wild: {"multiplier": [positions]} (fixed 1007),
+// boards of fixed 9001 rows.
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -233,12 +234,29 @@ public static class SlotMethods
         public JsonObject Result(int[] grid, long bet, bool free)
         {
             // pay_main / pay_free, or one pay table for both
+            var answer = new JsonObject();
             var pays = Tables.Rows(_prefix + (free ? "pay_free" : "pay_main"));
             if (pays.Count == 0) pays = Tables.Rows(_prefix + "pay");
             var lineIds = Tables.Rows(_prefix + "line");
             double lineBet = lineIds.Count > 0 ? (double)bet / lineIds.Count : 0;
             var lines = new JsonArray();
             double total = 0;
+            // a machine whose wilds carry multipliers (fixed 1007: the largest) draws one for each wild: a line's win is
+            // multiplied by those of its wilds; "wild": {"multiplier": [positions]}
+            var multipliers = new Dictionary<int, int>();
+            if (Fixed(1007) > 1)
+            {
+                var wild = new JsonObject();
+                for (int i = 0; i < grid.Length; i++)
+                {
+                    if (grid[i] != Wild) continue;
+                    lock (Random) multipliers[i] = Random.Next(1, Fixed(1007) + 1);
+                    string key = multipliers[i].ToString();
+                    if (wild[key] == null) wild[key] = new JsonArray();
+                    wild[key].AsArray().Add(i);
+                }
+                if (wild.Count > 0) answer["wild"] = wild;
+            }
             foreach (var lineRow in lineIds)
             {
                 int lineId = (int)Tables.Long(lineRow, 1);
@@ -248,7 +266,9 @@ public static class SlotMethods
                 for (int reel = 0; reel < Reels; reel++) cells[reel] = (int)shape[reel] * Reels + reel;
                 var (count, symbol) = LineWin(grid, cells, pays);
                 if (count == 0) continue;
-                double win = Math.Round(lineBet * Pay(pays, symbol, count));
+                double times = 1;
+                for (int reel = 0; reel < count; reel++) if (multipliers.TryGetValue(cells[reel], out int m)) times *= m;
+                double win = Math.Round(lineBet * Pay(pays, symbol, count) * times);
                 if (win <= 0) continue;
                 var at = new JsonArray();
                 for (int reel = 0; reel < count; reel++) at.Add(cells[reel]);
@@ -256,7 +276,7 @@ public static class SlotMethods
                 total += win;
             }
 
-            var answer = new JsonObject { ["slot"] = new JsonArray(grid.Select(x => (JsonNode)x).ToArray()) };
+            answer["slot"] = new JsonArray(grid.Select(x => (JsonNode)x).ToArray());
             if (lines.Count > 0) answer["line"] = lines;
             if (lineIds.Count == 0) total += Ways(grid, bet, pays, answer);
 
