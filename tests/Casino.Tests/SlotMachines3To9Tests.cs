@@ -8,7 +8,6 @@ namespace Casino.Tests
     /// <summary>Machines 3 to 9: each entered from the lobby, its main feature reached by a GM board and played out, then left.</summary>
     public class SlotMachines3To9Tests
     {
-        const string List = "Canvas/SelectMachineContent/LobbySelectMachinePanel(Clone)/GameGroup/_itemContainer/";
         const string Bottom = "Canvas/BottomUIContent/SlotBottomUI_Main_1(Clone)";
 
         /// <summary>Runs Feature in a start of its own against a server stand-in; the coins the client shows must be the server's.</summary>
