@@ -2,6 +2,7 @@
 // machine 1's roller, reel, symbol, bundle source, bottom bars, big win, GM and bet select panels), built here since
 // scenes and prefabs are not written. Buttons get their inspector-wired calls as PersistentCall components.
 using System;
+using System.Linq;
 using System.Reflection;
 using Engine.Extension;
 using UnityEngine;
@@ -15,6 +16,64 @@ namespace Host
         const int LineCount = 25;
 
         static bool registered;
+
+        /// <summary>
+        /// Per machine, the parts its SourceSlotEffect holds beyond each numbered effect's "0" and Column1..5, as the machine's
+        /// code finds them: "effect number/path[:Component]" (e.g. machine 6's roulette with its Animator under effect 2).
+        /// </summary>
+        static readonly System.Collections.Generic.Dictionary<int, string[]> EffectParts = new System.Collections.Generic.Dictionary<int, string[]>
+        {
+            [3] = new[] { "4/0:Animator", "6/0:Animator", "9/0:Animator", "10/0:Animator" },
+            [4] = new[] { "11/0/Image:RawImage", "12/0" },
+            [6] = new[] { "2/Roulette:Animator", "4/F" },
+            [11] = new[] { "2/Girl:Animator", "3/Girl:Animator", "5/Present:Animator", "4/Column_D", "4/Column_U" },
+            [15] = new[] { "2/0:Animator(atk=men atk)", "3/0:Animator(atk=girls_atk)", "4/door_close/Text:Text", "4/door_close:Animator", "4/door_open:Animator", "5/EffectsOpen/Wheel01", "5/EffectsOpen:Animator", "6/Slot15_BgSparkle 1", "6/Partcle", "7/WheelEffect", "8/WheelEffect_Win:Animator", "9/BonusWinMoney" },
+            [14] = new[] { "3/Knight:Animator", "6/1/0", "6/2/0", "6/3/0", "6/4/0", "6/5/0", "6/6/0", "6/7/0", "6/8/0", "6/9/0", "6/10/0", "6/11/0" },
+        };
+
+        /// <summary>
+        /// Per machine, the parts its SourceMainSymbol holds beyond each symbol's effects "1" and "2":
+        /// "SymbolEffectN/path[:Component]" (e.g. machine 11's wilds, whose effect holds WildAnimation_11 over a body of 5 layers).
+        /// </summary>
+        static readonly System.Collections.Generic.Dictionary<int, string[]> SymbolParts = new System.Collections.Generic.Dictionary<int, string[]>
+        {
+            [11] = new[]
+            {
+                "SymbolEffect2/2/Body/0", "SymbolEffect2/2/Body/1", "SymbolEffect2/2/Body/2", "SymbolEffect2/2/Body/3", "SymbolEffect2/2/Body/4", "SymbolEffect2/2:WildAnimation_11",
+                "SymbolEffect14/2/Body/0", "SymbolEffect14/2/Body/1", "SymbolEffect14/2/Body/2", "SymbolEffect14/2/Body/3", "SymbolEffect14/2/Body/4", "SymbolEffect14/2:WildAnimation_11",
+            },
+        };
+
+        /// <summary>Per machine, the parts its rollers' fields hold that its code looks into: "field/path[:Component]".</summary>
+        static readonly System.Collections.Generic.Dictionary<int, string[]> RollerParts = new System.Collections.Generic.Dictionary<int, string[]>
+        {
+            [8] = new[] { "FadeIn/Effect:Animator", "FadeOut/Effect:Animator" },
+            [9] = new[] { "FadeIn/Bg1/Image:RawImage", "FadeIn/Bg2/Image:RawImage", "FadeIn/Effect:Animator", "FadeOut/Bg2/Image:RawImage" },
+        };
+
+        /// <summary>Per machine, the parts its bundle source holds beyond the effects, symbols and lines: "path[:Component]".</summary>
+        static readonly System.Collections.Generic.Dictionary<int, string[]> SourceParts = new System.Collections.Generic.Dictionary<int, string[]>
+        {
+            [15] = new[] { "SourceBonus/0/1:Image", "SourceBonus/0/2:Image", "SourceBonus/1/1:Image", "SourceBonus/1/2:Image", "SourceBonus/1/3:Image", "SourceBonus/1/4:Image" },
+        };
+
+        /// <summary>
+        /// Per machine, the parts of its bonus game panel (SlotBonusGamePanel_N carrying SlotBonusGame_N): "path[:Component][>field]",
+        /// "{1-11}" in a path making one part each, ">field" adding the component to the panel's list field of that name.
+        /// </summary>
+        static readonly System.Collections.Generic.Dictionary<int, string[]> BonusParts = new System.Collections.Generic.Dictionary<int, string[]>
+        {
+            [15] = new[]
+            {
+                "Wheels/W{1-3}:WheelBonusGame_15>Wheels", "Wheels/W{1-3}/WheelItem:WheelItem_15", "Wheels/W{1-3}/EffectWinning/Image03", "WheelContents/C{1-3}>WheelContents", "WheelAnis/A{1-3}:Animator>WheelAniS",
+                "EffectChangeAni/Wheel01", "EffectChangeAni/Wheel02", "EffectChangeAni:Animator",
+            },
+            [14] = new[]
+            {
+                ":Animator", "BtnSpin/Text:Text", "Symbols/S{1-11}/Img:Image", "Symbols/S{1-11}/Light", "Symbols/S{1-11}/Upgrade1", "Symbols/S{1-11}/Upgrade2",
+                "Symbols/S{1-11}/Zone", "Symbols/S{1-11}/Effect", "Symbols/S{1-11}/levellight", "Symbols/S{1-11}:Animator", "Symbols/S{1-11}:BonusSymbol_14>_symbolList",
+            },
+        };
 
         /// <summary>Hooks the Slot3D scene and the slot prefabs into the stand-in (after Scenes.Register).</summary>
         public static void Register()
@@ -44,7 +103,9 @@ namespace Host
         static void OnPrefab(string path, GameObject template)
         {
             string name = template.name;
-            if (path.StartsWith("Slot/UI/Main/SlotRoller_") || path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name));
+            if (path.StartsWith("Slot/UI/Main/SlotRoller_")) Roller(template, Id(name), "Roller_");
+            else if (path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name), "FreeSpinRoller_");
+            else if (path.StartsWith("Slot/UI/BonusGame/")) BonusGame(template, Id(name));
             else if (path.StartsWith("Slot/UI/Reel/McReelType_")) Fill<ReelBase>(template);
             else if (path.StartsWith("Slot/UI/Symbol/McSymbolType_")) Symbol(template);
             else if (path.StartsWith("prefabs/Slot/BundleSource/")) BundleSource(template, Id(name));
@@ -58,17 +119,51 @@ namespace Host
             else if (path.StartsWith("prefabs/UI/SlotBetSelect/BetType/BetType_")) BetType(template, Id(name));
         }
 
-        /// <summary>A machine's roller: Roller_N with its UI setting objects and the JP texts.</summary>
-        static void Roller(GameObject root, int id)
+        /// <summary>A machine's roller: Roller_N (FreeSpinRoller_N for free spins when the machine has one) with its UI setting
+        /// objects, the JP texts and the parts of its RollerParts row.</summary>
+        static void Roller(GameObject root, int id, string kind)
         {
             Panel(root);
-            var type = Placeholder.FindBehaviourType("Roller_" + id);
+            var type = Placeholder.FindBehaviourType(kind + id) ?? Placeholder.FindBehaviourType("Roller_" + id);
             if (type == null) return;
             var roller = (BaseRoller)root.AddComponent(type);
             Placeholder.Fill(roller);
+            if (RollerParts.TryGetValue(id, out var parts)) foreach (var part in parts) Part(root, part);
             roller.UISettingParam.LineMoneyObj.SetActive(false);
             roller.UISettingParam.RollerMask.SetActive(false);
             for (int i = 1; i <= 5; i++) Child(roller.AllJPText, "Jp" + i).AddComponent<Text>();
+        }
+
+        /// <summary>SlotBonusGamePanel_N: SlotBonusGame_N with the parts of its BonusParts row.</summary>
+        static void BonusGame(GameObject root, int id)
+        {
+            var type = Placeholder.FindBehaviourType("SlotBonusGame_" + id);
+            if (type == null) return;
+            Panel(root);
+            var game = root.AddComponent(type);
+            Placeholder.Fill(game);
+            if (!BonusParts.TryGetValue(id, out var parts)) return;
+            foreach (var row in parts)
+            {
+                var range = System.Text.RegularExpressions.Regex.Match(row, @"\{(\d+)-(\d+)\}");
+                int from = range.Success ? int.Parse(range.Groups[1].Value) : 0, to = range.Success ? int.Parse(range.Groups[2].Value) : 0;
+                for (int i = from; i <= to; i++)
+                {
+                    var split = (range.Success ? row.Replace(range.Value, i.ToString()) : row).Split('>');
+                    var obj = Part(root, split[0]);
+                    if (split.Length < 2) continue;
+                    var field = type.GetField(split[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    var itemType = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
+                    object item = itemType == typeof(GameObject) ? (object)obj : obj.GetComponent(itemType);
+                    var list = (System.Collections.IList)field.GetValue(game);
+                    if (!field.FieldType.IsArray) { list.Add(item); continue; }
+                    // an array field: one longer, the item last
+                    var longer = Array.CreateInstance(itemType, list.Count + 1);
+                    ((Array)list).CopyTo(longer, 0);
+                    longer.SetValue(item, list.Count);
+                    field.SetValue(game, longer);
+                }
+            }
         }
 
         /// <summary>McSymbolType_N: SymbolType1 with its layers; the middle layer shows the symbol's sprite.</summary>
@@ -91,17 +186,17 @@ namespace Host
             if (count == 0) return;
 
             var effects = Child(root, "SourceSlotEffect");
-            foreach (SlotController.AniType type in Enum.GetValues(typeof(SlotController.AniType)))
+            EffectParts.TryGetValue(id, out var parts);
+            int last = Math.Max((int)SlotController.AniType.ReSpinLoopAni, parts?.Max(p => int.Parse(p.Split('/')[0])) ?? 0);
+            for (int number = 1; number <= last; number++)
             {
-                var effect = Child(effects, ((int)type).ToString());
-                if (type == SlotController.AniType.ReSpinLoopAni)
-                {
-                    for (int reel = 1; reel <= 5; reel++) Child(effect, "Column" + reel);
-                    continue;
-                }
+                var effect = Child(effects, number.ToString());
+                // each effect: its animation "0" (the background one showing the free spin picture), then the ready-hand lights by reel
                 var ani = Child(effect, "0");
-                if (type == SlotController.AniType.BgEffect) Child(Child(ani, "Bg"), "back01").AddComponent<RawImage>();
+                if (number == (int)SlotController.AniType.BgEffect) Child(Child(ani, "Bg"), "back01").AddComponent<RawImage>();
+                for (int reel = 1; reel <= 5; reel++) Child(effect, "Column" + reel);
             }
+            foreach (var part in parts ?? new string[0]) Part(effects, part);
 
             var symbols = Child(root, "SourceMainSymbol");
             var source = symbols.AddComponent<SlotSymbolSource>();
@@ -115,6 +210,12 @@ namespace Host
                 Child(effect, "2");
                 source.SymbolEffects[i] = effect;
             }
+
+            if (SymbolParts.TryGetValue(id, out var symbolParts))
+                foreach (var part in symbolParts) Part(symbols, part);
+
+            if (SourceParts.TryGetValue(id, out var sourceParts))
+                foreach (var part in sourceParts) Part(root, part);
 
             var lines = Child(root, "SourceMainLine");
             for (int line = 1; line <= LineCount; line++) Child(lines, line.ToString()).SetActive(false);
@@ -246,6 +347,21 @@ namespace Host
         }
 
         #region helpers
+
+        /// <summary>A path of children under root ("a/b/c:Component"), made where missing; the last one gets the component.</summary>
+        static GameObject Part(GameObject root, string part)
+        {
+            var split = part.Split(':');
+            var obj = root;
+            foreach (var name in split[0].Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+                obj = obj.transform.Find(name) != null ? obj.transform.Find(name).gameObject : Child(obj, name);
+            // an Animator's transitions: "Animator(parameter=state,...)"
+            var transitions = split.Length > 1 && split[1].StartsWith("Animator(") ? split[1].Substring(9).TrimEnd(')').Split(',', '=') : null;
+            if (transitions != null) split[1] = "Animator";
+            if (split.Length > 1) Placeholder.Fill(obj.AddComponent(Placeholder.FindBehaviourType(split[1]) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + split[1]) ?? typeof(Image).Assembly.GetType("UnityEngine.UI." + split[1])));
+            if (transitions != null) obj.GetComponent<Animator>().Transitions = transitions;
+            return obj;
+        }
 
         static int Id(string name)
         {

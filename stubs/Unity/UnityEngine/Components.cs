@@ -20,7 +20,10 @@ namespace UnityEngine
         public bool IsTag(string tag) => false;
     }
 
-    /// <summary>No animation runs: Play records the state, and the current state always reads as finished (normalizedTime 1).</summary>
+    /// <summary>
+    /// No animation runs: Play records the state, and the current state always reads as finished (normalizedTime 1 when
+    /// played, growing past 1 with game time as a finished non-looping state's does).
+    /// </summary>
     public class Animator : Behaviour
     {
         RuntimeAnimatorController m_Controller;
@@ -38,6 +41,7 @@ namespace UnityEngine
         /// <summary>Headless: name (or hash as text) of the last state played.</summary>
         public string CurrentStateName { get; private set; } = "";
         int m_StateHash;
+        [NonSerialized] float m_PlayedAt;
 
         public static int StringToHash(string name)
         {
@@ -45,24 +49,39 @@ namespace UnityEngine
         }
         public void Play(string stateName) => Play(stateName, -1, float.NegativeInfinity);
         public void Play(string stateName, int layer) => Play(stateName, layer, float.NegativeInfinity);
-        public void Play(string stateName, int layer, float normalizedTime) { CurrentStateName = stateName ?? ""; m_StateHash = StringToHash(stateName); }
+        public void Play(string stateName, int layer, float normalizedTime) { CurrentStateName = stateName ?? ""; m_StateHash = StringToHash(stateName); m_PlayedAt = Time.time; }
         public void Play(int stateNameHash) => Play(stateNameHash, -1, float.NegativeInfinity);
         public void Play(int stateNameHash, int layer) => Play(stateNameHash, layer, float.NegativeInfinity);
-        public void Play(int stateNameHash, int layer, float normalizedTime) { CurrentStateName = stateNameHash.ToString(); m_StateHash = stateNameHash; }
+        public void Play(int stateNameHash, int layer, float normalizedTime) { CurrentStateName = stateNameHash.ToString(); m_StateHash = stateNameHash; m_PlayedAt = Time.time; }
         public void CrossFade(string stateName, float transitionDuration) => Play(stateName);
         public void CrossFade(string stateName, float transitionDuration, int layer) => Play(stateName);
         public void CrossFade(int stateHashName, float transitionDuration) => Play(stateHashName);
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { m_Hash = m_StateHash, m_Length = 1f, m_NormalizedTime = 1f };
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { m_Hash = m_StateHash, m_Length = 1f, m_NormalizedTime = 1f + Math.Max(0f, Time.time - m_PlayedAt) };
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default;
         public bool IsInTransition(int layerIndex) => false;
         public bool HasState(int layerIndex, int stateID) => false;
         public void Update(float deltaTime) { }
         public void Rebind() { }
-        public void SetTrigger(string name) => m_Params[StringToHash(name)] = true;
+        /// <summary>
+        /// Headless: what the controller asset would say of its transitions, "parameter", "state" pairs (set by whoever builds
+        /// the object): setting the parameter (a trigger, or a bool to true) moves to the state. A trigger with no pair moves
+        /// to the state of its own name, as the game's controllers name them.
+        /// </summary>
+        public string[] Transitions = new string[0];
+        void Move(string parameter, bool set)
+        {
+            for (int i = 0; set && i + 1 < Transitions.Length; i += 2)
+                if (Transitions[i] == parameter) { Play(Transitions[i + 1]); return; }
+        }
+        public void SetTrigger(string name)
+        {
+            m_Params[StringToHash(name)] = true;
+            if (Array.IndexOf(Transitions, name) >= 0) Move(name, true); else Play(name);
+        }
         public void SetTrigger(int id) => m_Params[id] = true;
         public void ResetTrigger(string name) => m_Params.Remove(StringToHash(name));
         public void ResetTrigger(int id) => m_Params.Remove(id);
-        public void SetBool(string name, bool value) => m_Params[StringToHash(name)] = value;
+        public void SetBool(string name, bool value) { m_Params[StringToHash(name)] = value; Move(name, value); }
         public void SetBool(int id, bool value) => m_Params[id] = value;
         public bool GetBool(string name) => m_Params.TryGetValue(StringToHash(name), out var v) && v is bool b && b;
         public bool GetBool(int id) => m_Params.TryGetValue(id, out var v) && v is bool b && b;
