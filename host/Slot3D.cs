@@ -133,8 +133,8 @@ namespace Host
             {
                 source.Symbols[i] = (Sprite)Placeholder.Asset(typeof(Sprite), "Symbol" + (i + 1));
                 var effect = Child(symbols, "SymbolEffect" + (i + 1));
-                Child(effect, "1");
-                Child(effect, "2");
+                // its animations by effect type (1: win, 2: feature, 0 and 3~5: machines' own, e.g. a wild's multiplier)
+                foreach (var type in new[] { "1", "2", "0", "3", "4", "5" }) Child(effect, type).AddComponent<Animator>();
                 source.SymbolEffects[i] = effect;
             }
 

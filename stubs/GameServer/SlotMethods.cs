@@ -278,7 +278,7 @@ public static class SlotMethods
 
             answer["slot"] = new JsonArray(grid.Select(x => (JsonNode)x).ToArray());
             if (lines.Count > 0) answer["line"] = lines;
-            if (lineIds.Count == 0) total += Ways(grid, bet, pays, answer);
+            if (lineIds.Count == 0) total += Ways(grid, bet, pays, multipliers, answer);
 
             int scatters = grid.Count(x => x == Scatter);
             double scatterWin = Math.Round(bet * Pay(pays, Scatter, scatters));
@@ -294,9 +294,10 @@ public static class SlotMethods
 
         /// <summary>
         /// A machine without a line table pays ways: each symbol on 3 or more reels in a row from the left (wilds stand in)
-        /// pays x(reels) × the ways it makes × bet / fixed 1; "way": [[[positions], win] ...].
+        /// pays x(reels) × the ways it makes × bet / fixed 1 (× on each reel the largest multiplier of its wilds there);
+        /// "way": [[[positions], win] ...].
         /// </summary>
-        private double Ways(int[] grid, long bet, List<JsonArray> pays, JsonObject answer)
+        private double Ways(int[] grid, long bet, List<JsonArray> pays, Dictionary<int, int> multipliers, JsonObject answer)
         {
             var ways = new JsonArray();
             double total = 0;
@@ -304,21 +305,24 @@ public static class SlotMethods
             {
                 var at = new JsonArray();
                 long count = 1;
+                double times = 1;
                 int reels = 0;
                 for (; reels < Reels; reels++)
                 {
-                    int here = 0;
+                    int here = 0, most = 1;
                     for (int row = 0; row < Rows; row++)
                     {
                         int cell = row * Reels + reels;
                         if (grid[cell] != symbol && grid[cell] != Wild) continue;
                         here++;
+                        if (multipliers.TryGetValue(cell, out int m)) most = Math.Max(most, m);
                         at.Add(cell);
                     }
                     if (here == 0) break;
                     count *= here;
+                    times *= most;
                 }
-                double win = Math.Round(Pay(pays, symbol, reels) * count * bet / Math.Max(1, Fixed(1)));
+                double win = Math.Round(Pay(pays, symbol, reels) * count * times * bet / Math.Max(1, Fixed(1)));
                 if (win <= 0) continue;
                 ways.Add(new JsonArray(at, win));
                 total += win;
