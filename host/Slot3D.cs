@@ -25,6 +25,7 @@ namespace Host
         {
             [3] = new[] { "4/0:Animator", "6/0:Animator", "9/0:Animator", "10/0:Animator" },
             [4] = new[] { "11/0/Image:RawImage", "12/0" },
+            [5] = new[] { "2/light:Animator", "2/light3" },
             [6] = new[] { "2/Roulette:Animator", "4/F" },
         };
 

@@ -6,7 +6,7 @@
 //   {slot: [symbol ids, row by row], pay: [[1, 0, -bet]], get: [[1, 0, win]],
 //    line: [[[positions], line id, win] ...], scatter: [[[positions], win]], free: [[positions], spins], coins}
 // and, as a machine's tables ask: way: [[[positions], win] ...] (no line table), free[2]: the free game type
-// (fixed 1004), conv: {"new id": [positions]} (fixed 1005 / 1006), wild: {"multiplier": [positions]} (fixed 1007),
+// (fixed 1004), conv: {"new id": [positions]} (fixed 1005 / 1006), light: [positions] (fixed 1008~1013), wild: {"multiplier": [positions]} (fixed 1007),
 // boards of fixed 9001 rows.
 using System.Text.Json.Nodes;
 
@@ -30,6 +30,7 @@ public static class SlotMethods
         public int FreeTimes;
         public long FreeBet;
         public int FreeType = 1;
+        public int Collected;
     }
 
     private static readonly Dictionary<string, PlayState> States = new();
@@ -64,11 +65,32 @@ public static class SlotMethods
             var conv = Positions(grid, machine.Fixed(1005));
             if (machine.Fixed(1005) > 0 && conv.Count > 0)
                 foreach (var at in conv) turned[(int)at] = machine.Fixed(1006);
+            var converted = new JsonObject();
+            if (machine.Fixed(1005) > 0 && conv.Count > 0) converted[machine.Fixed(1006).ToString()] = conv;
+            // a machine whose free spins collect a symbol (fixed 1008; "light": its positions): each fixed 1009 collected
+            // turn the next symbol from fixed 1010 (at most fixed 1013 of them) into its wild (id + fixed 1012) for the rest
+            // of the free spins; the spin that turns one tells it in "conv"
+            JsonArray light = null;
+            if (machine.Fixed(1008) > 0 && machine.Fixed(1009) > 0)
+            {
+                int most = machine.Fixed(1009) * machine.Fixed(1013);
+                light = Positions(grid, machine.Fixed(1008));
+                int before = state.Collected;
+                state.Collected = Math.Min(most, state.Collected + light.Count);
+                for (int k = 0; k < state.Collected / machine.Fixed(1009); k++)
+                {
+                    int symbol = machine.Fixed(1010) + k;
+                    var at = Positions(grid, symbol);
+                    foreach (var i in at) turned[(int)i] = machine.Wild;
+                    if (k >= before / machine.Fixed(1009)) converted[(symbol + machine.Fixed(1012)).ToString()] = at;
+                }
+            }
             var answer = machine.Result(turned, state.FreeBet, true);
-            if (machine.Fixed(1005) > 0 && conv.Count > 0)
+            if (converted.Count > 0 || light?.Count > 0)
             {
                 answer["slot"] = new JsonArray(grid.Select(x => (JsonNode)x).ToArray());
-                answer["conv"] = new JsonObject { [machine.Fixed(1006).ToString()] = conv };
+                if (converted.Count > 0) answer["conv"] = converted;
+                if (light?.Count > 0) answer["light"] = light;
             }
             int scatters = (int)answer["_scatters"];
             answer.Remove("_scatters");
@@ -144,6 +166,7 @@ public static class SlotMethods
             {
                 state.FreeSpins = machine.Fixed(1002);
                 state.FreeTimes = 0;
+                state.Collected = 0;
                 state.FreeBet = bet;
                 answer["free"] = new JsonArray(Positions(grid, machine.Scatter), state.FreeSpins);
                 // a machine with free game types (fixed 1004: how many) draws one: its wheels are type * 1000 + reel
