@@ -25,6 +25,7 @@ namespace Host
         {
             [3] = new[] { "4/0:Animator", "6/0:Animator", "9/0:Animator", "10/0:Animator" },
             [4] = new[] { "11/0/Image:RawImage", "12/0" },
+            [5] = new[] { "2/light:Animator", "2/light3" },
             [6] = new[] { "2/Roulette:Animator", "4/F" },
             [11] = new[] { "2/Girl:Animator", "3/Girl:Animator", "5/Present:Animator", "4/Column_D", "4/Column_U" },
             [15] = new[] { "2/0:Animator(atk=men atk)", "3/0:Animator(atk=girls_atk)", "4/door_close/Text:Text", "4/door_close:Animator", "4/door_open:Animator", "5/EffectsOpen/Wheel01", "5/EffectsOpen:Animator", "6/Slot15_BgSparkle 1", "6/Partcle", "7/WheelEffect", "8/WheelEffect_Win:Animator", "9/BonusWinMoney" },
@@ -206,8 +207,8 @@ namespace Host
             {
                 source.Symbols[i] = (Sprite)Placeholder.Asset(typeof(Sprite), "Symbol" + (i + 1));
                 var effect = Child(symbols, "SymbolEffect" + (i + 1));
-                Child(effect, "1");
-                Child(effect, "2");
+                // its animations by effect type (1: win, 2: feature, 0 and 3~5: machines' own, e.g. a wild's multiplier)
+                foreach (var type in new[] { "1", "2", "0", "3", "4", "5" }) Child(effect, type).AddComponent<Animator>();
                 source.SymbolEffects[i] = effect;
             }
 
