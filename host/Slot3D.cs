@@ -2,6 +2,7 @@
 // machine 1's roller, reel, symbol, bundle source, bottom bars, big win, GM and bet select panels), built here since
 // scenes and prefabs are not written. Buttons get their inspector-wired calls as PersistentCall components.
 using System;
+using System.Linq;
 using System.Reflection;
 using Engine.Extension;
 using UnityEngine;
@@ -15,6 +16,22 @@ namespace Host
         const int LineCount = 25;
 
         static bool registered;
+
+        /// <summary>
+        /// Per machine, the parts its SourceSlotEffect holds beyond each numbered effect's "0" and Column1..5, as the machine's
+        /// code finds them: "effect number/path[:Component]" (e.g. machine 6's roulette with its Animator under effect 2).
+        /// </summary>
+        static readonly System.Collections.Generic.Dictionary<int, string[]> EffectParts = new System.Collections.Generic.Dictionary<int, string[]>
+        {
+            [4] = new[] { "11/0/Image:RawImage", "12/0" },
+            [6] = new[] { "2/Roulette:Animator", "4/F" },
+        };
+
+        /// <summary>Per machine, the parts its rollers' fields hold that its code looks into: "field/path[:Component]".</summary>
+        static readonly System.Collections.Generic.Dictionary<int, string[]> RollerParts = new System.Collections.Generic.Dictionary<int, string[]>
+        {
+            [9] = new[] { "FadeIn/Bg1/Image:RawImage", "FadeIn/Bg2/Image:RawImage", "FadeIn/Effect:Animator", "FadeOut/Bg2/Image:RawImage" },
+        };
 
         /// <summary>Hooks the Slot3D scene and the slot prefabs into the stand-in (after Scenes.Register).</summary>
         public static void Register()
@@ -44,7 +61,8 @@ namespace Host
         static void OnPrefab(string path, GameObject template)
         {
             string name = template.name;
-            if (path.StartsWith("Slot/UI/Main/SlotRoller_") || path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name));
+            if (path.StartsWith("Slot/UI/Main/SlotRoller_")) Roller(template, Id(name), "Roller_");
+            else if (path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name), "FreeSpinRoller_");
             else if (path.StartsWith("Slot/UI/Reel/McReelType_")) Fill<ReelBase>(template);
             else if (path.StartsWith("Slot/UI/Symbol/McSymbolType_")) Symbol(template);
             else if (path.StartsWith("prefabs/Slot/BundleSource/")) BundleSource(template, Id(name));
@@ -58,14 +76,16 @@ namespace Host
             else if (path.StartsWith("prefabs/UI/SlotBetSelect/BetType/BetType_")) BetType(template, Id(name));
         }
 
-        /// <summary>A machine's roller: Roller_N with its UI setting objects and the JP texts.</summary>
-        static void Roller(GameObject root, int id)
+        /// <summary>A machine's roller: Roller_N (FreeSpinRoller_N for free spins when the machine has one) with its UI setting
+        /// objects, the JP texts and the parts of its RollerParts row.</summary>
+        static void Roller(GameObject root, int id, string kind)
         {
             Panel(root);
-            var type = Placeholder.FindBehaviourType("Roller_" + id);
+            var type = Placeholder.FindBehaviourType(kind + id) ?? Placeholder.FindBehaviourType("Roller_" + id);
             if (type == null) return;
             var roller = (BaseRoller)root.AddComponent(type);
             Placeholder.Fill(roller);
+            if (RollerParts.TryGetValue(id, out var parts)) foreach (var part in parts) Part(root, part);
             roller.UISettingParam.LineMoneyObj.SetActive(false);
             roller.UISettingParam.RollerMask.SetActive(false);
             for (int i = 1; i <= 5; i++) Child(roller.AllJPText, "Jp" + i).AddComponent<Text>();
@@ -91,17 +111,17 @@ namespace Host
             if (count == 0) return;
 
             var effects = Child(root, "SourceSlotEffect");
-            foreach (SlotController.AniType type in Enum.GetValues(typeof(SlotController.AniType)))
+            EffectParts.TryGetValue(id, out var parts);
+            int last = Math.Max((int)SlotController.AniType.ReSpinLoopAni, parts?.Max(p => int.Parse(p.Split('/')[0])) ?? 0);
+            for (int number = 1; number <= last; number++)
             {
-                var effect = Child(effects, ((int)type).ToString());
-                if (type == SlotController.AniType.ReSpinLoopAni)
-                {
-                    for (int reel = 1; reel <= 5; reel++) Child(effect, "Column" + reel);
-                    continue;
-                }
+                var effect = Child(effects, number.ToString());
+                // each effect: its animation "0" (the background one showing the free spin picture), then the ready-hand lights by reel
                 var ani = Child(effect, "0");
-                if (type == SlotController.AniType.BgEffect) Child(Child(ani, "Bg"), "back01").AddComponent<RawImage>();
+                if (number == (int)SlotController.AniType.BgEffect) Child(Child(ani, "Bg"), "back01").AddComponent<RawImage>();
+                for (int reel = 1; reel <= 5; reel++) Child(effect, "Column" + reel);
             }
+            foreach (var part in parts ?? new string[0]) Part(effects, part);
 
             var symbols = Child(root, "SourceMainSymbol");
             var source = symbols.AddComponent<SlotSymbolSource>();
@@ -244,6 +264,17 @@ namespace Host
         }
 
         #region helpers
+
+        /// <summary>A path of children under root ("a/b/c:Component"), made where missing; the last one gets the component.</summary>
+        static GameObject Part(GameObject root, string part)
+        {
+            var split = part.Split(':');
+            var obj = root;
+            foreach (var name in split[0].Split('/'))
+                obj = obj.transform.Find(name) != null ? obj.transform.Find(name).gameObject : Child(obj, name);
+            if (split.Length > 1) obj.AddComponent(Placeholder.FindBehaviourType(split[1]) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + split[1]) ?? typeof(Image).Assembly.GetType("UnityEngine.UI." + split[1]));
+            return obj;
+        }
 
         static int Id(string name)
         {

@@ -1,0 +1,72 @@
+using System;
+using UnityEngine;
+using Xunit;
+using static Casino.Tests.SlotMachineTests;
+
+namespace Casino.Tests
+{
+    /// <summary>Machines 3 to 9: each entered from the lobby, its main feature reached by a GM board and played out, then left.</summary>
+    public class SlotMachines3To9Tests
+    {
+        const string List = "Canvas/SelectMachineContent/LobbySelectMachinePanel(Clone)/GameGroup/_itemContainer/";
+        const string Bottom = "Canvas/BottomUIContent/SlotBottomUI_Main_1(Clone)";
+
+        /// <summary>Runs Feature in a start of its own against a server stand-in; the coins the client shows must be the server's.</summary>
+        void Play(int machine, string board)
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                Isolated.Run(GetType(), nameof(Feature), machine, board, coins);
+            }
+        }
+
+        /// <summary>The machine's button in the lobby's list: two machines an item, in the order of #slotset.</summary>
+        static string Button(int machine)
+        {
+            int k = 0;
+            foreach (var row in Common.Settings.CSSettingsV3.Slotset.Rows)
+            {
+                if (row.Id == machine) break;
+                k++;
+            }
+            return List + "item [" + k / 2 + "]/SlotMachineHalf" + (k % 2 + 1) + "/BtnInGame";
+        }
+
+        /// <summary>
+        /// Enters the machine, spins once (the server then knows the machine), spins the GM board, waits for the feature to
+        /// start and to end back in the main game with the server's coins, then leaves to the lobby.
+        /// </summary>
+        public static void Feature(int machine, string board, Func<string, long> serverCoins)
+        {
+            var game = EnterMachine(() => Button(machine));
+            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+            game.Click(Bottom + "/UISpinButton");
+            game.AcceptMessagesUntil(Idle);
+            GmSpin(game, board);
+            Assert.True(game.RunUntil(() => SlotController.Instance.IsInFreeSpin, 30f));
+            game.AcceptMessagesUntil(() => !SlotController.Instance.IsInFreeSpin);
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0")));
+
+            var leave = UnityEngine.Object.FindObjectOfType<TopBarPanel>().HomeContent.transform.Find("BtnLeave").gameObject;
+            game.Click(Host.Program.Path(leave));
+            Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController));
+        }
+
+        [Fact]
+        public void Machine6ThreeScattersSpinTheGoddessWheelAndItsFreeGamePlaysOut() =>
+            Play(6, "2,4,2,5,2");
+
+        [Fact]
+        public void Machine9ThreeScattersGiveFreeSpinsThatPlayOut() =>
+            Play(9, "2,4,2,5,2");
+
+        [Fact]
+        public void Machine4ThreeBonusSymbolsGiveFreeSpinsThatPlayOut() =>
+            Play(4, "2,3,2,4,2");
+
+        [Fact]
+        public void Machine5ThreeScattersGiveFreeSpinsThatPlayOut() =>
+            Play(5, "5,2,2,2,6");
+    }
+}
