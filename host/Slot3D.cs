@@ -25,6 +25,20 @@ namespace Host
         {
             [4] = new[] { "11/0/Image:RawImage", "12/0" },
             [6] = new[] { "2/Roulette:Animator", "4/F" },
+            [11] = new[] { "2/Girl:Animator", "3/Girl:Animator", "5/Present:Animator", "4/Column_D", "4/Column_U" },
+        };
+
+        /// <summary>
+        /// Per machine, the parts its SourceMainSymbol holds beyond each symbol's effects "1" and "2":
+        /// "SymbolEffectN/path[:Component]" (e.g. machine 11's wilds, whose effect holds WildAnimation_11 over a body of 5 layers).
+        /// </summary>
+        static readonly System.Collections.Generic.Dictionary<int, string[]> SymbolParts = new System.Collections.Generic.Dictionary<int, string[]>
+        {
+            [11] = new[]
+            {
+                "SymbolEffect2/2/Body/0", "SymbolEffect2/2/Body/1", "SymbolEffect2/2/Body/2", "SymbolEffect2/2/Body/3", "SymbolEffect2/2/Body/4", "SymbolEffect2/2:WildAnimation_11",
+                "SymbolEffect14/2/Body/0", "SymbolEffect14/2/Body/1", "SymbolEffect14/2/Body/2", "SymbolEffect14/2/Body/3", "SymbolEffect14/2/Body/4", "SymbolEffect14/2:WildAnimation_11",
+            },
         };
 
         /// <summary>Per machine, the parts its rollers' fields hold that its code looks into: "field/path[:Component]".</summary>
@@ -135,6 +149,9 @@ namespace Host
                 Child(effect, "2");
                 source.SymbolEffects[i] = effect;
             }
+
+            if (SymbolParts.TryGetValue(id, out var symbolParts))
+                foreach (var part in symbolParts) Part(symbols, part);
 
             var lines = Child(root, "SourceMainLine");
             for (int line = 1; line <= LineCount; line++) Child(lines, line.ToString()).SetActive(false);
@@ -272,7 +289,7 @@ namespace Host
             var obj = root;
             foreach (var name in split[0].Split('/'))
                 obj = obj.transform.Find(name) != null ? obj.transform.Find(name).gameObject : Child(obj, name);
-            if (split.Length > 1) obj.AddComponent(Placeholder.FindBehaviourType(split[1]) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + split[1]) ?? typeof(Image).Assembly.GetType("UnityEngine.UI." + split[1]));
+            if (split.Length > 1) Placeholder.Fill(obj.AddComponent(Placeholder.FindBehaviourType(split[1]) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + split[1]) ?? typeof(Image).Assembly.GetType("UnityEngine.UI." + split[1])));
             return obj;
         }
 

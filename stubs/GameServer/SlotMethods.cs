@@ -179,9 +179,12 @@ public static class SlotMethods
             _prefix = "#slot_" + id.ToString("D3") + "#";
             // rows of the board: fixed 9001 (3 when missing)
             Rows = Fixed(9001) > 0 ? Fixed(9001) : 3;
+            // the symbol's name: its str_name column (4th when the table names none)
+            int at = Tables.Column(_prefix + "symbol", "str_name");
+            if (at < 0) at = 3;
             foreach (var row in Tables.Rows(_prefix + "symbol"))
             {
-                string name = row.Count > 3 ? (string)row[3] : null;
+                string name = row.Count > at ? (string)row[at] : null;
                 if (name == "Wild") Wild = (int)Tables.Long(row, 0);
                 else if (name == "Scatter") Scatter = (int)Tables.Long(row, 0);
                 else if (name == "JackPot") JackPot = (int)Tables.Long(row, 0);
