@@ -26,6 +26,23 @@ namespace Host
             [4] = new[] { "11/0/Image:RawImage", "12/0" },
             [6] = new[] { "2/Roulette:Animator", "4/F" },
             [11] = new[] { "2/Girl:Animator", "3/Girl:Animator", "5/Present:Animator", "4/Column_D", "4/Column_U" },
+            [20] = new[]
+            {
+                "2/Scanning", "3/Column1/Mask/Symbol", "3/Column1/Mask/ScanMask", "3/Column2/Mask/Symbol", "3/Column2/Mask/ScanMask",
+                "3/Column3/Mask/Symbol", "3/Column3/Mask/ScanMask", "3/Column4/Mask/Symbol", "3/Column4/Mask/ScanMask",
+                "3/Column5/Mask/Symbol", "3/Column5/Mask/ScanMask", "4/0/0", "11/0/0", "11/0/1", "11/0/2", "11/0/3", "14/0/0:Animator", "18/0",
+                "7/Frog:Animator", "7/Frog/bar:Animator", "7/Frog/bar/1", "7/Frog/bar/2", "7/Frog/bar/3", "7/Frog/bar/4",
+                "8/Bird_A-1:Animator", "8/Bird_A-2:Animator", "9/Bird_B-1:Animator", "9/Bird_B-2:Animator", "9/Bird_B-3:Animator",
+                "10/Bird_C-1:Animator", "10/Bird_C-2:Animator", "10/Bird_C-3:Animator",
+                "12/Xbomb-1:Animator", "12/Xbomb-1/Content/002", "12/Xbomb-2:Animator", "12/Xbomb-2/Content/002", "12/Xbomb-3:Animator", "12/Xbomb-3/Content/002",
+                "13/Change:Animator", "15/0/0", "16/0", "17/Normal/A", "17/Normal/B", "17/Normal/C", "17/Max/A", "17/Max/B", "17/Max/C",
+            },
+        };
+
+        /// <summary>Per machine, the effects that hold only their EffectParts rows (no "0" or Column1..5: their first children are the parts the code takes by index).</summary>
+        static readonly System.Collections.Generic.Dictionary<int, int[]> EffectsOfParts = new System.Collections.Generic.Dictionary<int, int[]>
+        {
+            [20] = new[] { 7, 8, 9, 10, 12, 17 },
         };
 
         /// <summary>
@@ -34,6 +51,8 @@ namespace Host
         /// </summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> SymbolParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
+            // machine 20's scan symbols show their prize
+            [20] = Enumerable.Range(16, 10).SelectMany(i => new[] { "SymbolEffect" + i + "/1/Text:Text", "SymbolEffect" + i + "/2/Text:Text" }).ToArray(),
             [11] = new[]
             {
                 "SymbolEffect2/2/Body/0", "SymbolEffect2/2/Body/1", "SymbolEffect2/2/Body/2", "SymbolEffect2/2/Body/3", "SymbolEffect2/2/Body/4", "SymbolEffect2/2:WildAnimation_11",
@@ -45,6 +64,12 @@ namespace Host
         static readonly System.Collections.Generic.Dictionary<int, string[]> RollerParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
             [9] = new[] { "FadeIn/Bg1/Image:RawImage", "FadeIn/Bg2/Image:RawImage", "FadeIn/Effect:Animator", "FadeOut/Bg2/Image:RawImage" },
+        };
+
+        /// <summary>Per machine, the arrays its rollers' inspector fields hold: "field:count[:text]" (blank objects of the element type; texts starting as text).</summary>
+        static readonly System.Collections.Generic.Dictionary<int, string[]> RollerArrays = new System.Collections.Generic.Dictionary<int, string[]>
+        {
+            [20] = new[] { "enemysNumText:4:0", "enemysMoneyText:4:0", "frogStandPos:5" },
         };
 
         /// <summary>Hooks the Slot3D scene and the slot prefabs into the stand-in (after Scenes.Register).</summary>
@@ -100,6 +125,7 @@ namespace Host
             var roller = (BaseRoller)root.AddComponent(type);
             Placeholder.Fill(roller);
             if (RollerParts.TryGetValue(id, out var parts)) foreach (var part in parts) Part(root, part);
+            if (RollerArrays.TryGetValue(id, out var arrays)) foreach (var array in arrays) Array(roller, array);
             roller.UISettingParam.LineMoneyObj.SetActive(false);
             roller.UISettingParam.RollerMask.SetActive(false);
             for (int i = 1; i <= 5; i++) Child(roller.AllJPText, "Jp" + i).AddComponent<Text>();
@@ -127,9 +153,11 @@ namespace Host
             var effects = Child(root, "SourceSlotEffect");
             EffectParts.TryGetValue(id, out var parts);
             int last = Math.Max((int)SlotController.AniType.ReSpinLoopAni, parts?.Max(p => int.Parse(p.Split('/')[0])) ?? 0);
+            EffectsOfParts.TryGetValue(id, out var ofParts);
             for (int number = 1; number <= last; number++)
             {
                 var effect = Child(effects, number.ToString());
+                if (ofParts != null && ofParts.Contains(number)) continue;
                 // each effect: its animation "0" (the background one showing the free spin picture), then the ready-hand lights by reel
                 var ani = Child(effect, "0");
                 if (number == (int)SlotController.AniType.BgEffect) Child(Child(ani, "Bg"), "back01").AddComponent<RawImage>();
@@ -291,6 +319,23 @@ namespace Host
                 obj = obj.transform.Find(name) != null ? obj.transform.Find(name).gameObject : Child(obj, name);
             if (split.Length > 1) Placeholder.Fill(obj.AddComponent(Placeholder.FindBehaviourType(split[1]) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + split[1]) ?? typeof(Image).Assembly.GetType("UnityEngine.UI." + split[1])));
             return obj;
+        }
+
+        /// <summary>A roller's array field ("field:count"): that many children named field0.., each with the element type.</summary>
+        static void Array(BaseRoller roller, string array)
+        {
+            var split = array.Split(':');
+            var field = roller.GetType().GetField(split[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (field == null) return;
+            var type = field.FieldType.GetElementType();
+            var items = System.Array.CreateInstance(type, int.Parse(split[1]));
+            for (int i = 0; i < items.Length; i++)
+            {
+                var obj = Child(roller.gameObject, split[0] + i);
+                items.SetValue(type == typeof(GameObject) ? (object)obj : type == typeof(Transform) ? (object)obj.transform : obj.AddComponent(type), i);
+            }
+            if (split.Length > 2) foreach (var text in (object[])items) ((Text)text).text = split[2];
+            field.SetValue(roller, items);
         }
 
         static int Id(string name)

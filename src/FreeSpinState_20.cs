@@ -10,7 +10,6 @@ using Common.Audio;
 using UnityEngine.Events;
 using EngineU5.NetManagerV2;
 using EngineU5;
-using Common.Config;
 using EngineU5.UI;
 using Common.Settings;
 
@@ -78,7 +77,7 @@ public class FreeSpinState_20 : BaseFreeSpinState
 
         for (int i = 1; i <= _rollerType1.RollerColumnNum; i++)
         {
-            Json reelData = CSSettingsV3.Slot020.WheelClient[1000 + i]["symbol_list"];
+            Json reelData = (Json)CSSettingsV3.Slot020.WheelClient[1000 + i]["symbol_list"];
             data["reel"].AddItem(reelData);
             data["slot"].AddItem(RandomEx.GetInt(0, reelData.Count - 1));
         }

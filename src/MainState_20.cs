@@ -11,7 +11,6 @@ using Common.Audio;
 using UnityEngine.Events;
 using EngineU5.NetManagerV2;
 using Random = UnityEngine.Random;
-using Common.Config;
 using EngineU5.UI;
 using Common.Settings;
 
@@ -83,7 +82,7 @@ public class MainState_20 : BaseMainState
 
         for (int i = 1; i <= _rollerType1.RollerColumnNum; i++)
         {
-            Json reelData = CSSettingsV3.Slot020.WheelClient[i]["symbol_list"];
+            Json reelData = (Json)CSSettingsV3.Slot020.WheelClient[i]["symbol_list"];
             data["reel"].AddItem(reelData);
             data["slot"].AddItem(RandomEx.GetInt(0, reelData.Count - 1));
         }

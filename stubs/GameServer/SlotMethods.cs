@@ -9,7 +9,7 @@ using System.Text.Json.Nodes;
 
 namespace GameServer;
 
-public static class SlotMethods
+public static partial class SlotMethods
 {
     public const int StatusNotEnoughCoins = 30;
     public const int StatusBadBet = 31;
@@ -20,7 +20,7 @@ public static class SlotMethods
     private const int Money = 1;
 
     /// <summary>Per account: the machine it last played and its free spins.</summary>
-    private class PlayState
+    private partial class PlayState
     {
         public int SlotId = 1;
         public int FreeSpins;
@@ -64,6 +64,7 @@ public static class SlotMethods
                 state.FreeSpins += machine.Fixed(1002);
                 answer["free"] = new JsonArray(Positions(grid, machine.Scatter), machine.Fixed(1002));
             }
+            FreeFeatures(machine, state, grid, answer);
             return Pay(session, answer, 0);
         }
     };
@@ -140,6 +141,7 @@ public static class SlotMethods
                     answer["free"].AsArray().Add(state.FreeType);
                 }
             }
+            MainFeatures(machine, state, grid, bet, answer);
             answer["pay"] = new JsonArray(new JsonArray(Money, 0, -bet));
             return Pay(session, answer, bet);
         }
