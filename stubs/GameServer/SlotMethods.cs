@@ -168,11 +168,11 @@ public static partial class SlotMethods
     }
 
     /// <summary>A machine's tables: wheel strips, lines, pays, fixed values, bets.</summary>
-    private class Machine
+    private partial class Machine
     {
         public const int Reels = 5;
         public readonly int Id, Rows;
-        public readonly int Wild, Scatter, JackPot;
+        public readonly int Wild, Scatter, JackPot, Bonus;
         private readonly string _prefix;
 
         public Machine(int id)
@@ -190,6 +190,7 @@ public static partial class SlotMethods
                 if (name == "Wild") Wild = (int)Tables.Long(row, 0);
                 else if (name == "Scatter") Scatter = (int)Tables.Long(row, 0);
                 else if (name == "JackPot") JackPot = (int)Tables.Long(row, 0);
+                else if (name == "Bonus") Bonus = (int)Tables.Long(row, 0);
             }
         }
 
@@ -253,6 +254,7 @@ public static partial class SlotMethods
             var answer = new JsonObject { ["slot"] = new JsonArray(grid.Select(x => (JsonNode)x).ToArray()) };
             if (lines.Count > 0) answer["line"] = lines;
             if (lineIds.Count == 0) total += Ways(grid, bet, pays, answer);
+            if (!free) total += BonusGame(grid, bet, answer);
 
             int scatters = grid.Count(x => x == Scatter);
             double scatterWin = Math.Round(bet * Pay(pays, Scatter, scatters));

@@ -32,7 +32,7 @@ namespace Casino.Tests
         {
             var game = new Game();
             game.LoginAsGuest();
-            game.Click(MachineButton(game, machine));
+            game.Click(MachineButton(machine));
             game.Click("Canvas/SlotBetSelectPanel(Clone)/BetObj/BetType_1(Clone)/BtnBet1");
             Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is SlotController && game.Find(Bottom + "/UISpinButton") != null));
             string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
@@ -49,24 +49,29 @@ namespace Casino.Tests
         }
 
         /// <summary>Whether the machine is in the feature its GM board reaches.</summary>
-        static bool InFeature(int machine) => SlotController.Instance.IsInFreeSpin;
+        static bool InFeature(int machine) => SlotController.Instance.IsInFreeSpin || UnityEngine.Object.FindObjectOfType<BaseSlotBonusGame>() != null;
 
-        /// <summary>The path of the machine's BtnInGame in the lobby's list (the list's places follow #slotset, so found by machine id).</summary>
-        static string MachineButton(Game game, int machine)
+        /// <summary>
+        /// The path of the machine's BtnInGame in the lobby's list, found by the machine id its place shows (the list puts the
+        /// machines in an order of its own), dragging the list on until the machine's place is in view.
+        /// </summary>
+        internal static string MachineButton(int machine)
         {
             var data = typeof(LobbySlotMachine).GetField("_data", BindingFlags.Instance | BindingFlags.NonPublic);
-            LobbySlotMachine found = null;
-            Assert.True(game.RunUntil(() =>
+            for (int drags = 0; drags < 20; drags++)
             {
-                found = UnityEngine.Object.FindObjectsOfType<LobbySlotMachine>()
+                var found = UnityEngine.Object.FindObjectsOfType<LobbySlotMachine>()
                     .FirstOrDefault(m => m.gameObject.activeInHierarchy && (data.GetValue(m) as SlotMachineData)?.ID == machine);
-                if (found == null) Host.Program.Command("drag " + Group + " -400");
-                return found != null;
-            }));
-            return Host.Program.Path(found.BtnInGame.gameObject);
+                if (found != null) return Host.Program.Path(found.BtnInGame.gameObject);
+                Host.Program.Command("drag " + Group + " -400");
+            }
+            throw new Xunit.Sdk.XunitException("machine " + machine + " is not in the lobby's list");
         }
 
         [Fact]
         public void Machine11ThreeScattersGiveFreeSpinsThatPlayOut() => Play(11, "1,3,1,4,1");
+
+        [Fact]
+        public void Machine14ScattersOnReelsOneAndFiveStartTheKnightsWheelThatPlaysOut() => Play(14, "2,3,4,5,2");
     }
 }
