@@ -10,7 +10,6 @@ namespace Casino.Tests
 {
     public class RouletteTests
     {
-        const string Roulette = "Canvas/SelectMachineContent/LobbySelectMachinePanel(Clone)/GameGroup/_itemContainer/item [0]/SlotMachineHalf2/BtnInGame";
         const string Ui = "Canvas/SlotRollerContent/SlotRoller_3021(Clone)";
 
         /// <summary>The server's round clock in real seconds: long enough to place the bets, short enough for a test.</summary>
@@ -27,7 +26,7 @@ namespace Casino.Tests
         {
             var game = new Game();
             game.LoginAsGuest();
-            game.Click(Roulette);
+            game.Click(SlotMachines10To16Tests.MachineButton(3021));
             Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<Roulette_3021>() != null && game.Find(Ui + "/Seats/Seat7/nameText") != null));
             return game;
         }
