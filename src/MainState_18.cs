@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Common.Net;
 using Common.Net.Internal;
-using Common.Settings.CSSettingsV3;
+using static Common.Settings.CSSettingsV3;
 using EngineU5.NetManagerV2;
 
 /// <summary>

@@ -118,6 +118,8 @@ public static class Program
         ["roulette.cancel_bet"] = TableMethods.CancelBet("roulette"),
         ["roulette.cancel_all"] = TableMethods.CancelAll("roulette"),
         ["roulette.gm"] = TableMethods.Gm("roulette"),
+        // slot machines 17 to 25: their own methods beyond slotN.spin / fgspin, see SlotFeatures17To25.cs
+        ["slot18.rank"] = SlotMethods.Rank(18),
     };
 
     static Program()

@@ -3,6 +3,9 @@
 //   scan (symbols "SS" and "Scan_0".."Scan_9"): an SS on the board scans the reels from the left; each reel scanned shows
 //     a scan symbol in its middle row, worth total bet × fixed (1005 + its number) / fixed 1, until the scan stops (the
 //     rest under "0"): {conv: {"symbol id": [positions], "0": [positions]}, sm: money}
+//   jackpot (fixed 1201: how many JackPot symbols win it): the jackpot of fixed 2001 (at bet rate 1) × total bet / fixed 1:
+//     {jp: [[positions], 1, money]}
+//   rank (slotN.rank {pay}): the biggest wins of the machine at that bet: [[aid, name, win] ...]
 //   bird hunt (a #slot_NNN#free_money table): the free game runs until its bomb breaks or grows to 15; it starts with
 //     fixed 1015~1018 birds A, B, C and bomb; each JackPot symbol of a free spin ({bomb: [positions]}) kills the next
 //     group still there, paying its free_money money (by count) × total bet / fixed 1001; then, unless the game ends,
@@ -23,6 +26,7 @@ public static partial class SlotMethods
     private static void MainFeatures(Machine machine, PlayState state, int[] grid, long bet, JsonObject answer)
     {
         Scan(machine, grid, bet, answer);
+        Jackpot(machine, grid, bet, answer);
         if (answer["free"] != null && BirdMoney(machine) != null)
         {
             state.FreeSpins = int.MaxValue;
@@ -62,6 +66,27 @@ public static partial class SlotMethods
         answer["sm"] = (long)money;
         AddWin(answer, money);
     }
+
+    private static void Jackpot(Machine machine, int[] grid, long bet, JsonObject answer)
+    {
+        int count = machine.Fixed(1201);
+        if (count <= 0 || machine.JackPot == 0 || grid.Count(x => x == machine.JackPot) < count) return;
+        double money = Math.Round((double)machine.Fixed(2001) * bet / Math.Max(1, machine.Fixed(1)));
+        answer["jp"] = new JsonArray(Positions(grid, machine.JackPot), 1, (long)money);
+        AddWin(answer, money);
+    }
+
+    /// <summary>slotN.rank {pay} → [[aid, name, win] ...]: the biggest wins kept of machine N at that total bet.</summary>
+    public static RpcHandler Rank(int slotId) => (session, data) =>
+    {
+        session.Need();
+        long bet = (long)((double?)data?["pay"] ?? 0);
+        var list = new JsonArray();
+        var wins = AccountMethods.Store.All().SelectMany(a => (a.Play?.Wins ?? new()).Where(w => w.Slot == slotId && w.Bet == bet).Select(w => (a, w)));
+        foreach (var (a, w) in wins.OrderByDescending(x => x.w.Win).Take(ProfileMethods.ListSize))
+            list.Add(new JsonArray(a.Aid, a.Nickname, w.Win));
+        return list;
+    };
 
     private static void BirdHunt(Machine machine, PlayState state, int[] grid, JsonObject answer)
     {
