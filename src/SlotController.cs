@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using Common.Data;
@@ -256,6 +257,11 @@ public class SlotController : BaseStage
             }
         }
         _gameUIs.Clear();
+        // 狀態的協程 (得獎輪播等) 不隨場景物件結束
+        foreach (var state in _states.Values)
+        {
+            CoroutineV2.StopCoroutinesBy(state, true);
+        }
         _states.Clear();
 
         if (_bottomMain != null)
@@ -377,6 +383,14 @@ public class SlotController : BaseStage
     {
         BaseState state;
         return _states.TryGetValue(type, out state) ? state : null;
+    }
+
+    /// <summary>
+    /// ReSpin中用ReSpin狀態 (它的盤面), 否則用原本的狀態
+    /// </summary>
+    public BaseState CheckReSpinUseState(BaseState state)
+    {
+        return GetState(GameType.RESPIN) ?? state;
     }
 
     public BaseGameUI GetGameUI(GameType type)
@@ -828,6 +842,11 @@ public class SlotController : BaseStage
         {
             _bottomMain.SetWin(0);
         }
+        else if (state.ResourceList != null && !state.ResourceList.Any(x => _mainResources.Contains(x)))
+        {
+            // 免費遊戲狀態沒有自己存進來的 (自訂 CheckCanRun), 這裡存著回主遊戲時加到身上
+            AddResourceToMain(state.ResourceList);
+        }
         yield break;
     }
 
@@ -1201,6 +1220,7 @@ public class SlotController : BaseStage
         })).Start(this);
         _gameUIs[GameType.BONUS] = bonusGame;
         bonusState.SetData(this, _setting, bonusGame);
+        bonusGame.SetData(new object[] { _setting.SourceBonus });
 
         SlotSoundPool.Stop(SlotCommonData.GetSoundStartId(SlotId, SlotDefaultSound.Bg));
         SlotSoundPool.Play(SlotCommonData.GetSoundStartId(SlotId, bgSound));
