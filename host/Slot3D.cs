@@ -29,6 +29,7 @@ namespace Host
             [11] = new[] { "2/Girl:Animator", "3/Girl:Animator", "5/Present:Animator", "4/Column_D", "4/Column_U" },
             [15] = new[] { "2/0:Animator(atk=men atk)", "3/0:Animator(atk=girls_atk)", "4/door_close/Text:Text", "4/door_close:Animator", "4/door_open:Animator", "5/EffectsOpen/Wheel01", "5/EffectsOpen:Animator", "6/Slot15_BgSparkle 1", "6/Partcle", "7/WheelEffect", "8/WheelEffect_Win:Animator", "9/BonusWinMoney" },
             [14] = new[] { "3/Knight:Animator", "6/1/0", "6/2/0", "6/3/0", "6/4/0", "6/5/0", "6/6/0", "6/7/0", "6/8/0", "6/9/0", "6/10/0", "6/11/0" },
+            [21] = new[] { "7/0:Animator" },
             [20] = new[]
             {
                 "2/Scanning", "3/Column1/Mask/Symbol", "3/Column1/Mask/ScanMask", "3/Column2/Mask/Symbol", "3/Column2/Mask/ScanMask",
@@ -68,12 +69,21 @@ namespace Host
         {
             [8] = new[] { "FadeIn/Effect:Animator", "FadeOut/Effect:Animator" },
             [9] = new[] { "FadeIn/Bg1/Image:RawImage", "FadeIn/Bg2/Image:RawImage", "FadeIn/Effect:Animator", "FadeOut/Bg2/Image:RawImage" },
+            // machine 21's dragon eyes (its free spin roller's Stages array)
+            [21] = Enumerable.Range(0, 4).SelectMany(i => new[] { "Stages" + i + "/EyeClose", "Stages" + i + "/EyeOpen" }).ToArray(),
+        };
+
+        /// <summary>Per machine of more than 5 reels, its rollers' reels: their spin settings start and stop each reel in turn.</summary>
+        static readonly System.Collections.Generic.Dictionary<int, int> RollerReels = new System.Collections.Generic.Dictionary<int, int>
+        {
+            [21] = 6,
         };
 
         /// <summary>Per machine, the arrays its rollers' inspector fields hold: "field:count[:text]" (blank objects of the element type; texts starting as text).</summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> RollerArrays = new System.Collections.Generic.Dictionary<int, string[]>
         {
             [20] = new[] { "enemysNumText:4:0", "enemysMoneyText:4:0", "frogStandPos:5" },
+            [21] = new[] { "Stages:4" },
         };
 
         /// <summary>Per machine, the parts its bundle source holds beyond the effects, symbols and lines: "path[:Component]".</summary>
@@ -154,6 +164,11 @@ namespace Host
             var roller = (BaseRoller)root.AddComponent(type);
             Placeholder.Fill(roller);
             if (RollerParts.TryGetValue(id, out var parts)) foreach (var part in parts) Part(root, part);
+            if (RollerReels.TryGetValue(id, out int reels) && roller is RollerType1 type1)
+            {
+                type1.SpinSettingParam.StartReel = Enumerable.Range(1, reels).Select(i => new ReelRunSetting { Order = i, DelayTime = i == 1 ? 0f : 0.1f }).ToArray();
+                type1.SpinSettingParam.StopReel = Enumerable.Range(1, reels).Select(i => new ReelRunSetting { Order = i, DelayTime = i == 1 ? 0f : 0.25f }).ToArray();
+            }
             if (RollerArrays.TryGetValue(id, out var arrays)) foreach (var array in arrays) RollerArray(roller, array);
             roller.UISettingParam.LineMoneyObj.SetActive(false);
             roller.UISettingParam.RollerMask.SetActive(false);
@@ -399,7 +414,7 @@ namespace Host
             var items = System.Array.CreateInstance(type, int.Parse(split[1]));
             for (int i = 0; i < items.Length; i++)
             {
-                var obj = Child(roller.gameObject, split[0] + i);
+                var obj = roller.transform.Find(split[0] + i)?.gameObject ?? Child(roller.gameObject, split[0] + i);
                 items.SetValue(type == typeof(GameObject) ? (object)obj : type == typeof(Transform) ? (object)obj.transform : obj.AddComponent(type), i);
             }
             if (split.Length > 2) foreach (var text in (object[])items) ((Text)text).text = split[2];

@@ -41,7 +41,7 @@ public class FreeSpinState_21 : BaseFreeSpinState
 
         for (int i = 1; i <= this._rollerType1.RollerColumnNum; i++)
         {
-            Json jsonReel = CSSettingsV3.Slot021.WheelClient[1000 + i]["symbol_list"];
+            Json jsonReel = (Json)CSSettingsV3.Slot021.WheelClient[1000 + i]["symbol_list"];
             json["reel"].AddItem(jsonReel);
 
             // 假資料

@@ -68,7 +68,7 @@ public Dictionary<int, List<int>> WildDataByReel = new Dictionary<int, List<int>
 
         for (int i = 1; i <= this._rollerType1.RollerColumnNum; i++)
         {
-            Json jsonReel = CSSettingsV3.Slot021.WheelClient[i]["symbol_list"];
+            Json jsonReel = (Json)CSSettingsV3.Slot021.WheelClient[i]["symbol_list"];
             json["reel"].AddItem(jsonReel);
 
             // 假資料

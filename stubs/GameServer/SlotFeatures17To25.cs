@@ -48,7 +48,7 @@ public static partial class SlotMethods
         var conv = new JsonObject();
         double money = 0;
         bool stopped = false;
-        for (int reel = 0; reel < Machine.Reels; reel++)
+        for (int reel = 0; reel < machine.Reels; reel++)
         {
             int number;
             lock (Random)
@@ -56,7 +56,7 @@ public static partial class SlotMethods
                 if (reel > 0 && Random.Next(4) == 0) stopped = true;
                 number = Random.Next(1, 10);
             }
-            int cell = Machine.Reels * (machine.Rows / 2) + reel;
+            int cell = machine.Reels * (machine.Rows / 2) + reel;
             string key = stopped ? "0" : SymbolId(machine, "Scan_" + number).ToString();
             if (!(conv[key] is JsonArray at)) conv[key] = at = new JsonArray();
             at.Add(cell);

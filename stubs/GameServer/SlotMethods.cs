@@ -52,7 +52,7 @@ public static partial class SlotMethods
     {
         var a = session.Need();
         var state = State(a);
-        var machine = new Machine(slotId);
+        var machine = new Machine(slotId, true);
         lock (state)
         {
             if (state.SlotId != slotId || state.FreeSpins <= 0) throw new RpcError(StatusNoFreeSpin, "no free spins");
@@ -184,17 +184,18 @@ public static partial class SlotMethods
     /// <summary>A machine's tables: wheel strips, lines, pays, fixed values, bets.</summary>
     private partial class Machine
     {
-        public const int Reels = 5;
-        public readonly int Id, Rows;
+        public readonly int Id, Rows, Reels;
         public readonly int Wild, Scatter, JackPot, Bonus;
         private readonly string _prefix;
 
-        public Machine(int id)
+        public Machine(int id, bool free = false)
         {
             Id = id;
             _prefix = "#slot_" + id.ToString("D3") + "#";
-            // rows of the board: fixed 9001 (3 when missing)
+            // rows of the board: fixed 9001 (3 when missing), of the free game's board fixed 9003 when given; reels: fixed 9002 (5 when missing)
             Rows = Fixed(9001) > 0 ? Fixed(9001) : 3;
+            if (free && Fixed(9003) > 0) Rows = Fixed(9003);
+            Reels = Fixed(9002) > 0 ? Fixed(9002) : 5;
             // the symbol's name: its str_name column (4th when the table names none)
             int at = Tables.Column(_prefix + "symbol", "str_name");
             if (at < 0) at = 3;
@@ -268,7 +269,7 @@ public static partial class SlotMethods
             foreach (var lineRow in lineIds)
             {
                 int lineId = (int)Tables.Long(lineRow, 1);
-                var shape = Find("#line#line" + Rows + "x5", lineId)?[1] as JsonArray;
+                var shape = Find("#line#line" + Rows + "x" + Reels, lineId)?[1] as JsonArray;
                 if (shape == null) continue;
                 var cells = new int[Reels];
                 for (int reel = 0; reel < Reels; reel++) cells[reel] = (int)shape[reel] * Reels + reel;

@@ -58,12 +58,13 @@ namespace Casino.Tests
         internal static string MachineButton(int machine)
         {
             var data = typeof(LobbySlotMachine).GetField("_data", BindingFlags.Instance | BindingFlags.NonPublic);
-            for (int drags = 0; drags < 20; drags++)
+            for (int item = 1; item <= 20; item++)
             {
                 var found = UnityEngine.Object.FindObjectsOfType<LobbySlotMachine>()
                     .FirstOrDefault(m => m.gameObject.activeInHierarchy && (data.GetValue(m) as SlotMachineData)?.ID == machine);
                 if (found != null) return Host.Program.Path(found.BtnInGame.gameObject);
-                Host.Program.Command("drag " + Group + " -400");
+                // the list makes the items in view: bring the next item in
+                Host.Program.Command("scroll \"" + Group + "\" " + item);
             }
             throw new Xunit.Sdk.XunitException("machine " + machine + " is not in the lobby's list");
         }

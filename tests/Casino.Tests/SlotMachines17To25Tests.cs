@@ -27,6 +27,10 @@ namespace Casino.Tests
             Play(20, "1,5,1,6,1");
 
         [Fact]
+        public void Machine21ThreeScattersGiveFreeSpinsOnTheSevenRowBoard() =>
+            Play(21, "2,8,2,9,2");
+
+        [Fact]
         public void Machine18ThreeJackPotsWinTheJackpotAfterItsRankIsAsked()
         {
             using (var server = new Server())

@@ -4,6 +4,7 @@ namespace Common.Settings.TablesV3
 {
     public class Slot021Table : ITable
     {
+        private BetSettingTable _betSetting;
         private FixedTable _fixed;
         private SymbolTable _symbol;
         private PayTable _pay;
@@ -27,6 +28,11 @@ namespace Common.Settings.TablesV3
         bool ITable.ContainsRow(int id)
         {
             throw new System.NotSupportedException();
+        }
+
+        public BetSettingTable BetSetting
+        {
+            get { return _betSetting ?? (_betSetting = (BetSettingTable)TableManager.GetTable("#slot_021#bet_setting")); }
         }
 
         public FixedTable Fixed
@@ -72,6 +78,19 @@ namespace Common.Settings.TablesV3
         public PathTable Path
         {
             get { return _path ?? (_path = (PathTable)TableManager.GetTable("#slot_021#path")); }
+        }
+
+        public class BetSettingTable : TableBase<BetSettingTable.Row>
+        {
+            public class Row : TableRowBase
+            {
+                [JsonName(0)]
+                public override int Id { get; set; }
+                [JsonName(1)]
+                public Json BetShow { get; set; }
+                [JsonName(2)]
+                public int BetSpecail { get; set; }
+            }
         }
 
         public class FixedTable : TableBase<FixedTable.Row>
