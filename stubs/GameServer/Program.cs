@@ -149,6 +149,8 @@ public static class Program
         ["popularize.input_code"] = PopularizeMethods.InputCode,
         ["popularize.get_point"] = PopularizeMethods.GetPoint,
         ["popularize.bonus_list"] = PopularizeMethods.BonusList,
+        // slot machines 17 to 25: their own methods beyond slotN.spin / fgspin, see SlotFeatures17To25.cs
+        ["slot18.rank"] = SlotMethods.Rank(18),
     };
 
     static Program()
