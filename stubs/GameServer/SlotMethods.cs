@@ -26,6 +26,7 @@ public static class SlotMethods
         public int FreeSpins;
         public int FreeTimes;
         public long FreeBet;
+        public int FreeType = 1;
     }
 
     private static readonly Dictionary<string, PlayState> States = new();
@@ -53,7 +54,7 @@ public static class SlotMethods
         {
             if (state.SlotId != slotId || state.FreeSpins <= 0) throw new RpcError(StatusNoFreeSpin, "no free spins");
             state.FreeSpins--;
-            var grid = machine.Draw(1000, null);
+            var grid = machine.Draw(1000 * state.FreeType, null);
             var answer = machine.Result(grid, state.FreeBet, true);
             int scatters = (int)answer["_scatters"];
             answer.Remove("_scatters");
@@ -83,11 +84,11 @@ public static class SlotMethods
         return MainSpin(session, State(a).SlotId, (long)(double?)data?["pay"], forced);
     }
 
-    /// <summary>slot.out → {}: leaves the machine (free spins not played are lost).</summary>
+    /// <summary>slot.out → {}: leaves the machine (free spins not played are lost; the machine played is forgotten).</summary>
     public static JsonNode Out(Session session, JsonNode data)
     {
-        var state = State(session.Need());
-        lock (state) state.FreeSpins = 0;
+        var a = session.Need();
+        lock (States) States.Remove(a.Name);
         return new JsonObject();
     }
 
@@ -131,6 +132,13 @@ public static class SlotMethods
                 state.FreeTimes = 0;
                 state.FreeBet = bet;
                 answer["free"] = new JsonArray(Positions(grid, machine.Scatter), state.FreeSpins);
+                // a machine with free game types (fixed 1004: how many) draws one: its wheels are type * 1000 + reel
+                state.FreeType = 1;
+                if (machine.Fixed(1004) > 0)
+                {
+                    lock (Random) state.FreeType = Random.Next(1, machine.Fixed(1004) + 1);
+                    answer["free"].AsArray().Add(state.FreeType);
+                }
             }
             answer["pay"] = new JsonArray(new JsonArray(Money, 0, -bet));
             return Pay(session, answer, bet);
@@ -160,8 +168,8 @@ public static class SlotMethods
     /// <summary>A machine's tables: wheel strips, lines, pays, fixed values, bets.</summary>
     private class Machine
     {
-        public const int Rows = 3, Reels = 5;
-        public readonly int Id;
+        public const int Reels = 5;
+        public readonly int Id, Rows;
         public readonly int Wild, Scatter, JackPot;
         private readonly string _prefix;
 
@@ -169,6 +177,8 @@ public static class SlotMethods
         {
             Id = id;
             _prefix = "#slot_" + id.ToString("D3") + "#";
+            // rows of the board: fixed 9001 (3 when missing)
+            Rows = Fixed(9001) > 0 ? Fixed(9001) : 3;
             foreach (var row in Tables.Rows(_prefix + "symbol"))
             {
                 string name = row.Count > 3 ? (string)row[3] : null;
@@ -199,7 +209,7 @@ public static class SlotMethods
             var grid = new int[Rows * Reels];
             for (int reel = 0; reel < Reels; reel++)
             {
-                var strip = Find(_prefix + "wheel", offset + reel + 1)?[1] as JsonArray ?? throw new RpcError(RpcServer.StatusServerError, "machine " + Id + " has no wheel " + (offset + reel + 1));
+                var strip = (Find(_prefix + "wheel", offset + reel + 1) ?? Find(_prefix + "wheel_client", offset + reel + 1))?[1] as JsonArray ?? throw new RpcError(RpcServer.StatusServerError, "machine " + Id + " has no wheel " + (offset + reel + 1));
                 int stop;
                 lock (Random) stop = Random.Next(strip.Count);
                 for (int row = 0; row < Rows; row++) grid[row * Reels + reel] = (int)strip[(stop + row) % strip.Count];
@@ -211,7 +221,9 @@ public static class SlotMethods
         /// <summary>The wins of a board: line wins by the line and pay tables, the scatter pay; "_scatters" holds the scatter count.</summary>
         public JsonObject Result(int[] grid, long bet, bool free)
         {
+            // pay_main / pay_free, or one pay table for both
             var pays = Tables.Rows(_prefix + (free ? "pay_free" : "pay_main"));
+            if (pays.Count == 0) pays = Tables.Rows(_prefix + "pay");
             var lineIds = Tables.Rows(_prefix + "line");
             double lineBet = lineIds.Count > 0 ? (double)bet / lineIds.Count : 0;
             var lines = new JsonArray();
@@ -219,7 +231,7 @@ public static class SlotMethods
             foreach (var lineRow in lineIds)
             {
                 int lineId = (int)Tables.Long(lineRow, 1);
-                var shape = Find("#line#line3x5", lineId)?[1] as JsonArray;
+                var shape = Find("#line#line" + Rows + "x5", lineId)?[1] as JsonArray;
                 if (shape == null) continue;
                 var cells = new int[Reels];
                 for (int reel = 0; reel < Reels; reel++) cells[reel] = (int)shape[reel] * Reels + reel;
@@ -235,6 +247,7 @@ public static class SlotMethods
 
             var answer = new JsonObject { ["slot"] = new JsonArray(grid.Select(x => (JsonNode)x).ToArray()) };
             if (lines.Count > 0) answer["line"] = lines;
+            if (lineIds.Count == 0) total += Ways(grid, bet, pays, answer);
 
             int scatters = grid.Count(x => x == Scatter);
             double scatterWin = Math.Round(bet * Pay(pays, Scatter, scatters));
@@ -246,6 +259,41 @@ public static class SlotMethods
             answer["get"] = total > 0 ? new JsonArray(new JsonArray(Money, 0, (long)total)) : new JsonArray();
             answer["_scatters"] = scatters;
             return answer;
+        }
+
+        /// <summary>
+        /// A machine without a line table pays ways: each symbol on 3 or more reels in a row from the left (wilds stand in)
+        /// pays x(reels) × the ways it makes × bet / fixed 1; "way": [[[positions], win] ...].
+        /// </summary>
+        private double Ways(int[] grid, long bet, List<JsonArray> pays, JsonObject answer)
+        {
+            var ways = new JsonArray();
+            double total = 0;
+            foreach (var symbol in grid.Distinct().Where(x => x != Wild && x != Scatter && x != JackPot).OrderBy(x => x))
+            {
+                var at = new JsonArray();
+                long count = 1;
+                int reels = 0;
+                for (; reels < Reels; reels++)
+                {
+                    int here = 0;
+                    for (int row = 0; row < Rows; row++)
+                    {
+                        int cell = row * Reels + reels;
+                        if (grid[cell] != symbol && grid[cell] != Wild) continue;
+                        here++;
+                        at.Add(cell);
+                    }
+                    if (here == 0) break;
+                    count *= here;
+                }
+                double win = Math.Round(Pay(pays, symbol, reels) * count * bet / Math.Max(1, Fixed(1)));
+                if (win <= 0) continue;
+                ways.Add(new JsonArray(at, win));
+                total += win;
+            }
+            if (ways.Count > 0) answer["way"] = ways;
+            return total;
         }
 
         /// <summary>From the leftmost reel: the symbol and how many reels in a row show it (wilds stand in), or the wilds alone when they pay more.</summary>
