@@ -9,7 +9,7 @@ using System.Text.Json.Nodes;
 
 namespace GameServer;
 
-public static class SlotMethods
+public static partial class SlotMethods
 {
     public const int StatusNotEnoughCoins = 30;
     public const int StatusBadBet = 31;
@@ -166,11 +166,11 @@ public static class SlotMethods
     }
 
     /// <summary>A machine's tables: wheel strips, lines, pays, fixed values, bets.</summary>
-    private class Machine
+    private partial class Machine
     {
         public const int Reels = 5;
         public readonly int Id, Rows;
-        public readonly int Wild, Scatter, JackPot;
+        public readonly int Wild, Scatter, JackPot, Bonus;
         private readonly string _prefix;
 
         public Machine(int id)
@@ -179,12 +179,16 @@ public static class SlotMethods
             _prefix = "#slot_" + id.ToString("D3") + "#";
             // rows of the board: fixed 9001 (3 when missing)
             Rows = Fixed(9001) > 0 ? Fixed(9001) : 3;
+            // the symbol's name: its str_name column (4th when the table names none)
+            int at = Tables.Column(_prefix + "symbol", "str_name");
+            if (at < 0) at = 3;
             foreach (var row in Tables.Rows(_prefix + "symbol"))
             {
-                string name = row.Count > 3 ? (string)row[3] : null;
+                string name = row.Count > at ? (string)row[at] : null;
                 if (name == "Wild") Wild = (int)Tables.Long(row, 0);
                 else if (name == "Scatter") Scatter = (int)Tables.Long(row, 0);
                 else if (name == "JackPot") JackPot = (int)Tables.Long(row, 0);
+                else if (name == "Bonus") Bonus = (int)Tables.Long(row, 0);
             }
         }
 
@@ -248,6 +252,7 @@ public static class SlotMethods
             var answer = new JsonObject { ["slot"] = new JsonArray(grid.Select(x => (JsonNode)x).ToArray()) };
             if (lines.Count > 0) answer["line"] = lines;
             if (lineIds.Count == 0) total += Ways(grid, bet, pays, answer);
+            if (!free) total += BonusGame(grid, bet, answer);
 
             int scatters = grid.Count(x => x == Scatter);
             double scatterWin = Math.Round(bet * Pay(pays, Scatter, scatters));
