@@ -26,6 +26,7 @@ namespace Host
             [4] = new[] { "11/0/Image:RawImage", "12/0" },
             [6] = new[] { "2/Roulette:Animator", "4/F" },
             [11] = new[] { "2/Girl:Animator", "3/Girl:Animator", "5/Present:Animator", "4/Column_D", "4/Column_U" },
+            [35] = new[] { "2/0/Glass", "2/0/Glasses/1/{0-5}", "2/0/Glasses/2/{0-5}", "2/0/Glasses/3/{0-5}" },
             [14] = new[] { "3/Knight:Animator", "6/1/0", "6/2/0", "6/3/0", "6/4/0", "6/5/0", "6/6/0", "6/7/0", "6/8/0", "6/9/0", "6/10/0", "6/11/0" },
         };
 
@@ -51,10 +52,12 @@ namespace Host
 
         /// <summary>
         /// Per machine, the parts of its bonus game panel (SlotBonusGamePanel_N carrying SlotBonusGame_N): "path[:Component][>field]",
-        /// "{1-11}" in a path making one part each, ">field" adding the component to the panel's list field of that name.
+        /// "{1-11}" in a path making one part each, ">field" adding the component to the panel's list field of that name,
+        /// "path!Method" a button calling the panel's Method (with the part's number when the path has one).
         /// </summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> BonusParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
+            [35] = new[] { "BtnBonus{1-3}!OnClickBonus" },
             [14] = new[]
             {
                 ":Animator", "BtnSpin/Text:Text", "Symbols/S{1-11}/Img:Image", "Symbols/S{1-11}/Light", "Symbols/S{1-11}/Upgrade1", "Symbols/S{1-11}/Upgrade2",
@@ -93,7 +96,7 @@ namespace Host
             if (path.StartsWith("Slot/UI/Main/SlotRoller_")) Roller(template, Id(name), "Roller_");
             else if (path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name), "FreeSpinRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/")) BonusGame(template, Id(name));
-            else if (path.StartsWith("Slot/UI/Reel/McReelType_")) Fill<ReelBase>(template);
+            else if (path.StartsWith("Slot/UI/Reel/McReelType_") || path.StartsWith("Slot/UI/Reel/ReelByRoller_")) Fill<ReelBase>(template);
             else if (path.StartsWith("Slot/UI/Symbol/McSymbolType_")) Symbol(template);
             else if (path.StartsWith("prefabs/Slot/BundleSource/")) BundleSource(template, Id(name));
             else if (path.StartsWith("Slot/UI/BottomUI/SlotBottomUI_Main")) BottomMain(template);
@@ -116,9 +119,23 @@ namespace Host
             var roller = (BaseRoller)root.AddComponent(type);
             Placeholder.Fill(roller);
             if (RollerParts.TryGetValue(id, out var parts)) foreach (var part in parts) Part(root, part);
+            ReelOrders(roller);
             roller.UISettingParam.LineMoneyObj.SetActive(false);
             roller.UISettingParam.RollerMask.SetActive(false);
             for (int i = 1; i <= 5; i++) Child(roller.AllJPText, "Jp" + i).AddComponent<Text>();
+        }
+
+        /// <summary>The reel orders of the roller's spin settings: one for each reel its SetParams gives it, as its prefab holds them.</summary>
+        static void ReelOrders(BaseRoller roller)
+        {
+            if (!(roller is RollerType1 type1)) return;
+            typeof(RollerType1).GetMethod("SetParams", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(roller, null);
+            foreach (var field in roller.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (!(field.GetValue(roller) is Type1SpinSetting setting)) continue;
+                setting.StartReel = setting.StartReel.Where(r => r.Order <= type1.RollerColumnNum).ToArray();
+                setting.StopReel = setting.StopReel.Where(r => r.Order <= type1.RollerColumnNum).ToArray();
+            }
         }
 
         /// <summary>SlotBonusGamePanel_N: SlotBonusGame_N with the parts of its BonusParts row.</summary>
@@ -137,7 +154,9 @@ namespace Host
                 for (int i = from; i <= to; i++)
                 {
                     var split = (range.Success ? row.Replace(range.Value, i.ToString()) : row).Split('>');
-                    var obj = Part(root, split[0]);
+                    var click = split[0].Split('!');
+                    var obj = Part(root, click[0]);
+                    if (click.Length > 1) Click(obj, (MonoBehaviour)game, click[1], range.Success ? i : (int?)null);
                     if (split.Length < 2) continue;
                     var field = type.GetField(split[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     var list = (System.Collections.IList)field.GetValue(game);
@@ -176,7 +195,7 @@ namespace Host
                 if (number == (int)SlotController.AniType.BgEffect) Child(Child(ani, "Bg"), "back01").AddComponent<RawImage>();
                 for (int reel = 1; reel <= 5; reel++) Child(effect, "Column" + reel);
             }
-            foreach (var part in parts ?? new string[0]) Part(effects, part);
+            foreach (var part in (parts ?? new string[0]).SelectMany(Range)) Part(effects, part);
 
             var symbols = Child(root, "SourceMainSymbol");
             var source = symbols.AddComponent<SlotSymbolSource>();
@@ -332,6 +351,15 @@ namespace Host
                 obj = obj.transform.Find(name) != null ? obj.transform.Find(name).gameObject : Child(obj, name);
             if (split.Length > 1) Placeholder.Fill(obj.AddComponent(Placeholder.FindBehaviourType(split[1]) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + split[1]) ?? typeof(Image).Assembly.GetType("UnityEngine.UI." + split[1])));
             return obj;
+        }
+
+        /// <summary>A part row with "{a-b}" in it: one row for each number from a to b.</summary>
+        static System.Collections.Generic.IEnumerable<string> Range(string row)
+        {
+            var range = System.Text.RegularExpressions.Regex.Match(row, @"\{(\d+)-(\d+)\}");
+            if (!range.Success) return new[] { row };
+            return Enumerable.Range(int.Parse(range.Groups[1].Value), int.Parse(range.Groups[2].Value) - int.Parse(range.Groups[1].Value) + 1)
+                .Select(i => row.Replace(range.Value, i.ToString()));
         }
 
         static int Id(string name)

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Common.Utility;
-using Common.Language;
 using Common.Audio;
 using Common.Net;
 using Common.Net.Internal;
@@ -62,7 +60,7 @@ public class MainState_35 : BaseMainState
         SlotInitial["slot"] = Json.Parse("[]");
         for (int i = 1; i <= _rollerType1.RollerColumnNum; i++)
         {
-            Json wheelClient = CSSettingsV3.Slot035.WheelClient[i]["symbol_list"];
+            Json wheelClient = (Json)CSSettingsV3.Slot035.WheelClient[i]["symbol_list"];
             SlotInitial["reel"].AddItem(wheelClient);
             int svalue = RandomEx.GetInt(0, wheelClient.Count - 1);
             SlotInitial["slot"].AddItem(svalue);

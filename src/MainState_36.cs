@@ -1,7 +1,5 @@
 using UnityEngine;
 using Common.Settings;
-using Common.Utility;
-using Common.Language;
 using Common.Audio;
 using Common.Net;
 using Common.Net.Internal;
@@ -54,7 +52,7 @@ public class MainState_36 : BaseMainState
         SlotInitial["slot"] = Json.Parse("[]");
         for (int i = 1; i <= _rollerType1.RollerColumnNum; i++)
         {
-            Json wheelClient = CSSettingsV3.Slot036.WheelClient[i]["symbol_list"];
+            Json wheelClient = (Json)CSSettingsV3.Slot036.WheelClient[i]["symbol_list"];
             SlotInitial["reel"].AddItem(wheelClient);
             if (i < 4) {
                 SlotInitial["slot"].AddItem(0);

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Common.Utility;
-using Common.Language;
 using Common.Audio;
 using Common.Net;
 using Common.Net.Internal;

@@ -95,7 +95,7 @@ public class Roller_35 : RollerType1
         yield return CoroutineV2.Single(base.InitialUI()).Start();
         if (_baseState.TypeGame == GameType.MAIN)
         {
-            SlotBonusGame.SetData(_mainState);
+            SlotBonusGame.SetData(new object[] { _mainState });
         }
         else
         {

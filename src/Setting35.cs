@@ -4,8 +4,6 @@ using UnityEngine;
 using Common.Audio;
 using EngineU5.NetManagerV2;
 using Common.Net.Internal;
-using Common.Utility;
-using Common.Language;
 
 public class Setting35 : BaseSlotSetting
 {

@@ -1,5 +1,4 @@
 using Common.Settings;
-using Common.Utility;
 using System.Collections;
 using UnityEngine;
 

@@ -219,6 +219,7 @@ public class SlotController : BaseStage
         mainState.SetData(this, _setting, mainRoller);
         yield return CoroutineV2.Single(mainState.GetGameInData()).Start();
         mainRoller.SetData(new object[] { _setting.SourceMainSymbol, _setting.SourceMainLine, mainState.GameInData });
+        yield return CoroutineV2.Single(mainRoller.CreatOtherUI()).Start();
         yield return CoroutineV2.Single(UIManager.Instance.Show(mainRoller)).Start();
         yield return CoroutineV2.Single(mainRoller.InitialUI()).Start();
 
@@ -1074,6 +1075,7 @@ public class SlotController : BaseStage
             freeState.SetData(this, _setting, freeRoller);
             yield return CoroutineV2.Single(freeState.GetGameInData()).Start(this);
             freeRoller.SetData(new object[] { _setting.SourceFreeSpinSymbol, _setting.SourceFreeSpinLine, freeState.GameInData });
+            yield return CoroutineV2.Single(freeRoller.CreatOtherUI()).Start(this);
         }
 
         freeState.SpinRound = spinRound;

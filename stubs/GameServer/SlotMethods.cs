@@ -168,8 +168,7 @@ public static partial class SlotMethods
     /// <summary>A machine's tables: wheel strips, lines, pays, fixed values, bets.</summary>
     private partial class Machine
     {
-        public const int Reels = 5;
-        public readonly int Id, Rows;
+        public readonly int Id, Rows, Reels;
         public readonly int Wild, Scatter, JackPot, Bonus;
         private readonly string _prefix;
 
@@ -179,6 +178,8 @@ public static partial class SlotMethods
             _prefix = "#slot_" + id.ToString("D3") + "#";
             // rows of the board: fixed 9001 (3 when missing)
             Rows = Fixed(9001) > 0 ? Fixed(9001) : 3;
+            // reels of the board: fixed 9002 (5 when missing)
+            Reels = Fixed(9002) > 0 ? Fixed(9002) : 5;
             // the symbol's name: its str_name column (4th when the table names none)
             int at = Tables.Column(_prefix + "symbol", "str_name");
             if (at < 0) at = 3;
@@ -235,7 +236,7 @@ public static partial class SlotMethods
             foreach (var lineRow in lineIds)
             {
                 int lineId = (int)Tables.Long(lineRow, 1);
-                var shape = Find("#line#line" + Rows + "x5", lineId)?[1] as JsonArray;
+                var shape = Find("#line#line" + Rows + "x" + Reels, lineId)?[1] as JsonArray;
                 if (shape == null) continue;
                 var cells = new int[Reels];
                 for (int reel = 0; reel < Reels; reel++) cells[reel] = (int)shape[reel] * Reels + reel;
@@ -253,6 +254,7 @@ public static partial class SlotMethods
             if (lines.Count > 0) answer["line"] = lines;
             if (lineIds.Count == 0) total += Ways(grid, bet, pays, answer);
             if (!free) total += BonusGame(grid, bet, answer);
+            total += Multiplier(total, answer);
 
             int scatters = grid.Count(x => x == Scatter);
             double scatterWin = Math.Round(bet * Pay(pays, Scatter, scatters));

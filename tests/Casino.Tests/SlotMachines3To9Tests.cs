@@ -8,7 +8,6 @@ namespace Casino.Tests
     /// <summary>Machines 3 to 9: each entered from the lobby, its main feature reached by a GM board and played out, then left.</summary>
     public class SlotMachines3To9Tests
     {
-        const string List = "Canvas/SelectMachineContent/LobbySelectMachinePanel(Clone)/GameGroup/_itemContainer/";
         const string Bottom = "Canvas/BottomUIContent/SlotBottomUI_Main_1(Clone)";
 
         /// <summary>Runs Feature in a start of its own against a server stand-in; the coins the client shows must be the server's.</summary>
@@ -21,25 +20,13 @@ namespace Casino.Tests
             }
         }
 
-        /// <summary>The machine's button in the lobby's list: two machines an item, in the order of #slotset.</summary>
-        static string Button(int machine)
-        {
-            int k = 0;
-            foreach (var row in Common.Settings.CSSettingsV3.Slotset.Rows)
-            {
-                if (row.Id == machine) break;
-                k++;
-            }
-            return List + "item [" + k / 2 + "]/SlotMachineHalf" + (k % 2 + 1) + "/BtnInGame";
-        }
-
         /// <summary>
         /// Enters the machine, spins once (the server then knows the machine), spins the GM board, waits for the feature to
         /// start and to end back in the main game with the server's coins, then leaves to the lobby.
         /// </summary>
         public static void Feature(int machine, string board, Func<string, long> serverCoins)
         {
-            var game = EnterMachine(() => Button(machine));
+            var game = EnterMachine(machine);
             string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
             game.Click(Bottom + "/UISpinButton");
             game.AcceptMessagesUntil(Idle);

@@ -1,0 +1,4 @@
+public class BonusGameState_35 : BaseBonusState
+{
+
+}

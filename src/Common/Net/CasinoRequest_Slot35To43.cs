@@ -1,0 +1,28 @@
+namespace Common.Net
+{
+    public class Slot35_SpinRequest : CasinoRequest
+    {
+        public Slot35_SpinRequest(double totalBet)
+        {
+            Pay = totalBet;
+        }
+
+        public override string Method { get { return "slot35.spin"; } }
+
+        [JsonName("pay")]
+        public double Pay { get; private set; }
+    }
+
+    public class Slot36_SpinRequest : CasinoRequest
+    {
+        public Slot36_SpinRequest(double totalBet)
+        {
+            Pay = totalBet;
+        }
+
+        public override string Method { get { return "slot36.spin"; } }
+
+        [JsonName("pay")]
+        public double Pay { get; private set; }
+    }
+}

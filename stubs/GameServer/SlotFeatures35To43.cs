@@ -1,0 +1,33 @@
+// Part of the game-server stand-in: the slot machine features of machines 35 to 43, each read from the machine's fixed
+// table (#slot_NNN#fixed) like those of SlotFeatures.cs:
+//   multiplier reel: fixed 1201 multiplier symbols (ids 1..n) on a reel beside the board, fixed 1201 + k the win times of
+//   symbol k; the spin draws one ("w": the symbol in the middle), the board's wins are multiplied by it and the line wins
+//   are answered as "scatter" entries [[positions], win] (machine 36 shows them with the multiplier reel lit).
+using System.Text.Json.Nodes;
+
+namespace GameServer;
+
+public static partial class SlotMethods
+{
+    private partial class Machine
+    {
+        /// <summary>The multiplier reel's symbol ("w") and what it adds to the board's wins (0 when the machine has none).</summary>
+        private double Multiplier(double total, JsonObject answer)
+        {
+            int count = Fixed(1201);
+            if (count <= 0) return 0;
+            int w;
+            lock (Random) w = Random.Next(1, count + 1);
+            answer["w"] = w;
+            int times = Math.Max(1, Fixed(1201 + w));
+            if (answer["line"] is JsonArray lines)
+            {
+                var wins = new JsonArray();
+                foreach (var line in lines) wins.Add(new JsonArray(line[0].DeepClone(), (double)line[2] * times));
+                answer.Remove("line");
+                answer["scatter"] = wins;
+            }
+            return total * (times - 1);
+        }
+    }
+}

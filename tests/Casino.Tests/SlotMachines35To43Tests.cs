@@ -1,0 +1,68 @@
+using System;
+using UnityEngine;
+using Xunit;
+using static Casino.Tests.SlotMachineTests;
+
+namespace Casino.Tests
+{
+    /// <summary>Machines 35 to 43: each entered from the lobby, its main feature reached by a GM board and played out, then left.</summary>
+    public class SlotMachines35To43Tests
+    {
+        const string Bottom = "Canvas/BottomUIContent/SlotBottomUI_Main_1(Clone)";
+
+        /// <summary>Runs Feature in a start of its own against a server stand-in; the coins the client shows must be the server's.</summary>
+        static long[] Play(int machine, string board, bool feature)
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                return (long[])Isolated.Run(typeof(SlotMachines35To43Tests), nameof(Feature), machine, board, feature, coins);
+            }
+        }
+
+        /// <summary>
+        /// Enters the machine, spins once (the server then knows the machine), spins the GM board, waits for its feature (if
+        /// any) to start and to end back in the main game with the server's coins, then leaves to the lobby.
+        /// Gives the coins before and after the GM spin, the win it showed and the bet.
+        /// </summary>
+        public static long[] Feature(int machine, string board, bool feature, Func<string, long> serverCoins)
+        {
+            var game = EnterMachine(machine);
+            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+            game.Click(Bottom + "/UISpinButton");
+            game.AcceptMessagesUntil(Idle);
+            Assert.True(game.RunUntil(() => Coins() == serverCoins(account).ToString("N0")));
+            long before = Number(Coins());
+            GmSpin(game, board);
+            Assert.True(game.RunUntil(() => SlotController.Instance.IsSpinning));
+            if (feature) Assert.True(game.RunUntil(InFeature, 30f));
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 120f));
+            long after = Number(Coins()), win = Number(game.Text(Bottom + "/UIWin"));
+
+            var leave = UnityEngine.Object.FindObjectOfType<TopBarPanel>().HomeContent.transform.Find("BtnLeave").gameObject;
+            game.Click(Host.Program.Path(leave));
+            Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController));
+            return new[] { before, after, win, (long)SlotController.CommonData.GetTotalBet(machine) };
+        }
+
+        /// <summary>Whether the machine is in a feature: free spins or a bonus game.</summary>
+        static bool InFeature() => SlotController.Instance.IsInFreeSpin || UnityEngine.Object.FindObjectOfType<BaseSlotBonusGame>()?.gameObject.activeInHierarchy == true;
+
+        static long Number(string text) => long.Parse(text.Replace(",", ""));
+
+        [Fact]
+        public void Machine35ThreeScattersLetAGlassBePickedForFreeSpinsThatPlayOut()
+        {
+            var coins = Play(35, "1,3,1,4,1", true);
+            Assert.True(coins[1] > coins[0] - coins[3]);
+        }
+
+        [Fact]
+        public void Machine36WinsAreMultipliedByTheReelBesideTheBoard()
+        {
+            var coins = Play(36, "5,5,5,5,5,5,5,5,5", false);
+            Assert.Equal(coins[0] - coins[3] + coins[2], coins[1]);
+            Assert.True(coins[2] >= 2 * 5 * 100 * coins[3] / 5);
+        }
+    }
+}
