@@ -21,7 +21,7 @@ namespace Casino.Tests
             }
         }
 
-        /// <summary>The account, the top bar's coins and level, the machines listed and the machines shipped.</summary>
+        /// <summary>The account, the top bar's coins and level, the machines listed (the list shows those in view) and the machines shipped.</summary>
         public static string[] GuestToLobby()
         {
             var game = new Game();
