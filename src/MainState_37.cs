@@ -56,7 +56,7 @@ public class MainState_37 : BaseMainState
         SlotInitial["slot"] = Json.Parse("[]");
         for (int i = 1; i <= _rollerType1.RollerColumnNum; i++)
         {
-            Json wheelClient = CSSettingsV3.Slot037.WheelClient[i]["symbol_list"];
+            Json wheelClient = (Json)CSSettingsV3.Slot037.WheelClient[i]["symbol_list"];
             SlotInitial["reel"].AddItem(HandleClientReelContinuousPic(wheelClient, new int[] { 1 }));
             SlotInitial["slot"].AddItem(0);
         }

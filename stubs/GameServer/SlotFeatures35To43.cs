@@ -2,7 +2,9 @@
 // table (#slot_NNN#fixed) like those of SlotFeatures.cs:
 //   multiplier reel: fixed 1201 multiplier symbols (ids 1..n) on a reel beside the board, fixed 1201 + k the win times of
 //   symbol k; the spin draws one ("w": the symbol in the middle), the board's wins are multiplied by it and the line wins
-//   are answered as "scatter" entries [[positions], win] (machine 36 shows them with the multiplier reel lit).
+//   are answered as "scatter" entries [[positions], win] (machine 36 shows them with the multiplier reel lit);
+//   jackpot: fixed 1301 jackpot symbols (the symbol named "JackPot", else the scatter) on the board win the JP of type
+//   fixed 1302, the amount slot.jp shows for it (fixed 2000 + type): "jp": [[positions], type, amount].
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -28,6 +30,16 @@ public static partial class SlotMethods
                 answer["scatter"] = wins;
             }
             return total * (times - 1);
+        }
+
+        /// <summary>The jackpot the board wins ("jp") and its amount (0 when none).</summary>
+        private double Jackpot(int[] grid, JsonObject answer)
+        {
+            int symbol = JackPot != 0 ? JackPot : Scatter, type = Fixed(1302);
+            if (Fixed(1301) <= 0 || grid.Count(x => x == symbol) < Fixed(1301)) return 0;
+            long amount = Fixed(2000 + type);
+            answer["jp"] = new JsonArray(Positions(grid, symbol), type, amount);
+            return amount;
         }
     }
 }

@@ -64,5 +64,13 @@ namespace Casino.Tests
             Assert.Equal(coins[0] - coins[3] + coins[2], coins[1]);
             Assert.True(coins[2] >= 2 * 5 * 100 * coins[3] / 5);
         }
+
+        [Fact]
+        public void Machine37ScattersFillingTheReelsWinTheJackpot()
+        {
+            var coins = Play(37, "1,1,1,1,1,1,1,1,1", false);
+            Assert.Equal(coins[0] - coins[3] + coins[2], coins[1]);
+            Assert.True(coins[2] >= 5000);
+        }
     }
 }

@@ -25,4 +25,17 @@ namespace Common.Net
         [JsonName("pay")]
         public double Pay { get; private set; }
     }
+
+    public class Slot37_SpinRequest : CasinoRequest
+    {
+        public Slot37_SpinRequest(double totalBet)
+        {
+            Pay = totalBet;
+        }
+
+        public override string Method { get { return "slot37.spin"; } }
+
+        [JsonName("pay")]
+        public double Pay { get; private set; }
+    }
 }
