@@ -27,6 +27,7 @@ namespace Host
             [4] = new[] { "11/0/Image:RawImage", "12/0" },
             [6] = new[] { "2/Roulette:Animator", "4/F" },
             [11] = new[] { "2/Girl:Animator", "3/Girl:Animator", "5/Present:Animator", "4/Column_D", "4/Column_U" },
+            [39] = new[] { "8/0/S{0-2}:Image", "9/0" },
             [35] = new[] { "2/0/Glass", "2/0/Glasses/1/{0-5}", "2/0/Glasses/2/{0-5}", "2/0/Glasses/3/{0-5}" },
             [15] = new[] { "2/0:Animator(atk=men atk)", "3/0:Animator(atk=girls_atk)", "4/door_close/Text:Text", "4/door_close:Animator", "4/door_open:Animator", "5/EffectsOpen/Wheel01", "5/EffectsOpen:Animator", "6/Slot15_BgSparkle 1", "6/Partcle", "7/WheelEffect", "8/WheelEffect_Win:Animator", "9/BonusWinMoney" },
             [14] = new[] { "3/Knight:Animator", "6/1/0", "6/2/0", "6/3/0", "6/4/0", "6/5/0", "6/6/0", "6/7/0", "6/8/0", "6/9/0", "6/10/0", "6/11/0" },
@@ -45,10 +46,12 @@ namespace Host
             },
         };
 
-        /// <summary>Per machine, the parts its rollers' fields hold that its code looks into: "field/path[:Component]".</summary>
+        /// <summary>Per machine, the parts its rollers' fields hold that its code looks into: "field/path[:Component]"; "{a-b}" in a
+        /// path makes one part each, "path>field" adds the part to the roller's array field of that name.</summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> RollerParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
             [8] = new[] { "FadeIn/Effect:Animator", "FadeOut/Effect:Animator" },
+            [39] = new[] { "AniContent{0-2}>AniContent" },
             [9] = new[] { "FadeIn/Bg1/Image:RawImage", "FadeIn/Bg2/Image:RawImage", "FadeIn/Effect:Animator", "FadeOut/Bg2/Image:RawImage" },
         };
 
@@ -131,7 +134,13 @@ namespace Host
             if (type == null) return;
             var roller = (BaseRoller)root.AddComponent(type);
             Placeholder.Fill(roller);
-            if (RollerParts.TryGetValue(id, out var parts)) foreach (var part in parts) Part(root, part);
+            if (RollerParts.TryGetValue(id, out var parts))
+                foreach (var part in parts.SelectMany(Range))
+                {
+                    var split = part.Split('>');
+                    var obj = Part(root, split[0]);
+                    if (split.Length > 1) AddTo(roller, split[1], obj);
+                }
             ReelOrders(roller);
             roller.UISettingParam.LineMoneyObj.SetActive(false);
             roller.UISettingParam.RollerMask.SetActive(false);
@@ -378,6 +387,17 @@ namespace Host
             if (split.Length > 1) Placeholder.Fill(obj.AddComponent(Placeholder.FindBehaviourType(split[1]) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + split[1]) ?? typeof(Image).Assembly.GetType("UnityEngine.UI." + split[1])));
             if (transitions != null) obj.GetComponent<Animator>().Transitions = transitions;
             return obj;
+        }
+
+        /// <summary>Adds obj to the array field of that name on target.</summary>
+        static void AddTo(object target, string name, GameObject obj)
+        {
+            var field = target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            var old = (Array)field.GetValue(target) ?? Array.CreateInstance(field.FieldType.GetElementType(), 0);
+            var grown = Array.CreateInstance(field.FieldType.GetElementType(), old.Length + 1);
+            Array.Copy(old, grown, old.Length);
+            grown.SetValue(field.FieldType.GetElementType() == typeof(GameObject) ? (object)obj : obj.GetComponent(field.FieldType.GetElementType()), old.Length);
+            field.SetValue(target, grown);
         }
 
         /// <summary>A part row with "{a-b}" in it: one row for each number from a to b.</summary>

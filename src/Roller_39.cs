@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Common;
 using Common.Settings;
 using EngineU5;
-using EngineU5.Coroutines;
 using EngineU5.UI;
 using HeavyDutyInspector;
 using UnityEngine;

@@ -4,7 +4,9 @@
 //   symbol k; the spin draws one ("w": the symbol in the middle), the board's wins are multiplied by it and the line wins
 //   are answered as "scatter" entries [[positions], win] (machine 36 shows them with the multiplier reel lit);
 //   jackpot: fixed 1301 jackpot symbols (the symbol named "JackPot", else the scatter) on the board win the JP of type
-//   fixed 1302, the amount slot.jp shows for it (fixed 2000 + type): "jp": [[positions], type, amount].
+//   fixed 1302, the amount slot.jp shows for it (fixed 2000 + type): "jp": [[positions], type, amount];
+//   rewind: fixed 1401 scatters on the board's middle row shake ("scatter": [[the middle row], 0]) and turn the reels
+//   back to a new board ("r": 1, "rewind": {slot, line}) whose line wins are paid too.
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -40,6 +42,26 @@ public static partial class SlotMethods
             long amount = Fixed(2000 + type);
             answer["jp"] = new JsonArray(Positions(grid, symbol), type, amount);
             return amount;
+        }
+
+        private bool _rewinding;
+
+        /// <summary>The rewind the board's middle row starts ("r", "rewind") and the new board's win (0 when none).</summary>
+        private double Rewind(int[] grid, long bet, bool free, JsonObject answer)
+        {
+            int middle = Rows / 2 * Reels;
+            if (_rewinding || Fixed(1401) <= 0 || grid.Skip(middle).Take(Reels).Count(x => x == Scatter) < Fixed(1401)) return 0;
+            var row = new JsonArray();
+            for (int reel = 0; reel < Reels; reel++) row.Add(middle + reel);
+            answer["scatter"] = new JsonArray(new JsonArray(row, 0));
+            _rewinding = true;
+            var again = Result(Draw(0, null), bet, free);
+            _rewinding = false;
+            var board = new JsonObject { ["slot"] = again["slot"].DeepClone() };
+            if (again["line"] != null) board["line"] = again["line"].DeepClone();
+            answer["r"] = 1;
+            answer["rewind"] = board;
+            return again["get"] is JsonArray get && get.Count > 0 ? (long)get[0][2] : 0;
         }
     }
 }

@@ -32,7 +32,7 @@ namespace Casino.Tests
         {
             var game = new Game();
             game.LoginAsGuest();
-            game.Click(MachineButton(machine));
+            game.Click(game.Machine(machine));
             game.Click("Canvas/SlotBetSelectPanel(Clone)/BetObj/BetType_1(Clone)/BtnBet1");
             Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is SlotController && game.Find(Bottom + "/UISpinButton") != null));
             string account = PlayerPrefs.GetString(PlayerPrefsName.Account);

@@ -72,5 +72,12 @@ namespace Casino.Tests
             Assert.Equal(coins[0] - coins[3] + coins[2], coins[1]);
             Assert.True(coins[2] >= 5000);
         }
+
+        [Fact]
+        public void Machine39AScatterOnTheMiddleLineRewindsTheReelsToANewBoardThatPays()
+        {
+            var coins = Play(39, "3,3,3,4,1,5,6,7,8", false);
+            Assert.Equal(coins[0] - coins[3] + coins[2], coins[1]);
+        }
     }
 }
