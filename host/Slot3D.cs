@@ -28,6 +28,8 @@ namespace Host
             [5] = new[] { "2/light:Animator", "2/light3" },
             [6] = new[] { "2/Roulette:Animator", "4/F" },
             [11] = new[] { "2/Girl:Animator", "3/Girl:Animator", "5/Present:Animator", "4/Column_D", "4/Column_U" },
+            [39] = new[] { "8/0/S{0-2}:Image", "9/0" },
+            [35] = new[] { "2/0/Glass", "2/0/Glasses/1/{0-5}", "2/0/Glasses/2/{0-5}", "2/0/Glasses/3/{0-5}" },
             [15] = new[] { "2/0:Animator(atk=men atk)", "3/0:Animator(atk=girls_atk)", "4/door_close/Text:Text", "4/door_close:Animator", "4/door_open:Animator", "5/EffectsOpen/Wheel01", "5/EffectsOpen:Animator", "6/Slot15_BgSparkle 1", "6/Partcle", "7/WheelEffect", "8/WheelEffect_Win:Animator", "9/BonusWinMoney" },
             [14] = new[] { "3/Knight:Animator", "6/1/0", "6/2/0", "6/3/0", "6/4/0", "6/5/0", "6/6/0", "6/7/0", "6/8/0", "6/9/0", "6/10/0", "6/11/0" },
             [21] = new[] { "7/0:Animator" },
@@ -65,10 +67,12 @@ namespace Host
             },
         };
 
-        /// <summary>Per machine, the parts its rollers' fields hold that its code looks into: "field/path[:Component]".</summary>
+        /// <summary>Per machine, the parts its rollers' fields hold that its code looks into: "field/path[:Component]"; "{a-b}" in a
+        /// path makes one part each, "path>field" adds the part to the roller's array field of that name.</summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> RollerParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
             [8] = new[] { "FadeIn/Effect:Animator", "FadeOut/Effect:Animator" },
+            [39] = new[] { "AniContent{0-2}>AniContent" },
             [9] = new[] { "FadeIn/Bg1/Image:RawImage", "FadeIn/Bg2/Image:RawImage", "FadeIn/Effect:Animator", "FadeOut/Bg2/Image:RawImage" },
             // machine 21's dragon eyes (its free spin roller's Stages array)
             [21] = Enumerable.Range(0, 4).SelectMany(i => new[] { "Stages" + i + "/EyeClose", "Stages" + i + "/EyeOpen" }).ToArray(),
@@ -95,10 +99,12 @@ namespace Host
 
         /// <summary>
         /// Per machine, the parts of its bonus game panel (SlotBonusGamePanel_N carrying SlotBonusGame_N): "path[:Component][>field]",
-        /// "{1-11}" in a path making one part each, ">field" adding the component to the panel's list field of that name.
+        /// "{1-11}" in a path making one part each, ">field" adding the component to the panel's list field of that name,
+        /// "path!Method" a button calling the panel's Method (with the part's number when the path has one).
         /// </summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> BonusParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
+            [35] = new[] { "BtnBonus{1-3}!OnClickBonus" },
             [15] = new[]
             {
                 "Wheels/W{1-3}:WheelBonusGame_15>Wheels", "Wheels/W{1-3}/WheelItem:WheelItem_15", "Wheels/W{1-3}/EffectWinning/Image03", "WheelContents/C{1-3}>WheelContents", "WheelAnis/A{1-3}:Animator>WheelAniS",
@@ -142,7 +148,7 @@ namespace Host
             if (path.StartsWith("Slot/UI/Main/SlotRoller_")) Roller(template, Id(name), "Roller_");
             else if (path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name), "FreeSpinRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/")) BonusGame(template, Id(name));
-            else if (path.StartsWith("Slot/UI/Reel/McReelType_")) Fill<ReelBase>(template);
+            else if (path.StartsWith("Slot/UI/Reel/McReelType_") || path.StartsWith("Slot/UI/Reel/ReelByRoller_")) Fill<ReelBase>(template);
             else if (path.StartsWith("Slot/UI/Symbol/McSymbolType_")) Symbol(template);
             else if (path.StartsWith("prefabs/Slot/BundleSource/")) BundleSource(template, Id(name));
             else if (path.StartsWith("Slot/UI/BottomUI/SlotBottomUI_Main")) BottomMain(template);
@@ -164,7 +170,14 @@ namespace Host
             if (type == null) return;
             var roller = (BaseRoller)root.AddComponent(type);
             Placeholder.Fill(roller);
-            if (RollerParts.TryGetValue(id, out var parts)) foreach (var part in parts) Part(root, part);
+            if (RollerParts.TryGetValue(id, out var parts))
+                foreach (var part in parts.SelectMany(Range))
+                {
+                    var split = part.Split('>');
+                    var obj = Part(root, split[0]);
+                    if (split.Length > 1) AddTo(roller, split[1], obj);
+                }
+            ReelOrders(roller);
             if (RollerReels.TryGetValue(id, out int reels) && roller is RollerType1 type1)
             {
                 type1.SpinSettingParam.StartReel = Enumerable.Range(1, reels).Select(i => new ReelRunSetting { Order = i, DelayTime = i == 1 ? 0f : 0.1f }).ToArray();
@@ -174,6 +187,19 @@ namespace Host
             roller.UISettingParam.LineMoneyObj.SetActive(false);
             roller.UISettingParam.RollerMask.SetActive(false);
             for (int i = 1; i <= 5; i++) Child(roller.AllJPText, "Jp" + i).AddComponent<Text>();
+        }
+
+        /// <summary>The reel orders of the roller's spin settings: one for each reel its SetParams gives it, as its prefab holds them.</summary>
+        static void ReelOrders(BaseRoller roller)
+        {
+            if (!(roller is RollerType1 type1)) return;
+            typeof(RollerType1).GetMethod("SetParams", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(roller, null);
+            foreach (var field in roller.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (!(field.GetValue(roller) is Type1SpinSetting setting)) continue;
+                setting.StartReel = setting.StartReel.Where(r => r.Order <= type1.RollerColumnNum).ToArray();
+                setting.StopReel = setting.StopReel.Where(r => r.Order <= type1.RollerColumnNum).ToArray();
+            }
         }
 
         /// <summary>SlotBonusGamePanel_N: SlotBonusGame_N with the parts of its BonusParts row.</summary>
@@ -192,7 +218,9 @@ namespace Host
                 for (int i = from; i <= to; i++)
                 {
                     var split = (range.Success ? row.Replace(range.Value, i.ToString()) : row).Split('>');
-                    var obj = Part(root, split[0]);
+                    var click = split[0].Split('!');
+                    var obj = Part(root, click[0]);
+                    if (click.Length > 1) Click(obj, (MonoBehaviour)game, click[1], range.Success ? i : (int?)null);
                     if (split.Length < 2) continue;
                     var field = type.GetField(split[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     var itemType = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
@@ -240,7 +268,7 @@ namespace Host
                 if (number == (int)SlotController.AniType.BgEffect) Child(Child(ani, "Bg"), "back01").AddComponent<RawImage>();
                 for (int reel = 1; reel <= 5; reel++) Child(effect, "Column" + reel);
             }
-            foreach (var part in parts ?? new string[0]) Part(effects, part);
+            foreach (var part in (parts ?? new string[0]).SelectMany(Range)) Part(effects, part);
 
             var symbols = Child(root, "SourceMainSymbol");
             var source = symbols.AddComponent<SlotSymbolSource>();
@@ -422,6 +450,26 @@ namespace Host
             }
             if (split.Length > 2) foreach (var text in (object[])items) ((Text)text).text = split[2];
             field.SetValue(roller, items);
+        }
+
+        /// <summary>Adds obj to the array field of that name on target.</summary>
+        static void AddTo(object target, string name, GameObject obj)
+        {
+            var field = target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            var old = (Array)field.GetValue(target) ?? Array.CreateInstance(field.FieldType.GetElementType(), 0);
+            var grown = Array.CreateInstance(field.FieldType.GetElementType(), old.Length + 1);
+            Array.Copy(old, grown, old.Length);
+            grown.SetValue(field.FieldType.GetElementType() == typeof(GameObject) ? (object)obj : obj.GetComponent(field.FieldType.GetElementType()), old.Length);
+            field.SetValue(target, grown);
+        }
+
+        /// <summary>A part row with "{a-b}" in it: one row for each number from a to b.</summary>
+        static System.Collections.Generic.IEnumerable<string> Range(string row)
+        {
+            var range = System.Text.RegularExpressions.Regex.Match(row, @"\{(\d+)-(\d+)\}");
+            if (!range.Success) return new[] { row };
+            return Enumerable.Range(int.Parse(range.Groups[1].Value), int.Parse(range.Groups[2].Value) - int.Parse(range.Groups[1].Value) + 1)
+                .Select(i => row.Replace(range.Value, i.ToString()));
         }
 
         static int Id(string name)

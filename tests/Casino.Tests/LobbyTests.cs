@@ -33,7 +33,7 @@ namespace Casino.Tests
             var items = (System.Collections.IList)typeof(LobbySelectMachinePanel).GetField("_slotScollerData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .GetValue(Object.FindObjectOfType<LobbySelectMachinePanel>());
             return new[] { PlayerPrefs.GetString(PlayerPrefsName.Account), topBar.UIMoney.text, topBar.UILevel.text,
-                Engine.GameDatas.GameDatasManager.Get<Common.Data.SlotData>().GetAllSlotMachine().Count.ToString(), CSSettingsV3.Slotset.Rows.Count().ToString() };
+                items.OfType<MachineScrollerItem>().Sum(x => x.Datas.Length).ToString(), CSSettingsV3.Slotset.Rows.Count().ToString() };
         }
 
         [Fact]

@@ -20,7 +20,6 @@ namespace Casino.Tests
             }
         }
 
-        /// <summary>The machine's button in the lobby's list, found by the machine id its place shows.</summary>
         /// <summary>
         /// Enters the machine, spins once (the server then knows the machine), spins the GM board, waits for the feature to
         /// start and to end back in the main game with the server's coins, then leaves to the lobby.
