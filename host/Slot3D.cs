@@ -100,9 +100,21 @@ namespace Host
             var roller = (BaseRoller)root.AddComponent(type);
             Placeholder.Fill(roller);
             if (RollerParts.TryGetValue(id, out var parts)) foreach (var part in parts) Part(root, part);
+            Reels(roller as RollerType1, id);
             roller.UISettingParam.LineMoneyObj.SetActive(false);
             roller.UISettingParam.RollerMask.SetActive(false);
             for (int i = 1; i <= 5; i++) Child(roller.AllJPText, "Jp" + i).AddComponent<Text>();
+        }
+
+        /// <summary>A board of other than 5 reels (#slot_NNN#fixed 9002): the roller's start and stop orders hold its reels only.</summary>
+        static void Reels(RollerType1 roller, int id)
+        {
+            var table = Engine.TableV3.TableManager.GetTable("#slot_" + id.ToString("D3") + "#fixed");
+            if (roller == null || table == null || !table.ContainsRow(9002)) return;
+            int reels = (int)Common.Settings.CSSettingsV3.SlotFixedBvalue(id, 9002);
+            var setting = roller.SpinSettingParam;
+            setting.StartReel = setting.StartReel.Where(r => r.Order <= reels).ToArray();
+            setting.StopReel = setting.StopReel.Where(r => r.Order <= reels).ToArray();
         }
 
         /// <summary>McSymbolType_N: SymbolType1 with its layers; the middle layer shows the symbol's sprite.</summary>

@@ -657,7 +657,7 @@ public abstract class BaseRoller : BaseGameUI
 		}
 	}
 
-	protected void MoneyAni(double money, float needT)
+	protected void MoneyAni(double money, float needT = 0.3f)
 	{
 		//動態 拆分顯示
 		DOTween.To(() => money / 2, (x) =>

@@ -168,8 +168,7 @@ public static class SlotMethods
     /// <summary>A machine's tables: wheel strips, lines, pays, fixed values, bets.</summary>
     private class Machine
     {
-        public const int Reels = 5;
-        public readonly int Id, Rows;
+        public readonly int Id, Rows, Reels;
         public readonly int Wild, Scatter, JackPot;
         private readonly string _prefix;
 
@@ -179,6 +178,8 @@ public static class SlotMethods
             _prefix = "#slot_" + id.ToString("D3") + "#";
             // rows of the board: fixed 9001 (3 when missing)
             Rows = Fixed(9001) > 0 ? Fixed(9001) : 3;
+            // reels of the board: fixed 9002 (5 when missing)
+            Reels = Fixed(9002) > 0 ? Fixed(9002) : 5;
             // the symbol's name: its str_name column (4th when the table names none)
             int at = Tables.Column(_prefix + "symbol", "str_name");
             if (at < 0) at = 3;
@@ -234,7 +235,7 @@ public static class SlotMethods
             foreach (var lineRow in lineIds)
             {
                 int lineId = (int)Tables.Long(lineRow, 1);
-                var shape = Find("#line#line" + Rows + "x5", lineId)?[1] as JsonArray;
+                var shape = Find("#line#line" + Rows + "x" + Reels, lineId)?[1] as JsonArray;
                 if (shape == null) continue;
                 var cells = new int[Reels];
                 for (int reel = 0; reel < Reels; reel++) cells[reel] = (int)shape[reel] * Reels + reel;
@@ -259,9 +260,23 @@ public static class SlotMethods
                 answer["scatter"] = new JsonArray(new JsonArray(Positions(grid, Scatter), scatterWin));
                 total += scatterWin;
             }
+            total += Jackpot(grid, bet, answer);
             answer["get"] = total > 0 ? new JsonArray(new JsonArray(Money, 0, (long)total)) : new JsonArray();
             answer["_scatters"] = scatters;
             return answer;
+        }
+
+        /// <summary>
+        /// A machine with a jackpot symbol (fixed 9003) pays the jackpot of type fixed 9005 (1 when missing), fixed 9006 times the
+        /// bet, when the board shows it fixed 9004 times: "jp": [[positions], type, win].
+        /// </summary>
+        private double Jackpot(int[] grid, long bet, JsonObject answer)
+        {
+            int symbol = Fixed(9003);
+            if (symbol <= 0 || grid.Count(x => x == symbol) < Fixed(9004)) return 0;
+            double win = Math.Round((double)bet * Fixed(9006));
+            answer["jp"] = new JsonArray(Positions(grid, symbol), Fixed(9005) > 0 ? Fixed(9005) : 1, win);
+            return win;
         }
 
         /// <summary>

@@ -1,0 +1,80 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Common.Data;
+using UnityEngine;
+using Xunit;
+using static Casino.Tests.SlotMachineTests;
+
+namespace Casino.Tests
+{
+    /// <summary>Machines 27 to 34: each entered from the lobby, its main feature reached by a GM board and played out, then left.</summary>
+    public class SlotMachines27To34Tests
+    {
+        const string Group = "Canvas/SelectMachineContent/LobbySelectMachinePanel(Clone)/GameGroup";
+        const string Bottom = "Canvas/BottomUIContent/SlotBottomUI_Main_1(Clone)";
+
+        /// <summary>Runs Feature in a start of its own against a server stand-in; the coins the client shows must be the server's.</summary>
+        void Play(int machine, string board, string feature)
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                Isolated.Run(GetType(), nameof(Feature), machine, board, feature, coins);
+            }
+        }
+
+        /// <summary>
+        /// Enters the machine from its place in the lobby's list, spins once (the server then knows the machine), spins the GM
+        /// board, waits for the feature ("free": free spins, "jp": the jackpot) to start and to end back in the main game with the
+        /// server's coins, then leaves to the lobby.
+        /// </summary>
+        public static void Feature(int machine, string board, string feature, Func<string, long> serverCoins)
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            game.Click(MachineButton(game, machine));
+            game.Click("Canvas/SlotBetSelectPanel(Clone)/BetObj/BetType_1(Clone)/BtnBet1");
+            Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is SlotController && game.Find(Bottom + "/UISpinButton") != null));
+            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+            game.Click(Bottom + "/UISpinButton");
+            game.AcceptMessagesUntil(Idle);
+            GmSpin(game, board);
+            Assert.True(game.RunUntil(() => InFeature(feature), 30f));
+            game.AcceptMessagesUntil(() => feature != "free" || !InFeature(feature));
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 60f));
+
+            var leave = UnityEngine.Object.FindObjectOfType<TopBarPanel>().HomeContent.transform.Find("BtnLeave").gameObject;
+            game.Click(Host.Program.Path(leave));
+            Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController));
+        }
+
+        /// <summary>Whether the machine is in (or, for a jackpot, has been given) the feature its GM board reaches.</summary>
+        static bool InFeature(string feature)
+        {
+            switch (feature)
+            {
+                case "jp": return SlotController.Instance.GetState(GameType.MAIN).GameRunData?["jp"] != null;
+                default: return SlotController.Instance.IsInFreeSpin;
+            }
+        }
+
+        /// <summary>The path of the machine's BtnInGame in the lobby's list (the list's places follow #slotset, so found by machine id).</summary>
+        static string MachineButton(Game game, int machine)
+        {
+            var data = typeof(LobbySlotMachine).GetField("_data", BindingFlags.Instance | BindingFlags.NonPublic);
+            LobbySlotMachine found = null;
+            Assert.True(game.RunUntil(() =>
+            {
+                found = UnityEngine.Object.FindObjectsOfType<LobbySlotMachine>()
+                    .FirstOrDefault(m => m.gameObject.activeInHierarchy && (data.GetValue(m) as SlotMachineData)?.ID == machine);
+                if (found == null) Host.Program.Command("drag " + Group + " -400");
+                return found != null;
+            }));
+            return Host.Program.Path(found.BtnInGame.gameObject);
+        }
+
+        [Fact]
+        public void Machine29ThreeWild10WinTheJackpot() => Play(29, "0,0,0,1,1,1", "jp");
+    }
+}
