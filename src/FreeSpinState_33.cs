@@ -12,7 +12,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Common.Language;
 public class FreeSpinState_33 : BaseFreeSpinState
 {
     protected FreeSpinRoller_33 _freeSpinRoller => (FreeSpinRoller_33)_rollerType1;
@@ -81,6 +80,7 @@ public class FreeSpinState_33 : BaseFreeSpinState
             GameRunData["get"] = Json.Parse("[]");
         }
         ResourceList = ResourceManager.GetResoureItemsFromServer(GameRunData["get"]);
+        _controller.AddResourceToMain(ResourceList);
 
         yield return CoroutineV2.Single(_controller.OnSpin(this)).Start();
         ReadyHandData = FindSymbolOnRoller33(RollerBase.RollerData, GameRunData["slot"], _rollerType1.ReadyHandSymbolType);

@@ -570,14 +570,14 @@ public class Json : IEnumerable<KeyValuePair<string, Json>>
         if (_type == JsonType.Array)
         {
             int index;
-            return int.TryParse(key, NumberStyles.Integer, CultureInfo.InvariantCulture, out index) && index >= 0 && index < _list.Count;
+            return int.TryParse(key, NumberStyles.Integer, CultureInfo.InvariantCulture, out index) && index >= 0 && index < _list.Count && _list[index] != null;
         }
 
         return false;
     }
 
     /// <summary>
-    /// 陣列: 索引在範圍內; 物件: 有索引字串這個 key.
+    /// 陣列: 索引在範圍內且有值 (以整數索引填的物件會成為中間留空的陣列); 物件: 有索引字串這個 key.
     /// </summary>
     public bool ContainsKey(int index)
     {

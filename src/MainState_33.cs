@@ -12,7 +12,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Common.Language;
 public class MainState_33 : BaseMainState
 {
     public enum SymbolType

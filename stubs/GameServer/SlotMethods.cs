@@ -270,14 +270,15 @@ public static partial class SlotMethods
 
         /// <summary>
         /// A machine with a jackpot symbol (fixed 9003) pays the jackpot of type fixed 9005 (1 when missing), fixed 9006 times the
-        /// bet, when the board shows it fixed 9004 times: "jp": [[positions], type, win].
+        /// bet, when the board shows it fixed 9004 times: "jp": [[positions], type, win] (fixed 9007 = 1: "jp": win).
         /// </summary>
         private double Jackpot(int[] grid, long bet, JsonObject answer)
         {
             int symbol = Fixed(9003);
             if (symbol <= 0 || grid.Count(x => x == symbol) < Fixed(9004)) return 0;
             double win = Math.Round((double)bet * Fixed(9006));
-            answer["jp"] = new JsonArray(Positions(grid, symbol), Fixed(9005) > 0 ? Fixed(9005) : 1, win);
+            // fixed 9007 = 1: the machine reads the win alone ("jp": win)
+            answer["jp"] = Fixed(9007) == 1 ? JsonValue.Create(win) : new JsonArray(Positions(grid, symbol), Fixed(9005) > 0 ? Fixed(9005) : 1, win);
             return win;
         }
 

@@ -80,5 +80,8 @@ namespace Casino.Tests
 
         [Fact]
         public void Machine30PaysTheWaysOfASymbolOnFiveReels() => Play(30, "2,2,2,2,2", "way");
+
+        [Fact]
+        public void Machine33ThreeScattersGiveFreeSpinsThatPlayOut() => Play(33, "2,4,2,5,2", "free");
     }
 }
