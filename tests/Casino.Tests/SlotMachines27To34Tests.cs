@@ -83,5 +83,8 @@ namespace Casino.Tests
 
         [Fact]
         public void Machine33ThreeScattersGiveFreeSpinsThatPlayOut() => Play(33, "2,4,2,5,2", "free");
+
+        [Fact]
+        public void Machine33ThreeJpSymbolsWinTheJackpotAsTheWinAlone() => Play(33, "13,13,13,4,5", "jp");
     }
 }
