@@ -1,4 +1,3 @@
-using MainStates.Defines;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,7 +8,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using Debug = UnityEngine.Debug;
-using BigWinType = MainStates.Defines.BigWinType;
+using BigWinType = Common.Settings.BigWinType;
 
 public class SlotBonusGame_31 : BaseSlotBonusGame
 {
@@ -483,7 +482,7 @@ public class SlotBonusGame_31 : BaseSlotBonusGame
     void Congratulations()
     {
         _controller.ShowMainSlotRoller();
-        this.Count(PlayEndAnim()).OnCompleted(EndBonusGame).Start(0);
+        TimerEx.Count(this, PlayEndAnim()).OnCompleted(EndBonusGame).Start(0);
     }
 
     float PlayEndAnim()

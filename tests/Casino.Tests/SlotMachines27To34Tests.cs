@@ -26,7 +26,7 @@ namespace Casino.Tests
 
         /// <summary>
         /// Enters the machine from its place in the lobby's list, spins once (the server then knows the machine), spins the GM
-        /// board, waits for the feature ("free": free spins, "jp": the jackpot, "way": a way win) to start and to end back in the main game with the
+        /// board, waits for the feature ("free": free spins, "jp": the jackpot, "line" / "way": a line / way win) to start and to end back in the main game with the
         /// server's coins, then leaves to the lobby.
         /// </summary>
         public static void Feature(int machine, string board, string feature, Func<string, long> serverCoins)
@@ -55,6 +55,7 @@ namespace Casino.Tests
             switch (feature)
             {
                 case "jp": return SlotController.Instance.GetState(GameType.MAIN).GameRunData?["jp"] != null;
+                case "line": return SlotController.Instance.GetState(GameType.MAIN).GameRunData?["line"] != null;
                 case "way": return SlotController.Instance.GetState(GameType.MAIN).GameRunData?["way"] != null;
                 default: return SlotController.Instance.IsInFreeSpin;
             }
@@ -80,6 +81,9 @@ namespace Casino.Tests
 
         [Fact]
         public void Machine30PaysTheWaysOfASymbolOnFiveReels() => Play(30, "2,2,2,2,2", "way");
+
+        [Fact]
+        public void Machine31PaysALineWin() => Play(31, "2,2,2,2,2", "line");
 
         [Fact]
         public void Machine33ThreeScattersGiveFreeSpinsThatPlayOut() => Play(33, "2,4,2,5,2", "free");
