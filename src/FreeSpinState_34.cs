@@ -56,7 +56,7 @@ public class FreeSpinState_34 : BaseFreeSpinState
 
         for (int i = 1; i <= _rollerType1.RollerColumnNum; i++)
         {
-            Json reel = CSSettingsV3.Slot034.WheelClient[1000 + i]["symbol_list"];
+            Json reel = (Json)CSSettingsV3.Slot034.WheelClient[1000 + i]["symbol_list"];
             for (int j = 0; j < reel.Count; j++)
             {
                 if ((int)reel[j] == (int)MainState_34.SymbolType.WILD)

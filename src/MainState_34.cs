@@ -46,7 +46,7 @@ public class MainState_34 : BaseMainState
 
         for (int i = 1; i <= _rollerType1.RollerColumnNum; i++)
         {
-            Json reel = CSSettingsV3.Slot034.WheelClient[i]["symbol_list"];
+            Json reel = (Json)CSSettingsV3.Slot034.WheelClient[i]["symbol_list"];
             gameInData["reel"].AddItem(reel);
             gameInData["slot"].AddItem(RandomEx.GetInt(0, reel.Count));
         }

@@ -226,8 +226,9 @@ public static partial class SlotMethods
         /// <summary>The wins of a board: line wins by the line and pay tables, the scatter pay; "_scatters" holds the scatter count.</summary>
         public JsonObject Result(int[] grid, long bet, bool free)
         {
-            // pay_main / pay_free, or one pay table for both
+            // pay_main / pay_free (basepay / freepay), or one pay table for both
             var pays = Tables.Rows(_prefix + (free ? "pay_free" : "pay_main"));
+            if (pays.Count == 0) pays = Tables.Rows(_prefix + (free ? "freepay" : "basepay"));
             if (pays.Count == 0) pays = Tables.Rows(_prefix + "pay");
             var lineIds = Tables.Rows(_prefix + "line");
             double lineBet = lineIds.Count > 0 ? (double)bet / lineIds.Count : 0;

@@ -90,5 +90,8 @@ namespace Casino.Tests
 
         [Fact]
         public void Machine33ThreeJpSymbolsWinTheJackpotAsTheWinAlone() => Play(33, "13,13,13,4,5", "jp");
+
+        [Fact]
+        public void Machine34ThreeBonusSymbolsGiveFreeSpinsThatPlayOut() => Play(34, "1,4,1,5,1", "free");
     }
 }
