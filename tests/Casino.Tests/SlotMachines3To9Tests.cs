@@ -50,12 +50,42 @@ namespace Casino.Tests
             Play(6, "2,4,2,5,2");
 
         [Fact]
+        public void Machine7ThreeScattersGiveFreeSpinsThatPlayOut() =>
+            Play(7, "1,3,1,4,1");
+
+        [Fact]
         public void Machine8ThreeScattersGiveFreeSpinsThatPlayOut() =>
             Play(8, "5,6,5,7,5");
 
         [Fact]
         public void Machine9ThreeScattersGiveFreeSpinsThatPlayOut() =>
             Play(9, "2,4,2,5,2");
+
+        /// <summary>Machine 3's bonus game is not served yet: its GM line win pays the win less the bet, then it is left.</summary>
+        [Fact]
+        public void Machine3ALineWinPaysTheWinLessTheBet()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var shown = (string[])Isolated.Run(GetType(), nameof(LineWin), 3, "4,4,4,4,4", coins);
+                Func<string, long> number = text => long.Parse(text.Replace(",", ""));
+                Assert.Equal(number(shown[0]) - 25 + number(shown[2]), number(shown[1]));
+            }
+        }
+
+        /// <summary>The coins before the GM spin, after it, the win shown.</summary>
+        public static string[] LineWin(int machine, string board, Func<string, long> serverCoins)
+        {
+            var game = EnterMachine(() => Button(machine));
+            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+            game.Click(Bottom + "/UISpinButton");
+            game.AcceptMessagesUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"));
+            string before = Coins();
+            GmSpin(game, board);
+            game.AcceptMessagesUntil(() => Idle() && Coins() != before && Coins() == serverCoins(account).ToString("N0"));
+            return new[] { before, Coins(), game.Text(Bottom + "/UIWin") };
+        }
 
         [Fact]
         public void Machine4ThreeBonusSymbolsGiveFreeSpinsThatPlayOut() =>
