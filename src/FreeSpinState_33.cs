@@ -80,7 +80,6 @@ public class FreeSpinState_33 : BaseFreeSpinState
             GameRunData["get"] = Json.Parse("[]");
         }
         ResourceList = ResourceManager.GetResoureItemsFromServer(GameRunData["get"]);
-        _controller.AddResourceToMain(ResourceList);
 
         yield return CoroutineV2.Single(_controller.OnSpin(this)).Start();
         ReadyHandData = FindSymbolOnRoller33(RollerBase.RollerData, GameRunData["slot"], _rollerType1.ReadyHandSymbolType);
