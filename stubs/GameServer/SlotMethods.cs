@@ -23,7 +23,7 @@ public static partial class SlotMethods
     private const int Money = 1;
 
     /// <summary>Per account: the machine it last played and its free spins.</summary>
-    private class PlayState
+    private partial class PlayState
     {
         public int SlotId = 1;
         public int FreeSpins;
@@ -78,6 +78,7 @@ public static partial class SlotMethods
                 state.FreeSpins += machine.Fixed(1002);
                 answer["free"] = new JsonArray(Positions(grid, machine.Scatter), machine.Fixed(1002));
             }
+            FreeFeatures(machine, state, grid, answer);
             return Pay(session, answer, 0);
         }
     };
@@ -154,6 +155,7 @@ public static partial class SlotMethods
                     answer["free"].AsArray().Add(state.FreeType);
                 }
             }
+            MainFeatures(machine, state, grid, bet, answer);
             answer["pay"] = new JsonArray(new JsonArray(Money, 0, -bet));
             return Pay(session, answer, bet);
         }
@@ -296,24 +298,9 @@ public static partial class SlotMethods
                 answer["scatter"] = new JsonArray(new JsonArray(Positions(grid, Scatter), scatterWin));
                 total += scatterWin;
             }
-            total += Jackpot(grid, bet, answer);
             answer["get"] = total > 0 ? new JsonArray(new JsonArray(Money, 0, (long)total)) : new JsonArray();
             answer["_scatters"] = scatters;
             return answer;
-        }
-
-        /// <summary>
-        /// A machine with a jackpot symbol (fixed 9003) pays the jackpot of type fixed 9005 (1 when missing), fixed 9006 times the
-        /// bet, when the board shows it fixed 9004 times: "jp": [[positions], type, win] (fixed 9007 = 1: "jp": win).
-        /// </summary>
-        private double Jackpot(int[] grid, long bet, JsonObject answer)
-        {
-            int symbol = Fixed(9003);
-            if (symbol <= 0 || grid.Count(x => x == symbol) < Fixed(9004)) return 0;
-            double win = Math.Round((double)bet * Fixed(9006));
-            // fixed 9007 = 1: the machine reads the win alone ("jp": win)
-            answer["jp"] = Fixed(9007) == 1 ? JsonValue.Create(win) : new JsonArray(Positions(grid, symbol), Fixed(9005) > 0 ? Fixed(9005) : 1, win);
-            return win;
         }
 
         /// <summary>
