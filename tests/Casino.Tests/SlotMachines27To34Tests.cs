@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using Common.Data;
 using UnityEngine;
 using Xunit;
@@ -11,7 +10,6 @@ namespace Casino.Tests
     /// <summary>Machines 27 to 34: each entered from the lobby, its main feature reached by a GM board and played out, then left.</summary>
     public class SlotMachines27To34Tests
     {
-        const string Group = "Canvas/SelectMachineContent/LobbySelectMachinePanel(Clone)/GameGroup";
         const string Bottom = "Canvas/BottomUIContent/SlotBottomUI_Main_1(Clone)";
 
         /// <summary>Runs Feature in a start of its own against a server stand-in; the coins the client shows must be the server's.</summary>
@@ -61,19 +59,11 @@ namespace Casino.Tests
             }
         }
 
-        /// <summary>The path of the machine's BtnInGame in the lobby's list (the list's places follow #slotset, so found by machine id).</summary>
+        /// <summary>The path of the machine's BtnInGame in the lobby's list, once the list shows machines.</summary>
         static string MachineButton(Game game, int machine)
         {
-            var data = typeof(LobbySlotMachine).GetField("_data", BindingFlags.Instance | BindingFlags.NonPublic);
-            LobbySlotMachine found = null;
-            Assert.True(game.RunUntil(() =>
-            {
-                found = UnityEngine.Object.FindObjectsOfType<LobbySlotMachine>()
-                    .FirstOrDefault(m => m.gameObject.activeInHierarchy && (data.GetValue(m) as SlotMachineData)?.ID == machine);
-                if (found == null) Host.Program.Command("drag " + Group + " -400");
-                return found != null;
-            }));
-            return Host.Program.Path(found.BtnInGame.gameObject);
+            Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectsOfType<LobbySlotMachine>().Any(m => m.gameObject.activeInHierarchy)));
+            return SlotMachines10To16Tests.MachineButton(machine);
         }
 
         [Fact]
