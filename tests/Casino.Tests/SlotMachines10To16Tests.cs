@@ -58,12 +58,13 @@ namespace Casino.Tests
         internal static string MachineButton(int machine)
         {
             var data = typeof(LobbySlotMachine).GetField("_data", BindingFlags.Instance | BindingFlags.NonPublic);
-            for (int drags = 0; drags < 20; drags++)
+            // a short swipe moves the list on by about an item: a long one would pass machines by
+            for (int drags = 0; drags < 60; drags++)
             {
                 var found = UnityEngine.Object.FindObjectsOfType<LobbySlotMachine>()
                     .FirstOrDefault(m => m.gameObject.activeInHierarchy && (data.GetValue(m) as SlotMachineData)?.ID == machine);
                 if (found != null) return Host.Program.Path(found.BtnInGame.gameObject);
-                Host.Program.Command("drag " + Group + " -400");
+                Host.Program.Command("drag " + Group + " -30");
             }
             throw new Xunit.Sdk.XunitException("machine " + machine + " is not in the lobby's list");
         }
