@@ -78,11 +78,6 @@ namespace Host
             [21] = Enumerable.Range(0, 4).SelectMany(i => new[] { "Stages" + i + "/EyeClose", "Stages" + i + "/EyeOpen" }).ToArray(),
         };
 
-        /// <summary>Per machine of more than 5 reels, its rollers' reels: their spin settings start and stop each reel in turn.</summary>
-        static readonly System.Collections.Generic.Dictionary<int, int> RollerReels = new System.Collections.Generic.Dictionary<int, int>
-        {
-            [21] = 6,
-        };
 
         /// <summary>Per machine, the arrays its rollers' inspector fields hold: "field:count[:text]" (blank objects of the element type; texts starting as text).</summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> RollerArrays = new System.Collections.Generic.Dictionary<int, string[]>
@@ -177,30 +172,32 @@ namespace Host
                     var obj = Part(root, split[0]);
                     if (split.Length > 1) AddTo(roller, split[1], obj);
                 }
-            ReelOrders(roller);
-            if (RollerReels.TryGetValue(id, out int reels) && roller is RollerType1 type1)
-            {
-                type1.SpinSettingParam.StartReel = Enumerable.Range(1, reels).Select(i => new ReelRunSetting { Order = i, DelayTime = i == 1 ? 0f : 0.1f }).ToArray();
-                type1.SpinSettingParam.StopReel = Enumerable.Range(1, reels).Select(i => new ReelRunSetting { Order = i, DelayTime = i == 1 ? 0f : 0.25f }).ToArray();
-            }
+            Reels(roller, id);
             if (RollerArrays.TryGetValue(id, out var arrays)) foreach (var array in arrays) RollerArray(roller, array);
             roller.UISettingParam.LineMoneyObj.SetActive(false);
             roller.UISettingParam.RollerMask.SetActive(false);
             for (int i = 1; i <= 5; i++) Child(roller.AllJPText, "Jp" + i).AddComponent<Text>();
         }
 
-        /// <summary>The reel orders of the roller's spin settings: one for each reel its SetParams gives it, as its prefab holds them.</summary>
-        static void ReelOrders(BaseRoller roller)
+        /// <summary>
+        /// A board of other than 5 reels (#slot_NNN#fixed 9002): each spin setting of the roller holds one order for each of
+        /// its reels (those its prefab gives, more made after them).
+        /// </summary>
+        static void Reels(BaseRoller roller, int id)
         {
-            if (!(roller is RollerType1 type1)) return;
-            typeof(RollerType1).GetMethod("SetParams", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(roller, null);
+            var table = Engine.TableV3.TableManager.GetTable("#slot_" + id.ToString("D3") + "#fixed");
+            if (!(roller is RollerType1) || table == null || !table.ContainsRow(9002)) return;
+            int reels = (int)Common.Settings.CSSettingsV3.SlotFixedBvalue(id, 9002);
             foreach (var field in roller.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             {
                 if (!(field.GetValue(roller) is Type1SpinSetting setting)) continue;
-                setting.StartReel = setting.StartReel.Where(r => r.Order <= type1.RollerColumnNum).ToArray();
-                setting.StopReel = setting.StopReel.Where(r => r.Order <= type1.RollerColumnNum).ToArray();
+                setting.StartReel = Orders(setting.StartReel, reels, 0.1f);
+                setting.StopReel = Orders(setting.StopReel, reels, 0.25f);
             }
         }
+
+        static ReelRunSetting[] Orders(ReelRunSetting[] orders, int reels, float delay) =>
+            Enumerable.Range(1, reels).Select(i => orders?.FirstOrDefault(r => r.Order == i) ?? new ReelRunSetting { Order = i, DelayTime = i == 1 ? 0f : delay }).ToArray();
 
         /// <summary>SlotBonusGamePanel_N: SlotBonusGame_N with the parts of its BonusParts row.</summary>
         static void BonusGame(GameObject root, int id)

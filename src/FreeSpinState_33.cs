@@ -12,7 +12,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Common.Language;
 public class FreeSpinState_33 : BaseFreeSpinState
 {
     protected FreeSpinRoller_33 _freeSpinRoller => (FreeSpinRoller_33)_rollerType1;

@@ -4,7 +4,7 @@
 //     a scan symbol in its middle row, worth total bet × fixed (1005 + its number) / fixed 1, until the scan stops (the
 //     rest under "0"): {conv: {"symbol id": [positions], "0": [positions]}, sm: money}
 //   jackpot (fixed 1201: how many JackPot symbols win it): the jackpot of fixed 2001 (at bet rate 1) × total bet / fixed 1:
-//     {jp: [[positions], 1, money]}
+//     {jp: [[positions], 1, money]} (fixed 1202 = 1: {jp: money})
 //   rank (slotN.rank {pay}): the biggest wins of the machine at that bet: [[aid, name, win] ...]
 //   bird hunt (a #slot_NNN#free_money table): the free game runs until its bomb breaks or grows to 15; it starts with
 //     fixed 1015~1018 birds A, B, C and bomb; each JackPot symbol of a free spin ({bomb: [positions]}) kills the next
@@ -72,7 +72,8 @@ public static partial class SlotMethods
         int count = machine.Fixed(1201);
         if (count <= 0 || machine.JackPot == 0 || grid.Count(x => x == machine.JackPot) < count) return;
         double money = Math.Round((double)machine.Fixed(2001) * bet / Math.Max(1, machine.Fixed(1)));
-        answer["jp"] = new JsonArray(Positions(grid, machine.JackPot), 1, (long)money);
+        // fixed 1202 = 1: the machine reads the money alone ({jp: money})
+        answer["jp"] = machine.Fixed(1202) == 1 ? JsonValue.Create((long)money) : new JsonArray(Positions(grid, machine.JackPot), 1, (long)money);
         AddWin(answer, money);
     }
 
