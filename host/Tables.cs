@@ -105,26 +105,8 @@ namespace Host
             }
             ui.AllBetPoint = points.ToArray();
 
-            var seat = new TableSeat();
-            seat.SetData(ChipGameType.Roulette);
-            var seats = Child(root, "Seats");
-            ui.AllTableSeat = new TableSeatObj[seat.MaxPlayerNum];
-            for (int i = 0; i < seat.MaxPlayerNum; i++)
-            {
-                ui.AllTableSeat[i] = Child(seats, "Seat" + i).AddComponent<TableSeatObj>();
-                Placeholder.Fill(ui.AllTableSeat[i]);
-            }
-
-            var chips = Child(root, "Chips");
-            ui.ChipObjs = new TableChipObj[ChipButtons];
-            for (int i = 0; i < ChipButtons; i++)
-            {
-                var chip = ui.ChipObjs[i] = Child(chips, "Chip" + (i + 1)).AddComponent<TableChipObj>();
-                Placeholder.Fill(chip);
-                chip.chipId = i;
-                chip.lightObj.SetActive(i == 0);
-                Click(chip.gameObject, ui, "OnClick_ChangeChipValue", chip);
-            }
+            ui.AllTableSeat = Seats(root, ChipGameType.Roulette);
+            ui.ChipObjs = Chips(root, ui, "OnClick_ChangeChipValue");
 
             ui.TimeText = Child(Child(root, "Time"), "TimeText").AddComponent<Text>();
             ui.WaitServerObj = Child(root, "WaitServerObj");
@@ -188,10 +170,7 @@ namespace Host
             Child(wheelSet, "Ball").AddComponent<Rigidbody>();
 
             var crowns = Child(effects, "1");
-            var seat = new TableSeat();
-            seat.SetData(ChipGameType.Roulette);
-            for (int i = 0; i < seat.MaxPlayerNum; i++) Child(crowns, "Crown" + i);
-            Child(crowns, "crown");
+            Crowns(crowns, ChipGameType.Roulette);
         }
 
         /// <summary>Info/Slotinfo_N: the rule pages and, third, the close button (the game wires it).</summary>
@@ -284,28 +263,9 @@ namespace Host
             ui.BetsObj = bets.ToArray();
             ui.BetsText = odds.ToArray();
 
-            var seat = new TableSeat();
-            seat.SetData(ChipGameType.Galaxy);
-            var seats = Child(root, "Seats");
-            ui.Seatobjs = new TableSeatObj[seat.MaxPlayerNum];
-            ui.crownObjs = new GameObject[seat.MaxPlayerNum];
-            for (int i = 0; i < seat.MaxPlayerNum; i++)
-            {
-                ui.Seatobjs[i] = Child(seats, "Seat" + i).AddComponent<TableSeatObj>();
-                Placeholder.Fill(ui.Seatobjs[i]);
-                ui.crownObjs[i] = Child(ui.Seatobjs[i].gameObject, "Crown");
-            }
-
-            var chips = Child(root, "Chips");
-            ui.Chipbjs = new TableChipObj[ChipButtons];
-            for (int i = 0; i < ChipButtons; i++)
-            {
-                var chip = ui.Chipbjs[i] = Child(chips, "Chip" + (i + 1)).AddComponent<TableChipObj>();
-                Placeholder.Fill(chip);
-                chip.chipId = i;
-                chip.lightObj.SetActive(i == 0);
-                Click(chip.gameObject, ui, "ChangeChipValue", chip);
-            }
+            ui.Seatobjs = Seats(root, ChipGameType.Galaxy);
+            ui.crownObjs = Array.ConvertAll(ui.Seatobjs, seat => Child(seat.gameObject, "Crown"));
+            ui.Chipbjs = Chips(root, ui, "ChangeChipValue");
 
             // the three panels the game reads by child index: Bg, then Group with its parts
             ui.WaitServerObj = Child(root, "WaitServerObj");
@@ -387,10 +347,7 @@ namespace Host
             var dice = Child(Child(effects, "0"), "dice");
             foreach (var side in new[] { "left", "center", "right" }) Child(Child(dice, side), "1").AddComponent<Image>();
             var crowns = Child(effects, "1");
-            var seat = new TableSeat();
-            seat.SetData(ChipGameType.Galaxy);
-            for (int i = 0; i < seat.MaxPlayerNum; i++) Child(crowns, "Crown" + i);
-            Child(crowns, "crown");
+            Crowns(crowns, ChipGameType.Galaxy);
 
             var pic = Child(root, "SourceDicePic");
             var source = pic.AddComponent<SlotSymbolSource>();
@@ -478,26 +435,8 @@ namespace Host
             }
             ui.AllBetPoint = points.ToArray();
 
-            var seat = new TableSeat();
-            seat.SetData(ChipGameType.Card);
-            var seats = Child(root, "Seats");
-            ui.AllTableSeat = new TableSeatObj[seat.MaxPlayerNum];
-            for (int i = 0; i < seat.MaxPlayerNum; i++)
-            {
-                ui.AllTableSeat[i] = Child(seats, "Seat" + i).AddComponent<TableSeatObj>();
-                Placeholder.Fill(ui.AllTableSeat[i]);
-            }
-
-            var chips = Child(root, "Chips");
-            ui.ChipObjs = new TableChipObj[ChipButtons];
-            for (int i = 0; i < ChipButtons; i++)
-            {
-                var chip = ui.ChipObjs[i] = Child(chips, "Chip" + (i + 1)).AddComponent<TableChipObj>();
-                Placeholder.Fill(chip);
-                chip.chipId = i;
-                chip.lightObj.SetActive(i == 0);
-                Click(chip.gameObject, ui, "OnClick_ChangeChipValue", chip);
-            }
+            ui.AllTableSeat = Seats(root, ChipGameType.Card);
+            ui.ChipObjs = Chips(root, ui, "OnClick_ChangeChipValue");
 
             // the cards dealt in order: player, banker, player, banker, the player's third, the banker's third
             ui.ShowUpObjContent = Child(root, "ShowUpObjContent");
@@ -579,10 +518,7 @@ namespace Host
         {
             var effects = Child(root, "SourceSlotEffect");
             var crowns = Child(effects, Casino.Card.CardAction._3011_Start_Draw.ToString());
-            var seat = new TableSeat();
-            seat.SetData(ChipGameType.Card);
-            for (int i = 0; i < seat.MaxPlayerNum; i++) Child(crowns, "Crown" + i);
-            Child(crowns, "crown");
+            Crowns(crowns, ChipGameType.Card);
 
             var send = Child(effects, Casino.Card.CardAction._3011_SendCard.ToString());
             Child(send, "SendMachine").AddComponent<Animator>();
@@ -633,6 +569,46 @@ namespace Host
             call.Target = target;
             call.Method = method;
             call.Arg = arg;
+        }
+
+        /// <summary>The table's seats (a TableSeatObj each, Seat0..) under "Seats", as many as the game type seats.</summary>
+        static TableSeatObj[] Seats(GameObject root, ChipGameType type)
+        {
+            var seat = new TableSeat();
+            seat.SetData(type);
+            var seats = Child(root, "Seats");
+            var objs = new TableSeatObj[seat.MaxPlayerNum];
+            for (int i = 0; i < objs.Length; i++)
+            {
+                objs[i] = Child(seats, "Seat" + i).AddComponent<TableSeatObj>();
+                Placeholder.Fill(objs[i]);
+            }
+            return objs;
+        }
+
+        /// <summary>The chip buttons (Chips/Chip1..), the first one lit, each calling the game UI's method with its chip.</summary>
+        static TableChipObj[] Chips(GameObject root, MonoBehaviour ui, string method)
+        {
+            var chips = Child(root, "Chips");
+            var objs = new TableChipObj[ChipButtons];
+            for (int i = 0; i < objs.Length; i++)
+            {
+                var chip = objs[i] = Child(chips, "Chip" + (i + 1)).AddComponent<TableChipObj>();
+                Placeholder.Fill(chip);
+                chip.chipId = i;
+                chip.lightObj.SetActive(i == 0);
+                Click(chip.gameObject, ui, method, chip);
+            }
+            return objs;
+        }
+
+        /// <summary>The winners' crowns of a table's effect: one a seat (Crown0..), and "crown".</summary>
+        static void Crowns(GameObject crowns, ChipGameType type)
+        {
+            var seat = new TableSeat();
+            seat.SetData(type);
+            for (int i = 0; i < seat.MaxPlayerNum; i++) Child(crowns, "Crown" + i);
+            Child(crowns, "crown");
         }
 
         static void SetField(object target, string name, object value)
