@@ -211,6 +211,10 @@ public class SlotController : BaseStage
         // 主遊戲
         var mainState = (BaseMainState)CreateState("MainState_");
         _states[GameType.MAIN] = mainState;
+        if (Type.GetType("ReSpinState_" + _setting.ID) != null)
+        {
+            mainState.OnReSpinState = (BaseMainState)CreateState("ReSpinState_");
+        }
         BaseRoller mainRoller = null;
         yield return CoroutineV2.Single(BaseGameUI.Create(SlotRollerContent, _setting.MainRollerPath, this, mainState, _setting, (x) =>
         {
@@ -1081,6 +1085,7 @@ public class SlotController : BaseStage
         {
             freeState = (BaseFreeSpinState)CreateState("FreeSpinState_");
             _states[GameType.FREESPIN] = freeState;
+            freeState.OnReSpinState = mainState.OnReSpinState;
         }
 
         var freeRoller = (BaseRoller)GetGameUI(GameType.FREESPIN);
@@ -1259,16 +1264,76 @@ public class SlotController : BaseStage
         yield return CoroutineV2.WaitTime(1f).Start(this);
     }
 
-    public IEnumerator OnRespin(BaseState state, int reSpinTimes, bool isRetrigger)
+    /// <summary>
+    /// 進入 ReSpin: 用 ReSpinState_N (沒有自己的滾輪時用原本狀態的滾輪) 轉完次數 (中途可再加), 贏分加回原本的狀態
+    /// </summary>
+    /// <param name="isRetrigger">(未使用)</param>
+    public IEnumerator OnRespin(BaseState state, int reSpinTimes, bool isRetrigger = false)
     {
-        DebugEx.LogWarning("機台沒有 ReSpin: ", SlotId);
-        yield break;
+        var parentState = (BaseMainState)state;
+        var reSpinState = (BaseFreeSpinState)parentState.OnReSpinState;
+        if (reSpinState == null)
+        {
+            DebugEx.LogWarning("機台沒有 ReSpin: ", SlotId);
+            yield break;
+        }
+        if (reSpinState.RollerBase == null)
+        {
+            reSpinState.SetData(this, _setting, GetGameUI(state.TypeGame));
+        }
+        _states[GameType.RESPIN] = reSpinState;
+        reSpinState.SpinRound = reSpinTimes;
+        reSpinState.SpinMaxRound = reSpinTimes;
+        reSpinState.AllSpinWinMoney = 0;
+        SetReSpinInfo(reSpinState, true);
+
+        var wasSpinning = IsSpinning;
+        while (reSpinState.SpinRound > 0)
+        {
+            reSpinState.SpinRound--;
+            SetReSpinInfo(reSpinState, true);
+            yield return CoroutineV2.Single(OneSpin(reSpinState, string.Empty, 0)).Start(this);
+            if (reSpinState.GameRunData == null)
+            {
+                break;
+            }
+            yield return CoroutineV2.WaitTime(0.5f).Start(this);
+        }
+        IsSpinning = wasSpinning;
+
+        SetReSpinInfo(reSpinState, false);
+        _states.Remove(GameType.RESPIN);
+        DebugEx.Log("ReSpin 結束, 共贏得: ", reSpinState.AllSpinWinMoney);
+        parentState.JoinWinMoney(reSpinState.AllSpinWinMoney);
     }
 
+    /// <summary>
+    /// ReSpin 中再得到次數
+    /// </summary>
     public IEnumerator OnRetriggerReSpin(int reSpinTimes)
     {
-        DebugEx.LogWarning("機台沒有 ReSpin: ", SlotId);
-        yield break;
+        var reSpinState = (BaseFreeSpinState)GetState(GameType.RESPIN);
+        if (reSpinState == null)
+        {
+            yield break;
+        }
+        reSpinState.SpinRound += reSpinTimes;
+        reSpinState.SpinMaxRound += reSpinTimes;
+        SetReSpinInfo(reSpinState, true);
+    }
+
+    private void SetReSpinInfo(BaseFreeSpinState reSpinState, bool show)
+    {
+        if (IsInFreeSpin)
+        {
+            _bottomFreeSpin.ShowReSpinInfo(show);
+            _bottomFreeSpin.SetReSpin(reSpinState.SpinRound, reSpinState.SpinMaxRound);
+        }
+        else
+        {
+            _bottomMain.ShowReSpinInfo(show);
+            _bottomMain.SetReSpin(reSpinState.SpinRound, reSpinState.SpinMaxRound);
+        }
     }
 
     #endregion
