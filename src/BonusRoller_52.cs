@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using Slot;
 using UnityEngine.UI;
 using DG.Tweening;
 using HeavyDutyInspector;
@@ -224,7 +223,7 @@ public class BonusRoller_52 : BaseGameUI
             RollerRow1 = Json.Parse("[]");            
             for (int i = 0; i < RollerColumnNum; i++)
             {
-                Json middleArr = CSSettingsV3.Slot052.WheelClient[i + 101]["symbol_list"];
+                Json middleArr = (Json)CSSettingsV3.Slot052.WheelClient[i + 101]["symbol_list"];
                 RollerData[i] = middleArr;
                 RollerRow1.AddItem((Json)RandomEx.GetInt(0, (int)middleArr.Count - 1));
             }

@@ -63,7 +63,7 @@ public class MainState_52 : BaseMainState
         neckAnimData["slot"] = Json.Parse("[]");
         for (int i = 1; i <= _rollerType1.RollerColumnNum; i++)
         {
-            Json middleArr = CSSettingsV3.Slot052.WheelClient[i]["symbol_list"];
+            Json middleArr = (Json)CSSettingsV3.Slot052.WheelClient[i]["symbol_list"];
             neckAnimData["reel"].AddItem(middleArr);
             neckAnimData["slot"].AddItem((Json)RandomEx.GetInt(0, (int)middleArr.Count - 1));
         }
@@ -166,7 +166,7 @@ public class MainState_52 : BaseMainState
 
     protected override void CheckNoAutoToRewardWin()
     {
-        if (_controller.IsAutoMode != SlotStateController.AutoMode.Non)
+        if (_controller.IsAutoMode != AutoMode.None)
         {
             return;
         }

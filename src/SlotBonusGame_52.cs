@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Common.ResourceManagers;
 using DG.Tweening;
 using HeavyDutyInspector;
 using UnityEngine;
@@ -401,7 +400,7 @@ public class SlotBonusGame_52 : BaseSlotBonusGame
         _tweenWin = DOTween.To(() => money - diff, (x) => { TotalWin.text = x.ExFormatNumberWithComma(); }, money,
             0.5f).SetAutoKill(false);
 
-        if (_controller.checkBigWinType(win) != BigWin.WinType.Small)
+        if (_controller.checkBigWinType(win) != Common.Settings.BigWinType.None)
             yield return CoroutineV2.WaitTime(1f).Start(this);
     }
 

@@ -27,6 +27,7 @@ public static partial class SlotMethods
     {
         Scan(machine, grid, bet, answer);
         Jackpot(machine, grid, bet, answer);
+        FullBoard(machine, grid, bet, answer);
         if (answer["free"] != null && BirdMoney(machine) != null)
         {
             state.FreeSpins = int.MaxValue;

@@ -1,0 +1,15 @@
+namespace Common.Net
+{
+    public class Slot52_SpinRequest : CasinoRequest
+    {
+        public Slot52_SpinRequest(double totalBet)
+        {
+            Pay = totalBet;
+        }
+
+        public override string Method { get { return "slot52.spin"; } }
+
+        [JsonName("pay")]
+        public double Pay { get; private set; }
+    }
+}
