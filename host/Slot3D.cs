@@ -144,7 +144,7 @@ namespace Host
             else if (path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name), "FreeSpinRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/")) BonusGame(template, Id(name));
             else if (path.StartsWith("Slot/UI/Reel/McReelType_") || path.StartsWith("Slot/UI/Reel/ReelByRoller_")) Fill<ReelBase>(template);
-            else if (path.StartsWith("Slot/UI/Symbol/McSymbolType_")) Symbol(template);
+            else if (path.StartsWith("Slot/UI/Symbol/McSymbolType_")) Symbol(template, Id(name));
             else if (path.StartsWith("prefabs/Slot/BundleSource/")) BundleSource(template, Id(name));
             else if (path.StartsWith("Slot/UI/BottomUI/SlotBottomUI_Main")) BottomMain(template);
             else if (path.StartsWith("Slot/UI/BottomUI/SlotBottomUI_FreeSpin")) BottomFreeSpin(template);
@@ -233,11 +233,16 @@ namespace Host
             }
         }
 
-        /// <summary>McSymbolType_N: SymbolType1 with its layers; the middle layer shows the symbol's sprite.</summary>
-        static void Symbol(GameObject root)
+        /// <summary>McSymbolType_N: SymbolType1 (the game's SymbolTypeN where it has one) with its layers; the middle layer shows the symbol's sprite.</summary>
+        static void Symbol(GameObject root, int id)
         {
-            var symbol = Fill<SymbolType1>(root);
+            var own = typeof(SymbolType1).Assembly.GetType("SymbolType" + id);
+            var symbol = own != null && typeof(SymbolType1).IsAssignableFrom(own) ? (SymbolType1)(root.GetComponent(own) ?? root.AddComponent(own)) : Fill<SymbolType1>(root);
+            Placeholder.Fill(symbol);
             symbol.Mg.AddComponent<Image>();
+            // the layers the machine's own symbol class adds (e.g. SymbolType55.coinObj) show a sprite too
+            foreach (var field in symbol.GetType().GetFields().Where(f => f.DeclaringType != typeof(SymbolType1) && f.FieldType == typeof(GameObject)))
+                if (field.GetValue(symbol) is GameObject layer && layer.GetComponent<Image>() == null) layer.AddComponent<Image>();
         }
 
         /// <summary>

@@ -474,7 +474,7 @@ public class BonusRoller_55 : BaseSlotBonusGame
           _uiBottomClass = (SlotBottomUI_FreeSpin) x;
         })).Start();
 
-        yield return UIManager.Instance.Show(_uiBottomClass, 0, 0);
+        yield return UIManager.Instance.Show(_uiBottomClass, new object[] { 0, 0 });
 
         _uiBottomClass.ShowCurrentRoundObj(false);
         _uiBottomClass.SetTotalWin(_thisState.BonusGameTotalWin);

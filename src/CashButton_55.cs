@@ -1,5 +1,3 @@
-using Utility;
-using Slot;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;

@@ -1,7 +1,4 @@
-using Utility;
-using Dirichlet;
 using Engine.Resource;
-using Slot;
 using Common.Net;
 using Common.Net.Internal;
 using EngineU5;

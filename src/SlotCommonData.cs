@@ -34,6 +34,11 @@ public class SlotCommonData
     private readonly Dictionary<int, int> _betLevels = new Dictionary<int, int>();
 
     /// <summary>
+    /// 進入機台時的機台資料 (收集玩法 "c": 代幣類型 => 各頁的格子)
+    /// </summary>
+    public Json SlotInData { get; set; } = new Json();
+
+    /// <summary>
     /// 進入機台
     /// </summary>
     /// <param name="slotId">機台編號</param>

@@ -1247,6 +1247,27 @@ public class SlotController : BaseStage
     }
 
     /// <summary>
+    /// 開啟收集頁 (代幣類型: SlotCollectPanel_類型), 玩家關閉後返回
+    /// </summary>
+    public IEnumerator ShowCollect(int tokenType)
+    {
+        BaseGameUI collectPanel = null;
+        yield return CoroutineV2.Single(BaseGameUI.Create(SlotBonusGameContent, "Slot/UI/SlotCollectPanel_" + tokenType, this, MainState, _setting, (x) =>
+        {
+            collectPanel = x as BaseGameUI;
+        })).Start(this);
+        if (collectPanel == null)
+        {
+            yield break;
+        }
+        yield return CoroutineV2.Single(UIManager.Instance.Show(collectPanel)).Start(this);
+        while (collectPanel != null && collectPanel.gameObject.activeSelf)
+        {
+            yield return null;
+        }
+    }
+
+    /// <summary>
     /// 得到 Bonus 遊戲的提示 (次數)
     /// </summary>
     public IEnumerator ShowGetUI(int count)

@@ -24,5 +24,13 @@ namespace Casino.Tests
             Assert.Equal(c[1] - c[0], c[2] - c[3]);
             Assert.True(c[2] >= 50 * c[3]);
         }
+    
+        [Fact]
+        public void Machine55PaysTheWaysOfASymbolOnFiveReels()
+        {
+            var c = Play(55, "2,2,2,2,2", false);
+            Assert.Equal(c[1] - c[0], c[2] - c[3]);
+            Assert.True(c[2] > 0);
+        }
     }
 }

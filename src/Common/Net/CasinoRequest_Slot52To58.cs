@@ -12,4 +12,17 @@ namespace Common.Net
         [JsonName("pay")]
         public double Pay { get; private set; }
     }
+
+    public class Slot55_SpinRequest : CasinoRequest
+    {
+        public Slot55_SpinRequest(double totalBet)
+        {
+            Pay = totalBet;
+        }
+
+        public override string Method { get { return "slot55.spin"; } }
+
+        [JsonName("pay")]
+        public double Pay { get; private set; }
+    }
 }
