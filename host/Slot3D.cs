@@ -100,6 +100,9 @@ namespace Host
         static readonly System.Collections.Generic.Dictionary<int, string[]> BonusParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
             [35] = new[] { "BtnBonus{1-3}!OnClickBonus" },
+            // machine 58's phoenix wheel (its WheelModule's wheel turns by a Rigidbody2D), the award under its child 2 (wheelMod),
+            // the result page as its child 3 (after the fields' placeholders: AllJPText): a text per language, the spins won
+            [58] = new[] { "wheelMod/wheelObj:Rigidbody2D", "wheelMod/Light", "wheelMod/GetAward", "AllJPText/Bg", "AllJPText/En", "AllJPText/Tw", "AllJPText/Ch", "AllJPText/Spins/S{0-3}" },
             [15] = new[]
             {
                 "Wheels/W{1-3}:WheelBonusGame_15>Wheels", "Wheels/W{1-3}/WheelItem:WheelItem_15", "Wheels/W{1-3}/EffectWinning/Image03", "WheelContents/C{1-3}>WheelContents", "WheelAnis/A{1-3}:Animator>WheelAniS",

@@ -355,7 +355,7 @@ using Engine.GameDatas;
 					soundId = SlotCommonData.GetSoundStartId(this._setting.ID, SlotDefaultSound.ReadyHandGotNumAndBigGo) + num - 1;
 				}
 			}
-			base.SlotController.SlotSoundPool.Play(soundId);
+			SlotController.SlotSoundPool.Play(soundId);
 			if (checkBingo)
 			{
 				yield return CoroutineV2.Single(base.ReadyHandGotNumToRun(reelIndex)).Start();

@@ -27,6 +27,7 @@ public class SlotBonusGame_58 : BaseSlotBonusGame
     #region 流程
     protected override IEnumerator ImplementReadyShow(object[] showData)
     {
+        fgTimes = (int)showData[0];
         //播放進入ani     
         yield return CoroutineV2.Single(AniInOut(true)).Start();
         GetWheelReelTarget(fgTimes);

@@ -32,5 +32,12 @@ namespace Casino.Tests
             Assert.Equal(c[1] - c[0], c[2] - c[3]);
             Assert.True(c[2] > 0);
         }
+    
+        [Fact]
+        public void Machine58ThreeScattersSpinThePhoenixWheelForFreeSpinsThatPlayOut()
+        {
+            var c = Play(58, "14,3,14,4,14", true);
+            Assert.Equal(c[1] - c[0], c[2] - c[3]);
+        }
     }
 }

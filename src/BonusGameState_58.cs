@@ -1,0 +1,3 @@
+public class BonusGameState_58 : BaseBonusState
+{
+}
