@@ -79,11 +79,26 @@ namespace Host
         };
 
 
+        /// <summary>Per machine, the children its rollers hold first, before their fields' placeholders, that its code takes by
+        /// index (transform.GetChild): "path[:Component]", "{a-b}" making one part each, in the order of the prefab's children.</summary>
+        static readonly System.Collections.Generic.Dictionary<int, string[]> RollerChildren = new System.Collections.Generic.Dictionary<int, string[]>
+        {
+            // machine 58's free roller: 0 its backgrounds, 2 the JP board (flip, level text, phoenix), 6 the wilds collected,
+            // 7 the spins left, 8 the free game's win panel (free game, JP and total wins)
+            [58] = new[]
+            {
+                "Bg/B{0-3}", "C1", "Jp/J{0-1}", "Jp/Flip:Animator", "Jp/Level/L{0-1}", "Jp/Level/Text:Text", "Jp/J4", "Jp/Phoenix", "C3", "C4", "C5",
+                "Wilds/W{0-3}", "Wilds/Count:Text", "Spins/S{0-3}", "Spins/Count:Text", "Info/Win/Title",
+                "Info/Win/Free/Title", "Info/Win/Free/Box/Text:Text", "Info/Win/Jp/Title", "Info/Win/Jp/Box/Text:Text", "Info/Win/Total/Title", "Info/Win/Total/Box/Text:Text",
+            },
+        };
+
         /// <summary>Per machine, the arrays its rollers' inspector fields hold: "field:count[:text]" (blank objects of the element type; texts starting as text).</summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> RollerArrays = new System.Collections.Generic.Dictionary<int, string[]>
         {
             [20] = new[] { "enemysNumText:4:0", "enemysMoneyText:4:0", "frogStandPos:5" },
             [21] = new[] { "Stages:4" },
+            [58] = new[] { "jpAniText:5:0", "jpActiveAni:5", "jpWildCountAni:9" },
         };
 
         /// <summary>Per machine, the parts its bundle source holds beyond the effects, symbols and lines: "path[:Component]".</summary>
@@ -166,6 +181,7 @@ namespace Host
             Panel(root);
             var type = Placeholder.FindBehaviourType(kind + id) ?? Placeholder.FindBehaviourType("Roller_" + id);
             if (type == null) return;
+            if (RollerChildren.TryGetValue(id, out var children)) foreach (var child in children.SelectMany(Range)) Part(root, child);
             var roller = (BaseRoller)root.AddComponent(type);
             Placeholder.Fill(roller);
             if (RollerParts.TryGetValue(id, out var parts))
