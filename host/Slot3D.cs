@@ -29,6 +29,8 @@ namespace Host
             [6] = new[] { "2/Roulette:Animator", "4/F" },
             [11] = new[] { "2/Girl:Animator", "3/Girl:Animator", "5/Present:Animator", "4/Column_D", "4/Column_U" },
             [39] = new[] { "8/0/S{0-2}:Image", "9/0" },
+            // machine 54's token on a symbol (its count in the effect's Text)
+            [54] = new[] { "2/0/Content/1", "2/0/Text:Text" },
             [35] = new[] { "2/0/Glass", "2/0/Glasses/1/{0-5}", "2/0/Glasses/2/{0-5}", "2/0/Glasses/3/{0-5}" },
             [15] = new[] { "2/0:Animator(atk=men atk)", "3/0:Animator(atk=girls_atk)", "4/door_close/Text:Text", "4/door_close:Animator", "4/door_open:Animator", "5/EffectsOpen/Wheel01", "5/EffectsOpen:Animator", "6/Slot15_BgSparkle 1", "6/Partcle", "7/WheelEffect", "8/WheelEffect_Win:Animator", "9/BonusWinMoney" },
             [14] = new[] { "3/Knight:Animator", "6/1/0", "6/2/0", "6/3/0", "6/4/0", "6/5/0", "6/6/0", "6/7/0", "6/8/0", "6/9/0", "6/10/0", "6/11/0" },
@@ -162,7 +164,9 @@ namespace Host
             else if (path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name), "FreeSpinRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/")) BonusGame(template, Id(name));
             else if (path.StartsWith("Slot/UI/Reel/McReelType_") || path.StartsWith("Slot/UI/Reel/ReelByRoller_")) Fill<ReelBase>(template);
-            else if (path.StartsWith("Slot/UI/Symbol/McSymbolType_")) Symbol(template, Id(name));
+            else if (path.StartsWith("Slot/UI/Reel/CollectMcReelType_")) Fill<CollectReelBase>(template);
+            else if (path.StartsWith("Slot/UI/Symbol/McSymbolHasTokenType_")) Symbol(template, "SymbolHasTokenType" + Id(name));
+            else if (path.StartsWith("Slot/UI/Symbol/McSymbolType_")) Symbol(template, "SymbolType" + Id(name));
             else if (path.StartsWith("prefabs/Slot/BundleSource/")) BundleSource(template, Id(name));
             else if (path.StartsWith("Slot/UI/BottomUI/SlotBottomUI_Main")) BottomMain(template);
             else if (path.StartsWith("Slot/UI/BottomUI/SlotBottomUI_FreeSpin")) BottomFreeSpin(template);
@@ -252,10 +256,10 @@ namespace Host
             }
         }
 
-        /// <summary>McSymbolType_N: SymbolType1 (the game's SymbolTypeN where it has one) with its layers; the middle layer shows the symbol's sprite.</summary>
-        static void Symbol(GameObject root, int id)
+        /// <summary>McSymbolType_N (McSymbolHasTokenType_N): SymbolType1 (the game's SymbolTypeN, SymbolHasTokenTypeN where it has one) with its layers; the middle layer shows the symbol's sprite.</summary>
+        static void Symbol(GameObject root, string name)
         {
-            var own = typeof(SymbolType1).Assembly.GetType("SymbolType" + id);
+            var own = typeof(SymbolType1).Assembly.GetType(name);
             var symbol = own != null && typeof(SymbolType1).IsAssignableFrom(own) ? (SymbolType1)(root.GetComponent(own) ?? root.AddComponent(own)) : Fill<SymbolType1>(root);
             Placeholder.Fill(symbol);
             symbol.Mg.AddComponent<Image>();

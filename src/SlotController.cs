@@ -404,6 +404,14 @@ public class SlotController : BaseStage
         return _gameUIs.TryGetValue(type, out ui) ? ui : null;
     }
 
+    /// <summary>
+    /// 遊戲狀態的介面 (滾輪)
+    /// </summary>
+    public BaseGameUI GetGameUI(BaseState state)
+    {
+        return GetGameUI(state.TypeGame);
+    }
+
     private BaseState CreateState(string prefix)
     {
         var type = Type.GetType(prefix + _setting.ID);

@@ -26,6 +26,14 @@ namespace Casino.Tests
         }
     
         [Fact]
+        public void Machine54PaysTheWaysOfASymbolOnItsFourRowBoard()
+        {
+            var c = Play(54, "4,4,4,4,4", false);
+            Assert.Equal(c[1] - c[0], c[2] - c[3]);
+            Assert.True(c[2] > 0);
+        }
+
+        [Fact]
         public void Machine55PaysTheWaysOfASymbolOnFiveReels()
         {
             var c = Play(55, "2,2,2,2,2", false);

@@ -25,4 +25,13 @@ namespace Common.Net
         [JsonName("pay")]
         public double Pay { get; private set; }
     }
+
+    public class Slot54_CollectSpinRequest : CasinoRequest
+    {
+        public Slot54_CollectSpinRequest()
+        {
+        }
+
+        public override string Method { get { return "slot54.collect_spin"; } }
+    }
 }
