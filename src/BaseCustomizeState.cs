@@ -4,7 +4,6 @@ using Engine.Resource;
 using Engine.Utility;
 using System.Collections.Generic;
 using Common.Data;
-using Common.Utility;
 using System;
 using System.Linq;
 /// <summary>

@@ -34,4 +34,17 @@ namespace Common.Net
 
         public override string Method { get { return "slot54.collect_spin"; } }
     }
+
+    public class Slot1001_SpinRequest : CasinoRequest
+    {
+        public Slot1001_SpinRequest(int betLevel)
+        {
+            Level = betLevel;
+        }
+
+        public override string Method { get { return "slot1001.spin"; } }
+
+        [JsonName("level")]
+        public int Level { get; private set; }
+    }
 }
