@@ -81,6 +81,11 @@ public class SlotController : BaseStage
     [Attr("免費遊戲獲得視窗")]
     public GameObject SlotFreeSpinGetContent;
 
+    /// <summary>
+    /// 擋住畫面的遮罩 (收集頁開獎時讓畫面暫時不會動)
+    /// </summary>
+    public GameObject SlotMask;
+
     [Attr("上方Bar內容")]
     public GameObject TopBarContent;
 

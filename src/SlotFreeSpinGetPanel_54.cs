@@ -17,7 +17,7 @@ public class SlotFreeSpinGetPanel_54 : MonoBehaviour
     /// <summary>
     /// 有收集玩法時顯示這次得到的代幣
     /// </summary>
-    public void CheckOpenCollect(bool open, int tokenNum)
+    public void CheckOpenCollect(bool open, int tokenNum = 0)
     {
         CollectObj.SetActive(open);
         TxCollect.text = tokenNum.ExFormatNumberWithComma();

@@ -47,4 +47,17 @@ namespace Common.Net
         [JsonName("level")]
         public int Level { get; private set; }
     }
+
+    public class Slot54_CollectUnlockRequest : CasinoRequest
+    {
+        public Slot54_CollectUnlockRequest(int index)
+        {
+            Index = index;
+        }
+
+        public override string Method { get { return "slot54.collect_unlock"; } }
+
+        [JsonName("index")]
+        public int Index { get; private set; }
+    }
 }
