@@ -4,12 +4,62 @@
 //   (one more for each bonus symbol beyond 1101), each picking one of fixed 1104 picks whose values (× bet) are the fixed
 //   rows from 1103 on: bonus: [[pick, win] ...]. A machine with wheels (fixed 1105: how many, their picks fixed 1106 rows
 //   apart) starts on wheel 1; a pick of value -1 moves on to the next wheel without using a round: [[wheel, pick, win] ...].
+//   re-spin (fixed 1601: re-spins a wild gives): a wild on a free spin's board expands over its reel, which is held wild
+//   (the board shows it so) through the re-spins that follow; a re-spin is the next slotN.fgspin, not counted as a free
+//   spin; a wild on a reel not held gives one more: respin: [[the new wilds' positions], re-spins].
 using System.Text.Json.Nodes;
 
 namespace GameServer;
 
 public static partial class SlotMethods
 {
+    private partial class PlayState
+    {
+        /// <summary>Re-spins to play before the next free spin, and the reels held wild for them.</summary>
+        public int ReSpins;
+        public List<int> HeldReels = new();
+        /// <summary>The board a GM spin asked for the next free spin (null: drawn).</summary>
+        public List<int> Forced;
+    }
+
+    /// <summary>Keeps the GM symbols beyond the main board for the next free spin.</summary>
+    private static void Force(PlayState state, List<int> forced, int board) =>
+        state.Forced = forced != null && forced.Count > board ? forced.Skip(board).ToList() : null;
+
+    private static List<int> TakeForced(PlayState state)
+    {
+        var forced = state.Forced;
+        state.Forced = null;
+        return forced;
+    }
+
+    /// <summary>
+    /// A free spin's or re-spin's wilds (fixed 1601): the held reels shown wild on the board, every wild reel wild for the
+    /// wins (turned), the re-spin the new wilds give ("respin"; null when none).
+    /// </summary>
+    private static JsonArray ReSpin(Machine machine, PlayState state, int[] grid, int[] turned, bool reSpin)
+    {
+        if (machine.Fixed(1601) <= 0) return null;
+        if (!reSpin) state.HeldReels.Clear();
+        foreach (int reel in state.HeldReels)
+            for (int i = reel; i < grid.Length; i += machine.Reels) grid[i] = turned[i] = machine.Wild;
+        var wilds = new JsonArray();
+        for (int i = 0; i < grid.Length; i++)
+        {
+            if (grid[i] != machine.Wild || state.HeldReels.Contains(i % machine.Reels)) continue;
+            wilds.Add(i);
+            for (int j = i % machine.Reels; j < grid.Length; j += machine.Reels) turned[j] = machine.Wild;
+        }
+        foreach (var at in wilds) if (!state.HeldReels.Contains((int)at % machine.Reels)) state.HeldReels.Add((int)at % machine.Reels);
+        if (wilds.Count == 0)
+        {
+            if (state.ReSpins == 0) state.HeldReels.Clear();
+            return null;
+        }
+        state.ReSpins += machine.Fixed(1601);
+        return new JsonArray(wilds, machine.Fixed(1601));
+    }
+
     private partial class Machine
     {
         /// <summary>The bonus game a main spin's board starts ("bonus"), and its win (0 when none).</summary>

@@ -56,9 +56,12 @@ public static partial class SlotMethods
         var machine = new Machine(slotId, true);
         lock (state)
         {
-            if (state.SlotId != slotId || state.FreeSpins <= 0) throw new RpcError(StatusNoFreeSpin, "no free spins");
-            state.FreeSpins--;
-            var grid = machine.Draw(1000 * state.FreeType, null);
+            // a re-spin pending (SlotFeatures.cs) is played before the next free spin
+            bool reSpin = state.SlotId == slotId && state.ReSpins > 0;
+            if (!reSpin && (state.SlotId != slotId || state.FreeSpins <= 0)) throw new RpcError(StatusNoFreeSpin, "no free spins");
+            if (reSpin) state.ReSpins--;
+            else state.FreeSpins--;
+            var grid = machine.Draw(1000 * state.FreeType, TakeForced(state));
             // a machine whose free spins turn a symbol (fixed 1005) into another (fixed 1006): wins count it turned,
             // the board keeps it and "conv": {"new id": [positions]} tells the client
             var turned = (int[])grid.Clone();
@@ -85,8 +88,10 @@ public static partial class SlotMethods
                     if (k >= before / machine.Fixed(1009)) converted[(symbol + machine.Fixed(1012)).ToString()] = at;
                 }
             }
+            var respin = ReSpin(machine, state, grid, turned, reSpin);
             var answer = machine.Result(turned, state.FreeBet, true);
-            if (converted.Count > 0 || light?.Count > 0)
+            if (respin != null) answer["respin"] = respin;
+            if (converted.Count > 0 || light?.Count > 0 || respin != null || reSpin)
             {
                 answer["slot"] = new JsonArray(grid.Select(x => (JsonNode)x).ToArray());
                 if (converted.Count > 0) answer["conv"] = converted;
@@ -94,7 +99,7 @@ public static partial class SlotMethods
             }
             int scatters = (int)answer["_scatters"];
             answer.Remove("_scatters");
-            if (scatters >= machine.Fixed(1001) && state.FreeTimes < machine.Fixed(1003))
+            if (!reSpin && scatters >= machine.Fixed(1001) && state.FreeTimes < machine.Fixed(1003))
             {
                 state.FreeTimes++;
                 state.FreeSpins += machine.Fixed(1002);
@@ -106,7 +111,8 @@ public static partial class SlotMethods
     };
 
     /// <summary>slot.gm {pay, slot: "id,id,...", type} → a main game spin of the machine last played with the symbols asked
-    /// for (row by row from the top left; fewer than the board holds: the rest come from the strips).</summary>
+    /// for (row by row from the top left; fewer than the board holds: the rest come from the strips; more: those beyond the
+    /// board start the board of the free spin that comes next).</summary>
     public static JsonNode Gm(Session session, JsonNode data)
     {
         var a = session.Need();
@@ -160,6 +166,7 @@ public static partial class SlotMethods
             if (state.SlotId == slotId && state.FreeSpins > 0) throw new RpcError(StatusBadBet, "free spins to play first");
             state.SlotId = slotId;
             var grid = machine.Draw(0, forced);
+            Force(state, forced, grid.Length);
             var answer = machine.Result(grid, bet, false);
             int scatters = (int)answer["_scatters"];
             answer.Remove("_scatters");

@@ -11,20 +11,21 @@ namespace Casino.Tests
         const string Bottom = "Canvas/BottomUIContent/SlotBottomUI_Main_1(Clone)";
 
         /// <summary>Runs Feature in a start of its own against a server stand-in; the coins the client shows must be the server's.</summary>
-        void Play(int machine, string board)
+        void Play(int machine, string board, string reach = null)
         {
             using (var server = new Server())
             {
                 Func<string, long> coins = name => server.Accounts.Find(name).Coins;
-                Isolated.Run(GetType(), nameof(Feature), machine, board, coins);
+                Isolated.Run(GetType(), nameof(Feature), machine, board, coins, reach);
             }
         }
 
         /// <summary>
         /// Enters the machine, spins once (the server then knows the machine), spins the GM board, waits for the feature to
-        /// start and to end back in the main game with the server's coins, then leaves to the lobby.
+        /// start (and the state of GameType reach in it, when named) and to end back in the main game with the server's coins,
+        /// then leaves to the lobby.
         /// </summary>
-        public static void Feature(int machine, string board, Func<string, long> serverCoins)
+        public static void Feature(int machine, string board, Func<string, long> serverCoins, string reach)
         {
             var game = EnterMachine(machine);
             Assert.Equal(machine, Engine.GameDatas.GameDatasManager.Get<Common.Data.SlotData>().SlotID);
@@ -33,6 +34,7 @@ namespace Casino.Tests
             game.AcceptMessagesUntil(Idle);
             GmSpin(game, board);
             Assert.True(game.RunUntil(() => SlotController.Instance.IsInFreeSpin, 30f));
+            if (reach != null) Assert.True(game.RunUntil(() => SlotController.Instance.GetState((GameType)Enum.Parse(typeof(GameType), reach)) != null, 60f));
             game.AcceptMessagesUntil(() => !SlotController.Instance.IsInFreeSpin);
             Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0")));
 
@@ -48,6 +50,11 @@ namespace Casino.Tests
         [Fact]
         public void Machine7ThreeScattersGiveFreeSpinsThatPlayOut() =>
             Play(7, "1,3,1,4,1");
+
+        /// <summary>The first free spin's board (GM symbols beyond the main board) holds a wild: its re-spin plays out.</summary>
+        [Fact]
+        public void Machine7AWildInTheFreeGameGivesAReSpinThatPlaysOut() =>
+            Play(7, "1,3,1,4,1,5,6,7,8,9,10,11,12,5,6,3,2,3,4,5", "RESPIN");
 
         [Fact]
         public void Machine8ThreeScattersGiveFreeSpinsThatPlayOut() =>
