@@ -4,6 +4,9 @@
 //   (one more for each bonus symbol beyond 1101), each picking one of fixed 1104 picks whose values (× bet) are the fixed
 //   rows from 1103 on: bonus: [[pick, win] ...]. A machine with wheels (fixed 1105: how many, their picks fixed 1106 rows
 //   apart) starts on wheel 1; a pick of value -1 moves on to the next wheel without using a round: [[wheel, pick, win] ...].
+//   star (fixed 1501: cells it turns wild besides itself): the symbol named Bonus on the last reel turns itself and that
+//   many cells drawn from the other reels into wilds; the board's wins are those of the turned board, its line wins
+//   answered as the bonus's: conv: {"wild id": [positions]}, bonus: {line: [...]} (not played on a board whose scatters win).
 //   re-spin (fixed 1601: re-spins a wild gives): a wild on a free spin's board expands over its reel, which is held wild
 //   (the board shows it so) through the re-spins that follow; a re-spin is the next slotN.fgspin, not counted as a free
 //   spin; a wild on a reel not held gives one more: respin: [[the new wilds' positions], re-spins].
@@ -20,6 +23,34 @@ public static partial class SlotMethods
         public List<int> HeldReels = new();
         /// <summary>The board a GM spin asked for the next free spin (null: drawn).</summary>
         public List<int> Forced;
+    }
+
+    /// <summary>A main spin's board with a star on its last reel (fixed 1501), answered as the turned board's wins; null when none.</summary>
+    private static JsonObject Star(Machine machine, int[] grid, long bet)
+    {
+        var star = Enumerable.Range(0, grid.Length).Where(i => i % machine.Reels == machine.Reels - 1 && grid[i] == machine.Bonus).ToList();
+        if (machine.Fixed(1501) <= 0 || machine.Bonus == 0 || star.Count == 0) return null;
+        var others = Enumerable.Range(0, grid.Length).Where(i => i % machine.Reels != machine.Reels - 1 && grid[i] != machine.Scatter && grid[i] != machine.Wild).ToList();
+        var cells = new List<int> { star[0] };
+        lock (Random)
+            while (cells.Count <= machine.Fixed(1501) && others.Count > 0)
+            {
+                int at = others[Random.Next(others.Count)];
+                others.Remove(at);
+                cells.Add(at);
+            }
+        var turned = (int[])grid.Clone();
+        foreach (int at in cells) turned[at] = machine.Wild;
+        var answer = machine.Result(turned, bet, false);
+        if (answer["scatter"] != null) return null;
+        answer["slot"] = new JsonArray(grid.Select(x => (JsonNode)x).ToArray());
+        answer["conv"] = new JsonObject { [machine.Wild.ToString()] = new JsonArray(cells.OrderBy(x => x).Select(x => (JsonNode)x).ToArray()) };
+        if (answer["line"] is JsonNode lines)
+        {
+            answer.Remove("line");
+            answer["bonus"] = new JsonObject { ["line"] = lines };
+        }
+        return answer;
     }
 
     /// <summary>Keeps the GM symbols beyond the main board for the next free spin.</summary>

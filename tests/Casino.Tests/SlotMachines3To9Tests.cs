@@ -90,6 +90,20 @@ namespace Casino.Tests
             return new[] { before, Coins(), game.Text(Bottom + "/UIWin") };
         }
 
+        /// <summary>Machine 8's star on the last reel turns cells wild: the turned board's wins pay, the coins change by them less the bet.</summary>
+        [Fact]
+        public void Machine8TheStarOnTheLastReelTurnsCellsWildAndTheirWinsPay()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var shown = (string[])Isolated.Run(GetType(), nameof(LineWin), 8, "6,6,6,8,4,6,6,6,9,10,6,6,6,11,12,6,6,6,13,14", coins);
+                Func<string, long> number = text => long.Parse(text.Replace(",", ""));
+                Assert.NotEqual(0, number(shown[2]));
+                Assert.Equal(number(shown[0]) - 20 + number(shown[2]), number(shown[1]));
+            }
+        }
+
         [Fact]
         public void Machine4ThreeBonusSymbolsGiveFreeSpinsThatPlayOut() =>
             Play(4, "2,3,2,4,2");
