@@ -23,7 +23,7 @@ namespace Host
         /// </summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> EffectParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
-            [3] = new[] { "4/0:Animator", "6/0:Animator", "9/0:Animator", "10/0:Animator" },
+            [3] = new[] { "4/0:Animator", "6/0:Animator", "9/0:Animator", "10/0:Animator", "7/0:Animator", "7/0/Morning:RawImage", "7/0/Night:Image" },
             [4] = new[] { "11/0/Image:RawImage", "12/0" },
             [5] = new[] { "2/light:Animator", "2/light3" },
             [6] = new[] { "2/Roulette:Animator", "4/F" },
@@ -89,6 +89,8 @@ namespace Host
         /// <summary>Per machine, the parts its bundle source holds beyond the effects, symbols and lines: "path[:Component]".</summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> SourceParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
+            // machine 3's bonus board: its pieces (worth x1 to x5 after the cover "0"), then its lines
+            [3] = new[] { "SourceBonus/0/{0-5}/Mask", "SourceBonus/0/{0-5}/Effect/Image:Animator", "SourceBonus/0/{0-5}/Effect/Image/ScalePic", "SourceBonus/1/{1-25}" },
             [15] = new[] { "SourceBonus/0/1:Image", "SourceBonus/0/2:Image", "SourceBonus/1/1:Image", "SourceBonus/1/2:Image", "SourceBonus/1/3:Image", "SourceBonus/1/4:Image" },
         };
 
@@ -100,6 +102,7 @@ namespace Host
         static readonly System.Collections.Generic.Dictionary<int, string[]> BonusParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
             [35] = new[] { "BtnBonus{1-3}!OnClickBonus" },
+            [3] = new[] { "Bg/Bg:Image" },
             [15] = new[]
             {
                 "Wheels/W{1-3}:WheelBonusGame_15>Wheels", "Wheels/W{1-3}/WheelItem:WheelItem_15", "Wheels/W{1-3}/EffectWinning/Image03", "WheelContents/C{1-3}>WheelContents", "WheelAnis/A{1-3}:Animator>WheelAniS",
@@ -284,7 +287,7 @@ namespace Host
                 foreach (var part in symbolParts) Part(symbols, part);
 
             if (SourceParts.TryGetValue(id, out var sourceParts))
-                foreach (var part in sourceParts) Part(root, part);
+                foreach (var part in sourceParts.SelectMany(Range)) Part(root, part);
 
             var lines = Child(root, "SourceMainLine");
             for (int line = 1; line <= LineCount; line++) Child(lines, line.ToString()).SetActive(false);

@@ -1233,8 +1233,8 @@ public class SlotController : BaseStage
         SlotSoundPool.Play(SlotCommonData.GetSoundStartId(SlotId, bgSound));
         yield return CoroutineV2.Single(UIManager.Instance.Show(bonusGame, bonusData)).Start(this);
 
-        // Bonus 介面玩完後自己 Close
-        while (bonusGame != null && bonusGame.gameObject.activeSelf)
+        // Bonus 介面玩完後自己 Close (中途可能暫時隱藏自己, 例如過場時)
+        while (bonusGame != null && bonusGame.transform.IsChildOf(SlotBonusGameContent.transform))
         {
             yield return null;
         }

@@ -123,12 +123,12 @@ public class UIManager : MonoBehaviour
     /// <summary>
     /// 顯示UI
     /// </summary>
-    public IEnumerator Show(UIPanel ui, object[] showData = null)
+    public IEnumerator Show(UIPanel ui, params object[] showData)
     {
         if (ui != null)
         {
             this.OnShowOrHideUIMask(true);
-            yield return CoroutineV2.Single(ui.Show(showData)).Start();
+            yield return CoroutineV2.Single(ui.Show(showData != null && showData.Length == 0 ? null : showData)).Start();
             this.OnShowOrHideUIMask(false);
         }
     }

@@ -4,6 +4,10 @@
 //   (one more for each bonus symbol beyond 1101), each picking one of fixed 1104 picks whose values (× bet) are the fixed
 //   rows from 1103 on: bonus: [[pick, win] ...]. A machine with wheels (fixed 1105: how many, their picks fixed 1106 rows
 //   apart) starts on wheel 1; a pick of value -1 moves on to the next wheel without using a round: [[wheel, pick, win] ...].
+//   A machine with bonus boards (fixed 1107: their wheels fixed 1107 × 1000 + reel) plays its rounds on boards of pieces
+//   instead: each piece is worth × (fixed 1108 − its id); a line of 3 or more like pieces from the left wins its pay
+//   (× bet per line) times the worths of its pieces: bonus: [[positions], [{slot, op: [winning positions],
+//   line: [[[positions], line id, pay]], money: [pays, win]} ...]].
 //   star (fixed 1501: cells it turns wild besides itself): the symbol named Bonus on the last reel turns itself and that
 //   many cells drawn from the other reels into wilds; the board's wins are those of the turned board, its line wins
 //   answered as the bonus's: conv: {"wild id": [positions]}, bonus: {line: [...]} (not played on a board whose scatters win).
@@ -99,6 +103,7 @@ public static partial class SlotMethods
             int start = Fixed(1101), picks = Fixed(1104), wheels = Fixed(1105);
             int symbol = Bonus != 0 ? Bonus : Scatter;
             int count = grid.Count(x => x == symbol);
+            if (Fixed(1107) > 0 && start > 0 && count >= start) return BoardBonus(grid, bet, symbol, Math.Max(1, Fixed(1102)) + count - start, answer);
             if (start <= 0 || picks <= 0 || count < start) return 0;
             var played = new JsonArray();
             double total = 0;
@@ -116,6 +121,49 @@ public static partial class SlotMethods
                 if (value < 0) { wheel++; round--; }
             }
             answer["bonus"] = played;
+            return total;
+        }
+
+        /// <summary>The bonus game of boards (fixed 1107): its rounds and their win.</summary>
+        private double BoardBonus(int[] grid, long bet, int symbol, int rounds, JsonObject answer)
+        {
+            var pays = Tables.Rows(_prefix + "pay");
+            var lineIds = Tables.Rows(_prefix + "line");
+            double lineBet = (double)bet / Math.Max(1, lineIds.Count), total = 0;
+            var played = new JsonArray();
+            for (int round = 0; round < rounds; round++)
+            {
+                var board = Draw(1000 * Fixed(1107), null);
+                var lines = new JsonArray();
+                var op = new SortedSet<int>();
+                double pay = 0, win = 0;
+                foreach (var lineRow in lineIds)
+                {
+                    int lineId = (int)Tables.Long(lineRow, 1);
+                    var shape = Find("#line#line" + Rows + "x" + Reels, lineId)?[1] as JsonArray;
+                    if (shape == null) continue;
+                    var cells = Enumerable.Range(0, Reels).Select(reel => (int)shape[reel] * Reels + reel).ToArray();
+                    var (count, piece) = LineWin(board, cells, pays);
+                    double linePay = Math.Round(lineBet * Pay(pays, piece, count));
+                    if (linePay <= 0) continue;
+                    double times = 1;
+                    for (int reel = 0; reel < count; reel++) times *= Fixed(1108) - board[cells[reel]];
+                    lines.Add(new JsonArray(new JsonArray(cells.Take(count).Select(x => (JsonNode)x).ToArray()), lineId, linePay));
+                    foreach (var at in cells.Take(count)) op.Add(at);
+                    pay += linePay;
+                    win += linePay * times;
+                }
+                var played1 = new JsonObject
+                {
+                    ["slot"] = new JsonArray(board.Select(x => (JsonNode)x).ToArray()),
+                    ["op"] = new JsonArray(op.Select(x => (JsonNode)x).ToArray()),
+                    ["money"] = new JsonArray(pay, win),
+                };
+                if (lines.Count > 0) played1["line"] = lines;
+                played.Add(played1);
+                total += win;
+            }
+            answer["bonus"] = new JsonArray(Positions(grid, symbol), played);
             return total;
         }
     }

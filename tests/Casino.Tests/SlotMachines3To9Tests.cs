@@ -64,7 +64,40 @@ namespace Casino.Tests
         public void Machine9ThreeScattersGiveFreeSpinsThatPlayOut() =>
             Play(9, "2,4,2,5,2");
 
-        /// <summary>Machine 3's bonus game is not served yet: its GM line win pays the win less the bet, then it is left.</summary>
+        /// <summary>Machine 3's bonus game plays its rounds out: the win shown after it is the server's (scatter and bonus wins).</summary>
+        [Fact]
+        public void Machine3ThreeScattersStartTheBonusGameThatPlaysOut()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var shown = (string[])Isolated.Run(GetType(), nameof(BonusGame), 3, "4,5,3,3,3", coins);
+                Func<string, long> number = text => long.Parse(text.Replace(",", ""));
+                Assert.Equal(number(shown[0]) - 25 + number(shown[2]), number(shown[1]));
+            }
+        }
+
+        /// <summary>The coins before the GM spin, after its bonus game, the win shown; the game back in the main game, then left.</summary>
+        public static string[] BonusGame(int machine, string board, Func<string, long> serverCoins)
+        {
+            var game = EnterMachine(machine);
+            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+            game.Click(Bottom + "/UISpinButton");
+            game.AcceptMessagesUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"));
+            string before = Coins();
+            GmSpin(game, board);
+            Func<bool> inBonus = () => SlotController.Instance.SlotBonusGameContent.GetComponentInChildren<BaseSlotBonusGame>(true) != null;
+            Assert.True(game.RunUntil(inBonus, 30f));
+            Assert.True(game.RunUntil(() => !inBonus() && Idle() && Coins() == serverCoins(account).ToString("N0"), 600f));
+            var shown = new[] { before, Coins(), game.Text(Bottom + "/UIWin") };
+
+            var leave = UnityEngine.Object.FindObjectOfType<TopBarPanel>().HomeContent.transform.Find("BtnLeave").gameObject;
+            game.Click(Host.Program.Path(leave));
+            Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController));
+            return shown;
+        }
+
+        /// <summary>Machine 3's GM line win pays the win less the bet, then it is left.</summary>
         [Fact]
         public void Machine3ALineWinPaysTheWinLessTheBet()
         {
