@@ -33,6 +33,8 @@ namespace Host
             [15] = new[] { "2/0:Animator(atk=men atk)", "3/0:Animator(atk=girls_atk)", "4/door_close/Text:Text", "4/door_close:Animator", "4/door_open:Animator", "5/EffectsOpen/Wheel01", "5/EffectsOpen:Animator", "6/Slot15_BgSparkle 1", "6/Partcle", "7/WheelEffect", "8/WheelEffect_Win:Animator", "9/BonusWinMoney" },
             [14] = new[] { "3/Knight:Animator", "6/1/0", "6/2/0", "6/3/0", "6/4/0", "6/5/0", "6/6/0", "6/7/0", "6/8/0", "6/9/0", "6/10/0", "6/11/0" },
             [21] = new[] { "7/0:Animator" },
+            // machine 24's treasure bowl (its money picture third, the pictures of its 4 states beside it), flying treasure, JP info
+            [24] = new[] { "2/0:Animator", "2/0/Bowl", "2/0/Light", "2/0/Money:Image", "2/1/{0-3}:Image", "5/0:Image", "6/0/Text:Text", "6/0/1", "6/0/2", "6/0/4", "6/0/5" },
             [20] = new[]
             {
                 "2/Scanning", "3/Column1/Mask/Symbol", "3/Column1/Mask/ScanMask", "3/Column2/Mask/Symbol", "3/Column2/Mask/ScanMask",
@@ -50,6 +52,7 @@ namespace Host
         static readonly System.Collections.Generic.Dictionary<int, int[]> EffectsOfParts = new System.Collections.Generic.Dictionary<int, int[]>
         {
             [20] = new[] { 7, 8, 9, 10, 12, 17 },
+            [24] = new[] { 2 },
         };
 
         /// <summary>
@@ -84,6 +87,7 @@ namespace Host
         {
             [20] = new[] { "enemysNumText:4:0", "enemysMoneyText:4:0", "frogStandPos:5" },
             [21] = new[] { "Stages:4" },
+            [24] = new[] { "TreasurePathPoint:2" },
         };
 
         /// <summary>Per machine, the parts its bundle source holds beyond the effects, symbols and lines: "path[:Component]".</summary>
@@ -100,6 +104,8 @@ namespace Host
         static readonly System.Collections.Generic.Dictionary<int, string[]> BonusParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
             [35] = new[] { "BtnBonus{1-3}!OnClickBonus" },
+            // machine 24's 12 coins (CoinButtons: left to right, top to bottom)
+            [24] = new[] { "Coins/Coin{0-11}:PokeCoinButton!OnClickCoin>CoinButtons", "Coins/Coin{0-11}/Groups", "Coins/Coin{0-11}/Coin:Animator" },
             [15] = new[]
             {
                 "Wheels/W{1-3}:WheelBonusGame_15>Wheels", "Wheels/W{1-3}/WheelItem:WheelItem_15", "Wheels/W{1-3}/EffectWinning/Image03", "WheelContents/C{1-3}>WheelContents", "WheelAnis/A{1-3}:Animator>WheelAniS",

@@ -10,6 +10,9 @@
 //     fixed 1015~1018 birds A, B, C and bomb; each JackPot symbol of a free spin ({bomb: [positions]}) kills the next
 //     group still there, paying its free_money money (by count) × total bet / fixed 1001; then, unless the game ends,
 //     every group grows by one up to its limit.
+//   coin pick (fixed 1501: how many reels from the left, each showing a Scatter or a Wild, one Scatter at least, start it):
+//     coins are turned until three show one of the JPs of fixed 2001~2005; that JP (× total bet / fixed 1) is won:
+//     {bonus: [[[positions], jp type, money], [the type of each coin turned]]}
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -27,6 +30,7 @@ public static partial class SlotMethods
     {
         Scan(machine, grid, bet, answer);
         Jackpot(machine, grid, bet, answer);
+        CoinPick(machine, grid, bet, answer);
         if (answer["free"] != null && BirdMoney(machine) != null)
         {
             state.FreeSpins = int.MaxValue;
@@ -74,6 +78,39 @@ public static partial class SlotMethods
         double money = Math.Round((double)machine.Fixed(2001) * bet / Math.Max(1, machine.Fixed(1)));
         // fixed 1202 = 1: the machine reads the money alone ({jp: money})
         answer["jp"] = machine.Fixed(1202) == 1 ? JsonValue.Create((long)money) : new JsonArray(Positions(grid, machine.JackPot), 1, (long)money);
+        AddWin(answer, money);
+    }
+
+    private static void CoinPick(Machine machine, int[] grid, long bet, JsonObject answer)
+    {
+        int reels = machine.Fixed(1501);
+        if (reels <= 0) return;
+        var at = new JsonArray();
+        for (int reel = 0; reel < reels; reel++)
+        {
+            int before = at.Count;
+            for (int row = 0; row < machine.Rows; row++)
+            {
+                int cell = row * machine.Reels + reel;
+                if (grid[cell] == machine.Scatter || grid[cell] == machine.Wild) at.Add(cell);
+            }
+            if (at.Count == before) return;
+        }
+        if (!at.Any(x => grid[(int)x] == machine.Scatter)) return;
+        var types = Enumerable.Range(1, 5).Where(t => machine.Fixed(2000 + t) > 0).ToList();
+        if (types.Count == 0) return;
+        var shown = new Dictionary<int, int>();
+        var turned = new JsonArray();
+        int won;
+        while (true)
+        {
+            lock (Random) won = types[Random.Next(types.Count)];
+            shown[won] = shown.GetValueOrDefault(won) + 1;
+            turned.Add(won);
+            if (shown[won] == 3) break;
+        }
+        double money = Math.Round((double)machine.Fixed(2000 + won) * bet / Math.Max(1, machine.Fixed(1)));
+        answer["bonus"] = new JsonArray(new JsonArray(at, won, (long)money), turned);
         AddWin(answer, money);
     }
 

@@ -66,5 +66,45 @@ namespace Casino.Tests
             Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController));
             return serverCoins(account) - before;
         }
+    
+
+        [Fact]
+        public void Machine24GemsOnTheFirstThreeReelsOpenTheCoinsThatWinAJackpot()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var change = (long)Isolated.Run(GetType(), nameof(CoinPick), coins);
+                // a JP of #slot_024#fixed 2001, 2002 or 2004 at bet rate 1 (total bet 25 = fixed 1), less the bet; the board pays no way
+                Assert.Contains(change, new long[] { 5000 - 25, 1000 - 25, 200 - 25 });
+            }
+        }
+
+        /// <summary>Enters machine 24, spins, spins gems (and a wild) on reels 1 to 3, turns coins one by one until the bonus game
+        /// closes, waits for the server's coins and leaves; the coins' change.</summary>
+        public static long CoinPick(Func<string, long> serverCoins)
+        {
+            var game = EnterMachine(24);
+            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+            game.Click(Bottom + "/UISpinButton");
+            game.AcceptMessagesUntil(Idle);
+            long before = serverCoins(account);
+            GmSpin(game, "2,2,1,5,6,7,8,9,10,11,12,3,4,5,6");
+            const string Coin = "Canvas/SlotBonusGameContent/SlotBonusGamePanel_24(Clone)/Coins/Coin";
+            Assert.True(game.RunUntil(() => game.Find(Coin + "0") != null && game.Find(Coin + "0").activeInHierarchy, 30f));
+            // the coins still to turn can be clicked until three of a JP show
+            for (int i = 0; i < 12 && game.Find(Coin + i).GetComponent<PokeCoinButton>().interactable; i++)
+            {
+                game.Click(Coin + i);
+                UnityEngine.Headless.Player.Run(1f);
+            }
+            Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<SlotBonusGame_24>() == null, 30f));
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 30f));
+
+            var leave = UnityEngine.Object.FindObjectOfType<TopBarPanel>().HomeContent.transform.Find("BtnLeave").gameObject;
+            game.Click(Host.Program.Path(leave));
+            Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController));
+            return serverCoins(account) - before;
+        }
     }
 }

@@ -1,0 +1,3 @@
+public class BonusGameState_24 : BaseBonusState
+{
+}
