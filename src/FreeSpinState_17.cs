@@ -124,7 +124,7 @@ public class FreeSpinState_17 : BaseFreeSpinState
 
 		for (int i = 1; i <= _rollerType1.RollerColumnNum; i++)
 		{
-			Json reel = CSSettingsV3.Slot017.WheelClient[1000 + i]["symbol_list"];
+			Json reel = (Json)CSSettingsV3.Slot017.WheelClient[1000 + i]["symbol_list"];
 			result["reel"].AddItem(reel);
 			result["slot"].AddItem(RandomEx.GetInt(0, reel.Count));
 		}

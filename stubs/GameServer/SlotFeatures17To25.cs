@@ -13,6 +13,8 @@
 //   coin pick (fixed 1501: how many reels from the left, each showing a Scatter or a Wild, one Scatter at least, start it):
 //     coins are turned until three show one of the JPs of fixed 2001~2005; that JP (× total bet / fixed 1) is won:
 //     {bonus: [[[positions], jp type, money], [the type of each coin turned]]}
+//   hat (fixed 1601 / 1602): the hat shown in the main / free game: {hat: id}
+//   stars (fixed 1603: the most a free spin shows): cells of one symbol, not a Wild or Scatter, carry a star: {star: [positions]}
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -31,6 +33,7 @@ public static partial class SlotMethods
         Scan(machine, grid, bet, answer);
         Jackpot(machine, grid, bet, answer);
         CoinPick(machine, grid, bet, answer);
+        if (machine.Fixed(1601) > 0) answer["hat"] = machine.Fixed(1601);
         if (answer["free"] != null && BirdMoney(machine) != null)
         {
             state.FreeSpins = int.MaxValue;
@@ -43,6 +46,8 @@ public static partial class SlotMethods
     private static void FreeFeatures(Machine machine, PlayState state, int[] grid, JsonObject answer)
     {
         if (state.Birds != null) BirdHunt(machine, state, grid, answer);
+        if (machine.Fixed(1602) > 0) answer["hat"] = machine.Fixed(1602);
+        Stars(machine, grid, answer);
     }
 
     private static void Scan(Machine machine, int[] grid, long bet, JsonObject answer)
@@ -112,6 +117,16 @@ public static partial class SlotMethods
         double money = Math.Round((double)machine.Fixed(2000 + won) * bet / Math.Max(1, machine.Fixed(1)));
         answer["bonus"] = new JsonArray(new JsonArray(at, won, (long)money), turned);
         AddWin(answer, money);
+    }
+
+    private static void Stars(Machine machine, int[] grid, JsonObject answer)
+    {
+        if (machine.Fixed(1603) <= 0) return;
+        int cell;
+        lock (Random) cell = Random.Next(grid.Length);
+        int symbol = grid[cell];
+        if (symbol == machine.Wild || symbol == machine.Scatter || symbol == machine.JackPot) return;
+        answer["star"] = new JsonArray(Positions(grid, symbol).Take(machine.Fixed(1603)).Select(x => x.DeepClone()).ToArray());
     }
 
     /// <summary>slotN.rank {pay} → [[aid, name, win] ...]: the biggest wins kept of machine N at that total bet.</summary>

@@ -23,6 +23,10 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void Machine17ThreeScattersGiveFreeSpinsOnTheFourRowBoardWithItsStars() =>
+            Play(17, "2,7,2,8,2");
+
+        [Fact]
         public void Machine20ThreeScattersStartTheBirdHuntThatPlaysOutToItsBomb() =>
             Play(20, "1,5,1,6,1");
 
