@@ -33,8 +33,8 @@ namespace Host
             [15] = new[] { "2/0:Animator(atk=men atk)", "3/0:Animator(atk=girls_atk)", "4/door_close/Text:Text", "4/door_close:Animator", "4/door_open:Animator", "5/EffectsOpen/Wheel01", "5/EffectsOpen:Animator", "6/Slot15_BgSparkle 1", "6/Partcle", "7/WheelEffect", "8/WheelEffect_Win:Animator", "9/BonusWinMoney" },
             [14] = new[] { "3/Knight:Animator", "6/1/0", "6/2/0", "6/3/0", "6/4/0", "6/5/0", "6/6/0", "6/7/0", "6/8/0", "6/9/0", "6/10/0", "6/11/0" },
             [21] = new[] { "7/0:Animator" },
-            // machine 17's magicians (main, free game) and the star that flies to the free game's bar
-            [17] = new[] { "2/0:Animator", "3/0:Animator", "100/RunGetBead" },
+            // machine 17's star that flies to the free game's bar
+            [17] = new[] { "100/RunGetBead" },
             // machine 24's treasure bowl (its money picture third, the pictures of its 4 states beside it), flying treasure, JP info
             [24] = new[] { "2/0:Animator", "2/0/Bowl", "2/0/Light", "2/0/Money:Image", "2/1/{0-3}:Image", "5/0:Image", "6/0/Text:Text", "6/0/1", "6/0/2", "6/0/4", "6/0/5" },
             [20] = new[]
@@ -80,7 +80,7 @@ namespace Host
             [39] = new[] { "AniContent{0-2}>AniContent" },
             [9] = new[] { "FadeIn/Bg1/Image:RawImage", "FadeIn/Bg2/Image:RawImage", "FadeIn/Effect:Animator", "FadeOut/Bg2/Image:RawImage" },
             // machine 17's hat, transition caption and the free game's star multiplier
-            [17] = new[] { "Hat_Ani:Animator", "TranAni/Text:Text", "TotalAdditionText:Animator" },
+            [17] = new[] { "EffectMan:Animator", "Hat_Ani:Animator", "TranAni/Text:Text", "TotalAdditionText:Animator" },
             // machine 21's dragon eyes (its free spin roller's Stages array)
             [21] = Enumerable.Range(0, 4).SelectMany(i => new[] { "Stages" + i + "/EyeClose", "Stages" + i + "/EyeOpen" }).ToArray(),
         };

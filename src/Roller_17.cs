@@ -120,16 +120,12 @@ public class Roller_17 : RollerType1
         AllWinFreeGameSymbolNum = 5;
         WinFreeGameNum = 3;
         FreeGameSoundIsUp = true;
-    }
 
-    protected override IEnumerator ImplementShow()
-    {
         if (EffectMan.transform.childCount == 0)
         {
             EffectMan.ExAddChild(_controller.GetSlotEffect(2).GetChild(0).gameObject);
         }
         TranAni.SetActive(false);
-        yield break;
     }
 
     /// <summary>
