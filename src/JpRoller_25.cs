@@ -1,6 +1,5 @@
 using Common;
 using Common.Data;
-using Common.Utility;
 using Engine;
 using Engine.GameDatas;
 using Engine.Utility;

@@ -7,7 +7,6 @@ using System.Collections;
 using System.Collections.Generic;
 using EngineU5.NetManagerV2;
 using Common;
-using Common.Utility;
 using Common.Data;
 using System.Linq;  // Take
 using Common.Audio;

@@ -84,6 +84,31 @@ namespace Casino.Tests
             }
         }
 
+        [Fact]
+        public void Machine24WildsOnTheFirstThreeReelsWithoutAGemOpenNoCoins()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                // wilds stand in for gems, but one gem at least must show
+                Isolated.Run(GetType(), nameof(NoCoinPick), coins);
+            }
+        }
+
+        /// <summary>Enters machine 24, spins, spins wilds on reels 1 to 3 and no gem: their way wins are paid, no bonus game opens.</summary>
+        public static void NoCoinPick(Func<string, long> serverCoins)
+        {
+            var game = EnterMachine(24);
+            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+            game.Click(Bottom + "/UISpinButton");
+            game.AcceptMessagesUntil(Idle);
+            long before = serverCoins(account);
+            GmSpin(game, "1,1,1,5,6,7,8,9,10,11,12,3,4,5,6");
+            Assert.True(game.RunUntil(() => serverCoins(account) != before));
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 30f));
+            Assert.Null(UnityEngine.Object.FindObjectOfType<SlotBonusGame_24>());
+        }
+
         /// <summary>Enters machine 24, spins, spins gems (and a wild) on reels 1 to 3, turns coins one by one until the bonus game
         /// closes, waits for the server's coins and leaves; the coins' change.</summary>
         public static long CoinPick(Func<string, long> serverCoins)
