@@ -14,7 +14,9 @@
 //     coins are turned until three show one of the JPs of fixed 2001~2005; that JP (× total bet / fixed 1) is won:
 //     {bonus: [[[positions], jp type, money], [the type of each coin turned]]}
 //   hat (fixed 1601 / 1602): the hat shown in the main / free game: {hat: id}
-//   stars (fixed 1603: the most a free spin shows): cells of one symbol, not a Wild or Scatter, carry a star: {star: [positions]}
+//   stars (fixed 1603: the most a free spin shows): cells of one symbol, not a Wild or Scatter, carry a star: {star: [positions]};
+//     the free game collects them on a bar of 3 places for each multiplier row from fixed 1105 on: every 3 add its value to
+//     the multiplier (1 at the start) of the free spins' line and scatter wins, this spin's own stars counted first
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -47,7 +49,7 @@ public static partial class SlotMethods
     {
         if (state.Birds != null) BirdHunt(machine, state, grid, answer);
         if (machine.Fixed(1602) > 0) answer["hat"] = machine.Fixed(1602);
-        Stars(machine, grid, answer);
+        Stars(machine, state, grid, answer);
     }
 
     private static void Scan(Machine machine, int[] grid, long bet, JsonObject answer)
@@ -119,14 +121,26 @@ public static partial class SlotMethods
         AddWin(answer, money);
     }
 
-    private static void Stars(Machine machine, int[] grid, JsonObject answer)
+    private static void Stars(Machine machine, PlayState state, int[] grid, JsonObject answer)
     {
         if (machine.Fixed(1603) <= 0) return;
         int cell;
         lock (Random) cell = Random.Next(grid.Length);
         int symbol = grid[cell];
-        if (symbol == machine.Wild || symbol == machine.Scatter || symbol == machine.JackPot) return;
-        answer["star"] = new JsonArray(Positions(grid, symbol).Take(machine.Fixed(1603)).Select(x => x.DeepClone()).ToArray());
+        if (symbol != machine.Wild && symbol != machine.Scatter && symbol != machine.JackPot)
+        {
+            var stars = Positions(grid, symbol).Take(machine.Fixed(1603)).Select(x => x.DeepClone()).ToArray();
+            answer["star"] = new JsonArray(stars);
+            int bars = 0;
+            while (machine.Fixed(1105 + bars) > 0) bars++;
+            state.Collected = Math.Min(3 * bars, state.Collected + stars.Length);
+        }
+        double times = 1;
+        for (int k = 1; k <= state.Collected / 3; k++) times += machine.Fixed(1104 + k);
+        if (times <= 1) return;
+        foreach (var line in answer["line"]?.AsArray() ?? new JsonArray()) line[2] = Math.Round((double)line[2] * times);
+        foreach (var scatter in answer["scatter"]?.AsArray() ?? new JsonArray()) scatter[1] = Math.Round((double)scatter[1] * times);
+        if (answer["get"] is JsonArray get && get.Count > 0) get[0][2] = (long)Math.Round((long)get[0][2] * times);
     }
 
     /// <summary>slotN.rank {pay} → [[aid, name, win] ...]: the biggest wins kept of machine N at that total bet.</summary>
