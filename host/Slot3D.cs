@@ -23,7 +23,7 @@ namespace Host
         /// </summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> EffectParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
-            [3] = new[] { "4/0:Animator", "6/0:Animator", "9/0:Animator", "10/0:Animator" },
+            [3] = new[] { "4/0:Animator", "6/0:Animator", "9/0:Animator", "10/0:Animator", "7/0:Animator", "7/0/Morning:RawImage", "7/0/Night:Image" },
             [4] = new[] { "11/0/Image:RawImage", "12/0" },
             [5] = new[] { "2/light:Animator", "2/light3" },
             [6] = new[] { "2/Roulette:Animator", "4/F" },
@@ -35,6 +35,10 @@ namespace Host
             [15] = new[] { "2/0:Animator(atk=men atk)", "3/0:Animator(atk=girls_atk)", "4/door_close/Text:Text", "4/door_close:Animator", "4/door_open:Animator", "5/EffectsOpen/Wheel01", "5/EffectsOpen:Animator", "6/Slot15_BgSparkle 1", "6/Partcle", "7/WheelEffect", "8/WheelEffect_Win:Animator", "9/BonusWinMoney" },
             [14] = new[] { "3/Knight:Animator", "6/1/0", "6/2/0", "6/3/0", "6/4/0", "6/5/0", "6/6/0", "6/7/0", "6/8/0", "6/9/0", "6/10/0", "6/11/0" },
             [21] = new[] { "7/0:Animator" },
+            // machine 17's star that flies to the free game's bar
+            [17] = new[] { "100/RunGetBead" },
+            // machine 24's treasure bowl (its money picture third, the pictures of its 4 states beside it), flying treasure, JP info
+            [24] = new[] { "2/0:Animator", "2/0/Bowl", "2/0/Light", "2/0/Money:Image", "2/1/{0-3}:Image", "5/0:Image", "6/0/Text:Text", "6/0/1", "6/0/2", "6/0/4", "6/0/5" },
             [20] = new[]
             {
                 "2/Scanning", "3/Column1/Mask/Symbol", "3/Column1/Mask/ScanMask", "3/Column2/Mask/Symbol", "3/Column2/Mask/ScanMask",
@@ -52,6 +56,7 @@ namespace Host
         static readonly System.Collections.Generic.Dictionary<int, int[]> EffectsOfParts = new System.Collections.Generic.Dictionary<int, int[]>
         {
             [20] = new[] { 7, 8, 9, 10, 12, 17 },
+            [24] = new[] { 2 },
         };
 
         /// <summary>
@@ -76,6 +81,8 @@ namespace Host
             [8] = new[] { "FadeIn/Effect:Animator", "FadeOut/Effect:Animator" },
             [39] = new[] { "AniContent{0-2}>AniContent" },
             [9] = new[] { "FadeIn/Bg1/Image:RawImage", "FadeIn/Bg2/Image:RawImage", "FadeIn/Effect:Animator", "FadeOut/Bg2/Image:RawImage" },
+            // machine 17's hat, transition caption and the free game's star multiplier
+            [17] = new[] { "EffectMan:Animator", "Hat_Ani:Animator", "TranAni/Text:Text", "TotalAdditionText:Animator" },
             // machine 21's dragon eyes (its free spin roller's Stages array)
             [21] = Enumerable.Range(0, 4).SelectMany(i => new[] { "Stages" + i + "/EyeClose", "Stages" + i + "/EyeOpen" }).ToArray(),
         };
@@ -101,11 +108,15 @@ namespace Host
             [20] = new[] { "enemysNumText:4:0", "enemysMoneyText:4:0", "frogStandPos:5" },
             [21] = new[] { "Stages:4" },
             [58] = new[] { "jpAniText:5:0", "jpActiveAni:5", "jpWildCountAni:9" },
+            [24] = new[] { "TreasurePathPoint:2" },
+            [17] = new[] { "Star:15", "Star_get_on:5", "AdditionText:5:*1" },
         };
 
         /// <summary>Per machine, the parts its bundle source holds beyond the effects, symbols and lines: "path[:Component]".</summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> SourceParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
+            // machine 3's bonus board: its pieces (worth x1 to x5 after the cover "0"), then its lines
+            [3] = new[] { "SourceBonus/0/{0-5}/Mask", "SourceBonus/0/{0-5}/Effect/Image:Animator", "SourceBonus/0/{0-5}/Effect/Image/ScalePic", "SourceBonus/1/{1-25}" },
             [15] = new[] { "SourceBonus/0/1:Image", "SourceBonus/0/2:Image", "SourceBonus/1/1:Image", "SourceBonus/1/2:Image", "SourceBonus/1/3:Image", "SourceBonus/1/4:Image" },
         };
 
@@ -120,6 +131,9 @@ namespace Host
             // machine 58's phoenix wheel (its WheelModule's wheel turns by a Rigidbody2D), the award under its child 2 (wheelMod),
             // the result page as its child 3 (after the fields' placeholders: AllJPText): a text per language, the spins won
             [58] = new[] { "wheelMod/wheelObj:Rigidbody2D", "wheelMod/Light", "wheelMod/GetAward", "AllJPText/Bg", "AllJPText/En", "AllJPText/Tw", "AllJPText/Ch", "AllJPText/Spins/S{0-3}" },
+            [3] = new[] { "Bg/Bg:Image" },
+            // machine 24's 12 coins (CoinButtons: left to right, top to bottom)
+            [24] = new[] { "Coins/Coin{0-11}:PokeCoinButton!OnClickCoin>CoinButtons", "Coins/Coin{0-11}/Groups", "Coins/Coin{0-11}/Coin:Animator" },
             [15] = new[]
             {
                 "Wheels/W{1-3}:WheelBonusGame_15>Wheels", "Wheels/W{1-3}/WheelItem:WheelItem_15", "Wheels/W{1-3}/EffectWinning/Image03", "WheelContents/C{1-3}>WheelContents", "WheelAnis/A{1-3}:Animator>WheelAniS",
@@ -312,7 +326,7 @@ namespace Host
                 foreach (var part in symbolParts) Part(symbols, part);
 
             if (SourceParts.TryGetValue(id, out var sourceParts))
-                foreach (var part in sourceParts) Part(root, part);
+                foreach (var part in sourceParts.SelectMany(Range)) Part(root, part);
 
             var lines = Child(root, "SourceMainLine");
             for (int line = 1; line <= LineCount; line++) Child(lines, line.ToString()).SetActive(false);
