@@ -34,6 +34,7 @@ public static partial class SlotMethods
     {
         Scan(machine, grid, bet, answer);
         Jackpot(machine, grid, bet, answer);
+        FullBoard(machine, grid, bet, answer);
         CoinPick(machine, grid, bet, answer);
         if (machine.Fixed(1601) > 0) answer["hat"] = machine.Fixed(1601);
         if (answer["free"] != null && BirdMoney(machine) != null)
