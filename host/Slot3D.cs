@@ -84,11 +84,15 @@ namespace Host
         {
             [20] = new[] { "enemysNumText:4:0", "enemysMoneyText:4:0", "frogStandPos:5" },
             [21] = new[] { "Stages:4" },
+            // machine 10's clouds and top contents (main, free spins)
+            [10] = new[] { "CloudObj:2", "contentObj:2" },
         };
 
         /// <summary>Per machine, the parts its bundle source holds beyond the effects, symbols and lines: "path[:Component]".</summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> SourceParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
+            // machine 10's bead game: the beads' sprites (0) and effects (1) by #bonus_symbol id
+            [10] = Enumerable.Range(1, 5).SelectMany(i => new[] { "SourceBonus/0/" + i + ":Image", "SourceBonus/1/" + i }).ToArray(),
             [15] = new[] { "SourceBonus/0/1:Image", "SourceBonus/0/2:Image", "SourceBonus/1/1:Image", "SourceBonus/1/2:Image", "SourceBonus/1/3:Image", "SourceBonus/1/4:Image" },
         };
 
@@ -205,8 +209,9 @@ namespace Host
             var type = Placeholder.FindBehaviourType("SlotBonusGame_" + id);
             if (type == null) return;
             Panel(root);
-            var game = root.AddComponent(type);
-            Placeholder.Fill(game);
+            // a prefab named after its class (Bonus10/SlotBonusGame_10) already carries it
+            var game = root.GetComponent(type);
+            if (game == null) Placeholder.Fill(game = root.AddComponent(type));
             if (!BonusParts.TryGetValue(id, out var parts)) return;
             foreach (var row in parts)
             {

@@ -650,7 +650,7 @@ public class BaseMainState : BaseState
         }
     }
 
-    protected Json HandleClientReelContinuousPic(Json reelData, int[] typeIdCon)
+    protected Json HandleClientReelContinuousPic(Json reelData, params int[] typeIdCon)
     {
         if (reelData.ExIsNull())
         {
@@ -679,7 +679,7 @@ public class BaseMainState : BaseState
         return reelData;
     }
 
-    protected Json HandleServerReelContinuousPic(Json slotData, int[] typeIdCon)
+    protected Json HandleServerReelContinuousPic(Json slotData, params int[] typeIdCon)
     {
         for (int i = 0; i < typeIdCon.Length; i++)
         {

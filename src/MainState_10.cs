@@ -42,7 +42,7 @@ public class MainState_10 : BaseMainState
         exampleData["slot"] = Json.Parse("[]");
         for (int column = 1; column <= _roller.RollerColumnNum; column++)
         {
-            Json symbolList = Json.Parse((string)CSSettingsV3.Slot010.WheelClient[column]["symbol_list"]);
+            Json symbolList = Json.Parse((string)(Json)CSSettingsV3.Slot010.WheelClient[column]["symbol_list"]);
             exampleData["reel"].AddItem(HandleClientReelContinuousPic(symbolList, 2));
 
             exampleData["slot"].AddItem((Json)1);

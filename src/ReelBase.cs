@@ -376,7 +376,7 @@ public class ReelBase : MonoBehaviour
     /// <param name="readyHand">是否觸發預備手</param>
     /// <param name="readyHandT">預備手時間</param>
     /// <param name="isClick">是否點擊停輪</param>
-    public virtual void SettingStop(int[] ans, Json readyHand, float readyHandT, bool isClick)
+    public virtual void SettingStop(int[] ans, Json readyHand, float readyHandT, bool isClick = false)
     {
         AnsIdAry = ans;
         IsClickStop = isClick;

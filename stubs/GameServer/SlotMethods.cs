@@ -94,7 +94,7 @@ public static partial class SlotMethods
             }
             int scatters = (int)answer["_scatters"];
             answer.Remove("_scatters");
-            if (scatters >= machine.Fixed(1001) && state.FreeTimes < machine.Fixed(1003))
+            if (scatters >= machine.Fixed(1001) && machine.Fixed(1002) > 0 && state.FreeTimes < machine.Fixed(1003))
             {
                 state.FreeTimes++;
                 state.FreeSpins += machine.Fixed(1002);

@@ -45,7 +45,11 @@ namespace Casino.Tests
         }
 
         /// <summary>Whether the machine is in the feature its GM board reaches.</summary>
-        static bool InFeature(int machine) => SlotController.Instance.IsInFreeSpin || UnityEngine.Object.FindObjectOfType<BaseSlotBonusGame>() != null;
+        static bool InFeature(int machine) => SlotController.Instance.IsInFreeSpin || UnityEngine.Object.FindObjectOfType<BaseSlotBonusGame>() != null
+            || UnityEngine.Object.FindObjectOfType<SlotBonusGame_10>() != null;
+
+        [Fact]
+        public void Machine10ThreeBonusSymbolsStartTheBeadGameThatPlaysOut() => Play(10, "1,1,1");
 
         [Fact]
         public void Machine11ThreeScattersGiveFreeSpinsThatPlayOut() => Play(11, "1,3,1,4,1");

@@ -62,6 +62,7 @@ namespace UnityEngine
         public bool HasState(int layerIndex, int stateID) => false;
         public void Update(float deltaTime) { }
         public void Rebind() { }
+        public void StopPlayback() { }
         /// <summary>
         /// Headless: what the controller asset would say of its transitions, "parameter", "state" pairs (set by whoever builds
         /// the object): setting the parameter (a trigger, or a bool to true) moves to the state. A trigger with no pair moves
