@@ -320,7 +320,7 @@ public class ReelBase : MonoBehaviour
     /// 控制輪盤及symbol動畫的跑動
     /// </summary>
     /// <param name="SpinSettingParam">跑動配置檔</param>
-    public virtual void RunAni(BaseSpinSetting SpinSettingParam, bool isClickStop)
+    public virtual void RunAni(BaseSpinSetting SpinSettingParam, bool isClickStop = false)
     {
         IsRunAniEndComple = false;
         IsReelAniAllEnd = false;

@@ -1308,6 +1308,15 @@ public class SlotController : BaseStage
     }
 
     /// <summary>
+    /// 這個狀態 (主遊戲或免費遊戲) 有沒有 ReSpin 玩法
+    /// </summary>
+    public bool CheckOnReSpin(BaseState state)
+    {
+        var mainState = state as BaseMainState;
+        return mainState != null && mainState.OnReSpinState != null;
+    }
+
+    /// <summary>
     /// ReSpin 中再得到次數
     /// </summary>
     public IEnumerator OnRetriggerReSpin(int reSpinTimes)
