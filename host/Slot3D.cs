@@ -31,6 +31,7 @@ namespace Host
             [39] = new[] { "8/0/S{0-2}:Image", "9/0" },
             [35] = new[] { "2/0/Glass", "2/0/Glasses/1/{0-5}", "2/0/Glasses/2/{0-5}", "2/0/Glasses/3/{0-5}" },
             [15] = new[] { "2/0:Animator(atk=men atk)", "3/0:Animator(atk=girls_atk)", "4/door_close/Text:Text", "4/door_close:Animator", "4/door_open:Animator", "5/EffectsOpen/Wheel01", "5/EffectsOpen:Animator", "6/Slot15_BgSparkle 1", "6/Partcle", "7/WheelEffect", "8/WheelEffect_Win:Animator", "9/BonusWinMoney" },
+            [13] = new[] { "3/L/01:Animator", "3/R/01:Animator", "4/L:Animator", "4/R:Animator", "6/respin:Animator", "7/Change/{0-4}" },
             [14] = new[] { "3/Knight:Animator", "6/1/0", "6/2/0", "6/3/0", "6/4/0", "6/5/0", "6/6/0", "6/7/0", "6/8/0", "6/9/0", "6/10/0", "6/11/0" },
             [21] = new[] { "7/0:Animator" },
             [20] = new[]
@@ -148,7 +149,7 @@ namespace Host
             else if (path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name), "FreeSpinRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/")) BonusGame(template, Id(name));
             else if (path.StartsWith("Slot/UI/Reel/McReelType_") || path.StartsWith("Slot/UI/Reel/ReelByRoller_")) Fill<ReelBase>(template);
-            else if (path.StartsWith("Slot/UI/Symbol/McSymbolType_")) Symbol(template);
+            else if (path.StartsWith("Slot/UI/Symbol/McSymbolType_")) Symbol(template, Id(name));
             else if (path.StartsWith("prefabs/Slot/BundleSource/")) BundleSource(template, Id(name));
             else if (path.StartsWith("Slot/UI/BottomUI/SlotBottomUI_Main")) BottomMain(template);
             else if (path.StartsWith("Slot/UI/BottomUI/SlotBottomUI_FreeSpin")) BottomFreeSpin(template);
@@ -238,10 +239,13 @@ namespace Host
             }
         }
 
-        /// <summary>McSymbolType_N: SymbolType1 with its layers; the middle layer shows the symbol's sprite.</summary>
-        static void Symbol(GameObject root)
+        /// <summary>McSymbolType_N: SymbolType1 (or SymbolTypeN) with its layers; the middle layer shows the symbol's sprite.</summary>
+        static void Symbol(GameObject root, int id)
         {
-            var symbol = Fill<SymbolType1>(root);
+            // McSymbolType_N carries SymbolTypeN where the game has one (SymbolType2: machine 13's)
+            var type = Placeholder.FindBehaviourType("SymbolType" + id) ?? typeof(SymbolType1);
+            var symbol = (SymbolType1)(root.GetComponent(type) ?? root.AddComponent(type));
+            Placeholder.Fill(symbol);
             symbol.Mg.AddComponent<Image>();
         }
 

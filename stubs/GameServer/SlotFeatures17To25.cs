@@ -28,6 +28,7 @@ public static partial class SlotMethods
         Scan(machine, grid, bet, answer);
         Jackpot(machine, grid, bet, answer);
         BeadGame(machine, state, grid, bet, false, answer);
+        LockedReSpin(machine, grid, bet, answer);
         if (answer["free"] != null && BirdMoney(machine) != null)
         {
             state.FreeSpins = int.MaxValue;

@@ -46,7 +46,7 @@ namespace Casino.Tests
 
         /// <summary>Whether the machine is in the feature its GM board reaches.</summary>
         static bool InFeature(int machine) => SlotController.Instance.IsInFreeSpin || UnityEngine.Object.FindObjectOfType<BaseSlotBonusGame>() != null
-            || UnityEngine.Object.FindObjectOfType<SlotBonusGame_10>() != null;
+            || UnityEngine.Object.FindObjectOfType<SlotBonusGame_10>() != null || SlotController.Instance.GetState(GameType.RESPIN) != null;
 
         [Fact]
         public void Machine10ThreeBonusSymbolsStartTheBeadGameThatPlaysOut() => Play(10, "1,1,1");
@@ -56,6 +56,9 @@ namespace Casino.Tests
 
         [Fact]
         public void Machine12ThreeFreeSymbolsGiveFreeSpinsThatPlayOut() => Play(12, "2,4,2,5,2");
+
+        [Fact]
+        public void Machine13TwoBonusSymbolsLockTheirReelsAndTheOthersSpinAgain() => Play(13, "2,2,3,4,5,3,4,5,6,7,4,5,6,7,8,5,6,7,8,9");
 
         [Fact]
         public void Machine14ScattersOnReelsOneAndFiveStartTheKnightsWheelThatPlaysOut() => Play(14, "2,3,4,5,2");
