@@ -33,6 +33,7 @@ namespace Host
             [54] = new[] { "2/0/Content/1", "2/0/Text:Text" },
             [35] = new[] { "2/0/Glass", "2/0/Glasses/1/{0-5}", "2/0/Glasses/2/{0-5}", "2/0/Glasses/3/{0-5}" },
             [15] = new[] { "2/0:Animator(atk=men atk)", "3/0:Animator(atk=girls_atk)", "4/door_close/Text:Text", "4/door_close:Animator", "4/door_open:Animator", "5/EffectsOpen/Wheel01", "5/EffectsOpen:Animator", "6/Slot15_BgSparkle 1", "6/Partcle", "7/WheelEffect", "8/WheelEffect_Win:Animator", "9/BonusWinMoney" },
+            [13] = new[] { "3/L/01:Animator", "3/R/01:Animator", "4/L:Animator", "4/R:Animator", "6/respin:Animator", "7/Change/{0-4}" },
             [14] = new[] { "3/Knight:Animator", "6/1/0", "6/2/0", "6/3/0", "6/4/0", "6/5/0", "6/6/0", "6/7/0", "6/8/0", "6/9/0", "6/10/0", "6/11/0" },
             [21] = new[] { "7/0:Animator" },
             // machine 17's star that flies to the free game's bar
@@ -110,6 +111,8 @@ namespace Host
             [58] = new[] { "jpAniText:5:0", "jpActiveAni:5", "jpWildCountAni:9" },
             [24] = new[] { "TreasurePathPoint:2" },
             [17] = new[] { "Star:15", "Star_get_on:5", "AdditionText:5:*1" },
+            // machine 10's clouds and top contents (main, free spins)
+            [10] = new[] { "CloudObj:2", "contentObj:2" },
         };
 
         /// <summary>Per machine, the parts its bundle source holds beyond the effects, symbols and lines: "path[:Component]".</summary>
@@ -117,6 +120,8 @@ namespace Host
         {
             // machine 3's bonus board: its pieces (worth x1 to x5 after the cover "0"), then its lines
             [3] = new[] { "SourceBonus/0/{0-5}/Mask", "SourceBonus/0/{0-5}/Effect/Image:Animator", "SourceBonus/0/{0-5}/Effect/Image/ScalePic", "SourceBonus/1/{1-25}" },
+            // machine 10's bead game: the beads' sprites (0) and effects (1) by #bonus_symbol id
+            [10] = Enumerable.Range(1, 5).SelectMany(i => new[] { "SourceBonus/0/" + i + ":Image", "SourceBonus/1/" + i }).ToArray(),
             [15] = new[] { "SourceBonus/0/1:Image", "SourceBonus/0/2:Image", "SourceBonus/1/1:Image", "SourceBonus/1/2:Image", "SourceBonus/1/3:Image", "SourceBonus/1/4:Image" },
         };
 
@@ -242,8 +247,9 @@ namespace Host
             var type = Placeholder.FindBehaviourType("SlotBonusGame_" + id);
             if (type == null) return;
             Panel(root);
-            var game = root.AddComponent(type);
-            Placeholder.Fill(game);
+            // a prefab named after its class (Bonus10/SlotBonusGame_10) already carries it
+            var game = root.GetComponent(type);
+            if (game == null) Placeholder.Fill(game = root.AddComponent(type));
             if (!BonusParts.TryGetValue(id, out var parts)) return;
             foreach (var row in parts)
             {

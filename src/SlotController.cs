@@ -763,7 +763,8 @@ public class SlotController : BaseStage
         CommonData.setGameRunData(state.TypeGame, new Json());
         state.OneSpinWinMoney = 0;
 
-        yield return CoroutineV2.Single(roller.InitialUI()).Start(this);
+        // ReSpin 用原本狀態的滾輪時, 不能關掉原本狀態還在跑的步驟 (InitialUIByReSpin)
+        yield return CoroutineV2.Single(state.TypeGame == GameType.RESPIN ? roller.InitialUIByReSpin() : roller.InitialUI()).Start(this);
         SlotSoundPool.Play(SlotCommonData.GetSoundStartId(SlotId, SlotDefaultSound.EventClick));
         yield return CoroutineV2.Single(roller.Spin()).Start(this);
         CommonData.setGameRunData(state.TypeGame, null);
@@ -1180,7 +1181,7 @@ public class SlotController : BaseStage
     /// <summary>
     /// 免費遊戲中再得到免費次數 (不超過機台的免費次數上限)
     /// </summary>
-    public IEnumerator OnRetriggerFreeGame(int addRound, object info)
+    public IEnumerator OnRetriggerFreeGame(int addRound, object info = null)
     {
         var freeState = FreeSpinState;
         if (freeState == null)
@@ -1339,6 +1340,15 @@ public class SlotController : BaseStage
         _states.Remove(GameType.RESPIN);
         DebugEx.Log("ReSpin 結束, 共贏得: ", reSpinState.AllSpinWinMoney);
         parentState.JoinWinMoney(reSpinState.AllSpinWinMoney);
+    }
+
+    /// <summary>
+    /// 這個狀態 (主遊戲或免費遊戲) 有沒有 ReSpin 玩法
+    /// </summary>
+    public bool CheckOnReSpin(BaseState state)
+    {
+        var mainState = state as BaseMainState;
+        return mainState != null && mainState.OnReSpinState != null;
     }
 
     /// <summary>

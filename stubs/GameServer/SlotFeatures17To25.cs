@@ -37,6 +37,8 @@ public static partial class SlotMethods
         FullBoard(machine, grid, bet, answer);
         CoinPick(machine, grid, bet, answer);
         if (machine.Fixed(1601) > 0) answer["hat"] = machine.Fixed(1601);
+        BeadGame(machine, state, grid, bet, false, answer);
+        LockedReSpin(machine, grid, bet, answer);
         if (answer["free"] != null && BirdMoney(machine) != null)
         {
             state.FreeSpins = int.MaxValue;
@@ -51,6 +53,7 @@ public static partial class SlotMethods
         if (state.Birds != null) BirdHunt(machine, state, grid, answer);
         if (machine.Fixed(1602) > 0) answer["hat"] = machine.Fixed(1602);
         Stars(machine, state, grid, answer);
+        BeadGame(machine, state, grid, state.FreeBet, true, answer);
     }
 
     private static void Scan(Machine machine, int[] grid, long bet, JsonObject answer)
