@@ -86,6 +86,12 @@ namespace Host
             [21] = new[] { "Stages:4" },
         };
 
+        /// <summary>Per machine, its rollers' spin settings that turn the reels up (each speed's proportion negative).</summary>
+        static readonly System.Collections.Generic.Dictionary<int, string[]> SpinsUp = new System.Collections.Generic.Dictionary<int, string[]>
+        {
+            [39] = new[] { "UpSpinSetting" },
+        };
+
         /// <summary>Per machine, the parts its bundle source holds beyond the effects, symbols and lines: "path[:Component]".</summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> SourceParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
@@ -173,6 +179,7 @@ namespace Host
                     if (split.Length > 1) AddTo(roller, split[1], obj);
                 }
             Reels(roller, id);
+            if (SpinsUp.TryGetValue(id, out var ups)) foreach (var up in ups) SpinUp(roller, up);
             if (RollerArrays.TryGetValue(id, out var arrays)) foreach (var array in arrays) RollerArray(roller, array);
             roller.UISettingParam.LineMoneyObj.SetActive(false);
             roller.UISettingParam.RollerMask.SetActive(false);
@@ -194,6 +201,15 @@ namespace Host
                 setting.StartReel = Orders(setting.StartReel, reels, 0.1f);
                 setting.StopReel = Orders(setting.StopReel, reels, 0.25f);
             }
+        }
+
+        /// <summary>The roller's spin setting of that name turning the reels up: every speed of it moving the other way.</summary>
+        static void SpinUp(BaseRoller roller, string name)
+        {
+            var setting = roller.GetType().GetField(name)?.GetValue(roller) as Type1SpinSetting;
+            if (setting == null) return;
+            foreach (var speeds in new[] { setting.StartSpeeds, setting.ReadyHandSpeeds, setting.ShowAnsSpeeds, setting.ReadyHandShowAnsSpeeds, setting.StopSpeeds, setting.ClickStopSpeeds, setting.ReadyHandStopSpeeds })
+                foreach (var speed in speeds) speed.Proportion = -speed.Proportion;
         }
 
         static ReelRunSetting[] Orders(ReelRunSetting[] orders, int reels, float delay) =>

@@ -38,11 +38,23 @@ namespace Casino.Tests
             if (feature) Assert.True(game.RunUntil(InFeature, 30f));
             Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 120f));
             long after = Number(Coins()), win = Number(game.Text(Bottom + "/UIWin"));
+            long shown = ShowsServerBoard() ? 1 : 0;
 
             var leave = UnityEngine.Object.FindObjectOfType<TopBarPanel>().HomeContent.transform.Find("BtnLeave").gameObject;
             game.Click(Host.Program.Path(leave));
             Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController));
-            return new[] { before, after, win, (long)SlotController.CommonData.GetTotalBet(machine) };
+            return new[] { before, after, win, (long)SlotController.CommonData.GetTotalBet(machine), shown };
+        }
+
+        /// <summary>Whether the board shown (each symbol of a RollerType1, row by row from the top left) is the main game's last "slot".</summary>
+        static bool ShowsServerBoard()
+        {
+            var roller = (RollerType1)((BaseMainState)SlotController.Instance.GetState(GameType.MAIN)).RollerBase;
+            var slot = SlotController.CommonData.GameRunData(GameType.MAIN)["slot"];
+            var get = typeof(RollerType1).GetMethod("GetMcSymbol", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            for (int i = 0; i < slot.Count; i++)
+                if (((GameObject)get.Invoke(roller, new object[] { i })).GetComponent<SymbolType1>().NowType != (int)slot[i]) return false;
+            return true;
         }
 
         /// <summary>Whether the machine is in a feature: free spins or a bonus game.</summary>
@@ -78,6 +90,7 @@ namespace Casino.Tests
         {
             var coins = Play(39, "3,3,3,4,1,5,6,7,8", false);
             Assert.Equal(coins[0] - coins[3] + coins[2], coins[1]);
+            Assert.Equal(1, coins[4]);
         }
     }
 }
