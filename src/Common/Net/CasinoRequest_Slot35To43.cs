@@ -38,4 +38,26 @@ namespace Common.Net
         [JsonName("pay")]
         public double Pay { get; private set; }
     }
+
+    public class Slot42_SpinRequest : CasinoRequest
+    {
+        public Slot42_SpinRequest(double totalBet)
+        {
+            Pay = totalBet;
+        }
+
+        public override string Method { get { return "slot42.spin"; } }
+
+        [JsonName("pay")]
+        public double Pay { get; private set; }
+    }
+
+    public class Slot42_FgSpinRequest : CasinoRequest
+    {
+        public Slot42_FgSpinRequest()
+        {
+        }
+
+        public override string Method { get { return "slot42.fgspin"; } }
+    }
 }
