@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Common.Settings;
-using Common.Utility;
 using UnityEngine;
-using My.JsonData;
 
 /// <summary>
 /// @file		BGRoller_40.cs
@@ -53,11 +51,11 @@ public class BGRoller_40 : RollerType1 {
             ReelBase mcReelType = GetReelType(i);
             if ((int)goldReelData[(i - 1)]==1)
             {
-                reelData = CSSettingsV3.Slot040.WheelClient[RandomEx.GetInt(2001, 2006)]["symbol_list"];
+                reelData = (Json)CSSettingsV3.Slot040.WheelClient[RandomEx.GetInt(2001, 2006)]["symbol_list"];
             }
             else if((int)goldReelData[(i - 1)] == 0)
             {
-                reelData = CSSettingsV3.Slot040.WheelClient[RandomEx.GetInt(3001, 3006)]["symbol_list"];
+                reelData = (Json)CSSettingsV3.Slot040.WheelClient[RandomEx.GetInt(3001, 3006)]["symbol_list"];
             }
             sp_json["reel"].AddItem(reelData);
             mcReelType.SetReelContent(reelData);

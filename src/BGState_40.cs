@@ -1,8 +1,5 @@
 using System;
-using Common.Utility;
 using UnityEngine;
-using My.JsonData;
-using static CommonRes;
 
 /// <summary>
 /// @file		BGState_40.cs

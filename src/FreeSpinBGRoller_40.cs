@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Common.Settings;
-using Common.Utility;
 using UnityEngine;
-using My.JsonData;
 
 /// <summary>
 /// @file FreeSpinBGRoller_40.cs

@@ -1,7 +1,5 @@
 using System;
-using Common.Utility;
 using UnityEngine;
-using My.JsonData;
 
 /// <summary>
 /// @file		FreeSpinBGState_40.cs

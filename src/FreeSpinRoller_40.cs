@@ -1,11 +1,9 @@
 using UnityEngine;
 using System.Collections;
-using Common.Utility;
 using Common;
 using System.Collections.Generic;
 using System;
 using Common.Settings;
-using My.JsonData;
 using System.Linq;
 
 public class FreeSpinRoller_40 : Roller_40 {

@@ -61,7 +61,7 @@ public class FreeSpinState_40 : BaseFreeSpinState
         json["slot"] = Json.Parse("[]");
         for (int i = 1; i <= _rollerType1.RollerColumnNum; i++)
         {
-            Json wheel = CSSettingsV3.Slot040.WheelClient[1000 + i]["symbol_list"];
+            Json wheel = (Json)CSSettingsV3.Slot040.WheelClient[1000 + i]["symbol_list"];
             json["reel"].AddItem(wheel);
             json["slot"].AddItem(RandomEx.GetInt(0, wheel.Count - 1));
         }

@@ -39,6 +39,15 @@ namespace Common.Net
         public double Pay { get; private set; }
     }
 
+    public class Slot40_FgSpinRequest : CasinoRequest
+    {
+        public Slot40_FgSpinRequest()
+        {
+        }
+
+        public override string Method { get { return "slot40.fgspin"; } }
+    }
+
     public class Slot42_SpinRequest : CasinoRequest
     {
         public Slot42_SpinRequest(double totalBet)
