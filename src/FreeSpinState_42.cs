@@ -507,7 +507,7 @@ public class MainState_42 : BaseMainState
 
     protected override void CheckNoAutoToRewardWin()
     {
-        if (_controller.IsAutoMode != SlotController.AutoMode.None)
+        if (_controller.IsAutoMode != AutoMode.None)
         {
             return;
         }

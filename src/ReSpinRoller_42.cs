@@ -109,7 +109,7 @@ public class ReSpinRoller_42 : RollerType1
 
             SymbolType42 symbolType42 = oneSymbol.GetComponent<SymbolType42>();
 
-            symbolType42.UpdateBetNum(new object[] { GameDatasManager.Get<SlotData>().GetTotalBet(42) });
+            symbolType42.UpdateBetNum(GameDatasManager.Get<SlotData>().GetTotalBet(42));
 
             symbolType42.SetProbability(ssWeights, ssWeightTotal);
 

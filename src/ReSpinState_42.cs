@@ -105,7 +105,7 @@ public class ReSpinState_42 : BaseReSpinState
         if (money > 0)
         {
             JoinWinMoney(money);
-            SlotController.SlotSoundPool.Play(42408u);
+            SlotController.SlotSoundPool.Play(42408);
             yield return CoroutineV2.WaitTime(1.0f).Start(null);
         }
     }

@@ -168,7 +168,7 @@ public class Roller_42 : RollerType1
 
     public override IEnumerator CreatOtherUI()
     {
-        ReSpinState = _baseState.OnReSpinState;
+        ReSpinState = ((BaseMainState)_baseState).OnReSpinState;
 
         ReSpinState.SetData(_controller, _setting, ReSpinRoller);
 

@@ -93,6 +93,9 @@ public class SlotController : BaseStage
     [Attr("背景")]
     public RawImage SlotBg;
 
+    [Attr("一般燈光")]
+    public GameObject NormalLight;
+
     #endregion
 
     #region 共用
@@ -225,6 +228,11 @@ public class SlotController : BaseStage
         yield return CoroutineV2.Single(mainState.GetGameInData()).Start();
         mainRoller.SetData(new object[] { _setting.SourceMainSymbol, _setting.SourceMainLine, mainState.GameInData });
         yield return CoroutineV2.Single(mainRoller.CreatOtherUI()).Start();
+        if (_setting.IsHaveFreeSpin && Type.GetType("FreeSpinState_" + _setting.ID) != null)
+        {
+            // 免費遊戲的狀態與滾輪開機台時就建好 (機台自己轉免費遊戲時會直接拿)
+            yield return CoroutineV2.Single(CreateFreeSpin()).Start();
+        }
         yield return CoroutineV2.Single(UIManager.Instance.Show(mainRoller)).Start();
         yield return CoroutineV2.Single(mainRoller.InitialUI()).Start();
 
@@ -403,6 +411,16 @@ public class SlotController : BaseStage
         BaseGameUI ui;
         return _gameUIs.TryGetValue(type, out ui) ? ui : null;
     }
+
+    public BaseGameUI GetGameUI(BaseState state)
+    {
+        return GetGameUI(state.TypeGame);
+    }
+
+    /// <summary>
+    /// 免費遊戲的下方介面
+    /// </summary>
+    public SlotBottomUI_FreeSpin BottomFreeSpin { get { return _bottomFreeSpin; } }
 
     private BaseState CreateState(string prefix)
     {
@@ -1079,28 +1097,9 @@ public class SlotController : BaseStage
     {
         IsInFreeSpin = true;
         var mainState = MainState;
-
+        yield return CoroutineV2.Single(CreateFreeSpin()).Start(this);
         var freeState = FreeSpinState;
-        if (freeState == null)
-        {
-            freeState = (BaseFreeSpinState)CreateState("FreeSpinState_");
-            _states[GameType.FREESPIN] = freeState;
-            freeState.OnReSpinState = mainState.OnReSpinState;
-        }
-
         var freeRoller = (BaseRoller)GetGameUI(GameType.FREESPIN);
-        if (freeRoller == null)
-        {
-            yield return CoroutineV2.Single(BaseGameUI.Create(SlotFreeSpinRollerContent, _setting.FreeSpinRollerPath, this, freeState, _setting, (x) =>
-            {
-                freeRoller = (BaseRoller)x;
-            })).Start(this);
-            _gameUIs[GameType.FREESPIN] = freeRoller;
-            freeState.SetData(this, _setting, freeRoller);
-            yield return CoroutineV2.Single(freeState.GetGameInData()).Start(this);
-            freeRoller.SetData(new object[] { _setting.SourceFreeSpinSymbol, _setting.SourceFreeSpinLine, freeState.GameInData });
-            yield return CoroutineV2.Single(freeRoller.CreatOtherUI()).Start(this);
-        }
 
         freeState.SpinRound = spinRound;
         freeState.SpinMaxRound = spinRound;
@@ -1111,18 +1110,7 @@ public class SlotController : BaseStage
         yield return CoroutineV2.Single(freeState.FreeSpinChangeBg()).Start(this);
 
         // 切到免費遊戲
-        HideMainSlotRoller();
-        _bottomMain.gameObject.SetActive(false);
-        if (_bottomFreeSpin == null)
-        {
-            yield return CoroutineV2.Single(SlotBottomUI_FreeSpin.Create(FreeSpinBottomUIContent, _setting.FreeSpinBottomUIID, (x) =>
-            {
-                _bottomFreeSpin = (SlotBottomUI_FreeSpin)x;
-            })).Start(this);
-        }
-        yield return CoroutineV2.Single(UIManager.Instance.Show(_bottomFreeSpin, new object[] { freeState.SpinRound, freeState.SpinMaxRound })).Start(this);
-        ShowFreeSlotRoller();
-        yield return CoroutineV2.Single(UIManager.Instance.Show(freeRoller)).Start(this);
+        yield return CoroutineV2.Single(ShowFreeSpinRoller()).Start(this);
         yield return CoroutineV2.Single(freeRoller.InitialUI()).Start(this);
         yield return CoroutineV2.Single(freeRoller.StartGameAni()).Start(this);
         SlotSoundPool.Play(SlotCommonData.GetSoundStartId(SlotId, SlotDefaultSound.FreeSpinBg));
@@ -1153,15 +1141,82 @@ public class SlotController : BaseStage
         yield return CoroutineV2.Single(CheckOnBigWin(freeWin, freeState)).Start(this);
 
         // 回主遊戲
-        HideFreeSlotRoller();
-        yield return CoroutineV2.Single(UIManager.Instance.Hide(_bottomFreeSpin)).Start(this);
-        _bottomMain.gameObject.SetActive(true);
-        ShowMainSlotRoller();
+        yield return CoroutineV2.Single(ShowMainGame()).Start(this);
         GetSlotEffect(AniType.BgEffect).GetChild(0).gameObject.SetActive(false);
         mainState.JoinWinMoney(freeWin);
         SlotSoundPool.Play(SlotCommonData.GetSoundStartId(SlotId, SlotDefaultSound.Bg));
 
         IsInFreeSpin = false;
+    }
+
+    /// <summary>
+    /// 建立免費遊戲的狀態與滾輪 (已建立時不做事)
+    /// </summary>
+    private IEnumerator CreateFreeSpin()
+    {
+        var freeState = FreeSpinState;
+        if (freeState == null)
+        {
+            freeState = (BaseFreeSpinState)CreateState("FreeSpinState_");
+            _states[GameType.FREESPIN] = freeState;
+            freeState.OnReSpinState = MainState.OnReSpinState;
+        }
+
+        var freeRoller = (BaseRoller)GetGameUI(GameType.FREESPIN);
+        if (freeRoller == null)
+        {
+            yield return CoroutineV2.Single(BaseGameUI.Create(SlotFreeSpinRollerContent, _setting.FreeSpinRollerPath, this, freeState, _setting, (x) =>
+            {
+                freeRoller = (BaseRoller)x;
+            })).Start(this);
+            _gameUIs[GameType.FREESPIN] = freeRoller;
+            freeState.SetData(this, _setting, freeRoller);
+            yield return CoroutineV2.Single(freeState.GetGameInData()).Start(this);
+            freeRoller.SetData(new object[] { _setting.SourceFreeSpinSymbol, _setting.SourceFreeSpinLine, freeState.GameInData });
+            yield return CoroutineV2.Single(freeRoller.CreatOtherUI()).Start(this);
+        }
+    }
+
+    /// <summary>
+    /// 切到免費遊戲的滾輪與下方介面
+    /// </summary>
+    public IEnumerator ShowFreeSpinRoller()
+    {
+        IsInFreeSpin = true;
+        var freeState = FreeSpinState;
+        HideMainSlotRoller();
+        _bottomMain.gameObject.SetActive(false);
+        if (_bottomFreeSpin == null)
+        {
+            yield return CoroutineV2.Single(SlotBottomUI_FreeSpin.Create(FreeSpinBottomUIContent, _setting.FreeSpinBottomUIID, (x) =>
+            {
+                _bottomFreeSpin = (SlotBottomUI_FreeSpin)x;
+            })).Start(this);
+        }
+        yield return CoroutineV2.Single(UIManager.Instance.Show(_bottomFreeSpin, new object[] { freeState.SpinRound, freeState.SpinMaxRound })).Start(this);
+        ShowFreeSlotRoller();
+        yield return CoroutineV2.Single(UIManager.Instance.Show(GetGameUI(GameType.FREESPIN))).Start(this);
+    }
+
+    /// <summary>
+    /// 回主遊戲的滾輪與下方介面
+    /// </summary>
+    public IEnumerator ShowMainGame()
+    {
+        HideFreeSlotRoller();
+        yield return CoroutineV2.Single(UIManager.Instance.Hide(_bottomFreeSpin)).Start(this);
+        _bottomMain.gameObject.SetActive(true);
+        ShowMainSlotRoller();
+        IsInFreeSpin = false;
+    }
+
+    /// <summary>
+    /// 轉一次 (機台自己轉免費遊戲時用)
+    /// </summary>
+    /// <param name="isMain">(未使用)</param>
+    public IEnumerator RunSpin(BaseMainState state, string gmSymbols, int gmType, bool isMain)
+    {
+        yield return CoroutineV2.Single(OneSpin(state, gmSymbols, gmType)).Start(this);
     }
 
     /// <summary>

@@ -53,6 +53,11 @@ namespace Common.Audio
             }
         }
 
+        public void Play(uint id)
+        {
+            Play((int)id);
+        }
+
         public void Stop(int id)
         {
             string path = String.Empty;
