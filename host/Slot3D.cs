@@ -29,6 +29,7 @@ namespace Host
             [6] = new[] { "2/Roulette:Animator", "4/F" },
             [11] = new[] { "2/Girl:Animator", "3/Girl:Animator", "5/Present:Animator", "4/Column_D", "4/Column_U" },
             [39] = new[] { "8/0/S{0-2}:Image", "9/0" },
+            [42] = new[] { "4/0/0", "4/0/1", "5/0/0", "5/0/1" },
             [35] = new[] { "2/0/Glass", "2/0/Glasses/1/{0-5}", "2/0/Glasses/2/{0-5}", "2/0/Glasses/3/{0-5}" },
             [15] = new[] { "2/0:Animator(atk=men atk)", "3/0:Animator(atk=girls_atk)", "4/door_close/Text:Text", "4/door_close:Animator", "4/door_open:Animator", "5/EffectsOpen/Wheel01", "5/EffectsOpen:Animator", "6/Slot15_BgSparkle 1", "6/Partcle", "7/WheelEffect", "8/WheelEffect_Win:Animator", "9/BonusWinMoney" },
             [14] = new[] { "3/Knight:Animator", "6/1/0", "6/2/0", "6/3/0", "6/4/0", "6/5/0", "6/6/0", "6/7/0", "6/8/0", "6/9/0", "6/10/0", "6/11/0" },
@@ -58,6 +59,8 @@ namespace Host
         /// </summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> SymbolParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
+            // machine 42's wild plays its stack's height
+            [42] = new[] { "SymbolEffect3/1/Wild:Animator" },
             // machine 20's scan symbols show their prize
             [20] = Enumerable.Range(16, 10).SelectMany(i => new[] { "SymbolEffect" + i + "/1/Text:Text", "SymbolEffect" + i + "/2/Text:Text" }).ToArray(),
             [11] = new[]
@@ -105,6 +108,8 @@ namespace Host
         /// </summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> BonusParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
+            // machine 42's choice page (SlotChoicePage_42, its own class): two choices, each with its answers
+            [42] = new[] { "Left:Button>BTNS", "Left/Image", "Right:Button>BTNS", "Right/Image", "LeftAns/{0-2}>leftAnsObjs", "RightAns/{0-2}>rightAnsObjs" },
             [35] = new[] { "BtnBonus{1-3}!OnClickBonus" },
             [15] = new[]
             {
@@ -117,6 +122,9 @@ namespace Host
                 "Symbols/S{1-11}/Zone", "Symbols/S{1-11}/Effect", "Symbols/S{1-11}/levellight", "Symbols/S{1-11}:Animator", "Symbols/S{1-11}:BonusSymbol_14>_symbolList",
             },
         };
+
+        /// <summary>The machines whose symbol prefab (McSymbolType_N) carries their own symbol class SymbolTypeN.</summary>
+        static readonly int[] OwnSymbolTypes = { 42 };
 
         /// <summary>Hooks the Slot3D scene and the slot prefabs into the stand-in (after Scenes.Register).</summary>
         public static void Register()
@@ -148,9 +156,10 @@ namespace Host
             string name = template.name;
             if (path.StartsWith("Slot/UI/Main/SlotRoller_")) Roller(template, Id(name), "Roller_");
             else if (path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name), "FreeSpinRoller_");
+            else if (path.StartsWith("Slot/UI/BonusGame/") && name.StartsWith("ReSpinRoller_")) Roller(template, Id(name), "ReSpinRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/")) BonusGame(template, Id(name));
             else if (path.StartsWith("Slot/UI/Reel/McReelType_") || path.StartsWith("Slot/UI/Reel/ReelByRoller_")) Fill<ReelBase>(template);
-            else if (path.StartsWith("Slot/UI/Symbol/McSymbolType_")) Symbol(template);
+            else if (path.StartsWith("Slot/UI/Symbol/McSymbolType_")) Symbol(template, Id(name));
             else if (path.StartsWith("prefabs/Slot/BundleSource/")) BundleSource(template, Id(name));
             else if (path.StartsWith("Slot/UI/BottomUI/SlotBottomUI_Main")) BottomMain(template);
             else if (path.StartsWith("Slot/UI/BottomUI/SlotBottomUI_FreeSpin")) BottomFreeSpin(template);
@@ -169,7 +178,7 @@ namespace Host
             Panel(root);
             var type = Placeholder.FindBehaviourType(kind + id) ?? Placeholder.FindBehaviourType("Roller_" + id);
             if (type == null) return;
-            var roller = (BaseRoller)root.AddComponent(type);
+            var roller = (BaseRoller)(root.GetComponent(type) ?? root.AddComponent(type));
             Placeholder.Fill(roller);
             if (RollerParts.TryGetValue(id, out var parts))
                 foreach (var part in parts.SelectMany(Range))
@@ -178,7 +187,7 @@ namespace Host
                     var obj = Part(root, split[0]);
                     if (split.Length > 1) AddTo(roller, split[1], obj);
                 }
-            Reels(roller, id);
+            Reels(roller, id, kind == "ReSpinRoller_" ? 9004 : 9002);
             if (SpinsUp.TryGetValue(id, out var ups)) foreach (var up in ups) SpinUp(roller, up);
             if (RollerArrays.TryGetValue(id, out var arrays)) foreach (var array in arrays) RollerArray(roller, array);
             roller.UISettingParam.LineMoneyObj.SetActive(false);
@@ -187,14 +196,14 @@ namespace Host
         }
 
         /// <summary>
-        /// A board of other than 5 reels (#slot_NNN#fixed 9002): each spin setting of the roller holds one order for each of
-        /// its reels (those its prefab gives, more made after them).
+        /// A board of other than 5 reels (#slot_NNN#fixed 9002; a re-spin roller's: 9004): each spin setting of the roller holds
+        /// one order for each of its reels (those its prefab gives, more made after them).
         /// </summary>
-        static void Reels(BaseRoller roller, int id)
+        static void Reels(BaseRoller roller, int id, int row)
         {
             var table = Engine.TableV3.TableManager.GetTable("#slot_" + id.ToString("D3") + "#fixed");
-            if (!(roller is RollerType1) || table == null || !table.ContainsRow(9002)) return;
-            int reels = (int)Common.Settings.CSSettingsV3.SlotFixedBvalue(id, 9002);
+            if (!(roller is RollerType1) || table == null || !table.ContainsRow(row)) return;
+            int reels = (int)Common.Settings.CSSettingsV3.SlotFixedBvalue(id, row);
             foreach (var field in roller.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             {
                 if (!(field.GetValue(roller) is Type1SpinSetting setting)) continue;
@@ -218,10 +227,11 @@ namespace Host
         /// <summary>SlotBonusGamePanel_N: SlotBonusGame_N with the parts of its BonusParts row.</summary>
         static void BonusGame(GameObject root, int id)
         {
-            var type = Placeholder.FindBehaviourType("SlotBonusGame_" + id);
+            // a part named after its own class (a choice page SlotChoicePage_N) carries that class instead
+            var type = Placeholder.FindBehaviourType(root.name) ?? Placeholder.FindBehaviourType("SlotBonusGame_" + id);
             if (type == null) return;
             Panel(root);
-            var game = root.AddComponent(type);
+            var game = root.GetComponent(type) ?? root.AddComponent(type);
             Placeholder.Fill(game);
             if (!BonusParts.TryGetValue(id, out var parts)) return;
             foreach (var row in parts)
@@ -249,9 +259,10 @@ namespace Host
             }
         }
 
-        /// <summary>McSymbolType_N: SymbolType1 with its layers; the middle layer shows the symbol's sprite.</summary>
-        static void Symbol(GameObject root)
+        /// <summary>McSymbolType_N: SymbolType1 (SymbolTypeN for OwnSymbolTypes) with its layers; the middle layer shows the symbol's sprite.</summary>
+        static void Symbol(GameObject root, int id)
         {
+            if (OwnSymbolTypes.Contains(id)) Placeholder.Fill(root.AddComponent(Placeholder.FindBehaviourType("SymbolType" + id)));
             var symbol = Fill<SymbolType1>(root);
             symbol.Mg.AddComponent<Image>();
         }

@@ -105,7 +105,7 @@ public class ReSpinRoller_42 : RollerType1
 
         for (int i = 1; i <= num; i++)
         {
-            GameObject oneSymbol = mcSymbolPrefab.ExAddChild(mcReelType.AllSymbol);
+            GameObject oneSymbol = mcReelType.AllSymbol.ExAddChild(mcSymbolPrefab);
 
             SymbolType42 symbolType42 = oneSymbol.GetComponent<SymbolType42>();
 

@@ -199,7 +199,7 @@ public class Roller_42 : RollerType1
 
         for (int i = 1; i <= num3; i++)
         {
-            GameObject oneSymbol = mcSymbolPrefab.ExAddChild(mcReelType.AllSymbol);
+            GameObject oneSymbol = mcReelType.AllSymbol.ExAddChild(mcSymbolPrefab);
 
             SymbolType42 symbolType42 = oneSymbol.GetComponent<SymbolType42>();
 

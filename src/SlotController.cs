@@ -1348,6 +1348,8 @@ public class SlotController : BaseStage
             reSpinState.SpinRound--;
             SetReSpinInfo(reSpinState, true);
             yield return CoroutineV2.Single(OneSpin(reSpinState, string.Empty, 0)).Start(this);
+            // 一轉結束時 OneSpin 停了旋轉中; ReSpin 還是原本那一轉的一部分
+            IsSpinning = wasSpinning;
             if (reSpinState.GameRunData == null)
             {
                 break;

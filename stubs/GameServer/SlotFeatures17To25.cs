@@ -27,6 +27,7 @@ public static partial class SlotMethods
     {
         Scan(machine, grid, bet, answer);
         Jackpot(machine, grid, bet, answer);
+        HoldSpin(machine, state, grid, bet, answer);
         if (answer["free"] != null && BirdMoney(machine) != null)
         {
             state.FreeSpins = int.MaxValue;

@@ -6,7 +6,12 @@
 //   jackpot: fixed 1301 jackpot symbols (the symbol named "JackPot", else the scatter) on the board win the JP of type
 //   fixed 1302, the amount slot.jp shows for it (fixed 2000 + type): "jp": [[positions], type, amount];
 //   rewind: fixed 1401 scatters on the board's middle row shake ("scatter": [[the middle row], 0]) and turn the reels
-//   back to a new board ("r": 1, "rewind": {slot, line}) whose line wins are paid too.
+//   back to a new board ("r": 1, "rewind": {slot, line}) whose line wins are paid too;
+//   hold spin: each SS (fixed 1502) of a main board carries a value symbol (13 on) drawn by the weights of #slot_NNN#ss row 1:
+//   "ho": [{"value symbol": [positions]}]; fixed 1501 SS start the hold spin ("hi2": 1), whose rounds (slotN.fgspin) redraw
+//   the cells without SS from wheel 2001, fixed 30 rounds, back to fixed 30 at each new SS; the round that ends it (no
+//   rounds left or the board full) pays every SS's value (fixed 1200 + symbol - 13, × bet). The free spins of its 3 scatters
+//   come with its choice page: "ft": 0 (free spins), "fi": fixed 1503 (its #bonus_info row).
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -63,5 +68,89 @@ public static partial class SlotMethods
             answer["rewind"] = board;
             return again["get"] is JsonArray get && get.Count > 0 ? (long)get[0][2] : 0;
         }
+
+        /// <summary>A value symbol for an SS: by the weights of #slot_NNN#ss row 1 (the first for symbol 13).</summary>
+        public int SsValue()
+        {
+            var weights = (JsonArray)Find(_prefix + "ss", 1)[1];
+            int pick;
+            lock (Random) pick = Random.Next((int)weights.Sum(w => (long)w));
+            for (int i = 0; i < weights.Count; i++)
+            {
+                pick -= (int)weights[i];
+                if (pick < 0) return 13 + i;
+            }
+            return 13;
+        }
+
+        /// <summary>One round of the pending hold spin: its board ("slot", "ho") and, in the round that ends it, its win.</summary>
+        public JsonObject HoldRound(PlayState state)
+        {
+            var strip = (JsonArray)(Find(_prefix + "wheel", 2001) ?? Find(_prefix + "wheel_client", 2001))[1];
+            var grid = new int[Rows * Reels];
+            bool found = false;
+            for (int i = 0; i < grid.Length; i++)
+            {
+                if (!state.Hold.ContainsKey(i))
+                {
+                    lock (Random) grid[i] = (int)strip[Random.Next(strip.Count)];
+                    if (grid[i] != Fixed(1502)) continue;
+                    state.Hold[i] = SsValue();
+                    found = true;
+                }
+                grid[i] = Fixed(1502);
+            }
+            state.HoldLeft = found ? Fixed(30) : state.HoldLeft - 1;
+            var answer = new JsonObject { ["slot"] = new JsonArray(grid.Select(x => (JsonNode)x).ToArray()), ["ho"] = Ho(state.Hold) };
+            double total = 0;
+            if (state.HoldLeft <= 0 || state.Hold.Count >= grid.Length)
+            {
+                foreach (var value in state.Hold.Values) total += Math.Round(state.HoldBet * Number(Find(_prefix + "fixed", 1200 + value - 13), 1));
+                state.Hold = null;
+            }
+            answer["get"] = total > 0 ? new JsonArray(new JsonArray(Money, 0, (long)total)) : new JsonArray();
+            return answer;
+        }
+    }
+
+    private partial class PlayState
+    {
+        /// <summary>The pending hold spin: its SS cells and their value symbols (null when none), rounds left, bet.</summary>
+        public Dictionary<int, int> Hold;
+        public int HoldLeft;
+        public long HoldBet;
+    }
+
+    /// <summary>A main board's SS values ("ho"), the hold spin they start ("hi2") and the choice page of its free spins ("ft", "fi").</summary>
+    private static void HoldSpin(Machine machine, PlayState state, int[] grid, long bet, JsonObject answer)
+    {
+        if (machine.Fixed(1502) <= 0) return;
+        if (answer["free"] != null)
+        {
+            answer["ft"] = 0;
+            answer["fi"] = machine.Fixed(1503);
+        }
+        var cells = new Dictionary<int, int>();
+        for (int i = 0; i < grid.Length; i++) if (grid[i] == machine.Fixed(1502)) cells[i] = machine.SsValue();
+        if (cells.Count == 0) return;
+        answer["ho"] = Ho(cells);
+        if (cells.Count < machine.Fixed(1501)) return;
+        answer["hi2"] = 1;
+        state.Hold = cells;
+        state.HoldLeft = machine.Fixed(30);
+        state.HoldBet = bet;
+    }
+
+    /// <summary>"ho": [{"value symbol": [positions]}].</summary>
+    private static JsonArray Ho(Dictionary<int, int> cells)
+    {
+        var ho = new JsonObject();
+        foreach (var (at, value) in cells)
+        {
+            string key = value.ToString();
+            if (ho[key] == null) ho[key] = new JsonArray();
+            ho[key].AsArray().Add(at);
+        }
+        return new JsonArray(ho);
     }
 }

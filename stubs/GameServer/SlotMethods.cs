@@ -56,6 +56,7 @@ public static partial class SlotMethods
         var machine = new Machine(slotId, true);
         lock (state)
         {
+            if (state.SlotId == slotId && state.Hold != null) return Pay(session, machine.HoldRound(state), 0);
             if (state.SlotId != slotId || state.FreeSpins <= 0) throw new RpcError(StatusNoFreeSpin, "no free spins");
             state.FreeSpins--;
             var grid = machine.Draw(1000 * state.FreeType, null);

@@ -92,5 +92,20 @@ namespace Casino.Tests
             Assert.Equal(coins[0] - coins[3] + coins[2], coins[1]);
             Assert.Equal(1, coins[4]);
         }
+
+        [Fact]
+        public void Machine42SixSsHoldTheBoardForReSpinsThatPayTheirValues()
+        {
+            var coins = Play(42, "2,2,2,4,5,2,2,2,6,7,8,9,10,11,12", false);
+            Assert.Equal(coins[0] - coins[3] + coins[2], coins[1]);
+            Assert.True(coins[2] >= 6 * coins[3], string.Join(",", coins));
+        }
+
+        [Fact]
+        public void Machine42ThreeBonusSymbolsOpenTheChoicePageBeforeFreeSpins()
+        {
+            var coins = Play(42, "1,4,1,5,1", true);
+            Assert.True(coins[1] >= coins[0] - coins[3]);
+        }
     }
 }
