@@ -30,6 +30,11 @@ namespace Host
             [11] = new[] { "2/Girl:Animator", "3/Girl:Animator", "5/Present:Animator", "4/Column_D", "4/Column_U" },
             [39] = new[] { "8/0/S{0-2}:Image", "9/0" },
             [42] = new[] { "4/0/0", "4/0/1", "5/0/0", "5/0/1" },
+            [40] = new[]
+            {
+                "2/Column{1-5}:Animator", "6/3Rows/GoldenRow/Text:Text", "6/3Rows/GoldenRow/Text2:Text", "6/3Rows/GoldenRow/Text3:Text", "6/4Rows1", "6/4Rows2",
+                "6/5Rows:Animator", "6/5Rows/GoldenRow/Text:Text", "6/5Rows/GoldenRow/Text2:Text", "6/5Rows/GoldenRow/Text3:Text", "8/Open/Door:Animator", "10/Open/Door:Animator",
+            },
             [35] = new[] { "2/0/Glass", "2/0/Glasses/1/{0-5}", "2/0/Glasses/2/{0-5}", "2/0/Glasses/3/{0-5}" },
             [15] = new[] { "2/0:Animator(atk=men atk)", "3/0:Animator(atk=girls_atk)", "4/door_close/Text:Text", "4/door_close:Animator", "4/door_open:Animator", "5/EffectsOpen/Wheel01", "5/EffectsOpen:Animator", "6/Slot15_BgSparkle 1", "6/Partcle", "7/WheelEffect", "8/WheelEffect_Win:Animator", "9/BonusWinMoney" },
             [14] = new[] { "3/Knight:Animator", "6/1/0", "6/2/0", "6/3/0", "6/4/0", "6/5/0", "6/6/0", "6/7/0", "6/8/0", "6/9/0", "6/10/0", "6/11/0" },
@@ -157,6 +162,7 @@ namespace Host
             if (path.StartsWith("Slot/UI/Main/SlotRoller_")) Roller(template, Id(name), "Roller_");
             else if (path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name), "FreeSpinRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/") && name.StartsWith("ReSpinRoller_")) Roller(template, Id(name), "ReSpinRoller_");
+            else if (path.StartsWith("Slot/UI/BonusGame/") && name.Contains("BGRoller_")) Roller(template, Id(name), name.StartsWith("FreeSpin") ? "FreeSpinBGRoller_" : "BGRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/")) BonusGame(template, Id(name));
             else if (path.StartsWith("Slot/UI/Reel/McReelType_") || path.StartsWith("Slot/UI/Reel/ReelByRoller_")) Fill<ReelBase>(template);
             else if (path.StartsWith("Slot/UI/Symbol/McSymbolType_")) Symbol(template, Id(name));

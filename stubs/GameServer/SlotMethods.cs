@@ -315,6 +315,7 @@ public static partial class SlotMethods
             if (lines.Count > 0) answer["line"] = lines;
             if (lineIds.Count == 0) total += Ways(grid, bet, pays, multipliers, answer);
             if (!free) total += BonusGame(grid, bet, answer);
+            Background(answer);
             total += Multiplier(total, answer) + Jackpot(grid, answer) + Rewind(grid, bet, free, answer);
 
             int scatters = grid.Count(x => x == Scatter);
