@@ -56,6 +56,7 @@ public static partial class SlotMethods
         var machine = new Machine(slotId, true);
         lock (state)
         {
+            if (state.SlotId == slotId && state.Hold != null) return Pay(session, machine.HoldRound(state), 0);
             // a re-spin pending (SlotFeatures.cs) is played before the next free spin
             bool reSpin = state.SlotId == slotId && state.ReSpins > 0;
             if (!reSpin && (state.SlotId != slotId || state.FreeSpins <= 0)) throw new RpcError(StatusNoFreeSpin, "no free spins");
@@ -321,6 +322,7 @@ public static partial class SlotMethods
             if (lines.Count > 0) answer["line"] = lines;
             if (lineIds.Count == 0) total += Ways(grid, bet, pays, multipliers, answer);
             if (!free) total += BonusGame(grid, bet, answer);
+            Background(answer);
             total += Multiplier(total, answer) + Jackpot(grid, answer) + Rewind(grid, bet, free, answer);
 
             int scatters = grid.Count(x => x == Scatter);
