@@ -750,7 +750,12 @@ public class SlotController : BaseStage
         CommonData.setGameRunData(state.TypeGame, new Json());
         state.OneSpinWinMoney = 0;
 
-        yield return CoroutineV2.Single(roller.InitialUI()).Start(this);
+        // ReSpin 用原本狀態的滾輪: 不關掉原本狀態還在等 ReSpin 的步驟, 只關掉上一轉 ReSpin 的得獎輪播
+        if (state.TypeGame == GameType.RESPIN)
+        {
+            CoroutineV2.StopCoroutinesBy(state, true);
+        }
+        yield return CoroutineV2.Single(state.TypeGame == GameType.RESPIN ? roller.InitialUIByReSpin() : roller.InitialUI()).Start(this);
         SlotSoundPool.Play(SlotCommonData.GetSoundStartId(SlotId, SlotDefaultSound.EventClick));
         yield return CoroutineV2.Single(roller.Spin()).Start(this);
         CommonData.setGameRunData(state.TypeGame, null);
@@ -1300,6 +1305,7 @@ public class SlotController : BaseStage
             yield return CoroutineV2.WaitTime(0.5f).Start(this);
         }
         IsSpinning = wasSpinning;
+        CoroutineV2.StopCoroutinesBy(reSpinState, true);
 
         SetReSpinInfo(reSpinState, false);
         _states.Remove(GameType.RESPIN);
