@@ -44,7 +44,7 @@ public static partial class SlotMethods
     private static void Scan(Machine machine, int[] grid, long bet, JsonObject answer)
     {
         int ss = SymbolId(machine, "SS");
-        if (ss == 0 || !grid.Contains(ss)) return;
+        if (ss == 0 || SymbolId(machine, "Scan_1") == 0 || !grid.Contains(ss)) return;
         var conv = new JsonObject();
         double money = 0;
         bool stopped = false;
