@@ -29,10 +29,17 @@ namespace Host
             [6] = new[] { "2/Roulette:Animator", "4/F" },
             [11] = new[] { "2/Girl:Animator", "3/Girl:Animator", "5/Present:Animator", "4/Column_D", "4/Column_U" },
             [39] = new[] { "8/0/S{0-2}:Image", "9/0" },
+            // machine 54's token on a symbol (its count in the effect's Text)
+            [54] = new[] { "2/0/Content/1", "2/0/Text:Text" },
             [35] = new[] { "2/0/Glass", "2/0/Glasses/1/{0-5}", "2/0/Glasses/2/{0-5}", "2/0/Glasses/3/{0-5}" },
             [15] = new[] { "2/0:Animator(atk=men atk)", "3/0:Animator(atk=girls_atk)", "4/door_close/Text:Text", "4/door_close:Animator", "4/door_open:Animator", "5/EffectsOpen/Wheel01", "5/EffectsOpen:Animator", "6/Slot15_BgSparkle 1", "6/Partcle", "7/WheelEffect", "8/WheelEffect_Win:Animator", "9/BonusWinMoney" },
+            [13] = new[] { "3/L/01:Animator", "3/R/01:Animator", "4/L:Animator", "4/R:Animator", "6/respin:Animator", "7/Change/{0-4}" },
             [14] = new[] { "3/Knight:Animator", "6/1/0", "6/2/0", "6/3/0", "6/4/0", "6/5/0", "6/6/0", "6/7/0", "6/8/0", "6/9/0", "6/10/0", "6/11/0" },
             [21] = new[] { "7/0:Animator" },
+            // machine 17's star that flies to the free game's bar
+            [17] = new[] { "100/RunGetBead" },
+            // machine 24's treasure bowl (its money picture third, the pictures of its 4 states beside it), flying treasure, JP info
+            [24] = new[] { "2/0:Animator", "2/0/Bowl", "2/0/Light", "2/0/Money:Image", "2/1/{0-3}:Image", "5/0:Image", "6/0/Text:Text", "6/0/1", "6/0/2", "6/0/4", "6/0/5" },
             [20] = new[]
             {
                 "2/Scanning", "3/Column1/Mask/Symbol", "3/Column1/Mask/ScanMask", "3/Column2/Mask/Symbol", "3/Column2/Mask/ScanMask",
@@ -50,6 +57,7 @@ namespace Host
         static readonly System.Collections.Generic.Dictionary<int, int[]> EffectsOfParts = new System.Collections.Generic.Dictionary<int, int[]>
         {
             [20] = new[] { 7, 8, 9, 10, 12, 17 },
+            [24] = new[] { 2 },
         };
 
         /// <summary>
@@ -74,16 +82,37 @@ namespace Host
             [8] = new[] { "FadeIn/Effect:Animator", "FadeOut/Effect:Animator" },
             [39] = new[] { "AniContent{0-2}>AniContent" },
             [9] = new[] { "FadeIn/Bg1/Image:RawImage", "FadeIn/Bg2/Image:RawImage", "FadeIn/Effect:Animator", "FadeOut/Bg2/Image:RawImage" },
+            // machine 17's hat, transition caption and the free game's star multiplier
+            [17] = new[] { "EffectMan:Animator", "Hat_Ani:Animator", "TranAni/Text:Text", "TotalAdditionText:Animator" },
             // machine 21's dragon eyes (its free spin roller's Stages array)
             [21] = Enumerable.Range(0, 4).SelectMany(i => new[] { "Stages" + i + "/EyeClose", "Stages" + i + "/EyeOpen" }).ToArray(),
         };
 
+
+        /// <summary>Per machine, the children its rollers hold first, before their fields' placeholders, that its code takes by
+        /// index (transform.GetChild): "path[:Component]", "{a-b}" making one part each, in the order of the prefab's children.</summary>
+        static readonly System.Collections.Generic.Dictionary<int, string[]> RollerChildren = new System.Collections.Generic.Dictionary<int, string[]>
+        {
+            // machine 58's free roller: 0 its backgrounds, 2 the JP board (flip, level text, phoenix), 6 the wilds collected,
+            // 7 the spins left, 8 the free game's win panel (free game, JP and total wins)
+            [58] = new[]
+            {
+                "Bg/B{0-3}", "C1", "Jp/J{0-1}", "Jp/Flip:Animator", "Jp/Level/L{0-1}", "Jp/Level/Text:Text", "Jp/J4", "Jp/Phoenix", "C3", "C4", "C5",
+                "Wilds/W{0-3}", "Wilds/Count:Text", "Spins/S{0-3}", "Spins/Count:Text", "Info/Win/Title",
+                "Info/Win/Free/Title", "Info/Win/Free/Box/Text:Text", "Info/Win/Jp/Title", "Info/Win/Jp/Box/Text:Text", "Info/Win/Total/Title", "Info/Win/Total/Box/Text:Text",
+            },
+        };
 
         /// <summary>Per machine, the arrays its rollers' inspector fields hold: "field:count[:text]" (blank objects of the element type; texts starting as text).</summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> RollerArrays = new System.Collections.Generic.Dictionary<int, string[]>
         {
             [20] = new[] { "enemysNumText:4:0", "enemysMoneyText:4:0", "frogStandPos:5" },
             [21] = new[] { "Stages:4" },
+            [58] = new[] { "jpAniText:5:0", "jpActiveAni:5", "jpWildCountAni:9" },
+            [24] = new[] { "TreasurePathPoint:2" },
+            [17] = new[] { "Star:15", "Star_get_on:5", "AdditionText:5:*1" },
+            // machine 10's clouds and top contents (main, free spins)
+            [10] = new[] { "CloudObj:2", "contentObj:2" },
         };
 
         /// <summary>Per machine, the parts its bundle source holds beyond the effects, symbols and lines: "path[:Component]".</summary>
@@ -91,6 +120,8 @@ namespace Host
         {
             // machine 3's bonus board: its pieces (worth x1 to x5 after the cover "0"), then its lines
             [3] = new[] { "SourceBonus/0/{0-5}/Mask", "SourceBonus/0/{0-5}/Effect/Image:Animator", "SourceBonus/0/{0-5}/Effect/Image/ScalePic", "SourceBonus/1/{1-25}" },
+            // machine 10's bead game: the beads' sprites (0) and effects (1) by #bonus_symbol id
+            [10] = Enumerable.Range(1, 5).SelectMany(i => new[] { "SourceBonus/0/" + i + ":Image", "SourceBonus/1/" + i }).ToArray(),
             [15] = new[] { "SourceBonus/0/1:Image", "SourceBonus/0/2:Image", "SourceBonus/1/1:Image", "SourceBonus/1/2:Image", "SourceBonus/1/3:Image", "SourceBonus/1/4:Image" },
         };
 
@@ -102,7 +133,12 @@ namespace Host
         static readonly System.Collections.Generic.Dictionary<int, string[]> BonusParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
             [35] = new[] { "BtnBonus{1-3}!OnClickBonus" },
+            // machine 58's phoenix wheel (its WheelModule's wheel turns by a Rigidbody2D), the award under its child 2 (wheelMod),
+            // the result page as its child 3 (after the fields' placeholders: AllJPText): a text per language, the spins won
+            [58] = new[] { "wheelMod/wheelObj:Rigidbody2D", "wheelMod/Light", "wheelMod/GetAward", "AllJPText/Bg", "AllJPText/En", "AllJPText/Tw", "AllJPText/Ch", "AllJPText/Spins/S{0-3}" },
             [3] = new[] { "Bg/Bg:Image" },
+            // machine 24's 12 coins (CoinButtons: left to right, top to bottom)
+            [24] = new[] { "Coins/Coin{0-11}:PokeCoinButton!OnClickCoin>CoinButtons", "Coins/Coin{0-11}/Groups", "Coins/Coin{0-11}/Coin:Animator" },
             [15] = new[]
             {
                 "Wheels/W{1-3}:WheelBonusGame_15>Wheels", "Wheels/W{1-3}/WheelItem:WheelItem_15", "Wheels/W{1-3}/EffectWinning/Image03", "WheelContents/C{1-3}>WheelContents", "WheelAnis/A{1-3}:Animator>WheelAniS",
@@ -147,7 +183,9 @@ namespace Host
             else if (path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name), "FreeSpinRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/")) BonusGame(template, Id(name));
             else if (path.StartsWith("Slot/UI/Reel/McReelType_") || path.StartsWith("Slot/UI/Reel/ReelByRoller_")) Fill<ReelBase>(template);
-            else if (path.StartsWith("Slot/UI/Symbol/McSymbolType_")) Symbol(template);
+            else if (path.StartsWith("Slot/UI/Reel/CollectMcReelType_")) Fill<CollectReelBase>(template);
+            else if (path.StartsWith("Slot/UI/Symbol/McSymbolHasTokenType_")) Symbol(template, "SymbolHasTokenType" + Id(name));
+            else if (path.StartsWith("Slot/UI/Symbol/McSymbolType_")) Symbol(template, "SymbolType" + Id(name));
             else if (path.StartsWith("prefabs/Slot/BundleSource/")) BundleSource(template, Id(name));
             else if (path.StartsWith("Slot/UI/BottomUI/SlotBottomUI_Main")) BottomMain(template);
             else if (path.StartsWith("Slot/UI/BottomUI/SlotBottomUI_FreeSpin")) BottomFreeSpin(template);
@@ -166,6 +204,7 @@ namespace Host
             Panel(root);
             var type = Placeholder.FindBehaviourType(kind + id) ?? Placeholder.FindBehaviourType("Roller_" + id);
             if (type == null) return;
+            if (RollerChildren.TryGetValue(id, out var children)) foreach (var child in children.SelectMany(Range)) Part(root, child);
             var roller = (BaseRoller)root.AddComponent(type);
             Placeholder.Fill(roller);
             if (RollerParts.TryGetValue(id, out var parts))
@@ -208,8 +247,9 @@ namespace Host
             var type = Placeholder.FindBehaviourType("SlotBonusGame_" + id);
             if (type == null) return;
             Panel(root);
-            var game = root.AddComponent(type);
-            Placeholder.Fill(game);
+            // a prefab named after its class (Bonus10/SlotBonusGame_10) already carries it
+            var game = root.GetComponent(type);
+            if (game == null) Placeholder.Fill(game = root.AddComponent(type));
             if (!BonusParts.TryGetValue(id, out var parts)) return;
             foreach (var row in parts)
             {
@@ -236,11 +276,16 @@ namespace Host
             }
         }
 
-        /// <summary>McSymbolType_N: SymbolType1 with its layers; the middle layer shows the symbol's sprite.</summary>
-        static void Symbol(GameObject root)
+        /// <summary>McSymbolType_N (McSymbolHasTokenType_N): SymbolType1 (the game's SymbolTypeN, SymbolHasTokenTypeN where it has one) with its layers; the middle layer shows the symbol's sprite.</summary>
+        static void Symbol(GameObject root, string name)
         {
-            var symbol = Fill<SymbolType1>(root);
+            var own = typeof(SymbolType1).Assembly.GetType(name);
+            var symbol = own != null && typeof(SymbolType1).IsAssignableFrom(own) ? (SymbolType1)(root.GetComponent(own) ?? root.AddComponent(own)) : Fill<SymbolType1>(root);
+            Placeholder.Fill(symbol);
             symbol.Mg.AddComponent<Image>();
+            // the layers the machine's own symbol class adds (e.g. SymbolType55.coinObj) show a sprite too
+            foreach (var field in symbol.GetType().GetFields().Where(f => f.DeclaringType != typeof(SymbolType1) && f.FieldType == typeof(GameObject)))
+                if (field.GetValue(symbol) is GameObject layer && layer.GetComponent<Image>() == null) layer.AddComponent<Image>();
         }
 
         /// <summary>
