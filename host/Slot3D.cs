@@ -73,6 +73,7 @@ namespace Host
         {
             [8] = new[] { "FadeIn/Effect:Animator", "FadeOut/Effect:Animator" },
             [39] = new[] { "AniContent{0-2}>AniContent" },
+            [47] = new[] { "CoinObj:CanvasGroup" },
             [9] = new[] { "FadeIn/Bg1/Image:RawImage", "FadeIn/Bg2/Image:RawImage", "FadeIn/Effect:Animator", "FadeOut/Bg2/Image:RawImage" },
             // machine 21's dragon eyes (its free spin roller's Stages array)
             [21] = Enumerable.Range(0, 4).SelectMany(i => new[] { "Stages" + i + "/EyeClose", "Stages" + i + "/EyeOpen" }).ToArray(),
@@ -112,6 +113,12 @@ namespace Host
             },
         };
 
+        /// <summary>Per machine, the parts of its choice page (SlotChoicePage_N), written as BonusParts rows.</summary>
+        static readonly System.Collections.Generic.Dictionary<int, string[]> ChoiceParts = new System.Collections.Generic.Dictionary<int, string[]>
+        {
+            [47] = new[] { "BTN{1-5}:Button>BTNS", "BTN{1-5}:CanvasGroup", "BtnAni{1-5}>BTN_CLICK_ANI_CON" },
+        };
+
         /// <summary>Hooks the Slot3D scene and the slot prefabs into the stand-in (after Scenes.Register).</summary>
         public static void Register()
         {
@@ -142,7 +149,7 @@ namespace Host
             string name = template.name;
             if (path.StartsWith("Slot/UI/Main/SlotRoller_")) Roller(template, Id(name), "Roller_");
             else if (path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name), "FreeSpinRoller_");
-            else if (path.StartsWith("Slot/UI/BonusGame/")) BonusGame(template, Id(name));
+            else if (path.StartsWith("Slot/UI/BonusGame/")) BonusGame(template, name, Id(name));
             else if (path.StartsWith("Slot/UI/Reel/McReelType_") || path.StartsWith("Slot/UI/Reel/ReelByRoller_")) Fill<ReelBase>(template);
             else if (path.StartsWith("Slot/UI/Symbol/McSymbolType_")) Symbol(template);
             else if (path.StartsWith("prefabs/Slot/BundleSource/")) BundleSource(template, Id(name));
@@ -199,15 +206,17 @@ namespace Host
         static ReelRunSetting[] Orders(ReelRunSetting[] orders, int reels, float delay) =>
             Enumerable.Range(1, reels).Select(i => orders?.FirstOrDefault(r => r.Order == i) ?? new ReelRunSetting { Order = i, DelayTime = i == 1 ? 0f : delay }).ToArray();
 
-        /// <summary>SlotBonusGamePanel_N: SlotBonusGame_N with the parts of its BonusParts row.</summary>
-        static void BonusGame(GameObject root, int id)
+        /// <summary>SlotBonusGamePanel_N: SlotBonusGame_N with the parts of its BonusParts row; SlotChoicePage_N: the machine's
+        /// choice page (SlotChoicePage_N, or ChoicePage_N where no class of the prefab's name is written) with its ChoiceParts row.</summary>
+        static void BonusGame(GameObject root, string name, int id)
         {
-            var type = Placeholder.FindBehaviourType("SlotBonusGame_" + id);
+            bool choice = name.StartsWith("SlotChoicePage_");
+            var type = choice ? Placeholder.FindBehaviourType(name) ?? Placeholder.FindBehaviourType("ChoicePage_" + id) : Placeholder.FindBehaviourType("SlotBonusGame_" + id);
             if (type == null) return;
             Panel(root);
-            var game = root.AddComponent(type);
+            var game = root.GetComponent(type) ?? root.AddComponent(type);
             Placeholder.Fill(game);
-            if (!BonusParts.TryGetValue(id, out var parts)) return;
+            if (!(choice ? ChoiceParts : BonusParts).TryGetValue(id, out var parts)) return;
             foreach (var row in parts)
             {
                 var range = System.Text.RegularExpressions.Regex.Match(row, @"\{(\d+)-(\d+)\}");

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using UnityEngine;
+using Common.Audio;
 
 public class MainState_47 : BaseMainState {
   public enum SymbolType {

@@ -227,6 +227,10 @@ public class SlotController : BaseStage
         yield return CoroutineV2.Single(mainRoller.CreatOtherUI()).Start();
         yield return CoroutineV2.Single(UIManager.Instance.Show(mainRoller)).Start();
         yield return CoroutineV2.Single(mainRoller.InitialUI()).Start();
+        if (_setting.IsHaveFreeSpin && FreeSpinBySelf.Contains(_setting.ID))
+        {
+            yield return CoroutineV2.Single(CreateFreeSpin()).Start();
+        }
 
         MainControl.Instance.SetInGameLoadMaskProgress(90);
 
@@ -1071,21 +1075,16 @@ public class SlotController : BaseStage
     #region 免費遊戲
 
     /// <summary>
-    /// 進入免費遊戲, 轉完全部免費次數後回到主遊戲
+    /// 免費遊戲的狀態 (FreeSpinState_N) 與滾輪, 沒有時建立
     /// </summary>
-    /// <param name="spinRound">免費次數</param>
-    /// <param name="info">(未使用)</param>
-    public IEnumerator OnFreeSpin(int spinRound, string info = null)
+    private IEnumerator CreateFreeSpin()
     {
-        IsInFreeSpin = true;
-        var mainState = MainState;
-
         var freeState = FreeSpinState;
         if (freeState == null)
         {
             freeState = (BaseFreeSpinState)CreateState("FreeSpinState_");
             _states[GameType.FREESPIN] = freeState;
-            freeState.OnReSpinState = mainState.OnReSpinState;
+            freeState.OnReSpinState = MainState.OnReSpinState;
         }
 
         var freeRoller = (BaseRoller)GetGameUI(GameType.FREESPIN);
@@ -1101,6 +1100,21 @@ public class SlotController : BaseStage
             freeRoller.SetData(new object[] { _setting.SourceFreeSpinSymbol, _setting.SourceFreeSpinLine, freeState.GameInData });
             yield return CoroutineV2.Single(freeRoller.CreatOtherUI()).Start(this);
         }
+    }
+
+    /// <summary>
+    /// 進入免費遊戲, 轉完全部免費次數後回到主遊戲
+    /// </summary>
+    /// <param name="spinRound">免費次數</param>
+    /// <param name="info">(未使用)</param>
+    public IEnumerator OnFreeSpin(int spinRound, string info = null)
+    {
+        IsInFreeSpin = true;
+        var mainState = MainState;
+
+        yield return CoroutineV2.Single(CreateFreeSpin()).Start(this);
+        var freeState = FreeSpinState;
+        var freeRoller = (BaseRoller)GetGameUI(GameType.FREESPIN);
 
         freeState.SpinRound = spinRound;
         freeState.SpinMaxRound = spinRound;
@@ -1334,6 +1348,72 @@ public class SlotController : BaseStage
             _bottomMain.ShowReSpinInfo(show);
             _bottomMain.SetReSpin(reSpinState.SpinRound, reSpinState.SpinMaxRound);
         }
+    }
+
+    #endregion
+
+    #region 主狀態自己轉的免費遊戲
+
+    /// <summary>
+    /// 免費遊戲由主狀態自己轉 (選擇頁之後用 RunSpin 轉 FreeSpinState_N) 的機台: 它們在選擇頁前就用到免費遊戲的狀態與滾輪, 進場時就建好
+    /// </summary>
+    private static readonly HashSet<int> FreeSpinBySelf = new HashSet<int> { 42, 47, 48, 50, 51 };
+
+    public SlotBottomUI_FreeSpin BottomFreeSpin
+    {
+        get { return _bottomFreeSpin; }
+    }
+
+    public BaseGameUI GetGameUI(BaseState state)
+    {
+        return GetGameUI(state.TypeGame);
+    }
+
+    /// <summary>
+    /// 轉一次 (主狀態自己轉免費遊戲時用): 同 OneSpin, 轉完後還在原本的旋轉中
+    /// </summary>
+    /// <param name="isAuto">(未使用)</param>
+    public IEnumerator RunSpin(BaseMainState state, string gmSymbols = "", int gmType = 0, bool isAuto = false)
+    {
+        var wasSpinning = IsSpinning;
+        yield return CoroutineV2.Single(OneSpin(state, gmSymbols, gmType)).Start(this);
+        IsSpinning = wasSpinning;
+    }
+
+    /// <summary>
+    /// 切到免費遊戲: 藏起主遊戲的滾輪與下方介面, 顯示免費遊戲的下方介面與滾輪
+    /// </summary>
+    public IEnumerator ShowFreeSpinRoller()
+    {
+        IsInFreeSpin = true;
+        var freeState = FreeSpinState;
+        HideMainSlotRoller();
+        _bottomMain.gameObject.SetActive(false);
+        if (_bottomFreeSpin == null)
+        {
+            yield return CoroutineV2.Single(SlotBottomUI_FreeSpin.Create(FreeSpinBottomUIContent, _setting.FreeSpinBottomUIID, (x) =>
+            {
+                _bottomFreeSpin = (SlotBottomUI_FreeSpin)x;
+            })).Start(this);
+        }
+        yield return CoroutineV2.Single(UIManager.Instance.Show(_bottomFreeSpin, new object[] { freeState.SpinRound, freeState.SpinMaxRound })).Start(this);
+        ShowFreeSlotRoller();
+        yield return CoroutineV2.Single(UIManager.Instance.Show(GetGameUI(GameType.FREESPIN))).Start(this);
+    }
+
+    /// <summary>
+    /// 回主遊戲: 藏起免費遊戲的滾輪與下方介面, 免費遊戲的贏分加回主遊戲
+    /// </summary>
+    public IEnumerator ShowMainGame()
+    {
+        var freeState = FreeSpinState;
+        HideFreeSlotRoller();
+        yield return CoroutineV2.Single(UIManager.Instance.Hide(_bottomFreeSpin)).Start(this);
+        _bottomMain.gameObject.SetActive(true);
+        ShowMainSlotRoller();
+        GetSlotEffect(AniType.BgEffect).GetChild(0).gameObject.SetActive(false);
+        MainState.JoinWinMoney(freeState.AllSpinWinMoney);
+        IsInFreeSpin = false;
     }
 
     #endregion

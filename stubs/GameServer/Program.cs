@@ -151,6 +151,8 @@ public static class Program
         ["popularize.bonus_list"] = PopularizeMethods.BonusList,
         // slot machines 17 to 25: their own methods beyond slotN.spin / fgspin, see SlotFeatures17To25.cs
         ["slot18.rank"] = SlotMethods.Rank(18),
+        // slot machines 47 to 51: the choice page's pick (SlotFeatures47To51.cs)
+        ["slot.req"] = SlotMethods.Choose,
     };
 
     static Program()

@@ -1,0 +1,61 @@
+// Part of the game-server stand-in: the slot features of machines 47 to 51, each read from the machine's tables like
+// those of SlotFeatures.cs:
+//   choice page: fixed 1501 scatters on a main spin's board (or a free spin's: kept until the free spins end) let the
+//   player pick a free game ("rs": 1; free spins only after the pick); slot.req {id} → [id, spins]: the free game of
+//   #slot_NNN#free_info row id, its spins (n_spins) on the wheels id × 1000 + reel.
+using System.Text.Json.Nodes;
+
+namespace GameServer;
+
+public static partial class SlotMethods
+{
+    public const int StatusNoChoice = 34;
+
+    private partial class PlayState
+    {
+        /// <summary>Choice page: a pick the player owes (its bet), and the picks won in free spins, given when they end.</summary>
+        public long ChoiceBet;
+        public int Choices;
+    }
+
+    /// <summary>A main spin's scatters that open the choice page ("rs").</summary>
+    private static void Choice(Machine machine, PlayState state, int[] grid, long bet, JsonObject answer)
+    {
+        if (machine.Fixed(1501) <= 0 || grid.Count(x => x == machine.Scatter) < machine.Fixed(1501)) return;
+        state.ChoiceBet = bet;
+        state.Choices = 0;
+        answer["rs"] = 1;
+    }
+
+    /// <summary>A free spin's scatters win a pick; the last free spin opens the choice page for one ("rs").</summary>
+    private static void ChoiceAgain(Machine machine, PlayState state, int[] grid, JsonObject answer)
+    {
+        if (machine.Fixed(1501) <= 0) return;
+        if (grid.Count(x => x == machine.Scatter) >= machine.Fixed(1501)) state.Choices++;
+        if (state.FreeSpins > 0 || state.Choices == 0) return;
+        state.Choices--;
+        state.ChoiceBet = state.FreeBet;
+        answer["rs"] = 1;
+    }
+
+    /// <summary>slot.req {id} → [id, spins]: the free game picked on the choice page of the machine last played.</summary>
+    public static JsonNode Choose(Session session, JsonNode data)
+    {
+        var a = session.Need();
+        var state = State(a);
+        lock (state)
+        {
+            if (state.ChoiceBet <= 0) throw new RpcError(StatusNoChoice, "no choice to make");
+            int id = (int)((double?)data?["id"] ?? 0);
+            string table = "#slot_" + state.SlotId.ToString("D3") + "#free_info";
+            var row = Tables.Rows(table).FirstOrDefault(r => Tables.Long(r, 0) == id) ?? throw new RpcError(StatusNoChoice, "not a choice: " + id);
+            int spins = (int)Tables.Long(row, Tables.Column(table, "n_spins"));
+            state.FreeBet = state.ChoiceBet;
+            state.ChoiceBet = 0;
+            state.FreeType = id;
+            state.FreeSpins = spins;
+            state.FreeTimes = 0;
+            return new JsonArray(id, spins);
+        }
+    }
+}
