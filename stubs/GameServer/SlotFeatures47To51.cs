@@ -1,6 +1,6 @@
 // Part of the game-server stand-in: the slot features of machines 47 to 51, each read from the machine's tables like
 // those of SlotFeatures.cs:
-//   choice page: fixed 1501 scatters on a main spin's board (or a free spin's: kept until the free spins end) let the
+//   choice page: fixed 1701 scatters on a main spin's board (or a free spin's: kept until the free spins end) let the
 //   player pick a free game ("rs": 1; free spins only after the pick); slot.req {id} → [id, spins]: the free game of
 //   #slot_NNN#free_info row id, its spins (n_spins) on the wheels id × 1000 + reel.
 using System.Text.Json.Nodes;
@@ -21,7 +21,7 @@ public static partial class SlotMethods
     /// <summary>A main spin's scatters that open the choice page ("rs").</summary>
     private static void Choice(Machine machine, PlayState state, int[] grid, long bet, JsonObject answer)
     {
-        if (machine.Fixed(1501) <= 0 || grid.Count(x => x == machine.Scatter) < machine.Fixed(1501)) return;
+        if (machine.Fixed(1701) <= 0 || grid.Count(x => x == machine.Scatter) < machine.Fixed(1701)) return;
         state.ChoiceBet = bet;
         state.Choices = 0;
         answer["rs"] = 1;
@@ -30,8 +30,8 @@ public static partial class SlotMethods
     /// <summary>A free spin's scatters win a pick; the last free spin opens the choice page for one ("rs").</summary>
     private static void ChoiceAgain(Machine machine, PlayState state, int[] grid, JsonObject answer)
     {
-        if (machine.Fixed(1501) <= 0) return;
-        if (grid.Count(x => x == machine.Scatter) >= machine.Fixed(1501)) state.Choices++;
+        if (machine.Fixed(1701) <= 0) return;
+        if (grid.Count(x => x == machine.Scatter) >= machine.Fixed(1701)) state.Choices++;
         if (state.FreeSpins > 0 || state.Choices == 0) return;
         state.Choices--;
         state.ChoiceBet = state.FreeBet;
