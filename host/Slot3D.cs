@@ -29,6 +29,7 @@ namespace Host
             [6] = new[] { "2/Roulette:Animator", "4/F" },
             [11] = new[] { "2/Girl:Animator", "3/Girl:Animator", "5/Present:Animator", "4/Column_D", "4/Column_U" },
             [39] = new[] { "8/0/S{0-2}:Image", "9/0" },
+            [48] = new[] { "2/0/Bowl", "2/0/Light", "2/0/Money:Image", "2/1/{0-3}:Image", "9/0:Text" },
             [35] = new[] { "2/0/Glass", "2/0/Glasses/1/{0-5}", "2/0/Glasses/2/{0-5}", "2/0/Glasses/3/{0-5}" },
             [15] = new[] { "2/0:Animator(atk=men atk)", "3/0:Animator(atk=girls_atk)", "4/door_close/Text:Text", "4/door_close:Animator", "4/door_open:Animator", "5/EffectsOpen/Wheel01", "5/EffectsOpen:Animator", "6/Slot15_BgSparkle 1", "6/Partcle", "7/WheelEffect", "8/WheelEffect_Win:Animator", "9/BonusWinMoney" },
             [14] = new[] { "3/Knight:Animator", "6/1/0", "6/2/0", "6/3/0", "6/4/0", "6/5/0", "6/6/0", "6/7/0", "6/8/0", "6/9/0", "6/10/0", "6/11/0" },
@@ -54,6 +55,7 @@ namespace Host
         static readonly System.Collections.Generic.Dictionary<int, int[]> EffectsOfParts = new System.Collections.Generic.Dictionary<int, int[]>
         {
             [20] = new[] { 7, 8, 9, 10, 12, 17 },
+            [48] = new[] { 2 },
             [24] = new[] { 2 },
         };
 
@@ -131,6 +133,7 @@ namespace Host
         static readonly System.Collections.Generic.Dictionary<int, string[]> ChoiceParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
             [47] = new[] { "BTN{1-5}:Button>BTNS", "BTN{1-5}:CanvasGroup", "BtnAni{1-5}>BTN_CLICK_ANI_CON" },
+            [48] = new[] { "BTN{1-3}:Button>BTNS", "SlotChoiceAni:Animator" },
         };
 
         /// <summary>Hooks the Slot3D scene and the slot prefabs into the stand-in (after Scenes.Register).</summary>

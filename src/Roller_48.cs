@@ -1,4 +1,3 @@
-using P31.UI;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

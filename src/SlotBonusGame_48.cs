@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using P31.UI;
 
 public class SlotBonusGame_48 : BaseSlotBonusGame
 {

@@ -178,6 +178,14 @@ public class UIManager : MonoBehaviour
     }
 
     /// <summary>
+    /// 顯示、等待並隱藏UI (一個顯示資料)
+    /// </summary>
+    public IEnumerator Waiting(UIPanel ui, object showData)
+    {
+        return Waiting(ui, new[] { showData });
+    }
+
+    /// <summary>
     /// 讀取遮罩
     /// </summary>
     private void OnLoadUIMask(bool value)

@@ -22,5 +22,12 @@ namespace Casino.Tests
             var coins = Play(47, "1,3,1,4,1");
             Assert.True(coins[1] > coins[0] - coins[3]);
         }
+
+        [Fact]
+        public void Machine48ThreeScattersOpenTheDragonsPageWhosePickedFreeGamePlaysOut()
+        {
+            var coins = Play(48, "1,1,1");
+            Assert.True(coins[1] > coins[0] - coins[3]);
+        }
     }
 }

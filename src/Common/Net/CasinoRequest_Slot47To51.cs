@@ -21,4 +21,26 @@ namespace Common.Net
 
         public override string Method { get { return "slot47.fgspin"; } }
     }
+
+    public class Slot48_SpinRequest : CasinoRequest
+    {
+        public Slot48_SpinRequest(double totalBet)
+        {
+            Pay = totalBet;
+        }
+
+        public override string Method { get { return "slot48.spin"; } }
+
+        [JsonName("pay")]
+        public double Pay { get; private set; }
+    }
+
+    public class Slot48_FgSpinRequest : CasinoRequest
+    {
+        public Slot48_FgSpinRequest()
+        {
+        }
+
+        public override string Method { get { return "slot48.fgspin"; } }
+    }
 }
