@@ -81,6 +81,8 @@ namespace Host
             [8] = new[] { "FadeIn/Effect:Animator", "FadeOut/Effect:Animator" },
             [39] = new[] { "AniContent{0-2}>AniContent" },
             [47] = new[] { "CoinObj:CanvasGroup" },
+            // machine 51's count of picks in its frame
+            [51] = new[] { "ChoiceTimes/Count:Text>TxChoicTimes" },
             [9] = new[] { "FadeIn/Bg1/Image:RawImage", "FadeIn/Bg2/Image:RawImage", "FadeIn/Effect:Animator", "FadeOut/Bg2/Image:RawImage" },
             // machine 17's hat, transition caption and the free game's star multiplier
             [17] = new[] { "EffectMan:Animator", "Hat_Ani:Animator", "TranAni/Text:Text", "TotalAdditionText:Animator" },
@@ -134,6 +136,7 @@ namespace Host
         {
             [47] = new[] { "BTN{1-5}:Button>BTNS", "BTN{1-5}:CanvasGroup", "BtnAni{1-5}>BTN_CLICK_ANI_CON" },
             [48] = new[] { "BTN{1-3}:Button>BTNS", "SlotChoiceAni:Animator" },
+            [51] = new[] { "BTN{1-6}:Button>BTNS", "BtnAni{1-6}>BTN_CLICK_ANI_CON", "Up{1-4}:Image>RND_UP_CON", "Down{1-4}:Image>RND_DOWN_CON" },
         };
 
         /// <summary>Hooks the Slot3D scene and the slot prefabs into the stand-in (after Scenes.Register).</summary>
@@ -475,10 +478,15 @@ namespace Host
             field.SetValue(roller, items);
         }
 
-        /// <summary>Adds obj to the array field of that name on target.</summary>
+        /// <summary>Adds obj to the array field of that name on target (a field of one object: sets it to obj's component of its type).</summary>
         static void AddTo(object target, string name, GameObject obj)
         {
             var field = target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (!field.FieldType.IsArray)
+            {
+                field.SetValue(target, field.FieldType == typeof(GameObject) ? (object)obj : obj.GetComponent(field.FieldType));
+                return;
+            }
             var old = (Array)field.GetValue(target) ?? Array.CreateInstance(field.FieldType.GetElementType(), 0);
             var grown = Array.CreateInstance(field.FieldType.GetElementType(), old.Length + 1);
             Array.Copy(old, grown, old.Length);

@@ -2,7 +2,8 @@
 // those of SlotFeatures.cs:
 //   choice page: fixed 1701 scatters on a main spin's board (or a free spin's: kept until the free spins end) let the
 //   player pick a free game ("rs": 1; free spins only after the pick); slot.req {id} → [id, spins]: the free game of
-//   #slot_NNN#free_info row id, its spins (n_spins) on the wheels id × 1000 + reel.
+//   #slot_NNN#free_info row id, its spins (n_spins) on the wheels of its n_group (1001 on when none); fixed 1702: the
+//   mystery pick of a machine whose picks take the rows in order ([id, row id]).
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -38,7 +39,11 @@ public static partial class SlotMethods
         answer["rs"] = 1;
     }
 
-    /// <summary>slot.req {id} → [id, spins]: the free game picked on the choice page of the machine last played.</summary>
+    /// <summary>
+    /// slot.req {id} → [id, spins]: the free game picked on the choice page of the machine last played, #slot_NNN#free_info
+    /// row id. A machine whose picks name no row (fixed 1702: its mystery pick, the picks before it take the rows in their
+    /// order, the mystery one a random row) answers [id, row id].
+    /// </summary>
     public static JsonNode Choose(Session session, JsonNode data)
     {
         var a = session.Need();
@@ -47,15 +52,24 @@ public static partial class SlotMethods
         {
             if (state.ChoiceBet <= 0) throw new RpcError(StatusNoChoice, "no choice to make");
             int id = (int)((double?)data?["id"] ?? 0);
+            var machine = new Machine(state.SlotId);
             string table = "#slot_" + state.SlotId.ToString("D3") + "#free_info";
-            var row = Tables.Rows(table).FirstOrDefault(r => Tables.Long(r, 0) == id) ?? throw new RpcError(StatusNoChoice, "not a choice: " + id);
+            var rows = Tables.Rows(table);
+            int mystery = machine.Fixed(1702);
+            JsonArray row;
+            if (mystery <= 0) row = rows.FirstOrDefault(r => Tables.Long(r, 0) == id);
+            else if (id == mystery) lock (Random) row = rows[Random.Next(rows.Count)];
+            else row = id >= 1 && id < mystery && id <= rows.Count ? rows[id - 1] : null;
+            if (row == null) throw new RpcError(StatusNoChoice, "not a choice: " + id);
             int spins = (int)Tables.Long(row, Tables.Column(table, "n_spins"));
+            // the free game's wheels: n_group (id × 1000 + 1) when the table gives them, else 1001 on
+            int group = Tables.Column(table, "n_group");
             state.FreeBet = state.ChoiceBet;
             state.ChoiceBet = 0;
-            state.FreeType = id;
+            state.FreeType = group >= 0 ? (int)(Tables.Long(row, group) / 1000) : 1;
             state.FreeSpins = spins;
             state.FreeTimes = 0;
-            return new JsonArray(id, spins);
+            return new JsonArray(id, mystery > 0 ? Tables.Long(row, 0) : spins);
         }
     }
 }

@@ -29,5 +29,12 @@ namespace Casino.Tests
             var coins = Play(48, "1,1,1");
             Assert.True(coins[1] > coins[0] - coins[3]);
         }
+
+        [Fact]
+        public void Machine51ThreeBonusSymbolsOpenTheChoicePageWhosePickedFreeGamePlaysOut()
+        {
+            var coins = Play(51, "1,3,1,4,1");
+            Assert.True(coins[1] > coins[0] - coins[3]);
+        }
     }
 }

@@ -43,4 +43,26 @@ namespace Common.Net
 
         public override string Method { get { return "slot48.fgspin"; } }
     }
+
+    public class Slot51_SpinRequest : CasinoRequest
+    {
+        public Slot51_SpinRequest(double totalBet)
+        {
+            Pay = totalBet;
+        }
+
+        public override string Method { get { return "slot51.spin"; } }
+
+        [JsonName("pay")]
+        public double Pay { get; private set; }
+    }
+
+    public class Slot51_FgSpinRequest : CasinoRequest
+    {
+        public Slot51_FgSpinRequest()
+        {
+        }
+
+        public override string Method { get { return "slot51.fgspin"; } }
+    }
 }
