@@ -81,6 +81,11 @@ public class SlotController : BaseStage
     [Attr("免費遊戲獲得視窗")]
     public GameObject SlotFreeSpinGetContent;
 
+    /// <summary>
+    /// 擋住畫面的遮罩 (收集頁開獎時讓畫面暫時不會動)
+    /// </summary>
+    public GameObject SlotMask;
+
     [Attr("上方Bar內容")]
     public GameObject TopBarContent;
 
@@ -406,6 +411,14 @@ public class SlotController : BaseStage
     {
         BaseGameUI ui;
         return _gameUIs.TryGetValue(type, out ui) ? ui : null;
+    }
+
+    /// <summary>
+    /// 遊戲狀態的介面 (滾輪)
+    /// </summary>
+    public BaseGameUI GetGameUI(BaseState state)
+    {
+        return GetGameUI(state.TypeGame);
     }
 
     private BaseState CreateState(string prefix)
@@ -754,7 +767,8 @@ public class SlotController : BaseStage
         CommonData.setGameRunData(state.TypeGame, new Json());
         state.OneSpinWinMoney = 0;
 
-        yield return CoroutineV2.Single(roller.InitialUI()).Start(this);
+        // ReSpin 用原本狀態的滾輪時, 不能關掉原本狀態還在跑的步驟 (InitialUIByReSpin)
+        yield return CoroutineV2.Single(state.TypeGame == GameType.RESPIN ? roller.InitialUIByReSpin() : roller.InitialUI()).Start(this);
         SlotSoundPool.Play(SlotCommonData.GetSoundStartId(SlotId, SlotDefaultSound.EventClick));
         yield return CoroutineV2.Single(roller.Spin()).Start(this);
         CommonData.setGameRunData(state.TypeGame, null);
@@ -1181,7 +1195,7 @@ public class SlotController : BaseStage
     /// <summary>
     /// 免費遊戲中再得到免費次數 (不超過機台的免費次數上限)
     /// </summary>
-    public IEnumerator OnRetriggerFreeGame(int addRound, object info)
+    public IEnumerator OnRetriggerFreeGame(int addRound, object info = null)
     {
         var freeState = FreeSpinState;
         if (freeState == null)
@@ -1261,6 +1275,27 @@ public class SlotController : BaseStage
     }
 
     /// <summary>
+    /// 開啟收集頁 (代幣類型: SlotCollectPanel_類型), 玩家關閉後返回
+    /// </summary>
+    public IEnumerator ShowCollect(int tokenType)
+    {
+        BaseGameUI collectPanel = null;
+        yield return CoroutineV2.Single(BaseGameUI.Create(SlotBonusGameContent, "Slot/UI/SlotCollectPanel_" + tokenType, this, MainState, _setting, (x) =>
+        {
+            collectPanel = x as BaseGameUI;
+        })).Start(this);
+        if (collectPanel == null)
+        {
+            yield break;
+        }
+        yield return CoroutineV2.Single(UIManager.Instance.Show(collectPanel)).Start(this);
+        while (collectPanel != null && collectPanel.gameObject.activeSelf)
+        {
+            yield return null;
+        }
+    }
+
+    /// <summary>
     /// 得到 Bonus 遊戲的提示 (次數)
     /// </summary>
     public IEnumerator ShowGetUI(int count)
@@ -1322,6 +1357,15 @@ public class SlotController : BaseStage
     }
 
     /// <summary>
+    /// 這個狀態 (主遊戲或免費遊戲) 有沒有 ReSpin 玩法
+    /// </summary>
+    public bool CheckOnReSpin(BaseState state)
+    {
+        var mainState = state as BaseMainState;
+        return mainState != null && mainState.OnReSpinState != null;
+    }
+
+    /// <summary>
     /// ReSpin 中再得到次數
     /// </summary>
     public IEnumerator OnRetriggerReSpin(int reSpinTimes)
@@ -1362,11 +1406,6 @@ public class SlotController : BaseStage
     public SlotBottomUI_FreeSpin BottomFreeSpin
     {
         get { return _bottomFreeSpin; }
-    }
-
-    public BaseGameUI GetGameUI(BaseState state)
-    {
-        return GetGameUI(state.TypeGame);
     }
 
     /// <summary>

@@ -34,8 +34,11 @@ public static partial class SlotMethods
     {
         Scan(machine, grid, bet, answer);
         Jackpot(machine, grid, bet, answer);
+        FullBoard(machine, grid, bet, answer);
         CoinPick(machine, grid, bet, answer);
         if (machine.Fixed(1601) > 0) answer["hat"] = machine.Fixed(1601);
+        BeadGame(machine, state, grid, bet, false, answer);
+        LockedReSpin(machine, grid, bet, answer);
         Choice(machine, state, grid, bet, answer);
         if (answer["free"] != null && BirdMoney(machine) != null)
         {
@@ -51,6 +54,7 @@ public static partial class SlotMethods
         if (state.Birds != null) BirdHunt(machine, state, grid, answer);
         if (machine.Fixed(1602) > 0) answer["hat"] = machine.Fixed(1602);
         Stars(machine, state, grid, answer);
+        BeadGame(machine, state, grid, state.FreeBet, true, answer);
         ChoiceAgain(machine, state, grid, answer);
     }
 

@@ -1,8 +1,8 @@
 // Part of the game-server stand-in: the slot features of machines 47 to 51, each read from the machine's tables like
 // those of SlotFeatures.cs:
-//   choice page: fixed 1701 scatters on a main spin's board (or a free spin's: kept until the free spins end) let the
+//   choice page: fixed 1801 scatters on a main spin's board (or a free spin's: kept until the free spins end) let the
 //   player pick a free game ("rs": 1; free spins only after the pick); slot.req {id} → [id, spins]: the free game of
-//   #slot_NNN#free_info row id, its spins (n_spins) on the wheels of its n_group (1001 on when none); fixed 1702: the
+//   #slot_NNN#free_info row id, its spins (n_spins) on the wheels of its n_group (1001 on when none); fixed 1802: the
 //   mystery pick of a machine whose picks take the rows in order ([id, row id]).
 using System.Text.Json.Nodes;
 
@@ -22,7 +22,7 @@ public static partial class SlotMethods
     /// <summary>A main spin's scatters that open the choice page ("rs").</summary>
     private static void Choice(Machine machine, PlayState state, int[] grid, long bet, JsonObject answer)
     {
-        if (machine.Fixed(1701) <= 0 || grid.Count(x => x == machine.Scatter) < machine.Fixed(1701)) return;
+        if (machine.Fixed(1801) <= 0 || grid.Count(x => x == machine.Scatter) < machine.Fixed(1801)) return;
         state.ChoiceBet = bet;
         state.Choices = 0;
         answer["rs"] = 1;
@@ -31,8 +31,8 @@ public static partial class SlotMethods
     /// <summary>A free spin's scatters win a pick; the last free spin opens the choice page for one ("rs").</summary>
     private static void ChoiceAgain(Machine machine, PlayState state, int[] grid, JsonObject answer)
     {
-        if (machine.Fixed(1701) <= 0) return;
-        if (grid.Count(x => x == machine.Scatter) >= machine.Fixed(1701)) state.Choices++;
+        if (machine.Fixed(1801) <= 0) return;
+        if (grid.Count(x => x == machine.Scatter) >= machine.Fixed(1801)) state.Choices++;
         if (state.FreeSpins > 0 || state.Choices == 0) return;
         state.Choices--;
         state.ChoiceBet = state.FreeBet;
@@ -41,7 +41,7 @@ public static partial class SlotMethods
 
     /// <summary>
     /// slot.req {id} → [id, spins]: the free game picked on the choice page of the machine last played, #slot_NNN#free_info
-    /// row id. A machine whose picks name no row (fixed 1702: its mystery pick, the picks before it take the rows in their
+    /// row id. A machine whose picks name no row (fixed 1802: its mystery pick, the picks before it take the rows in their
     /// order, the mystery one a random row) answers [id, row id].
     /// </summary>
     public static JsonNode Choose(Session session, JsonNode data)
@@ -55,7 +55,7 @@ public static partial class SlotMethods
             var machine = new Machine(state.SlotId);
             string table = "#slot_" + state.SlotId.ToString("D3") + "#free_info";
             var rows = Tables.Rows(table);
-            int mystery = machine.Fixed(1702);
+            int mystery = machine.Fixed(1802);
             JsonArray row;
             if (mystery <= 0) row = rows.FirstOrDefault(r => Tables.Long(r, 0) == id);
             else if (id == mystery) lock (Random) row = rows[Random.Next(rows.Count)];
