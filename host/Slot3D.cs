@@ -29,6 +29,7 @@ namespace Host
             [6] = new[] { "2/Roulette:Animator", "4/F" },
             [11] = new[] { "2/Girl:Animator", "3/Girl:Animator", "5/Present:Animator", "4/Column_D", "4/Column_U" },
             [39] = new[] { "8/0/S{0-2}:Image", "9/0" },
+            [48] = new[] { "2/0/Bowl", "2/0/Light", "2/0/Money:Image", "2/1/{0-3}:Image", "9/0:Text" },
             // machine 54's token on a symbol (its count in the effect's Text)
             [54] = new[] { "2/0/Content/1", "2/0/Text:Text" },
             [42] = new[] { "4/0/0", "4/0/1", "5/0/0", "5/0/1" },
@@ -63,6 +64,7 @@ namespace Host
         static readonly System.Collections.Generic.Dictionary<int, int[]> EffectsOfParts = new System.Collections.Generic.Dictionary<int, int[]>
         {
             [20] = new[] { 7, 8, 9, 10, 12, 17 },
+            [48] = new[] { 2 },
             [24] = new[] { 2 },
         };
 
@@ -89,6 +91,9 @@ namespace Host
         {
             [8] = new[] { "FadeIn/Effect:Animator", "FadeOut/Effect:Animator" },
             [39] = new[] { "AniContent{0-2}>AniContent" },
+            [47] = new[] { "CoinObj:CanvasGroup" },
+            // machine 51's count of picks in its frame
+            [51] = new[] { "ChoiceTimes/Count:Text>TxChoicTimes" },
             [9] = new[] { "FadeIn/Bg1/Image:RawImage", "FadeIn/Bg2/Image:RawImage", "FadeIn/Effect:Animator", "FadeOut/Bg2/Image:RawImage" },
             // machine 17's hat, transition caption and the free game's star multiplier
             [17] = new[] { "EffectMan:Animator", "Hat_Ani:Animator", "TranAni/Text:Text", "TotalAdditionText:Animator" },
@@ -146,8 +151,6 @@ namespace Host
         /// </summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> BonusParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
-            // machine 42's choice page (SlotChoicePage_42, its own class): two choices, each with its answers
-            [42] = new[] { "Left:Button>BTNS", "Left/Image", "Right:Button>BTNS", "Right/Image", "LeftAns/{0-2}>leftAnsObjs", "RightAns/{0-2}>rightAnsObjs" },
             [35] = new[] { "BtnBonus{1-3}!OnClickBonus" },
             // machine 58's phoenix wheel (its WheelModule's wheel turns by a Rigidbody2D), the award under its child 2 (wheelMod),
             // the result page as its child 3 (after the fields' placeholders: AllJPText): a text per language, the spins won
@@ -165,6 +168,16 @@ namespace Host
                 ":Animator", "BtnSpin/Text:Text", "Symbols/S{1-11}/Img:Image", "Symbols/S{1-11}/Light", "Symbols/S{1-11}/Upgrade1", "Symbols/S{1-11}/Upgrade2",
                 "Symbols/S{1-11}/Zone", "Symbols/S{1-11}/Effect", "Symbols/S{1-11}/levellight", "Symbols/S{1-11}:Animator", "Symbols/S{1-11}:BonusSymbol_14>_symbolList",
             },
+        };
+
+        /// <summary>Per machine, the parts of its choice page (SlotChoicePage_N), written as BonusParts rows.</summary>
+        static readonly System.Collections.Generic.Dictionary<int, string[]> ChoiceParts = new System.Collections.Generic.Dictionary<int, string[]>
+        {
+            [47] = new[] { "BTN{1-5}:Button>BTNS", "BTN{1-5}:CanvasGroup", "BtnAni{1-5}>BTN_CLICK_ANI_CON" },
+            [48] = new[] { "BTN{1-3}:Button>BTNS", "SlotChoiceAni:Animator" },
+            // machine 42's choice page (SlotChoicePage_42, its own class): two choices, each with its answers
+            [42] = new[] { "Left:Button>BTNS", "Left/Image", "Right:Button>BTNS", "Right/Image", "LeftAns/{0-2}>leftAnsObjs", "RightAns/{0-2}>rightAnsObjs" },
+            [51] = new[] { "BTN{1-6}:Button>BTNS", "BtnAni{1-6}>BTN_CLICK_ANI_CON", "Up{1-4}:Image>RND_UP_CON", "Down{1-4}:Image>RND_DOWN_CON" },
         };
 
         /// <summary>Hooks the Slot3D scene and the slot prefabs into the stand-in (after Scenes.Register).</summary>
@@ -199,7 +212,7 @@ namespace Host
             else if (path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name), "FreeSpinRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/") && name.StartsWith("ReSpinRoller_")) Roller(template, Id(name), "ReSpinRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/") && name.Contains("BGRoller_")) Roller(template, Id(name), name.StartsWith("FreeSpin") ? "FreeSpinBGRoller_" : "BGRoller_");
-            else if (path.StartsWith("Slot/UI/BonusGame/")) BonusGame(template, Id(name));
+            else if (path.StartsWith("Slot/UI/BonusGame/")) BonusGame(template, name, Id(name));
             else if (path.StartsWith("Slot/UI/Reel/McReelType_") || path.StartsWith("Slot/UI/Reel/ReelByRoller_")) Fill<ReelBase>(template);
             else if (path.StartsWith("Slot/UI/Reel/CollectMcReelType_")) Fill<CollectReelBase>(template);
             else if (path.StartsWith("Slot/UI/Symbol/McSymbolHasTokenType_")) Symbol(template, "SymbolHasTokenType" + Id(name));
@@ -269,17 +282,18 @@ namespace Host
         static ReelRunSetting[] Orders(ReelRunSetting[] orders, int reels, float delay) =>
             Enumerable.Range(1, reels).Select(i => orders?.FirstOrDefault(r => r.Order == i) ?? new ReelRunSetting { Order = i, DelayTime = i == 1 ? 0f : delay }).ToArray();
 
-        /// <summary>SlotBonusGamePanel_N: SlotBonusGame_N with the parts of its BonusParts row.</summary>
-        static void BonusGame(GameObject root, int id)
+        /// <summary>SlotBonusGamePanel_N: SlotBonusGame_N with the parts of its BonusParts row; SlotChoicePage_N: the machine's
+        /// choice page (SlotChoicePage_N, or ChoicePage_N where no class of the prefab's name is written) with its ChoiceParts row.</summary>
+        static void BonusGame(GameObject root, string name, int id)
         {
-            // a part named after its own class (a choice page SlotChoicePage_N) carries that class instead
-            var type = Placeholder.FindBehaviourType(root.name) ?? Placeholder.FindBehaviourType("SlotBonusGame_" + id);
+            bool choice = name.StartsWith("SlotChoicePage_");
+            var type = choice ? Placeholder.FindBehaviourType(name) ?? Placeholder.FindBehaviourType("ChoicePage_" + id) : Placeholder.FindBehaviourType("SlotBonusGame_" + id);
             if (type == null) return;
             Panel(root);
             // a prefab named after its class (Bonus10/SlotBonusGame_10) already carries it
             var game = root.GetComponent(type);
             if (game == null) Placeholder.Fill(game = root.AddComponent(type));
-            if (!BonusParts.TryGetValue(id, out var parts)) return;
+            if (!(choice ? ChoiceParts : BonusParts).TryGetValue(id, out var parts)) return;
             foreach (var row in parts)
             {
                 var range = System.Text.RegularExpressions.Regex.Match(row, @"\{(\d+)-(\d+)\}");
@@ -526,10 +540,15 @@ namespace Host
             field.SetValue(roller, items);
         }
 
-        /// <summary>Adds obj to the array field of that name on target.</summary>
+        /// <summary>Adds obj to the array field of that name on target (a field of one object: sets it to obj's component of its type).</summary>
         static void AddTo(object target, string name, GameObject obj)
         {
             var field = target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (!field.FieldType.IsArray)
+            {
+                field.SetValue(target, field.FieldType == typeof(GameObject) ? (object)obj : obj.GetComponent(field.FieldType));
+                return;
+            }
             var old = (Array)field.GetValue(target) ?? Array.CreateInstance(field.FieldType.GetElementType(), 0);
             var grown = Array.CreateInstance(field.FieldType.GetElementType(), old.Length + 1);
             Array.Copy(old, grown, old.Length);

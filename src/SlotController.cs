@@ -1155,8 +1155,6 @@ public class SlotController : BaseStage
 
         // 回主遊戲
         yield return CoroutineV2.Single(ShowMainGame()).Start(this);
-        GetSlotEffect(AniType.BgEffect).GetChild(0).gameObject.SetActive(false);
-        mainState.JoinWinMoney(freeWin);
         SlotSoundPool.Play(SlotCommonData.GetSoundStartId(SlotId, SlotDefaultSound.Bg));
 
         IsInFreeSpin = false;
@@ -1216,20 +1214,25 @@ public class SlotController : BaseStage
     /// </summary>
     public IEnumerator ShowMainGame()
     {
+        var freeState = FreeSpinState;
         HideFreeSlotRoller();
         yield return CoroutineV2.Single(UIManager.Instance.Hide(_bottomFreeSpin)).Start(this);
         _bottomMain.gameObject.SetActive(true);
         ShowMainSlotRoller();
+        GetSlotEffect(AniType.BgEffect).GetChild(0).gameObject.SetActive(false);
+        MainState.JoinWinMoney(freeState.AllSpinWinMoney);
         IsInFreeSpin = false;
     }
 
     /// <summary>
-    /// 轉一次 (機台自己轉免費遊戲時用)
+    /// 轉一次 (機台自己轉免費遊戲時用): 同 OneSpin, 轉完後還在原本的旋轉中
     /// </summary>
     /// <param name="isMain">(未使用)</param>
-    public IEnumerator RunSpin(BaseMainState state, string gmSymbols, int gmType, bool isMain)
+    public IEnumerator RunSpin(BaseMainState state, string gmSymbols = "", int gmType = 0, bool isMain = false)
     {
+        var wasSpinning = IsSpinning;
         yield return CoroutineV2.Single(OneSpin(state, gmSymbols, gmType)).Start(this);
+        IsSpinning = wasSpinning;
     }
 
     /// <summary>

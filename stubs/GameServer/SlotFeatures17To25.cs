@@ -40,6 +40,7 @@ public static partial class SlotMethods
         BeadGame(machine, state, grid, bet, false, answer);
         LockedReSpin(machine, grid, bet, answer);
         HoldSpin(machine, state, grid, bet, answer);
+        Choice(machine, state, grid, bet, answer);
         if (answer["free"] != null && BirdMoney(machine) != null)
         {
             state.FreeSpins = int.MaxValue;
@@ -55,6 +56,7 @@ public static partial class SlotMethods
         if (machine.Fixed(1602) > 0) answer["hat"] = machine.Fixed(1602);
         Stars(machine, state, grid, answer);
         BeadGame(machine, state, grid, state.FreeBet, true, answer);
+        ChoiceAgain(machine, state, grid, answer);
     }
 
     private static void Scan(Machine machine, int[] grid, long bet, JsonObject answer)

@@ -1,0 +1,75 @@
+// Part of the game-server stand-in: the slot features of machines 47 to 51, each read from the machine's tables like
+// those of SlotFeatures.cs:
+//   choice page: fixed 1801 scatters on a main spin's board (or a free spin's: kept until the free spins end) let the
+//   player pick a free game ("rs": 1; free spins only after the pick); slot.req {id} → [id, spins]: the free game of
+//   #slot_NNN#free_info row id, its spins (n_spins) on the wheels of its n_group (1001 on when none); fixed 1802: the
+//   mystery pick of a machine whose picks take the rows in order ([id, row id]).
+using System.Text.Json.Nodes;
+
+namespace GameServer;
+
+public static partial class SlotMethods
+{
+    public const int StatusNoChoice = 34;
+
+    private partial class PlayState
+    {
+        /// <summary>Choice page: a pick the player owes (its bet), and the picks won in free spins, given when they end.</summary>
+        public long ChoiceBet;
+        public int Choices;
+    }
+
+    /// <summary>A main spin's scatters that open the choice page ("rs").</summary>
+    private static void Choice(Machine machine, PlayState state, int[] grid, long bet, JsonObject answer)
+    {
+        if (machine.Fixed(1801) <= 0 || grid.Count(x => x == machine.Scatter) < machine.Fixed(1801)) return;
+        state.ChoiceBet = bet;
+        state.Choices = 0;
+        answer["rs"] = 1;
+    }
+
+    /// <summary>A free spin's scatters win a pick; the last free spin opens the choice page for one ("rs").</summary>
+    private static void ChoiceAgain(Machine machine, PlayState state, int[] grid, JsonObject answer)
+    {
+        if (machine.Fixed(1801) <= 0) return;
+        if (grid.Count(x => x == machine.Scatter) >= machine.Fixed(1801)) state.Choices++;
+        if (state.FreeSpins > 0 || state.Choices == 0) return;
+        state.Choices--;
+        state.ChoiceBet = state.FreeBet;
+        answer["rs"] = 1;
+    }
+
+    /// <summary>
+    /// slot.req {id} → [id, spins]: the free game picked on the choice page of the machine last played, #slot_NNN#free_info
+    /// row id. A machine whose picks name no row (fixed 1802: its mystery pick, the picks before it take the rows in their
+    /// order, the mystery one a random row) answers [id, row id].
+    /// </summary>
+    public static JsonNode Choose(Session session, JsonNode data)
+    {
+        var a = session.Need();
+        var state = State(a);
+        lock (state)
+        {
+            if (state.ChoiceBet <= 0) throw new RpcError(StatusNoChoice, "no choice to make");
+            int id = (int)((double?)data?["id"] ?? 0);
+            var machine = new Machine(state.SlotId);
+            string table = "#slot_" + state.SlotId.ToString("D3") + "#free_info";
+            var rows = Tables.Rows(table);
+            int mystery = machine.Fixed(1802);
+            JsonArray row;
+            if (mystery <= 0) row = rows.FirstOrDefault(r => Tables.Long(r, 0) == id);
+            else if (id == mystery) lock (Random) row = rows[Random.Next(rows.Count)];
+            else row = id >= 1 && id < mystery && id <= rows.Count ? rows[id - 1] : null;
+            if (row == null) throw new RpcError(StatusNoChoice, "not a choice: " + id);
+            int spins = (int)Tables.Long(row, Tables.Column(table, "n_spins"));
+            // the free game's wheels: n_group (id × 1000 + 1) when the table gives them, else 1001 on
+            int group = Tables.Column(table, "n_group");
+            state.FreeBet = state.ChoiceBet;
+            state.ChoiceBet = 0;
+            state.FreeType = group >= 0 ? (int)(Tables.Long(row, group) / 1000) : 1;
+            state.FreeSpins = spins;
+            state.FreeTimes = 0;
+            return new JsonArray(id, mystery > 0 ? Tables.Long(row, 0) : spins);
+        }
+    }
+}
