@@ -60,6 +60,8 @@ namespace Host
         {
             // machine 20's scan symbols show their prize
             [20] = Enumerable.Range(16, 10).SelectMany(i => new[] { "SymbolEffect" + i + "/1/Text:Text", "SymbolEffect" + i + "/2/Text:Text" }).ToArray(),
+            // machine 34's SS shows its prize: money (Num) or JP1~JP5
+            [34] = new[] { "SymbolEffect13/1/Image", "SymbolEffect13/1/Num:Text", "SymbolEffect13/1/JP1", "SymbolEffect13/1/JP2", "SymbolEffect13/1/JP3", "SymbolEffect13/1/JP4", "SymbolEffect13/1/JP5" },
             [11] = new[]
             {
                 "SymbolEffect2/2/Body/0", "SymbolEffect2/2/Body/1", "SymbolEffect2/2/Body/2", "SymbolEffect2/2/Body/3", "SymbolEffect2/2/Body/4", "SymbolEffect2/2:WildAnimation_11",
@@ -142,6 +144,7 @@ namespace Host
             string name = template.name;
             if (path.StartsWith("Slot/UI/Main/SlotRoller_")) Roller(template, Id(name), "Roller_");
             else if (path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name), "FreeSpinRoller_");
+            else if (path.StartsWith("Slot/UI/BonusGame/") && name.StartsWith("JpRoller_")) Roller(template, Id(name), "JpRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/")) BonusGame(template, Id(name));
             else if (path.StartsWith("Slot/UI/Reel/McReelType_") || path.StartsWith("Slot/UI/Reel/ReelByRoller_")) Fill<ReelBase>(template);
             else if (path.StartsWith("Slot/UI/Symbol/McSymbolType_")) Symbol(template);
@@ -163,7 +166,7 @@ namespace Host
             Panel(root);
             var type = Placeholder.FindBehaviourType(kind + id) ?? Placeholder.FindBehaviourType("Roller_" + id);
             if (type == null) return;
-            var roller = (BaseRoller)root.AddComponent(type);
+            var roller = (BaseRoller)(root.GetComponent(type) ?? root.AddComponent(type));
             Placeholder.Fill(roller);
             if (RollerParts.TryGetValue(id, out var parts))
                 foreach (var part in parts.SelectMany(Range))
@@ -172,22 +175,28 @@ namespace Host
                     var obj = Part(root, split[0]);
                     if (split.Length > 1) AddTo(roller, split[1], obj);
                 }
-            Reels(roller, id);
+            // a JP roller (a prize symbol's own reel) has one reel
+            Reels(roller, id, kind == "JpRoller_" ? 1 : 0);
             if (RollerArrays.TryGetValue(id, out var arrays)) foreach (var array in arrays) RollerArray(roller, array);
+            // the roller's own speed arrays (e.g. a JP roller's second ShowAnsSpeeds / StopSpeeds) as its spin setting's
+            if (roller is RollerType1 type1)
+                foreach (var field in roller.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public).Where(f => f.FieldType == typeof(RunSpeedSetting[])))
+                    if (((RunSpeedSetting[])field.GetValue(roller)).Length == 0 && typeof(Type1SpinSetting).GetField(field.Name) is FieldInfo same)
+                        field.SetValue(roller, same.GetValue(type1.SpinSettingParam));
             roller.UISettingParam.LineMoneyObj.SetActive(false);
             roller.UISettingParam.RollerMask.SetActive(false);
             for (int i = 1; i <= 5; i++) Child(roller.AllJPText, "Jp" + i).AddComponent<Text>();
         }
 
         /// <summary>
-        /// A board of other than 5 reels (#slot_NNN#fixed 9002): each spin setting of the roller holds one order for each of
+        /// A board of other than 5 reels (#slot_NNN#fixed 9002, or reels when given): each spin setting of the roller holds one order for each of
         /// its reels (those its prefab gives, more made after them).
         /// </summary>
-        static void Reels(BaseRoller roller, int id)
+        static void Reels(BaseRoller roller, int id, int reels = 0)
         {
             var table = Engine.TableV3.TableManager.GetTable("#slot_" + id.ToString("D3") + "#fixed");
-            if (!(roller is RollerType1) || table == null || !table.ContainsRow(9002)) return;
-            int reels = (int)Common.Settings.CSSettingsV3.SlotFixedBvalue(id, 9002);
+            if (!(roller is RollerType1) || reels == 0 && (table == null || !table.ContainsRow(9002))) return;
+            if (reels == 0) reels = (int)Common.Settings.CSSettingsV3.SlotFixedBvalue(id, 9002);
             foreach (var field in roller.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             {
                 if (!(field.GetValue(roller) is Type1SpinSetting setting)) continue;
@@ -233,10 +242,12 @@ namespace Host
             }
         }
 
-        /// <summary>McSymbolType_N: SymbolType1 with its layers; the middle layer shows the symbol's sprite.</summary>
+        /// <summary>McSymbolType_N: SymbolTypeN (SymbolType1 when there is none) with its layers; the middle layer shows the symbol's sprite.</summary>
         static void Symbol(GameObject root)
         {
-            var symbol = Fill<SymbolType1>(root);
+            var type = Placeholder.FindBehaviourType("SymbolType" + Id(root.name)) ?? typeof(SymbolType1);
+            var symbol = (SymbolType1)(root.GetComponent(type) ?? root.AddComponent(type));
+            Placeholder.Fill(symbol);
             symbol.Mg.AddComponent<Image>();
         }
 

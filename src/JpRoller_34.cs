@@ -123,7 +123,7 @@ public class JpRoller_34 : RollerType1
 					SymbolType34 eSym = symbol.Value.GetComponent<SymbolType34>();
 					eSym.SetInfo(
                         eTotalWin,
-					    _baseState.CommonData.GetTotalBet(34),
+					    (long)_baseState.CommonData.GetTotalBet(34),
 					    ((JpState_34)_baseState).FormId,
 					    SymbolEffects[12].transform.Find(((JpState_34)_baseState).FormId.ToString()).gameObject);
                 }

@@ -750,7 +750,8 @@ public class SlotController : BaseStage
         CommonData.setGameRunData(state.TypeGame, new Json());
         state.OneSpinWinMoney = 0;
 
-        yield return CoroutineV2.Single(roller.InitialUI()).Start(this);
+        // ReSpin 用原本遊戲的滾輪時, 不能關掉原本遊戲還在等 ReSpin 的協程
+        yield return CoroutineV2.Single(state.TypeGame == GameType.RESPIN ? roller.InitialUIByReSpin() : roller.InitialUI()).Start(this);
         SlotSoundPool.Play(SlotCommonData.GetSoundStartId(SlotId, SlotDefaultSound.EventClick));
         yield return CoroutineV2.Single(roller.Spin()).Start(this);
         CommonData.setGameRunData(state.TypeGame, null);

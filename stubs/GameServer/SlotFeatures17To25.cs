@@ -27,6 +27,7 @@ public static partial class SlotMethods
     {
         Scan(machine, grid, bet, answer);
         Jackpot(machine, grid, bet, answer);
+        HoldAndSpin(machine, grid, bet, answer);
         if (answer["free"] != null && BirdMoney(machine) != null)
         {
             state.FreeSpins = int.MaxValue;
@@ -39,6 +40,7 @@ public static partial class SlotMethods
     private static void FreeFeatures(Machine machine, PlayState state, int[] grid, JsonObject answer)
     {
         if (state.Birds != null) BirdHunt(machine, state, grid, answer);
+        HoldAndSpin(machine, grid, state.FreeBet, answer);
     }
 
     private static void Scan(Machine machine, int[] grid, long bet, JsonObject answer)

@@ -24,7 +24,7 @@ namespace Casino.Tests
 
         /// <summary>
         /// Enters the machine from its place in the lobby's list, spins once (the server then knows the machine), spins the GM
-        /// board, waits for the feature ("free": free spins, "jp": the jackpot, "line" / "way": a line / way win) to start and to end back in the main game with the
+        /// board, waits for the feature ("free": free spins, "jp": the jackpot, "line" / "way": a line / way win, "respin": the re-spin) to start and to end back in the main game with the
         /// server's coins, then leaves to the lobby.
         /// </summary>
         public static void Feature(int machine, string board, string feature, Func<string, long> serverCoins)
@@ -55,6 +55,7 @@ namespace Casino.Tests
                 case "jp": return SlotController.Instance.GetState(GameType.MAIN).GameRunData?["jp"] != null;
                 case "line": return SlotController.Instance.GetState(GameType.MAIN).GameRunData?["line"] != null;
                 case "way": return SlotController.Instance.GetState(GameType.MAIN).GameRunData?["way"] != null;
+                case "respin": return SlotController.Instance.GetState(GameType.RESPIN) != null;
                 default: return SlotController.Instance.IsInFreeSpin;
             }
         }
@@ -76,5 +77,8 @@ namespace Casino.Tests
 
         [Fact]
         public void Machine34ThreeBonusSymbolsGiveFreeSpinsThatPlayOut() => Play(34, "1,4,1,5,1", "free");
+
+        [Fact]
+        public void Machine34SixCoinsHoldThroughReSpinsThenOpenTheirPrizes() => Play(34, "2,2,2,2,2,2", "respin");
     }
 }
