@@ -33,6 +33,7 @@ namespace Host
             [15] = new[] { "2/0:Animator(atk=men atk)", "3/0:Animator(atk=girls_atk)", "4/door_close/Text:Text", "4/door_close:Animator", "4/door_open:Animator", "5/EffectsOpen/Wheel01", "5/EffectsOpen:Animator", "6/Slot15_BgSparkle 1", "6/Partcle", "7/WheelEffect", "8/WheelEffect_Win:Animator", "9/BonusWinMoney" },
             [14] = new[] { "3/Knight:Animator", "6/1/0", "6/2/0", "6/3/0", "6/4/0", "6/5/0", "6/6/0", "6/7/0", "6/8/0", "6/9/0", "6/10/0", "6/11/0" },
             [21] = new[] { "7/0:Animator" },
+            [31] = new[] { "12/0/0/Text:Text" },
             [20] = new[]
             {
                 "2/Scanning", "3/Column1/Mask/Symbol", "3/Column1/Mask/ScanMask", "3/Column2/Mask/Symbol", "3/Column2/Mask/ScanMask",
@@ -60,6 +61,8 @@ namespace Host
         {
             // machine 20's scan symbols show their prize
             [20] = Enumerable.Range(16, 10).SelectMany(i => new[] { "SymbolEffect" + i + "/1/Text:Text", "SymbolEffect" + i + "/2/Text:Text" }).ToArray(),
+            // machine 31's little Mary plays its symbols' effects "2" (their first child's Animator)
+            [31] = Enumerable.Range(1, 10).Select(i => "SymbolEffect" + i + "/2/0:Animator").ToArray(),
             // machine 34's SS shows its prize: money (Num) or JP1~JP5
             [34] = new[] { "SymbolEffect13/1/Image", "SymbolEffect13/1/Num:Text", "SymbolEffect13/1/JP1", "SymbolEffect13/1/JP2", "SymbolEffect13/1/JP3", "SymbolEffect13/1/JP4", "SymbolEffect13/1/JP5" },
             [11] = new[]
@@ -91,6 +94,7 @@ namespace Host
         /// <summary>Per machine, the parts its bundle source holds beyond the effects, symbols and lines: "path[:Component]".</summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> SourceParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
+            [31] = new[] { "SourceBonus/Symbol:SlotSymbolSource" },
             [15] = new[] { "SourceBonus/0/1:Image", "SourceBonus/0/2:Image", "SourceBonus/1/1:Image", "SourceBonus/1/2:Image", "SourceBonus/1/3:Image", "SourceBonus/1/4:Image" },
         };
 
@@ -102,6 +106,12 @@ namespace Host
         static readonly System.Collections.Generic.Dictionary<int, string[]> BonusParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
             [35] = new[] { "BtnBonus{1-3}!OnClickBonus" },
+            // machine 31's little Mary: the ring's 26 cells, the symbols' notices, the bonus reels' mask
+            [31] = new[]
+            {
+                "Blocks/B{0-25}>Blocks", "Blocks/B{0-25}/goal", "Blocks/B{0-25}/symbol", "Blocks/B{0-25}/mask", "Blocks/B{0-25}/Image:Image",
+                "Notices/N{0-8}>RewardNoticeObjs", "BonusRoller/_reelMask:Image",
+            },
             [15] = new[]
             {
                 "Wheels/W{1-3}:WheelBonusGame_15>Wheels", "Wheels/W{1-3}/WheelItem:WheelItem_15", "Wheels/W{1-3}/EffectWinning/Image03", "WheelContents/C{1-3}>WheelContents", "WheelAnis/A{1-3}:Animator>WheelAniS",

@@ -28,6 +28,7 @@ public static partial class SlotMethods
         Scan(machine, grid, bet, answer);
         Jackpot(machine, grid, bet, answer);
         HoldAndSpin(machine, grid, bet, answer);
+        LittleMary(machine, grid, bet, answer);
         if (answer["free"] != null && BirdMoney(machine) != null)
         {
             state.FreeSpins = int.MaxValue;

@@ -5,6 +5,11 @@
 //     full. Each coin's prize is drawn from the multi list of #slot_NNN#multiplier row 1: n > 0 pays n × total bet, -k wins
 //     JP k (fixed 2000 + k at bet rate 1 × total bet / fixed 1):
 //     {hs: {b: [[coin positions] at the start, then after each re-spin], m: [[prize (0: money, k: JP k), win, form 1] by cell]}}
+//   little Mary (a ring, #slot_NNN#wheel_client 201): the Wild lines of a main spin's board give its lives (a line's longest
+//     run of Wilds from either end, 3 to 5: fixed 1001 to 1003 lives; a board of Wilds alone: fixed 1004); each round spins
+//     the four bonus reels (wheel_client 101~104, one row) and lights a cell of the ring (not a Wild): an Exit takes a life,
+//     another symbol pays fixed (1500 + its id) × total bet for each bonus reel showing it:
+//     {bonus: {m: [{slot: [4 symbols], index: cell, mary: [symbol, [[reels], win]]} ...]}}
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -43,6 +48,67 @@ public static partial class SlotMethods
         }
         answer["hs"] = new JsonObject { ["b"] = rounds, ["m"] = prizes };
         AddWin(answer, money);
+    }
+
+    private static void LittleMary(Machine machine, int[] grid, long bet, JsonObject answer)
+    {
+        var ring = machine.Strip(201);
+        int lives = ring == null ? 0 : machine.MaryLives(grid), exit = SymbolId(machine, "Exit");
+        var rounds = new JsonArray();
+        double money = 0;
+        var cells = Enumerable.Range(0, ring?.Count ?? 0).Where(i => (int)ring[i] != machine.Wild).ToArray();
+        for (int n = 0; lives > 0 && n < 100; n++)
+        {
+            var slot = new int[4];
+            int index;
+            lock (Random)
+            {
+                for (int r = 0; r < slot.Length; r++)
+                {
+                    var strip = machine.Strip(101 + r);
+                    slot[r] = (int)strip[Random.Next(strip.Count)];
+                }
+                index = cells[Random.Next(cells.Length)];
+            }
+            int symbol = (int)ring[index];
+            var round = new JsonObject { ["slot"] = Cells(slot), ["index"] = index };
+            var reels = Enumerable.Range(0, slot.Length).Where(r => slot[r] == symbol).ToArray();
+            if (symbol == exit) lives--;
+            else if (reels.Length > 0)
+            {
+                double win = (double)bet * machine.Fixed(1500 + symbol) * reels.Length;
+                round["mary"] = new JsonArray(symbol, new JsonArray(Cells(reels), (long)win));
+                money += win;
+            }
+            rounds.Add(round);
+        }
+        if (rounds.Count == 0) return;
+        answer["bonus"] = new JsonObject { ["m"] = rounds };
+        AddWin(answer, money);
+    }
+
+    private partial class Machine
+    {
+        /// <summary>A #wheel_client strip of the machine (null when none).</summary>
+        public JsonArray Strip(int id) => Find(_prefix + "wheel_client", id)?[1] as JsonArray;
+
+        /// <summary>Little Mary's lives from the board's Wilds (see the top of the file).</summary>
+        public int MaryLives(int[] grid)
+        {
+            var wilds = new HashSet<int>(Enumerable.Range(0, grid.Length).Where(i => grid[i] == Wild));
+            if (wilds.Count == 0) return 0;
+            if (wilds.Count == grid.Length) return Fixed(1004);
+            int lives = 0;
+            foreach (var lineRow in Tables.Rows(_prefix + "line"))
+            {
+                var shape = Find("#line#line" + Rows + "x" + Reels, (int)Tables.Long(lineRow, 1))?[1] as JsonArray;
+                if (shape == null) continue;
+                var cells = Enumerable.Range(0, Reels).Select(reel => (int)shape[reel] * Reels + reel).ToArray();
+                int run = Math.Max(cells.TakeWhile(wilds.Contains).Count(), cells.Reverse().TakeWhile(wilds.Contains).Count());
+                if (run >= 3) lives += Fixed(998 + run);
+            }
+            return lives;
+        }
     }
 
     private static JsonArray Cells(IEnumerable<int> cells) => new JsonArray(cells.Select(x => (JsonNode)x).ToArray());

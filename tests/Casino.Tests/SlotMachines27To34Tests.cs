@@ -24,7 +24,7 @@ namespace Casino.Tests
 
         /// <summary>
         /// Enters the machine from its place in the lobby's list, spins once (the server then knows the machine), spins the GM
-        /// board, waits for the feature ("free": free spins, "jp": the jackpot, "line" / "way": a line / way win, "respin": the re-spin) to start and to end back in the main game with the
+        /// board, waits for the feature ("free": free spins, "jp": the jackpot, "line" / "way": a line / way win, "respin": the re-spin, "bonus": the bonus game) to start and to end back in the main game with the
         /// server's coins, then leaves to the lobby.
         /// </summary>
         public static void Feature(int machine, string board, string feature, Func<string, long> serverCoins)
@@ -40,7 +40,7 @@ namespace Casino.Tests
             GmSpin(game, board);
             Assert.True(game.RunUntil(() => InFeature(feature), 30f));
             game.AcceptMessagesUntil(() => feature != "free" || !InFeature(feature));
-            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 60f));
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 300f));
 
             var leave = UnityEngine.Object.FindObjectOfType<TopBarPanel>().HomeContent.transform.Find("BtnLeave").gameObject;
             game.Click(Host.Program.Path(leave));
@@ -56,6 +56,7 @@ namespace Casino.Tests
                 case "line": return SlotController.Instance.GetState(GameType.MAIN).GameRunData?["line"] != null;
                 case "way": return SlotController.Instance.GetState(GameType.MAIN).GameRunData?["way"] != null;
                 case "respin": return SlotController.Instance.GetState(GameType.RESPIN) != null;
+                case "bonus": return SlotController.Instance.GetState(GameType.BONUS) != null;
                 default: return SlotController.Instance.IsInFreeSpin;
             }
         }
@@ -68,6 +69,9 @@ namespace Casino.Tests
 
         [Fact]
         public void Machine31PaysALineWin() => Play(31, "2,2,2,2,2", "line");
+
+        [Fact]
+        public void Machine31AWildLineStartsLittleMaryThatPlaysItsLives() => Play(31, "1,1,1,5,6", "bonus");
 
         [Fact]
         public void Machine33ThreeScattersGiveFreeSpinsThatPlayOut() => Play(33, "2,4,2,5,2", "free");

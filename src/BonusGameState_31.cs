@@ -1,0 +1,4 @@
+public class BonusGameState_31 : BaseBonusState
+{
+
+}
