@@ -41,6 +41,12 @@ namespace Casino.Tests
             Assert.True(game.RunUntil(() => InFeature(feature), 30f));
             game.AcceptMessagesUntil(() => feature != "free" || !InFeature(feature));
             Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 300f));
+            if (feature == "respin")
+            {
+                // every coin's prize was opened on its JP reel and won in the re-spin
+                var main = (BaseMainState)SlotController.Instance.GetState(GameType.MAIN);
+                Assert.Equal(main.GameRunData["hs"]["m"].Values.Sum(m => (double)m[1]), main.OnReSpinState.AllSpinWinMoney);
+            }
 
             var leave = UnityEngine.Object.FindObjectOfType<TopBarPanel>().HomeContent.transform.Find("BtnLeave").gameObject;
             game.Click(Host.Program.Path(leave));
@@ -84,5 +90,9 @@ namespace Casino.Tests
 
         [Fact]
         public void Machine34SixCoinsHoldThroughReSpinsThenOpenTheirPrizes() => Play(34, "2,2,2,2,2,2", "respin");
+
+        /// <summary>A board already full has no re-spin left to play: its one round opens the prizes.</summary>
+        [Fact]
+        public void Machine34AFullBoardOfCoinsOpensTheirPrizesAtOnce() => Play(34, string.Join(",", Enumerable.Repeat(2, 15)), "respin");
     }
 }
