@@ -68,6 +68,9 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void Machine27PaysALineWin() => Play(27, "4,4,4,4,4", "line");
+
+        [Fact]
         public void Machine29ThreeWild10WinTheJackpot() => Play(29, "0,0,0,1,1,1", "jp");
 
         [Fact]
