@@ -77,6 +77,8 @@ namespace Host
         static readonly System.Collections.Generic.Dictionary<int, string[]> RollerParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
             [8] = new[] { "FadeIn/Effect:Animator", "FadeOut/Effect:Animator" },
+            // machine 27's lantern that counts the dragons
+            [27] = new[] { "LanternItem:Animator" },
             [39] = new[] { "AniContent{0-2}>AniContent" },
             [9] = new[] { "FadeIn/Bg1/Image:RawImage", "FadeIn/Bg2/Image:RawImage", "FadeIn/Effect:Animator", "FadeOut/Bg2/Image:RawImage" },
             // machine 21's dragon eyes (its free spin roller's Stages array)
@@ -84,11 +86,12 @@ namespace Host
         };
 
 
-        /// <summary>Per machine, the arrays its rollers' inspector fields hold: "field:count[:text]" (blank objects of the element type; texts starting as text).</summary>
+        /// <summary>Per machine, the arrays its rollers' inspector fields hold: "field:count[:text]" (blank objects of the element type, zeros of a number type; texts starting as text).</summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> RollerArrays = new System.Collections.Generic.Dictionary<int, string[]>
         {
             [20] = new[] { "enemysNumText:4:0", "enemysMoneyText:4:0", "frogStandPos:5" },
             [21] = new[] { "Stages:4" },
+            [27] = new[] { "AniTime:5" },
         };
 
         /// <summary>Per machine, the parts its bundle source holds beyond the effects, symbols and lines: "path[:Component]".</summary>
@@ -154,7 +157,7 @@ namespace Host
             string name = template.name;
             if (path.StartsWith("Slot/UI/Main/SlotRoller_")) Roller(template, Id(name), "Roller_");
             else if (path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name), "FreeSpinRoller_");
-            else if (path.StartsWith("Slot/UI/BonusGame/") && name.StartsWith("JpRoller_")) Roller(template, Id(name), "JpRoller_");
+            else if (path.StartsWith("Slot/UI/BonusGame/") && (name.StartsWith("JpRoller_") || name.StartsWith("ReSpinRoller_"))) Roller(template, Id(name), name.Substring(0, name.LastIndexOf('_') + 1));
             else if (path.StartsWith("Slot/UI/BonusGame/")) BonusGame(template, Id(name));
             else if (path.StartsWith("Slot/UI/Reel/McReelType_") || path.StartsWith("Slot/UI/Reel/ReelByRoller_")) Fill<ReelBase>(template);
             else if (path.StartsWith("Slot/UI/Symbol/McSymbolType_")) Symbol(template);
@@ -464,7 +467,7 @@ namespace Host
             for (int i = 0; i < items.Length; i++)
             {
                 var obj = roller.transform.Find(split[0] + i)?.gameObject ?? Child(roller.gameObject, split[0] + i);
-                items.SetValue(type == typeof(GameObject) ? (object)obj : type == typeof(Transform) ? (object)obj.transform : obj.AddComponent(type), i);
+                items.SetValue(type == typeof(GameObject) ? (object)obj : type == typeof(Transform) ? (object)obj.transform : typeof(Component).IsAssignableFrom(type) ? obj.AddComponent(type) : Activator.CreateInstance(type), i);
             }
             if (split.Length > 2) foreach (var text in (object[])items) ((Text)text).text = split[2];
             field.SetValue(roller, items);

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Common.Utility;
 using DG.Tweening;
 using HeavyDutyInspector;
 using EngineU5;
@@ -147,7 +146,7 @@ public class FreeSpinRoller_27 : Roller_27
 
     public override IEnumerator CreatOtherUI()
     {
-        ReSpinState = _baseState.OnReSpinState;
+        ReSpinState = ((BaseMainState)_baseState).OnReSpinState;
         ReSpinState.SetData(_controller, _setting, ReSpinRoller);
         yield return CoroutineV2.Single(BaseGameUI.Create(ReSpinRollerContent, ReSpinRollerPath, _controller, ReSpinState, _setting, (x) => { ReSpinRoller = (ReSpinRoller_27)x; })).Start(this);
         (ReSpinState as ReSpinState_27).SetParentParam(_baseState.TypeGame, this, ReSpinRoller);
@@ -164,7 +163,7 @@ public class FreeSpinRoller_27 : Roller_27
         yield return CoroutineV2.Single(ReSpinState.GetGameInData()).Start(this);
 
         AllSymbolAniObj.ExRemoveAllChildren();
-        yield return CoroutineV2.Single(UIManager.Instance.Show<BaseGameUI>(ReSpinRoller)).Then(DSTransationAni()).ThenWaitTime(0.5f).Start(this);
+        yield return CoroutineV2.Single(UIManager.Instance.Show(ReSpinRoller)).Then(DSTransationAni()).ThenWaitTime(0.5f).Start(this);
         int reSpinNum = 1;
         yield return CoroutineV2.Single(_controller.OnRespin(_baseState, reSpinNum)).Start(this);
     }

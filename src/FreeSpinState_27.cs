@@ -1,7 +1,6 @@
 using System.Collections;
 using Common.Net;
 using Common.Net.Internal;
-using Common.Utility;
 using EngineU5.NetManagerV2;
 using Common.Settings;
 using Common.Audio;
@@ -42,7 +41,7 @@ public class FreeSpinState_27 : BaseFreeSpinState
                     data["slot"] = Json.Parse("[]");
                     for (int i = 6; i <= _rollerType1.RollerColumnNum + 5; ++i)
                     {
-                        Json reel = CSSettingsV3.Slot027.WheelClient[i]["symbol_list"];
+                        Json reel = (Json)CSSettingsV3.Slot027.WheelClient[i]["symbol_list"];
                         data["reel"].AddItem(reel);
                         data["slot"].AddItem((Json)RandomEx.GetInt(0, reel.Count - 1));
                     }

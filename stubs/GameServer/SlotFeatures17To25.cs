@@ -42,6 +42,7 @@ public static partial class SlotMethods
     {
         if (state.Birds != null) BirdHunt(machine, state, grid, answer);
         HoldAndSpin(machine, grid, state.FreeBet, answer);
+        DragonSpin(machine, state, grid, answer);
     }
 
     private static void Scan(Machine machine, int[] grid, long bet, JsonObject answer)

@@ -10,6 +10,9 @@
 //     the four bonus reels (wheel_client 101~104, one row) and lights a cell of the ring (not a Wild): an Exit takes a life,
 //     another symbol pays fixed (1500 + its id) × total bet for each bonus reel showing it:
 //     {bonus: {m: [{slot: [4 symbols], index: cell, mary: [symbol, [[reels], win]]} ...]}}
+//   dragon spin (fixed 1100: dragons that fill the lantern): the Wilds of a free spin are dragons ({w: [positions]}) that the
+//     free game collects; the spin that fills the lantern plays the dragon spin: its Wilds stay and the other cells spin
+//     again on the free strips, the new board's line wins paid too: {ds: {slot, line}}
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -85,6 +88,23 @@ public static partial class SlotMethods
         if (rounds.Count == 0) return;
         answer["bonus"] = new JsonObject { ["m"] = rounds };
         AddWin(answer, money);
+    }
+
+    private static void DragonSpin(Machine machine, PlayState state, int[] grid, JsonObject answer)
+    {
+        var dragons = Positions(grid, machine.Wild);
+        if (machine.Fixed(1100) <= 0 || dragons.Count == 0) return;
+        answer["w"] = dragons;
+        state.Collected += dragons.Count;
+        if (state.Collected < machine.Fixed(1100)) return;
+        state.Collected = 0;
+        var again = machine.Draw(1000 * state.FreeType, null);
+        foreach (var at in dragons) again[(int)at] = machine.Wild;
+        var result = machine.Result(again, state.FreeBet, true);
+        var ds = new JsonObject { ["slot"] = result["slot"].DeepClone() };
+        if (result["line"] != null) ds["line"] = result["line"].DeepClone();
+        answer["ds"] = ds;
+        AddWin(answer, result["get"] is JsonArray get && get.Count > 0 ? (long)get[0][2] : 0);
     }
 
     private partial class Machine

@@ -1,6 +1,7 @@
 // Stand-in for UniLinq (Unity's own copy of LINQ): the query methods the game calls, handed on to System.Linq.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UniLinq
 {
@@ -18,6 +19,9 @@ namespace UniLinq
 
         public static IEnumerable<TResult> Select<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector) =>
             System.Linq.Enumerable.Select(source, selector);
+
+        public static IOrderedEnumerable<T> OrderBy<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector) =>
+            System.Linq.Enumerable.OrderBy(source, keySelector);
 
         public static List<T> ToList<T>(this IEnumerable<T> source) => System.Linq.Enumerable.ToList(source);
 
