@@ -29,6 +29,7 @@ public static partial class SlotMethods
         Jackpot(machine, grid, bet, answer);
         HoldAndSpin(machine, grid, bet, answer);
         LittleMary(machine, grid, bet, answer);
+        TypedJackpot(machine, grid, bet, answer);
         if (answer["free"] != null && BirdMoney(machine) != null)
         {
             state.FreeSpins = int.MaxValue;

@@ -10,6 +10,8 @@
 //     the four bonus reels (wheel_client 101~104, one row) and lights a cell of the ring (not a Wild): an Exit takes a life,
 //     another symbol pays fixed (1500 + its id) × total bet for each bonus reel showing it:
 //     {bonus: {m: [{slot: [4 symbols], index: cell, mary: [symbol, [[reels], win]]} ...]}}
+//   jackpot by type (fixed 1211: how many JackPot symbols win it): JP 1, fixed 2001 (at bet rate 1) × total bet / fixed 1:
+//     {jp: [1, amount, win]}
 //   dragon spin (fixed 1100: dragons that fill the lantern): the Wilds of a free spin are dragons ({w: [positions]}) that the
 //     free game collects; the spin that fills the lantern plays the dragon spin: its Wilds stay and the other cells spin
 //     again on the free strips, the new board's line wins paid too: {ds: {slot, line}}
@@ -87,6 +89,14 @@ public static partial class SlotMethods
         }
         if (rounds.Count == 0) return;
         answer["bonus"] = new JsonObject { ["m"] = rounds };
+        AddWin(answer, money);
+    }
+
+    private static void TypedJackpot(Machine machine, int[] grid, long bet, JsonObject answer)
+    {
+        if (machine.Fixed(1211) <= 0 || machine.JackPot == 0 || grid.Count(x => x == machine.JackPot) < machine.Fixed(1211)) return;
+        long money = (long)Math.Round((double)machine.Fixed(2001) * bet / Math.Max(1, machine.Fixed(1)));
+        answer["jp"] = new JsonArray(1, money, money);
         AddWin(answer, money);
     }
 

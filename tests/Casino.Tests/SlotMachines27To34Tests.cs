@@ -71,6 +71,9 @@ namespace Casino.Tests
         public void Machine27PaysALineWin() => Play(27, "4,4,4,4,4", "line");
 
         [Fact]
+        public void Machine27ThreeJackPotsWinTheJackpot() => Play(27, "1,1,1,4,5", "jp");
+
+        [Fact]
         public void Machine27ThreeBonusSymbolsGiveFreeSpinsThatPlayOut() => Play(27, "2,4,2,5,2", "free");
 
         [Fact]
