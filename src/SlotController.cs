@@ -81,6 +81,11 @@ public class SlotController : BaseStage
     [Attr("免費遊戲獲得視窗")]
     public GameObject SlotFreeSpinGetContent;
 
+    /// <summary>
+    /// 擋住畫面的遮罩 (收集頁開獎時讓畫面暫時不會動)
+    /// </summary>
+    public GameObject SlotMask;
+
     [Attr("上方Bar內容")]
     public GameObject TopBarContent;
 
@@ -402,6 +407,14 @@ public class SlotController : BaseStage
     {
         BaseGameUI ui;
         return _gameUIs.TryGetValue(type, out ui) ? ui : null;
+    }
+
+    /// <summary>
+    /// 遊戲狀態的介面 (滾輪)
+    /// </summary>
+    public BaseGameUI GetGameUI(BaseState state)
+    {
+        return GetGameUI(state.TypeGame);
     }
 
     private BaseState CreateState(string prefix)
@@ -750,7 +763,7 @@ public class SlotController : BaseStage
         CommonData.setGameRunData(state.TypeGame, new Json());
         state.OneSpinWinMoney = 0;
 
-        // ReSpin 用原本遊戲的滾輪時, 不能關掉原本遊戲還在等 ReSpin 的協程
+        // ReSpin 用原本狀態的滾輪時, 不能關掉原本狀態還在跑的步驟 (InitialUIByReSpin)
         yield return CoroutineV2.Single(state.TypeGame == GameType.RESPIN ? roller.InitialUIByReSpin() : roller.InitialUI()).Start(this);
         SlotSoundPool.Play(SlotCommonData.GetSoundStartId(SlotId, SlotDefaultSound.EventClick));
         yield return CoroutineV2.Single(roller.Spin()).Start(this);
@@ -1168,7 +1181,7 @@ public class SlotController : BaseStage
     /// <summary>
     /// 免費遊戲中再得到免費次數 (不超過機台的免費次數上限)
     /// </summary>
-    public IEnumerator OnRetriggerFreeGame(int addRound, object info)
+    public IEnumerator OnRetriggerFreeGame(int addRound, object info = null)
     {
         var freeState = FreeSpinState;
         if (freeState == null)
@@ -1234,8 +1247,8 @@ public class SlotController : BaseStage
         SlotSoundPool.Play(SlotCommonData.GetSoundStartId(SlotId, bgSound));
         yield return CoroutineV2.Single(UIManager.Instance.Show(bonusGame, bonusData)).Start(this);
 
-        // Bonus 介面玩完後自己 Close
-        while (bonusGame != null && bonusGame.gameObject.activeSelf)
+        // Bonus 介面玩完後自己 Close (中途可能暫時隱藏自己, 例如過場時)
+        while (bonusGame != null && bonusGame.transform.IsChildOf(SlotBonusGameContent.transform))
         {
             yield return null;
         }
@@ -1245,6 +1258,27 @@ public class SlotController : BaseStage
         SlotSoundPool.Stop(SlotCommonData.GetSoundStartId(SlotId, bgSound));
         SlotSoundPool.Play(SlotCommonData.GetSoundStartId(SlotId, SlotDefaultSound.Bg));
         mainState.JoinWinMoney(bonusState.BonusGameTotalWin);
+    }
+
+    /// <summary>
+    /// 開啟收集頁 (代幣類型: SlotCollectPanel_類型), 玩家關閉後返回
+    /// </summary>
+    public IEnumerator ShowCollect(int tokenType)
+    {
+        BaseGameUI collectPanel = null;
+        yield return CoroutineV2.Single(BaseGameUI.Create(SlotBonusGameContent, "Slot/UI/SlotCollectPanel_" + tokenType, this, MainState, _setting, (x) =>
+        {
+            collectPanel = x as BaseGameUI;
+        })).Start(this);
+        if (collectPanel == null)
+        {
+            yield break;
+        }
+        yield return CoroutineV2.Single(UIManager.Instance.Show(collectPanel)).Start(this);
+        while (collectPanel != null && collectPanel.gameObject.activeSelf)
+        {
+            yield return null;
+        }
     }
 
     /// <summary>
@@ -1306,6 +1340,15 @@ public class SlotController : BaseStage
         _states.Remove(GameType.RESPIN);
         DebugEx.Log("ReSpin 結束, 共贏得: ", reSpinState.AllSpinWinMoney);
         parentState.JoinWinMoney(reSpinState.AllSpinWinMoney);
+    }
+
+    /// <summary>
+    /// 這個狀態 (主遊戲或免費遊戲) 有沒有 ReSpin 玩法
+    /// </summary>
+    public bool CheckOnReSpin(BaseState state)
+    {
+        var mainState = state as BaseMainState;
+        return mainState != null && mainState.OnReSpinState != null;
     }
 
     /// <summary>
