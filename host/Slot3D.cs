@@ -31,6 +31,12 @@ namespace Host
             [39] = new[] { "8/0/S{0-2}:Image", "9/0" },
             // machine 54's token on a symbol (its count in the effect's Text)
             [54] = new[] { "2/0/Content/1", "2/0/Text:Text" },
+            [42] = new[] { "4/0/0", "4/0/1", "5/0/0", "5/0/1" },
+            [40] = new[]
+            {
+                "2/Column{1-5}:Animator", "6/3Rows/GoldenRow/Text:Text", "6/3Rows/GoldenRow/Text2:Text", "6/3Rows/GoldenRow/Text3:Text", "6/4Rows1", "6/4Rows2",
+                "6/5Rows:Animator", "6/5Rows/GoldenRow/Text:Text", "6/5Rows/GoldenRow/Text2:Text", "6/5Rows/GoldenRow/Text3:Text", "8/Open/Door:Animator", "10/Open/Door:Animator",
+            },
             [35] = new[] { "2/0/Glass", "2/0/Glasses/1/{0-5}", "2/0/Glasses/2/{0-5}", "2/0/Glasses/3/{0-5}" },
             [15] = new[] { "2/0:Animator(atk=men atk)", "3/0:Animator(atk=girls_atk)", "4/door_close/Text:Text", "4/door_close:Animator", "4/door_open:Animator", "5/EffectsOpen/Wheel01", "5/EffectsOpen:Animator", "6/Slot15_BgSparkle 1", "6/Partcle", "7/WheelEffect", "8/WheelEffect_Win:Animator", "9/BonusWinMoney" },
             [13] = new[] { "3/L/01:Animator", "3/R/01:Animator", "4/L:Animator", "4/R:Animator", "6/respin:Animator", "7/Change/{0-4}" },
@@ -67,6 +73,8 @@ namespace Host
         /// </summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> SymbolParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
+            // machine 42's wild plays its stack's height
+            [42] = new[] { "SymbolEffect3/1/Wild:Animator" },
             // machine 20's scan symbols show their prize
             [20] = Enumerable.Range(16, 10).SelectMany(i => new[] { "SymbolEffect" + i + "/1/Text:Text", "SymbolEffect" + i + "/2/Text:Text" }).ToArray(),
             // machine 31's little Mary plays its symbols' effects "2" (their first child's Animator)
@@ -123,6 +131,12 @@ namespace Host
             [10] = new[] { "CloudObj:2", "contentObj:2" },
         };
 
+        /// <summary>Per machine, its rollers' spin settings that turn the reels up (each speed's proportion negative).</summary>
+        static readonly System.Collections.Generic.Dictionary<int, string[]> SpinsUp = new System.Collections.Generic.Dictionary<int, string[]>
+        {
+            [39] = new[] { "UpSpinSetting" },
+        };
+
         /// <summary>Per machine, the parts its bundle source holds beyond the effects, symbols and lines: "path[:Component]".</summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> SourceParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
@@ -141,6 +155,8 @@ namespace Host
         /// </summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> BonusParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
+            // machine 42's choice page (SlotChoicePage_42, its own class): two choices, each with its answers
+            [42] = new[] { "Left:Button>BTNS", "Left/Image", "Right:Button>BTNS", "Right/Image", "LeftAns/{0-2}>leftAnsObjs", "RightAns/{0-2}>rightAnsObjs" },
             [35] = new[] { "BtnBonus{1-3}!OnClickBonus" },
             // machine 31's little Mary: the ring's 26 cells, the symbols' notices, the bonus reels' mask
             [31] = new[]
@@ -196,7 +212,9 @@ namespace Host
             string name = template.name;
             if (path.StartsWith("Slot/UI/Main/SlotRoller_")) Roller(template, Id(name), "Roller_");
             else if (path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name), "FreeSpinRoller_");
-            else if (path.StartsWith("Slot/UI/BonusGame/") && (name.StartsWith("JpRoller_") || name.StartsWith("ReSpinRoller_"))) Roller(template, Id(name), name.Substring(0, name.LastIndexOf('_') + 1));
+            else if (path.StartsWith("Slot/UI/BonusGame/") && name.StartsWith("JpRoller_")) Roller(template, Id(name), "JpRoller_");
+            else if (path.StartsWith("Slot/UI/BonusGame/") && name.StartsWith("ReSpinRoller_")) Roller(template, Id(name), "ReSpinRoller_");
+            else if (path.StartsWith("Slot/UI/BonusGame/") && name.Contains("BGRoller_")) Roller(template, Id(name), name.StartsWith("FreeSpin") ? "FreeSpinBGRoller_" : "BGRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/")) BonusGame(template, Id(name));
             else if (path.StartsWith("Slot/UI/Reel/McReelType_") || path.StartsWith("Slot/UI/Reel/ReelByRoller_")) Fill<ReelBase>(template);
             else if (path.StartsWith("Slot/UI/Reel/CollectMcReelType_")) Fill<CollectReelBase>(template);
@@ -230,8 +248,8 @@ namespace Host
                     var obj = Part(root, split[0]);
                     if (split.Length > 1) AddTo(roller, split[1], obj);
                 }
-            // a JP roller (a prize symbol's own reel) has one reel
-            Reels(roller, id, kind == "JpRoller_" ? 1 : 0);
+            Reels(roller, id, kind == "ReSpinRoller_" ? 9004 : kind == "JpRoller_" ? 9005 : 9002);
+            if (SpinsUp.TryGetValue(id, out var ups)) foreach (var up in ups) SpinUp(roller, up);
             if (RollerArrays.TryGetValue(id, out var arrays)) foreach (var array in arrays) RollerArray(roller, array);
             // the roller's own speed arrays (e.g. a JP roller's second ShowAnsSpeeds / StopSpeeds) as its spin setting's
             if (roller is RollerType1 type1)
@@ -244,14 +262,14 @@ namespace Host
         }
 
         /// <summary>
-        /// A board of other than 5 reels (#slot_NNN#fixed 9002, or reels when given): each spin setting of the roller holds one order for each of
-        /// its reels (those its prefab gives, more made after them).
+        /// A board of other than 5 reels (#slot_NNN#fixed 9002; a re-spin roller's: 9004; a JP roller's: 9005): each spin setting of the roller holds
+        /// one order for each of its reels (those its prefab gives, more made after them).
         /// </summary>
-        static void Reels(BaseRoller roller, int id, int reels = 0)
+        static void Reels(BaseRoller roller, int id, int row)
         {
             var table = Engine.TableV3.TableManager.GetTable("#slot_" + id.ToString("D3") + "#fixed");
-            if (!(roller is RollerType1) || reels == 0 && (table == null || !table.ContainsRow(9002))) return;
-            if (reels == 0) reels = (int)Common.Settings.CSSettingsV3.SlotFixedBvalue(id, 9002);
+            if (!(roller is RollerType1) || table == null || !table.ContainsRow(row)) return;
+            int reels = (int)Common.Settings.CSSettingsV3.SlotFixedBvalue(id, row);
             foreach (var field in roller.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             {
                 if (!(field.GetValue(roller) is Type1SpinSetting setting)) continue;
@@ -260,13 +278,23 @@ namespace Host
             }
         }
 
+        /// <summary>The roller's spin setting of that name turning the reels up: every speed of it moving the other way.</summary>
+        static void SpinUp(BaseRoller roller, string name)
+        {
+            var setting = roller.GetType().GetField(name)?.GetValue(roller) as Type1SpinSetting;
+            if (setting == null) return;
+            foreach (var speeds in new[] { setting.StartSpeeds, setting.ReadyHandSpeeds, setting.ShowAnsSpeeds, setting.ReadyHandShowAnsSpeeds, setting.StopSpeeds, setting.ClickStopSpeeds, setting.ReadyHandStopSpeeds })
+                foreach (var speed in speeds) speed.Proportion = -speed.Proportion;
+        }
+
         static ReelRunSetting[] Orders(ReelRunSetting[] orders, int reels, float delay) =>
             Enumerable.Range(1, reels).Select(i => orders?.FirstOrDefault(r => r.Order == i) ?? new ReelRunSetting { Order = i, DelayTime = i == 1 ? 0f : delay }).ToArray();
 
         /// <summary>SlotBonusGamePanel_N: SlotBonusGame_N with the parts of its BonusParts row.</summary>
         static void BonusGame(GameObject root, int id)
         {
-            var type = Placeholder.FindBehaviourType("SlotBonusGame_" + id);
+            // a part named after its own class (a choice page SlotChoicePage_N) carries that class instead
+            var type = Placeholder.FindBehaviourType(root.name) ?? Placeholder.FindBehaviourType("SlotBonusGame_" + id);
             if (type == null) return;
             Panel(root);
             // a prefab named after its class (Bonus10/SlotBonusGame_10) already carries it

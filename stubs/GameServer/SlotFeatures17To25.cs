@@ -39,6 +39,7 @@ public static partial class SlotMethods
         if (machine.Fixed(1601) > 0) answer["hat"] = machine.Fixed(1601);
         BeadGame(machine, state, grid, bet, false, answer);
         LockedReSpin(machine, grid, bet, answer);
+        HoldSpin(machine, state, grid, bet, answer);
         HoldAndSpin(machine, grid, bet, answer);
         LittleMary(machine, grid, bet, answer);
         TypedJackpot(machine, grid, bet, answer);

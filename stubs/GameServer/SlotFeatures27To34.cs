@@ -8,7 +8,7 @@
 //   little Mary (a ring, #slot_NNN#wheel_client 201): the Wild lines of a main spin's board give its lives (a line's longest
 //     run of Wilds from either end, 3 to 5: fixed 1001 to 1003 lives; a board of Wilds alone: fixed 1004); each round spins
 //     the four bonus reels (wheel_client 101~104, one row) and lights a cell of the ring (not a Wild): an Exit takes a life,
-//     another symbol pays fixed (1500 + its id) × total bet for each bonus reel showing it:
+//     another symbol pays fixed (1800 + its id) × total bet for each bonus reel showing it:
 //     {bonus: {m: [{slot: [4 symbols], index: cell, mary: [symbol, [[reels], win]]} ...]}}
 //   jackpot by type (fixed 1211: how many JackPot symbols win it): JP 1, fixed 2001 (at bet rate 1) × total bet / fixed 1:
 //     {jp: [1, amount, win]}
@@ -81,7 +81,7 @@ public static partial class SlotMethods
             if (symbol == exit) lives--;
             else if (reels.Length > 0)
             {
-                double win = (double)bet * machine.Fixed(1500 + symbol) * reels.Length;
+                double win = (double)bet * machine.Fixed(1800 + symbol) * reels.Length;
                 round["mary"] = new JsonArray(symbol, new JsonArray(Cells(reels), (long)win));
                 money += win;
             }
