@@ -43,6 +43,7 @@ namespace Host
             [13] = new[] { "3/L/01:Animator", "3/R/01:Animator", "4/L:Animator", "4/R:Animator", "6/respin:Animator", "7/Change/{0-4}" },
             [14] = new[] { "3/Knight:Animator", "6/1/0", "6/2/0", "6/3/0", "6/4/0", "6/5/0", "6/6/0", "6/7/0", "6/8/0", "6/9/0", "6/10/0", "6/11/0" },
             [21] = new[] { "7/0:Animator" },
+            [31] = new[] { "12/0/0/Text:Text" },
             // machine 17's star that flies to the free game's bar
             [17] = new[] { "100/RunGetBead" },
             // machine 24's treasure bowl (its money picture third, the pictures of its 4 states beside it), flying treasure, JP info
@@ -78,6 +79,10 @@ namespace Host
             [42] = new[] { "SymbolEffect3/1/Wild:Animator" },
             // machine 20's scan symbols show their prize
             [20] = Enumerable.Range(16, 10).SelectMany(i => new[] { "SymbolEffect" + i + "/1/Text:Text", "SymbolEffect" + i + "/2/Text:Text" }).ToArray(),
+            // machine 31's little Mary plays its symbols' effects "2" (their first child's Animator)
+            [31] = Enumerable.Range(1, 10).Select(i => "SymbolEffect" + i + "/2/0:Animator").ToArray(),
+            // machine 34's SS shows its prize: money (Num) or JP1~JP5
+            [34] = new[] { "SymbolEffect13/1/Image", "SymbolEffect13/1/Num:Text", "SymbolEffect13/1/JP1", "SymbolEffect13/1/JP2", "SymbolEffect13/1/JP3", "SymbolEffect13/1/JP4", "SymbolEffect13/1/JP5" },
             [11] = new[]
             {
                 "SymbolEffect2/2/Body/0", "SymbolEffect2/2/Body/1", "SymbolEffect2/2/Body/2", "SymbolEffect2/2/Body/3", "SymbolEffect2/2/Body/4", "SymbolEffect2/2:WildAnimation_11",
@@ -90,6 +95,8 @@ namespace Host
         static readonly System.Collections.Generic.Dictionary<int, string[]> RollerParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
             [8] = new[] { "FadeIn/Effect:Animator", "FadeOut/Effect:Animator" },
+            // machine 27's lantern that counts the dragons
+            [27] = new[] { "LanternItem:Animator" },
             [39] = new[] { "AniContent{0-2}>AniContent" },
             [47] = new[] { "CoinObj:CanvasGroup" },
             // machine 51's count of picks in its frame
@@ -116,11 +123,12 @@ namespace Host
             },
         };
 
-        /// <summary>Per machine, the arrays its rollers' inspector fields hold: "field:count[:text]" (blank objects of the element type; texts starting as text).</summary>
+        /// <summary>Per machine, the arrays its rollers' inspector fields hold: "field:count[:text]" (blank objects of the element type, zeros of a number type; texts starting as text).</summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> RollerArrays = new System.Collections.Generic.Dictionary<int, string[]>
         {
             [20] = new[] { "enemysNumText:4:0", "enemysMoneyText:4:0", "frogStandPos:5" },
             [21] = new[] { "Stages:4" },
+            [27] = new[] { "AniTime:5" },
             [58] = new[] { "jpAniText:5:0", "jpActiveAni:5", "jpWildCountAni:9" },
             [24] = new[] { "TreasurePathPoint:2" },
             [17] = new[] { "Star:15", "Star_get_on:5", "AdditionText:5:*1" },
@@ -137,6 +145,7 @@ namespace Host
         /// <summary>Per machine, the parts its bundle source holds beyond the effects, symbols and lines: "path[:Component]".</summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> SourceParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
+            [31] = new[] { "SourceBonus/Symbol:SlotSymbolSource" },
             // machine 3's bonus board: its pieces (worth x1 to x5 after the cover "0"), then its lines
             [3] = new[] { "SourceBonus/0/{0-5}/Mask", "SourceBonus/0/{0-5}/Effect/Image:Animator", "SourceBonus/0/{0-5}/Effect/Image/ScalePic", "SourceBonus/1/{1-25}" },
             // machine 10's bead game: the beads' sprites (0) and effects (1) by #bonus_symbol id
@@ -152,6 +161,12 @@ namespace Host
         static readonly System.Collections.Generic.Dictionary<int, string[]> BonusParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
             [35] = new[] { "BtnBonus{1-3}!OnClickBonus" },
+            // machine 31's little Mary: the ring's 26 cells, the symbols' notices, the bonus reels' mask
+            [31] = new[]
+            {
+                "Blocks/B{0-25}>Blocks", "Blocks/B{0-25}/goal", "Blocks/B{0-25}/symbol", "Blocks/B{0-25}/mask", "Blocks/B{0-25}/Image:Image",
+                "Notices/N{0-8}>RewardNoticeObjs", "BonusRoller/_reelMask:Image",
+            },
             // machine 58's phoenix wheel (its WheelModule's wheel turns by a Rigidbody2D), the award under its child 2 (wheelMod),
             // the result page as its child 3 (after the fields' placeholders: AllJPText): a text per language, the spins won
             [58] = new[] { "wheelMod/wheelObj:Rigidbody2D", "wheelMod/Light", "wheelMod/GetAward", "AllJPText/Bg", "AllJPText/En", "AllJPText/Tw", "AllJPText/Ch", "AllJPText/Spins/S{0-3}" },
@@ -210,6 +225,7 @@ namespace Host
             string name = template.name;
             if (path.StartsWith("Slot/UI/Main/SlotRoller_")) Roller(template, Id(name), "Roller_");
             else if (path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name), "FreeSpinRoller_");
+            else if (path.StartsWith("Slot/UI/BonusGame/") && name.StartsWith("JpRoller_")) Roller(template, Id(name), "JpRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/") && name.StartsWith("ReSpinRoller_")) Roller(template, Id(name), "ReSpinRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/") && name.Contains("BGRoller_")) Roller(template, Id(name), name.StartsWith("FreeSpin") ? "FreeSpinBGRoller_" : "BGRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/")) BonusGame(template, name, Id(name));
@@ -245,16 +261,21 @@ namespace Host
                     var obj = Part(root, split[0]);
                     if (split.Length > 1) AddTo(roller, split[1], obj);
                 }
-            Reels(roller, id, kind == "ReSpinRoller_" ? 9004 : 9002);
+            Reels(roller, id, kind == "ReSpinRoller_" ? 9004 : kind == "JpRoller_" ? 9005 : 9002);
             if (SpinsUp.TryGetValue(id, out var ups)) foreach (var up in ups) SpinUp(roller, up);
             if (RollerArrays.TryGetValue(id, out var arrays)) foreach (var array in arrays) RollerArray(roller, array);
+            // the roller's own speed arrays (e.g. a JP roller's second ShowAnsSpeeds / StopSpeeds) as its spin setting's
+            if (roller is RollerType1 type1)
+                foreach (var field in roller.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public).Where(f => f.FieldType == typeof(RunSpeedSetting[])))
+                    if (((RunSpeedSetting[])field.GetValue(roller)).Length == 0 && typeof(Type1SpinSetting).GetField(field.Name) is FieldInfo same)
+                        field.SetValue(roller, same.GetValue(type1.SpinSettingParam));
             roller.UISettingParam.LineMoneyObj.SetActive(false);
             roller.UISettingParam.RollerMask.SetActive(false);
             for (int i = 1; i <= 5; i++) Child(roller.AllJPText, "Jp" + i).AddComponent<Text>();
         }
 
         /// <summary>
-        /// A board of other than 5 reels (#slot_NNN#fixed 9002; a re-spin roller's: 9004): each spin setting of the roller holds
+        /// A board of other than 5 reels (#slot_NNN#fixed 9002; a re-spin roller's: 9004; a JP roller's: 9005): each spin setting of the roller holds
         /// one order for each of its reels (those its prefab gives, more made after them).
         /// </summary>
         static void Reels(BaseRoller roller, int id, int row)
@@ -534,7 +555,7 @@ namespace Host
             for (int i = 0; i < items.Length; i++)
             {
                 var obj = roller.transform.Find(split[0] + i)?.gameObject ?? Child(roller.gameObject, split[0] + i);
-                items.SetValue(type == typeof(GameObject) ? (object)obj : type == typeof(Transform) ? (object)obj.transform : obj.AddComponent(type), i);
+                items.SetValue(type == typeof(GameObject) ? (object)obj : type == typeof(Transform) ? (object)obj.transform : typeof(Component).IsAssignableFrom(type) ? obj.AddComponent(type) : Activator.CreateInstance(type), i);
             }
             if (split.Length > 2) foreach (var text in (object[])items) ((Text)text).text = split[2];
             field.SetValue(roller, items);

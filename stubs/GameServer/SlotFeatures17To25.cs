@@ -41,6 +41,9 @@ public static partial class SlotMethods
         LockedReSpin(machine, grid, bet, answer);
         HoldSpin(machine, state, grid, bet, answer);
         Choice(machine, state, grid, bet, answer);
+        HoldAndSpin(machine, grid, bet, answer);
+        LittleMary(machine, grid, bet, answer);
+        TypedJackpot(machine, grid, bet, answer);
         if (answer["free"] != null && BirdMoney(machine) != null)
         {
             state.FreeSpins = int.MaxValue;
@@ -57,6 +60,8 @@ public static partial class SlotMethods
         Stars(machine, state, grid, answer);
         BeadGame(machine, state, grid, state.FreeBet, true, answer);
         ChoiceAgain(machine, state, grid, answer);
+        HoldAndSpin(machine, grid, state.FreeBet, answer);
+        DragonSpin(machine, state, grid, answer);
     }
 
     private static void Scan(Machine machine, int[] grid, long bet, JsonObject answer)

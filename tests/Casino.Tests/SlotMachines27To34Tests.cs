@@ -24,7 +24,7 @@ namespace Casino.Tests
 
         /// <summary>
         /// Enters the machine from its place in the lobby's list, spins once (the server then knows the machine), spins the GM
-        /// board, waits for the feature ("free": free spins, "jp": the jackpot, "line" / "way": a line / way win) to start and to end back in the main game with the
+        /// board, waits for the feature ("free": free spins, "jp": the jackpot, "line" / "way": a line / way win, "respin": the re-spin, "bonus": the bonus game) to start and to end back in the main game with the
         /// server's coins, then leaves to the lobby.
         /// </summary>
         public static void Feature(int machine, string board, string feature, Func<string, long> serverCoins)
@@ -40,7 +40,13 @@ namespace Casino.Tests
             GmSpin(game, board);
             Assert.True(game.RunUntil(() => InFeature(feature), 30f));
             game.AcceptMessagesUntil(() => feature != "free" || !InFeature(feature));
-            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 60f));
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 300f));
+            if (feature == "respin")
+            {
+                // every coin's prize was opened on its JP reel and won in the re-spin
+                var main = (BaseMainState)SlotController.Instance.GetState(GameType.MAIN);
+                Assert.Equal(main.GameRunData["hs"]["m"].Values.Sum(m => (double)m[1]), main.OnReSpinState.AllSpinWinMoney);
+            }
 
             var leave = UnityEngine.Object.FindObjectOfType<TopBarPanel>().HomeContent.transform.Find("BtnLeave").gameObject;
             game.Click(Host.Program.Path(leave));
@@ -55,9 +61,20 @@ namespace Casino.Tests
                 case "jp": return SlotController.Instance.GetState(GameType.MAIN).GameRunData?["jp"] != null;
                 case "line": return SlotController.Instance.GetState(GameType.MAIN).GameRunData?["line"] != null;
                 case "way": return SlotController.Instance.GetState(GameType.MAIN).GameRunData?["way"] != null;
+                case "respin": return SlotController.Instance.GetState(GameType.RESPIN) != null;
+                case "bonus": return SlotController.Instance.GetState(GameType.BONUS) != null;
                 default: return SlotController.Instance.IsInFreeSpin;
             }
         }
+
+        [Fact]
+        public void Machine27PaysALineWin() => Play(27, "4,4,4,4,4", "line");
+
+        [Fact]
+        public void Machine27ThreeJackPotsWinTheJackpot() => Play(27, "1,1,1,4,5", "jp");
+
+        [Fact]
+        public void Machine27ThreeBonusSymbolsGiveFreeSpinsThatPlayOut() => Play(27, "2,4,2,5,2", "free");
 
         [Fact]
         public void Machine29ThreeWild10WinTheJackpot() => Play(29, "0,0,0,1,1,1", "jp");
@@ -69,6 +86,9 @@ namespace Casino.Tests
         public void Machine31PaysALineWin() => Play(31, "2,2,2,2,2", "line");
 
         [Fact]
+        public void Machine31AWildLineStartsLittleMaryThatPlaysItsLives() => Play(31, "1,1,1,5,6", "bonus");
+
+        [Fact]
         public void Machine33ThreeScattersGiveFreeSpinsThatPlayOut() => Play(33, "2,4,2,5,2", "free");
 
         [Fact]
@@ -76,5 +96,12 @@ namespace Casino.Tests
 
         [Fact]
         public void Machine34ThreeBonusSymbolsGiveFreeSpinsThatPlayOut() => Play(34, "1,4,1,5,1", "free");
+
+        [Fact]
+        public void Machine34SixCoinsHoldThroughReSpinsThenOpenTheirPrizes() => Play(34, "2,2,2,2,2,2", "respin");
+
+        /// <summary>A board already full has no re-spin left to play: its one round opens the prizes.</summary>
+        [Fact]
+        public void Machine34AFullBoardOfCoinsOpensTheirPrizesAtOnce() => Play(34, string.Join(",", Enumerable.Repeat(2, 15)), "respin");
     }
 }
