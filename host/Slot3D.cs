@@ -83,6 +83,8 @@ namespace Host
             [17] = new[] { "EffectMan:Animator", "Hat_Ani:Animator", "TranAni/Text:Text", "TotalAdditionText:Animator" },
             // machine 21's dragon eyes (its free spin roller's Stages array)
             [21] = Enumerable.Range(0, 4).SelectMany(i => new[] { "Stages" + i + "/EyeClose", "Stages" + i + "/EyeOpen" }).ToArray(),
+            // machine 25's hold spin titles
+            [25] = new[] { "holdSpinMoneyText1:Text", "holdSpinMoneyText2:Text" },
         };
 
 
@@ -126,6 +128,9 @@ namespace Host
             },
         };
 
+        /// <summary>The machines whose symbol prefab (McSymbolType_N) carries their own symbol class SymbolTypeN.</summary>
+        static readonly int[] OwnSymbolTypes = { 25 };
+
         /// <summary>Hooks the Slot3D scene and the slot prefabs into the stand-in (after Scenes.Register).</summary>
         public static void Register()
         {
@@ -156,9 +161,10 @@ namespace Host
             string name = template.name;
             if (path.StartsWith("Slot/UI/Main/SlotRoller_")) Roller(template, Id(name), "Roller_");
             else if (path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name), "FreeSpinRoller_");
+            else if (path.StartsWith("Slot/UI/BonusGame/") && name.StartsWith("JpRoller_")) Roller(template, Id(name), "JpRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/")) BonusGame(template, Id(name));
-            else if (path.StartsWith("Slot/UI/Reel/McReelType_") || path.StartsWith("Slot/UI/Reel/ReelByRoller_")) Fill<ReelBase>(template);
-            else if (path.StartsWith("Slot/UI/Symbol/McSymbolType_")) Symbol(template);
+            else if (path.StartsWith("Slot/UI/Reel/McReelType_") || path.StartsWith("Slot/UI/Reel/ReelByRoller_") || path.StartsWith("Slot/UI/Reel/ReelByReSpinRoller_")) Fill<ReelBase>(template);
+            else if (path.StartsWith("Slot/UI/Symbol/McSymbolType_")) Symbol(template, Id(name));
             else if (path.StartsWith("prefabs/Slot/BundleSource/")) BundleSource(template, Id(name));
             else if (path.StartsWith("Slot/UI/BottomUI/SlotBottomUI_Main")) BottomMain(template);
             else if (path.StartsWith("Slot/UI/BottomUI/SlotBottomUI_FreeSpin")) BottomFreeSpin(template);
@@ -247,9 +253,10 @@ namespace Host
             }
         }
 
-        /// <summary>McSymbolType_N: SymbolType1 with its layers; the middle layer shows the symbol's sprite.</summary>
-        static void Symbol(GameObject root)
+        /// <summary>McSymbolType_N: SymbolType1 (SymbolTypeN for OwnSymbolTypes) with its layers; the middle layer shows the symbol's sprite.</summary>
+        static void Symbol(GameObject root, int id)
         {
+            if (OwnSymbolTypes.Contains(id)) Placeholder.Fill(root.AddComponent(Placeholder.FindBehaviourType("SymbolType" + id)));
             var symbol = Fill<SymbolType1>(root);
             symbol.Mg.AddComponent<Image>();
         }

@@ -77,7 +77,7 @@ public class JpState_25 : BaseMainState
 
 		for (int ReelIndex = 0; ReelIndex < _rollerType1.RollerColumnNum; ReelIndex++)
 		{
-				Json reel = CSSettingsV3.Slot025.WheelClient[1002]["symbol_list"];
+				Json reel = (Json)CSSettingsV3.Slot025.WheelClient[1002]["symbol_list"];
 
 				obj["reel"].AddItem(reel);
 				obj["slot"].AddItem(RandomEx.GetInt(0, reel.Count - 1));
@@ -182,11 +182,11 @@ public class MainState_25 : BaseMainState
 			Json reel;
 			if (ReelIndex < 6)
 			{
-				reel = CSSettingsV3.Slot025.WheelClient[ReelIndex]["symbol_list"];
+				reel = (Json)CSSettingsV3.Slot025.WheelClient[ReelIndex]["symbol_list"];
 			}
 			else
 			{
-				reel = CSSettingsV3.Slot025.WheelClient[1003]["symbol_list"];
+				reel = (Json)CSSettingsV3.Slot025.WheelClient[1003]["symbol_list"];
 			}
 
 			obj["reel"].AddItem(reel);

@@ -1167,7 +1167,7 @@ public class SlotController : BaseStage
     /// <summary>
     /// 免費遊戲中再得到免費次數 (不超過機台的免費次數上限)
     /// </summary>
-    public IEnumerator OnRetriggerFreeGame(int addRound, object info)
+    public IEnumerator OnRetriggerFreeGame(int addRound, object info = null)
     {
         var freeState = FreeSpinState;
         if (freeState == null)

@@ -89,7 +89,7 @@ public class SymbolType25 : SymbolType1
     /// 更新下注值並計算SS文字
     /// </summary>
     /// <param name="param"></param>
-    public void UpdateBetNum(object[] param)
+    public void UpdateBetNum(params object[] param)
     {
         BetNum = (long)param[0];
 

@@ -17,6 +17,11 @@
 //   stars (fixed 1603: the most a free spin shows): cells of one symbol, not a Wild or Scatter, carry a star: {star: [positions]};
 //     the free game collects them on a bar of 3 places for each multiplier row from fixed 1105 on: every 3 add its value to
 //     the multiplier (1 at the start) of the free spins' line and scatter wins, this spin's own stars counted first
+//   hold spin (symbol "HoldSS", fixed 1301~1303): each HoldSS of a main spin gets a value symbol (fixed 1303 + k, k drawn
+//     by the weights of #ss_main row 1, worth fixed 1200 + k × total bet): {ho: [{"value symbol": ["position" ...]}]};
+//     fixed 1302 of them start the hold spin ({hi: [fixed 1301]}) unless free spins came: each slotN.fgspin then draws
+//     a main board, keeps the held SS, gives new ones values ({new: [positions]}, the rounds back to fixed 1301, else one
+//     less); when the rounds run out or all cells hold one ({end: true}) all held values are won
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -27,6 +32,10 @@ public static partial class SlotMethods
     {
         /// <summary>Bird hunt: birds A, B, C and the bomb.</summary>
         public int[] Birds;
+        /// <summary>Hold spin: the value symbol held at each position (null: none under way), the rounds left, its bet.</summary>
+        public Dictionary<int, int> Held;
+        public int HoldRounds;
+        public long HoldBet;
     }
 
     /// <summary>After a main game spin's wins and free spins: the machine's own features.</summary>
@@ -35,6 +44,7 @@ public static partial class SlotMethods
         Scan(machine, grid, bet, answer);
         Jackpot(machine, grid, bet, answer);
         CoinPick(machine, grid, bet, answer);
+        HoldSpin(machine, state, grid, bet, answer);
         if (machine.Fixed(1601) > 0) answer["hat"] = machine.Fixed(1601);
         if (answer["free"] != null && BirdMoney(machine) != null)
         {
@@ -141,6 +151,82 @@ public static partial class SlotMethods
         foreach (var line in answer["line"]?.AsArray() ?? new JsonArray()) line[2] = Math.Round((double)line[2] * times);
         foreach (var scatter in answer["scatter"]?.AsArray() ?? new JsonArray()) scatter[1] = Math.Round((double)scatter[1] * times);
         if (answer["get"] is JsonArray get && get.Count > 0) get[0][2] = (long)Math.Round((long)get[0][2] * times);
+    }
+
+    private static void HoldSpin(Machine machine, PlayState state, int[] grid, long bet, JsonObject answer)
+    {
+        state.Held = null;
+        int ss = SymbolId(machine, "HoldSS");
+        if (ss == 0 || machine.Fixed(1302) <= 0) return;
+        var held = new Dictionary<int, int>();
+        for (int i = 0; i < grid.Length; i++) if (grid[i] == ss) held[i] = HoldValue(machine);
+        if (held.Count == 0) return;
+        answer["ho"] = new JsonArray(HoldPositions(held, held.Keys));
+        if (held.Count < machine.Fixed(1302) || answer["free"] != null) return;
+        state.Held = held;
+        state.HoldRounds = machine.Fixed(1301);
+        state.HoldBet = bet;
+        answer["hi"] = new JsonArray(machine.Fixed(1301));
+    }
+
+    /// <summary>A round of the hold spin under way (slotN.fgspin): {slot, ho, new, end, get}.</summary>
+    private static JsonNode HoldSpinRound(Session session, Machine machine, PlayState state)
+    {
+        int ss = SymbolId(machine, "HoldSS");
+        var grid = machine.Draw(0, TakeForced(state));
+        var fresh = new List<int>();
+        for (int i = 0; i < grid.Length; i++)
+        {
+            if (!state.Held.ContainsKey(i) && grid[i] == ss)
+            {
+                state.Held[i] = HoldValue(machine);
+                fresh.Add(i);
+            }
+            if (state.Held.ContainsKey(i)) grid[i] = state.Held[i];
+        }
+        var answer = new JsonObject
+        {
+            ["slot"] = new JsonArray(grid.Select(x => (JsonNode)x).ToArray()),
+            ["ho"] = new JsonArray(HoldPositions(state.Held, state.Held.Keys)),
+            ["new"] = new JsonArray(fresh.Select(x => (JsonNode)x).ToArray()),
+            ["get"] = new JsonArray(),
+        };
+        state.HoldRounds = fresh.Count > 0 ? machine.Fixed(1301) : state.HoldRounds - 1;
+        if (state.HoldRounds <= 0 || state.Held.Count == grid.Length)
+        {
+            double money = state.Held.Values.Sum(v => (double)machine.Fixed(1200 + v - machine.Fixed(1303)) * state.HoldBet);
+            answer["end"] = true;
+            AddWin(answer, Math.Round(money));
+            state.Held = null;
+        }
+        return Pay(session, answer, 0);
+    }
+
+    /// <summary>A held SS's value symbol: fixed 1303 + k, k drawn by the weights of #ss_main row 1.</summary>
+    private static int HoldValue(Machine machine)
+    {
+        var weights = Tables.Rows("#slot_" + machine.Id.ToString("D3") + "#ss_main").FirstOrDefault(r => Tables.Long(r, 0) == 1)?[1] as JsonArray;
+        int k = 0;
+        if (weights != null)
+        {
+            int pick;
+            lock (Random) pick = Random.Next((int)weights.Sum(w => (long)w));
+            while (pick >= (long)weights[k]) pick -= (int)(long)weights[k++];
+        }
+        return machine.Fixed(1303) + k;
+    }
+
+    /// <summary>{"value symbol": ["position" ...]} of the held SS.</summary>
+    private static JsonObject HoldPositions(Dictionary<int, int> held, IEnumerable<int> at)
+    {
+        var ho = new JsonObject();
+        foreach (var i in at.OrderBy(x => x))
+        {
+            string key = held[i].ToString();
+            if (!(ho[key] is JsonArray list)) ho[key] = list = new JsonArray();
+            list.Add(i.ToString());
+        }
+        return ho;
     }
 
     /// <summary>slotN.rank {pay} → [[aid, name, win] ...]: the biggest wins kept of machine N at that total bet.</summary>

@@ -56,6 +56,8 @@ public static partial class SlotMethods
         var machine = new Machine(slotId, true);
         lock (state)
         {
+            // a hold spin under way (SlotFeatures17To25.cs) is played before the next free spin
+            if (state.SlotId == slotId && state.Held != null) return HoldSpinRound(session, machine, state);
             // a re-spin pending (SlotFeatures.cs) is played before the next free spin
             bool reSpin = state.SlotId == slotId && state.ReSpins > 0;
             if (!reSpin && (state.SlotId != slotId || state.FreeSpins <= 0)) throw new RpcError(StatusNoFreeSpin, "no free spins");

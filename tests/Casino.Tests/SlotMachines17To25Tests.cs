@@ -135,5 +135,41 @@ namespace Casino.Tests
             Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController));
             return serverCoins(account) - before;
         }
+            [Fact]
+        public void Machine25ThreeScattersGiveFreeSpinsWithTheBigSS() =>
+            Play(25, "1,4,1,5,1");
+
+        [Fact]
+        public void Machine25SixSSStartTheHoldSpinThatPaysTheirValues()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var change = (long)Isolated.Run(GetType(), nameof(HoldSpin), coins);
+                // the held SS are worth fixed 1200 ~ 1206 (x1 to x50 the total bet 25), less the bet; the board pays no way
+                Assert.InRange(change, 6 * 25 - 25, 15 * 50 * 25);
+            }
+        }
+
+        /// <summary>Enters machine 25, spins, spins six SS, plays the hold spin to its end, waits for the server's coins and
+        /// leaves; the coins' change.</summary>
+        public static long HoldSpin(Func<string, long> serverCoins)
+        {
+            var game = EnterMachine(25);
+            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+            game.Click(Bottom + "/UISpinButton");
+            game.AcceptMessagesUntil(Idle);
+            long before = serverCoins(account);
+            GmSpin(game, "2,2,2,4,5,2,2,2,6,7,8,9,10,11,12");
+            var states = (Dictionary<GameType, BaseState>)typeof(SlotController).GetField("_states", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(SlotController.Instance);
+            Assert.True(game.RunUntil(() => states.ContainsKey(GameType.RESPIN), 30f));
+            game.AcceptMessagesUntil(() => !states.ContainsKey(GameType.RESPIN));
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 60f));
+
+            var leave = UnityEngine.Object.FindObjectOfType<TopBarPanel>().HomeContent.transform.Find("BtnLeave").gameObject;
+            game.Click(Host.Program.Path(leave));
+            Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController));
+            return serverCoins(account) - before;
+        }
     }
 }
