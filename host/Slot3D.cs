@@ -192,7 +192,7 @@ namespace Host
                     var obj = Part(root, split[0]);
                     if (split.Length > 1) AddTo(roller, split[1], obj);
                 }
-            Reels(roller, id);
+            Reels(roller, id, kind == "Roller_" ? 9005 : kind == "FreeSpinRoller_" ? 9006 : 9002);
             if (RollerArrays.TryGetValue(id, out var arrays)) foreach (var array in arrays) RollerArray(roller, array);
             roller.UISettingParam.LineMoneyObj.SetActive(false);
             roller.UISettingParam.RollerMask.SetActive(false);
@@ -200,14 +200,16 @@ namespace Host
         }
 
         /// <summary>
-        /// A board of other than 5 reels (#slot_NNN#fixed 9002): each spin setting of the roller holds one order for each of
-        /// its reels (those its prefab gives, more made after them).
+        /// A board of other than 5 reels (#slot_NNN#fixed 9002; a main roller's / free spin roller's own when the client shows
+        /// other than the server's board: 9005 / 9006): each spin setting of the roller holds one order for each of its reels
+        /// (those its prefab gives, more made after them).
         /// </summary>
-        static void Reels(BaseRoller roller, int id)
+        static void Reels(BaseRoller roller, int id, int row)
         {
             var table = Engine.TableV3.TableManager.GetTable("#slot_" + id.ToString("D3") + "#fixed");
-            if (!(roller is RollerType1) || table == null || !table.ContainsRow(9002)) return;
-            int reels = (int)Common.Settings.CSSettingsV3.SlotFixedBvalue(id, 9002);
+            if (table != null && !table.ContainsRow(row)) row = 9002;
+            if (!(roller is RollerType1) || table == null || !table.ContainsRow(row)) return;
+            int reels = (int)Common.Settings.CSSettingsV3.SlotFixedBvalue(id, row);
             foreach (var field in roller.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             {
                 if (!(field.GetValue(roller) is Type1SpinSetting setting)) continue;

@@ -66,6 +66,11 @@ public class Roller_25 : RollerType1
 
     private int collectNum;
 
+    /// <summary>
+    /// Hold Spin 中 (在這個滾輪上轉)
+    /// </summary>
+    private bool _inReSpin;
+
     protected override void SetParams()
     {
         RollerRowNum = 3;
@@ -173,12 +178,33 @@ public class Roller_25 : RollerType1
             setHoldSpinMoneyText((double)_baseState.GameRunData["hiGetMoney"]);
         }
 
+        _inReSpin = true;
         yield return CoroutineV2.Single(_controller.OnRespin(_baseState, (int)CSSettingsV3.SlotFixedBvalue(25, 1301))).Start(null);
+        _inReSpin = false;
 
         setCollectObj(false);
         setHoldSpinMoneyObj(_baseState.TypeGame == GameType.FREESPIN);
         setHoldSpinMoneyObjBoolWin(false);
         CSAudio.PlaySlotUse(_setting, _baseState.TypeGame == GameType.FREESPIN ? SlotDefaultSound.FreeSpinBg : SlotDefaultSound.Bg);
+    }
+
+    public override IEnumerator InitialUI()
+    {
+        return _inReSpin ? InitialUIInReSpin() : base.InitialUI();
+    }
+
+    /// <summary>
+    /// Hold Spin 每一轉前: 開啟它的狀態還在等 Hold Spin 結束, 不關它的協程 (狀態的步驟以 AllReelObj 為群組)
+    /// </summary>
+    private IEnumerator InitialUIInReSpin()
+    {
+        CoroutineV2.StopCoroutinesBy(this, true);
+        RollerMask.SetActive(false);
+        RemoveAllSymBolAni();
+        RemoveAniInSymbol();
+        HideAllLineObj();
+        LineMoneyObj.SetActive(false);
+        yield break;
     }
 
     public void setProbability()
