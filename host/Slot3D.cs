@@ -183,7 +183,7 @@ namespace Host
             Panel(root);
             var type = Placeholder.FindBehaviourType(kind + id) ?? Placeholder.FindBehaviourType("Roller_" + id);
             if (type == null) return;
-            var roller = (BaseRoller)root.AddComponent(type);
+            var roller = (BaseRoller)(root.GetComponent(type) ?? root.AddComponent(type));
             Placeholder.Fill(roller);
             if (RollerParts.TryGetValue(id, out var parts))
                 foreach (var part in parts.SelectMany(Range))
@@ -192,7 +192,7 @@ namespace Host
                     var obj = Part(root, split[0]);
                     if (split.Length > 1) AddTo(roller, split[1], obj);
                 }
-            Reels(roller, id, kind == "Roller_" ? 9005 : kind == "FreeSpinRoller_" ? 9006 : 9002);
+            Reels(roller, id, kind == "Roller_" ? 9005 : kind == "FreeSpinRoller_" ? 9006 : kind == "JpRoller_" ? 9007 : 9002);
             if (RollerArrays.TryGetValue(id, out var arrays)) foreach (var array in arrays) RollerArray(roller, array);
             roller.UISettingParam.LineMoneyObj.SetActive(false);
             roller.UISettingParam.RollerMask.SetActive(false);
@@ -200,8 +200,8 @@ namespace Host
         }
 
         /// <summary>
-        /// A board of other than 5 reels (#slot_NNN#fixed 9002; a main roller's / free spin roller's own when the client shows
-        /// other than the server's board: 9005 / 9006): each spin setting of the roller holds one order for each of its reels
+        /// A board of other than 5 reels (#slot_NNN#fixed 9002; a main / free spin / JP roller's own when the client shows other
+        /// than the server's board: 9005 / 9006 / 9007): each spin setting of the roller holds one order for each of its reels
         /// (those its prefab gives, more made after them).
         /// </summary>
         static void Reels(BaseRoller roller, int id, int row)
