@@ -5,7 +5,7 @@ using Common.Settings;
 using EngineU5.NetManagerV2;
 
 /// <summary>
-/// 老虎機25 的 Hold Spin: 在開啟它的滾輪上轉, SS 留在盤面上; 出新的 SS 時次數回到 Fixed 1301, 最後一轉得到所有 SS 的金額
+/// 老虎機25 的 Hold Spin: 在開啟它的滾輪上轉, SS 留在盤面上; 出新的 SS 時次數回到 Fixed 1701, 最後一轉得到所有 SS 的金額
 /// </summary>
 public class ReSpinState_25 : BaseReSpinState
 {
@@ -97,7 +97,7 @@ public class ReSpinState_25 : BaseReSpinState
     }
 
     /// <summary>
-    /// 新的 SS ("new": 位置): 加到收集與金額, 次數回到 Fixed 1301; "end": Hold Spin 結束
+    /// 新的 SS ("new": 位置): 加到收集與金額, 次數回到 Fixed 1701; "end": Hold Spin 結束
     /// </summary>
     protected IEnumerator CheckRetriggerReSpin()
     {
@@ -116,7 +116,7 @@ public class ReSpinState_25 : BaseReSpinState
         }
         _parentRoller.setCollectText(newData.Count);
 
-        int max = (int)CSSettingsV3.SlotFixedBvalue(25, 1301);
+        int max = (int)CSSettingsV3.SlotFixedBvalue(25, 1701);
         if (SpinRound < max && !(bool)GameRunData["end"])
         {
             yield return CoroutineV2.Single(_controller.OnRetriggerReSpin(max - SpinRound)).Start(null);

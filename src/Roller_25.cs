@@ -157,7 +157,7 @@ public class Roller_25 : RollerType1
     }
 
     /// <summary>
-    /// Hold Spin: SS 留在盤面上, 其他格子重轉 Fixed 1301 次 (ReSpinState_25)
+    /// Hold Spin: SS 留在盤面上, 其他格子重轉 Fixed 1701 次 (ReSpinState_25)
     /// </summary>
     public IEnumerator RunReSpin()
     {
@@ -179,7 +179,7 @@ public class Roller_25 : RollerType1
         }
 
         _inReSpin = true;
-        yield return CoroutineV2.Single(_controller.OnRespin(_baseState, (int)CSSettingsV3.SlotFixedBvalue(25, 1301))).Start(null);
+        yield return CoroutineV2.Single(_controller.OnRespin(_baseState, (int)CSSettingsV3.SlotFixedBvalue(25, 1701))).Start(null);
         _inReSpin = false;
 
         setCollectObj(false);

@@ -17,10 +17,10 @@
 //   stars (fixed 1603: the most a free spin shows): cells of one symbol, not a Wild or Scatter, carry a star: {star: [positions]};
 //     the free game collects them on a bar of 3 places for each multiplier row from fixed 1105 on: every 3 add its value to
 //     the multiplier (1 at the start) of the free spins' line and scatter wins, this spin's own stars counted first
-//   hold spin (symbol "HoldSS", fixed 1301~1303): each HoldSS of a main spin gets a value symbol (fixed 1303 + k, k drawn
+//   hold spin (symbol "HoldSS", fixed 1701~1703): each HoldSS of a main spin gets a value symbol (fixed 1703 + k, k drawn
 //     by the weights of #ss_main row 1, worth fixed 1200 + k × total bet): {ho: [{"value symbol": ["position" ...]}]};
-//     fixed 1302 of them start the hold spin ({hi: [fixed 1301]}) unless free spins came: each slotN.fgspin then draws
-//     a main board, keeps the held SS, gives new ones values ({new: [positions]}, the rounds back to fixed 1301, else one
+//     fixed 1702 of them start the hold spin ({hi: [fixed 1701]}) unless free spins came: each slotN.fgspin then draws
+//     a main board, keeps the held SS, gives new ones values ({new: [positions]}, the rounds back to fixed 1701, else one
 //     less); when the rounds run out or all cells hold one ({end: true}) all held values are won
 using System.Text.Json.Nodes;
 
@@ -157,16 +157,16 @@ public static partial class SlotMethods
     {
         state.Held = null;
         int ss = SymbolId(machine, "HoldSS");
-        if (ss == 0 || machine.Fixed(1302) <= 0) return;
+        if (ss == 0 || machine.Fixed(1702) <= 0) return;
         var held = new Dictionary<int, int>();
         for (int i = 0; i < grid.Length; i++) if (grid[i] == ss) held[i] = HoldValue(machine);
         if (held.Count == 0) return;
         answer["ho"] = new JsonArray(HoldPositions(held, held.Keys));
-        if (held.Count < machine.Fixed(1302) || answer["free"] != null) return;
+        if (held.Count < machine.Fixed(1702) || answer["free"] != null) return;
         state.Held = held;
-        state.HoldRounds = machine.Fixed(1301);
+        state.HoldRounds = machine.Fixed(1701);
         state.HoldBet = bet;
-        answer["hi"] = new JsonArray(machine.Fixed(1301));
+        answer["hi"] = new JsonArray(machine.Fixed(1701));
     }
 
     /// <summary>A round of the hold spin under way (slotN.fgspin): {slot, ho, new, end, get}.</summary>
@@ -191,10 +191,10 @@ public static partial class SlotMethods
             ["new"] = new JsonArray(fresh.Select(x => (JsonNode)x).ToArray()),
             ["get"] = new JsonArray(),
         };
-        state.HoldRounds = fresh.Count > 0 ? machine.Fixed(1301) : state.HoldRounds - 1;
+        state.HoldRounds = fresh.Count > 0 ? machine.Fixed(1701) : state.HoldRounds - 1;
         if (state.HoldRounds <= 0 || state.Held.Count == grid.Length)
         {
-            double money = state.Held.Values.Sum(v => (double)machine.Fixed(1200 + v - machine.Fixed(1303)) * state.HoldBet);
+            double money = state.Held.Values.Sum(v => (double)machine.Fixed(1200 + v - machine.Fixed(1703)) * state.HoldBet);
             answer["end"] = true;
             AddWin(answer, Math.Round(money));
             state.Held = null;
@@ -202,7 +202,7 @@ public static partial class SlotMethods
         return Pay(session, answer, 0);
     }
 
-    /// <summary>A held SS's value symbol: fixed 1303 + k, k drawn by the weights of #ss_main row 1.</summary>
+    /// <summary>A held SS's value symbol: fixed 1703 + k, k drawn by the weights of #ss_main row 1.</summary>
     private static int HoldValue(Machine machine)
     {
         var weights = Tables.Rows("#slot_" + machine.Id.ToString("D3") + "#ss_main").FirstOrDefault(r => Tables.Long(r, 0) == 1)?[1] as JsonArray;
@@ -213,7 +213,7 @@ public static partial class SlotMethods
             lock (Random) pick = Random.Next((int)weights.Sum(w => (long)w));
             while (pick >= (long)weights[k]) pick -= (int)(long)weights[k++];
         }
-        return machine.Fixed(1303) + k;
+        return machine.Fixed(1703) + k;
     }
 
     /// <summary>{"value symbol": ["position" ...]} of the held SS.</summary>

@@ -19,7 +19,8 @@ public static partial class SlotMethods
         private double Multiplier(double total, JsonObject answer)
         {
             int count = Fixed(1201);
-            if (count <= 0) return 0;
+            // fixed 1200 on: a machine's SS values (machine 25), not a multiplier reel
+            if (count <= 0 || Fixed(1200) > 0) return 0;
             int w;
             lock (Random) w = Random.Next(1, count + 1);
             answer["w"] = w;

@@ -140,6 +140,32 @@ namespace Casino.Tests
             Play(25, "1,4,1,5,1");
 
         [Fact]
+        public void Machine25PaysItsWaysUnmultipliedThoughItsFixedTableHoldsSSValues()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var change = (long)Isolated.Run(GetType(), nameof(WayWin), coins);
+                // SA (symbol 4) on reels 1 to 3, one way: #slot_025#basepay x3 = 30 at total bet 25 (fixed 1), less the bet
+                Assert.Equal(30 - 25, change);
+            }
+        }
+
+        /// <summary>Enters machine 25, spins, spins a board whose only win is one way of SA; the coins' change.</summary>
+        public static long WayWin(Func<string, long> serverCoins)
+        {
+            var game = EnterMachine(25);
+            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+            game.Click(Bottom + "/UISpinButton");
+            game.AcceptMessagesUntil(Idle);
+            long before = serverCoins(account);
+            GmSpin(game, "4,4,4,5,6,7,8,9,10,11,12,5,6,7,8");
+            Assert.True(game.RunUntil(() => serverCoins(account) != before));
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 30f));
+            return serverCoins(account) - before;
+        }
+
+        [Fact]
         public void Machine25SixSSStartTheHoldSpinThatPaysTheirValues()
         {
             using (var server = new Server())
