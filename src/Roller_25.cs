@@ -98,7 +98,8 @@ public class Roller_25 : RollerType1
         FreeGameSoundIsUp = true;
 
         setProbability();
-        if (ChangeBetEvent == null)
+        //進機台時 (主遊戲的滾輪) 重建, 免費遊戲與大SS的滾輪加在同一個事件上
+        if (ChangeBetEvent == null || _baseState.TypeGame == GameType.MAIN)
         {
             ChangeBetEvent = new UpdateChangeBetEvent();
         }
