@@ -106,6 +106,8 @@ namespace Host
             [17] = new[] { "EffectMan:Animator", "Hat_Ani:Animator", "TranAni/Text:Text", "TotalAdditionText:Animator" },
             // machine 21's dragon eyes (its free spin roller's Stages array)
             [21] = Enumerable.Range(0, 4).SelectMany(i => new[] { "Stages" + i + "/EyeClose", "Stages" + i + "/EyeOpen" }).ToArray(),
+            // machine 25's hold spin titles
+            [25] = new[] { "holdSpinMoneyText1:Text", "holdSpinMoneyText2:Text" },
         };
 
 
@@ -229,7 +231,7 @@ namespace Host
             else if (path.StartsWith("Slot/UI/BonusGame/") && name.StartsWith("ReSpinRoller_")) Roller(template, Id(name), "ReSpinRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/") && name.Contains("BGRoller_")) Roller(template, Id(name), name.StartsWith("FreeSpin") ? "FreeSpinBGRoller_" : "BGRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/")) BonusGame(template, name, Id(name));
-            else if (path.StartsWith("Slot/UI/Reel/McReelType_") || path.StartsWith("Slot/UI/Reel/ReelByRoller_")) Fill<ReelBase>(template);
+            else if (path.StartsWith("Slot/UI/Reel/McReelType_") || path.StartsWith("Slot/UI/Reel/ReelByRoller_") || path.StartsWith("Slot/UI/Reel/ReelByReSpinRoller_")) Fill<ReelBase>(template);
             else if (path.StartsWith("Slot/UI/Reel/CollectMcReelType_")) Fill<CollectReelBase>(template);
             else if (path.StartsWith("Slot/UI/Symbol/McSymbolHasTokenType_")) Symbol(template, "SymbolHasTokenType" + Id(name));
             else if (path.StartsWith("Slot/UI/Symbol/McSymbolType_")) Symbol(template, "SymbolType" + Id(name));
@@ -261,8 +263,8 @@ namespace Host
                     var obj = Part(root, split[0]);
                     if (split.Length > 1) AddTo(roller, split[1], obj);
                 }
-            Reels(roller, id, kind == "ReSpinRoller_" ? 9004 : kind == "JpRoller_" ? 9005 : 9002);
             if (SpinsUp.TryGetValue(id, out var ups)) foreach (var up in ups) SpinUp(roller, up);
+            Reels(roller, id, kind == "ReSpinRoller_" ? 9004 : kind == "JpRoller_" ? 9005 : kind == "Roller_" ? 9006 : kind == "FreeSpinRoller_" ? 9007 : 9002);
             if (RollerArrays.TryGetValue(id, out var arrays)) foreach (var array in arrays) RollerArray(roller, array);
             // the roller's own speed arrays (e.g. a JP roller's second ShowAnsSpeeds / StopSpeeds) as its spin setting's
             if (roller is RollerType1 type1)
@@ -275,12 +277,14 @@ namespace Host
         }
 
         /// <summary>
-        /// A board of other than 5 reels (#slot_NNN#fixed 9002; a re-spin roller's: 9004; a JP roller's: 9005): each spin setting of the roller holds
+        /// A board of other than 5 reels (#slot_NNN#fixed 9002; a re-spin roller's: 9004; a JP roller's: 9005; a main / free spin
+        /// roller's own when the client shows other than the server's board: 9006 / 9007): each spin setting of the roller holds
         /// one order for each of its reels (those its prefab gives, more made after them).
         /// </summary>
         static void Reels(BaseRoller roller, int id, int row)
         {
             var table = Engine.TableV3.TableManager.GetTable("#slot_" + id.ToString("D3") + "#fixed");
+            if (table != null && !table.ContainsRow(row)) row = 9002;
             if (!(roller is RollerType1) || table == null || !table.ContainsRow(row)) return;
             int reels = (int)Common.Settings.CSSettingsV3.SlotFixedBvalue(id, row);
             foreach (var field in roller.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))

@@ -57,6 +57,8 @@ public static partial class SlotMethods
         lock (state)
         {
             if (state.SlotId == slotId && state.Hold != null) return Pay(session, machine.HoldRound(state), 0);
+            // a hold spin under way (SlotFeatures17To25.cs) is played before the next free spin
+            if (state.SlotId == slotId && state.Held != null) return HoldSpinRound(session, machine, state);
             // a re-spin pending (SlotFeatures.cs) is played before the next free spin
             bool reSpin = state.SlotId == slotId && state.ReSpins > 0;
             if (!reSpin && (state.SlotId != slotId || state.FreeSpins <= 0)) throw new RpcError(StatusNoFreeSpin, "no free spins");
