@@ -12,7 +12,7 @@
 //   the cells without SS from wheel 2001, fixed 30 rounds, back to fixed 30 at each new SS; the round that ends it (no
 //   rounds left or the board full) pays every SS's value (fixed 1200 + symbol - 13, × bet). The free spins of its 3 scatters
 //   come with its choice page: "ft": 0 (free spins), "fi": fixed 1503 (its #bonus_info row);
-//   background board: "gs", drawn from the wheels fixed 1601 + reel (machine 40: a reel without symbol 19 there is gold).
+//   background board: "gs", drawn from the wheels fixed 1901 + reel (machine 40: a reel without symbol 19 there is gold).
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -70,10 +70,10 @@ public static partial class SlotMethods
             return again["get"] is JsonArray get && get.Count > 0 ? (long)get[0][2] : 0;
         }
 
-        /// <summary>The background board ("gs", machine 40's gold reels) drawn from the wheels fixed 1601 + reel.</summary>
+        /// <summary>The background board ("gs", machine 40's gold reels) drawn from the wheels fixed 1901 + reel.</summary>
         private void Background(JsonObject answer)
         {
-            if (Fixed(1601) > 0) answer["gs"] = new JsonArray(Draw(Fixed(1601), null).Select(x => (JsonNode)x).ToArray());
+            if (Fixed(1901) > 0) answer["gs"] = new JsonArray(Draw(Fixed(1901), null).Select(x => (JsonNode)x).ToArray());
         }
 
         /// <summary>A value symbol for an SS: by the weights of #slot_NNN#ss row 1 (the first for symbol 13).</summary>
