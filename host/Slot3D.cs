@@ -31,6 +31,8 @@ namespace Host
             [39] = new[] { "8/0/S{0-2}:Image", "9/0" },
             // machine 54's token on a symbol (its count in the effect's Text)
             [54] = new[] { "2/0/Content/1", "2/0/Text:Text" },
+            // machine 55's coin animations, the wheel's page turn and spin button
+            [55] = new[] { "15/0:Animator", "11/0:Animator", "16/0:Animator" },
             [35] = new[] { "2/0/Glass", "2/0/Glasses/1/{0-5}", "2/0/Glasses/2/{0-5}", "2/0/Glasses/3/{0-5}" },
             [15] = new[] { "2/0:Animator(atk=men atk)", "3/0:Animator(atk=girls_atk)", "4/door_close/Text:Text", "4/door_close:Animator", "4/door_open:Animator", "5/EffectsOpen/Wheel01", "5/EffectsOpen:Animator", "6/Slot15_BgSparkle 1", "6/Partcle", "7/WheelEffect", "8/WheelEffect_Win:Animator", "9/BonusWinMoney" },
             [13] = new[] { "3/L/01:Animator", "3/R/01:Animator", "4/L:Animator", "4/R:Animator", "6/respin:Animator", "7/Change/{0-4}" },
@@ -133,6 +135,8 @@ namespace Host
         static readonly System.Collections.Generic.Dictionary<int, string[]> BonusParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
             [35] = new[] { "BtnBonus{1-3}!OnClickBonus" },
+            // machine 55's wheel and small wheel (their WheelModule2 wheels turn by a Rigidbody2D), its 16 zones' pictures and money
+            [55] = new[] { "wheelMod/wheelObj:Rigidbody2D", "smallWheelMod/wheelObj:Rigidbody2D", "wheelImageGroup/{0-15}:Image", "wheelMoneyGroup/{0-15}:Text" },
             // machine 58's phoenix wheel (its WheelModule's wheel turns by a Rigidbody2D), the award under its child 2 (wheelMod),
             // the result page as its child 3 (after the fields' placeholders: AllJPText): a text per language, the spins won
             [58] = new[] { "wheelMod/wheelObj:Rigidbody2D", "wheelMod/Light", "wheelMod/GetAward", "AllJPText/Bg", "AllJPText/En", "AllJPText/Tw", "AllJPText/Ch", "AllJPText/Spins/S{0-3}" },
@@ -244,8 +248,9 @@ namespace Host
         /// <summary>SlotBonusGamePanel_N: SlotBonusGame_N with the parts of its BonusParts row.</summary>
         static void BonusGame(GameObject root, int id)
         {
-            var type = Placeholder.FindBehaviourType("SlotBonusGame_" + id);
-            if (type == null) return;
+            // the panel's game: SlotBonusGame_N, or a machine's BonusRoller_N that is one (machine 55)
+            var type = Placeholder.FindBehaviourType("SlotBonusGame_" + id) ?? Placeholder.FindBehaviourType("BonusRoller_" + id);
+            if (type == null || !typeof(BaseSlotBonusGame).IsAssignableFrom(type) && type.Name.StartsWith("BonusRoller_")) return;
             Panel(root);
             // a prefab named after its class (Bonus10/SlotBonusGame_10) already carries it
             var game = root.GetComponent(type);

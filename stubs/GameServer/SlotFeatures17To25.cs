@@ -35,6 +35,8 @@ public static partial class SlotMethods
         Scan(machine, grid, bet, answer);
         Jackpot(machine, grid, bet, answer);
         FullBoard(machine, grid, bet, answer);
+        Roulette(machine, grid, bet, answer);
+        Coins(machine, grid, answer);
         CoinPick(machine, grid, bet, answer);
         if (machine.Fixed(1601) > 0) answer["hat"] = machine.Fixed(1601);
         BeadGame(machine, state, grid, bet, false, answer);

@@ -42,6 +42,14 @@ namespace Casino.Tests
         }
     
         [Fact]
+        public void Machine55ThreeScattersSpinTheRouletteWheelWhoseMoneyJoinsTheSpinsWin()
+        {
+            var c = Play(55, "1,3,1,4,1", true);
+            Assert.Equal(c[1] - c[0], c[2] - c[3]);
+            Assert.True(c[2] >= 5 * c[3]);
+        }
+
+        [Fact]
         public void Machine58ThreeScattersSpinThePhoenixWheelForFreeSpinsThatPlayOut()
         {
             var c = Play(58, "14,3,14,4,14", true);
