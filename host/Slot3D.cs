@@ -31,6 +31,7 @@ namespace Host
             [39] = new[] { "8/0/S{0-2}:Image", "9/0" },
             // machine 54's token on a symbol (its count in the effect's Text)
             [54] = new[] { "2/0/Content/1", "2/0/Text:Text" },
+            [52] = new[] { "19/0/0/Text:Text" },
             // machine 55's coin animations, the wheel's page turn and spin button
             [55] = new[] { "15/0:Animator", "11/0:Animator", "16/0:Animator" },
             [35] = new[] { "2/0/Glass", "2/0/Glasses/1/{0-5}", "2/0/Glasses/2/{0-5}", "2/0/Glasses/3/{0-5}" },
@@ -68,6 +69,8 @@ namespace Host
         /// </summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> SymbolParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
+            // machine 52's symbols' win effects (played by its little Mary roller)
+            [52] = Enumerable.Range(1, 9).Select(i => "SymbolEffect" + i + "/2/0:Animator").ToArray(),
             // machine 20's scan symbols show their prize
             [20] = Enumerable.Range(16, 10).SelectMany(i => new[] { "SymbolEffect" + i + "/1/Text:Text", "SymbolEffect" + i + "/2/Text:Text" }).ToArray(),
             [11] = new[]
@@ -124,6 +127,8 @@ namespace Host
             [3] = new[] { "SourceBonus/0/{0-5}/Mask", "SourceBonus/0/{0-5}/Effect/Image:Animator", "SourceBonus/0/{0-5}/Effect/Image/ScalePic", "SourceBonus/1/{1-25}" },
             // machine 10's bead game: the beads' sprites (0) and effects (1) by #bonus_symbol id
             [10] = Enumerable.Range(1, 5).SelectMany(i => new[] { "SourceBonus/0/" + i + ":Image", "SourceBonus/1/" + i }).ToArray(),
+            // machine 52's little Mary: its symbol source, the end page's win text (effect 19)
+            [52] = new[] { "SourceBonus/Symbol:SlotSymbolSource" },
             [15] = new[] { "SourceBonus/0/1:Image", "SourceBonus/0/2:Image", "SourceBonus/1/1:Image", "SourceBonus/1/2:Image", "SourceBonus/1/3:Image", "SourceBonus/1/4:Image" },
         };
 
@@ -135,6 +140,8 @@ namespace Host
         static readonly System.Collections.Generic.Dictionary<int, string[]> BonusParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
             [35] = new[] { "BtnBonus{1-3}!OnClickBonus" },
+            // machine 52's ring of 26 blocks (each with its dark cover "Image", lit symbol and goal light) and the notices of symbols 2 to 9
+            [52] = new[] { "Blocks/B{0-25}>Blocks", "Blocks/B{0-25}/Image:Image", "Blocks/B{0-25}/Symbol>Blocks_Symbol", "Blocks/B{0-25}/Goal>Blocks_Goal", "Notices/N{2-9}>RewardNoticeObjs" },
             // machine 55's wheel and small wheel (their WheelModule2 wheels turn by a Rigidbody2D), its 16 zones' pictures and money
             [55] = new[] { "wheelMod/wheelObj:Rigidbody2D", "smallWheelMod/wheelObj:Rigidbody2D", "wheelImageGroup/{0-15}:Image", "wheelMoneyGroup/{0-15}:Text" },
             // machine 58's phoenix wheel (its WheelModule's wheel turns by a Rigidbody2D), the award under its child 2 (wheelMod),

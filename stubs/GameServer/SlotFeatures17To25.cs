@@ -37,6 +37,7 @@ public static partial class SlotMethods
         FullBoard(machine, grid, bet, answer);
         Roulette(machine, grid, bet, answer);
         Coins(machine, grid, answer);
+        LittleMary(machine, grid, bet, answer);
         CoinPick(machine, grid, bet, answer);
         if (machine.Fixed(1601) > 0) answer["hat"] = machine.Fixed(1601);
         BeadGame(machine, state, grid, bet, false, answer);

@@ -7,6 +7,11 @@
 //     bonus: [[positions], [[row id, "win"] ...]]
 //   coins (fixed 1103: the most on a board): coins drawn on the board's cells, each one collect token of type fixed 1104:
 //     ct: {"type": coins}, the tokens in ext_get
+//   little Mary (wheel 201: the ring of blocks, wheels 101..104: the 4-reel bonus roller): wilds along a line, 3 to 5 of them
+//     from either end, give fixed 998 + count lives (a board of wilds fixed 1004); each round lights a block of the ring and
+//     stops the roller; 3 or more like symbols from the left win their pay × total bet / 5; each reel showing the lit
+//     block's symbol wins fixed 1006 × total bet; the Exit block costs a life; rounds end with the lives or after fixed 1005:
+//     bonus: {m: [{index, slot, line: [[reels], win], mary: [symbol, [[reels], win]]} ...]}
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -55,5 +60,60 @@ public static partial class SlotMethods
         string type = machine.Fixed(1104).ToString();
         answer["ct"] = new JsonObject { [type] = coins };
         answer["ext_get"] = new JsonArray(new JsonArray(CollectToken, machine.Fixed(1104), coins));
+    }
+
+    private static void LittleMary(Machine machine, int[] grid, long bet, JsonObject answer) => machine.LittleMary(grid, bet, answer);
+
+    private partial class Machine
+    {
+        public void LittleMary(int[] grid, long bet, JsonObject answer)
+        {
+            var ring = Find(_prefix + "wheel_client", 201)?[1] as JsonArray;
+            int exit = SymbolId(this, "Exit");
+            if (ring == null || Wild == 0) return;
+            int lives = grid.All(x => x == Wild) ? Fixed(1004) : 0;
+            if (lives == 0)
+                foreach (var lineRow in Tables.Rows(_prefix + "line"))
+                {
+                    var shape = Find("#line#line" + Rows + "x" + Reels, (int)Tables.Long(lineRow, 1))?[1] as JsonArray;
+                    if (shape == null) continue;
+                    var cells = Enumerable.Range(0, Reels).Select(reel => (int)shape[reel] * Reels + reel).ToArray();
+                    int left = cells.TakeWhile(c => grid[c] == Wild).Count(), right = cells.Reverse().TakeWhile(c => grid[c] == Wild).Count();
+                    if (Math.Max(left, right) >= 3) lives += Fixed(998 + Math.Max(left, right));
+                }
+            if (lives <= 0) return;
+            var pays = Tables.Rows(_prefix + "pay");
+            var rounds = new JsonArray();
+            double total = 0;
+            while (lives > 0 && rounds.Count < Math.Max(1, Fixed(1005)))
+            {
+                var board = new int[4];
+                int index;
+                lock (Random)
+                {
+                    for (int reel = 0; reel < 4; reel++)
+                    {
+                        var strip = (JsonArray)Find(_prefix + "wheel_client", 101 + reel)[1];
+                        board[reel] = (int)strip[Random.Next(strip.Count)];
+                    }
+                    index = Random.Next(ring.Count);
+                }
+                int symbol = (int)ring[index];
+                var round = new JsonObject { ["index"] = index, ["slot"] = new JsonArray(board.Select(x => (JsonNode)x).ToArray()) };
+                var (count, paid) = LineWin(board, new[] { 0, 1, 2, 3 }, pays);
+                double lineWin = count >= 3 ? Math.Round(bet * Pay(pays, paid, count) / 5) : 0;
+                if (lineWin > 0) round["line"] = new JsonArray(new JsonArray(Enumerable.Range(0, count).Select(x => (JsonNode)x).ToArray()), lineWin);
+                var same = Enumerable.Range(0, 4).Where(r => board[r] == symbol).ToList();
+                double maryWin = (double)bet * Fixed(1006) * same.Count;
+                if (symbol != Wild && symbol != exit && maryWin > 0)
+                    round["mary"] = new JsonArray(symbol, new JsonArray(new JsonArray(same.Select(x => (JsonNode)x).ToArray()), maryWin));
+                else maryWin = 0;
+                if (symbol == exit) lives--;
+                total += lineWin + maryWin;
+                rounds.Add(round);
+            }
+            answer["bonus"] = new JsonObject { ["m"] = rounds };
+            AddWin(answer, total);
+        }
     }
 }

@@ -26,6 +26,13 @@ namespace Casino.Tests
         }
     
         [Fact]
+        public void Machine52WildsAlongALineStartLittleMaryWhoseRoundsJoinTheSpinsWin()
+        {
+            var c = Play(52, "1,1,1,2,3,4,5,6,7,8,9,2,3,4,5", true);
+            Assert.Equal(c[1] - c[0], c[2] - c[3]);
+        }
+
+        [Fact]
         public void Machine54PaysTheWaysOfASymbolOnItsFourRowBoard()
         {
             var c = Play(54, "4,4,4,4,4", false);
