@@ -31,6 +31,7 @@ namespace Host
             [39] = new[] { "8/0/S{0-2}:Image", "9/0" },
             // machine 54's token on a symbol (its count in the effect's Text)
             [54] = new[] { "2/0/Content/1", "2/0/Text:Text" },
+            // machine 52's little Mary end page: its win text
             [52] = new[] { "19/0/0/Text:Text" },
             // machine 55's coin animations, the wheel's page turn and spin button
             [55] = new[] { "15/0:Animator", "11/0:Animator", "16/0:Animator" },
@@ -127,7 +128,7 @@ namespace Host
             [3] = new[] { "SourceBonus/0/{0-5}/Mask", "SourceBonus/0/{0-5}/Effect/Image:Animator", "SourceBonus/0/{0-5}/Effect/Image/ScalePic", "SourceBonus/1/{1-25}" },
             // machine 10's bead game: the beads' sprites (0) and effects (1) by #bonus_symbol id
             [10] = Enumerable.Range(1, 5).SelectMany(i => new[] { "SourceBonus/0/" + i + ":Image", "SourceBonus/1/" + i }).ToArray(),
-            // machine 52's little Mary: its symbol source, the end page's win text (effect 19)
+            // machine 52's little Mary: its symbol source
             [52] = new[] { "SourceBonus/Symbol:SlotSymbolSource" },
             [15] = new[] { "SourceBonus/0/1:Image", "SourceBonus/0/2:Image", "SourceBonus/1/1:Image", "SourceBonus/1/2:Image", "SourceBonus/1/3:Image", "SourceBonus/1/4:Image" },
         };
