@@ -11,7 +11,9 @@
 //     from either end, give fixed 998 + count lives (a board of wilds fixed 1004); each round lights a block of the ring and
 //     stops the roller; 3 or more like symbols from the left win their pay × total bet / 5; each reel showing the lit
 //     block's symbol wins fixed 1006 × total bet; the Exit block costs a life; rounds end with the lives or after fixed 1005:
-//     bonus: {m: [{index, slot, line: [[reels], win], mary: [symbol, [[reels], win]]} ...]}
+//     bonus: {m: [{index, slot, line: [[reels], win], mary: [symbol, [[reels], win]]} ...]}; the bonus block (a wild) lights
+//     fixed 1016 more blocks (bonus and Exit blocks closed), each winning so on the round's roller:
+//     mary: [symbol, [[closed blocks], [[block, [reels], win] ...]]]
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -108,12 +110,36 @@ public static partial class SlotMethods
                 if (symbol != Wild && symbol != exit && maryWin > 0)
                     round["mary"] = new JsonArray(symbol, new JsonArray(new JsonArray(same.Select(x => (JsonNode)x).ToArray()), maryWin));
                 else maryWin = 0;
+                if (symbol == Wild) maryWin = BonusBlock(ring, board, bet, exit, round);
+                // a bonus block whose extra rounds win nothing is passed over, its line too
+                if (symbol == Wild && maryWin == 0) { lineWin = 0; round.Remove("line"); }
                 if (symbol == exit) lives--;
                 total += lineWin + maryWin;
                 rounds.Add(round);
             }
             answer["bonus"] = new JsonObject { ["m"] = rounds };
             AddWin(answer, total);
+        }
+
+        /// <summary>The bonus block's fixed 1016 extra rounds: each lights a block (not a bonus or Exit one, which close) and
+        /// wins as a round's block on the round's roller: mary: [symbol, [[closed blocks], [[block, [reels], win] ...]]].</summary>
+        private double BonusBlock(JsonArray ring, int[] board, long bet, int exit, JsonObject round)
+        {
+            var closed = Enumerable.Range(0, ring.Count).Where(i => (int)ring[i] == Wild || (int)ring[i] == exit).ToList();
+            var open = Enumerable.Range(0, ring.Count).Except(closed).ToList();
+            var extras = new JsonArray();
+            double win = 0;
+            for (int k = 0; k < Fixed(1016) && open.Count > 0; k++)
+            {
+                int block;
+                lock (Random) block = open[Random.Next(open.Count)];
+                var same = Enumerable.Range(0, 4).Where(r => board[r] == (int)ring[block]).ToList();
+                double money = (double)bet * Fixed(1006) * same.Count;
+                extras.Add(money > 0 ? new JsonArray(block, new JsonArray(same.Select(x => (JsonNode)x).ToArray()), money) : new JsonArray(block));
+                win += money;
+            }
+            round["mary"] = new JsonArray(Wild, new JsonArray(new JsonArray(closed.Select(x => (JsonNode)x).ToArray()), extras));
+            return win;
         }
     }
 }
