@@ -38,6 +38,10 @@ namespace Host
                 "2/Column{1-5}:Animator", "6/3Rows/GoldenRow/Text:Text", "6/3Rows/GoldenRow/Text2:Text", "6/3Rows/GoldenRow/Text3:Text", "6/4Rows1", "6/4Rows2",
                 "6/5Rows:Animator", "6/5Rows/GoldenRow/Text:Text", "6/5Rows/GoldenRow/Text2:Text", "6/5Rows/GoldenRow/Text3:Text", "8/Open/Door:Animator", "10/Open/Door:Animator",
             },
+            // machine 52's little Mary end page: its win text
+            [52] = new[] { "19/0/0/Text:Text" },
+            // machine 55's coin animations, the wheel's page turn and spin button
+            [55] = new[] { "15/0:Animator", "11/0:Animator", "16/0:Animator" },
             [35] = new[] { "2/0/Glass", "2/0/Glasses/1/{0-5}", "2/0/Glasses/2/{0-5}", "2/0/Glasses/3/{0-5}" },
             [15] = new[] { "2/0:Animator(atk=men atk)", "3/0:Animator(atk=girls_atk)", "4/door_close/Text:Text", "4/door_close:Animator", "4/door_open:Animator", "5/EffectsOpen/Wheel01", "5/EffectsOpen:Animator", "6/Slot15_BgSparkle 1", "6/Partcle", "7/WheelEffect", "8/WheelEffect_Win:Animator", "9/BonusWinMoney" },
             [13] = new[] { "3/L/01:Animator", "3/R/01:Animator", "4/L:Animator", "4/R:Animator", "6/respin:Animator", "7/Change/{0-4}" },
@@ -77,6 +81,8 @@ namespace Host
         {
             // machine 42's wild plays its stack's height
             [42] = new[] { "SymbolEffect3/1/Wild:Animator" },
+            // machine 52's symbols' win effects (played by its little Mary roller)
+            [52] = Enumerable.Range(1, 9).Select(i => "SymbolEffect" + i + "/2/0:Animator").ToArray(),
             // machine 20's scan symbols show their prize
             [20] = Enumerable.Range(16, 10).SelectMany(i => new[] { "SymbolEffect" + i + "/1/Text:Text", "SymbolEffect" + i + "/2/Text:Text" }).ToArray(),
             // machine 31's little Mary plays its symbols' effects "2" (their first child's Animator)
@@ -152,6 +158,8 @@ namespace Host
             [3] = new[] { "SourceBonus/0/{0-5}/Mask", "SourceBonus/0/{0-5}/Effect/Image:Animator", "SourceBonus/0/{0-5}/Effect/Image/ScalePic", "SourceBonus/1/{1-25}" },
             // machine 10's bead game: the beads' sprites (0) and effects (1) by #bonus_symbol id
             [10] = Enumerable.Range(1, 5).SelectMany(i => new[] { "SourceBonus/0/" + i + ":Image", "SourceBonus/1/" + i }).ToArray(),
+            // machine 52's little Mary: its symbol source
+            [52] = new[] { "SourceBonus/Symbol:SlotSymbolSource" },
             [15] = new[] { "SourceBonus/0/1:Image", "SourceBonus/0/2:Image", "SourceBonus/1/1:Image", "SourceBonus/1/2:Image", "SourceBonus/1/3:Image", "SourceBonus/1/4:Image" },
         };
 
@@ -169,6 +177,10 @@ namespace Host
                 "Blocks/B{0-25}>Blocks", "Blocks/B{0-25}/goal", "Blocks/B{0-25}/symbol", "Blocks/B{0-25}/mask", "Blocks/B{0-25}/Image:Image",
                 "Notices/N{0-8}>RewardNoticeObjs", "BonusRoller/_reelMask:Image",
             },
+            // machine 52's ring of 26 blocks (each with its dark cover "Image", lit symbol and goal light) and the notices of symbols 2 to 9
+            [52] = new[] { "Blocks/B{0-25}>Blocks", "Blocks/B{0-25}/Image:Image", "Blocks/B{0-25}/Symbol>Blocks_Symbol", "Blocks/B{0-25}/Goal>Blocks_Goal", "Notices/N{2-9}>RewardNoticeObjs" },
+            // machine 55's wheel and small wheel (their WheelModule2 wheels turn by a Rigidbody2D), its 16 zones' pictures and money
+            [55] = new[] { "wheelMod/wheelObj:Rigidbody2D", "smallWheelMod/wheelObj:Rigidbody2D", "wheelImageGroup/{0-15}:Image", "wheelMoneyGroup/{0-15}:Text" },
             // machine 58's phoenix wheel (its WheelModule's wheel turns by a Rigidbody2D), the award under its child 2 (wheelMod),
             // the result page as its child 3 (after the fields' placeholders: AllJPText): a text per language, the spins won
             [58] = new[] { "wheelMod/wheelObj:Rigidbody2D", "wheelMod/Light", "wheelMod/GetAward", "AllJPText/Bg", "AllJPText/En", "AllJPText/Tw", "AllJPText/Ch", "AllJPText/Spins/S{0-3}" },
@@ -312,8 +324,10 @@ namespace Host
         static void BonusGame(GameObject root, string name, int id)
         {
             bool choice = name.StartsWith("SlotChoicePage_");
-            var type = choice ? Placeholder.FindBehaviourType(name) ?? Placeholder.FindBehaviourType("ChoicePage_" + id) : Placeholder.FindBehaviourType("SlotBonusGame_" + id);
-            if (type == null) return;
+            // the panel's game: SlotBonusGame_N, or a machine's BonusRoller_N that is one (machine 55)
+            var type = choice ? Placeholder.FindBehaviourType(name) ?? Placeholder.FindBehaviourType("ChoicePage_" + id)
+                : Placeholder.FindBehaviourType("SlotBonusGame_" + id) ?? Placeholder.FindBehaviourType("BonusRoller_" + id);
+            if (type == null || !typeof(BaseSlotBonusGame).IsAssignableFrom(type) && type.Name.StartsWith("BonusRoller_")) return;
             Panel(root);
             // a prefab named after its class (Bonus10/SlotBonusGame_10) already carries it
             var game = root.GetComponent(type);

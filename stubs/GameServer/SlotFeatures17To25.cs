@@ -44,6 +44,9 @@ public static partial class SlotMethods
         Scan(machine, grid, bet, answer);
         Jackpot(machine, grid, bet, answer);
         FullBoard(machine, grid, bet, answer);
+        Roulette(machine, grid, bet, answer);
+        Coins(machine, grid, answer);
+        LittleMary(machine, grid, bet, answer);
         CoinPick(machine, grid, bet, answer);
         HoldSpin(machine, state, grid, bet, answer);
         if (machine.Fixed(1601) > 0) answer["hat"] = machine.Fixed(1601);
@@ -52,7 +55,6 @@ public static partial class SlotMethods
         HeldSpin(machine, state, grid, bet, answer);
         Choice(machine, state, grid, bet, answer);
         HoldAndSpin(machine, grid, bet, answer);
-        LittleMary(machine, grid, bet, answer);
         TypedJackpot(machine, grid, bet, answer);
         if (answer["free"] != null && BirdMoney(machine) != null)
         {

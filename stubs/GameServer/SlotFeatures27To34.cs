@@ -5,11 +5,6 @@
 //     full. Each coin's prize is drawn from the multi list of #slot_NNN#multiplier row 1: n > 0 pays n × total bet, -k wins
 //     JP k (fixed 2000 + k at bet rate 1 × total bet / fixed 1):
 //     {hs: {b: [[coin positions] at the start, then after each re-spin], m: [[prize (0: money, k: JP k), win, form 1] by cell]}}
-//   little Mary (a ring, #slot_NNN#wheel_client 201): the Wild lines of a main spin's board give its lives (a line's longest
-//     run of Wilds from either end, 3 to 5: fixed 1001 to 1003 lives; a board of Wilds alone: fixed 1004); each round spins
-//     the four bonus reels (wheel_client 101~104, one row) and lights a cell of the ring (not a Wild): an Exit takes a life,
-//     another symbol pays fixed (1800 + its id) × total bet for each bonus reel showing it:
-//     {bonus: {m: [{slot: [4 symbols], index: cell, mary: [symbol, [[reels], win]]} ...]}}
 //   jackpot by type (fixed 1211: how many JackPot symbols win it): JP 1, fixed 2001 (at bet rate 1) × total bet / fixed 1:
 //     {jp: [1, amount, win]}
 //   dragon spin (fixed 1100: dragons that fill the lantern): the Wilds of a free spin are dragons ({w: [positions]}) that the
@@ -55,43 +50,6 @@ public static partial class SlotMethods
         AddWin(answer, money);
     }
 
-    private static void LittleMary(Machine machine, int[] grid, long bet, JsonObject answer)
-    {
-        var ring = machine.Strip(201);
-        int lives = ring == null ? 0 : machine.MaryLives(grid), exit = SymbolId(machine, "Exit");
-        var rounds = new JsonArray();
-        double money = 0;
-        var cells = Enumerable.Range(0, ring?.Count ?? 0).Where(i => (int)ring[i] != machine.Wild).ToArray();
-        for (int n = 0; lives > 0 && n < 100; n++)
-        {
-            var slot = new int[4];
-            int index;
-            lock (Random)
-            {
-                for (int r = 0; r < slot.Length; r++)
-                {
-                    var strip = machine.Strip(101 + r);
-                    slot[r] = (int)strip[Random.Next(strip.Count)];
-                }
-                index = cells[Random.Next(cells.Length)];
-            }
-            int symbol = (int)ring[index];
-            var round = new JsonObject { ["slot"] = Cells(slot), ["index"] = index };
-            var reels = Enumerable.Range(0, slot.Length).Where(r => slot[r] == symbol).ToArray();
-            if (symbol == exit) lives--;
-            else if (reels.Length > 0)
-            {
-                double win = (double)bet * machine.Fixed(1800 + symbol) * reels.Length;
-                round["mary"] = new JsonArray(symbol, new JsonArray(Cells(reels), (long)win));
-                money += win;
-            }
-            rounds.Add(round);
-        }
-        if (rounds.Count == 0) return;
-        answer["bonus"] = new JsonObject { ["m"] = rounds };
-        AddWin(answer, money);
-    }
-
     private static void TypedJackpot(Machine machine, int[] grid, long bet, JsonObject answer)
     {
         if (machine.Fixed(1211) <= 0 || machine.JackPot == 0 || grid.Count(x => x == machine.JackPot) < machine.Fixed(1211)) return;
@@ -115,30 +73,6 @@ public static partial class SlotMethods
         if (result["line"] != null) ds["line"] = result["line"].DeepClone();
         answer["ds"] = ds;
         AddWin(answer, result["get"] is JsonArray get && get.Count > 0 ? (long)get[0][2] : 0);
-    }
-
-    private partial class Machine
-    {
-        /// <summary>A #wheel_client strip of the machine (null when none).</summary>
-        public JsonArray Strip(int id) => Find(_prefix + "wheel_client", id)?[1] as JsonArray;
-
-        /// <summary>Little Mary's lives from the board's Wilds (see the top of the file).</summary>
-        public int MaryLives(int[] grid)
-        {
-            var wilds = new HashSet<int>(Enumerable.Range(0, grid.Length).Where(i => grid[i] == Wild));
-            if (wilds.Count == 0) return 0;
-            if (wilds.Count == grid.Length) return Fixed(1004);
-            int lives = 0;
-            foreach (var lineRow in Tables.Rows(_prefix + "line"))
-            {
-                var shape = Find("#line#line" + Rows + "x" + Reels, (int)Tables.Long(lineRow, 1))?[1] as JsonArray;
-                if (shape == null) continue;
-                var cells = Enumerable.Range(0, Reels).Select(reel => (int)shape[reel] * Reels + reel).ToArray();
-                int run = Math.Max(cells.TakeWhile(wilds.Contains).Count(), cells.Reverse().TakeWhile(wilds.Contains).Count());
-                if (run >= 3) lives += Fixed(998 + run);
-            }
-            return lives;
-        }
     }
 
     private static JsonArray Cells(IEnumerable<int> cells) => new JsonArray(cells.Select(x => (JsonNode)x).ToArray());

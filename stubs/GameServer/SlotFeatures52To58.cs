@@ -2,12 +2,27 @@
 // hold, like those of SlotFeatures.cs:
 //   full board (fixed 1701): a board of one symbol (wilds standing in) wins total bet × fixed 1701 on top of its line
 //     wins: {fm: money}
+//   roulette wheel (#slot_NNN#roulette, fixed 1101 scatters start it): a roulette row drawn; a row of type 1 wins total bet ×
+//     its type value; one of type 2 (re-spin) wins so too and spins again (at most fixed 1102 times, then a type 1 row):
+//     bonus: [[positions], [[row id, "win"] ...]]
+//   coins (fixed 1103: the most on a board): coins drawn on the board's cells, each one collect token of type fixed 1104:
+//     ct: {"type": coins}, the tokens in ext_get
+//   little Mary (wheel 201: the ring of blocks, wheels 101..104: the 4-reel bonus roller): wilds along a line, 3 to 5 of them
+//     from either end, give fixed 998 + count lives (a board of wilds fixed 1004); each round lights a block of the ring and
+//     stops the roller; 3 or more like symbols from the left win their pay × total bet / 5; each reel showing the lit
+//     block's symbol wins fixed (1800 + its id), or else fixed 1006, × total bet (machines 31, 52); the Exit block costs a
+//     life; rounds end with the lives or after fixed 1005:
+//     bonus: {m: [{index, slot, line: [[reels], win], mary: [symbol, [[reels], win]]} ...]}; the bonus block (a wild) lights
+//     fixed 1016 more blocks (bonus and Exit blocks closed), each winning so on the round's roller:
+//     mary: [symbol, [[closed blocks], [[block, [reels], win] ...]]]
 using System.Text.Json.Nodes;
 
 namespace GameServer;
 
 public static partial class SlotMethods
 {
+    private const int CollectToken = 17;
+
     private static void FullBoard(Machine machine, int[] grid, long bet, JsonObject answer)
     {
         if (machine.Fixed(1701) <= 0) return;
@@ -16,5 +31,118 @@ public static partial class SlotMethods
         double money = (double)bet * machine.Fixed(1701);
         answer["fm"] = (long)money;
         AddWin(answer, money);
+    }
+
+    private static void Roulette(Machine machine, int[] grid, long bet, JsonObject answer)
+    {
+        var rows = Tables.Rows("#slot_" + machine.Id.ToString("D3") + "#roulette");
+        int start = machine.Fixed(1101);
+        if (rows.Count == 0 || start <= 0 || grid.Count(x => x == machine.Scatter) < start) return;
+        var played = new JsonArray();
+        double total = 0;
+        for (int round = 0; ; round++)
+        {
+            JsonArray row;
+            lock (Random) row = rows[Random.Next(rows.Count)];
+            if (Tables.Long(row, 1) == 2 && round >= machine.Fixed(1102)) row = rows.First(r => Tables.Long(r, 1) == 1);
+            double win = Math.Round((double)bet * Tables.Long(row, 2));
+            total += win;
+            played.Add(new JsonArray(Tables.Long(row, 0), win.ToString()));
+            if (Tables.Long(row, 1) != 2) break;
+        }
+        answer["bonus"] = new JsonArray(Positions(grid, machine.Scatter), played);
+        AddWin(answer, total);
+    }
+
+    private static void Coins(Machine machine, int[] grid, JsonObject answer)
+    {
+        if (machine.Fixed(1103) <= 0) return;
+        int coins;
+        lock (Random) coins = Random.Next(machine.Fixed(1103) + 1);
+        if (coins == 0) return;
+        string type = machine.Fixed(1104).ToString();
+        answer["ct"] = new JsonObject { [type] = coins };
+        answer["ext_get"] = new JsonArray(new JsonArray(CollectToken, machine.Fixed(1104), coins));
+    }
+
+    private static void LittleMary(Machine machine, int[] grid, long bet, JsonObject answer) => machine.LittleMary(grid, bet, answer);
+
+    private partial class Machine
+    {
+        public void LittleMary(int[] grid, long bet, JsonObject answer)
+        {
+            var ring = Find(_prefix + "wheel_client", 201)?[1] as JsonArray;
+            int exit = SymbolId(this, "Exit");
+            if (ring == null || Wild == 0) return;
+            int lives = grid.All(x => x == Wild) ? Fixed(1004) : 0;
+            if (lives == 0)
+                foreach (var lineRow in Tables.Rows(_prefix + "line"))
+                {
+                    var shape = Find("#line#line" + Rows + "x" + Reels, (int)Tables.Long(lineRow, 1))?[1] as JsonArray;
+                    if (shape == null) continue;
+                    var cells = Enumerable.Range(0, Reels).Select(reel => (int)shape[reel] * Reels + reel).ToArray();
+                    int left = cells.TakeWhile(c => grid[c] == Wild).Count(), right = cells.Reverse().TakeWhile(c => grid[c] == Wild).Count();
+                    if (Math.Max(left, right) >= 3) lives += Fixed(998 + Math.Max(left, right));
+                }
+            if (lives <= 0) return;
+            var pays = Tables.Rows(_prefix + "pay");
+            var rounds = new JsonArray();
+            double total = 0;
+            while (lives > 0 && rounds.Count < Math.Max(1, Fixed(1005)))
+            {
+                var board = new int[4];
+                int index;
+                lock (Random)
+                {
+                    for (int reel = 0; reel < 4; reel++)
+                    {
+                        var strip = (JsonArray)Find(_prefix + "wheel_client", 101 + reel)[1];
+                        board[reel] = (int)strip[Random.Next(strip.Count)];
+                    }
+                    index = Random.Next(ring.Count);
+                }
+                int symbol = (int)ring[index];
+                var round = new JsonObject { ["index"] = index, ["slot"] = new JsonArray(board.Select(x => (JsonNode)x).ToArray()) };
+                var (count, paid) = LineWin(board, new[] { 0, 1, 2, 3 }, pays);
+                double lineWin = count >= 3 ? Math.Round(bet * Pay(pays, paid, count) / 5) : 0;
+                if (lineWin > 0) round["line"] = new JsonArray(new JsonArray(Enumerable.Range(0, count).Select(x => (JsonNode)x).ToArray()), lineWin);
+                var same = Enumerable.Range(0, 4).Where(r => board[r] == symbol).ToList();
+                double maryWin = (double)bet * MaryPay(symbol) * same.Count;
+                if (symbol != Wild && symbol != exit && maryWin > 0)
+                    round["mary"] = new JsonArray(symbol, new JsonArray(new JsonArray(same.Select(x => (JsonNode)x).ToArray()), maryWin));
+                else maryWin = 0;
+                if (symbol == Wild) maryWin = BonusBlock(ring, board, bet, exit, round);
+                // a bonus block whose extra rounds win nothing is passed over, its line too
+                if (symbol == Wild && maryWin == 0) { lineWin = 0; round.Remove("line"); }
+                if (symbol == exit) lives--;
+                total += lineWin + maryWin;
+                rounds.Add(round);
+            }
+            answer["bonus"] = new JsonObject { ["m"] = rounds };
+            AddWin(answer, total);
+        }
+
+        private int MaryPay(int symbol) => Fixed(1800 + symbol) > 0 ? Fixed(1800 + symbol) : Fixed(1006);
+
+        /// <summary>The bonus block's fixed 1016 extra rounds: each lights a block (not a bonus or Exit one, which close) and
+        /// wins as a round's block on the round's roller: mary: [symbol, [[closed blocks], [[block, [reels], win] ...]]].</summary>
+        private double BonusBlock(JsonArray ring, int[] board, long bet, int exit, JsonObject round)
+        {
+            var closed = Enumerable.Range(0, ring.Count).Where(i => (int)ring[i] == Wild || (int)ring[i] == exit).ToList();
+            var open = Enumerable.Range(0, ring.Count).Except(closed).ToList();
+            var extras = new JsonArray();
+            double win = 0;
+            for (int k = 0; k < Fixed(1016) && open.Count > 0; k++)
+            {
+                int block;
+                lock (Random) block = open[Random.Next(open.Count)];
+                var same = Enumerable.Range(0, 4).Where(r => board[r] == (int)ring[block]).ToList();
+                double money = (double)bet * MaryPay((int)ring[block]) * same.Count;
+                extras.Add(money > 0 ? new JsonArray(block, new JsonArray(same.Select(x => (JsonNode)x).ToArray()), money) : new JsonArray(block));
+                win += money;
+            }
+            round["mary"] = new JsonArray(Wild, new JsonArray(new JsonArray(closed.Select(x => (JsonNode)x).ToArray()), extras));
+            return win;
+        }
     }
 }
