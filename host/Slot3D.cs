@@ -81,6 +81,8 @@ namespace Host
             [9] = new[] { "FadeIn/Bg1/Image:RawImage", "FadeIn/Bg2/Image:RawImage", "FadeIn/Effect:Animator", "FadeOut/Bg2/Image:RawImage" },
             // machine 17's hat, transition caption and the free game's star multiplier
             [17] = new[] { "EffectMan:Animator", "Hat_Ani:Animator", "TranAni/Text:Text", "TotalAdditionText:Animator" },
+            // machine 19's transitions into its mini games, the level awards of mini game B
+            [19] = new[] { "FadeIn1/0/0", "FadeIn2/0/0", "FadeIn3/0/0", "BonusBAwardAni/{0-2}" },
             // machine 21's dragon eyes (its free spin roller's Stages array)
             [21] = Enumerable.Range(0, 4).SelectMany(i => new[] { "Stages" + i + "/EyeClose", "Stages" + i + "/EyeOpen" }).ToArray(),
         };
@@ -93,6 +95,7 @@ namespace Host
             [21] = new[] { "Stages:4" },
             [24] = new[] { "TreasurePathPoint:2" },
             [17] = new[] { "Star:15", "Star_get_on:5", "AdditionText:5:*1" },
+            [19] = new[] { "BonusBPics:3" },
         };
 
         /// <summary>Per machine, the parts its bundle source holds beyond the effects, symbols and lines: "path[:Component]".</summary>

@@ -8,6 +8,7 @@ using EngineU5.NetManagerV2;
 using Common.Net;
 using Common.Net.Internal;
 using DG.Tweening;
+using Const;
 
 public class ReSpinState_19 : BaseReSpinState
 {

@@ -7,7 +7,12 @@ public class Setting19 : BaseSlotSetting
 
     public override bool IsHaveFreeSpin
     {
-        get { return false; }
+        get { return true; }
+    }
+
+    public override int FreeSpinRollerID
+    {
+        get { return 19; }
     }
 
     public override string[] BoneBodys

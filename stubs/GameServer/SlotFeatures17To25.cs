@@ -17,6 +17,12 @@
 //   stars (fixed 1603: the most a free spin shows): cells of one symbol, not a Wild or Scatter, carry a star: {star: [positions]};
 //     the free game collects them on a bar of 3 places for each multiplier row from fixed 1105 on: every 3 add its value to
 //     the multiplier (1 at the start) of the free spins' line and scatter wins, this spin's own stars counted first
+//   mini games (fixed 1701: how many "BonusA" or "BonusB" symbols start one, 1702: its free spins): game 1 (BonusA) or 2
+//     (BonusB) by the symbol shown; when just fixed 1701 show, the other one on reel 1 decides: {free: [[positions], spins, game]};
+//     a free spin showing fixed 1704 "SC" or more gives fixed 1703 re-spins ({respin: [[positions], n]}), played by slotN.fgspin
+//     while pending: their wins come as "scatter" entries, fixed 1704 SC again add fixed 1703 more ({free: [[positions], n]});
+//     in game 2 the re-spins collect their SC (those of a spin showing fixed 1211 or more): fixed 1211~1213 collected reach
+//     levels 1~3 (counted again from re-spins added), and the last re-spin pays fixed 1221 + ... + fixed (1220 + level) × total bet ({cm: money})
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -27,6 +33,9 @@ public static partial class SlotMethods
     {
         /// <summary>Bird hunt: birds A, B, C and the bomb.</summary>
         public int[] Birds;
+
+        /// <summary>Mini games: the re-spins still to play.</summary>
+        public int MiniReSpins;
     }
 
     /// <summary>After a main game spin's wins and free spins: the machine's own features.</summary>
@@ -36,6 +45,7 @@ public static partial class SlotMethods
         Jackpot(machine, grid, bet, answer);
         CoinPick(machine, grid, bet, answer);
         if (machine.Fixed(1601) > 0) answer["hat"] = machine.Fixed(1601);
+        MiniGame(machine, state, grid, bet, answer);
         if (answer["free"] != null && BirdMoney(machine) != null)
         {
             state.FreeSpins = int.MaxValue;
@@ -50,6 +60,67 @@ public static partial class SlotMethods
         if (state.Birds != null) BirdHunt(machine, state, grid, answer);
         if (machine.Fixed(1602) > 0) answer["hat"] = machine.Fixed(1602);
         Stars(machine, state, grid, answer);
+        MiniGameSpin(machine, state, grid, answer);
+    }
+
+    private static void MiniGame(Machine machine, PlayState state, int[] grid, long bet, JsonObject answer)
+    {
+        int need = machine.Fixed(1701), a = SymbolId(machine, "BonusA"), b = SymbolId(machine, "BonusB");
+        if (need <= 0 || a == 0 || b == 0) return;
+        int countA = grid.Count(x => x == a), countB = grid.Count(x => x == b);
+        Func<int, bool> onReelOne = symbol => Enumerable.Range(0, machine.Rows).Any(row => grid[row * machine.Reels] == symbol);
+        int game;
+        if (countA >= need) game = countA == need && onReelOne(b) ? 2 : 1;
+        else if (countB >= need) game = countB == need && onReelOne(a) ? 1 : 2;
+        else return;
+        var at = Positions(grid, a);
+        foreach (var i in Positions(grid, b)) at.Add(i.DeepClone());
+        state.FreeSpins = machine.Fixed(1702);
+        state.FreeTimes = 0;
+        state.FreeBet = bet;
+        state.FreeType = game;
+        state.MiniReSpins = 0;
+        answer["free"] = new JsonArray(at, state.FreeSpins, game);
+    }
+
+    private static void MiniGameSpin(Machine machine, PlayState state, int[] grid, JsonObject answer)
+    {
+        int sc = SymbolId(machine, "SC"), need = machine.Fixed(1704), times = machine.Fixed(1703);
+        if (machine.Fixed(1701) <= 0 || sc == 0 || need <= 0 || times <= 0) return;
+        var at = Positions(grid, sc);
+        bool reSpin = state.MiniReSpins > 0;
+        if (!reSpin)
+        {
+            if (at.Count < need) return;
+            state.Collected = 0;
+            state.MiniReSpins = state.ReSpins = times;
+            answer["respin"] = new JsonArray(at, times);
+            return;
+        }
+        state.MiniReSpins--;
+        if (answer["way"] is JsonArray ways)
+        {
+            answer.Remove("way");
+            var wins = answer["scatter"] as JsonArray ?? new JsonArray();
+            foreach (var way in ways) wins.Add(way.DeepClone());
+            answer["scatter"] = wins;
+        }
+        if (state.FreeType == 2 && at.Count >= machine.Fixed(1211)) state.Collected += at.Count;
+        if (at.Count >= need)
+        {
+            state.MiniReSpins += times;
+            state.ReSpins += times;
+            answer["free"] = new JsonArray(at, times);
+            // the client starts its collection again on the re-spins added (FreeSpinRoller_19.resetRespininfo)
+            state.Collected = 0;
+        }
+        if (state.MiniReSpins > 0 || state.FreeType != 2) return;
+        double money = 0;
+        for (int level = 1; level <= 3 && machine.Fixed(1210 + level) > 0 && state.Collected >= machine.Fixed(1210 + level); level++)
+            money += machine.Fixed(1220 + level) * (double)state.FreeBet;
+        if (money <= 0) return;
+        answer["cm"] = (long)money;
+        AddWin(answer, money);
     }
 
     private static void Scan(Machine machine, int[] grid, long bet, JsonObject answer)

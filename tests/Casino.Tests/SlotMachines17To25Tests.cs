@@ -26,6 +26,11 @@ namespace Casino.Tests
         public void Machine17ThreeScattersGiveFreeSpinsOnTheFourRowBoardWithItsStars() =>
             Play(17, "2,7,2,8,2");
 
+        /// <summary>Machine 19: two BonusA start mini game A, whose first free spin shows three SC: its re-spins play out, then the free spins.</summary>
+        [Fact]
+        public void Machine19TwoBonusAStartTheMiniGameWhoseThreeSCGiveReSpins() =>
+            Play(19, "1,1,8,9,10,11,12,13,9,5,5,5,8,9,10,11,12,13");
+
         [Fact]
         public void Machine20ThreeScattersStartTheBirdHuntThatPlaysOutToItsBomb() =>
             Play(20, "1,5,1,6,1");
