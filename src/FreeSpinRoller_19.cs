@@ -129,13 +129,21 @@ public class FreeSpinRoller_19 : RollerType1
     }
 
     /// <summary>
-    /// 重置 ReSpin 的資訊 (收集數、等級、各等級的圖與得獎特效)
+    /// 小遊戲B: ReSpin 開始時, 收集數與等級從 0 開始
     /// </summary>
-    public void resetRespininfo()
+    public void ClearBonusB()
     {
         BonusBTotalCount = 0;
         BonusBNowLevel = 0;
         setBonusBNowText();
+        resetRespininfo();
+    }
+
+    /// <summary>
+    /// 重置 ReSpin 的表演 (各等級的圖、得獎特效、能量條動畫), 收集數不變
+    /// </summary>
+    public void resetRespininfo()
+    {
         if (BonusBPics != null)
         {
             foreach (var pic in BonusBPics)

@@ -78,6 +78,15 @@ public class FreeSpinState_19 : BaseFreeSpinState
         }
     }
 
+    protected override IEnumerator CheckReSpin()
+    {
+        if (GameRunData["respin"] != null)
+        {
+            _freeSpinRoller.ClearBonusB();
+        }
+        yield return CoroutineV2.Single(base.CheckReSpin()).Start();
+    }
+
     protected override IEnumerator ShowChangAniBeforGet()
     {
         RollerBase.RemoveAllSymBolAni();

@@ -750,7 +750,8 @@ public class SlotController : BaseStage
         CommonData.setGameRunData(state.TypeGame, new Json());
         state.OneSpinWinMoney = 0;
 
-        yield return CoroutineV2.Single(roller.InitialUI()).Start(this);
+        // ReSpin 用呼叫它的狀態的滾輪時, 不能關掉那個狀態在滾輪上執行中的步驟
+        yield return CoroutineV2.Single(state.TypeGame == GameType.RESPIN ? roller.InitialUIByReSpin() : roller.InitialUI()).Start(this);
         SlotSoundPool.Play(SlotCommonData.GetSoundStartId(SlotId, SlotDefaultSound.EventClick));
         yield return CoroutineV2.Single(roller.Spin()).Start(this);
         CommonData.setGameRunData(state.TypeGame, null);

@@ -22,7 +22,7 @@
 //     a free spin showing fixed 1704 "SC" or more gives fixed 1703 re-spins ({respin: [[positions], n]}), played by slotN.fgspin
 //     while pending: their wins come as "scatter" entries, fixed 1704 SC again add fixed 1703 more ({free: [[positions], n]});
 //     in game 2 the re-spins collect their SC (those of a spin showing fixed 1211 or more): fixed 1211~1213 collected reach
-//     levels 1~3 (counted again from re-spins added), and the last re-spin pays fixed 1221 + ... + fixed (1220 + level) × total bet ({cm: money})
+//     levels 1~3, and the last re-spin pays fixed 1221 + ... + fixed (1220 + level) × total bet ({cm: money})
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -111,8 +111,6 @@ public static partial class SlotMethods
             state.MiniReSpins += times;
             state.ReSpins += times;
             answer["free"] = new JsonArray(at, times);
-            // the client starts its collection again on the re-spins added (FreeSpinRoller_19.resetRespininfo)
-            state.Collected = 0;
         }
         if (state.MiniReSpins > 0 || state.FreeType != 2) return;
         double money = 0;
