@@ -61,10 +61,11 @@ public static partial class SlotMethods
     private static void Force(PlayState state, List<int> forced, int board) =>
         state.Forced = forced != null && forced.Count > board ? forced.Skip(board).ToList() : null;
 
-    private static List<int> TakeForced(PlayState state)
+    /// <summary>The GM symbols kept for this free spin or re-spin; those beyond its board are kept for the next one.</summary>
+    private static List<int> TakeForced(PlayState state, int board)
     {
         var forced = state.Forced;
-        state.Forced = null;
+        state.Forced = forced != null && forced.Count > board ? forced.Skip(board).ToList() : null;
         return forced;
     }
 

@@ -61,7 +61,7 @@ public static partial class SlotMethods
             if (!reSpin && (state.SlotId != slotId || state.FreeSpins <= 0)) throw new RpcError(StatusNoFreeSpin, "no free spins");
             if (reSpin) state.ReSpins--;
             else state.FreeSpins--;
-            var grid = machine.Draw(1000 * state.FreeType, TakeForced(state));
+            var grid = machine.Draw(1000 * state.FreeType, TakeForced(state, machine.Rows * machine.Reels));
             // a machine whose free spins turn a symbol (fixed 1005) into another (fixed 1006): wins count it turned,
             // the board keeps it and "conv": {"new id": [positions]} tells the client
             var turned = (int[])grid.Clone();
@@ -112,7 +112,7 @@ public static partial class SlotMethods
 
     /// <summary>slot.gm {pay, slot: "id,id,...", type} → a main game spin of the machine last played with the symbols asked
     /// for (row by row from the top left; fewer than the board holds: the rest come from the strips; more: those beyond the
-    /// board start the board of the free spin that comes next).</summary>
+    /// board start the boards of the free spins or re-spins that come next, one board each).</summary>
     public static JsonNode Gm(Session session, JsonNode data)
     {
         var a = session.Need();

@@ -31,6 +31,41 @@ namespace Casino.Tests
         public void Machine19TwoBonusAStartTheMiniGameWhoseThreeSCGiveReSpins() =>
             Play(19, "1,1,8,9,10,11,12,13,9,5,5,5,8,9,10,11,12,13");
 
+        /// <summary>
+        /// Machine 19's mini game B: its free spin's three SC give re-spins, the first of which collects three more (level 1 at least,
+        /// and two re-spins more); the last re-spin pays the level's award (cm: fixed 1221 × bet), the coins equal the server's.
+        /// </summary>
+        [Fact]
+        public void Machine19MiniGameBCollectsTheSCOfItsReSpinsForItsLevelAward()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var level = (int)Isolated.Run(GetType(), nameof(MiniGameB), coins);
+                Assert.True(level >= 1, "level " + level);
+            }
+        }
+
+        /// <summary>Plays machine 19's GM board of two BonusB, its free spin and first re-spin of three SC; the level of mini game B reached.</summary>
+        public static int MiniGameB(Func<string, long> serverCoins)
+        {
+            int level = -1;
+            var game = EnterMachine(19);
+            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+            game.Click(Bottom + "/UISpinButton");
+            game.AcceptMessagesUntil(Idle);
+            GmSpin(game, "4,4,8,9,10,11,12,13,9,5,5,5,8,9,10,11,12,13,5,5,5,8,9,10,11,12,13");
+            Assert.True(game.RunUntil(() => SlotController.Instance.IsInFreeSpin, 30f));
+            game.AcceptMessagesUntil(() =>
+            {
+                var roller = UnityEngine.Object.FindObjectOfType<FreeSpinRoller_19>();
+                if (roller != null) level = Math.Max(level, roller.BonusBNowLevel);
+                return Idle();
+            });
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 60f));
+            return level;
+        }
+
         [Fact]
         public void Machine20ThreeScattersStartTheBirdHuntThatPlaysOutToItsBomb() =>
             Play(20, "1,5,1,6,1");
