@@ -110,6 +110,8 @@ namespace Host
             [9] = new[] { "FadeIn/Bg1/Image:RawImage", "FadeIn/Bg2/Image:RawImage", "FadeIn/Effect:Animator", "FadeOut/Bg2/Image:RawImage" },
             // machine 17's hat, transition caption and the free game's star multiplier
             [17] = new[] { "EffectMan:Animator", "Hat_Ani:Animator", "TranAni/Text:Text", "TotalAdditionText:Animator" },
+            // machine 19's transitions into its mini games, the level awards of mini game B
+            [19] = new[] { "FadeIn1/0/0", "FadeIn2/0/0", "FadeIn3/0/0", "BonusBAwardAni/{0-2}" },
             // machine 21's dragon eyes (its free spin roller's Stages array)
             [21] = Enumerable.Range(0, 4).SelectMany(i => new[] { "Stages" + i + "/EyeClose", "Stages" + i + "/EyeOpen" }).ToArray(),
             // machine 25's hold spin titles
@@ -148,6 +150,7 @@ namespace Host
         static readonly System.Collections.Generic.Dictionary<int, string[]> SpinsUp = new System.Collections.Generic.Dictionary<int, string[]>
         {
             [39] = new[] { "UpSpinSetting" },
+            [19] = new[] { "BonusBPics:3" },
         };
 
         /// <summary>Per machine, the parts its bundle source holds beyond the effects, symbols and lines: "path[:Component]".</summary>

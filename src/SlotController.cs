@@ -781,6 +781,7 @@ public class SlotController : BaseStage
         {
             CoroutineV2.StopCoroutinesBy(state, true);
         }
+        // ReSpin 用呼叫它的狀態的滾輪時, 不能關掉那個狀態在滾輪上執行中的步驟
         yield return CoroutineV2.Single(state.TypeGame == GameType.RESPIN ? roller.InitialUIByReSpin() : roller.InitialUI()).Start(this);
         SlotSoundPool.Play(SlotCommonData.GetSoundStartId(SlotId, SlotDefaultSound.EventClick));
         yield return CoroutineV2.Single(roller.Spin()).Start(this);

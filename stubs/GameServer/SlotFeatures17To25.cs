@@ -17,11 +17,17 @@
 //   stars (fixed 1603: the most a free spin shows): cells of one symbol, not a Wild or Scatter, carry a star: {star: [positions]};
 //     the free game collects them on a bar of 3 places for each multiplier row from fixed 1105 on: every 3 add its value to
 //     the multiplier (1 at the start) of the free spins' line and scatter wins, this spin's own stars counted first
-//   hold spin (symbol "HoldSS", fixed 1701~1703): each HoldSS of a main spin gets a value symbol (fixed 1703 + k, k drawn
+//   hold spin (symbol "HoldSS", fixed 1961~1963): each HoldSS of a main spin gets a value symbol (fixed 1963 + k, k drawn
 //     by the weights of #ss_main row 1, worth fixed 1200 + k × total bet): {ho: [{"value symbol": ["position" ...]}]};
-//     fixed 1702 of them start the hold spin ({hi: [fixed 1701]}) unless free spins came: each slotN.fgspin then draws
-//     a main board, keeps the held SS, gives new ones values ({new: [positions]}, the rounds back to fixed 1701, else one
+//     fixed 1962 of them start the hold spin ({hi: [fixed 1961]}) unless free spins came: each slotN.fgspin then draws
+//     a main board, keeps the held SS, gives new ones values ({new: [positions]}, the rounds back to fixed 1961, else one
 //     less); when the rounds run out or all cells hold one ({end: true}) all held values are won
+//   mini games (fixed 1951: how many "BonusA" or "BonusB" symbols start one, 1952: its free spins): game 1 (BonusA) or 2
+//     (BonusB) by the symbol shown; when just fixed 1951 show, the other one on reel 1 decides: {free: [[positions], spins, game]};
+//     a free spin showing fixed 1954 "SC" or more gives fixed 1953 re-spins ({respin: [[positions], n]}), played by slotN.fgspin
+//     while pending: their wins come as "scatter" entries, fixed 1954 SC again add fixed 1953 more ({free: [[positions], n]});
+//     in game 2 the re-spins collect their SC (those of a spin showing fixed 1211 or more): fixed 1211~1213 collected reach
+//     levels 1~3, and the last re-spin pays fixed 1221 + ... + fixed (1220 + level) × total bet ({cm: money})
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -36,6 +42,9 @@ public static partial class SlotMethods
         public Dictionary<int, int> Held;
         public int HoldRounds;
         public long HeldBet;
+
+        /// <summary>Mini games: the re-spins still to play.</summary>
+        public int MiniReSpins;
     }
 
     /// <summary>After a main game spin's wins and free spins: the machine's own features.</summary>
@@ -56,6 +65,7 @@ public static partial class SlotMethods
         Choice(machine, state, grid, bet, answer);
         HoldAndSpin(machine, grid, bet, answer);
         TypedJackpot(machine, grid, bet, answer);
+        MiniGame(machine, state, grid, bet, answer);
         if (answer["free"] != null && BirdMoney(machine) != null)
         {
             state.FreeSpins = int.MaxValue;
@@ -74,6 +84,65 @@ public static partial class SlotMethods
         ChoiceAgain(machine, state, grid, answer);
         HoldAndSpin(machine, grid, state.FreeBet, answer);
         DragonSpin(machine, state, grid, answer);
+        MiniGameSpin(machine, state, grid, answer);
+    }
+
+    private static void MiniGame(Machine machine, PlayState state, int[] grid, long bet, JsonObject answer)
+    {
+        int need = machine.Fixed(1951), a = SymbolId(machine, "BonusA"), b = SymbolId(machine, "BonusB");
+        if (need <= 0 || a == 0 || b == 0) return;
+        int countA = grid.Count(x => x == a), countB = grid.Count(x => x == b);
+        Func<int, bool> onReelOne = symbol => Enumerable.Range(0, machine.Rows).Any(row => grid[row * machine.Reels] == symbol);
+        int game;
+        if (countA >= need) game = countA == need && onReelOne(b) ? 2 : 1;
+        else if (countB >= need) game = countB == need && onReelOne(a) ? 1 : 2;
+        else return;
+        var at = Positions(grid, a);
+        foreach (var i in Positions(grid, b)) at.Add(i.DeepClone());
+        state.FreeSpins = machine.Fixed(1952);
+        state.FreeTimes = 0;
+        state.FreeBet = bet;
+        state.FreeType = game;
+        state.MiniReSpins = 0;
+        answer["free"] = new JsonArray(at, state.FreeSpins, game);
+    }
+
+    private static void MiniGameSpin(Machine machine, PlayState state, int[] grid, JsonObject answer)
+    {
+        int sc = SymbolId(machine, "SC"), need = machine.Fixed(1954), times = machine.Fixed(1953);
+        if (machine.Fixed(1951) <= 0 || sc == 0 || need <= 0 || times <= 0) return;
+        var at = Positions(grid, sc);
+        bool reSpin = state.MiniReSpins > 0;
+        if (!reSpin)
+        {
+            if (at.Count < need) return;
+            state.Collected = 0;
+            state.MiniReSpins = state.ReSpins = times;
+            answer["respin"] = new JsonArray(at, times);
+            return;
+        }
+        state.MiniReSpins--;
+        if (answer["way"] is JsonArray ways)
+        {
+            answer.Remove("way");
+            var wins = answer["scatter"] as JsonArray ?? new JsonArray();
+            foreach (var way in ways) wins.Add(way.DeepClone());
+            answer["scatter"] = wins;
+        }
+        if (state.FreeType == 2 && at.Count >= machine.Fixed(1211)) state.Collected += at.Count;
+        if (at.Count >= need)
+        {
+            state.MiniReSpins += times;
+            state.ReSpins += times;
+            answer["free"] = new JsonArray(at, times);
+        }
+        if (state.MiniReSpins > 0 || state.FreeType != 2) return;
+        double money = 0;
+        for (int level = 1; level <= 3 && machine.Fixed(1210 + level) > 0 && state.Collected >= machine.Fixed(1210 + level); level++)
+            money += machine.Fixed(1220 + level) * (double)state.FreeBet;
+        if (money <= 0) return;
+        answer["cm"] = (long)money;
+        AddWin(answer, money);
     }
 
     private static void Scan(Machine machine, int[] grid, long bet, JsonObject answer)
@@ -171,16 +240,16 @@ public static partial class SlotMethods
     {
         state.Held = null;
         int ss = SymbolId(machine, "HoldSS");
-        if (ss == 0 || machine.Fixed(1702) <= 0) return;
+        if (ss == 0 || machine.Fixed(1962) <= 0) return;
         var held = new Dictionary<int, int>();
         for (int i = 0; i < grid.Length; i++) if (grid[i] == ss) held[i] = HoldValue(machine);
         if (held.Count == 0) return;
         answer["ho"] = new JsonArray(HoldPositions(held, held.Keys));
-        if (held.Count < machine.Fixed(1702) || answer["free"] != null) return;
+        if (held.Count < machine.Fixed(1962) || answer["free"] != null) return;
         state.Held = held;
-        state.HoldRounds = machine.Fixed(1701);
+        state.HoldRounds = machine.Fixed(1961);
         state.HeldBet = bet;
-        answer["hi"] = new JsonArray(machine.Fixed(1701));
+        answer["hi"] = new JsonArray(machine.Fixed(1961));
     }
 
     /// <summary>A round of the hold spin under way (slotN.fgspin): {slot, ho, new, end, get}.</summary>
@@ -205,10 +274,10 @@ public static partial class SlotMethods
             ["new"] = new JsonArray(fresh.Select(x => (JsonNode)x).ToArray()),
             ["get"] = new JsonArray(),
         };
-        state.HoldRounds = fresh.Count > 0 ? machine.Fixed(1701) : state.HoldRounds - 1;
+        state.HoldRounds = fresh.Count > 0 ? machine.Fixed(1961) : state.HoldRounds - 1;
         if (state.HoldRounds <= 0 || state.Held.Count == grid.Length)
         {
-            double money = state.Held.Values.Sum(v => (double)machine.Fixed(1200 + v - machine.Fixed(1703)) * state.HeldBet);
+            double money = state.Held.Values.Sum(v => (double)machine.Fixed(1200 + v - machine.Fixed(1963)) * state.HeldBet);
             answer["end"] = true;
             AddWin(answer, Math.Round(money));
             state.Held = null;
@@ -216,7 +285,7 @@ public static partial class SlotMethods
         return Pay(session, answer, 0);
     }
 
-    /// <summary>A held SS's value symbol: fixed 1703 + k, k drawn by the weights of #ss_main row 1.</summary>
+    /// <summary>A held SS's value symbol: fixed 1963 + k, k drawn by the weights of #ss_main row 1.</summary>
     private static int HoldValue(Machine machine)
     {
         var weights = Tables.Rows("#slot_" + machine.Id.ToString("D3") + "#ss_main").FirstOrDefault(r => Tables.Long(r, 0) == 1)?[1] as JsonArray;
@@ -227,7 +296,7 @@ public static partial class SlotMethods
             lock (Random) pick = Random.Next((int)weights.Sum(w => (long)w));
             while (pick >= (long)weights[k]) pick -= (int)(long)weights[k++];
         }
-        return machine.Fixed(1703) + k;
+        return machine.Fixed(1963) + k;
     }
 
     /// <summary>{"value symbol": ["position" ...]} of the held SS.</summary>

@@ -26,6 +26,46 @@ namespace Casino.Tests
         public void Machine17ThreeScattersGiveFreeSpinsOnTheFourRowBoardWithItsStars() =>
             Play(17, "2,7,2,8,2");
 
+        /// <summary>Machine 19: two BonusA start mini game A, whose first free spin shows three SC: its re-spins play out, then the free spins.</summary>
+        [Fact]
+        public void Machine19TwoBonusAStartTheMiniGameWhoseThreeSCGiveReSpins() =>
+            Play(19, "1,1,8,9,10,11,12,13,9,5,5,5,8,9,10,11,12,13");
+
+        /// <summary>
+        /// Machine 19's mini game B: its free spin's three SC give re-spins, the first of which collects three more (level 1 at least,
+        /// and two re-spins more); the last re-spin pays the level's award (cm: fixed 1221 × bet), the coins equal the server's.
+        /// </summary>
+        [Fact]
+        public void Machine19MiniGameBCollectsTheSCOfItsReSpinsForItsLevelAward()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var level = (int)Isolated.Run(GetType(), nameof(MiniGameB), coins);
+                Assert.True(level >= 1, "level " + level);
+            }
+        }
+
+        /// <summary>Plays machine 19's GM board of two BonusB, its free spin and first re-spin of three SC; the level of mini game B reached.</summary>
+        public static int MiniGameB(Func<string, long> serverCoins)
+        {
+            int level = -1;
+            var game = EnterMachine(19);
+            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+            game.Click(Bottom + "/UISpinButton");
+            game.AcceptMessagesUntil(Idle);
+            GmSpin(game, "4,4,8,9,10,11,12,13,9,5,5,5,8,9,10,11,12,13,5,5,5,8,9,10,11,12,13");
+            Assert.True(game.RunUntil(() => SlotController.Instance.IsInFreeSpin, 30f));
+            game.AcceptMessagesUntil(() =>
+            {
+                var roller = UnityEngine.Object.FindObjectOfType<FreeSpinRoller_19>();
+                if (roller != null) level = Math.Max(level, roller.BonusBNowLevel);
+                return Idle();
+            });
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 60f));
+            return level;
+        }
+
         [Fact]
         public void Machine20ThreeScattersStartTheBirdHuntThatPlaysOutToItsBomb() =>
             Play(20, "1,5,1,6,1");
@@ -141,6 +181,10 @@ namespace Casino.Tests
 
         [Fact]
         public void Machine25PaysItsWaysUnmultipliedThoughItsFixedTableHoldsSSValues()
+
+        /// <summary>Machine 19 (3 reels, 3 rows, ways): three A across the top row pay; the coins change by the win less the bet.</summary>
+        [Fact]
+        public void Machine19AWayWinPaysTheWinLessTheBet()
         {
             using (var server = new Server())
             {
@@ -196,6 +240,12 @@ namespace Casino.Tests
             game.Click(Host.Program.Path(leave));
             Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController));
             return serverCoins(account) - before;
+        }
+                var shown = (string[])Isolated.Run(typeof(SlotMachines3To9Tests), nameof(SlotMachines3To9Tests.LineWin), 19, "8,8,8", coins);
+                Func<string, long> number = text => long.Parse(text.Replace(",", ""));
+                Assert.NotEqual(0, number(shown[2]));
+                Assert.Equal(number(shown[0]) - 25 + number(shown[2]), number(shown[1]));
+            }
         }
     }
 }
