@@ -256,7 +256,7 @@ public static partial class SlotMethods
     private static JsonNode HoldSpinRound(Session session, Machine machine, PlayState state)
     {
         int ss = SymbolId(machine, "HoldSS");
-        var grid = machine.Draw(0, TakeForced(state));
+        var grid = machine.Draw(0, TakeForced(state, machine.Rows * machine.Reels));
         var fresh = new List<int>();
         for (int i = 0; i < grid.Length; i++)
         {
