@@ -175,16 +175,12 @@ namespace Casino.Tests
             Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController));
             return serverCoins(account) - before;
         }
-            [Fact]
+        [Fact]
         public void Machine25ThreeScattersGiveFreeSpinsWithTheBigSS() =>
             Play(25, "1,4,1,5,1");
 
         [Fact]
         public void Machine25PaysItsWaysUnmultipliedThoughItsFixedTableHoldsSSValues()
-
-        /// <summary>Machine 19 (3 reels, 3 rows, ways): three A across the top row pay; the coins change by the win less the bet.</summary>
-        [Fact]
-        public void Machine19AWayWinPaysTheWinLessTheBet()
         {
             using (var server = new Server())
             {
@@ -241,6 +237,14 @@ namespace Casino.Tests
             Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController));
             return serverCoins(account) - before;
         }
+
+        /// <summary>Machine 19 (3 reels, 3 rows, ways): three A across the top row pay; the coins change by the win less the bet.</summary>
+        [Fact]
+        public void Machine19AWayWinPaysTheWinLessTheBet()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
                 var shown = (string[])Isolated.Run(typeof(SlotMachines3To9Tests), nameof(SlotMachines3To9Tests.LineWin), 19, "8,8,8", coins);
                 Func<string, long> number = text => long.Parse(text.Replace(",", ""));
                 Assert.NotEqual(0, number(shown[2]));
