@@ -38,6 +38,12 @@ namespace Host
                 "2/Column{1-5}:Animator", "6/3Rows/GoldenRow/Text:Text", "6/3Rows/GoldenRow/Text2:Text", "6/3Rows/GoldenRow/Text3:Text", "6/4Rows1", "6/4Rows2",
                 "6/5Rows:Animator", "6/5Rows/GoldenRow/Text:Text", "6/5Rows/GoldenRow/Text2:Text", "6/5Rows/GoldenRow/Text3:Text", "8/Open/Door:Animator", "10/Open/Door:Animator",
             },
+            [28] = new[]
+            {
+                "2/Column{1-5}:Animator", "6/3Rows/GoldenRow/Text:Text", "6/3Rows/GoldenRow/Text2:Text", "6/3Rows/GoldenRow/Text3:Text", "6/4Rows1", "6/4Rows2",
+                "6/5Rows:Animator", "6/5Rows/GoldenRow/Text:Text", "6/5Rows/GoldenRow/Text2:Text", "6/5Rows/GoldenRow/Text3:Text", "8/Open/Door:Animator",
+                "7/MainColumn{2-5}:SymbolController_28", "7/FreeColumn{2-5}:SymbolController_28",
+            },
             // machine 52's little Mary end page: its win text
             [52] = new[] { "19/0/0/Text:Text" },
             // machine 55's coin animations, the wheel's page turn and spin button
@@ -244,7 +250,7 @@ namespace Host
             else if (path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name), "FreeSpinRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/") && name.StartsWith("JpRoller_")) Roller(template, Id(name), "JpRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/") && name.StartsWith("ReSpinRoller_")) Roller(template, Id(name), "ReSpinRoller_");
-            else if (path.StartsWith("Slot/UI/BonusGame/") && name.Contains("BGRoller_")) Roller(template, Id(name), name.StartsWith("FreeSpin") ? "FreeSpinBGRoller_" : "BGRoller_");
+            else if (path.StartsWith("Slot/UI/BonusGame/") && name.Contains("BGRoller_")) Roller(template, Id(name), !name.StartsWith("FreeSpin") ? "BGRoller_" : Placeholder.FindBehaviourType("FresSpinBGRoller_" + Id(name)) != null ? "FresSpinBGRoller_" : "FreeSpinBGRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/")) BonusGame(template, name, Id(name));
             else if (path.StartsWith("Slot/UI/Reel/McReelType_") || path.StartsWith("Slot/UI/Reel/ReelByRoller_") || path.StartsWith("Slot/UI/Reel/ReelByReSpinRoller_")) Fill<ReelBase>(template);
             else if (path.StartsWith("Slot/UI/Reel/CollectMcReelType_")) Fill<CollectReelBase>(template);
@@ -415,6 +421,9 @@ namespace Host
 
             if (SymbolParts.TryGetValue(id, out var symbolParts))
                 foreach (var part in symbolParts) Part(symbols, part);
+            // a machine with its own free spin symbols (Setting's FreeSpinSymbolID, machine 28): the same art under SourceFreeSpinSymbol
+            if (typeof(BaseSlotSetting).Assembly.GetType("Setting" + id) is Type setting && ((BaseSlotSetting)Activator.CreateInstance(setting)).FreeSpinSymbolID > 0)
+                UnityEngine.Object.Instantiate(symbols, root.transform).name = "SourceFreeSpinSymbol";
 
             if (SourceParts.TryGetValue(id, out var sourceParts))
                 foreach (var part in sourceParts.SelectMany(Range)) Part(root, part);

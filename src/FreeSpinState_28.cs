@@ -192,7 +192,7 @@ public class FreeSpinState_28 : BaseFreeSpinState
 
     public override IEnumerator Run()
     {
-        _rollerType1.As<FreeSpinRoller_28>().RecoverReelData();
+        FSRoller28.RecoverReelData();
         noShowIndex.Clear();
         singleAwardWild.Clear();
 
@@ -265,7 +265,7 @@ public class FreeSpinState_28 : BaseFreeSpinState
             yield return CoroutineV2.Single(ShowWildAni()).Start();
 
             JoinWinMoney(allWinMoney);
-            SlotController.SlotSoundPool.Play(_setting.ID.GetSoundStartId( SlotDefaultSound.AllLineWin));
+            SlotController.SlotSoundPool.Play(SlotCommonData.GetSoundStartId(_setting.ID, SlotDefaultSound.AllLineWin));
             yield return CoroutineV2.Single(RollerBase.AllWayWin(way, allWinMoney)).Start();
 
         }
@@ -281,7 +281,7 @@ public class FreeSpinState_28 : BaseFreeSpinState
                 allWinMoney += (double)item.Value[1];
             }
             JoinWinMoney(allWinMoney);
-            SlotController.SlotSoundPool.Play(_setting.ID.GetSoundStartId( SlotDefaultSound.AllLineWin));
+            SlotController.SlotSoundPool.Play(SlotCommonData.GetSoundStartId(_setting.ID, SlotDefaultSound.AllLineWin));
             yield return CoroutineV2.Single(RollerBase.AllScatterWin(scatter, allWinMoney)).Start();
         }
     }
@@ -354,7 +354,7 @@ public class FreeSpinState_28 : BaseFreeSpinState
             FSRoller28.Rows_3.transform.gameObject.SetActive(true);
             yield return CoroutineV2.WaitTime(1f);
             JoinWinMoney((double)GameRunData["a3"]);
-            SlotController.SlotSoundPool.Play(_setting.ID.GetSoundStartId( SlotDefaultSound.AllLineWin));
+            SlotController.SlotSoundPool.Play(SlotCommonData.GetSoundStartId(_setting.ID, SlotDefaultSound.AllLineWin));
             CoroutineV2.Single(FSRoller28.ShowSpecialWin((double)GameRunData["a3"])).Start();
             SlotController.SlotSoundPool.Play(28133);
             yield return CoroutineV2.WaitTime(2.283f);  // rows4 動畫時間太長了
@@ -366,7 +366,7 @@ public class FreeSpinState_28 : BaseFreeSpinState
             FSRoller28.Rows_4[goldReelStartIdx].SetActive(true);
             yield return CoroutineV2.WaitTime(1f);
             SlotController.SlotSoundPool.Play(28133);
-            var soundID = _setting.ID.GetSoundStartId(SlotDefaultSound.OnBonus);
+            var soundID = SlotCommonData.GetSoundStartId(_setting.ID, SlotDefaultSound.OnBonus);
             SlotController.SlotSoundPool.Play(soundID);
 
             yield return CoroutineV2.WaitTime(2f);  // rows4 動畫時間太長了
@@ -382,7 +382,7 @@ public class FreeSpinState_28 : BaseFreeSpinState
             yield return CoroutineV2.WaitTime(1f);
             SlotController.SlotSoundPool.Play(28133);
             JoinWinMoney((double)GameRunData["a5"]);
-            SlotController.SlotSoundPool.Play(_setting.ID.GetSoundStartId( SlotDefaultSound.AllLineWin));
+            SlotController.SlotSoundPool.Play(SlotCommonData.GetSoundStartId(_setting.ID, SlotDefaultSound.AllLineWin));
             CoroutineV2.Single(FSRoller28.ShowSpecialWin((double)GameRunData["a5"])).Start();
 
             yield return CoroutineV2.WaitTime(2.283f);  // rows4 動畫時間太長了
@@ -390,7 +390,7 @@ public class FreeSpinState_28 : BaseFreeSpinState
             yield return CoroutineV2.WaitTime(0.66f);
             SlotController.SlotSoundPool.Play(28133);
 
-            var soundID = _setting.ID.GetSoundStartId( SlotDefaultSound.OnBonus);
+            var soundID = SlotCommonData.GetSoundStartId(_setting.ID, SlotDefaultSound.OnBonus);
             SlotController.SlotSoundPool.Play(soundID);
 
             yield return CoroutineV2.WaitTime(1.5f);  // rows4 動畫時間太長了
@@ -421,7 +421,7 @@ public class FreeSpinState_28 : BaseFreeSpinState
             FSRoller28.DoorContent.GetComponentInChildren<Animator>().Play("Door_Close2");
 
             DebugEx.Log("Bonus Game win money is " + bonusData[2]);
-            _controller.SetWinMoneyAndRunAni(this, (double)bonusData[2],isUpdateCoinDisplay:true);
+            _controller.SetWinMoneyAndRunAni(this, (double)bonusData[2],true);
 
         }
         foreach (Transform trans in FSRoller28.GoldenReelAwardContent.transform)
@@ -435,7 +435,7 @@ public class FreeSpinState_28 : BaseFreeSpinState
     {
         if (_setting.IsHaveFreeSpin && CheckGetFreeSpinData())
         {
-            var soundId = _setting.ID.GetSoundStartId( SlotDefaultSound.OnFreeSpin);
+            var soundId = SlotCommonData.GetSoundStartId(_setting.ID, SlotDefaultSound.OnFreeSpin);
             SlotController.SlotSoundPool.Play(soundId);
             yield return CoroutineV2.WaitTime(2f).Start();
             SlotController.SlotSoundPool.Stop(soundId);
