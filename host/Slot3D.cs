@@ -421,8 +421,8 @@ namespace Host
 
             if (SymbolParts.TryGetValue(id, out var symbolParts))
                 foreach (var part in symbolParts) Part(symbols, part);
-            // a machine with its own free spin symbols (Setting's FreeSpinSymbolID, machine 28): the same art under SourceFreeSpinSymbol
-            if (typeof(BaseSlotSetting).Assembly.GetType("Setting" + id) is Type setting && ((BaseSlotSetting)Activator.CreateInstance(setting)).FreeSpinSymbolID > 0)
+            // a machine with its own free spin symbols (its Setting's FreeSpinSymbolID, machine 28): the same art under SourceFreeSpinSymbol
+            if (typeof(BaseSlotSetting).Assembly.GetType("Setting" + id)?.GetProperty("FreeSpinSymbolID", BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly) != null)
                 UnityEngine.Object.Instantiate(symbols, root.transform).name = "SourceFreeSpinSymbol";
 
             if (SourceParts.TryGetValue(id, out var sourceParts))

@@ -33,8 +33,9 @@ public class BGState_28 : BaseMainState {
         } else {
             yield return _rollerType1.Spin().Single().Start();
 
-            isReelStop = false;
+            // 主輪停了才停 (主輪可能比背景輪先設好), 用過就清掉
             yield return new WaitUntil(() => isReelStop);
+            isReelStop = false;
         }
     }
     protected override System.Collections.IEnumerator StopGetGameRunDataAni() {

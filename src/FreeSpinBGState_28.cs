@@ -17,8 +17,9 @@ public class FreeSpinBGState_28 : BGState_28 {
         } else {
             yield return _rollerType1.Spin().Single().Start();
 
-            isReelStop = false;
+            // 主輪停了才停 (主輪可能比背景輪先設好), 用過就清掉
             yield return new WaitUntil(() => isReelStop);
+            isReelStop = false;
             DebugEx.Log("FS BG ReadyHandData " + (string)ReadyHandData);
         }
     }

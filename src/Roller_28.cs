@@ -245,7 +245,7 @@ public class Roller_28 : RollerType1 {
 	public override IEnumerator WayWin (Json data)
 	{
 		int checkNum = 0;
-		if (((MainState_28)_baseState).mergeReels != null) {
+		if (_baseState is MainState_28 && ((MainState_28)_baseState).mergeReels != null) {
 			foreach (int i in ((MainState_28)_baseState).mergeReels) {
 				SetAllWildSymbolShow (i, false);
 				allWildEffectContent.transform.Find ("MainColumn" + i).gameObject.SetActive (true);

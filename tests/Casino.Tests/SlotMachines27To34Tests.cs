@@ -80,6 +80,9 @@ namespace Casino.Tests
         public void Machine28PaysTheWaysOfASymbolOnFiveReels() => Play(28, "4,4,4,4,4", "way");
 
         [Fact]
+        public void Machine28ThreeScattersGiveFreeSpinsThatPlayOut() => Play(28, "2,4,2,5,2", "free");
+
+        [Fact]
         public void Machine29ThreeWild10WinTheJackpot() => Play(29, "0,0,0,1,1,1", "jp");
 
         [Fact]
