@@ -94,6 +94,7 @@ namespace Host
         {
             // machine 10's bead game: the beads' sprites (0) and effects (1) by #bonus_symbol id
             [10] = Enumerable.Range(1, 5).SelectMany(i => new[] { "SourceBonus/0/" + i + ":Image", "SourceBonus/1/" + i }).ToArray(),
+            [16] = new[] { "SourceBonus:BonusSymbolSource_16[5]" },
             [15] = new[] { "SourceBonus/0/1:Image", "SourceBonus/0/2:Image", "SourceBonus/1/1:Image", "SourceBonus/1/2:Image", "SourceBonus/1/3:Image", "SourceBonus/1/4:Image" },
         };
 
@@ -147,6 +148,8 @@ namespace Host
             string name = template.name;
             if (path.StartsWith("Slot/UI/Main/SlotRoller_")) Roller(template, Id(name), "Roller_");
             else if (path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name), "FreeSpinRoller_");
+            else if (path.StartsWith("Slot/UI/BonusGame/") && typeof(BaseRoller).IsAssignableFrom(Placeholder.FindBehaviourType(name) ?? typeof(object)))
+                Roller(template, Id(name), name.Substring(0, name.LastIndexOf('_') + 1));
             else if (path.StartsWith("Slot/UI/BonusGame/")) BonusGame(template, Id(name));
             else if (path.StartsWith("Slot/UI/Reel/McReelType_") || path.StartsWith("Slot/UI/Reel/ReelByRoller_")) Fill<ReelBase>(template);
             else if (path.StartsWith("Slot/UI/Symbol/McSymbolType_")) Symbol(template, Id(name));
@@ -168,7 +171,8 @@ namespace Host
             Panel(root);
             var type = Placeholder.FindBehaviourType(kind + id) ?? Placeholder.FindBehaviourType("Roller_" + id);
             if (type == null) return;
-            var roller = (BaseRoller)root.AddComponent(type);
+            // a roller prefab named after its class (Bonus16/ReSpinRoller_16) already carries it
+            var roller = (BaseRoller)(root.GetComponent(type) ?? root.AddComponent(type));
             Placeholder.Fill(roller);
             if (RollerParts.TryGetValue(id, out var parts))
                 foreach (var part in parts.SelectMany(Range))
@@ -436,9 +440,25 @@ namespace Host
             // an Animator's transitions: "Animator(parameter=state,...)"
             var transitions = split.Length > 1 && split[1].StartsWith("Animator(") ? split[1].Substring(9).TrimEnd(')').Split(',', '=') : null;
             if (transitions != null) split[1] = "Animator";
+            // "Component[n]": its sprite and object array fields hold n blank items (e.g. machine 16's bonus symbols)
+            var items = split.Length > 1 ? System.Text.RegularExpressions.Regex.Match(split[1], @"\[(\d+)\]$") : System.Text.RegularExpressions.Match.Empty;
+            if (items.Success) split[1] = split[1].Substring(0, items.Index);
             if (split.Length > 1) Placeholder.Fill(obj.AddComponent(Placeholder.FindBehaviourType(split[1]) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + split[1]) ?? typeof(Image).Assembly.GetType("UnityEngine.UI." + split[1])));
+            if (items.Success) Items(obj.GetComponent(Placeholder.FindBehaviourType(split[1])), int.Parse(items.Groups[1].Value));
             if (transitions != null) obj.GetComponent<Animator>().Transitions = transitions;
             return obj;
+        }
+
+        /// <summary>Fills a component's sprite and object array fields with count blank items (objects as its children, named by number from 1).</summary>
+        static void Items(Component c, int count)
+        {
+            foreach (var field in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (field.FieldType == typeof(Sprite[]))
+                    field.SetValue(c, Enumerable.Range(1, count).Select(i => (Sprite)Placeholder.Asset(typeof(Sprite), field.Name + i)).ToArray());
+                else if (field.FieldType == typeof(GameObject[]))
+                    field.SetValue(c, Enumerable.Range(1, count).Select(i => Child(c.gameObject, i.ToString())).ToArray());
+            }
         }
 
         /// <summary>A roller's array field ("field:count"): that many children named field0.., each with the element type.</summary>

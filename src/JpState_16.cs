@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Common;
-using Common.Utility;
 
 public class JpState_16 : BaseMainState
 {

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Common;
-using Common.Utility;
 using Common.Settings;
 using Common.Net;
 using Common.Net.Internal;

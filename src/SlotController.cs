@@ -1318,6 +1318,14 @@ public class SlotController : BaseStage
     }
 
     /// <summary>
+    /// 正在進行的 ReSpin 是從哪個遊戲 (主遊戲或免費遊戲) 進來的
+    /// </summary>
+    public GameType CheckOnReSpinGameType()
+    {
+        return IsInFreeSpin ? GameType.FREESPIN : GameType.MAIN;
+    }
+
+    /// <summary>
     /// ReSpin 中再得到次數
     /// </summary>
     public IEnumerator OnRetriggerReSpin(int reSpinTimes)

@@ -65,5 +65,8 @@ namespace Casino.Tests
 
         [Fact]
         public void Machine15ThreeBonusSymbolsStartTheThreeLevelWheelThatPlaysOut() => Play(15, "3,3,3,4,5");
+
+        [Fact]
+        public void Machine16ThreeScattersGiveFreeSpinsThatPlayOut() => Play(16, "1,3,1,4,1");
     }
 }
