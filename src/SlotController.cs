@@ -81,6 +81,11 @@ public class SlotController : BaseStage
     [Attr("免費遊戲獲得視窗")]
     public GameObject SlotFreeSpinGetContent;
 
+    /// <summary>
+    /// 擋住畫面的遮罩 (收集頁開獎時讓畫面暫時不會動)
+    /// </summary>
+    public GameObject SlotMask;
+
     [Attr("上方Bar內容")]
     public GameObject TopBarContent;
 
@@ -402,6 +407,14 @@ public class SlotController : BaseStage
     {
         BaseGameUI ui;
         return _gameUIs.TryGetValue(type, out ui) ? ui : null;
+    }
+
+    /// <summary>
+    /// 遊戲狀態的介面 (滾輪)
+    /// </summary>
+    public BaseGameUI GetGameUI(BaseState state)
+    {
+        return GetGameUI(state.TypeGame);
     }
 
     private BaseState CreateState(string prefix)
@@ -1234,8 +1247,8 @@ public class SlotController : BaseStage
         SlotSoundPool.Play(SlotCommonData.GetSoundStartId(SlotId, bgSound));
         yield return CoroutineV2.Single(UIManager.Instance.Show(bonusGame, bonusData)).Start(this);
 
-        // Bonus 介面玩完後自己 Close
-        while (bonusGame != null && bonusGame.gameObject.activeSelf)
+        // Bonus 介面玩完後自己 Close (中途可能暫時隱藏自己, 例如過場時)
+        while (bonusGame != null && bonusGame.transform.IsChildOf(SlotBonusGameContent.transform))
         {
             yield return null;
         }
@@ -1245,6 +1258,27 @@ public class SlotController : BaseStage
         SlotSoundPool.Stop(SlotCommonData.GetSoundStartId(SlotId, bgSound));
         SlotSoundPool.Play(SlotCommonData.GetSoundStartId(SlotId, SlotDefaultSound.Bg));
         mainState.JoinWinMoney(bonusState.BonusGameTotalWin);
+    }
+
+    /// <summary>
+    /// 開啟收集頁 (代幣類型: SlotCollectPanel_類型), 玩家關閉後返回
+    /// </summary>
+    public IEnumerator ShowCollect(int tokenType)
+    {
+        BaseGameUI collectPanel = null;
+        yield return CoroutineV2.Single(BaseGameUI.Create(SlotBonusGameContent, "Slot/UI/SlotCollectPanel_" + tokenType, this, MainState, _setting, (x) =>
+        {
+            collectPanel = x as BaseGameUI;
+        })).Start(this);
+        if (collectPanel == null)
+        {
+            yield break;
+        }
+        yield return CoroutineV2.Single(UIManager.Instance.Show(collectPanel)).Start(this);
+        while (collectPanel != null && collectPanel.gameObject.activeSelf)
+        {
+            yield return null;
+        }
     }
 
     /// <summary>

@@ -10,6 +10,13 @@
 //     fixed 1015~1018 birds A, B, C and bomb; each JackPot symbol of a free spin ({bomb: [positions]}) kills the next
 //     group still there, paying its free_money money (by count) × total bet / fixed 1001; then, unless the game ends,
 //     every group grows by one up to its limit.
+//   coin pick (fixed 1501: how many reels from the left, each showing a Scatter or a Wild, one Scatter at least, start it):
+//     coins are turned until three show one of the JPs of fixed 2001~2005; that JP (× total bet / fixed 1) is won:
+//     {bonus: [[[positions], jp type, money], [the type of each coin turned]]}
+//   hat (fixed 1601 / 1602): the hat shown in the main / free game: {hat: id}
+//   stars (fixed 1603: the most a free spin shows): cells of one symbol, not a Wild or Scatter, carry a star: {star: [positions]};
+//     the free game collects them on a bar of 3 places for each multiplier row from fixed 1105 on: every 3 add its value to
+//     the multiplier (1 at the start) of the free spins' line and scatter wins, this spin's own stars counted first
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -27,6 +34,9 @@ public static partial class SlotMethods
     {
         Scan(machine, grid, bet, answer);
         Jackpot(machine, grid, bet, answer);
+        FullBoard(machine, grid, bet, answer);
+        CoinPick(machine, grid, bet, answer);
+        if (machine.Fixed(1601) > 0) answer["hat"] = machine.Fixed(1601);
         BeadGame(machine, state, grid, bet, false, answer);
         LockedReSpin(machine, grid, bet, answer);
         if (answer["free"] != null && BirdMoney(machine) != null)
@@ -41,6 +51,8 @@ public static partial class SlotMethods
     private static void FreeFeatures(Machine machine, PlayState state, int[] grid, JsonObject answer)
     {
         if (state.Birds != null) BirdHunt(machine, state, grid, answer);
+        if (machine.Fixed(1602) > 0) answer["hat"] = machine.Fixed(1602);
+        Stars(machine, state, grid, answer);
         BeadGame(machine, state, grid, state.FreeBet, true, answer);
     }
 
@@ -78,6 +90,61 @@ public static partial class SlotMethods
         // fixed 1202 = 1: the machine reads the money alone ({jp: money})
         answer["jp"] = machine.Fixed(1202) == 1 ? JsonValue.Create((long)money) : new JsonArray(Positions(grid, machine.JackPot), 1, (long)money);
         AddWin(answer, money);
+    }
+
+    private static void CoinPick(Machine machine, int[] grid, long bet, JsonObject answer)
+    {
+        int reels = machine.Fixed(1501);
+        if (reels <= 0) return;
+        var at = new JsonArray();
+        for (int reel = 0; reel < reels; reel++)
+        {
+            int before = at.Count;
+            for (int row = 0; row < machine.Rows; row++)
+            {
+                int cell = row * machine.Reels + reel;
+                if (grid[cell] == machine.Scatter || grid[cell] == machine.Wild) at.Add(cell);
+            }
+            if (at.Count == before) return;
+        }
+        if (!at.Any(x => grid[(int)x] == machine.Scatter)) return;
+        var types = Enumerable.Range(1, 5).Where(t => machine.Fixed(2000 + t) > 0).ToList();
+        if (types.Count == 0) return;
+        var shown = new Dictionary<int, int>();
+        var turned = new JsonArray();
+        int won;
+        while (true)
+        {
+            lock (Random) won = types[Random.Next(types.Count)];
+            shown[won] = shown.GetValueOrDefault(won) + 1;
+            turned.Add(won);
+            if (shown[won] == 3) break;
+        }
+        double money = Math.Round((double)machine.Fixed(2000 + won) * bet / Math.Max(1, machine.Fixed(1)));
+        answer["bonus"] = new JsonArray(new JsonArray(at, won, (long)money), turned);
+        AddWin(answer, money);
+    }
+
+    private static void Stars(Machine machine, PlayState state, int[] grid, JsonObject answer)
+    {
+        if (machine.Fixed(1603) <= 0) return;
+        int cell;
+        lock (Random) cell = Random.Next(grid.Length);
+        int symbol = grid[cell];
+        if (symbol != machine.Wild && symbol != machine.Scatter && symbol != machine.JackPot)
+        {
+            var stars = Positions(grid, symbol).Take(machine.Fixed(1603)).Select(x => x.DeepClone()).ToArray();
+            answer["star"] = new JsonArray(stars);
+            int bars = 0;
+            while (machine.Fixed(1105 + bars) > 0) bars++;
+            state.Collected = Math.Min(3 * bars, state.Collected + stars.Length);
+        }
+        double times = 1;
+        for (int k = 1; k <= state.Collected / 3; k++) times += machine.Fixed(1104 + k);
+        if (times <= 1) return;
+        foreach (var line in answer["line"]?.AsArray() ?? new JsonArray()) line[2] = Math.Round((double)line[2] * times);
+        foreach (var scatter in answer["scatter"]?.AsArray() ?? new JsonArray()) scatter[1] = Math.Round((double)scatter[1] * times);
+        if (answer["get"] is JsonArray get && get.Count > 0) get[0][2] = (long)Math.Round((long)get[0][2] * times);
     }
 
     /// <summary>slotN.rank {pay} → [[aid, name, win] ...]: the biggest wins kept of machine N at that total bet.</summary>
