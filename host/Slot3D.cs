@@ -87,6 +87,8 @@ namespace Host
             [20] = Enumerable.Range(16, 10).SelectMany(i => new[] { "SymbolEffect" + i + "/1/Text:Text", "SymbolEffect" + i + "/2/Text:Text" }).ToArray(),
             // machine 31's little Mary plays its symbols' effects "2" (their first child's Animator)
             [31] = Enumerable.Range(1, 10).Select(i => "SymbolEffect" + i + "/2/0:Animator").ToArray(),
+            // machine 54's Bonus symbols are picked (a button) and show their tokens (Text), the others turn over (Pick_up / down)
+            [54] = new[] { "SymbolEffect1/1:Button", "SymbolEffect1/1/Text:Text", "SymbolEffect1/1/Pick_up" },
             // machine 34's SS shows its prize: money (Num) or JP1~JP5
             [34] = new[] { "SymbolEffect13/1/Image", "SymbolEffect13/1/Num:Text", "SymbolEffect13/1/JP1", "SymbolEffect13/1/JP2", "SymbolEffect13/1/JP3", "SymbolEffect13/1/JP4", "SymbolEffect13/1/JP5" },
             [11] = new[]
@@ -233,6 +235,13 @@ namespace Host
             var canvas = controller.gameObject;
             Placeholder.Fill(controller);
             controller.SlotFreeSpinRollerContent.SetActive(false);
+            // the machines' own free-spin notices (SlotFreeSpinGetPanel_N, which their states find in SlotFreeSpinGetContent)
+            foreach (var type in typeof(SlotController).Assembly.GetTypes().Where(t => t.Name.StartsWith("SlotFreeSpinGetPanel_") && typeof(MonoBehaviour).IsAssignableFrom(t)))
+            {
+                var panel = Child(controller.SlotFreeSpinGetContent, type.Name);
+                Placeholder.Fill((MonoBehaviour)panel.AddComponent(type));
+                panel.SetActive(false);
+            }
             canvas.SetActive(true);
             return controller;
         }

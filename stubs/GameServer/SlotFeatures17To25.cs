@@ -66,6 +66,7 @@ public static partial class SlotMethods
         HoldAndSpin(machine, grid, bet, answer);
         TypedJackpot(machine, grid, bet, answer);
         MiniGame(machine, state, grid, bet, answer);
+        TokenPick(machine, answer);
         if (answer["free"] != null && BirdMoney(machine) != null)
         {
             state.FreeSpins = int.MaxValue;

@@ -15,6 +15,8 @@
 //     bonus: {m: [{index, slot, line: [[reels], win], mary: [symbol, [[reels], win]]} ...]}; the bonus block (a wild) lights
 //     fixed 1016 more blocks (bonus and Exit blocks closed), each winning so on the round's roller:
 //     mary: [symbol, [[closed blocks], [[block, [reels], win] ...]]]
+//   token pick (#slot_NNN#token rows 1001 + count - 3: the tokens one of the count free-spin symbols may show, machine 54):
+//     free spins given, the picked symbol's tokens drawn from the row: free[2]: [token type, tokens]
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -144,5 +146,16 @@ public static partial class SlotMethods
             round["mary"] = new JsonArray(Wild, new JsonArray(new JsonArray(closed.Select(x => (JsonNode)x).ToArray()), extras));
             return win;
         }
+    }
+
+    /// <summary>The tokens the picked free-spin symbol shows (free[2]), when the machine has a token row for the count.</summary>
+    private static void TokenPick(Machine machine, JsonObject answer)
+    {
+        if (answer["free"] is not JsonArray free) return;
+        var row = Tables.Rows("#slot_" + machine.Id.ToString("D3") + "#token").FirstOrDefault(r => Tables.Long(r, 0) == 1001 + free[0].AsArray().Count - 3);
+        if (row == null || row[2] is not JsonArray tokens || tokens.Count == 0) return;
+        int pick;
+        lock (Random) pick = Random.Next(tokens.Count);
+        free.Add(new JsonArray(Tables.Long(row, 1), (long)tokens[pick]));
     }
 }

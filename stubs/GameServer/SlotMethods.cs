@@ -241,6 +241,8 @@ public static partial class SlotMethods
                 else if (name == "JackPot") JackPot = (int)Tables.Long(row, 0);
                 else if (name == "Bonus") Bonus = (int)Tables.Long(row, 0);
             }
+            // a machine whose free spins another symbol than a Scatter starts (fixed 2201: its id, e.g. machine 54's Bonus)
+            if (Fixed(2201) > 0) Scatter = Fixed(2201);
         }
 
         /// <summary>#slot_NNN#fixed b_value of a row (0 when missing).</summary>

@@ -41,6 +41,13 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void Machine54ThreeBonusSymbolsGiveFreeSpinsAfterAPickThatPlayOut()
+        {
+            var c = Play(54, "1,1,1,9,10", true);
+            Assert.Equal(c[1] - c[0], c[2] - c[3]);
+        }
+
+        [Fact]
         public void Machine55PaysTheWaysOfASymbolOnFiveReels()
         {
             var c = Play(55, "2,2,2,2,2", false);
