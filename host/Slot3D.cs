@@ -93,6 +93,8 @@ namespace Host
             [20] = Enumerable.Range(16, 10).SelectMany(i => new[] { "SymbolEffect" + i + "/1/Text:Text", "SymbolEffect" + i + "/2/Text:Text" }).ToArray(),
             // machine 31's little Mary plays its symbols' effects "2" (their first child's Animator)
             [31] = Enumerable.Range(1, 10).Select(i => "SymbolEffect" + i + "/2/0:Animator").ToArray(),
+            // machine 54's Bonus symbols are picked (a button) and show their tokens (Text), the others turn over (Pick_up / down)
+            [54] = new[] { "SymbolEffect1/1:Button", "SymbolEffect1/1/Text:Text", "SymbolEffect1/1/Pick_up" },
             // machine 34's SS shows its prize: money (Num) or JP1~JP5
             [34] = new[] { "SymbolEffect13/1/Image", "SymbolEffect13/1/Num:Text", "SymbolEffect13/1/JP1", "SymbolEffect13/1/JP2", "SymbolEffect13/1/JP3", "SymbolEffect13/1/JP4", "SymbolEffect13/1/JP5" },
             [11] = new[]
@@ -169,6 +171,7 @@ namespace Host
             [10] = Enumerable.Range(1, 5).SelectMany(i => new[] { "SourceBonus/0/" + i + ":Image", "SourceBonus/1/" + i }).ToArray(),
             // machine 52's little Mary: its symbol source
             [52] = new[] { "SourceBonus/Symbol:SlotSymbolSource" },
+            [16] = new[] { "SourceBonus:BonusSymbolSource_16[5]" },
             [15] = new[] { "SourceBonus/0/1:Image", "SourceBonus/0/2:Image", "SourceBonus/1/1:Image", "SourceBonus/1/2:Image", "SourceBonus/1/3:Image", "SourceBonus/1/4:Image" },
         };
 
@@ -239,6 +242,13 @@ namespace Host
             var canvas = controller.gameObject;
             Placeholder.Fill(controller);
             controller.SlotFreeSpinRollerContent.SetActive(false);
+            // the machines' own free-spin notices (SlotFreeSpinGetPanel_N, which their states find in SlotFreeSpinGetContent)
+            foreach (var type in typeof(SlotController).Assembly.GetTypes().Where(t => t.Name.StartsWith("SlotFreeSpinGetPanel_") && typeof(MonoBehaviour).IsAssignableFrom(t)))
+            {
+                var panel = Child(controller.SlotFreeSpinGetContent, type.Name);
+                Placeholder.Fill((MonoBehaviour)panel.AddComponent(type));
+                panel.SetActive(false);
+            }
             canvas.SetActive(true);
             return controller;
         }
@@ -251,6 +261,8 @@ namespace Host
             else if (path.StartsWith("Slot/UI/BonusGame/") && name.StartsWith("JpRoller_")) Roller(template, Id(name), "JpRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/") && name.StartsWith("ReSpinRoller_")) Roller(template, Id(name), "ReSpinRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/") && name.Contains("BGRoller_")) Roller(template, Id(name), !name.StartsWith("FreeSpin") ? "BGRoller_" : Placeholder.FindBehaviourType("FresSpinBGRoller_" + Id(name)) != null ? "FresSpinBGRoller_" : "FreeSpinBGRoller_");
+            else if (path.StartsWith("Slot/UI/BonusGame/") && typeof(BaseRoller).IsAssignableFrom(Placeholder.FindBehaviourType(name) ?? typeof(object)))
+                Roller(template, Id(name), name.Substring(0, name.LastIndexOf('_') + 1));
             else if (path.StartsWith("Slot/UI/BonusGame/")) BonusGame(template, name, Id(name));
             else if (path.StartsWith("Slot/UI/Reel/McReelType_") || path.StartsWith("Slot/UI/Reel/ReelByRoller_") || path.StartsWith("Slot/UI/Reel/ReelByReSpinRoller_")) Fill<ReelBase>(template);
             else if (path.StartsWith("Slot/UI/Reel/CollectMcReelType_")) Fill<CollectReelBase>(template);
@@ -275,6 +287,7 @@ namespace Host
             var type = Placeholder.FindBehaviourType(kind + id) ?? Placeholder.FindBehaviourType("Roller_" + id);
             if (type == null) return;
             if (RollerChildren.TryGetValue(id, out var children)) foreach (var child in children.SelectMany(Range)) Part(root, child);
+            // a roller prefab named after its class (Bonus16/ReSpinRoller_16) already carries it
             var roller = (BaseRoller)(root.GetComponent(type) ?? root.AddComponent(type));
             Placeholder.Fill(roller);
             if (RollerParts.TryGetValue(id, out var parts))
@@ -569,9 +582,25 @@ namespace Host
             // an Animator's transitions: "Animator(parameter=state,...)"
             var transitions = split.Length > 1 && split[1].StartsWith("Animator(") ? split[1].Substring(9).TrimEnd(')').Split(',', '=') : null;
             if (transitions != null) split[1] = "Animator";
+            // "Component[n]": its sprite and object array fields hold n blank items (e.g. machine 16's bonus symbols)
+            var items = split.Length > 1 ? System.Text.RegularExpressions.Regex.Match(split[1], @"\[(\d+)\]$") : System.Text.RegularExpressions.Match.Empty;
+            if (items.Success) split[1] = split[1].Substring(0, items.Index);
             if (split.Length > 1) Placeholder.Fill(obj.AddComponent(Placeholder.FindBehaviourType(split[1]) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + split[1]) ?? typeof(Image).Assembly.GetType("UnityEngine.UI." + split[1])));
+            if (items.Success) Items(obj.GetComponent(Placeholder.FindBehaviourType(split[1])), int.Parse(items.Groups[1].Value));
             if (transitions != null) obj.GetComponent<Animator>().Transitions = transitions;
             return obj;
+        }
+
+        /// <summary>Fills a component's sprite and object array fields with count blank items (objects as its children, named by number from 1).</summary>
+        static void Items(Component c, int count)
+        {
+            foreach (var field in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (field.FieldType == typeof(Sprite[]))
+                    field.SetValue(c, Enumerable.Range(1, count).Select(i => (Sprite)Placeholder.Asset(typeof(Sprite), field.Name + i)).ToArray());
+                else if (field.FieldType == typeof(GameObject[]))
+                    field.SetValue(c, Enumerable.Range(1, count).Select(i => Child(c.gameObject, i.ToString())).ToArray());
+            }
         }
 
         /// <summary>A roller's array field ("field:count"): that many children named field0.., each with the element type.</summary>
