@@ -163,6 +163,7 @@ namespace Host
             [10] = Enumerable.Range(1, 5).SelectMany(i => new[] { "SourceBonus/0/" + i + ":Image", "SourceBonus/1/" + i }).ToArray(),
             // machine 52's little Mary: its symbol source
             [52] = new[] { "SourceBonus/Symbol:SlotSymbolSource" },
+            [16] = new[] { "SourceBonus:BonusSymbolSource_16[5]" },
             [15] = new[] { "SourceBonus/0/1:Image", "SourceBonus/0/2:Image", "SourceBonus/1/1:Image", "SourceBonus/1/2:Image", "SourceBonus/1/3:Image", "SourceBonus/1/4:Image" },
         };
 
@@ -560,9 +561,25 @@ namespace Host
             // an Animator's transitions: "Animator(parameter=state,...)"
             var transitions = split.Length > 1 && split[1].StartsWith("Animator(") ? split[1].Substring(9).TrimEnd(')').Split(',', '=') : null;
             if (transitions != null) split[1] = "Animator";
+            // "Component[n]": its sprite and object array fields hold n blank items (e.g. machine 16's bonus symbols)
+            var items = split.Length > 1 ? System.Text.RegularExpressions.Regex.Match(split[1], @"\[(\d+)\]$") : System.Text.RegularExpressions.Match.Empty;
+            if (items.Success) split[1] = split[1].Substring(0, items.Index);
             if (split.Length > 1) Placeholder.Fill(obj.AddComponent(Placeholder.FindBehaviourType(split[1]) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + split[1]) ?? typeof(Image).Assembly.GetType("UnityEngine.UI." + split[1])));
+            if (items.Success) Items(obj.GetComponent(Placeholder.FindBehaviourType(split[1])), int.Parse(items.Groups[1].Value));
             if (transitions != null) obj.GetComponent<Animator>().Transitions = transitions;
             return obj;
+        }
+
+        /// <summary>Fills a component's sprite and object array fields with count blank items (objects as its children, named by number from 1).</summary>
+        static void Items(Component c, int count)
+        {
+            foreach (var field in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (field.FieldType == typeof(Sprite[]))
+                    field.SetValue(c, Enumerable.Range(1, count).Select(i => (Sprite)Placeholder.Asset(typeof(Sprite), field.Name + i)).ToArray());
+                else if (field.FieldType == typeof(GameObject[]))
+                    field.SetValue(c, Enumerable.Range(1, count).Select(i => Child(c.gameObject, i.ToString())).ToArray());
+            }
         }
 
         /// <summary>A roller's array field ("field:count"): that many children named field0.., each with the element type.</summary>
