@@ -33,6 +33,8 @@ namespace Host
             // machine 54's token on a symbol (its count in the effect's Text)
             [54] = new[] { "2/0/Content/1", "2/0/Text:Text" },
             [42] = new[] { "4/0/0", "4/0/1", "5/0/0", "5/0/1" },
+            // machine 16's griffin (effect 2's second child, JpRoller_16.RunAni) and its backgrounds up to effect 9
+            [16] = new[] { "2/Column1:Animator", "9/0" },
             [40] = new[]
             {
                 "2/Column{1-5}:Animator", "6/3Rows/GoldenRow/Text:Text", "6/3Rows/GoldenRow/Text2:Text", "6/3Rows/GoldenRow/Text3:Text", "6/4Rows1", "6/4Rows2",

@@ -3,7 +3,8 @@
 //   bead game (fixed 1111: how many Bonus symbols start it): the bead reel (#slot_NNN#bonus_wheel row 1) stops on a bead
 //   (a #bonus_symbol id k): fixed 1120 + k free spins it gives (in free spins: more of them), fixed 1130 + k its win × bet:
 //   bonus: [[positions], [wheel, stop], win], free: [spins];
-//   re-spin of locked reels (fixed 1141), see LockedReSpin.
+//   re-spin of locked reels (fixed 1141), see LockedReSpin;
+//   JP re-spin (fixed 2101~2117): SA on reel 1 start it, its rounds' JP symbols pay jackpots, see JpReSpin.
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -65,5 +66,67 @@ public static partial class SlotMethods
         var again = machine.Result(board, bet, false);
         bonus["r"] = new JsonArray(locked, new JsonArray(board.Select(x => (JsonNode)x).ToArray()));
         AddWin(answer, again["get"] is JsonArray get && get.Count > 0 ? (long)get[0][2] : 0);
+    }
+}
+
+public static partial class SlotMethods
+{
+    private partial class PlayState
+    {
+        /// <summary>JP re-spin: the rounds left, its total bet.</summary>
+        public int JpReSpins;
+        public long JpBet;
+    }
+
+    /// <summary>
+    /// JP re-spin: fixed 2101 SA (fixed 2103) on reel 1 (in free spins fixed 2102) start it: bonus: [[their positions]];
+    /// the client then plays fixed 1130 rounds, each a slotN.fgspin (JpReSpinRound).
+    /// </summary>
+    private static void JpReSpin(Machine machine, PlayState state, int[] grid, long bet, bool free, JsonObject answer)
+    {
+        if (!free) state.JpReSpins = 0;
+        int start = machine.Fixed(free ? 2102 : 2101);
+        if (start <= 0) return;
+        var at = new JsonArray();
+        for (int row = 0; row < machine.Rows; row++)
+            if (grid[row * machine.Reels] == machine.Fixed(2103)) at.Add(row * machine.Reels);
+        if (at.Count < start) return;
+        answer["bonus"] = new JsonArray(at);
+        state.JpReSpins = machine.Fixed(1130);
+        state.JpBet = bet;
+    }
+
+    /// <summary>
+    /// A round of the JP re-spin (slotN.fgspin while rounds are left): a board of the wheels fixed 2104 + reel; its first JP
+    /// symbol s (fixed 2100 + s given) turns the JP wheel: a JP type (b value) pays c value × total bet (jp: [type, money],
+    /// in get: the client's OnJackpot adds nothing), type 0 gives the rounds again (respin: [[position], fixed 1130]).
+    /// </summary>
+    private static JsonNode JpReSpinRound(Session session, Machine machine, PlayState state)
+    {
+        state.JpReSpins--;
+        var grid = machine.Draw(machine.Fixed(2104), TakeForced(state, machine.Rows * machine.Reels));
+        var answer = new JsonObject
+        {
+            ["slot"] = new JsonArray(grid.Select(x => (JsonNode)x).ToArray()),
+            ["get"] = new JsonArray(),
+        };
+        var rows = Tables.Rows("#slot_" + machine.Id.ToString("D3") + "#fixed");
+        for (int i = 0; i < grid.Length; i++)
+        {
+            var row = rows.FirstOrDefault(r => Tables.Long(r, 0) == 2100 + grid[i]);
+            if (grid[i] <= 0 || row == null) continue;
+            int type = (int)Tables.Long(row, 1);
+            if (type == 0)
+            {
+                state.JpReSpins += machine.Fixed(1130);
+                answer["respin"] = new JsonArray(new JsonArray(i), machine.Fixed(1130));
+                break;
+            }
+            double money = Math.Round((double)state.JpBet * Tables.Long(row, 3));
+            answer["jp"] = new JsonArray(type, money);
+            AddWin(answer, money);
+            break;
+        }
+        return Pay(session, answer, 0);
     }
 }

@@ -61,6 +61,7 @@ public static partial class SlotMethods
         if (machine.Fixed(1601) > 0) answer["hat"] = machine.Fixed(1601);
         BeadGame(machine, state, grid, bet, false, answer);
         LockedReSpin(machine, grid, bet, answer);
+        JpReSpin(machine, state, grid, bet, false, answer);
         HeldSpin(machine, state, grid, bet, answer);
         Choice(machine, state, grid, bet, answer);
         HoldAndSpin(machine, grid, bet, answer);
@@ -78,6 +79,7 @@ public static partial class SlotMethods
     private static void FreeFeatures(Machine machine, PlayState state, int[] grid, JsonObject answer)
     {
         if (state.Birds != null) BirdHunt(machine, state, grid, answer);
+        JpReSpin(machine, state, grid, state.FreeBet, true, answer);
         if (machine.Fixed(1602) > 0) answer["hat"] = machine.Fixed(1602);
         Stars(machine, state, grid, answer);
         BeadGame(machine, state, grid, state.FreeBet, true, answer);

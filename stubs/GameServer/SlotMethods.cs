@@ -59,6 +59,8 @@ public static partial class SlotMethods
             if (state.SlotId == slotId && state.Hold != null) return Pay(session, machine.HoldRound(state), 0);
             // a hold spin under way (SlotFeatures17To25.cs) is played before the next free spin
             if (state.SlotId == slotId && state.Held != null) return HoldSpinRound(session, machine, state);
+            // machine 16's JP re-spin under way (SlotFeatures10To16.cs)
+            if (state.SlotId == slotId && state.JpReSpins > 0) return JpReSpinRound(session, machine, state);
             // a re-spin pending (SlotFeatures.cs) is played before the next free spin
             bool reSpin = state.SlotId == slotId && state.ReSpins > 0;
             if (!reSpin && (state.SlotId != slotId || state.FreeSpins <= 0)) throw new RpcError(StatusNoFreeSpin, "no free spins");
