@@ -183,6 +183,13 @@ public class Roller_16 : RollerType1
         EndReSpin = false;
     }
 
+    public override IEnumerator Stop(Json results, Json readyHand = null)
+    {
+        //轉動時還沒有結果: 停輪時才知道要不要等 ReSpin
+        EndReSpin = _baseState.GameRunData["bonus"] == null;
+        return base.Stop(results, readyHand);
+    }
+
     private void ReadyHandAniRun(object[] param = null)
     {
         int i = (int)param[0];

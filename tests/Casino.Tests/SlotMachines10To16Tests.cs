@@ -68,5 +68,38 @@ namespace Casino.Tests
 
         [Fact]
         public void Machine16ThreeScattersGiveFreeSpinsThatPlayOut() => Play(16, "1,3,1,4,1");
+
+        /// <summary>
+        /// Machine 16: four SA on reel 1 start its re-spin on its own roller; the first round's JP_BP (symbol 13) turns the JP
+        /// wheel (JpRoller_16) to jackpot 1, whose money the server pays; back in the main game the coins are the server's.
+        /// </summary>
+        [Fact]
+        public void Machine16SaOnReelOneStartTheReSpinWhoseJpSymbolPaysTheJackpot()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                Assert.True((bool)Isolated.Run(GetType(), nameof(Jackpot16), coins));
+            }
+        }
+
+        public static bool Jackpot16(Func<string, long> serverCoins)
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            game.Click(game.Machine(16));
+            game.Click("Canvas/SlotBetSelectPanel(Clone)/BetObj/BetType_1(Clone)/BtnBet1");
+            Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is SlotController && game.Find(Bottom + "/UISpinButton") != null));
+            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+            game.Click(Bottom + "/UISpinButton");
+            game.AcceptMessagesUntil(Idle);
+            long before = serverCoins(account);
+            GmSpin(game, "3,4,5,6,7,3,8,9,10,11,3,4,5,6,7,3,8,9,10,11," + "13,4,5,6,7,8,9,10,11,4,5,6,7,8,9,10,11,4,5,6," + "4,5,6,7,8,9,10,11,4,5,6,7,8,9,10,11,4,5,6,7," + "4,5,6,7,8,9,10,11,4,5,6,7,8,9,10,11,4,5,6,7");
+            var roller = (Roller_16)SlotController.Instance.GetGameUI(GameType.MAIN);
+            Assert.True(game.RunUntil(() => roller.JpRoller.gameObject.activeSelf, 30f));
+            Assert.True(game.RunUntil(() => roller.JpRoller == null || !roller.JpRoller.gameObject.activeSelf, 30f));
+            Assert.True(game.RunUntil(() => Idle() && SlotController.Instance.GetState(GameType.RESPIN) == null && Coins() == serverCoins(account).ToString("N0"), 60f));
+            return serverCoins(account) >= before - 20 + 5 * 20;
+        }
     }
 }
