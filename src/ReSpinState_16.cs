@@ -17,6 +17,8 @@ public class ReSpinState_16 : BaseReSpinState
     public GameType ParentType { get; private set; }
 
     private Roller_16 _parentRoller;
+    private const string JpRollerPath = "Slot/UI/BonusGame/Bonus16/JpRoller_16";
+    private JpRoller_16 _jpRoller;
 
     public void SetParentParam(GameType type, Roller_16 parentRoller, ReSpinRoller_16 reSpinRoller)
     {
@@ -78,6 +80,20 @@ public class ReSpinState_16 : BaseReSpinState
             yield break;
         }
         var jpRoller = _parentRoller.JpRoller;
+        if (jpRoller == null)
+        {
+            // JP 滾輪轉完後自己關閉 (移除): 再轉出 JP 時重新建立
+            jpRoller = _jpRoller;
+        }
+        if (jpRoller == null)
+        {
+            var jpState = _parentRoller.JpState;
+            yield return CoroutineV2.Single(BaseGameUI.Create(_controller.SlotBonusGameContent, JpRollerPath, _controller, jpState, _setting, (x) => { _jpRoller = (JpRoller_16)x; })).Start();
+            jpRoller = _jpRoller;
+            jpState.SetData(_controller, _setting, jpRoller);
+            yield return CoroutineV2.Single(jpState.GetGameInData()).Start();
+            jpRoller.SetData(new object[1] { jpState.GameInData });
+        }
         yield return CoroutineV2.Single(UIManager.Instance.Show(jpRoller)).Start();
         while (jpRoller != null && jpRoller.gameObject.activeSelf)
         {

@@ -4,7 +4,7 @@
 //   (a #bonus_symbol id k): fixed 1120 + k free spins it gives (in free spins: more of them), fixed 1130 + k its win × bet:
 //   bonus: [[positions], [wheel, stop], win], free: [spins];
 //   re-spin of locked reels (fixed 1141), see LockedReSpin;
-//   JP re-spin (fixed 2101~2117): SA on reel 1 start it, its rounds' JP symbols pay jackpots, see JpReSpin.
+//   JP re-spin (fixed 2101~2104, 2163~2167): SA on reel 1 start it, its rounds' JP symbols pay jackpots, see JpReSpin.
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -98,7 +98,7 @@ public static partial class SlotMethods
 
     /// <summary>
     /// A round of the JP re-spin (slotN.fgspin while rounds are left): a board of the wheels fixed 2104 + reel; its first JP
-    /// symbol s (fixed 2100 + s given) turns the JP wheel: a JP type (b value) pays c value × total bet (jp: [type, money],
+    /// symbol s (fixed 2150 + s given) turns the JP wheel: a JP type (b value) pays c value × total bet (jp: [type, money],
     /// in get: the client's OnJackpot adds nothing), type 0 gives the rounds again (respin: [[position], fixed 1130]).
     /// </summary>
     private static JsonNode JpReSpinRound(Session session, Machine machine, PlayState state)
@@ -113,7 +113,7 @@ public static partial class SlotMethods
         var rows = Tables.Rows("#slot_" + machine.Id.ToString("D3") + "#fixed");
         for (int i = 0; i < grid.Length; i++)
         {
-            var row = rows.FirstOrDefault(r => Tables.Long(r, 0) == 2100 + grid[i]);
+            var row = rows.FirstOrDefault(r => Tables.Long(r, 0) == 2150 + grid[i]);
             if (grid[i] <= 0 || row == null) continue;
             int type = (int)Tables.Long(row, 1);
             if (type == 0)

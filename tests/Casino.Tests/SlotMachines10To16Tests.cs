@@ -71,7 +71,8 @@ namespace Casino.Tests
 
         /// <summary>
         /// Machine 16: four SA on reel 1 start its re-spin on its own roller; the first round's JP_BP (symbol 13) turns the JP
-        /// wheel (JpRoller_16) to jackpot 1, whose money the server pays; back in the main game the coins are the server's.
+        /// wheel (JpRoller_16) to jackpot 1, the second round's JP_SP (the wheel made again: it closes itself) to jackpot 2, whose
+        /// money the server pays; back in the main game the coins are the server's.
         /// </summary>
         [Fact]
         public void Machine16SaOnReelOneStartTheReSpinWhoseJpSymbolPaysTheJackpot()
@@ -94,12 +95,12 @@ namespace Casino.Tests
             game.Click(Bottom + "/UISpinButton");
             game.AcceptMessagesUntil(Idle);
             long before = serverCoins(account);
-            GmSpin(game, "3,4,5,6,7,3,8,9,10,11,3,4,5,6,7,3,8,9,10,11," + "13,4,5,6,7,8,9,10,11,4,5,6,7,8,9,10,11,4,5,6," + "4,5,6,7,8,9,10,11,4,5,6,7,8,9,10,11,4,5,6,7," + "4,5,6,7,8,9,10,11,4,5,6,7,8,9,10,11,4,5,6,7");
+            GmSpin(game, "3,4,5,6,7,3,8,9,10,11,3,4,5,6,7,3,8,9,10,11," + "13,4,5,6,7,8,9,10,11,4,5,6,7,8,9,10,11,4,5,6," + "4,5,6,7,8,9,10,14,4,5,6,7,8,9,10,11,4,5,6,7," + "4,5,6,7,8,9,10,11,4,5,6,7,8,9,10,11,4,5,6,7");
             var roller = (Roller_16)SlotController.Instance.GetGameUI(GameType.MAIN);
             Assert.True(game.RunUntil(() => roller.JpRoller.gameObject.activeSelf, 30f));
             Assert.True(game.RunUntil(() => roller.JpRoller == null || !roller.JpRoller.gameObject.activeSelf, 30f));
             Assert.True(game.RunUntil(() => Idle() && SlotController.Instance.GetState(GameType.RESPIN) == null && Coins() == serverCoins(account).ToString("N0"), 60f));
-            return serverCoins(account) >= before - 20 + 5 * 20;
+            return serverCoins(account) >= before - 20 + 5 * 20 + 10 * 20;
         }
     }
 }
