@@ -89,6 +89,8 @@ namespace Host
             [20] = Enumerable.Range(16, 10).SelectMany(i => new[] { "SymbolEffect" + i + "/1/Text:Text", "SymbolEffect" + i + "/2/Text:Text" }).ToArray(),
             // machine 31's little Mary plays its symbols' effects "2" (their first child's Animator)
             [31] = Enumerable.Range(1, 10).Select(i => "SymbolEffect" + i + "/2/0:Animator").ToArray(),
+            // machine 54's Bonus symbols are picked (a button) and show their tokens (Text), the others turn over (Pick_up / down)
+            [54] = new[] { "SymbolEffect1/1:Button", "SymbolEffect1/1/Text:Text", "SymbolEffect1/1/Pick_up" },
             // machine 34's SS shows its prize: money (Num) or JP1~JP5
             [34] = new[] { "SymbolEffect13/1/Image", "SymbolEffect13/1/Num:Text", "SymbolEffect13/1/JP1", "SymbolEffect13/1/JP2", "SymbolEffect13/1/JP3", "SymbolEffect13/1/JP4", "SymbolEffect13/1/JP5" },
             [11] = new[]
@@ -236,6 +238,13 @@ namespace Host
             var canvas = controller.gameObject;
             Placeholder.Fill(controller);
             controller.SlotFreeSpinRollerContent.SetActive(false);
+            // the machines' own free-spin notices (SlotFreeSpinGetPanel_N, which their states find in SlotFreeSpinGetContent)
+            foreach (var type in typeof(SlotController).Assembly.GetTypes().Where(t => t.Name.StartsWith("SlotFreeSpinGetPanel_") && typeof(MonoBehaviour).IsAssignableFrom(t)))
+            {
+                var panel = Child(controller.SlotFreeSpinGetContent, type.Name);
+                Placeholder.Fill((MonoBehaviour)panel.AddComponent(type));
+                panel.SetActive(false);
+            }
             canvas.SetActive(true);
             return controller;
         }
@@ -248,6 +257,8 @@ namespace Host
             else if (path.StartsWith("Slot/UI/BonusGame/") && name.StartsWith("JpRoller_")) Roller(template, Id(name), "JpRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/") && name.StartsWith("ReSpinRoller_")) Roller(template, Id(name), "ReSpinRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/") && name.Contains("BGRoller_")) Roller(template, Id(name), name.StartsWith("FreeSpin") ? "FreeSpinBGRoller_" : "BGRoller_");
+            else if (path.StartsWith("Slot/UI/BonusGame/") && typeof(BaseRoller).IsAssignableFrom(Placeholder.FindBehaviourType(name) ?? typeof(object)))
+                Roller(template, Id(name), name.Substring(0, name.LastIndexOf('_') + 1));
             else if (path.StartsWith("Slot/UI/BonusGame/")) BonusGame(template, name, Id(name));
             else if (path.StartsWith("Slot/UI/Reel/McReelType_") || path.StartsWith("Slot/UI/Reel/ReelByRoller_") || path.StartsWith("Slot/UI/Reel/ReelByReSpinRoller_")) Fill<ReelBase>(template);
             else if (path.StartsWith("Slot/UI/Reel/CollectMcReelType_")) Fill<CollectReelBase>(template);
@@ -272,6 +283,7 @@ namespace Host
             var type = Placeholder.FindBehaviourType(kind + id) ?? Placeholder.FindBehaviourType("Roller_" + id);
             if (type == null) return;
             if (RollerChildren.TryGetValue(id, out var children)) foreach (var child in children.SelectMany(Range)) Part(root, child);
+            // a roller prefab named after its class (Bonus16/ReSpinRoller_16) already carries it
             var roller = (BaseRoller)(root.GetComponent(type) ?? root.AddComponent(type));
             Placeholder.Fill(roller);
             if (RollerParts.TryGetValue(id, out var parts))
