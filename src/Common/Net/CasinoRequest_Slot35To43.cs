@@ -69,4 +69,17 @@ namespace Common.Net
 
         public override string Method { get { return "slot42.fgspin"; } }
     }
+
+    public class Slot43_SpinRequest : CasinoRequest
+    {
+        public Slot43_SpinRequest(double totalBet)
+        {
+            Pay = totalBet;
+        }
+
+        public override string Method { get { return "slot43.spin"; } }
+
+        [JsonName("pay")]
+        public double Pay { get; private set; }
+    }
 }
