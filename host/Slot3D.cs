@@ -33,6 +33,8 @@ namespace Host
             // machine 54's token on a symbol (its count in the effect's Text)
             [54] = new[] { "2/0/Content/1", "2/0/Text:Text" },
             [42] = new[] { "4/0/0", "4/0/1", "5/0/0", "5/0/1" },
+            // machine 43's ready hand columns
+            [43] = new[] { "1/Column{0-8}" },
             [40] = new[]
             {
                 "2/Column{1-5}:Animator", "6/3Rows/GoldenRow/Text:Text", "6/3Rows/GoldenRow/Text2:Text", "6/3Rows/GoldenRow/Text3:Text", "6/4Rows1", "6/4Rows2",
@@ -152,6 +154,10 @@ namespace Host
             [39] = new[] { "UpSpinSetting" },
             [19] = new[] { "BonusBPics:3" },
         };
+
+        /// <summary>Machines whose main roller takes its free spin roller from the scene's SlotFreeSpinRollerContent when made
+        /// (machine 43's "fake" one): the scene holds it there (put by the machine's effects, made before its roller).</summary>
+        static readonly System.Collections.Generic.HashSet<int> FreeSpinRollersInScene = new System.Collections.Generic.HashSet<int> { 43 };
 
         /// <summary>Per machine, the parts its bundle source holds beyond the effects, symbols and lines: "path[:Component]".</summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> SourceParts = new System.Collections.Generic.Dictionary<int, string[]>
@@ -386,6 +392,7 @@ namespace Host
             if (count == 0) return;
 
             var effects = Child(root, "SourceSlotEffect");
+            if (FreeSpinRollersInScene.Contains(id)) effects.AddComponent<FreeSpinRollerInScene>().Id = id;
             EffectParts.TryGetValue(id, out var parts);
             int last = Math.Max((int)SlotController.AniType.ReSpinLoopAni, parts?.Max(p => int.Parse(p.Split('/')[0])) ?? 0);
             EffectsOfParts.TryGetValue(id, out var ofParts);
@@ -710,6 +717,22 @@ namespace Host
             {
                 System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
             }
+        }
+    }
+
+    /// <summary>On the effects of a machine of FreeSpinRollersInScene (made before its rollers): puts the machine's free spin
+    /// roller in the scene's SlotFreeSpinRollerContent, as the machine's scene holds it.</summary>
+    public class FreeSpinRollerInScene : MonoBehaviour
+    {
+        public int Id;
+
+        void Awake()
+        {
+            var content = SlotController.Instance.SlotFreeSpinRollerContent.transform;
+            if (content.childCount > 0 && content.GetChild(0).GetComponent<BaseRoller>() != null) return;
+            var free = UnityEngine.Object.Instantiate((GameObject)Resources.Load("Slot/UI/FreeSpin/SlotFreeSpinRoller_" + Id));
+            free.transform.SetParent(content, false);
+            free.transform.SetAsFirstSibling();
         }
     }
 }

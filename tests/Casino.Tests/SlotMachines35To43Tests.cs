@@ -107,5 +107,14 @@ namespace Casino.Tests
             var coins = Play(42, "1,4,1,5,1", true);
             Assert.True(coins[1] >= coins[0] - coins[3]);
         }
+
+        [Fact]
+        public void Machine43ShowsItsNineReelBoardAndPaysAWin()
+        {
+            var coins = Play(43, "11,11,11,11,11,0,0,0,0", false);
+            Assert.Equal(coins[0] - coins[3] + coins[2], coins[1]);
+            Assert.True(coins[2] > 0, string.Join(",", coins));
+            Assert.Equal(1, coins[4]);
+        }
     }
 }
