@@ -44,7 +44,13 @@ namespace Host
             [55] = new[] { "15/0:Animator", "11/0:Animator", "16/0:Animator" },
             [35] = new[] { "2/0/Glass", "2/0/Glasses/1/{0-5}", "2/0/Glasses/2/{0-5}", "2/0/Glasses/3/{0-5}" },
             [15] = new[] { "2/0:Animator(atk=men atk)", "3/0:Animator(atk=girls_atk)", "4/door_close/Text:Text", "4/door_close:Animator", "4/door_open:Animator", "5/EffectsOpen/Wheel01", "5/EffectsOpen:Animator", "6/Slot15_BgSparkle 1", "6/Partcle", "7/WheelEffect", "8/WheelEffect_Win:Animator", "9/BonusWinMoney" },
-            [13] = new[] { "3/L/01:Animator", "3/R/01:Animator", "4/L:Animator", "4/R:Animator", "6/respin:Animator", "7/Change/{0-4}" },
+            [13] = new[]
+            {
+                "3/L/01:Animator", "3/R/01:Animator", "4/L:Animator", "4/R:Animator", "6/respin:Animator", "7/Change/{0-4}",
+                // its little Mary: the loading page and its text, the multiple sign (its 5 lights after child 0, the number got), fireworks
+                "2/loadingScene/loadingBonusAnimate:Animator", "2/loadingScene/loadingBonusAnimate/tx:Text", "5/MultipleSign:Animator",
+                "5/MultipleSign/{0-5}:Animator", "5/MultipleSign/GetNum/Img:Image", "8/0",
+            },
             [14] = new[] { "3/Knight:Animator", "6/1/0", "6/2/0", "6/3/0", "6/4/0", "6/5/0", "6/6/0", "6/7/0", "6/8/0", "6/9/0", "6/10/0", "6/11/0" },
             [21] = new[] { "7/0:Animator" },
             [31] = new[] { "12/0/0/Text:Text" },
@@ -163,6 +169,8 @@ namespace Host
             [10] = Enumerable.Range(1, 5).SelectMany(i => new[] { "SourceBonus/0/" + i + ":Image", "SourceBonus/1/" + i }).ToArray(),
             // machine 52's little Mary: its symbol source
             [52] = new[] { "SourceBonus/Symbol:SlotSymbolSource" },
+            // machine 13's little Mary: its symbol source, the plate of pays (symbols M10 to M2), the numbers got
+            [13] = new[] { "SourceBonus/Symbol:SlotSymbolSource", "SourceBonus/PlateInfo/{0-8}/Img:Animator", "SourceBonus/GetNum/{0-5}:Image" },
             [15] = new[] { "SourceBonus/0/1:Image", "SourceBonus/0/2:Image", "SourceBonus/1/1:Image", "SourceBonus/1/2:Image", "SourceBonus/1/3:Image", "SourceBonus/1/4:Image" },
         };
 
@@ -174,6 +182,13 @@ namespace Host
         static readonly System.Collections.Generic.Dictionary<int, string[]> BonusParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
             [35] = new[] { "BtnBonus{1-3}!OnClickBonus" },
+            // machine 13's little Mary: the ring's 25 blocks (block 0's symbol under its mask), the roller's 3 pay notices, 5 multiples
+            [13] = new[]
+            {
+                "Blocks/B{0-24}>Blocks", "Blocks/B{0-24}/goal", "Blocks/B{0-24}/symbol", "Blocks/B{0-24}/mask/symbol", "Blocks/B{0-24}/black:Image",
+                "Blocks/B{0-24}/cap:Animator", "RollerPay/P{0-2}>RollerPay", "RollerPay/P{0-2}:Animator>RollerPayAni", "RollerPay/P{0-2}/Img:Image",
+                "Multiple/M{0-4}>MultipleObjs",
+            },
             // machine 31's little Mary: the ring's 26 cells, the symbols' notices, the bonus reels' mask
             [31] = new[]
             {

@@ -55,12 +55,12 @@ public static partial class SlotMethods
         FullBoard(machine, grid, bet, answer);
         Roulette(machine, grid, bet, answer);
         Coins(machine, grid, answer);
-        LittleMary(machine, grid, bet, answer);
         CoinPick(machine, grid, bet, answer);
         HoldSpin(machine, state, grid, bet, answer);
         if (machine.Fixed(1601) > 0) answer["hat"] = machine.Fixed(1601);
         BeadGame(machine, state, grid, bet, false, answer);
         LockedReSpin(machine, grid, bet, answer);
+        LittleMary(machine, grid, bet, answer);
         HeldSpin(machine, state, grid, bet, answer);
         Choice(machine, state, grid, bet, answer);
         HoldAndSpin(machine, grid, bet, answer);

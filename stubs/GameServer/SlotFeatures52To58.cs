@@ -11,7 +11,9 @@
 //     from either end, give fixed 998 + count lives (a board of wilds fixed 1004); each round lights a block of the ring and
 //     stops the roller; 3 or more like symbols from the left win their pay × total bet / 5; each reel showing the lit
 //     block's symbol wins fixed (1800 + its id), or else fixed 1006, × total bet (machines 31, 52); the Exit block costs a
-//     life; rounds end with the lives or after fixed 1005:
+//     life; rounds end with the lives or after fixed 1005; a machine with a Bonus symbol (13) starts it instead by 3 to 5
+//     reels showing one (after its locked re-spin), its bonus block the Bonus, its ring wheel fixed 1018 and its roller's
+//     wheels fixed 1017 + reel:
 //     bonus: {m: [{index, slot, line: [[reels], win], mary: [symbol, [[reels], win]]} ...]}; the bonus block (a wild) lights
 //     fixed 1016 more blocks (bonus and Exit blocks closed), each winning so on the round's roller:
 //     mary: [symbol, [[closed blocks], [[block, [reels], win] ...]]]
@@ -71,11 +73,18 @@ public static partial class SlotMethods
     {
         public void LittleMary(int[] grid, long bet, JsonObject answer)
         {
-            var ring = Find(_prefix + "wheel_client", 201)?[1] as JsonArray;
+            var ring = Find(_prefix + "wheel_client", Fixed(1018) > 0 ? Fixed(1018) : 201)?[1] as JsonArray;
             int exit = SymbolId(this, "Exit");
             if (ring == null || Wild == 0) return;
             int lives = grid.All(x => x == Wild) ? Fixed(1004) : 0;
-            if (lives == 0)
+            if (Bonus != 0)
+            {
+                // the reels showing a Bonus (after the locked reels' re-spin): 3 to 5 of them give fixed 998 + count lives
+                var shown = answer["bonus"]?["r"]?[1] is JsonArray again ? again.Select(x => (int)x).ToArray() : grid;
+                int reels = Enumerable.Range(0, Reels).Count(reel => Enumerable.Range(0, Rows).Any(row => shown[row * Reels + reel] == Bonus));
+                lives = reels >= 3 ? Fixed(998 + reels) : 0;
+            }
+            else if (lives == 0)
                 foreach (var lineRow in Tables.Rows(_prefix + "line"))
                 {
                     var shape = Find("#line#line" + Rows + "x" + Reels, (int)Tables.Long(lineRow, 1))?[1] as JsonArray;
@@ -96,7 +105,7 @@ public static partial class SlotMethods
                 {
                     for (int reel = 0; reel < 4; reel++)
                     {
-                        var strip = (JsonArray)Find(_prefix + "wheel_client", 101 + reel)[1];
+                        var strip = (JsonArray)Find(_prefix + "wheel_client", (Fixed(1017) > 0 ? Fixed(1017) : 100) + 1 + reel)[1];
                         board[reel] = (int)strip[Random.Next(strip.Count)];
                     }
                     index = Random.Next(ring.Count);
@@ -108,19 +117,23 @@ public static partial class SlotMethods
                 if (lineWin > 0) round["line"] = new JsonArray(new JsonArray(Enumerable.Range(0, count).Select(x => (JsonNode)x).ToArray()), lineWin);
                 var same = Enumerable.Range(0, 4).Where(r => board[r] == symbol).ToList();
                 double maryWin = (double)bet * MaryPay(symbol) * same.Count;
-                if (symbol != Wild && symbol != exit && maryWin > 0)
+                if (symbol != BonusBlockSymbol && symbol != exit && maryWin > 0)
                     round["mary"] = new JsonArray(symbol, new JsonArray(new JsonArray(same.Select(x => (JsonNode)x).ToArray()), maryWin));
                 else maryWin = 0;
-                if (symbol == Wild) maryWin = BonusBlock(ring, board, bet, exit, round);
+                if (symbol == BonusBlockSymbol) maryWin = BonusBlock(ring, board, bet, exit, round);
                 // a bonus block whose extra rounds win nothing is passed over, its line too
-                if (symbol == Wild && maryWin == 0) { lineWin = 0; round.Remove("line"); }
+                if (symbol == BonusBlockSymbol && maryWin == 0) { lineWin = 0; round.Remove("line"); }
                 if (symbol == exit) lives--;
                 total += lineWin + maryWin;
                 rounds.Add(round);
             }
-            answer["bonus"] = new JsonObject { ["m"] = rounds };
+            if (answer["bonus"] is JsonObject bonus) bonus["m"] = rounds;
+            else answer["bonus"] = new JsonObject { ["m"] = rounds };
             AddWin(answer, total);
         }
+
+        /// <summary>The ring's block that lights fixed 1016 more: the Bonus symbol's (machine 13), else the wild's.</summary>
+        private int BonusBlockSymbol => Bonus != 0 ? Bonus : Wild;
 
         private int MaryPay(int symbol) => Fixed(1800 + symbol) > 0 ? Fixed(1800 + symbol) : Fixed(1006);
 
@@ -128,7 +141,7 @@ public static partial class SlotMethods
         /// wins as a round's block on the round's roller: mary: [symbol, [[closed blocks], [[block, [reels], win] ...]]].</summary>
         private double BonusBlock(JsonArray ring, int[] board, long bet, int exit, JsonObject round)
         {
-            var closed = Enumerable.Range(0, ring.Count).Where(i => (int)ring[i] == Wild || (int)ring[i] == exit).ToList();
+            var closed = Enumerable.Range(0, ring.Count).Where(i => (int)ring[i] == BonusBlockSymbol || (int)ring[i] == exit).ToList();
             var open = Enumerable.Range(0, ring.Count).Except(closed).ToList();
             var extras = new JsonArray();
             double win = 0;
@@ -141,7 +154,7 @@ public static partial class SlotMethods
                 extras.Add(money > 0 ? new JsonArray(block, new JsonArray(same.Select(x => (JsonNode)x).ToArray()), money) : new JsonArray(block));
                 win += money;
             }
-            round["mary"] = new JsonArray(Wild, new JsonArray(new JsonArray(closed.Select(x => (JsonNode)x).ToArray()), extras));
+            round["mary"] = new JsonArray(BonusBlockSymbol, new JsonArray(new JsonArray(closed.Select(x => (JsonNode)x).ToArray()), extras));
             return win;
         }
     }

@@ -1,0 +1,4 @@
+public class BonusGameState_13 : BaseBonusState
+{
+
+}
