@@ -48,8 +48,8 @@ namespace Host
             {
                 "3/L/01:Animator", "3/R/01:Animator", "4/L:Animator", "4/R:Animator", "6/respin:Animator", "7/Change/{0-4}",
                 // its little Mary: the loading page and its text, the multiple sign (its 5 lights after child 0, the number got), fireworks
-                "2/loadingScene/loadingBonusAnimate:Animator", "2/loadingScene/loadingBonusAnimate/tx:Text", "5/MultipleSign:Animator",
-                "5/MultipleSign/{0-5}:Animator", "5/MultipleSign/GetNum/Img:Image", "8/0",
+                "2/loadingScene/loadingBonusAnimate:Animator", "2/loadingScene/loadingBonusAnimate/tx:Text", "5/MultipleSign:Animator(clips=4)",
+                "5/MultipleSign/{0-5}:Animator(clips=3)", "5/MultipleSign/GetNum/Img:Image", "8/0",
             },
             [14] = new[] { "3/Knight:Animator", "6/1/0", "6/2/0", "6/3/0", "6/4/0", "6/5/0", "6/6/0", "6/7/0", "6/8/0", "6/9/0", "6/10/0", "6/11/0" },
             [21] = new[] { "7/0:Animator" },
@@ -186,7 +186,7 @@ namespace Host
             [13] = new[]
             {
                 "Blocks/B{0-24}>Blocks", "Blocks/B{0-24}/goal", "Blocks/B{0-24}/symbol", "Blocks/B{0-24}/mask/symbol", "Blocks/B{0-24}/black:Image",
-                "Blocks/B{0-24}/cap:Animator", "RollerPay/P{0-2}>RollerPay", "RollerPay/P{0-2}:Animator>RollerPayAni", "RollerPay/P{0-2}/Img:Image",
+                "Blocks/B{0-24}/cap:Animator(clips=2)", "RollerPay/P{0-2}>RollerPay", "RollerPay/P{0-2}:Animator>RollerPayAni", "RollerPay/P{0-2}/Img:Image",
                 "Multiple/M{0-4}>MultipleObjs",
             },
             // machine 31's little Mary: the ring's 26 cells, the symbols' notices, the bonus reels' mask
@@ -576,7 +576,10 @@ namespace Host
             var transitions = split.Length > 1 && split[1].StartsWith("Animator(") ? split[1].Substring(9).TrimEnd(')').Split(',', '=') : null;
             if (transitions != null) split[1] = "Animator";
             if (split.Length > 1) Placeholder.Fill(obj.AddComponent(Placeholder.FindBehaviourType(split[1]) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + split[1]) ?? typeof(Image).Assembly.GetType("UnityEngine.UI." + split[1])));
-            if (transitions != null) obj.GetComponent<Animator>().Transitions = transitions;
+            // "Animator(clips=N)": its controller holds N clips (the game reads them by number)
+            if (transitions != null && transitions[0] == "clips")
+                obj.GetComponent<Animator>().runtimeAnimatorController.animationClips = Enumerable.Range(0, int.Parse(transitions[1])).Select(i => new AnimationClip()).ToArray();
+            else if (transitions != null) obj.GetComponent<Animator>().Transitions = transitions;
             return obj;
         }
 

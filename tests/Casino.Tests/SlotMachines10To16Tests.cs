@@ -61,6 +61,23 @@ namespace Casino.Tests
         public void Machine13TwoBonusSymbolsLockTheirReelsAndTheOthersSpinAgain() => Play(13, "2,2,3,4,5,3,4,5,6,7,4,5,6,7,8,5,6,7,8,9");
 
         [Fact]
+        public void Machine13ThreeBonusReelsStartLittleMaryThatPlaysItsLivesOut()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                Isolated.Run(GetType(), nameof(LittleMary13), "2,2,2,4,5,3,4,5,6,7,4,5,6,7,8,5,6,7,8,9", coins);
+            }
+        }
+
+        /// <summary>Machine 13's board re-spins its unlocked reels, then its little Mary plays the server's rounds back to the main game.</summary>
+        public static void LittleMary13(string board, Func<string, long> serverCoins)
+        {
+            Feature(13, board, serverCoins);
+            Assert.NotNull(SlotBonusGame_13.Self);
+        }
+
+        [Fact]
         public void Machine14ScattersOnReelsOneAndFiveStartTheKnightsWheelThatPlaysOut() => Play(14, "2,3,4,5,2");
 
         [Fact]

@@ -165,7 +165,8 @@ namespace UnityEngine
     public class RuntimeAnimatorController : Object
     {
         AnimationClip[] m_Clips;
-        public AnimationClip[] animationClips => m_Clips ?? (m_Clips = new[] { new AnimationClip { name = name } });
+        /// <summary>The controller's clips: one named after it (headless: set by whoever builds the object when the game reads more).</summary>
+        public AnimationClip[] animationClips { get => m_Clips ?? (m_Clips = new[] { new AnimationClip { name = name } }); set => m_Clips = value; }
     }
 
     public sealed class Avatar : Object { }

@@ -21,8 +21,8 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// No animation runs: Play records the state, and the current state always reads as finished (normalizedTime 1 when
-    /// played, growing past 1 with game time as a finished non-looping state's does).
+    /// No animation runs: Play records the state, and the current state reads as starting in the frame it was played
+    /// (normalizedTime 0), then as finished (1, growing past 1 with game time as a finished non-looping state's does).
     /// </summary>
     public class Animator : Behaviour
     {
@@ -42,6 +42,7 @@ namespace UnityEngine
         public string CurrentStateName { get; private set; } = "";
         int m_StateHash;
         [NonSerialized] float m_PlayedAt;
+        [NonSerialized] int m_PlayedFrame = -1;
 
         public static int StringToHash(string name)
         {
@@ -49,14 +50,14 @@ namespace UnityEngine
         }
         public void Play(string stateName) => Play(stateName, -1, float.NegativeInfinity);
         public void Play(string stateName, int layer) => Play(stateName, layer, float.NegativeInfinity);
-        public void Play(string stateName, int layer, float normalizedTime) { CurrentStateName = stateName ?? ""; m_StateHash = StringToHash(stateName); m_PlayedAt = Time.time; }
+        public void Play(string stateName, int layer, float normalizedTime) { CurrentStateName = stateName ?? ""; m_StateHash = StringToHash(stateName); m_PlayedAt = Time.time; m_PlayedFrame = Time.frameCount; }
         public void Play(int stateNameHash) => Play(stateNameHash, -1, float.NegativeInfinity);
         public void Play(int stateNameHash, int layer) => Play(stateNameHash, layer, float.NegativeInfinity);
-        public void Play(int stateNameHash, int layer, float normalizedTime) { CurrentStateName = stateNameHash.ToString(); m_StateHash = stateNameHash; m_PlayedAt = Time.time; }
+        public void Play(int stateNameHash, int layer, float normalizedTime) { CurrentStateName = stateNameHash.ToString(); m_StateHash = stateNameHash; m_PlayedAt = Time.time; m_PlayedFrame = Time.frameCount; }
         public void CrossFade(string stateName, float transitionDuration) => Play(stateName);
         public void CrossFade(string stateName, float transitionDuration, int layer) => Play(stateName);
         public void CrossFade(int stateHashName, float transitionDuration) => Play(stateHashName);
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { m_Hash = m_StateHash, m_Length = 1f, m_NormalizedTime = 1f + Math.Max(0f, Time.time - m_PlayedAt) };
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { m_Hash = m_StateHash, m_Length = 1f, m_NormalizedTime = Time.frameCount == m_PlayedFrame ? 0f : 1f + Math.Max(0f, Time.time - m_PlayedAt) };
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default;
         public bool IsInTransition(int layerIndex) => false;
         public bool HasState(int layerIndex, int stateID) => false;
