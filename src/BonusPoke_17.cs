@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using DG.Tweening;
 using HeavyDutyInspector;
-using P31.UI;
 using UnityEngine;
 using UnityEngine.UI;
 
