@@ -46,7 +46,13 @@ public static partial class SlotMethods
         var turned = (int[])grid.Clone();
         foreach (int at in cells) turned[at] = machine.Wild;
         var answer = machine.Result(turned, bet, false);
-        if (answer["scatter"] != null) return null;
+        if (answer["scatter"] != null)
+        {
+            // a board whose scatters win keeps its own result: the client still plays the star, turning nothing
+            answer = machine.Result(grid, bet, false);
+            answer["conv"] = new JsonObject();
+            return answer;
+        }
         answer["slot"] = new JsonArray(grid.Select(x => (JsonNode)x).ToArray());
         answer["conv"] = new JsonObject { [machine.Wild.ToString()] = new JsonArray(cells.OrderBy(x => x).Select(x => (JsonNode)x).ToArray()) };
         if (answer["line"] is JsonNode lines)
