@@ -64,9 +64,9 @@ namespace Casino.Tests
             Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<GMPanel>() != null));
             var gm = UnityEngine.Object.FindObjectOfType<GMPanel>();
             Assert.True(UIInput.Type(gm.UIInputData, "3"));
+            // sent at the start of a betting time, so that the round it forces is the one bet on
+            Assert.True(game.RunUntil(() => !Betting(), 30f) && game.RunUntil(Betting, 30f));
             game.Click(Host.Program.Path(gm.transform.Find("BtnRoulette").gameObject));
-
-            Assert.True(game.RunUntil(Betting, 30f));
             game.Click(Ui + "/Chips/Chip1");
             game.Click(Ui + "/Table/SingleBet3/Btn");
             game.Click(Ui + "/Table/Bet1st12/Btn");
