@@ -34,8 +34,8 @@ public class BGState_40 : BaseMainState {
         } else {
             yield return _rollerType1.Spin().Single().Start();
 
-            isReelStop = false;
             yield return new WaitUntil(() => isReelStop);
+            isReelStop = false;
         }
     }
     protected override System.Collections.IEnumerator StopGetGameRunDataAni() {
@@ -62,6 +62,7 @@ public class BGState_40 : BaseMainState {
     }
 
     public override System.Collections.IEnumerator Run() {
+        if (!RollerBase.gameObject.activeSelf) yield return UIManager.Instance.Show(RollerBase).Single().Start();
         yield return RunUI().Single().Start();
     }
 

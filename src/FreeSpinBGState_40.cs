@@ -18,8 +18,8 @@ public class FreeSpinBGState_40 : BGState_40 {
         } else {
             yield return _rollerType1.Spin().Single().Start();
 
-            isReelStop = false;
             yield return new WaitUntil(() => isReelStop);
+            isReelStop = false;
             DebugEx.Log("FS BG ReadyHandData " + (string)ReadyHandData);
         }
     }

@@ -94,6 +94,14 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void Machine40SpinsBesideItsBackgroundRoller()
+        {
+            var coins = Play(40, "4,4,4,4,4", false);
+            Assert.Equal(coins[0] - coins[3] + coins[2], coins[1]);
+            Assert.True(coins[2] > 0, string.Join(",", coins));
+        }
+
+        [Fact]
         public void Machine42SixSsHoldTheBoardForReSpinsThatPayTheirValues()
         {
             var coins = Play(42, "2,2,2,4,5,2,2,2,6,7,8,9,10,11,12", false);
