@@ -40,7 +40,9 @@ namespace Host
             [40] = new[]
             {
                 "2/Column{1-5}:Animator", "6/3Rows/GoldenRow/Text:Text", "6/3Rows/GoldenRow/Text2:Text", "6/3Rows/GoldenRow/Text3:Text", "6/4Rows1", "6/4Rows2",
-                "6/5Rows:Animator", "6/5Rows/GoldenRow/Text:Text", "6/5Rows/GoldenRow/Text2:Text", "6/5Rows/GoldenRow/Text3:Text", "8/Open/Door:Animator", "10/Open/Door:Animator",
+                "6/5Rows:Animator", "6/5Rows/GoldenRow/Text:Text", "6/5Rows/GoldenRow/Text2:Text", "6/5Rows/GoldenRow/Text3:Text", "8/Open:Animator", "10/Open:Animator",
+                // its coin pick's result page
+                "9/0/TextNum:Text",
             },
             [28] = new[]
             {
@@ -222,6 +224,7 @@ namespace Host
             [3] = new[] { "Bg/Bg:Image" },
             // machine 24's 12 coins (CoinButtons: left to right, top to bottom)
             [24] = new[] { "Coins/Coin{0-11}:PokeCoinButton!OnClickCoin>CoinButtons", "Coins/Coin{0-11}/Groups", "Coins/Coin{0-11}/Coin:Animator" },
+            [40] = new[] { "Coins/Coin{0-11}:PokeCoinButton!OnClickCoin>CoinButtons", "Coins/Coin{0-11}/Groups", "Coins/Coin{0-11}/Coin:Animator" },
             [15] = new[]
             {
                 "Wheels/W{1-3}:WheelBonusGame_15>Wheels", "Wheels/W{1-3}/WheelItem:WheelItem_15", "Wheels/W{1-3}/EffectWinning/Image03", "WheelContents/C{1-3}>WheelContents", "WheelAnis/A{1-3}:Animator>WheelAniS",

@@ -372,7 +372,7 @@ public class MainState_40 : BaseMainState
             R40.DoorAni.GetComponentInChildren<Animator>().Play("Door_Close");
 
             yield return CoroutineV2.WaitTime(0.267f);
-            yield return _controller.OnBonusGame(new object[] { bonusData, false }, SlotDefaultSound.BonusBg)
+            yield return _controller.OnBonusGame(new object[] { bonusData, true }, SlotDefaultSound.BonusBg)
                 .Single().Start();
             _controller.SlotBg.texture = _setting.BGTexture;
 

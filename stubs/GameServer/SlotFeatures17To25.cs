@@ -57,6 +57,7 @@ public static partial class SlotMethods
         Coins(machine, grid, answer);
         CoinPick(machine, grid, bet, answer);
         HoldSpin(machine, state, grid, bet, answer);
+        GoldReels(machine, state, bet, answer);
         if (machine.Fixed(1601) > 0) answer["hat"] = machine.Fixed(1601);
         BeadGame(machine, state, grid, bet, false, answer);
         LockedReSpin(machine, grid, bet, answer);
@@ -86,6 +87,7 @@ public static partial class SlotMethods
         BeadGame(machine, state, grid, state.FreeBet, true, answer);
         ChoiceAgain(machine, state, grid, answer);
         HoldAndSpin(machine, grid, state.FreeBet, answer);
+        GoldReels(machine, state, state.FreeBet, answer);
         DragonSpin(machine, state, grid, answer);
         MiniGameSpin(machine, state, grid, answer);
     }
@@ -200,18 +202,8 @@ public static partial class SlotMethods
             if (at.Count == before) return;
         }
         if (!at.Any(x => grid[(int)x] == machine.Scatter)) return;
-        var types = Enumerable.Range(1, 5).Where(t => machine.Fixed(2000 + t) > 0).ToList();
-        if (types.Count == 0) return;
-        var shown = new Dictionary<int, int>();
-        var turned = new JsonArray();
-        int won;
-        while (true)
-        {
-            lock (Random) won = types[Random.Next(types.Count)];
-            shown[won] = shown.GetValueOrDefault(won) + 1;
-            turned.Add(won);
-            if (shown[won] == 3) break;
-        }
+        var turned = TurnCoins(machine, out int won);
+        if (turned == null) return;
         double money = Math.Round((double)machine.Fixed(2000 + won) * bet / Math.Max(1, machine.Fixed(1)));
         answer["bonus"] = new JsonArray(new JsonArray(at, won, (long)money), turned);
         AddWin(answer, money);

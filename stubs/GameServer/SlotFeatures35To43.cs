@@ -13,6 +13,10 @@
 //   rounds left or the board full) pays every SS's value (fixed 1200 + symbol - 13, × bet). The free spins of its 3 scatters
 //   come with its choice page: "ft": 0 (free spins), "fi": fixed 1503 (its #bonus_info row);
 //   background board: "gs", drawn from the wheels fixed 1901 + reel (machine 40: a reel without symbol 19 there is gold).
+//   gold reels: a reel whose background shows no symbol named Sea is gold; the longest run of gold reels side by side wins:
+//   3 "a3" (fixed 1049 × total bet), 4 the coin pick ("jp": [[the coins turned], JP type, money]: coins of the JP types of
+//   fixed 2001~2005 turned until three show one, which wins fixed 2000 + type × total bet / fixed 1), 5 "a5" (fixed 1149 ×
+//   total bet); in free spins too. A GM board's symbols beyond a board give its background board next.
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -147,6 +151,46 @@ public static partial class SlotMethods
         state.Hold = cells;
         state.HoldLeft = machine.Fixed(30);
         state.HoldBet = bet;
+    }
+
+    /// <summary>The gold reels of the background board ("gs") and what their longest run wins ("a3", "jp", "a5").</summary>
+    private static void GoldReels(Machine machine, PlayState state, long bet, JsonObject answer)
+    {
+        if (machine.Fixed(1049) <= 0 || answer["gs"] is not JsonArray gs) return;
+        var forced = TakeForced(state, gs.Count);
+        for (int i = 0; forced != null && i < forced.Count && i < gs.Count; i++) gs[i] = forced[i];
+        int sea = SymbolId(machine, "Sea"), run = 0, most = 0;
+        for (int reel = 0; reel < machine.Reels; reel++)
+        {
+            run = Enumerable.Range(0, machine.Rows).All(row => (int)gs[row * machine.Reels + reel] != sea) ? run + 1 : 0;
+            most = Math.Max(most, run);
+        }
+        long money = 0;
+        if (most == 3) answer["a3"] = money = machine.Fixed(1049) * bet;
+        else if (most == 5) answer["a5"] = money = machine.Fixed(1149) * bet;
+        else if (most == 4 && TurnCoins(machine, out int won) is JsonArray turned)
+        {
+            money = (long)Math.Round((double)machine.Fixed(2000 + won) * bet / Math.Max(1, machine.Fixed(1)));
+            answer["jp"] = new JsonArray(turned, won, money);
+        }
+        AddWin(answer, money);
+    }
+
+    /// <summary>Coins of the machine's JP types (fixed 2001~2005) turned at random until three show one (null when it has none).</summary>
+    private static JsonArray TurnCoins(Machine machine, out int won)
+    {
+        won = 0;
+        var types = Enumerable.Range(1, 5).Where(t => machine.Fixed(2000 + t) > 0).ToList();
+        if (types.Count == 0) return null;
+        var shown = new Dictionary<int, int>();
+        var turned = new JsonArray();
+        while (true)
+        {
+            lock (Random) won = types[Random.Next(types.Count)];
+            shown[won] = shown.GetValueOrDefault(won) + 1;
+            turned.Add(won);
+            if (shown[won] == 3) return turned;
+        }
     }
 
     /// <summary>"ho": [{"value symbol": [positions]}].</summary>

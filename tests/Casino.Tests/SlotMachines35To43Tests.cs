@@ -93,12 +93,27 @@ namespace Casino.Tests
             Assert.Equal(1, coins[4]);
         }
 
+        // machine 40: its board (3 rows), then its background board: 19 (Sea) keeps a reel from gold
         [Fact]
-        public void Machine40SpinsBesideItsBackgroundRoller()
+        public void Machine40ThreeGoldReelsBesideItsBoardWinTenTimesTheBet()
         {
-            var coins = Play(40, "4,4,4,4,4", false);
+            var coins = Play(40, "4,4,4,4,4,6,7,8,9,10,11,12,3,5,6, 18,18,18,19,19,18,18,18,18,18,18,18,18,18,18", false);
             Assert.Equal(coins[0] - coins[3] + coins[2], coins[1]);
-            Assert.True(coins[2] > 0, string.Join(",", coins));
+            Assert.True(coins[2] >= 10 * coins[3], string.Join(",", coins));
+        }
+
+        [Fact]
+        public void Machine40FourGoldReelsOpenTheCoinPick()
+        {
+            var coins = Play(40, "6,7,8,9,10,11,12,3,5,6,7,8,9,10,11, 18,18,18,18,19,18,18,18,18,18,18,18,18,18,18", true);
+            Assert.True(coins[1] > coins[0] - coins[3], string.Join(",", coins));
+        }
+
+        [Fact]
+        public void Machine40ThreeScattersGiveFreeSpinsThatPlayOut()
+        {
+            var coins = Play(40, "2,4,2,5,2", true);
+            Assert.True(coins[1] >= coins[0] - coins[3], string.Join(",", coins));
         }
 
         [Fact]
