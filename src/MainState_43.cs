@@ -57,6 +57,7 @@ public class MainState_43 : BaseMainState
             ShowAllRewardWin(),//演出得分
             CheckBigWin(),//偵測是否有大獎
             ShowChangAniAfterGet(),//演出大獎或是表演情境
+            CheckFreeSpin(),//免費遊戲
             CheckGetResoure()
         };
     }

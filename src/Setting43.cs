@@ -8,6 +8,22 @@ public class Setting43 : BaseSlotSetting
         }
     }
 
+    public override bool IsHaveFreeSpin
+    {
+        get
+        {
+            return true;
+        }
+    }
+
+    public override int FreeSpinRollerID
+    {
+        get
+        {
+            return 43;
+        }
+    }
+
     public override bool IsHaveSlotBg
     {
         get

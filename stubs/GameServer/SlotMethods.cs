@@ -232,6 +232,8 @@ public static partial class SlotMethods
             Rows = Fixed(9001) > 0 ? Fixed(9001) : 3;
             if (free && Fixed(9003) > 0) Rows = Fixed(9003);
             Reels = Fixed(9002) > 0 ? Fixed(9002) : 5;
+            // the free game's board of other reels than the main one (fixed 9008, machine 43: its reels 1~5 without the wild reels)
+            if (free && Fixed(9008) > 0) Reels = Fixed(9008);
             // the symbol's name: its str_name column (4th when the table names none)
             int at = Tables.Column(_prefix + "symbol", "str_name");
             if (at < 0) at = 3;

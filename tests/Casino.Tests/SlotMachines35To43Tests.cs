@@ -132,6 +132,13 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void Machine43ThreeBonusSymbolsGiveFreeSpinsOnReelsOneToFiveThatPlayOut()
+        {
+            var coins = Play(43, "1,11,1,12,1,0,0,0,0", true);
+            Assert.True(coins[1] >= coins[0] - coins[3], string.Join(",", coins));
+        }
+
+        [Fact]
         public void Machine43ShowsItsNineReelBoardAndPaysAWin()
         {
             var coins = Play(43, "11,11,11,11,11,0,0,0,0", false);
