@@ -134,6 +134,8 @@ namespace Host
             [21] = Enumerable.Range(0, 4).SelectMany(i => new[] { "Stages" + i + "/EyeClose", "Stages" + i + "/EyeOpen" }).ToArray(),
             // machine 25's hold spin titles
             [25] = new[] { "holdSpinMoneyText1:Text", "holdSpinMoneyText2:Text" },
+            // machine 49's free spin roller: a light for each of its 15 cells
+            [49] = new[] { "lightAniObj/L{0-14}" },
         };
 
 

@@ -75,7 +75,7 @@ public class FreeSpinState_49 : BaseFreeSpinState
         gameIn["slot"] = Json.Parse("[]");
         for (int i = 0; i < _rollerType1.RollerColumnNum; i++)
         {
-            var symbol = CSSettingsV3.Slot049.WheelClient[1001 + i]["symbol_list"];
+            var symbol = (Json)CSSettingsV3.Slot049.WheelClient[1001 + i]["symbol_list"];
             gameIn["reel"].AddItem(symbol);
             gameIn["slot"].AddItem(RandomEx.GetInt(0, symbol.Count - 1));
         }

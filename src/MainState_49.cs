@@ -111,7 +111,7 @@ public class MainState_49 : BaseMainState
         gameIn["slot"] = Json.Parse("[]");
         for (int i = 1;  i <= _rollerType1.RollerColumnNum; i++)
         {
-            var symbol = CSSettingsV3.Slot049.WheelClient[i]["symbol_list"];
+            var symbol = (Json)CSSettingsV3.Slot049.WheelClient[i]["symbol_list"];
             gameIn["reel"].AddItem(symbol);
             gameIn["slot"].AddItem(RandomEx.GetInt(0, symbol.Count - 1));
         }

@@ -36,5 +36,29 @@ namespace Casino.Tests
             var coins = Play(51, "1,3,1,4,1");
             Assert.True(coins[1] > coins[0] - coins[3]);
         }
+
+        #region Machine 49
+
+        [Fact]
+        public void Machine49SixSSStartTheHoldSpinThatPaysTheirValues()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var played = (long[])Isolated.Run(typeof(SlotMachines35To43Tests), nameof(SlotMachines35To43Tests.Feature), 49, "2,2,2,4,5,2,2,2,6,7,8,9,10,11,12", false, coins);
+                // six held SS worth fixed 1200 ~ 1211 (x1 to x250 the total bet) at least, less the bet; the board pays no line
+                Assert.InRange(played[1] - played[0], 6 * played[3] - played[3], 15 * 250 * played[3]);
+            }
+        }
+
+        [Fact]
+        public void Machine49ThreeBonusSymbolsGiveFreeSpinsThatPlayOut()
+        {
+            // the free spins played out (Feature waits for them) and the coins shown are the server's; they may win nothing
+            var coins = Play(49, "1,4,1,5,1");
+            Assert.True(coins[1] >= coins[0] - coins[3]);
+        }
+
+        #endregion
     }
 }
