@@ -88,6 +88,7 @@ public static partial class SlotMethods
         HoldAndSpin(machine, grid, state.FreeBet, answer);
         DragonSpin(machine, state, grid, answer);
         MiniGameSpin(machine, state, grid, answer);
+        HeldFreeSpin(machine, state, grid, answer);
     }
 
     private static void MiniGame(Machine machine, PlayState state, int[] grid, long bet, JsonObject answer)

@@ -4,6 +4,8 @@
 //   player pick a free game ("rs": 1; free spins only after the pick); slot.req {id} → [id, spins]: the free game of
 //   #slot_NNN#free_info row id, its spins (n_spins) on the wheels of its n_group (1001 on when none); fixed 1802: the
 //   mystery pick of a machine whose picks take the rows in order ([id, row id]).
+//   hold spin in free spins (fixed 1964 = 1, machine 49): a free spin's HoldSS get values and start the hold spin as a
+//   main spin's do (SlotFeatures17To25.cs), played by the next slotN.fgspin rounds before the free spins go on.
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -72,4 +74,14 @@ public static partial class SlotMethods
             return new JsonArray(id, mystery > 0 ? Tables.Long(row, 0) : spins);
         }
     }
+
+    #region Machine 49
+
+    /// <summary>A free spin's held SS (fixed 1964 = 1): as a main spin's, at the free spins' bet.</summary>
+    private static void HeldFreeSpin(Machine machine, PlayState state, int[] grid, JsonObject answer)
+    {
+        if (machine.Fixed(1964) == 1) HeldSpin(machine, state, grid, state.FreeBet, answer);
+    }
+
+    #endregion
 }

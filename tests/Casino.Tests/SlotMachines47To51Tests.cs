@@ -52,11 +52,11 @@ namespace Casino.Tests
         }
 
         [Fact]
-        public void Machine49ThreeBonusSymbolsGiveFreeSpinsThatPlayOut()
+        public void Machine49ThreeBonusSymbolsGiveFreeSpinsWhoseSixSSHoldForAHoldSpinBeforeTheyPlayOut()
         {
-            // the free spins played out (Feature waits for them) and the coins shown are the server's; they may win nothing
-            var coins = Play(49, "1,4,1,5,1");
-            Assert.True(coins[1] >= coins[0] - coins[3]);
+            // the main board's 3 Bonus give free spins, the first free spin's board (the symbols beyond the main board) 6 SS
+            var coins = Play(49, "1,4,1,5,1,6,7,8,9,10,11,12,13,4,5,2,2,2,4,5,2,2,2,6,7,8,9,10,11,12");
+            Assert.True(coins[1] - coins[0] >= 6 * coins[3] - coins[3]);
         }
 
         #endregion
