@@ -90,6 +90,7 @@ public static partial class SlotMethods
         GoldReels(machine, state, state.FreeBet, answer);
         DragonSpin(machine, state, grid, answer);
         MiniGameSpin(machine, state, grid, answer);
+        HeldFreeSpin(machine, state, grid, answer);
     }
 
     private static void MiniGame(Machine machine, PlayState state, int[] grid, long bet, JsonObject answer)
