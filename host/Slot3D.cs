@@ -103,6 +103,8 @@ namespace Host
             [20] = Enumerable.Range(16, 10).SelectMany(i => new[] { "SymbolEffect" + i + "/1/Text:Text", "SymbolEffect" + i + "/2/Text:Text" }).ToArray(),
             // machine 31's little Mary plays its symbols' effects "2" (their first child's Animator)
             [31] = Enumerable.Range(1, 10).Select(i => "SymbolEffect" + i + "/2/0:Animator").ToArray(),
+            // machine 15's MS turns into a symbol (or a JackPot) by that symbol's effect "2" (or "3"), their first child's Animator
+            [15] = Enumerable.Range(2, 12).SelectMany(i => new[] { "SymbolEffect" + i + "/2/0:Animator", "SymbolEffect" + i + "/3/0:Animator" }).ToArray(),
             // machine 54's Bonus symbols are picked (a button) and show their tokens (Text), the others turn over (Pick_up / down)
             [54] = new[] { "SymbolEffect1/1:Button", "SymbolEffect1/1/Text:Text", "SymbolEffect1/1/Pick_up" },
             // machine 34's SS shows its prize: money (Num) or JP1~JP5

@@ -4,7 +4,8 @@
 //   (a #bonus_symbol id k): fixed 1120 + k free spins it gives (in free spins: more of them), fixed 1130 + k its win × bet:
 //   bonus: [[positions], [wheel, stop], win], free: [spins];
 //   re-spin of locked reels (fixed 1141), see LockedReSpin;
-//   JP re-spin (fixed 2101~2104, 2163~2167): SA on reel 1 start it, its rounds' JP symbols pay jackpots, see JpReSpin.
+//   JP re-spin (fixed 2101~2104, 2163~2167): SA on reel 1 start it, its rounds' JP symbols pay jackpots, see JpReSpin;
+//   symbol change (the symbol named "MS", #slot_NNN#wheel row 1151: what it may turn into): see Mystery.
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -128,5 +129,28 @@ public static partial class SlotMethods
             break;
         }
         return Pay(session, answer, 0);
+    }
+}
+
+public static partial class SlotMethods
+{
+    /// <summary>
+    /// Symbol change: the MS symbols of a main board (the symbol named "MS") all turn into one symbol drawn from the machine's
+    /// wheel 1151; the wins (and the jackpot of its JackPot symbols) are those of the turned board, the board keeps the MS and
+    /// "conv": {"new id": [positions]} tells the client. Null when the machine has none or the board shows no MS.
+    /// </summary>
+    private static JsonObject Mystery(Machine machine, int[] grid, long bet)
+    {
+        int ms = SymbolId(machine, "MS");
+        var strip = Tables.Rows("#slot_" + machine.Id.ToString("D3") + "#wheel").FirstOrDefault(r => Tables.Long(r, 0) == 1151)?[1] as JsonArray;
+        if (ms == 0 || strip == null || strip.Count == 0 || !grid.Contains(ms)) return null;
+        int symbol;
+        lock (Random) symbol = (int)strip[Random.Next(strip.Count)];
+        var at = Positions(grid, ms);
+        var turned = grid.Select(x => x == ms ? symbol : x).ToArray();
+        var answer = machine.Result(turned, bet, false);
+        answer["slot"] = new JsonArray(grid.Select(x => (JsonNode)x).ToArray());
+        answer["conv"] = new JsonObject { [symbol.ToString()] = at };
+        return answer;
     }
 }

@@ -172,7 +172,7 @@ public static partial class SlotMethods
             state.SlotId = slotId;
             var grid = machine.Draw(0, forced);
             Force(state, forced, grid.Length);
-            var answer = Star(machine, grid, bet) ?? machine.Result(grid, bet, false);
+            var answer = Star(machine, grid, bet) ?? Mystery(machine, grid, bet) ?? machine.Result(grid, bet, false);
             int scatters = (int)answer["_scatters"];
             answer.Remove("_scatters");
             if (scatters >= machine.Fixed(1001) && machine.Fixed(1002) > 0)

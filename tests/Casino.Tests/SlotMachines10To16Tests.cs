@@ -44,6 +44,38 @@ namespace Casino.Tests
             Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController));
         }
 
+        /// <summary>
+        /// Enters the machine, spins once, spins the GM board, waits for the main game's answer to hold `key` ("jp": the jackpot,
+        /// "conv": the symbol change) and for the spin to end with the server's coins; returns that answer's `key` as text.
+        /// </summary>
+        public static string Won(int machine, string board, string key, Func<string, long> serverCoins)
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            game.Click(game.Machine(machine));
+            game.Click("Canvas/SlotBetSelectPanel(Clone)/BetObj/BetType_1(Clone)/BtnBet1");
+            Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is SlotController && game.Find(Bottom + "/UISpinButton") != null));
+            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+            game.Click(Bottom + "/UISpinButton");
+            game.AcceptMessagesUntil(Idle);
+            GmSpin(game, board);
+            var main = SlotController.Instance.GetState(GameType.MAIN);
+            Assert.True(game.RunUntil(() => main.GameRunData?[key] != null, 30f));
+            string won = main.GameRunData[key].ToString();
+            game.AcceptMessagesUntil(() => Idle() && SlotController.Instance.GetState(GameType.BONUS) == null);
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 60f));
+            return won;
+        }
+
+        string Play(int machine, string board, string key)
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                return (string)Isolated.Run(GetType(), nameof(Won), machine, board, key, coins);
+            }
+        }
+
         /// <summary>Whether the machine is in the feature its GM board reaches.</summary>
         static bool InFeature(int machine) => SlotController.Instance.IsInFreeSpin || UnityEngine.Object.FindObjectOfType<BaseSlotBonusGame>() != null
             || UnityEngine.Object.FindObjectOfType<SlotBonusGame_10>() != null || SlotController.Instance.GetState(GameType.RESPIN) != null;
@@ -56,6 +88,9 @@ namespace Casino.Tests
 
         [Fact]
         public void Machine12ThreeFreeSymbolsGiveFreeSpinsThatPlayOut() => Play(12, "2,4,2,5,2");
+
+        [Fact]
+        public void Machine12ThreeJackPotsWinTheJackpot() => Assert.StartsWith("[[0,2,4],5,5000]", Play(12, "1,4,1,5,1,6,7,8,9,10,11,12,13,14,4", "jp").Replace(" ", ""));
 
         [Fact]
         public void Machine13TwoBonusSymbolsLockTheirReelsAndTheOthersSpinAgain() => Play(13, "2,2,3,4,5,3,4,5,6,7,4,5,6,7,8,5,6,7,8,9");
@@ -82,6 +117,17 @@ namespace Casino.Tests
 
         [Fact]
         public void Machine15ThreeBonusSymbolsStartTheThreeLevelWheelThatPlaysOut() => Play(15, "3,3,3,4,5");
+
+        /// <summary>Machine 15: its MS symbols all turn into one symbol drawn by the server (a pay symbol or a JackPot).</summary>
+        [Fact]
+        public void Machine15MsSymbolsTurnIntoOneSymbol()
+        {
+            string conv = Play(15, "1,4,1,5,1,6,7,8,9,10,11,12,13,4,5", "conv").Replace(" ", "");
+            Assert.Matches(@"^\{""([2-9]|1[0-3])"":\[0,2,4\]\}$", conv);
+        }
+
+        [Fact]
+        public void Machine15ThreeJackPotsWinTheJackpot() => Assert.StartsWith("[[0,2,4],5,5000]", Play(15, "2,4,2,5,2,6,7,8,9,10,11,12,13,4,5", "jp").Replace(" ", ""));
 
         [Fact]
         public void Machine16ThreeScattersGiveFreeSpinsThatPlayOut() => Play(16, "1,3,1,4,1");
