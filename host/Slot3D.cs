@@ -189,7 +189,7 @@ namespace Host
             [52] = new[] { "SourceBonus/Symbol:SlotSymbolSource" },
             [16] = new[] { "SourceBonus:BonusSymbolSource_16[5]" },
             // machine 13's little Mary: its symbol source, the plate of pays (symbols M10 to M2), the numbers got
-            [13] = new[] { "SourceBonus/Symbol:SlotSymbolSource", "SourceBonus/PlateInfo/{0-8}/Img:Animator", "SourceBonus/GetNum/{0-5}:Image" },
+            [13] = new[] { "SourceBonus/Symbol:SlotSymbolSource[12]", "SourceBonus/PlateInfo/{0-8}/Img:Animator", "SourceBonus/GetNum/{0-5}:Image" },
             [15] = new[] { "SourceBonus/0/1:Image", "SourceBonus/0/2:Image", "SourceBonus/1/1:Image", "SourceBonus/1/2:Image", "SourceBonus/1/3:Image", "SourceBonus/1/4:Image" },
         };
 

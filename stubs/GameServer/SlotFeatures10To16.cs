@@ -5,7 +5,8 @@
 //   bonus: [[positions], [wheel, stop], win], free: [spins];
 //   re-spin of locked reels (fixed 1141), see LockedReSpin;
 //   JP re-spin (fixed 2101~2104, 2163~2167): SA on reel 1 start it, its rounds' JP symbols pay jackpots, see JpReSpin;
-//   symbol change (the symbol named "MS", #slot_NNN#wheel row 1151: what it may turn into): see Mystery.
+//   symbol change (the symbol named "MS", #slot_NNN#wheel row 1151: what it may turn into): see Mystery;
+//   the Nian block of a little Mary ring (fixed 1019: its symbol, fixed 1021 on: the multiples): see Nian.
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -152,5 +153,36 @@ public static partial class SlotMethods
         answer["slot"] = new JsonArray(grid.Select(x => (JsonNode)x).ToArray());
         answer["conv"] = new JsonObject { [symbol.ToString()] = at };
         return answer;
+    }
+}
+
+public static partial class SlotMethods
+{
+    private partial class Machine
+    {
+        /// <summary>
+        /// A little Mary round lighting the Nian block (fixed 1019: its symbol): the light comes back to it combo - 1 more times
+        /// (combo drawn from 1 to the multiples given, fixed 1021 on), then stops on a block of a symbol the round's roller shows
+        /// (the others are closed; not a bonus or Exit block): each reel showing it wins its mary pay × total bet × fixed
+        /// (1020 + combo): mary: [symbol, [combo, block, [reels], win]].
+        /// </summary>
+        private double Nian(JsonArray ring, int[] board, long bet, int exit, JsonObject round)
+        {
+            int levels = 0;
+            while (Fixed(1021 + levels) > 0) levels++;
+            var open = Enumerable.Range(0, ring.Count).Where(i => (int)ring[i] != Fixed(1019) && (int)ring[i] != BonusBlockSymbol
+                && (int)ring[i] != exit && board.Contains((int)ring[i])).ToList();
+            if (levels == 0 || open.Count == 0) return 0;
+            int combo, block;
+            lock (Random)
+            {
+                combo = Random.Next(1, levels + 1);
+                block = open[Random.Next(open.Count)];
+            }
+            var same = Enumerable.Range(0, 4).Where(r => board[r] == (int)ring[block]).Select(x => (JsonNode)x).ToArray();
+            double win = (double)bet * MaryPay((int)ring[block]) * same.Length * Fixed(1020 + combo);
+            round["mary"] = new JsonArray(Fixed(1019), new JsonArray(combo, block, new JsonArray(same), win));
+            return win;
+        }
     }
 }

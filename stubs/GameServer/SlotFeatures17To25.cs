@@ -61,7 +61,7 @@ public static partial class SlotMethods
         BeadGame(machine, state, grid, bet, false, answer);
         LockedReSpin(machine, grid, bet, answer);
         JpReSpin(machine, state, grid, bet, false, answer);
-        LittleMary(machine, grid, bet, answer);
+        LittleMary(machine, state, grid, bet, answer);
         HeldSpin(machine, state, grid, bet, answer);
         Choice(machine, state, grid, bet, answer);
         HoldAndSpin(machine, grid, bet, answer);

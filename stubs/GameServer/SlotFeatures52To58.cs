@@ -17,6 +17,8 @@
 //     bonus: {m: [{index, slot, line: [[reels], win], mary: [symbol, [[reels], win]]} ...]}; the bonus block (a wild) lights
 //     fixed 1016 more blocks (bonus and Exit blocks closed), each winning so on the round's roller:
 //     mary: [symbol, [[closed blocks], [[block, [reels], win] ...]]]
+//     the Nian block (fixed 1019, machine 13): see Nian (SlotFeatures10To16.cs)
+//     a GM spin's symbols beyond its board light the rounds' blocks (the ring's first block of each symbol)
 //   token pick (#slot_NNN#token rows 1001 + count - 3: the tokens one of the count free-spin symbols may show, machine 54):
 //     free spins given, the picked symbol's tokens drawn from the row: free[2]: [token type, tokens]
 using System.Text.Json.Nodes;
@@ -69,11 +71,11 @@ public static partial class SlotMethods
         answer["ext_get"] = new JsonArray(new JsonArray(CollectToken, machine.Fixed(1104), coins));
     }
 
-    private static void LittleMary(Machine machine, int[] grid, long bet, JsonObject answer) => machine.LittleMary(grid, bet, answer);
+    private static void LittleMary(Machine machine, PlayState state, int[] grid, long bet, JsonObject answer) => machine.LittleMary(state, grid, bet, answer);
 
     private partial class Machine
     {
-        public void LittleMary(int[] grid, long bet, JsonObject answer)
+        public void LittleMary(PlayState state, int[] grid, long bet, JsonObject answer)
         {
             var ring = Find(_prefix + "wheel_client", Fixed(1018) > 0 ? Fixed(1018) : 201)?[1] as JsonArray;
             int exit = SymbolId(this, "Exit");
@@ -112,6 +114,13 @@ public static partial class SlotMethods
                     }
                     index = Random.Next(ring.Count);
                 }
+                // a GM spin's symbols beyond its board light the rounds' blocks, each the ring's first block of that symbol
+                if (state.Forced?.Count > 0)
+                {
+                    int at = ring.Select(x => (int)x).ToList().IndexOf(state.Forced[0]);
+                    state.Forced.RemoveAt(0);
+                    if (at >= 0) index = at;
+                }
                 int symbol = (int)ring[index];
                 var round = new JsonObject { ["index"] = index, ["slot"] = new JsonArray(board.Select(x => (JsonNode)x).ToArray()) };
                 var (count, paid) = LineWin(board, new[] { 0, 1, 2, 3 }, pays);
@@ -123,6 +132,7 @@ public static partial class SlotMethods
                     round["mary"] = new JsonArray(symbol, new JsonArray(new JsonArray(same.Select(x => (JsonNode)x).ToArray()), maryWin));
                 else maryWin = 0;
                 if (symbol == BonusBlockSymbol) maryWin = BonusBlock(ring, board, bet, exit, round);
+                if (symbol == Fixed(1019)) maryWin = Nian(ring, board, bet, exit, round);
                 // a bonus block whose extra rounds win nothing is passed over, its line too
                 if (symbol == BonusBlockSymbol && maryWin == 0) { lineWin = 0; round.Remove("line"); }
                 if (symbol == exit) lives--;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Casino.Tests.SlotMachineTests;
@@ -58,9 +59,10 @@ namespace Casino.Tests
             string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
             game.Click(Bottom + "/UISpinButton");
             game.AcceptMessagesUntil(Idle);
-            GmSpin(game, board);
             var main = SlotController.Instance.GetState(GameType.MAIN);
-            Assert.True(game.RunUntil(() => main.GameRunData?[key] != null, 30f));
+            var before = main.GameRunData;
+            GmSpin(game, board);
+            Assert.True(game.RunUntil(() => main.GameRunData != before && main.GameRunData?[key] != null, 30f));
             string won = main.GameRunData[key].ToString();
             game.AcceptMessagesUntil(() => Idle() && SlotController.Instance.GetState(GameType.BONUS) == null);
             Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 60f));
@@ -111,6 +113,30 @@ namespace Casino.Tests
             Feature(13, board, serverCoins);
             Assert.NotNull(SlotBonusGame_13.Self);
         }
+
+        /// <summary>
+        /// Machine 13: the GM symbol beyond the board (3) makes little Mary's first round light the Nian block: the light comes
+        /// back to it, then stops on a block of the roller's symbols, whose win its multiple raises; played out back to the main game.
+        /// </summary>
+        [Fact]
+        public void Machine13LittleMarysNianBlockPlaysOut()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var shown = (string[])Isolated.Run(GetType(), nameof(Nian13), "2,2,2,4,5,3,4,5,6,7,4,5,6,7,8,5,6,7,8,9,3", coins);
+                var rounds = System.Text.Json.Nodes.JsonNode.Parse(shown[0])["m"].AsArray();
+                Assert.Equal(3, (int)rounds[0]["mary"][0]);
+                // the little Mary's total: each round's line win and block win (the Nian's after its multiple, the bonus block's extra blocks)
+                double total = rounds.Sum(r => (double?)r["line"]?[1] ?? 0) + rounds.Where(r => r["mary"] != null).Sum(r =>
+                    (int)r["mary"][0] == 3 ? (double)r["mary"][1][3] : (int)r["mary"][0] == 2 ? r["mary"][1][1].AsArray().Sum(e => (double?)e[2] ?? 0) : (double)r["mary"][1][1]);
+                Assert.Equal(total.ToString("N0"), shown[1]);
+            }
+        }
+
+        /// <summary>Machine 13's little Mary lighting the Nian first: the server's bonus and the total the bonus game shows.</summary>
+        public static string[] Nian13(string board, Func<string, long> serverCoins) =>
+            new[] { Won(13, board, "bonus", serverCoins), SlotBonusGame_13.Self.TotalWin.text };
 
         [Fact]
         public void Machine14ScattersOnReelsOneAndFiveStartTheKnightsWheelThatPlaysOut() => Play(14, "2,3,4,5,2");
