@@ -47,6 +47,8 @@ namespace Host
                 "2/Column{1-5}:Animator", "6/3Rows/GoldenRow/Text:Text", "6/3Rows/GoldenRow/Text2:Text", "6/3Rows/GoldenRow/Text3:Text", "6/4Rows1", "6/4Rows2",
                 "6/5Rows:Animator", "6/5Rows/GoldenRow/Text:Text", "6/5Rows/GoldenRow/Text2:Text", "6/5Rows/GoldenRow/Text3:Text", "8/Open/Door:Animator",
                 "7/MainColumn{2-5}:SymbolController_28", "7/FreeColumn{2-5}:SymbolController_28",
+                // its coin bonus: the door the panel waits on, the JP info (its text, the pictures of JP 1, 2, 4, 5)
+                "8/Open:Animator", "9/0/Text:Text", "9/0/1", "9/0/2", "9/0/4", "9/0/5",
             },
             // machine 52's little Mary end page: its win text
             [52] = new[] { "19/0/0/Text:Text" },
@@ -222,6 +224,8 @@ namespace Host
             [3] = new[] { "Bg/Bg:Image" },
             // machine 24's 12 coins (CoinButtons: left to right, top to bottom)
             [24] = new[] { "Coins/Coin{0-11}:PokeCoinButton!OnClickCoin>CoinButtons", "Coins/Coin{0-11}/Groups", "Coins/Coin{0-11}/Coin:Animator" },
+            // machine 28's 12 coins, as machine 24's
+            [28] = new[] { "Coins/Coin{0-11}:PokeCoinButton!OnClickCoin>CoinButtons", "Coins/Coin{0-11}/Groups", "Coins/Coin{0-11}/Coin:Animator" },
             [15] = new[]
             {
                 "Wheels/W{1-3}:WheelBonusGame_15>Wheels", "Wheels/W{1-3}/WheelItem:WheelItem_15", "Wheels/W{1-3}/EffectWinning/Image03", "WheelContents/C{1-3}>WheelContents", "WheelAnis/A{1-3}:Animator>WheelAniS",

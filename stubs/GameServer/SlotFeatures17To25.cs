@@ -68,6 +68,7 @@ public static partial class SlotMethods
         TypedJackpot(machine, grid, bet, answer);
         MiniGame(machine, state, grid, bet, answer);
         TokenPick(machine, answer);
+        GoldReels(machine, state, grid, bet, true, answer);
         if (answer["free"] != null && BirdMoney(machine) != null)
         {
             state.FreeSpins = int.MaxValue;
@@ -88,6 +89,7 @@ public static partial class SlotMethods
         HoldAndSpin(machine, grid, state.FreeBet, answer);
         DragonSpin(machine, state, grid, answer);
         MiniGameSpin(machine, state, grid, answer);
+        GoldReels(machine, state, grid, state.FreeBet, false, answer);
     }
 
     private static void MiniGame(Machine machine, PlayState state, int[] grid, long bet, JsonObject answer)
@@ -200,11 +202,22 @@ public static partial class SlotMethods
             if (at.Count == before) return;
         }
         if (!at.Any(x => grid[(int)x] == machine.Scatter)) return;
+        var turned = CoinTurns(machine, bet, out int won, out double money);
+        if (turned == null) return;
+        answer["bonus"] = new JsonArray(new JsonArray(at, won, (long)money), turned);
+        AddWin(answer, money);
+    }
+
+    /// <summary>The coins of a coin pick turned one by one, each a JP type of fixed 2001~2005, until three show one: that JP
+    /// is won, fixed 2000 + type × bet / fixed 1 (null when the machine has no JP).</summary>
+    private static JsonArray CoinTurns(Machine machine, long bet, out int won, out double money)
+    {
+        won = 0;
+        money = 0;
         var types = Enumerable.Range(1, 5).Where(t => machine.Fixed(2000 + t) > 0).ToList();
-        if (types.Count == 0) return;
+        if (types.Count == 0) return null;
         var shown = new Dictionary<int, int>();
         var turned = new JsonArray();
-        int won;
         while (true)
         {
             lock (Random) won = types[Random.Next(types.Count)];
@@ -212,9 +225,8 @@ public static partial class SlotMethods
             turned.Add(won);
             if (shown[won] == 3) break;
         }
-        double money = Math.Round((double)machine.Fixed(2000 + won) * bet / Math.Max(1, machine.Fixed(1)));
-        answer["bonus"] = new JsonArray(new JsonArray(at, won, (long)money), turned);
-        AddWin(answer, money);
+        money = Math.Round((double)machine.Fixed(2000 + won) * bet / Math.Max(1, machine.Fixed(1)));
+        return turned;
     }
 
     private static void Stars(Machine machine, PlayState state, int[] grid, JsonObject answer)

@@ -10,6 +10,12 @@
 //   dragon spin (fixed 1100: dragons that fill the lantern): the Wilds of a free spin are dragons ({w: [positions]}) that the
 //     free game collects; the spin that fills the lantern plays the dragon spin: its Wilds stay and the other cells spin
 //     again on the free strips, the new board's line wins paid too: {ds: {slot, line}}
+//   gold reels (fixed 1048: 3 gold reels in a row win it × total bet): a reel of the background board (gs, fixed 1901)
+//     without a Sea (symbol named Sea) is gold; a reel beside a gold one turns gold by its re-spin with a chance of fixed
+//     1902's c value percent ({gr: [reels, from 1]}); the longest run of gold reels: 3 wins {a3: money}, 5 win {a5: fixed
+//     1149 × total bet}, 4 or 5 open the coin bonus: coins turned until three show one JP (fixed 2001~2005, as machine 24's
+//     coin pick): {jp: [[each coin's type], jp type, money]}. A GM board's symbols beyond the main board are its background
+//     board (row by row; those beyond it start the free spins' boards), played without re-spins
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -73,6 +79,43 @@ public static partial class SlotMethods
         if (result["line"] != null) ds["line"] = result["line"].DeepClone();
         answer["ds"] = ds;
         AddWin(answer, result["get"] is JsonArray get && get.Count > 0 ? (long)get[0][2] : 0);
+    }
+
+    private static void GoldReels(Machine machine, PlayState state, int[] grid, long bet, bool main, JsonObject answer)
+    {
+        int sea = SymbolId(machine, "Sea");
+        if (machine.Fixed(1901) <= 0 || machine.Fixed(1048) <= 0 || sea == 0 || answer["gs"] is not JsonArray drawn) return;
+        var forced = main ? TakeForced(state, grid.Length) : null;
+        var gs = forced != null ? machine.Draw(machine.Fixed(1901), forced) : drawn.Select(x => (int)x).ToArray();
+        answer["gs"] = Cells(gs);
+        var gold = Enumerable.Range(0, machine.Reels).Select(reel => Enumerable.Range(0, machine.Rows).All(row => gs[row * machine.Reels + reel] != sea)).ToArray();
+        var gr = new JsonArray();
+        for (int reel = 0; forced == null && reel < machine.Reels; reel++)
+        {
+            bool beside = (reel > 0 && gold[reel - 1]) || (reel + 1 < machine.Reels && gold[reel + 1]);
+            bool hit;
+            lock (Random) hit = Random.Next(100) < machine.FixedC(1902);
+            if (!gold[reel] && beside && hit) gr.Add(reel + 1);
+        }
+        foreach (var reel in gr) gold[(int)reel - 1] = true;
+        if (gr.Count > 0) answer["gr"] = gr;
+        int run = 0, longest = 0;
+        foreach (bool g in gold) longest = Math.Max(longest, run = g ? run + 1 : 0);
+        double money = 0;
+        if (longest == 3) answer["a3"] = (long)(money = machine.Fixed(1048) * bet);
+        if (longest == 5) answer["a5"] = (long)(money = machine.Fixed(1149) * bet);
+        AddWin(answer, money);
+        if (longest < 4) return;
+        var turned = CoinTurns(machine, bet, out int won, out double jp);
+        if (turned == null) return;
+        answer["jp"] = new JsonArray(turned, won, (long)jp);
+        AddWin(answer, jp);
+    }
+
+    private partial class Machine
+    {
+        /// <summary>#slot_NNN#fixed c_value of a row (0 when missing).</summary>
+        public int FixedC(int id) => (int)Number(Find(_prefix + "fixed", id), 3);
     }
 
     private static JsonArray Cells(IEnumerable<int> cells) => new JsonArray(cells.Select(x => (JsonNode)x).ToArray());

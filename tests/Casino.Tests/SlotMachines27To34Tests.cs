@@ -82,6 +82,11 @@ namespace Casino.Tests
         [Fact]
         public void Machine28ThreeScattersGiveFreeSpinsThatPlayOut() => Play(28, "2,4,2,5,2", "free");
 
+        /// <summary>Reels 1 to 4 of the background board (the GM symbols after the main board) gold: the coin bonus.</summary>
+        [Fact]
+        public void Machine28FourGoldReelsOpenTheCoinBonus() =>
+            Play(28, string.Join(",", Enumerable.Repeat("8,9,10,11,12", 4).Concat(Enumerable.Repeat("18,18,18,18,19", 4))), "bonus");
+
         [Fact]
         public void Machine29ThreeWild10WinTheJackpot() => Play(29, "0,0,0,1,1,1", "jp");
 
