@@ -1,6 +1,6 @@
 // Part of the game-server stand-in: the slot machine features of machines 35 to 43, each read from the machine's fixed
-// table (#slot_NNN#fixed) like those of SlotFeatures.cs:
-//   multiplier reel: fixed 1201 multiplier symbols (ids 1..n) on a reel beside the board, fixed 1201 + k the win times of
+// table (#slot_NNN#fixed) like those of SlotFeatures.cs (fixed 1201 is the jackpot's count of SlotFeatures17To25.cs):
+//   multiplier reel: fixed 1251 multiplier symbols (ids 1..n) on a reel beside the board, fixed 1251 + k the win times of
 //   symbol k; the spin draws one ("w": the symbol in the middle), the board's wins are multiplied by it and the line wins
 //   are answered as "scatter" entries [[positions], win] (machine 36 shows them with the multiplier reel lit);
 //   jackpot: fixed 1301 jackpot symbols (the symbol named "JackPot", else the scatter) on the board win the JP of type
@@ -24,13 +24,12 @@ public static partial class SlotMethods
         /// <summary>The multiplier reel's symbol ("w") and what it adds to the board's wins (0 when the machine has none).</summary>
         private double Multiplier(double total, JsonObject answer)
         {
-            int count = Fixed(1201);
-            // fixed 1200 on: a machine's SS values (machine 25), not a multiplier reel
-            if (count <= 0 || Fixed(1200) > 0) return 0;
+            int count = Fixed(1251);
+            if (count <= 0) return 0;
             int w;
             lock (Random) w = Random.Next(1, count + 1);
             answer["w"] = w;
-            int times = Math.Max(1, Fixed(1201 + w));
+            int times = Math.Max(1, Fixed(1251 + w));
             if (answer["line"] is JsonArray lines)
             {
                 var wins = new JsonArray();
