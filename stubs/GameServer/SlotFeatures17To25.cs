@@ -57,7 +57,6 @@ public static partial class SlotMethods
         Coins(machine, grid, answer);
         CoinPick(machine, grid, bet, answer);
         HoldSpin(machine, state, grid, bet, answer);
-        GoldReels(machine, state, bet, answer);
         if (machine.Fixed(1601) > 0) answer["hat"] = machine.Fixed(1601);
         BeadGame(machine, state, grid, bet, false, answer);
         LockedReSpin(machine, grid, bet, answer);
@@ -69,6 +68,7 @@ public static partial class SlotMethods
         TypedJackpot(machine, grid, bet, answer);
         MiniGame(machine, state, grid, bet, answer);
         TokenPick(machine, answer);
+        GoldReels(machine, state, grid, bet, true, answer);
         if (answer["free"] != null && BirdMoney(machine) != null)
         {
             state.FreeSpins = int.MaxValue;
@@ -87,10 +87,10 @@ public static partial class SlotMethods
         BeadGame(machine, state, grid, state.FreeBet, true, answer);
         ChoiceAgain(machine, state, grid, answer);
         HoldAndSpin(machine, grid, state.FreeBet, answer);
-        GoldReels(machine, state, state.FreeBet, answer);
         DragonSpin(machine, state, grid, answer);
         MiniGameSpin(machine, state, grid, answer);
         HeldFreeSpin(machine, state, grid, answer);
+        GoldReels(machine, state, grid, state.FreeBet, false, answer);
     }
 
     private static void MiniGame(Machine machine, PlayState state, int[] grid, long bet, JsonObject answer)
@@ -203,11 +203,31 @@ public static partial class SlotMethods
             if (at.Count == before) return;
         }
         if (!at.Any(x => grid[(int)x] == machine.Scatter)) return;
-        var turned = TurnCoins(machine, out int won);
+        var turned = CoinTurns(machine, bet, out int won, out double money);
         if (turned == null) return;
-        double money = Math.Round((double)machine.Fixed(2000 + won) * bet / Math.Max(1, machine.Fixed(1)));
         answer["bonus"] = new JsonArray(new JsonArray(at, won, (long)money), turned);
         AddWin(answer, money);
+    }
+
+    /// <summary>The coins of a coin pick turned one by one, each a JP type of fixed 2001~2005, until three show one: that JP
+    /// is won, fixed 2000 + type × bet / fixed 1 (null when the machine has no JP).</summary>
+    private static JsonArray CoinTurns(Machine machine, long bet, out int won, out double money)
+    {
+        won = 0;
+        money = 0;
+        var types = Enumerable.Range(1, 5).Where(t => machine.Fixed(2000 + t) > 0).ToList();
+        if (types.Count == 0) return null;
+        var shown = new Dictionary<int, int>();
+        var turned = new JsonArray();
+        while (true)
+        {
+            lock (Random) won = types[Random.Next(types.Count)];
+            shown[won] = shown.GetValueOrDefault(won) + 1;
+            turned.Add(won);
+            if (shown[won] == 3) break;
+        }
+        money = Math.Round((double)machine.Fixed(2000 + won) * bet / Math.Max(1, machine.Fixed(1)));
+        return turned;
     }
 
     private static void Stars(Machine machine, PlayState state, int[] grid, JsonObject answer)

@@ -1,6 +1,6 @@
 // Part of the game-server stand-in: the slot machine features of machines 35 to 43, each read from the machine's fixed
-// table (#slot_NNN#fixed) like those of SlotFeatures.cs:
-//   multiplier reel: fixed 1201 multiplier symbols (ids 1..n) on a reel beside the board, fixed 1201 + k the win times of
+// table (#slot_NNN#fixed) like those of SlotFeatures.cs (fixed 1201 is the jackpot's count of SlotFeatures17To25.cs):
+//   multiplier reel: fixed 1251 multiplier symbols (ids 1..n) on a reel beside the board, fixed 1251 + k the win times of
 //   symbol k; the spin draws one ("w": the symbol in the middle), the board's wins are multiplied by it and the line wins
 //   are answered as "scatter" entries [[positions], win] (machine 36 shows them with the multiplier reel lit);
 //   jackpot: fixed 1301 jackpot symbols (the symbol named "JackPot", else the scatter) on the board win the JP of type
@@ -28,13 +28,12 @@ public static partial class SlotMethods
         /// <summary>The multiplier reel's symbol ("w") and what it adds to the board's wins (0 when the machine has none).</summary>
         private double Multiplier(double total, JsonObject answer)
         {
-            int count = Fixed(1201);
-            // fixed 1200 on: a machine's SS values (machine 25), not a multiplier reel
-            if (count <= 0 || Fixed(1200) > 0) return 0;
+            int count = Fixed(1251);
+            if (count <= 0) return 0;
             int w;
             lock (Random) w = Random.Next(1, count + 1);
             answer["w"] = w;
-            int times = Math.Max(1, Fixed(1201 + w));
+            int times = Math.Max(1, Fixed(1251 + w));
             if (answer["line"] is JsonArray lines)
             {
                 var wins = new JsonArray();
@@ -151,46 +150,6 @@ public static partial class SlotMethods
         state.Hold = cells;
         state.HoldLeft = machine.Fixed(30);
         state.HoldBet = bet;
-    }
-
-    /// <summary>The gold reels of the background board ("gs") and what their longest run wins ("a3", "jp", "a5").</summary>
-    private static void GoldReels(Machine machine, PlayState state, long bet, JsonObject answer)
-    {
-        if (machine.Fixed(1049) <= 0 || answer["gs"] is not JsonArray gs) return;
-        var forced = TakeForced(state, gs.Count);
-        for (int i = 0; forced != null && i < forced.Count && i < gs.Count; i++) gs[i] = forced[i];
-        int sea = SymbolId(machine, "Sea"), run = 0, most = 0;
-        for (int reel = 0; reel < machine.Reels; reel++)
-        {
-            run = Enumerable.Range(0, machine.Rows).All(row => (int)gs[row * machine.Reels + reel] != sea) ? run + 1 : 0;
-            most = Math.Max(most, run);
-        }
-        long money = 0;
-        if (most == 3) answer["a3"] = money = machine.Fixed(1049) * bet;
-        else if (most == 5) answer["a5"] = money = machine.Fixed(1149) * bet;
-        else if (most == 4 && TurnCoins(machine, out int won) is JsonArray turned)
-        {
-            money = (long)Math.Round((double)machine.Fixed(2000 + won) * bet / Math.Max(1, machine.Fixed(1)));
-            answer["jp"] = new JsonArray(turned, won, money);
-        }
-        AddWin(answer, money);
-    }
-
-    /// <summary>Coins of the machine's JP types (fixed 2001~2005) turned at random until three show one (null when it has none).</summary>
-    private static JsonArray TurnCoins(Machine machine, out int won)
-    {
-        won = 0;
-        var types = Enumerable.Range(1, 5).Where(t => machine.Fixed(2000 + t) > 0).ToList();
-        if (types.Count == 0) return null;
-        var shown = new Dictionary<int, int>();
-        var turned = new JsonArray();
-        while (true)
-        {
-            lock (Random) won = types[Random.Next(types.Count)];
-            shown[won] = shown.GetValueOrDefault(won) + 1;
-            turned.Add(won);
-            if (shown[won] == 3) return turned;
-        }
     }
 
     /// <summary>"ho": [{"value symbol": [positions]}].</summary>
