@@ -30,6 +30,13 @@ namespace Host
             [11] = new[] { "2/Girl:Animator", "3/Girl:Animator", "5/Present:Animator", "4/Column_D", "4/Column_U" },
             [39] = new[] { "8/0/S{0-2}:Image", "9/0" },
             [48] = new[] { "2/0/Bowl", "2/0/Light", "2/0/Money:Image", "2/1/{0-3}:Image", "9/0:Text" },
+            // machine 50's treasure bowl (its money picture third, the pictures of its 4 states beside it), the coin pick's opening,
+            // flying treasure, JP info, the free game's background and the choice page's mystery pick (its rows 3~6 and spins)
+            [50] = new[]
+            {
+                "2/0:Animator", "2/0/Bowl", "2/0/Light", "2/0/Money:Image", "2/1/{0-3}:Image", "3/0:Animator", "5/0:Image", "6/0/Text:Text", "6/0/1", "6/0/2",
+                "6/0/4", "6/0/5", "8/0:Animator", "13/0/Result/Reels/BG", "13/0/Result/Reels/R{1-4}", "13/0/Result/Times/T{0-3}",
+            },
             // machine 54's token on a symbol (its count in the effect's Text)
             [54] = new[] { "2/0/Content/1", "2/0/Text:Text" },
             [42] = new[] { "4/0/0", "4/0/1", "5/0/0", "5/0/1" },
@@ -86,6 +93,7 @@ namespace Host
         {
             [20] = new[] { 7, 8, 9, 10, 12, 17 },
             [48] = new[] { 2 },
+            [50] = new[] { 2 },
             [24] = new[] { 2 },
         };
 
@@ -125,6 +133,8 @@ namespace Host
             [47] = new[] { "CoinObj:CanvasGroup" },
             // machine 51's count of picks in its frame
             [51] = new[] { "ChoiceTimes/Count:Text>TxChoicTimes" },
+            // machine 50's free roller: a bowl, frame, JP texts and treasure path for each of its boards of 3~6 rows (the bowl of 3 rows first)
+            [50] = new[] { "TreasureBowlGroup0>TreasureBowl", "TreasurePathPointGroup{0-3}/P0", "TreasurePathPointGroup{0-3}/P1", "FrameGroup/F{0-3}", "AllJPText/R{0-3}" },
             [9] = new[] { "FadeIn/Bg1/Image:RawImage", "FadeIn/Bg2/Image:RawImage", "FadeIn/Effect:Animator", "FadeOut/Bg2/Image:RawImage" },
             // machine 17's hat, transition caption and the free game's star multiplier
             [17] = new[] { "EffectMan:Animator", "Hat_Ani:Animator", "TranAni/Text:Text", "TotalAdditionText:Animator" },
@@ -159,6 +169,7 @@ namespace Host
             [27] = new[] { "AniTime:5" },
             [58] = new[] { "jpAniText:5:0", "jpActiveAni:5", "jpWildCountAni:9" },
             [24] = new[] { "TreasurePathPoint:2" },
+            [50] = new[] { "TreasurePathPoint:2", "TreasureBowlGroup:4", "TreasurePathPointGroup:4" },
             [17] = new[] { "Star:15", "Star_get_on:5", "AdditionText:5:*1" },
             // machine 10's clouds and top contents (main, free spins)
             [10] = new[] { "CloudObj:2", "contentObj:2" },
@@ -222,6 +233,8 @@ namespace Host
             [3] = new[] { "Bg/Bg:Image" },
             // machine 24's 12 coins (CoinButtons: left to right, top to bottom)
             [24] = new[] { "Coins/Coin{0-11}:PokeCoinButton!OnClickCoin>CoinButtons", "Coins/Coin{0-11}/Groups", "Coins/Coin{0-11}/Coin:Animator" },
+            // machine 50's 12 coins, the panel's fade (the auto-open text's parent)
+            [50] = new[] { ":CanvasGroup", "Coins/Coin{0-11}:PokeCoinButton!OnClickCoin>CoinButtons", "Coins/Coin{0-11}/Groups", "Coins/Coin{0-11}/Coin:Animator" },
             [15] = new[]
             {
                 "Wheels/W{1-3}:WheelBonusGame_15>Wheels", "Wheels/W{1-3}/WheelItem:WheelItem_15", "Wheels/W{1-3}/EffectWinning/Image03", "WheelContents/C{1-3}>WheelContents", "WheelAnis/A{1-3}:Animator>WheelAniS",
@@ -239,6 +252,8 @@ namespace Host
         {
             [47] = new[] { "BTN{1-5}:Button>BTNS", "BTN{1-5}:CanvasGroup", "BtnAni{1-5}>BTN_CLICK_ANI_CON" },
             [48] = new[] { "BTN{1-3}:Button>BTNS", "SlotChoiceAni:Animator" },
+            // machine 50's five picks (each with its picture, dimmed and chosen looks) and the boards of the mystery pick
+            [50] = new[] { ":CanvasGroup", "BTN{1-5}:Button>BTNS", "BTN{1-5}/0", "BTN{1-5}/1", "BTN{1-5}/2", "Ways/W{0-3}>Ways" },
             // machine 42's choice page (SlotChoicePage_42, its own class): two choices, each with its answers
             [42] = new[] { "Left:Button>BTNS", "Left/Image", "Right:Button>BTNS", "Right/Image", "LeftAns/{0-2}>leftAnsObjs", "RightAns/{0-2}>rightAnsObjs" },
             [51] = new[] { "BTN{1-6}:Button>BTNS", "BtnAni{1-6}>BTN_CLICK_ANI_CON", "Up{1-4}:Image>RND_UP_CON", "Down{1-4}:Image>RND_DOWN_CON" },

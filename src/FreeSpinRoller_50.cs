@@ -7,7 +7,6 @@ using Common.Data;
 using Common.Net;
 using Common.Settings;
 using EngineU5.NetManagerV2;
-using Slot.Data;
 using UnityEngine;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;

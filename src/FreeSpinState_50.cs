@@ -5,6 +5,7 @@ using System.Linq;
 using Common.Data;
 using Common.Net;
 using Common.Settings;
+using EngineU5.NetManagerV2;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;

@@ -101,6 +101,9 @@ public class SlotController : BaseStage
     [Attr("一般燈光")]
     public GameObject NormalLight;
 
+    [Attr("背景上的3D圖層 (機台的背景特效)")]
+    public GameObject BG3DLayer;
+
     #endregion
 
     #region 共用

@@ -56,6 +56,7 @@ public static partial class SlotMethods
         Roulette(machine, grid, bet, answer);
         Coins(machine, grid, answer);
         CoinPick(machine, grid, bet, answer);
+        Bowl(machine, state, grid, bet, answer);
         HoldSpin(machine, state, grid, bet, answer);
         if (machine.Fixed(1601) > 0) answer["hat"] = machine.Fixed(1601);
         BeadGame(machine, state, grid, bet, false, answer);
@@ -85,6 +86,8 @@ public static partial class SlotMethods
         Stars(machine, state, grid, answer);
         BeadGame(machine, state, grid, state.FreeBet, true, answer);
         ChoiceAgain(machine, state, grid, answer);
+        Bowl(machine, state, grid, state.FreeBet, answer);
+        MoreFreeSpins(machine, state, grid, answer);
         HoldAndSpin(machine, grid, state.FreeBet, answer);
         DragonSpin(machine, state, grid, answer);
         MiniGameSpin(machine, state, grid, answer);
@@ -200,8 +203,17 @@ public static partial class SlotMethods
             if (at.Count == before) return;
         }
         if (!at.Any(x => grid[(int)x] == machine.Scatter)) return;
+        var coins = CoinTurns(machine, bet, at);
+        if (coins == null) return;
+        answer["bonus"] = coins;
+        AddWin(answer, (long)coins[0][2]);
+    }
+
+    /// <summary>The coins turned until three show one of the JPs of fixed 2001~2005: [[positions, jp type, money], [each coin's type]] (null: no JP).</summary>
+    private static JsonArray CoinTurns(Machine machine, long bet, JsonArray at)
+    {
         var types = Enumerable.Range(1, 5).Where(t => machine.Fixed(2000 + t) > 0).ToList();
-        if (types.Count == 0) return;
+        if (types.Count == 0) return null;
         var shown = new Dictionary<int, int>();
         var turned = new JsonArray();
         int won;
@@ -213,8 +225,7 @@ public static partial class SlotMethods
             if (shown[won] == 3) break;
         }
         double money = Math.Round((double)machine.Fixed(2000 + won) * bet / Math.Max(1, machine.Fixed(1)));
-        answer["bonus"] = new JsonArray(new JsonArray(at, won, (long)money), turned);
-        AddWin(answer, money);
+        return new JsonArray(new JsonArray(at, won, (long)money), turned);
     }
 
     private static void Stars(Machine machine, PlayState state, int[] grid, JsonObject answer)

@@ -3,7 +3,14 @@
 //   choice page: fixed 1801 scatters on a main spin's board (or a free spin's: kept until the free spins end) let the
 //   player pick a free game ("rs": 1; free spins only after the pick); slot.req {id} → [id, spins]: the free game of
 //   #slot_NNN#free_info row id, its spins (n_spins) on the wheels of its n_group (1001 on when none); fixed 1802: the
-//   mystery pick of a machine whose picks take the rows in order ([id, row id]).
+//   mystery pick of a machine whose picks take the rows in order ([id, row id]); a free_info row's n_rows: the rows of
+//   that free game's board.
+// Machine 50:
+//   bowl (fixed 1511): every Wild of a main or free spin's board goes into the account's bowl; the spin that brings it
+//   to fixed 1511 empties it and plays the coin pick of SlotFeatures17To25.cs: {b: [[wild positions, jp type, money],
+//   [each coin's type]]}.
+//   more free spins (fixed 1821): fixed 1801 bonus symbols on a free spin's board add fixed 1821 spins (at most fixed
+//   1003 times a free game) instead of winning a pick: {free: [[positions], spins]}.
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -31,7 +38,7 @@ public static partial class SlotMethods
     /// <summary>A free spin's scatters win a pick; the last free spin opens the choice page for one ("rs").</summary>
     private static void ChoiceAgain(Machine machine, PlayState state, int[] grid, JsonObject answer)
     {
-        if (machine.Fixed(1801) <= 0) return;
+        if (machine.Fixed(1801) <= 0 || machine.Fixed(1821) > 0) return;
         if (grid.Count(x => x == machine.Scatter) >= machine.Fixed(1801)) state.Choices++;
         if (state.FreeSpins > 0 || state.Choices == 0) return;
         state.Choices--;
@@ -69,7 +76,43 @@ public static partial class SlotMethods
             state.FreeType = group >= 0 ? (int)(Tables.Long(row, group) / 1000) : 1;
             state.FreeSpins = spins;
             state.FreeTimes = 0;
+            // the free game's board rows: n_rows when the table gives them (machine 50)
+            int rowsAt = Tables.Column(table, "n_rows");
+            state.FreeRows = rowsAt >= 0 ? (int)Tables.Long(row, rowsAt) : 0;
             return new JsonArray(id, mystery > 0 ? Tables.Long(row, 0) : spins);
         }
     }
+
+    #region machine 50: the bowl's coin pick, more free spins
+
+    private partial class PlayState
+    {
+        /// <summary>The Wilds in the bowl (fixed 1511 start its coin pick).</summary>
+        public int Treasures;
+    }
+
+    /// <summary>The board's Wilds go into the bowl; the spin that fills it (fixed 1511) plays the coin pick ("b").</summary>
+    private static void Bowl(Machine machine, PlayState state, int[] grid, long bet, JsonObject answer)
+    {
+        if (machine.Fixed(1511) <= 0) return;
+        var wilds = Positions(grid, machine.Wild);
+        state.Treasures += wilds.Count;
+        if (state.Treasures < machine.Fixed(1511)) return;
+        var coins = CoinTurns(machine, bet, wilds);
+        if (coins == null) return;
+        state.Treasures = 0;
+        answer["b"] = coins;
+        AddWin(answer, (long)coins[0][2]);
+    }
+
+    /// <summary>A free spin's bonus symbols (fixed 1801) add fixed 1821 spins, at most fixed 1003 times a free game ("free").</summary>
+    private static void MoreFreeSpins(Machine machine, PlayState state, int[] grid, JsonObject answer)
+    {
+        if (machine.Fixed(1821) <= 0 || grid.Count(x => x == machine.Scatter) < machine.Fixed(1801) || state.FreeTimes >= machine.Fixed(1003)) return;
+        state.FreeTimes++;
+        state.FreeSpins += machine.Fixed(1821);
+        answer["free"] = new JsonArray(Positions(grid, machine.Scatter), machine.Fixed(1821));
+    }
+
+    #endregion
 }

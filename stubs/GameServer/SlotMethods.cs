@@ -30,6 +30,8 @@ public static partial class SlotMethods
         public int FreeTimes;
         public long FreeBet;
         public int FreeType = 1;
+        /// <summary>Rows of the free game's board when its choice gives them (0: the machine's).</summary>
+        public int FreeRows;
         public int Collected;
     }
 
@@ -53,7 +55,7 @@ public static partial class SlotMethods
     {
         var a = session.Need();
         var state = State(a);
-        var machine = new Machine(slotId, true);
+        var machine = new Machine(slotId, true, state.FreeRows);
         lock (state)
         {
             if (state.SlotId == slotId && state.Hold != null) return Pay(session, machine.HoldRound(state), 0);
@@ -170,6 +172,7 @@ public static partial class SlotMethods
         {
             if (state.SlotId == slotId && state.FreeSpins > 0) throw new RpcError(StatusBadBet, "free spins to play first");
             state.SlotId = slotId;
+            state.FreeRows = 0;
             var grid = machine.Draw(0, forced);
             Force(state, forced, grid.Length);
             var answer = Star(machine, grid, bet) ?? machine.Result(grid, bet, false);
@@ -224,13 +227,14 @@ public static partial class SlotMethods
         public readonly int Wild, Scatter, JackPot, Bonus;
         private readonly string _prefix;
 
-        public Machine(int id, bool free = false)
+        public Machine(int id, bool free = false, int freeRows = 0)
         {
             Id = id;
             _prefix = "#slot_" + id.ToString("D3") + "#";
             // rows of the board: fixed 9001 (3 when missing), of the free game's board fixed 9003 when given; reels: fixed 9002 (5 when missing)
             Rows = Fixed(9001) > 0 ? Fixed(9001) : 3;
             if (free && Fixed(9003) > 0) Rows = Fixed(9003);
+            if (free && freeRows > 0) Rows = freeRows;
             Reels = Fixed(9002) > 0 ? Fixed(9002) : 5;
             // the symbol's name: its str_name column (4th when the table names none)
             int at = Tables.Column(_prefix + "symbol", "str_name");

@@ -1,5 +1,6 @@
 using System;
 using Xunit;
+using static Casino.Tests.SlotMachineTests;
 
 namespace Casino.Tests
 {
@@ -29,6 +30,55 @@ namespace Casino.Tests
             var coins = Play(48, "1,1,1");
             Assert.True(coins[1] > coins[0] - coins[3]);
         }
+
+        #region machine 50
+
+        /// <summary>
+        /// Machine 50: the GM board's three bonus symbols open the choice page, whose pick (BTN3: 5 rows, 5 spins) is clicked;
+        /// gives the coins before the GM spin and after the free game, the bet, the free board's rows and its last board.
+        /// </summary>
+        public static object[] PickRows50(string board, int pick, Func<string, long> serverCoins)
+        {
+            const string page = "Canvas/SlotBonusGameContent/SlotChoicePage_50(Clone)/BTN";
+            var game = EnterMachine(50);
+            string account = UnityEngine.PlayerPrefs.GetString(PlayerPrefsName.Account);
+            game.Click("Canvas/BottomUIContent/SlotBottomUI_Main_1(Clone)/UISpinButton");
+            game.AcceptMessagesUntil(Idle);
+            Assert.True(game.RunUntil(() => Coins() == serverCoins(account).ToString("N0")));
+            long before = long.Parse(Coins().Replace(",", ""));
+            GmSpin(game, board);
+            Assert.True(game.RunUntil(() => game.Find(page + pick) != null, 30f));
+            game.Click(page + pick);
+            Func<int> rows = () => ((FreeSpinRoller_50)SlotController.Instance.GetGameUI(GameType.FREESPIN)).Rows;
+            Assert.True(game.RunUntil(() => SlotController.Instance.IsInFreeSpin && rows() > 0, 30f));
+            int shown = rows();
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 120f));
+            string last = SlotController.CommonData.GameRunData(GameType.FREESPIN)["slot"].ToString();
+            long after = long.Parse(Coins().Replace(",", ""));
+
+            var leave = UnityEngine.Object.FindObjectOfType<TopBarPanel>().HomeContent.transform.Find("BtnLeave").gameObject;
+            game.Click(Host.Program.Path(leave));
+            Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController));
+            return new object[] { before, after, (long)SlotController.CommonData.GetTotalBet(50), shown, last };
+        }
+
+        [Fact]
+        public void Machine50ThreeBonusSymbolsOpenTheChoicePageWhosePickedFreeGamePlaysOnItsRows()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var got = (object[])Isolated.Run(GetType(), nameof(PickRows50), "1,3,1,4,1", 3, coins);
+                Assert.True((long)got[1] > (long)got[0] - (long)got[2]);
+                Assert.Equal(5, got[3]);
+                // the server's free board has 5 rows: the client fills the 6th (top) row with blanks
+                var last = Json.Parse((string)got[4]);
+                Assert.Equal(30, last.Count);
+                for (int i = 0; i < 30; i++) Assert.True(i < 5 ? last[i].IntValue == 0 : last[i].IntValue > 0, (string)got[4]);
+            }
+        }
+
+        #endregion
 
         [Fact]
         public void Machine51ThreeBonusSymbolsOpenTheChoicePageWhosePickedFreeGamePlaysOut()

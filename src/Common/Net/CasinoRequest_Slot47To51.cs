@@ -44,6 +44,28 @@ namespace Common.Net
         public override string Method { get { return "slot48.fgspin"; } }
     }
 
+    public class Slot50_SpinRequest : CasinoRequest
+    {
+        public Slot50_SpinRequest(double totalBet)
+        {
+            Pay = totalBet;
+        }
+
+        public override string Method { get { return "slot50.spin"; } }
+
+        [JsonName("pay")]
+        public double Pay { get; private set; }
+    }
+
+    public class Slot50_FgSpinRequest : CasinoRequest
+    {
+        public Slot50_FgSpinRequest()
+        {
+        }
+
+        public override string Method { get { return "slot50.fgspin"; } }
+    }
+
     public class Slot51_SpinRequest : CasinoRequest
     {
         public Slot51_SpinRequest(double totalBet)
