@@ -80,6 +80,7 @@ public class FreeSpinRoller_50 : Roller_50
         {
             tresure = TreasureBowlGroup[i].ExAddChild(_controller.GetSlotEffect(2).GetChild(0).gameObject);
             tresure.transform.localPosition = Vector3.zero;
+            tresure.SetActive(true);
         }
         
         TreasureMoney = TreasureBowl.transform.GetChild(0).GetChild(2).GetComponent<Image>();
