@@ -56,6 +56,7 @@ public static partial class SlotMethods
         Roulette(machine, grid, bet, answer);
         Coins(machine, grid, answer);
         CoinPick(machine, grid, bet, answer);
+        Bowl(machine, state, grid, bet, answer);
         HoldSpin(machine, state, grid, bet, answer);
         if (machine.Fixed(1601) > 0) answer["hat"] = machine.Fixed(1601);
         BeadGame(machine, state, grid, bet, false, answer);
@@ -86,6 +87,8 @@ public static partial class SlotMethods
         Stars(machine, state, grid, answer);
         BeadGame(machine, state, grid, state.FreeBet, true, answer);
         ChoiceAgain(machine, state, grid, answer);
+        Bowl(machine, state, grid, state.FreeBet, answer);
+        MoreFreeSpins(machine, state, grid, answer);
         HoldAndSpin(machine, grid, state.FreeBet, answer);
         DragonSpin(machine, state, grid, answer);
         MiniGameSpin(machine, state, grid, answer);
