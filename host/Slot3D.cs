@@ -29,7 +29,10 @@ namespace Host
             [6] = new[] { "2/Roulette:Animator", "4/F" },
             [11] = new[] { "2/Girl:Animator", "3/Girl:Animator", "5/Present:Animator", "4/Column_D", "4/Column_U" },
             [39] = new[] { "8/0/S{0-2}:Image", "9/0" },
-            [48] = new[] { "2/0/Bowl", "2/0/Light", "2/0/Money:Image", "2/1/{0-3}:Image", "9/0:Text" },
+            // machine 48's treasure bowl (its money picture third), the JP info of its coin pick
+            [48] = new[] { "2/0:Animator", "2/0/Bowl", "2/0/Light", "2/0/Money:Image", "2/1/{0-3}:Image", "9/0:Text", "6/0/Text:Text", "6/0/1", "6/0/2", "6/0/4", "6/0/5" },
+            // machine 51's dice climb: its dice by look (effect 8's children 0~6)
+            [51] = new[] { "8/{0-6}:Animator" },
             // machine 54's token on a symbol (its count in the effect's Text)
             [54] = new[] { "2/0/Content/1", "2/0/Text:Text" },
             [42] = new[] { "4/0/0", "4/0/1", "5/0/0", "5/0/1" },
@@ -87,6 +90,7 @@ namespace Host
             [20] = new[] { 7, 8, 9, 10, 12, 17 },
             [48] = new[] { 2 },
             [24] = new[] { 2 },
+            [51] = new[] { 8 },
         };
 
         /// <summary>
@@ -222,6 +226,8 @@ namespace Host
             [3] = new[] { "Bg/Bg:Image" },
             // machine 24's 12 coins (CoinButtons: left to right, top to bottom)
             [24] = new[] { "Coins/Coin{0-11}:PokeCoinButton!OnClickCoin>CoinButtons", "Coins/Coin{0-11}/Groups", "Coins/Coin{0-11}/Coin:Animator" },
+            // machine 51's dice climb: the 8 levels' prizes and lights, the 8 climbing dice and the re-roll one, its start button
+            [51] = new[] { "Levels/L{0-7}:Text>LEVEL8_TEXT", "Wins/W{0-7}>LEVEL8_WIN", "Dices/D{0-8}>DICE_CON", "CLICK_BTN!ClickStart" },
             [15] = new[]
             {
                 "Wheels/W{1-3}:WheelBonusGame_15>Wheels", "Wheels/W{1-3}/WheelItem:WheelItem_15", "Wheels/W{1-3}/EffectWinning/Image03", "WheelContents/C{1-3}>WheelContents", "WheelAnis/A{1-3}:Animator>WheelAniS",
@@ -232,6 +238,14 @@ namespace Host
                 ":Animator", "BtnSpin/Text:Text", "Symbols/S{1-11}/Img:Image", "Symbols/S{1-11}/Light", "Symbols/S{1-11}/Upgrade1", "Symbols/S{1-11}/Upgrade2",
                 "Symbols/S{1-11}/Zone", "Symbols/S{1-11}/Effect", "Symbols/S{1-11}/levellight", "Symbols/S{1-11}:Animator", "Symbols/S{1-11}:BonusSymbol_14>_symbolList",
             },
+        };
+
+        /// <summary>The parts of a bonus game's own page, a prefab named after its class that the machine's bonus panel makes
+        /// (Bonus48/SlotBonusPoke_48), written as BonusParts rows.</summary>
+        static readonly System.Collections.Generic.Dictionary<string, string[]> BonusPageParts = new System.Collections.Generic.Dictionary<string, string[]>
+        {
+            // machine 48's 12 coins (CoinButtons: left to right, top to bottom)
+            ["SlotBonusPoke_48"] = new[] { "Coins/Coin{0-11}:PokeCoinButton!OnClickCoin>CoinButtons", "Coins/Coin{0-11}/Groups", "Coins/Coin{0-11}/Coin:Animator" },
         };
 
         /// <summary>Per machine, the parts of its choice page (SlotChoicePage_N), written as BonusParts rows.</summary>
@@ -369,15 +383,16 @@ namespace Host
         static void BonusGame(GameObject root, string name, int id)
         {
             bool choice = name.StartsWith("SlotChoicePage_");
-            // the panel's game: SlotBonusGame_N, or a machine's BonusRoller_N that is one (machine 55)
-            var type = choice ? Placeholder.FindBehaviourType(name) ?? Placeholder.FindBehaviourType("ChoicePage_" + id)
+            bool page = BonusPageParts.TryGetValue(name, out var parts);
+            // the panel's game: SlotBonusGame_N, or a machine's BonusRoller_N that is one (machine 55); a page: its own class
+            var type = page ? Placeholder.FindBehaviourType(name) : choice ? Placeholder.FindBehaviourType(name) ?? Placeholder.FindBehaviourType("ChoicePage_" + id)
                 : Placeholder.FindBehaviourType("SlotBonusGame_" + id) ?? Placeholder.FindBehaviourType("BonusRoller_" + id);
             if (type == null || !typeof(BaseSlotBonusGame).IsAssignableFrom(type) && type.Name.StartsWith("BonusRoller_")) return;
             Panel(root);
             // a prefab named after its class (Bonus10/SlotBonusGame_10) already carries it
             var game = root.GetComponent(type);
             if (game == null) Placeholder.Fill(game = root.AddComponent(type));
-            if (!(choice ? ChoiceParts : BonusParts).TryGetValue(id, out var parts)) return;
+            if (!page && !(choice ? ChoiceParts : BonusParts).TryGetValue(id, out parts)) return;
             foreach (var row in parts)
             {
                 var range = System.Text.RegularExpressions.Regex.Match(row, @"\{(\d+)-(\d+)\}");

@@ -217,6 +217,12 @@ public class SlotBonusGame_51 : BaseSlotBonusGame
         yield break;
     }
 
+    protected override IEnumerator ImplementShow()
+    {
+        CoroutineV2.Single(Run()).Start(null);
+        yield break;
+    }
+
     public void ClickStart()
     {
         RunNum++;
@@ -268,7 +274,7 @@ public class SlotBonusGame_51 : BaseSlotBonusGame
 
             var nRunData = RunData[AllRunNum];
             var DiceIndexes = new List<int>() { 0, 1, 2, 3, 4, 5, 6, 7 };
-            var Randoms = RandomEx.GetMultiNoRepeat<int>(8, DiceIndexes);
+            var Randoms = new List<int>(RandomEx.GetMultiNoRepeat<int>(8, DiceIndexes));
             List<int> Up8Indexes = new List<int>();
             var Num8 = 0;
             var NumLv = 0;
@@ -410,6 +416,7 @@ public class SlotBonusGame_51 : BaseSlotBonusGame
         }
 
         yield return _controller.CheckOnBigWin(_thisState.BonusGameTotalWin, _thisState);
+        Close();
     }
 
     private IEnumerator FlyUpEffect(int index)

@@ -12,7 +12,8 @@
 //     every group grows by one up to its limit.
 //   coin pick (fixed 1501: how many reels from the left, each showing a Scatter or a Wild, one Scatter at least, start it):
 //     coins are turned until three show one of the JPs of fixed 2001~2005; that JP (× total bet / fixed 1) is won:
-//     {bonus: [[[positions], jp type, money], [the type of each coin turned]]}
+//     {bonus: [[[positions], jp type, money], [the type of each coin turned]]} (fixed 1501's c value 1: under "b"); not on a board
+//     whose scatters open the choice page (fixed 1801)
 //   hat (fixed 1601 / 1602): the hat shown in the main / free game: {hat: id}
 //   stars (fixed 1603: the most a free spin shows): cells of one symbol, not a Wild or Scatter, carry a star: {star: [positions]};
 //     the free game collects them on a bar of 3 places for each multiplier row from fixed 1105 on: every 3 add its value to
@@ -200,6 +201,7 @@ public static partial class SlotMethods
             if (at.Count == before) return;
         }
         if (!at.Any(x => grid[(int)x] == machine.Scatter)) return;
+        if (machine.Fixed(1801) > 0 && grid.Count(x => x == machine.Scatter) >= machine.Fixed(1801)) return;
         var types = Enumerable.Range(1, 5).Where(t => machine.Fixed(2000 + t) > 0).ToList();
         if (types.Count == 0) return;
         var shown = new Dictionary<int, int>();
@@ -213,7 +215,7 @@ public static partial class SlotMethods
             if (shown[won] == 3) break;
         }
         double money = Math.Round((double)machine.Fixed(2000 + won) * bet / Math.Max(1, machine.Fixed(1)));
-        answer["bonus"] = new JsonArray(new JsonArray(at, won, (long)money), turned);
+        answer[machine.FixedC(1501) == 1 ? "b" : "bonus"] = new JsonArray(new JsonArray(at, won, (long)money), turned);
         AddWin(answer, money);
     }
 

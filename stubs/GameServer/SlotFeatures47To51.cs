@@ -4,6 +4,8 @@
 //   player pick a free game ("rs": 1; free spins only after the pick); slot.req {id} → [id, spins]: the free game of
 //   #slot_NNN#free_info row id, its spins (n_spins) on the wheels of its n_group (1001 on when none); fixed 1802: the
 //   mystery pick of a machine whose picks take the rows in order ([id, row id]).
+//   dice climb (machine 51; fixed 1803: the pick that starts it, its c value the rounds): each round a #slot_NNN#dice_info
+//   row at random, won: its n_pay × total bet, pushed (res.update); slot.req {id} → {"0": id, d: [[row id of each round]]}.
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -56,6 +58,7 @@ public static partial class SlotMethods
             string table = "#slot_" + state.SlotId.ToString("D3") + "#free_info";
             var rows = Tables.Rows(table);
             int mystery = machine.Fixed(1802);
+            if (id > 0 && id == machine.Fixed(1803)) return DiceClimb(session, machine, state, id);
             JsonArray row;
             if (mystery <= 0) row = rows.FirstOrDefault(r => Tables.Long(r, 0) == id);
             else if (id == mystery) lock (Random) row = rows[Random.Next(rows.Count)];
@@ -72,4 +75,38 @@ public static partial class SlotMethods
             return new JsonArray(id, mystery > 0 ? Tables.Long(row, 0) : spins);
         }
     }
+
+    #region machine 51's dice climb
+
+    private partial class Machine
+    {
+        /// <summary>#slot_NNN#fixed c_value of a row (0 when missing).</summary>
+        public int FixedC(int id) => (int)Number(Find(_prefix + "fixed", id), 3);
+    }
+
+    /// <summary>The dice climb picked on the choice page: fixed 1803's c value rounds, each a #dice_info row at random, paid
+    /// its n_pay × the total bet of the pick's spin (pushed as res.update); the client reads the pick as [0], the rounds as d[0].</summary>
+    private static JsonNode DiceClimb(Session session, Machine machine, PlayState state, int id)
+    {
+        string table = "#slot_" + state.SlotId.ToString("D3") + "#dice_info";
+        var rows = Tables.Rows(table);
+        if (rows.Count == 0) throw new RpcError(StatusNoChoice, "no dice climb: " + id);
+        int pay = Tables.Column(table, "n_pay");
+        var rounds = new JsonArray();
+        long money = 0;
+        for (int i = 0; i < machine.FixedC(1803); i++)
+        {
+            JsonArray row;
+            lock (Random) row = rows[Random.Next(rows.Count)];
+            rounds.Add(Tables.Long(row, 0));
+            money += Tables.Long(row, pay) * state.ChoiceBet;
+        }
+        state.ChoiceBet = 0;
+        long coins = AccountMethods.Store.Update(session.Account, x => x.Coins += money);
+        session.Push("res.update", new JsonArray(new JsonArray(Money, 0, money)));
+        RpcServer.Log($"{session.Account.Name} slot{state.SlotId} dice climb {rounds.ToJsonString()} win {money} coins {coins}");
+        return new JsonObject { ["0"] = id, ["d"] = new JsonArray(rounds) };
+    }
+
+    #endregion
 }
