@@ -13,6 +13,8 @@
 //   [each coin's type]]}.
 //   more free spins (fixed 1821): fixed 1801 bonus symbols on a free spin's board add fixed 1821 spins (at most fixed
 //   1003 times a free game) instead of winning a pick: {free: [[positions], spins]}.
+//   dice climb (machine 51; fixed 1803: the pick that starts it, its c value the rounds): each round a #slot_NNN#dice_info
+//   row at random, won: its n_pay × total bet, pushed (res.update); slot.req {id} → {"0": id, d: [[row id of each round]]}.
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -65,6 +67,7 @@ public static partial class SlotMethods
             string table = "#slot_" + state.SlotId.ToString("D3") + "#free_info";
             var rows = Tables.Rows(table);
             int mystery = machine.Fixed(1802);
+            if (id > 0 && id == machine.Fixed(1803)) return DiceClimb(session, machine, state, id);
             JsonArray row;
             if (mystery <= 0) row = rows.FirstOrDefault(r => Tables.Long(r, 0) == id);
             else if (id == mystery) lock (Random) row = rows[Random.Next(rows.Count)];
@@ -124,6 +127,34 @@ public static partial class SlotMethods
         state.FreeTimes++;
         state.FreeSpins += machine.Fixed(1821);
         answer["free"] = new JsonArray(Positions(grid, machine.Scatter), machine.Fixed(1821));
+    }
+
+    #endregion
+
+    #region machine 51's dice climb
+
+    /// <summary>The dice climb picked on the choice page: fixed 1803's c value rounds, each a #dice_info row at random, paid
+    /// its n_pay × the total bet of the pick's spin (pushed as res.update); the client reads the pick as [0], the rounds as d[0].</summary>
+    private static JsonNode DiceClimb(Session session, Machine machine, PlayState state, int id)
+    {
+        string table = "#slot_" + state.SlotId.ToString("D3") + "#dice_info";
+        var rows = Tables.Rows(table);
+        if (rows.Count == 0) throw new RpcError(StatusNoChoice, "no dice climb: " + id);
+        int pay = Tables.Column(table, "n_pay");
+        var rounds = new JsonArray();
+        long money = 0;
+        for (int i = 0; i < machine.FixedC(1803); i++)
+        {
+            JsonArray row;
+            lock (Random) row = rows[Random.Next(rows.Count)];
+            rounds.Add(Tables.Long(row, 0));
+            money += Tables.Long(row, pay) * state.ChoiceBet;
+        }
+        state.ChoiceBet = 0;
+        long coins = AccountMethods.Store.Update(session.Account, x => x.Coins += money);
+        session.Push("res.update", new JsonArray(new JsonArray(Money, 0, money)));
+        RpcServer.Log($"{session.Account.Name} slot{state.SlotId} dice climb {rounds.ToJsonString()} win {money} coins {coins}");
+        return new JsonObject { ["0"] = id, ["d"] = new JsonArray(rounds) };
     }
 
     #endregion
