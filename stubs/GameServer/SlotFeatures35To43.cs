@@ -10,7 +10,8 @@
 //   hold spin: each SS (fixed 1502) of a main board carries a value symbol (13 on) drawn by the weights of #slot_NNN#ss row 1:
 //   "ho": [{"value symbol": [positions]}]; fixed 1501 SS start the hold spin ("hi2": 1), whose rounds (slotN.fgspin) redraw
 //   the cells without SS from wheel 2001, fixed 30 rounds, back to fixed 30 at each new SS; the round that ends it (no
-//   rounds left or the board full) pays every SS's value (fixed 1200 + symbol - 13, × bet). The free spins of its 3 scatters
+//   rounds left or the board full) pays every SS's value (fixed 1200 + symbol - 13, × bet; the jackpot SS from fixed 1504 on
+//   win JP 1, 2 ...: fixed 2000 + type × bet / fixed 1; a value symbol on a GM board is an SS showing it). The free spins of its 3 scatters
 //   come with its choice page: "ft": 0 (free spins), "fi": fixed 1503 (its #bonus_info row);
 //   background board: "gs", drawn from the wheels fixed 1901 + reel (machine 40: a reel without symbol 19 there is gold).
 //   gold reels: a reel whose background shows no symbol named Sea is gold; the longest run of gold reels side by side wins:
@@ -95,6 +96,17 @@ public static partial class SlotMethods
             return 13;
         }
 
+        /// <summary>Whether a symbol is one of the SS values (13 on, one for each weight of #slot_NNN#ss row 1).</summary>
+        public bool IsSsValue(int symbol) => symbol >= 13 && symbol < 13 + ((JsonArray)Find(_prefix + "ss", 1)[1]).Count;
+
+        /// <summary>What an SS value pays: fixed 1200 + value - 13 × bet, or from the first jackpot SS (fixed 1504) on,
+        /// JP 1, 2 ... (fixed 2000 + type × bet / fixed 1, the amount slot.jp shows at the bet).</summary>
+        public double SsWin(int value, long bet)
+        {
+            if (Fixed(1504) > 0 && value >= Fixed(1504)) return Math.Round((double)Fixed(2000 + value - Fixed(1504) + 1) * bet / Math.Max(1, Fixed(1)));
+            return Math.Round(bet * Number(Find(_prefix + "fixed", 1200 + value - 13), 1));
+        }
+
         /// <summary>One round of the pending hold spin: its board ("slot", "ho") and, in the round that ends it, its win.</summary>
         public JsonObject HoldRound(PlayState state)
         {
@@ -117,7 +129,7 @@ public static partial class SlotMethods
             double total = 0;
             if (state.HoldLeft <= 0 || state.Hold.Count >= grid.Length)
             {
-                foreach (var value in state.Hold.Values) total += Math.Round(state.HoldBet * Number(Find(_prefix + "fixed", 1200 + value - 13), 1));
+                foreach (var value in state.Hold.Values) total += SsWin(value, state.HoldBet);
                 state.Hold = null;
             }
             answer["get"] = total > 0 ? new JsonArray(new JsonArray(Money, 0, (long)total)) : new JsonArray();
@@ -143,7 +155,12 @@ public static partial class SlotMethods
             answer["fi"] = machine.Fixed(1503);
         }
         var cells = new Dictionary<int, int>();
-        for (int i = 0; i < grid.Length; i++) if (grid[i] == machine.Fixed(1502)) cells[i] = machine.SsValue();
+        for (int i = 0; i < grid.Length; i++)
+        {
+            if (grid[i] == machine.Fixed(1502)) cells[i] = machine.SsValue();
+            // a GM board's value symbol is an SS showing that value
+            else if (machine.IsSsValue(grid[i])) cells[i] = grid[i];
+        }
         if (cells.Count == 0) return;
         answer["ho"] = Ho(cells);
         if (cells.Count < machine.Fixed(1501)) return;

@@ -125,6 +125,14 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void Machine42AJackpotSsInTheHoldSpinWinsItsJackpot()
+        {
+            // 25: an SS showing SS_big (JP 1: fixed 2001 2500 × bet / 25)
+            var coins = Play(42, "25,2,2,4,5,2,2,2,6,7,8,9,10,11,12", false);
+            Assert.True(coins[1] - coins[0] + coins[3] >= 100 * coins[3], string.Join(",", coins));
+        }
+
+        [Fact]
         public void Machine42ThreeBonusSymbolsOpenTheChoicePageBeforeFreeSpins()
         {
             var coins = Play(42, "1,4,1,5,1", true);
