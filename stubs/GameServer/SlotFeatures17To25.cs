@@ -21,7 +21,11 @@
 //     by the weights of #ss_main row 1, worth fixed 1200 + k × total bet): {ho: [{"value symbol": ["position" ...]}]};
 //     fixed 1962 of them start the hold spin ({hi: [fixed 1961]}) unless free spins came: each slotN.fgspin then draws
 //     a main board, keeps the held SS, gives new ones values ({new: [positions]}, the rounds back to fixed 1961, else one
-//     less); when the rounds run out or all cells hold one ({end: true}) all held values are won
+//     less); when the rounds run out or all cells hold one ({end: true}) all held values are won; the value symbols past
+//     those of a fixed value (1200 + k) are the JPs of fixed 2001~ (× total bet / fixed 1); a value symbol a GM board shows is
+//     held as it is. In free spins (fixed 1964) the big SS (reel 2's top cell, a value symbol past #ss_main's, worth fixed
+//     1210 + k) covers fixed 1965 reels from reel 2: it is held with fixed 1964 SS or more outside it, which start the hold
+//     spin there, the covered cells counting as held
 //   mini games (fixed 1951: how many "BonusA" or "BonusB" symbols start one, 1952: its free spins): game 1 (BonusA) or 2
 //     (BonusB) by the symbol shown; when just fixed 1951 show, the other one on reel 1 decides: {free: [[positions], spins, game]};
 //     a free spin showing fixed 1954 "SC" or more gives fixed 1953 re-spins ({respin: [[positions], n]}), played by slotN.fgspin
@@ -40,6 +44,8 @@ public static partial class SlotMethods
         public int[] Birds;
         /// <summary>Hold spin: the value symbol held at each position (null: none under way), the rounds left, its bet.</summary>
         public Dictionary<int, int> Held;
+        /// <summary>Hold spin of the free spins: the cells under the big SS.</summary>
+        public HashSet<int> Covered = new();
         public int HoldRounds;
         public long HeldBet;
 
@@ -88,6 +94,7 @@ public static partial class SlotMethods
         HoldAndSpin(machine, grid, state.FreeBet, answer);
         DragonSpin(machine, state, grid, answer);
         MiniGameSpin(machine, state, grid, answer);
+        FreeHeldSpin(machine, state, grid, answer);
     }
 
     private static void MiniGame(Machine machine, PlayState state, int[] grid, long bet, JsonObject answer)
@@ -245,11 +252,16 @@ public static partial class SlotMethods
         int ss = SymbolId(machine, "HoldSS");
         if (ss == 0 || machine.Fixed(1962) <= 0) return;
         var held = new Dictionary<int, int>();
-        for (int i = 0; i < grid.Length; i++) if (grid[i] == ss) held[i] = HoldValue(machine);
+        for (int i = 0; i < grid.Length; i++)
+        {
+            if (grid[i] == ss) held[i] = HoldValue(machine);
+            else if (IsHoldValue(machine, grid[i], false)) held[i] = grid[i];
+        }
         if (held.Count == 0) return;
         answer["ho"] = new JsonArray(HoldPositions(held, held.Keys));
         if (held.Count < machine.Fixed(1962) || answer["free"] != null) return;
         state.Held = held;
+        state.Covered = new HashSet<int>();
         state.HoldRounds = machine.Fixed(1961);
         state.HeldBet = bet;
         answer["hi"] = new JsonArray(machine.Fixed(1961));
@@ -263,7 +275,8 @@ public static partial class SlotMethods
         var fresh = new List<int>();
         for (int i = 0; i < grid.Length; i++)
         {
-            if (!state.Held.ContainsKey(i) && grid[i] == ss)
+            if (state.Covered.Contains(i)) grid[i] = 0;
+            else if (!state.Held.ContainsKey(i) && grid[i] == ss)
             {
                 state.Held[i] = HoldValue(machine);
                 fresh.Add(i);
@@ -278,9 +291,9 @@ public static partial class SlotMethods
             ["get"] = new JsonArray(),
         };
         state.HoldRounds = fresh.Count > 0 ? machine.Fixed(1961) : state.HoldRounds - 1;
-        if (state.HoldRounds <= 0 || state.Held.Count == grid.Length)
+        if (state.HoldRounds <= 0 || state.Held.Count + state.Covered.Count == grid.Length)
         {
-            double money = state.Held.Values.Sum(v => (double)machine.Fixed(1200 + v - machine.Fixed(1963)) * state.HeldBet);
+            double money = state.Held.Values.Sum(v => HoldWorth(machine, v, state.HeldBet));
             answer["end"] = true;
             AddWin(answer, Math.Round(money));
             state.Held = null;
@@ -288,12 +301,66 @@ public static partial class SlotMethods
         return Pay(session, answer, 0);
     }
 
+    /// <summary>A free spin's hold spin (fixed 1964): the big SS and the SS outside it; fixed 1964 of those start it.</summary>
+    private static void FreeHeldSpin(Machine machine, PlayState state, int[] grid, JsonObject answer)
+    {
+        int ss = SymbolId(machine, "HoldSS");
+        if (ss == 0 || machine.Fixed(1964) <= 0 || state.Held != null) return;
+        var covered = new HashSet<int>();
+        for (int row = 0; row < machine.Rows; row++)
+            for (int reel = 1; reel <= machine.Fixed(1965) && reel < machine.Reels; reel++) covered.Add(row * machine.Reels + reel);
+        var held = new Dictionary<int, int>();
+        for (int i = 0; i < grid.Length; i++)
+        {
+            if (covered.Contains(i)) continue;
+            if (grid[i] == ss) held[i] = HoldValue(machine);
+            else if (IsHoldValue(machine, grid[i], false)) held[i] = grid[i];
+        }
+        int outside = held.Count;
+        if (IsHoldValue(machine, grid[1], true))
+        {
+            held[1] = grid[1];
+            covered.Remove(1);
+        }
+        if (held.Count == 0) return;
+        answer["ho"] = new JsonArray(HoldPositions(held, held.Keys));
+        if (outside < machine.Fixed(1964) || !held.ContainsKey(1) || answer["free"] != null) return;
+        state.Held = held;
+        state.Covered = covered;
+        state.HoldRounds = machine.Fixed(1961);
+        state.HeldBet = state.FreeBet;
+        answer["hi"] = new JsonArray(machine.Fixed(1961));
+    }
+
+    /// <summary>#ss_main row 1's weights: one for each value symbol of the main game (fixed 1963 + k).</summary>
+    private static JsonArray HoldWeights(Machine machine) =>
+        Tables.Rows("#slot_" + machine.Id.ToString("D3") + "#ss_main").FirstOrDefault(r => Tables.Long(r, 0) == 1)?[1] as JsonArray ?? new JsonArray();
+
+    /// <summary>Whether a symbol is a value symbol of the main game (big: of the free game's big SS, the next as many).</summary>
+    private static bool IsHoldValue(Machine machine, int symbol, bool big)
+    {
+        int k = symbol - machine.Fixed(1963), count = HoldWeights(machine).Count;
+        return machine.Fixed(1963) > 0 && (big ? k >= count && k < 2 * count : k >= 0 && k < count);
+    }
+
+    /// <summary>A value symbol's worth: fixed 1200 + k (the big SS's 1210 + k) × total bet; past those, JP 1, 2 ... of fixed
+    /// 2001~ × total bet / fixed 1.</summary>
+    private static double HoldWorth(Machine machine, int symbol, long bet)
+    {
+        int k = symbol - machine.Fixed(1963), count = HoldWeights(machine).Count, at = k >= count ? 1210 : 1200;
+        k %= count;
+        int values = 0;
+        while (machine.Fixed(at + values) > 0) values++;
+        if (k < values) return (double)machine.Fixed(at + k) * bet;
+        return Math.Round((double)machine.Fixed(2001 + k - values) * bet / Math.Max(1, machine.Fixed(1)));
+    }
+
     /// <summary>A held SS's value symbol: fixed 1963 + k, k drawn by the weights of #ss_main row 1.</summary>
     private static int HoldValue(Machine machine)
     {
-        var weights = Tables.Rows("#slot_" + machine.Id.ToString("D3") + "#ss_main").FirstOrDefault(r => Tables.Long(r, 0) == 1)?[1] as JsonArray;
+        var weights = HoldWeights(machine);
         int k = 0;
-        if (weights != null)
+        if (weights.Count > 0)
         {
             int pick;
             lock (Random) pick = Random.Next((int)weights.Sum(w => (long)w));

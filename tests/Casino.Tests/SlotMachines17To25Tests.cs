@@ -211,25 +211,52 @@ namespace Casino.Tests
             using (var server = new Server())
             {
                 Func<string, long> coins = name => server.Accounts.Find(name).Coins;
-                var change = (long)Isolated.Run(GetType(), nameof(HoldSpin), coins);
-                // the held SS are worth fixed 1200 ~ 1206 (x1 to x50 the total bet 25), less the bet; the board pays no way
-                Assert.InRange(change, 6 * 25 - 25, 15 * 50 * 25);
+                var change = (long)Isolated.Run(GetType(), nameof(HoldSpin), "2,2,2,4,5,2,2,2,6,7,8,9,10,11,12", coins);
+                // the held SS are worth fixed 1200 ~ 1206 (x1 to x50 the total bet 25), or a JP; less the bet; the board pays no way
+                Assert.InRange(change, 6 * 25 - 25, 15 * 25000);
             }
         }
 
-        /// <summary>Enters machine 25, spins, spins six SS, plays the hold spin to its end, waits for the server's coins and
-        /// leaves; the coins' change.</summary>
-        public static long HoldSpin(Func<string, long> serverCoins)
+        /// <summary>Machine 25: a JP symbol (SS_big, 20) held with five SS; the hold spin pays the big JP (#slot_025#fixed 2001 at
+        /// bet rate 1) beside the SS values.</summary>
+        [Fact]
+        public void Machine25HeldJpSymbolPaysItsJackpot()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var change = (long)Isolated.Run(GetType(), nameof(HoldSpin), "20,2,2,4,5,2,2,2,6,7,8,9,10,11,12", coins);
+                Assert.InRange(change, 2500 + 5 * 25 - 25, 2500 + 14 * 25000);
+            }
+        }
+
+        /// <summary>Machine 25: free spins whose first board shows the big SS (SS_F_6) and three SS beside it start the hold spin
+        /// on the free game's board; it plays out, then the free spins, back to the main game with the server's coins.</summary>
+        [Fact]
+        public void Machine25BigSSAndThreeSSStartTheHoldSpinInFreeSpins()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var change = (long)Isolated.Run(GetType(), nameof(HoldSpin), "1,4,1,5,1,6,7,8,9,10,11,12,3,4,5,2,23,0,0,2,2,0,0,0,6,7,0,0,0,8", coins);
+                // the big SS_F_6 (fixed 1210: x6) and three SS (x1 at least) held, less the bet
+                Assert.True(change >= 9 * 25 - 25, "change " + change);
+            }
+        }
+
+        /// <summary>Enters machine 25, spins, spins the GM board, plays the hold spin it starts (in the main game or its free
+        /// spins) and the rest to the main game, waits for the server's coins and leaves; the coins' change.</summary>
+        public static long HoldSpin(string board, Func<string, long> serverCoins)
         {
             var game = EnterMachine(25);
             string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
             game.Click(Bottom + "/UISpinButton");
             game.AcceptMessagesUntil(Idle);
             long before = serverCoins(account);
-            GmSpin(game, "2,2,2,4,5,2,2,2,6,7,8,9,10,11,12");
+            GmSpin(game, board);
             var states = (Dictionary<GameType, BaseState>)typeof(SlotController).GetField("_states", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(SlotController.Instance);
             Assert.True(game.RunUntil(() => states.ContainsKey(GameType.RESPIN), 30f));
-            game.AcceptMessagesUntil(() => !states.ContainsKey(GameType.RESPIN));
+            game.AcceptMessagesUntil(() => !states.ContainsKey(GameType.RESPIN) && Idle());
             Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 60f));
 
             var leave = UnityEngine.Object.FindObjectOfType<TopBarPanel>().HomeContent.transform.Find("BtnLeave").gameObject;
