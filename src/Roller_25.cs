@@ -195,6 +195,14 @@ public class Roller_25 : RollerType1
     }
 
     /// <summary>
+    /// Hold Spin 每一轉前 (SlotController 在 ReSpin 呼叫): 免費遊戲的狀態在它的步驟裡等 Hold Spin 結束 (CheckReSpin), 不關它的協程
+    /// </summary>
+    public override IEnumerator InitialUIByReSpin()
+    {
+        return InitialUIInReSpin();
+    }
+
+    /// <summary>
     /// Hold Spin 每一轉前: 開啟它的狀態還在等 Hold Spin 結束, 不關它的協程 (狀態的步驟以 AllReelObj 為群組)
     /// </summary>
     private IEnumerator InitialUIInReSpin()

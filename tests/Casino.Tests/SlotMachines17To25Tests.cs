@@ -238,7 +238,7 @@ namespace Casino.Tests
             using (var server = new Server())
             {
                 Func<string, long> coins = name => server.Accounts.Find(name).Coins;
-                var change = (long)Isolated.Run(GetType(), nameof(HoldSpin), "1,4,1,5,1,6,7,8,9,10,11,12,3,4,5,2,23,0,0,2,2,0,0,0,6,7,0,0,0,8", coins);
+                var change = (long)Isolated.Run(GetType(), nameof(HoldSpin), "1,4,1,5,1,6,7,8,9,10,11,12,3,4,5,2,23,0,0,2,2,0,0,0,6,7,0,0,0,8,6,0,0,0,7,8,0,0,0,9,10,0,0,0,2", coins);
                 // the big SS_F_6 (fixed 1210: x6) and three SS (x1 at least) held, less the bet
                 Assert.True(change >= 9 * 25 - 25, "change " + change);
             }
@@ -256,7 +256,13 @@ namespace Casino.Tests
             GmSpin(game, board);
             var states = (Dictionary<GameType, BaseState>)typeof(SlotController).GetField("_states", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(SlotController.Instance);
             Assert.True(game.RunUntil(() => states.ContainsKey(GameType.RESPIN), 30f));
-            game.AcceptMessagesUntil(() => !states.ContainsKey(GameType.RESPIN) && Idle());
+            // its rounds (and the free spins after them) take longer than one wait for messages
+            Assert.True(game.RunUntil(() =>
+            {
+                var ok = game.Find(Game.SystemMessage + "/Enter");
+                if (ok != null && ok.activeInHierarchy) UnityEngine.Headless.UIInput.Click(ok);
+                return !states.ContainsKey(GameType.RESPIN) && Idle();
+            }, 240f));
             Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 60f));
 
             var leave = UnityEngine.Object.FindObjectOfType<TopBarPanel>().HomeContent.transform.Find("BtnLeave").gameObject;
