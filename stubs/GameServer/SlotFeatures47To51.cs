@@ -5,8 +5,6 @@
 //   #slot_NNN#free_info row id, its spins (n_spins) on the wheels of its n_group (1001 on when none); fixed 1802: the
 //   mystery pick of a machine whose picks take the rows in order ([id, row id]); a free_info row's n_rows: the rows of
 //   that free game's board.
-//   hold spin in free spins (fixed 1964 = 1, machine 49): a free spin's HoldSS get values and start the hold spin as a
-//   main spin's do (SlotFeatures17To25.cs), played by the next slotN.fgspin rounds before the free spins go on.
 // Machine 50:
 //   bowl (fixed 1511): every Wild of a main or free spin's board goes into the account's bowl; the spin that brings it
 //   to fixed 1511 empties it and plays the coin pick of SlotFeatures17To25.cs: {b: [[wild positions, jp type, money],
@@ -87,16 +85,6 @@ public static partial class SlotMethods
             return new JsonArray(id, mystery > 0 ? Tables.Long(row, 0) : spins);
         }
     }
-
-    #region Machine 49
-
-    /// <summary>A free spin's held SS (fixed 1964 = 1): as a main spin's, at the free spins' bet.</summary>
-    private static void HeldFreeSpin(Machine machine, PlayState state, int[] grid, JsonObject answer)
-    {
-        if (machine.Fixed(1964) == 1) HeldSpin(machine, state, grid, state.FreeBet, answer);
-    }
-
-    #endregion
 
     #region machine 50: the bowl's coin pick, more free spins
 
