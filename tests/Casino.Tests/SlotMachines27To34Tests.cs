@@ -24,7 +24,7 @@ namespace Casino.Tests
 
         /// <summary>
         /// Enters the machine from its place in the lobby's list, spins once (the server then knows the machine), spins the GM
-        /// board, waits for the feature ("free": free spins, "jp": the jackpot, "line" / "way": a line / way win, "respin": the re-spin, "bonus": the bonus game) to start and to end back in the main game with the
+        /// board, waits for the feature ("free": free spins, "jp": the jackpot, "line" / "way": a line / way win, "respin": the re-spin, "bonus": the bonus game, "fm": the full-board win) to start and to end back in the main game with the
         /// server's coins, then leaves to the lobby.
         /// </summary>
         public static void Feature(int machine, string board, string feature, Func<string, long> serverCoins)
@@ -63,6 +63,7 @@ namespace Casino.Tests
                 case "way": return SlotController.Instance.GetState(GameType.MAIN).GameRunData?["way"] != null;
                 case "respin": return SlotController.Instance.GetState(GameType.RESPIN) != null;
                 case "bonus": return SlotController.Instance.GetState(GameType.BONUS) != null;
+                case "fm": return SlotController.Instance.GetState(GameType.MAIN).GameRunData?["fm"] != null;
                 default: return SlotController.Instance.IsInFreeSpin;
             }
         }
@@ -102,6 +103,10 @@ namespace Casino.Tests
 
         [Fact]
         public void Machine31AWildLineStartsLittleMaryThatPlaysItsLives() => Play(31, "1,1,1,5,6", "bonus");
+
+        /// <summary>A board of Wilds: the full-board win, then little Mary's fixed 1004 lives, whose ring's Wild cells play their extra rounds.</summary>
+        [Fact]
+        public void Machine31ABoardOfWildsWinsTheFullBoardWinThenLittleMary() => Play(31, string.Join(",", Enumerable.Repeat(1, 15)), "fm");
 
         [Fact]
         public void Machine33ThreeScattersGiveFreeSpinsThatPlayOut() => Play(33, "2,4,2,5,2", "free");
