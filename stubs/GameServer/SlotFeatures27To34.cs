@@ -10,6 +10,10 @@
 //   dragon spin (fixed 1100: dragons that fill the lantern): the Wilds of a free spin are dragons ({w: [positions]}) that the
 //     free game collects; the spin that fills the lantern plays the dragon spin: its Wilds stay and the other cells spin
 //     again on the free strips, the new board's line wins paid too: {ds: {slot, line}}
+//   IamUnlucky (fixed 1212's c value: the chance in percent of a main spin): 1 to fixed 1211 cells of distinct reels (not
+//     Scatters or Wilds) turn JackPots and the board wins as turned (its JackPots win the jackpot above); every JackPot of a
+//     board (a GM board's too: the strips hold none) is such a cell, answered in {ji: [positions]} with the symbol drawn
+//     under it in "slot"
 //   gold reels (fixed 1048: 3 gold reels in a row win it × total bet): a reel of the background board (gs, fixed 1901)
 //     without a Sea (symbol named Sea) is gold; a reel beside a gold one turns gold by its re-spin with a chance of fixed
 //     1902's c value percent ({gr: [reels, from 1]}); the longest run of gold reels: 3 wins {a3: money}, 5 win {a5: fixed
@@ -79,6 +83,38 @@ public static partial class SlotMethods
         if (result["line"] != null) ds["line"] = result["line"].DeepClone();
         answer["ds"] = ds;
         AddWin(answer, result["get"] is JsonArray get && get.Count > 0 ? (long)get[0][2] : 0);
+    }
+
+    private static void Unlucky(Machine machine, int[] grid, long bet, JsonObject answer)
+    {
+        if (machine.FixedC(1212) <= 0 || machine.JackPot == 0) return;
+        bool hit;
+        lock (Random) hit = Random.Next(100) < machine.FixedC(1212);
+        if (hit && !grid.Contains(machine.JackPot))
+        {
+            var cells = new List<int>();
+            lock (Random)
+            {
+                int count = Random.Next(1, Math.Max(1, machine.Fixed(1211)) + 1);
+                foreach (int reel in Enumerable.Range(0, machine.Reels).OrderBy(_ => Random.Next()).Take(count))
+                {
+                    var free = Enumerable.Range(0, machine.Rows).Select(row => row * machine.Reels + reel).Where(i => grid[i] != machine.Scatter && grid[i] != machine.Wild).ToList();
+                    if (free.Count > 0) cells.Add(free[Random.Next(free.Count)]);
+                }
+            }
+            foreach (int at in cells) grid[at] = machine.JackPot;
+            var again = machine.Result(grid, bet, false);
+            foreach (var key in new[] { "line", "get" })
+                if (again[key] != null) answer[key] = again[key].DeepClone();
+                else answer.Remove(key);
+        }
+        var ji = Positions(grid, machine.JackPot);
+        if (ji.Count == 0) return;
+        var under = machine.Draw(0, null);
+        var slot = (int[])grid.Clone();
+        foreach (var at in ji) slot[(int)at] = under[(int)at] != machine.JackPot && under[(int)at] != machine.Scatter ? under[(int)at] : machine.Wild;
+        answer["slot"] = Cells(slot);
+        answer["ji"] = ji;
     }
 
     private static void GoldReels(Machine machine, PlayState state, int[] grid, long bet, bool main, JsonObject answer)

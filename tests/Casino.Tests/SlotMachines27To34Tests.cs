@@ -24,7 +24,7 @@ namespace Casino.Tests
 
         /// <summary>
         /// Enters the machine from its place in the lobby's list, spins once (the server then knows the machine), spins the GM
-        /// board, waits for the feature ("free": free spins, "jp": the jackpot, "line" / "way": a line / way win, "respin": the re-spin, "bonus": the bonus game, "fm": the full-board win) to start and to end back in the main game with the
+        /// board, waits for the feature ("free": free spins, "jp": the jackpot, "line" / "way": a line / way win, "respin": the re-spin, "bonus": the bonus game, "fm": the full-board win, "ji": the IamUnlucky cells) to start and to end back in the main game with the
         /// server's coins, then leaves to the lobby.
         /// </summary>
         public static void Feature(int machine, string board, string feature, Func<string, long> serverCoins)
@@ -63,6 +63,10 @@ namespace Casino.Tests
                 case "way": return SlotController.Instance.GetState(GameType.MAIN).GameRunData?["way"] != null;
                 case "respin": return SlotController.Instance.GetState(GameType.RESPIN) != null;
                 case "bonus": return SlotController.Instance.GetState(GameType.BONUS) != null;
+                case "ji":
+                    // the IamUnlucky cells are shown as JackPots once the reels stop
+                    var run = SlotController.Instance.GetState(GameType.MAIN).GameRunData;
+                    return run?["ji"] != null && run["ji"].Values.All(at => run["slot"][(int)at].IntValue == 1);
                 case "fm": return SlotController.Instance.GetState(GameType.MAIN).GameRunData?["fm"] != null;
                 default: return SlotController.Instance.IsInFreeSpin;
             }
@@ -73,6 +77,10 @@ namespace Casino.Tests
 
         [Fact]
         public void Machine27ThreeJackPotsWinTheJackpot() => Play(27, "1,1,1,4,5", "jp");
+
+        /// <summary>Two JackPots (the strips hold none: they come as IamUnlucky cells) are shown over the symbols under them, winning nothing.</summary>
+        [Fact]
+        public void Machine27JackPotsComeAsIamUnluckyCells() => Play(27, "1,4,5,1,6", "ji");
 
         [Fact]
         public void Machine27ThreeBonusSymbolsGiveFreeSpinsThatPlayOut() => Play(27, "2,4,2,5,2", "free");
