@@ -199,6 +199,8 @@ namespace Host
         static readonly System.Collections.Generic.Dictionary<int, string[]> BonusParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
             [35] = new[] { "BtnBonus{1-3}!OnClickBonus" },
+            // the poke game 1001's panel (Roller_1001): its 9 cards (each its icon and reward)
+            [1001] = new[] { "Cards/Card{0-8}:PokeCoinButton!OnClickCard>Cards", "Cards/Card{0-8}/Icon:Image", "Cards/Card{0-8}/Text:Text" },
             // machine 13's little Mary: the ring's 25 blocks (block 0's symbol under its mask), the roller's 3 pay notices, 5 multiples
             [13] = new[]
             {
@@ -279,7 +281,9 @@ namespace Host
         static void OnPrefab(string path, GameObject template)
         {
             string name = template.name;
-            if (path.StartsWith("Slot/UI/Main/SlotRoller_")) Roller(template, Id(name), "Roller_");
+            // a customize game's own panel (CustomizeState_N's Roller_N, not a roller: the poke game 1001) is built as a bonus game panel
+            if (path.StartsWith("Slot/UI/Main/SlotRoller_") && Placeholder.FindBehaviourType("Roller_" + Id(name)) is Type own && !typeof(BaseRoller).IsAssignableFrom(own)) BonusGame(template, name, Id(name));
+            else if (path.StartsWith("Slot/UI/Main/SlotRoller_")) Roller(template, Id(name), "Roller_");
             else if (path.StartsWith("Slot/UI/FreeSpin/SlotFreeSpinRoller_")) Roller(template, Id(name), "FreeSpinRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/") && name.StartsWith("JpRoller_")) Roller(template, Id(name), "JpRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/") && name.StartsWith("ReSpinRoller_")) Roller(template, Id(name), "ReSpinRoller_");
@@ -371,7 +375,7 @@ namespace Host
             bool choice = name.StartsWith("SlotChoicePage_");
             // the panel's game: SlotBonusGame_N, or a machine's BonusRoller_N that is one (machine 55)
             var type = choice ? Placeholder.FindBehaviourType(name) ?? Placeholder.FindBehaviourType("ChoicePage_" + id)
-                : Placeholder.FindBehaviourType("SlotBonusGame_" + id) ?? Placeholder.FindBehaviourType("BonusRoller_" + id);
+                : Placeholder.FindBehaviourType("SlotBonusGame_" + id) ?? Placeholder.FindBehaviourType("BonusRoller_" + id) ?? Placeholder.FindBehaviourType("Roller_" + id);
             if (type == null || !typeof(BaseSlotBonusGame).IsAssignableFrom(type) && type.Name.StartsWith("BonusRoller_")) return;
             Panel(root);
             // a prefab named after its class (Bonus10/SlotBonusGame_10) already carries it

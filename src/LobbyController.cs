@@ -172,7 +172,8 @@ public class LobbyController : BaseStage
         switch (CasinoGameType.Get(slotId))
         {
             case CasinoGameType.Type.Slot:
-                // 拉霸機台: 經 StageManager 切到機台場景
+            case CasinoGameType.Type.Poke:
+                // 拉霸機台 (與雲端奪寶這類訂製型遊戲): 經 StageManager 切到機台場景
                 CoroutineV2.Single(SlotController.ChangeScene(slotId, level)).Start();
                 break;
 

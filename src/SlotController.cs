@@ -216,6 +216,14 @@ public class SlotController : BaseStage
         yield return CoroutineV2.Single(UIManager.Instance.CreateThenShow(TopBarContent, reqTopBarPanel, null)).Start();
         _topBarPanel = (TopBarPanel)reqTopBarPanel.ResultPanel;
 
+        // 訂製型遊戲 (CustomizeState_N, 例如雲端奪寶 1001): 只有它自己的介面, 沒有滾輪與下方介面
+        if (Type.GetType("CustomizeState_" + _setting.ID) != null)
+        {
+            yield return CoroutineV2.Single(CreateCustomize()).Start();
+            MainControl.Instance.SetInGameLoadMaskProgress(100);
+            yield break;
+        }
+
         // 主遊戲
         var mainState = (BaseMainState)CreateState("MainState_");
         _states[GameType.MAIN] = mainState;
@@ -1316,6 +1324,23 @@ public class SlotController : BaseStage
         SlotSoundPool.Stop(SlotCommonData.GetSoundStartId(SlotId, bgSound));
         SlotSoundPool.Play(SlotCommonData.GetSoundStartId(SlotId, SlotDefaultSound.Bg));
         mainState.JoinWinMoney(bonusState.BonusGameTotalWin);
+    }
+
+    /// <summary>
+    /// 訂製型遊戲: 狀態 (CustomizeState_N) 與它的介面 (機台的 CustomizePath), 介面自己向狀態要結果 (CheckCanRun)
+    /// </summary>
+    private IEnumerator CreateCustomize()
+    {
+        var state = CreateState("CustomizeState_");
+        _states[GameType.MAIN] = state;
+        BaseGameUI ui = null;
+        yield return CoroutineV2.Single(BaseGameUI.Create(SlotRollerContent, _setting.CustomizePath, this, state, _setting, (x) =>
+        {
+            ui = (BaseGameUI)x;
+        })).Start();
+        _gameUIs[GameType.MAIN] = ui;
+        state.SetData(this, _setting, ui);
+        yield return CoroutineV2.Single(UIManager.Instance.Show(ui)).Start();
     }
 
     /// <summary>

@@ -19,6 +19,9 @@
 //     mary: [symbol, [[closed blocks], [[block, [reels], win] ...]]]
 //   token pick (#slot_NNN#token rows 1001 + count - 3: the tokens one of the count free-spin symbols may show, machine 54):
 //     free spins given, the picked symbol's tokens drawn from the row: free[2]: [token type, tokens]
+//   poke game (ids 1001 on, the client's CasinoGameType.POKE; slotN.spin {level}): a poke costs the level's total bet
+//     (#slot_NNNN#fixed 1 × its #level#level_bet bet rate); a #poke#game card is drawn, whose reward (type 1: money) is
+//     total bet × its quantity: {poke: card id, pay, get, ext_get, coins}
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -26,6 +29,31 @@ namespace GameServer;
 public static partial class SlotMethods
 {
     private const int CollectToken = 17;
+
+    private const int PokeGames = 1001;
+
+    private static JsonNode Poke(Session session, int slotId, JsonNode data)
+    {
+        var a = session.Need();
+        var machine = new Machine(slotId);
+        long bet = machine.TotalBet((int?)data?["level"] ?? 1);
+        if (bet <= 0) throw new RpcError(StatusBadBet, "not a bet level of machine " + slotId);
+        if (bet > a.Coins) throw new RpcError(StatusNotEnoughCoins, "not enough coins");
+        var cards = Tables.Rows("#poke#game");
+        if (cards.Count == 0) throw new RpcError(RpcServer.StatusServerError, "no #poke#game cards");
+        JsonArray card;
+        lock (Random) card = cards[Random.Next(cards.Count)];
+        State(a).SlotId = slotId;
+        long win = Tables.Long(card, 3) == Money ? bet * Tables.Long(card, 4) : 0;
+        var answer = new JsonObject
+        {
+            ["poke"] = Tables.Long(card, 0),
+            ["pay"] = new JsonArray(new JsonArray(Money, 0, -bet)),
+            ["get"] = win > 0 ? new JsonArray(new JsonArray(Money, 0, win)) : new JsonArray(),
+            ["ext_get"] = new JsonArray(),
+        };
+        return Pay(session, answer, bet);
+    }
 
     private static void FullBoard(Machine machine, int[] grid, long bet, JsonObject answer)
     {
@@ -73,6 +101,9 @@ public static partial class SlotMethods
 
     private partial class Machine
     {
+        /// <summary>The total bet of a bet level: fixed 1 × the #level#level_bet row's bet rate (0 when no such level).</summary>
+        public long TotalBet(int level) => (long)Math.Round(Number(Find(_prefix + "fixed", 1), 1) * Number(Find("#level#level_bet", level), 1));
+
         public void LittleMary(int[] grid, long bet, JsonObject answer)
         {
             var ring = Find(_prefix + "wheel_client", Fixed(1018) > 0 ? Fixed(1018) : 201)?[1] as JsonArray;

@@ -46,7 +46,7 @@ public static partial class SlotMethods
     }
 
     /// <summary>slotN.spin {pay} → a main game spin of machine N.</summary>
-    public static RpcHandler Spin(int slotId) => (session, data) => MainSpin(session, slotId, (long)(double?)data?["pay"], null);
+    public static RpcHandler Spin(int slotId) => (session, data) => slotId >= PokeGames && slotId < 2001 ? Poke(session, slotId, data) : MainSpin(session, slotId, (long)(double?)data?["pay"], null);
 
     /// <summary>slotN.fgspin → one of the free spins the last main spin gave.</summary>
     public static RpcHandler FreeSpin(int slotId) => (session, data) =>

@@ -64,6 +64,52 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void ThePokeGameFromItsLobbyBannerTakesTheBetForAPokeAndPaysTheCardTurned()
+        {
+            // the news lists a banner that opens the poke game (announcement type 8: Poke), as the news file can
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "casino-tests-news-poke.json"), shipped = GameServer.News.File;
+            var news = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(shipped));
+            news["lobby"]["1"] = System.Text.Json.Nodes.JsonNode.Parse("[{\"id\": 3, \"url\": \"main_coins.png\", \"func\": [8, 0]}]");
+            System.IO.File.WriteAllText(file, news.ToJsonString());
+            try
+            {
+                GameServer.News.File = file;
+                using (var server = new Server())
+                {
+                    Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                    var c = (long[])Isolated.Run(GetType(), nameof(Poke), coins);
+                    // the bet: #slot_1001#fixed 1 at bet level 1; the win: the bet × the turned card's #poke#game quantity
+                    Assert.Equal(c[1] - c[0], c[2] * 10 - 10);
+                }
+            }
+            finally
+            {
+                GameServer.News.File = shipped;
+            }
+        }
+
+        /// <summary>The coins before and after one poke, the quantity of the card it turned.</summary>
+        public static long[] Poke(Func<string, long> serverCoins)
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            string account = UnityEngine.PlayerPrefs.GetString(PlayerPrefsName.Account);
+            game.Click("Canvas/SelectMachineContent/LobbySelectMachinePanel(Clone)/GameGroup/_itemContainer/item [0]/ADScroller");
+            const string Board = "Canvas/SlotRollerContent/SlotRoller_1001(Clone)";
+            Assert.True(game.RunUntil(() => game.Find(Board + "/Cards/Card4") != null, 30f));
+            long before = long.Parse(SlotMachineTests.Coins().Replace(",", ""));
+            game.Click(Board + "/Cards/Card4");
+            Assert.True(game.RunUntil(() => !UnityEngine.Object.FindObjectOfType<Roller_1001>().Cards[4].interactable
+                && SlotMachineTests.Coins() == serverCoins(account).ToString("N0") && SlotMachineTests.Coins() != before.ToString("N0")));
+            long after = long.Parse(SlotMachineTests.Coins().Replace(",", "")), quantity = long.Parse(game.Text(Board + "/Cards/Card4/Text"));
+
+            var leave = UnityEngine.Object.FindObjectOfType<TopBarPanel>().HomeContent.transform.Find("BtnLeave").gameObject;
+            game.Click(Host.Program.Path(leave));
+            Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController));
+            return new[] { before, after, quantity };
+        }
+
+        [Fact]
         public void Machine58ThreeScattersSpinThePhoenixWheelForFreeSpinsThatPlayOut()
         {
             var c = Play(58, "14,3,14,4,14", true);

@@ -51,6 +51,7 @@ public abstract class SingleAnnouncementData {
                 FriendPanel.ShowUI(MainControl.NowCanvas, FriendPanel.SubPanelType.PopularizeCode);
                 break;
             case AnnouncementType.Poke:
+                LobbyController.OnSlot(CasinoGameType.POKE, 0);
                 break;
             case AnnouncementType.Gift:
                 GiftPanel.ShowUI(MainControl.NowCanvas, GiftPanel.SubPanelType.Item);
