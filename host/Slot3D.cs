@@ -217,7 +217,9 @@ namespace Host
             // machine 52's ring of 26 blocks (each with its dark cover "Image", lit symbol and goal light) and the notices of symbols 2 to 9
             [52] = new[] { "Blocks/B{0-25}>Blocks", "Blocks/B{0-25}/Image:Image", "Blocks/B{0-25}/Symbol>Blocks_Symbol", "Blocks/B{0-25}/Goal>Blocks_Goal", "Notices/N{2-9}>RewardNoticeObjs" },
             // machine 55's wheel and small wheel (their WheelModule2 wheels turn by a Rigidbody2D), its 16 zones' pictures and money
-            [55] = new[] { "wheelMod/wheelObj:Rigidbody2D", "smallWheelMod/wheelObj:Rigidbody2D", "wheelImageGroup/{0-15}:Image", "wheelMoneyGroup/{0-15}:Text" },
+            [55] = new[] { "wheelMod/wheelObj:Rigidbody2D", "smallWheelMod/wheelObj:Rigidbody2D", "wheelImageGroup/{0-15}:Image", "wheelMoneyGroup/{0-15}:Text",
+                // the pot's JP level pictures
+                "JpPics/P{0-4}>wheelGetJpPagePics" },
             // machine 58's phoenix wheel (its WheelModule's wheel turns by a Rigidbody2D), the award under its child 2 (wheelMod),
             // the result page as its child 3 (after the fields' placeholders: AllJPText): a text per language, the spins won
             [58] = new[] { "wheelMod/wheelObj:Rigidbody2D", "wheelMod/Light", "wheelMod/GetAward", "AllJPText/Bg", "AllJPText/En", "AllJPText/Tw", "AllJPText/Ch", "AllJPText/Spins/S{0-3}" },

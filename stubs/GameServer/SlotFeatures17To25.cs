@@ -53,7 +53,7 @@ public static partial class SlotMethods
         Scan(machine, grid, bet, answer);
         Jackpot(machine, grid, bet, answer);
         FullBoard(machine, grid, bet, answer);
-        Roulette(machine, grid, bet, answer);
+        Roulette(machine, state, grid, bet, answer);
         Coins(machine, grid, answer);
         CoinPick(machine, grid, bet, answer);
         HoldSpin(machine, state, grid, bet, answer);

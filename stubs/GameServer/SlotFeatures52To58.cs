@@ -2,9 +2,11 @@
 // hold, like those of SlotFeatures.cs:
 //   full board (fixed 1701): a board of one symbol (wilds standing in) wins total bet × fixed 1701 on top of its line
 //     wins: {fm: money}
-//   roulette wheel (#slot_NNN#roulette, fixed 1101 scatters start it): a roulette row drawn; a row of type 1 wins total bet ×
-//     its type value; one of type 2 (re-spin) wins so too and spins again (at most fixed 1102 times, then a type 1 row):
-//     bonus: [[positions], [[row id, "win"] ...]]
+//   roulette wheel (#slot_NNN#roulette, fixed 1101 scatters start it): a roulette row drawn (a GM board's first symbol beyond
+//     the board names the first); a row of type 1 wins total bet × its type value; one of type 2 (re-spin) wins so too and
+//     spins again (at most fixed 1102 times, then a type 1 row); type 3 (the cash game): type value notes, each total bet ×
+//     1 ~ fixed 1105, {"n": money}; type 4 (the pot): the JP of level type value (fixed 2000 + it at the bet's rate):
+//     bonus: [[positions], [[row id, "win" or {notes}] ...]]
 //   coins (fixed 1103: the most on a board): coins drawn on the board's cells, each one collect token of type fixed 1104:
 //     ct: {"type": coins}, the tokens in ext_get
 //   little Mary (wheel 201: the ring of blocks, wheels 101..104: the 4-reel bonus roller): wilds along a line, 3 to 5 of them
@@ -65,22 +67,42 @@ public static partial class SlotMethods
         AddWin(answer, money);
     }
 
-    private static void Roulette(Machine machine, int[] grid, long bet, JsonObject answer)
+    private static void Roulette(Machine machine, PlayState state, int[] grid, long bet, JsonObject answer)
     {
         var rows = Tables.Rows("#slot_" + machine.Id.ToString("D3") + "#roulette");
         int start = machine.Fixed(1101);
         if (rows.Count == 0 || start <= 0 || grid.Count(x => x == machine.Scatter) < start) return;
+        // a GM board's first symbol beyond the board names the first row
+        var forced = state.Forced?.Count > 0 ? rows.FirstOrDefault(r => Tables.Long(r, 0) == state.Forced[0]) : null;
+        state.Forced = null;
         var played = new JsonArray();
         double total = 0;
         for (int round = 0; ; round++)
         {
-            JsonArray row;
-            lock (Random) row = rows[Random.Next(rows.Count)];
+            JsonArray row = round == 0 ? forced : null;
+            if (row == null) lock (Random) row = rows[Random.Next(rows.Count)];
             if (Tables.Long(row, 1) == 2 && round >= machine.Fixed(1102)) row = rows.First(r => Tables.Long(r, 1) == 1);
-            double win = Math.Round((double)bet * Tables.Long(row, 2));
+            long type = Tables.Long(row, 1), value = Tables.Long(row, 2);
+            // money and re-spin rows: total bet × the type value; the pot: the JP of that level (fixed 2000 + it at the bet's rate)
+            double win = Math.Round(type == 4 ? (double)machine.Fixed(2000 + (int)value) * bet / Math.Max(1, machine.Fixed(1)) : (double)bet * value);
+            JsonNode money = win.ToString();
+            if (type == 3)
+            {
+                // the cash game: type value notes, each total bet × 1 ~ fixed 1105
+                var notes = new JsonObject();
+                win = 0;
+                for (int i = 0; i < value; i++)
+                {
+                    long note;
+                    lock (Random) note = bet * Random.Next(1, Math.Max(1, machine.Fixed(1105)) + 1);
+                    notes[i.ToString()] = note;
+                    win += note;
+                }
+                money = notes;
+            }
             total += win;
-            played.Add(new JsonArray(Tables.Long(row, 0), win.ToString()));
-            if (Tables.Long(row, 1) != 2) break;
+            played.Add(new JsonArray(Tables.Long(row, 0), money));
+            if (type != 2) break;
         }
         answer["bonus"] = new JsonArray(Positions(grid, machine.Scatter), played);
         AddWin(answer, total);

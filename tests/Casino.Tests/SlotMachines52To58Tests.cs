@@ -110,6 +110,15 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void Machine55sWheelStoppingOnThePotWinsItsJackpot()
+        {
+            // the board, then the roulette row: 5, the pot of JP level 1 (#slot_055#fixed 2001 at the bet's rate)
+            var c = Play(55, "1,3,1,4,1,2,3,4,5,6,7,8,9,2,3,5", true);
+            Assert.Equal(c[1] - c[0], c[2] - c[3]);
+            Assert.True(c[2] >= 5000 * c[3] / 25);
+        }
+
+        [Fact]
         public void Machine58ThreeScattersSpinThePhoenixWheelForFreeSpinsThatPlayOut()
         {
             var c = Play(58, "14,3,14,4,14", true);
