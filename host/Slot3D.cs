@@ -51,7 +51,7 @@ namespace Host
             // machine 52's little Mary end page: its win text
             [52] = new[] { "19/0/0/Text:Text" },
             // machine 55's coin animations, the wheel's page turn and spin button
-            [55] = new[] { "15/0:Animator", "11/0:Animator", "16/0:Animator" },
+            [55] = new[] { "15/0:Animator", "11/0:Animator", "16/0:Animator", "6/0/Cash", "6/0/Text:Text" },
             [35] = new[] { "2/0/Glass", "2/0/Glasses/1/{0-5}", "2/0/Glasses/2/{0-5}", "2/0/Glasses/3/{0-5}" },
             [15] = new[] { "2/0:Animator(atk=men atk)", "3/0:Animator(atk=girls_atk)", "4/door_close/Text:Text", "4/door_close:Animator", "4/door_open:Animator", "5/EffectsOpen/Wheel01", "5/EffectsOpen:Animator", "6/Slot15_BgSparkle 1", "6/Partcle", "7/WheelEffect", "8/WheelEffect_Win:Animator", "9/BonusWinMoney" },
             [13] = new[]
@@ -218,8 +218,9 @@ namespace Host
             [52] = new[] { "Blocks/B{0-25}>Blocks", "Blocks/B{0-25}/Image:Image", "Blocks/B{0-25}/Symbol>Blocks_Symbol", "Blocks/B{0-25}/Goal>Blocks_Goal", "Notices/N{2-9}>RewardNoticeObjs" },
             // machine 55's wheel and small wheel (their WheelModule2 wheels turn by a Rigidbody2D), its 16 zones' pictures and money
             [55] = new[] { "wheelMod/wheelObj:Rigidbody2D", "smallWheelMod/wheelObj:Rigidbody2D", "wheelImageGroup/{0-15}:Image", "wheelMoneyGroup/{0-15}:Text",
-                // the pot's JP level pictures
-                "JpPics/P{0-4}>wheelGetJpPagePics" },
+                // the pot's JP level pictures; the cash game's notes (their fall and new ones every second), each falling note
+                // taken by the auto mode
+                "JpPics/P{0-4}>wheelGetJpPagePics", "cashFlyTime=3", "cashGrowTime=1", "cashBaseObjs/C{0-6}:CashButton_55~OnAutoClick!CashAutoClick" },
             // machine 58's phoenix wheel (its WheelModule's wheel turns by a Rigidbody2D), the award under its child 2 (wheelMod),
             // the result page as its child 3 (after the fields' placeholders: AllJPText): a text per language, the spins won
             [58] = new[] { "wheelMod/wheelObj:Rigidbody2D", "wheelMod/Light", "wheelMod/GetAward", "AllJPText/Bg", "AllJPText/En", "AllJPText/Tw", "AllJPText/Ch", "AllJPText/Spins/S{0-3}" },
@@ -391,9 +392,18 @@ namespace Host
                 for (int i = from; i <= to; i++)
                 {
                     var split = (range.Success ? row.Replace(range.Value, i.ToString()) : row).Split('>');
+                    // "field=value": a number field of the panel set in its inspector
+                    if (!split[0].Contains(':') && split[0].Split('=') is var set && set.Length == 2)
+                    {
+                        SetField(game, set[0], Convert.ChangeType(set[1], type.GetField(set[0]).FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                        continue;
+                    }
                     var click = split[0].Split('!');
-                    var obj = Part(root, click[0]);
-                    if (click.Length > 1) Click(obj, (MonoBehaviour)game, click[1], range.Success ? i : (int?)null);
+                    // "path:Component~Event!Method": the component's UnityEvent calls the panel's Method with the component
+                    var wired = click[0].Split('~');
+                    var obj = Part(root, wired[0]);
+                    if (wired.Length > 1) obj.AddComponent<EventCall>().Set((MonoBehaviour)game, wired[0].Split(':')[1], wired[1], click[1]);
+                    else if (click.Length > 1) Click(obj, (MonoBehaviour)game, click[1], range.Success ? i : (int?)null);
                     if (split.Length < 2) continue;
                     var field = type.GetField(split[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     var itemType = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
@@ -781,6 +791,34 @@ namespace Host
             {
                 System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
             }
+        }
+    }
+
+    /// <summary>
+    /// A component's UnityEvent wired in a prefab's inspector to target's method taking the component (machine 55's notes:
+    /// CashButton_55.OnAutoClick → BonusRoller_55.CashAutoClick(button)); each copy wires its own when it wakes.
+    /// </summary>
+    public class EventCall : MonoBehaviour
+    {
+        public MonoBehaviour Target;
+        public string Component, Event, Method;
+
+        public void Set(MonoBehaviour target, string component, string eventName, string method)
+        {
+            Target = target;
+            Component = component;
+            Event = eventName;
+            Method = method;
+        }
+
+        void Awake()
+        {
+            var source = GetComponent(Placeholder.FindBehaviourType(Component));
+            var field = source.GetType().GetField(Event);
+            var fresh = (UnityEngine.Events.UnityEventBase)Activator.CreateInstance(field.FieldType);
+            field.SetValue(source, fresh);
+            var method = Target.GetType().GetMethod(Method);
+            ((UnityEngine.Events.UnityEvent)fresh).AddListener(() => method.Invoke(Target, new object[] { source }));
         }
     }
 

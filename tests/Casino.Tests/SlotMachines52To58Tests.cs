@@ -119,6 +119,15 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void Machine55sWheelStoppingOnTheCashGameLetsItsNotesFallAndPaysThoseTaken()
+        {
+            // the roulette row 4: the cash game of 5 notes, each 1 to 5 times the total bet, taken by its auto mode
+            var c = Play(55, "1,3,1,4,1,2,3,4,5,6,7,8,9,2,3,4", true);
+            Assert.Equal(c[1] - c[0], c[2] - c[3]);
+            Assert.True(c[2] >= 5 * c[3]);
+        }
+
+        [Fact]
         public void Machine58ThreeScattersSpinThePhoenixWheelForFreeSpinsThatPlayOut()
         {
             var c = Play(58, "14,3,14,4,14", true);
