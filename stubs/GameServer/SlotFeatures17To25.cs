@@ -62,7 +62,7 @@ public static partial class SlotMethods
         Scan(machine, grid, bet, answer);
         Jackpot(machine, grid, bet, answer);
         FullBoard(machine, grid, bet, answer);
-        Roulette(machine, grid, bet, answer);
+        Roulette(machine, state, grid, bet, answer);
         Coins(machine, grid, answer);
         CoinPick(machine, grid, bet, answer);
         Bowl(machine, state, grid, bet, answer);
