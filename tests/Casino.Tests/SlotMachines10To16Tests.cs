@@ -34,7 +34,7 @@ namespace Casino.Tests
             Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is SlotController && game.Find(Bottom + "/UISpinButton") != null));
             string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
             game.Click(Bottom + "/UISpinButton");
-            game.AcceptMessagesUntil(Idle);
+            game.AcceptMessagesUntil(() => Settled(account, serverCoins));
             GmSpin(game, board);
             Assert.True(game.RunUntil(() => InFeature(machine), 30f));
             game.AcceptMessagesUntil(() => !InFeature(machine));
@@ -58,7 +58,7 @@ namespace Casino.Tests
             Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is SlotController && game.Find(Bottom + "/UISpinButton") != null));
             string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
             game.Click(Bottom + "/UISpinButton");
-            game.AcceptMessagesUntil(Idle);
+            game.AcceptMessagesUntil(() => Settled(account, serverCoins));
             var main = SlotController.Instance.GetState(GameType.MAIN);
             var before = main.GameRunData;
             GmSpin(game, board);
@@ -77,6 +77,10 @@ namespace Casino.Tests
                 return (string)Isolated.Run(GetType(), nameof(Won), machine, board, key, coins);
             }
         }
+
+        /// <summary>Whether the spin is over, with any feature it started (the first spin may start one): no bonus game, the server's coins.</summary>
+        static bool Settled(string account, Func<string, long> serverCoins) =>
+            Idle() && SlotController.Instance.GetState(GameType.BONUS) == null && Coins() == serverCoins(account).ToString("N0");
 
         /// <summary>Whether the machine is in the feature its GM board reaches.</summary>
         static bool InFeature(int machine) => SlotController.Instance.IsInFreeSpin || UnityEngine.Object.FindObjectOfType<BaseSlotBonusGame>() != null
@@ -129,7 +133,7 @@ namespace Casino.Tests
                 Assert.Equal(3, (int)rounds[0]["mary"][0]);
                 // the little Mary's total: each round's line win and block win (the Nian's after its multiple, the bonus block's extra blocks)
                 double total = rounds.Sum(r => (double?)r["line"]?[1] ?? 0) + rounds.Where(r => r["mary"] != null).Sum(r =>
-                    (int)r["mary"][0] == 3 ? (double)r["mary"][1][3] : (int)r["mary"][0] == 2 ? r["mary"][1][1].AsArray().Sum(e => (double?)e[2] ?? 0) : (double)r["mary"][1][1]);
+                    (int)r["mary"][0] == 3 ? (double)r["mary"][1][3] : (int)r["mary"][0] == 2 ? r["mary"][1][1].AsArray().Sum(e => e.AsArray().Count > 2 ? (double)e[2] : 0) : (double)r["mary"][1][1]);
                 Assert.Equal(total.ToString("N0"), shown[1]);
             }
         }
@@ -182,7 +186,7 @@ namespace Casino.Tests
             Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is SlotController && game.Find(Bottom + "/UISpinButton") != null));
             string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
             game.Click(Bottom + "/UISpinButton");
-            game.AcceptMessagesUntil(Idle);
+            game.AcceptMessagesUntil(() => Settled(account, serverCoins));
             long before = serverCoins(account);
             GmSpin(game, "3,4,5,6,7,3,8,9,10,11,3,4,5,6,7,3,8,9,10,11," + "13,4,5,6,7,8,9,10,11,4,5,6,7,8,9,10,11,4,5,6," + "4,5,6,7,8,9,10,14,4,5,6,7,8,9,10,11,4,5,6,7," + "4,5,6,7,8,9,10,11,4,5,6,7,8,9,10,11,4,5,6,7");
             var roller = (Roller_16)SlotController.Instance.GetGameUI(GameType.MAIN);
