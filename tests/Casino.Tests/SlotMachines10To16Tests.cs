@@ -29,12 +29,7 @@ namespace Casino.Tests
         {
             var game = new Game();
             game.LoginAsGuest();
-            game.Click(game.Machine(machine));
-            game.Click("Canvas/SlotBetSelectPanel(Clone)/BetObj/BetType_1(Clone)/BtnBet1");
-            Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is SlotController && game.Find(Bottom + "/UISpinButton") != null));
-            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
-            game.Click(Bottom + "/UISpinButton");
-            game.AcceptMessagesUntil(() => Settled(account, serverCoins));
+            string account = FirstSpin(game, machine, serverCoins);
             GmSpin(game, board);
             Assert.True(game.RunUntil(() => InFeature(machine), 30f));
             game.AcceptMessagesUntil(() => !InFeature(machine));
@@ -53,12 +48,7 @@ namespace Casino.Tests
         {
             var game = new Game();
             game.LoginAsGuest();
-            game.Click(game.Machine(machine));
-            game.Click("Canvas/SlotBetSelectPanel(Clone)/BetObj/BetType_1(Clone)/BtnBet1");
-            Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is SlotController && game.Find(Bottom + "/UISpinButton") != null));
-            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
-            game.Click(Bottom + "/UISpinButton");
-            game.AcceptMessagesUntil(() => Settled(account, serverCoins));
+            string account = FirstSpin(game, machine, serverCoins);
             var main = SlotController.Instance.GetState(GameType.MAIN);
             var before = main.GameRunData;
             GmSpin(game, board);
@@ -78,9 +68,32 @@ namespace Casino.Tests
             }
         }
 
-        /// <summary>Whether the spin is over, with any feature it started (the first spin may start one): no bonus game, the server's coins.</summary>
-        static bool Settled(string account, Func<string, long> serverCoins) =>
-            Idle() && SlotController.Instance.GetState(GameType.BONUS) == null && Coins() == serverCoins(account).ToString("N0");
+        /// <summary>
+        /// Enters the machine from the lobby, spins once (the server then knows the machine) and waits for that spin to end with
+        /// the server's coins; a first spin that started a bonus game is left and the machine entered again (machine 13's
+        /// little Mary takes its multiple sign into its panel, which its close destroys: a second one in a visit lacks it).
+        /// </summary>
+        static string FirstSpin(Game game, int machine, Func<string, long> serverCoins)
+        {
+            while (true)
+            {
+                game.Click(game.Machine(machine));
+                game.Click("Canvas/SlotBetSelectPanel(Clone)/BetObj/BetType_1(Clone)/BtnBet1");
+                Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is SlotController && game.Find(Bottom + "/UISpinButton") != null));
+                string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+                game.Click(Bottom + "/UISpinButton");
+                bool bonus = false;
+                game.AcceptMessagesUntil(() =>
+                {
+                    bonus |= SlotController.Instance.GetState(GameType.BONUS) != null;
+                    return Idle() && SlotController.Instance.GetState(GameType.BONUS) == null && (bonus || Coins() == serverCoins(account).ToString("N0"));
+                });
+                if (!bonus) return account;
+                var leave = UnityEngine.Object.FindObjectOfType<TopBarPanel>().HomeContent.transform.Find("BtnLeave").gameObject;
+                game.Click(Host.Program.Path(leave));
+                Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController));
+            }
+        }
 
         /// <summary>Whether the machine is in the feature its GM board reaches.</summary>
         static bool InFeature(int machine) => SlotController.Instance.IsInFreeSpin || UnityEngine.Object.FindObjectOfType<BaseSlotBonusGame>() != null
@@ -186,7 +199,7 @@ namespace Casino.Tests
             Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is SlotController && game.Find(Bottom + "/UISpinButton") != null));
             string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
             game.Click(Bottom + "/UISpinButton");
-            game.AcceptMessagesUntil(() => Settled(account, serverCoins));
+            game.AcceptMessagesUntil(Idle);
             long before = serverCoins(account);
             GmSpin(game, "3,4,5,6,7,3,8,9,10,11,3,4,5,6,7,3,8,9,10,11," + "13,4,5,6,7,8,9,10,11,4,5,6,7,8,9,10,11,4,5,6," + "4,5,6,7,8,9,10,14,4,5,6,7,8,9,10,11,4,5,6,7," + "4,5,6,7,8,9,10,11,4,5,6,7,8,9,10,11,4,5,6,7");
             var roller = (Roller_16)SlotController.Instance.GetGameUI(GameType.MAIN);
