@@ -29,12 +29,7 @@ namespace Casino.Tests
         {
             var game = new Game();
             game.LoginAsGuest();
-            game.Click(game.Machine(machine));
-            game.Click("Canvas/SlotBetSelectPanel(Clone)/BetObj/BetType_1(Clone)/BtnBet1");
-            Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is SlotController && game.Find(Bottom + "/UISpinButton") != null));
-            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
-            game.Click(Bottom + "/UISpinButton");
-            game.AcceptMessagesUntil(Idle);
+            string account = FirstSpin(game, machine, serverCoins);
             GmSpin(game, board);
             Assert.True(game.RunUntil(() => InFeature(machine), 30f));
             game.AcceptMessagesUntil(() => !InFeature(machine));
@@ -53,12 +48,7 @@ namespace Casino.Tests
         {
             var game = new Game();
             game.LoginAsGuest();
-            game.Click(game.Machine(machine));
-            game.Click("Canvas/SlotBetSelectPanel(Clone)/BetObj/BetType_1(Clone)/BtnBet1");
-            Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is SlotController && game.Find(Bottom + "/UISpinButton") != null));
-            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
-            game.Click(Bottom + "/UISpinButton");
-            game.AcceptMessagesUntil(Idle);
+            string account = FirstSpin(game, machine, serverCoins);
             var main = SlotController.Instance.GetState(GameType.MAIN);
             var before = main.GameRunData;
             GmSpin(game, board);
@@ -75,6 +65,33 @@ namespace Casino.Tests
             {
                 Func<string, long> coins = name => server.Accounts.Find(name).Coins;
                 return (string)Isolated.Run(GetType(), nameof(Won), machine, board, key, coins);
+            }
+        }
+
+        /// <summary>
+        /// Enters the machine from the lobby, spins once (the server then knows the machine) and waits for that spin to end with
+        /// the server's coins; a first spin that started a bonus game is left and the machine entered again (machine 13's
+        /// little Mary takes its multiple sign into its panel, which its close destroys: a second one in a visit lacks it).
+        /// </summary>
+        static string FirstSpin(Game game, int machine, Func<string, long> serverCoins)
+        {
+            while (true)
+            {
+                game.Click(game.Machine(machine));
+                game.Click("Canvas/SlotBetSelectPanel(Clone)/BetObj/BetType_1(Clone)/BtnBet1");
+                Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is SlotController && game.Find(Bottom + "/UISpinButton") != null));
+                string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+                game.Click(Bottom + "/UISpinButton");
+                bool bonus = false;
+                game.AcceptMessagesUntil(() =>
+                {
+                    bonus |= SlotController.Instance.GetState(GameType.BONUS) != null;
+                    return Idle() && SlotController.Instance.GetState(GameType.BONUS) == null && (bonus || Coins() == serverCoins(account).ToString("N0"));
+                });
+                if (!bonus) return account;
+                var leave = UnityEngine.Object.FindObjectOfType<TopBarPanel>().HomeContent.transform.Find("BtnLeave").gameObject;
+                game.Click(Host.Program.Path(leave));
+                Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController));
             }
         }
 
@@ -129,7 +146,7 @@ namespace Casino.Tests
                 Assert.Equal(3, (int)rounds[0]["mary"][0]);
                 // the little Mary's total: each round's line win and block win (the Nian's after its multiple, the bonus block's extra blocks)
                 double total = rounds.Sum(r => (double?)r["line"]?[1] ?? 0) + rounds.Where(r => r["mary"] != null).Sum(r =>
-                    (int)r["mary"][0] == 3 ? (double)r["mary"][1][3] : (int)r["mary"][0] == 2 ? r["mary"][1][1].AsArray().Sum(e => (double?)e[2] ?? 0) : (double)r["mary"][1][1]);
+                    (int)r["mary"][0] == 3 ? (double)r["mary"][1][3] : (int)r["mary"][0] == 2 ? r["mary"][1][1].AsArray().Sum(e => e.AsArray().Count > 2 ? (double)e[2] : 0) : (double)r["mary"][1][1]);
                 Assert.Equal(total.ToString("N0"), shown[1]);
             }
         }
