@@ -68,33 +68,6 @@ namespace Casino.Tests
             }
         }
 
-        /// <summary>
-        /// Enters the machine from the lobby, spins once (the server then knows the machine) and waits for that spin to end with
-        /// the server's coins; a first spin that started a bonus game is left and the machine entered again (machine 13's
-        /// little Mary takes its multiple sign into its panel, which its close destroys: a second one in a visit lacks it).
-        /// </summary>
-        static string FirstSpin(Game game, int machine, Func<string, long> serverCoins)
-        {
-            while (true)
-            {
-                game.Click(game.Machine(machine));
-                game.Click("Canvas/SlotBetSelectPanel(Clone)/BetObj/BetType_1(Clone)/BtnBet1");
-                Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is SlotController && game.Find(Bottom + "/UISpinButton") != null));
-                string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
-                game.Click(Bottom + "/UISpinButton");
-                bool bonus = false;
-                game.AcceptMessagesUntil(() =>
-                {
-                    bonus |= SlotController.Instance.GetState(GameType.BONUS) != null;
-                    return Idle() && SlotController.Instance.GetState(GameType.BONUS) == null && (bonus || Coins() == serverCoins(account).ToString("N0"));
-                });
-                if (!bonus) return account;
-                var leave = UnityEngine.Object.FindObjectOfType<TopBarPanel>().HomeContent.transform.Find("BtnLeave").gameObject;
-                game.Click(Host.Program.Path(leave));
-                Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController));
-            }
-        }
-
         /// <summary>Whether the machine is in the feature its GM board reaches.</summary>
         static bool InFeature(int machine) => SlotController.Instance.IsInFreeSpin || UnityEngine.Object.FindObjectOfType<BaseSlotBonusGame>() != null
             || UnityEngine.Object.FindObjectOfType<SlotBonusGame_10>() != null || SlotController.Instance.GetState(GameType.RESPIN) != null;

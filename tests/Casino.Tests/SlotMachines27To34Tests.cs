@@ -31,12 +31,7 @@ namespace Casino.Tests
         {
             var game = new Game();
             game.LoginAsGuest();
-            game.Click(game.Machine(machine));
-            game.Click("Canvas/SlotBetSelectPanel(Clone)/BetObj/BetType_1(Clone)/BtnBet1");
-            Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is SlotController && game.Find(Bottom + "/UISpinButton") != null));
-            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
-            game.Click(Bottom + "/UISpinButton");
-            game.AcceptMessagesUntil(Idle);
+            string account = FirstSpin(game, machine, serverCoins);
             GmSpin(game, board);
             Assert.True(game.RunUntil(() => InFeature(feature), 30f));
             game.AcceptMessagesUntil(() => feature != "free" || !InFeature(feature));
