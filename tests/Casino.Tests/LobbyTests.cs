@@ -33,7 +33,9 @@ namespace Casino.Tests
             var items = (System.Collections.IList)typeof(LobbySelectMachinePanel).GetField("_slotScollerData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .GetValue(Object.FindObjectOfType<LobbySelectMachinePanel>());
             return new[] { PlayerPrefs.GetString(PlayerPrefsName.Account), topBar.UIMoney.text, topBar.UILevel.text,
-                items.OfType<MachineScrollerItem>().Sum(x => x.Datas.Length).ToString(), CSSettingsV3.Slotset.Rows.Count().ToString() };
+                items.OfType<MachineScrollerItem>().Sum(x => x.Datas.Length).ToString(),
+                // every slotset row but the poke game's (1001), which the list leaves out
+                CSSettingsV3.Slotset.Rows.Count(r => r.Id != CasinoGameType.POKE).ToString() };
         }
 
         [Fact]
