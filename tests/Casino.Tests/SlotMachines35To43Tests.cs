@@ -27,9 +27,11 @@ namespace Casino.Tests
         /// </summary>
         public static long[] Feature(int machine, string board, bool feature, Func<string, long> serverCoins)
         {
-            var game = new Game();
-            game.LoginAsGuest();
-            string account = FirstSpin(game, machine, serverCoins);
+            var game = EnterMachine(machine);
+            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+            game.Click(Bottom + "/UISpinButton");
+            game.AcceptMessagesUntil(Idle);
+            Assert.True(game.RunUntil(() => Coins() == serverCoins(account).ToString("N0")));
             long before = Number(Coins());
             GmSpin(game, board);
             Assert.True(game.RunUntil(() => SlotController.Instance.IsSpinning));
