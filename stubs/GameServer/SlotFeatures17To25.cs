@@ -34,6 +34,8 @@
 //     while pending: their wins come as "scatter" entries, fixed 1954 SC again add fixed 1953 more ({free: [[positions], n]});
 //     in game 2 the re-spins collect their SC (those of a spin showing fixed 1211 or more): fixed 1211~1213 collected reach
 //     levels 1~3, and the last re-spin pays fixed 1221 + ... + fixed (1220 + level) × total bet ({cm: money})
+//   multiplier wilds (fixed 1230: the first symbol id, its c value the last): each pays as a Wild and multiplies the line
+//     wins it makes by its place in that run plus one (machine 18: Wild_B 15 × 1, Wild_2X 16 × 2 ... Wild_5X 19 × 5)
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -466,5 +468,23 @@ public static partial class SlotMethods
         if (money <= 0) return;
         long win = answer["get"] is JsonArray get && get.Count > 0 ? (long)get[0][2] : 0;
         answer["get"] = new JsonArray(new JsonArray(Money, 0, win + (long)money));
+    }
+
+    private partial class Machine
+    {
+        /// <summary>Multiplier wilds: the board with each of them turned into the Wild, its multiplier noted by position.</summary>
+        private int[] MultiplierWilds(int[] grid, Dictionary<int, int> multipliers)
+        {
+            int first = Fixed(1230), last = (int)Number(Find(_prefix + "fixed", 1230), 3);
+            if (first <= 0) return grid;
+            var board = (int[])grid.Clone();
+            for (int i = 0; i < board.Length; i++)
+            {
+                if (board[i] < first || board[i] > last) continue;
+                multipliers[i] = board[i] - first + 1;
+                board[i] = Wild;
+            }
+            return board;
+        }
     }
 }

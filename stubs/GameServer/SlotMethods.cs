@@ -311,6 +311,8 @@ public static partial class SlotMethods
                 }
                 if (wild.Count > 0) answer["wild"] = wild;
             }
+            // wild symbols of their own multiplier (fixed 1230, SlotFeatures17To25.cs) pay as wilds
+            var board = MultiplierWilds(grid, multipliers);
             foreach (var lineRow in lineIds)
             {
                 int lineId = (int)Tables.Long(lineRow, 1);
@@ -318,7 +320,7 @@ public static partial class SlotMethods
                 if (shape == null) continue;
                 var cells = new int[Reels];
                 for (int reel = 0; reel < Reels; reel++) cells[reel] = (int)shape[reel] * Reels + reel;
-                var (count, symbol) = LineWin(grid, cells, pays);
+                var (count, symbol) = LineWin(board, cells, pays);
                 if (count == 0) continue;
                 double times = 1;
                 for (int reel = 0; reel < count; reel++) if (multipliers.TryGetValue(cells[reel], out int m)) times *= m;
@@ -332,7 +334,7 @@ public static partial class SlotMethods
 
             answer["slot"] = new JsonArray(grid.Select(x => (JsonNode)x).ToArray());
             if (lines.Count > 0) answer["line"] = lines;
-            if (lineIds.Count == 0) total += Ways(grid, bet, pays, multipliers, answer);
+            if (lineIds.Count == 0) total += Ways(board, bet, pays, multipliers, answer);
             if (!free) total += BonusGame(grid, bet, answer);
             Background(answer);
             total += Multiplier(total, answer) + Jackpot(grid, answer) + Rewind(grid, bet, free, answer);

@@ -80,14 +80,26 @@ namespace Casino.Tests
             using (var server = new Server())
             {
                 Func<string, long> coins = name => server.Accounts.Find(name).Coins;
-                var change = (long)Isolated.Run(GetType(), nameof(Jackpot), coins);
+                var change = (long)Isolated.Run(GetType(), nameof(Board18), "13,13,13,3,4,5,6,7,8,9,10,11,12,3,4", coins);
                 // #slot_018#fixed 2001 at bet rate 1 (total bet 25 = fixed 1), less the bet; the board pays no line
                 Assert.Equal(5000 - 25, change);
             }
         }
 
-        /// <summary>Enters machine 18 at the first bet (its rank is asked), spins, spins a board of 3 JackPots and no line; the coins' change.</summary>
-        public static long Jackpot(Func<string, long> serverCoins)
+        [Fact]
+        public void Machine18WildOfThreeTimesTriplesItsLineWin()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                // line 1 alone pays: SA, Wild_3X (17), SA: #slot_018#pay 25 × 1 per line × 3, less the bet
+                var change = (long)Isolated.Run(GetType(), nameof(Board18), "8,10,12,5,8,3,17,3,6,9,9,11,4,7,10", coins);
+                Assert.Equal(25 * 3 - 25, change);
+            }
+        }
+
+        /// <summary>Enters machine 18 at the first bet (its rank is asked), spins, spins a GM board; the coins' change.</summary>
+        public static long Board18(string board, Func<string, long> serverCoins)
         {
             var game = new Game();
             game.LoginAsGuest();
@@ -101,7 +113,7 @@ namespace Casino.Tests
             Assert.True(game.RunUntil(() => ((MainState_18)states[GameType.MAIN]).GameRankData != null));
 
             long before = serverCoins(account);
-            GmSpin(game, "13,13,13,3,4,5,6,7,8,9,10,11,12,3,4");
+            GmSpin(game, board);
             Assert.True(game.RunUntil(() => serverCoins(account) != before));
             Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 30f));
 
