@@ -36,6 +36,8 @@
 //     levels 1~3, and the last re-spin pays fixed 1221 + ... + fixed (1220 + level) × total bet ({cm: money})
 //   multiplier wilds (fixed 1230: the first symbol id, its c value the last): each pays as a Wild and multiplies the line
 //     wins it makes by its place in that run plus one (machine 18: Wild_B 15 × 1, Wild_2X 16 × 2 ... Wild_5X 19 × 5)
+//   wild reels (fixed 1232: the symbol, its c value the wild shown): each reel of a free spin showing that symbol turns all
+//     wild, its wins counted so; the board keeps what was drawn: {conv: {"shown wild": [reels from 0]}} (machine 21's Wild_F)
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -485,6 +487,22 @@ public static partial class SlotMethods
                 board[i] = Wild;
             }
             return board;
+        }
+
+        /// <summary>Wild reels: each reel of the board showing fixed 1232 turns all Wild in the turned board, noted under its c value.</summary>
+        public void WildReels(int[] grid, int[] turned, JsonObject converted)
+        {
+            if (Fixed(1232) <= 0) return;
+            var reels = new JsonArray();
+            for (int reel = 0; reel < Reels; reel++)
+            {
+                bool shows = false;
+                for (int row = 0; row < Rows; row++) shows |= grid[row * Reels + reel] == Fixed(1232);
+                if (!shows) continue;
+                reels.Add(reel);
+                for (int row = 0; row < Rows; row++) turned[row * Reels + reel] = Wild;
+            }
+            if (reels.Count > 0) converted[((int)Number(Find(_prefix + "fixed", 1232), 3)).ToString()] = reels;
         }
     }
 }

@@ -95,6 +95,8 @@ public static partial class SlotMethods
                     if (k >= before / machine.Fixed(1009)) converted[(symbol + machine.Fixed(1012)).ToString()] = at;
                 }
             }
+            // a machine whose free spins turn a reel showing a symbol into wild reels (fixed 1232, SlotFeatures17To25.cs)
+            machine.WildReels(grid, turned, converted);
             var respin = ReSpin(machine, state, grid, turned, reSpin);
             var answer = machine.Result(turned, state.FreeBet, true);
             if (respin != null) answer["respin"] = respin;

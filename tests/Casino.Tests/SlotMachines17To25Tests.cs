@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -73,6 +74,39 @@ namespace Casino.Tests
         [Fact]
         public void Machine21ThreeScattersGiveFreeSpinsOnTheSevenRowBoard() =>
             Play(21, "2,8,2,9,2");
+
+        /// <summary>Machine 21: the first free spin's board shows a Wild on reel 2, which turns all Wild_F (conv {"7": [1]}).</summary>
+        [Fact]
+        public void Machine21FreeSpinWildTurnsItsReelWildF()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                string free = "8,9,10,11,12,13,9,10,11,12,13,14,10,11,12,13,14,15,8,6,10,11,12,13,9,10,11,12,13,14,10,11,12,13,14,15,8,9,10,11,12,13";
+                var reel = (string)Isolated.Run(GetType(), nameof(WildReel21), "2,8,2,9,2,10,11,12,13,14,15,16,8,9,10,11,12,13," + free, coins);
+                Assert.Equal("7,7,7,7,7,7,7", reel);
+            }
+        }
+
+        /// <summary>Plays machine 21's GM board into its free game to its end; the second reel of the first free spin that turned one, as shown.</summary>
+        public static string WildReel21(string board, Func<string, long> serverCoins)
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            string account = FirstSpin(game, 21, serverCoins);
+            GmSpin(game, board);
+            Assert.True(game.RunUntil(() => SlotController.Instance.IsInFreeSpin, 30f));
+            string reel = null;
+            game.AcceptMessagesUntil(() =>
+            {
+                var data = SlotController.Instance.GetState(GameType.FREESPIN)?.GameRunData;
+                if (reel == null && data?["conv"]?[7] != null && (int)data["slot"][1] == 7)
+                    reel = string.Join(",", Enumerable.Range(0, 7).Select(i => data["slot"][1 + 6 * i].ToString()));
+                return !SlotController.Instance.IsInFreeSpin && Idle();
+            });
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 60f));
+            return reel;
+        }
 
         [Fact]
         public void Machine18ThreeJackPotsWinTheJackpotAfterItsRankIsAsked()
