@@ -35,7 +35,7 @@
 //     in game 2 the re-spins collect their SC (those of a spin showing fixed 1211 or more): fixed 1211~1213 collected reach
 //     levels 1~3, and the last re-spin pays fixed 1221 + ... + fixed (1220 + level) × total bet ({cm: money})
 //   multiplier wilds (fixed 1230: the first symbol id, its c value the last): each pays as a Wild and multiplies the line
-//     wins it makes by its place in that run plus one (machine 18: Wild_B 15 × 1, Wild_2X 16 × 2 ... Wild_5X 19 × 5)
+//     wins it makes by its id less the first one's, plus one (machine 18: Wild_B 15 × 1, Wild_2X 16 × 2 ... Wild_5X 19 × 5)
 //   wild reels (fixed 1232: the symbol, its c value the wild shown): each reel of a free spin showing that symbol turns all
 //     wild, its wins counted so; the board keeps what was drawn: {conv: {"shown wild": [reels from 0]}} (machine 21's Wild_F)
 using System.Text.Json.Nodes;
