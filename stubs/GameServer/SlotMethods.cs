@@ -95,6 +95,8 @@ public static partial class SlotMethods
                     if (k >= before / machine.Fixed(1009)) converted[(symbol + machine.Fixed(1012)).ToString()] = at;
                 }
             }
+            // a machine whose free spins turn a reel showing a symbol into wild reels (fixed 1232, SlotFeatures17To25.cs)
+            machine.WildReels(grid, turned, converted);
             var respin = ReSpin(machine, state, grid, turned, reSpin);
             var answer = machine.Result(turned, state.FreeBet, true);
             if (respin != null) answer["respin"] = respin;
@@ -311,6 +313,8 @@ public static partial class SlotMethods
                 }
                 if (wild.Count > 0) answer["wild"] = wild;
             }
+            // wild symbols of their own multiplier (fixed 1230, SlotFeatures17To25.cs) pay as wilds
+            var board = MultiplierWilds(grid, multipliers);
             foreach (var lineRow in lineIds)
             {
                 int lineId = (int)Tables.Long(lineRow, 1);
@@ -318,7 +322,7 @@ public static partial class SlotMethods
                 if (shape == null) continue;
                 var cells = new int[Reels];
                 for (int reel = 0; reel < Reels; reel++) cells[reel] = (int)shape[reel] * Reels + reel;
-                var (count, symbol) = LineWin(grid, cells, pays);
+                var (count, symbol) = LineWin(board, cells, pays);
                 if (count == 0) continue;
                 double times = 1;
                 for (int reel = 0; reel < count; reel++) if (multipliers.TryGetValue(cells[reel], out int m)) times *= m;
@@ -332,7 +336,7 @@ public static partial class SlotMethods
 
             answer["slot"] = new JsonArray(grid.Select(x => (JsonNode)x).ToArray());
             if (lines.Count > 0) answer["line"] = lines;
-            if (lineIds.Count == 0) total += Ways(grid, bet, pays, multipliers, answer);
+            if (lineIds.Count == 0) total += Ways(board, bet, pays, multipliers, answer);
             if (!free) total += BonusGame(grid, bet, answer);
             Background(answer);
             total += Multiplier(total, answer) + Jackpot(grid, answer) + Rewind(grid, bet, free, answer);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -74,20 +75,65 @@ namespace Casino.Tests
         public void Machine21ThreeScattersGiveFreeSpinsOnTheSevenRowBoard() =>
             Play(21, "2,8,2,9,2");
 
+        /// <summary>Machine 21: the first free spin's board shows a Wild on reel 2, which turns all Wild_F (conv {"7": [1]}).</summary>
+        [Fact]
+        public void Machine21FreeSpinWildTurnsItsReelWildF()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                string free = "8,9,10,11,12,13,9,10,11,12,13,14,10,11,12,13,14,15,8,6,10,11,12,13,9,10,11,12,13,14,10,11,12,13,14,15,8,9,10,11,12,13";
+                var reel = (string)Isolated.Run(GetType(), nameof(WildReel21), "2,8,2,9,2,10,11,12,13,14,15,16,8,9,10,11,12,13," + free, coins);
+                Assert.Equal("7,7,7,7,7,7,7", reel);
+            }
+        }
+
+        /// <summary>Plays machine 21's GM board into its free game to its end; the second reel of the first free spin that turned one, as shown.</summary>
+        public static string WildReel21(string board, Func<string, long> serverCoins)
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            string account = FirstSpin(game, 21, serverCoins);
+            GmSpin(game, board);
+            Assert.True(game.RunUntil(() => SlotController.Instance.IsInFreeSpin, 30f));
+            string reel = null;
+            game.AcceptMessagesUntil(() =>
+            {
+                var data = SlotController.Instance.GetState(GameType.FREESPIN)?.GameRunData;
+                if (reel == null && data?["conv"]?[7] != null && (int)data["slot"][1] == 7)
+                    reel = string.Join(",", Enumerable.Range(0, 7).Select(i => data["slot"][1 + 6 * i].ToString()));
+                return !SlotController.Instance.IsInFreeSpin && Idle();
+            });
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 60f));
+            return reel;
+        }
+
         [Fact]
         public void Machine18ThreeJackPotsWinTheJackpotAfterItsRankIsAsked()
         {
             using (var server = new Server())
             {
                 Func<string, long> coins = name => server.Accounts.Find(name).Coins;
-                var change = (long)Isolated.Run(GetType(), nameof(Jackpot), coins);
+                var change = (long)Isolated.Run(GetType(), nameof(Board18), "13,13,13,3,4,5,6,7,8,9,10,11,12,3,4", coins);
                 // #slot_018#fixed 2001 at bet rate 1 (total bet 25 = fixed 1), less the bet; the board pays no line
                 Assert.Equal(5000 - 25, change);
             }
         }
 
-        /// <summary>Enters machine 18 at the first bet (its rank is asked), spins, spins a board of 3 JackPots and no line; the coins' change.</summary>
-        public static long Jackpot(Func<string, long> serverCoins)
+        [Fact]
+        public void Machine18WildOfThreeTimesTriplesItsLineWin()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                // line 1 alone pays: SA, Wild_3X (17), SA: #slot_018#pay 25 × 1 per line × 3, less the bet
+                var change = (long)Isolated.Run(GetType(), nameof(Board18), "8,10,12,5,8,3,17,3,6,9,9,11,4,7,10", coins);
+                Assert.Equal(25 * 3 - 25, change);
+            }
+        }
+
+        /// <summary>Enters machine 18 at the first bet (its rank is asked), spins, spins a GM board; the coins' change.</summary>
+        public static long Board18(string board, Func<string, long> serverCoins)
         {
             var game = new Game();
             game.LoginAsGuest();
@@ -101,7 +147,7 @@ namespace Casino.Tests
             Assert.True(game.RunUntil(() => ((MainState_18)states[GameType.MAIN]).GameRankData != null));
 
             long before = serverCoins(account);
-            GmSpin(game, "13,13,13,3,4,5,6,7,8,9,10,11,12,3,4");
+            GmSpin(game, board);
             Assert.True(game.RunUntil(() => serverCoins(account) != before));
             Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 30f));
 
