@@ -24,7 +24,7 @@ namespace Casino.Tests
 
         /// <summary>
         /// Enters the machine from its place in the lobby's list, spins once (the server then knows the machine), spins the GM
-        /// board, waits for the feature ("free": free spins, "jp": the jackpot, "line" / "way": a line / way win, "respin": the re-spin, "bonus": the bonus game, "fm": the full-board win, "ji": the IamUnlucky cells) to start and to end back in the main game with the
+        /// board, waits for the feature ("free": free spins, "jp": the jackpot, "line" / "way": a line / way win, "respin": the re-spin, "bonus": the bonus game, "fm": the full-board win, "ji": the IamUnlucky cells, "wild": the multiplying wilds) to start and to end back in the main game with the
         /// server's coins, then leaves to the lobby.
         /// </summary>
         public static void Feature(int machine, string board, string feature, Func<string, long> serverCoins)
@@ -63,6 +63,10 @@ namespace Casino.Tests
                     var run = SlotController.Instance.GetState(GameType.MAIN).GameRunData;
                     return run?["ji"] != null && run["ji"].Values.All(at => run["slot"][(int)at].IntValue == 1);
                 case "fm": return SlotController.Instance.GetState(GameType.MAIN).GameRunData?["fm"] != null;
+                case "wild":
+                    // each multiplying wild of the answer is marked on the roller with its multiplier
+                    var spin = (BaseMainState)SlotController.Instance.GetState(GameType.MAIN);
+                    return spin.GameRunData?["wild"] != null && ((Roller_33)spin.RollerBase).allMultsAniList.Count == spin.GameRunData["wild"].Values.Sum(at => at.Count);
                 default: return SlotController.Instance.IsInFreeSpin;
             }
         }
@@ -116,6 +120,9 @@ namespace Casino.Tests
 
         [Fact]
         public void Machine33ThreeJpSymbolsWinTheJackpotAsTheWinAlone() => Play(33, "13,13,13,4,5", "jp");
+
+        [Fact]
+        public void Machine33WildsMultiplyTheirLineWins() => Play(33, "3,4,4,4,4", "wild");
 
         [Fact]
         public void Machine34ThreeBonusSymbolsGiveFreeSpinsThatPlayOut() => Play(34, "1,4,1,5,1", "free");
