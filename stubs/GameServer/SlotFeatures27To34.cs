@@ -20,6 +20,7 @@
 //     1149 × total bet}, 4 or 5 open the coin bonus: coins turned until three show one JP (fixed 2001~2005, as machine 24's
 //     coin pick): {jp: [[each coin's type], jp type, money]}. A GM board's symbols beyond the main board are its background
 //     board (row by row; those beyond it start the free spins' boards), played without re-spins
+//   feature wheels (fixed 1971 / 1972, machine 33): the SS symbols of a spin turn into one symbol drawn for it: {fm, c}
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -147,6 +148,33 @@ public static partial class SlotMethods
         if (turned == null) return;
         answer["jp"] = new JsonArray(turned, won, (long)jp);
         AddWin(answer, jp);
+    }
+
+    /// <summary>
+    /// Feature wheels (fixed 1971: the first symbol, its c value the last, the SS symbol of this spin can be): the spin draws
+    /// which one ({c: symbol}), every SS of the board turns into it before the wins; a main spin draws on the feature
+    /// wheels (1001~) with a chance of fixed 1972 percent, a free spin always ({fm: 1}). A GM board keeps the main wheels.
+    /// </summary>
+    private static JsonObject FeatureWheels(Machine machine, ref int[] grid, List<int> forced, bool free)
+    {
+        int ss = SymbolId(machine, "SS");
+        if (machine.Fixed(1971) <= 0 || ss == 0) return null;
+        bool feature = free;
+        int symbol;
+        lock (Random)
+        {
+            if (!free && forced == null) feature = Random.Next(100) < machine.Fixed(1972);
+            symbol = Random.Next(machine.Fixed(1971), Math.Max(machine.Fixed(1971), machine.FixedC(1971)) + 1);
+        }
+        if (feature && !free) grid = machine.Draw(1000, null);
+        for (int i = 0; i < grid.Length; i++) if (grid[i] == ss) grid[i] = symbol;
+        return new JsonObject { ["fm"] = feature ? 1 : 0, ["c"] = symbol };
+    }
+
+    /// <summary>The feature wheels drawn for the spin, told in its answer.</summary>
+    private static void AddWheels(JsonObject wheels, JsonObject answer)
+    {
+        foreach (var (key, value) in wheels ?? new JsonObject()) answer[key] = value?.DeepClone();
     }
 
     private partial class Machine

@@ -69,6 +69,7 @@ public static partial class SlotMethods
             if (reSpin) state.ReSpins--;
             else state.FreeSpins--;
             var grid = machine.Draw(1000 * state.FreeType, TakeForced(state, machine.Rows * machine.Reels));
+            var wheels = FeatureWheels(machine, ref grid, null, true);
             // a machine whose free spins turn a symbol (fixed 1005) into another (fixed 1006): wins count it turned,
             // the board keeps it and "conv": {"new id": [positions]} tells the client
             var turned = (int[])grid.Clone();
@@ -97,6 +98,7 @@ public static partial class SlotMethods
             }
             var respin = ReSpin(machine, state, grid, turned, reSpin);
             var answer = machine.Result(turned, state.FreeBet, true);
+            AddWheels(wheels, answer);
             if (respin != null) answer["respin"] = respin;
             if (converted.Count > 0 || light?.Count > 0 || respin != null || reSpin)
             {
@@ -174,8 +176,10 @@ public static partial class SlotMethods
             state.SlotId = slotId;
             state.FreeRows = 0;
             var grid = machine.Draw(0, forced);
+            var wheels = FeatureWheels(machine, ref grid, forced, false);
             Force(state, forced, grid.Length);
             var answer = Star(machine, grid, bet) ?? Mystery(machine, grid, bet) ?? machine.Result(grid, bet, false);
+            AddWheels(wheels, answer);
             int scatters = (int)answer["_scatters"];
             answer.Remove("_scatters");
             if (scatters >= machine.Fixed(1001) && machine.Fixed(1002) > 0)

@@ -24,7 +24,7 @@ namespace Casino.Tests
 
         /// <summary>
         /// Enters the machine from its place in the lobby's list, spins once (the server then knows the machine), spins the GM
-        /// board, waits for the feature ("free": free spins, "jp": the jackpot, "line" / "way": a line / way win, "respin": the re-spin, "bonus": the bonus game, "fm": the full-board win, "ji": the IamUnlucky cells, "wild": the multiplying wilds) to start and to end back in the main game with the
+        /// board, waits for the feature ("free": free spins, "jp": the jackpot, "line" / "way": a line / way win, "respin": the re-spin, "bonus": the bonus game, "fm": the full-board win, "ji": the IamUnlucky cells, "wild": the multiplying wilds, "c": the feature wheels' symbol) to start and to end back in the main game with the
         /// server's coins, then leaves to the lobby.
         /// </summary>
         public static void Feature(int machine, string board, string feature, Func<string, long> serverCoins)
@@ -63,6 +63,10 @@ namespace Casino.Tests
                     var run = SlotController.Instance.GetState(GameType.MAIN).GameRunData;
                     return run?["ji"] != null && run["ji"].Values.All(at => run["slot"][(int)at].IntValue == 1);
                 case "fm": return SlotController.Instance.GetState(GameType.MAIN).GameRunData?["fm"] != null;
+                case "c":
+                    // the SS symbols of the board are shown turned into the symbol drawn for the spin
+                    var wheels = SlotController.Instance.GetState(GameType.MAIN).GameRunData;
+                    return wheels?["c"] != null && wheels["slot"][0].IntValue == wheels["c"].IntValue;
                 case "wild":
                     // each multiplying wild of the answer is marked on the roller with its multiplier
                     var spin = (BaseMainState)SlotController.Instance.GetState(GameType.MAIN);
@@ -123,6 +127,9 @@ namespace Casino.Tests
 
         [Fact]
         public void Machine33WildsMultiplyTheirLineWins() => Play(33, "3,4,4,4,4", "wild");
+
+        [Fact]
+        public void Machine33SsSymbolsTurnIntoTheSymbolOfTheSpin() => Play(33, "1,1,1,8,9", "c");
 
         [Fact]
         public void Machine34ThreeBonusSymbolsGiveFreeSpinsThatPlayOut() => Play(34, "1,4,1,5,1", "free");
