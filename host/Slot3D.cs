@@ -156,6 +156,8 @@ namespace Host
             [25] = new[] { "holdSpinMoneyText1:Text", "holdSpinMoneyText2:Text" },
             // machine 49's free spin roller: a light for each of its 15 cells
             [49] = new[] { "lightAniObj/L{0-14}" },
+            // machine 42's hold spin opening (the free roller's own; the main roller adds its effect 6 after it)
+            [42] = new[] { "holdSpinAniObj/0/0" },
         };
 
 

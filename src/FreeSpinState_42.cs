@@ -154,14 +154,14 @@ public class FreeSpinState_42 : BaseFreeSpinState
 
     protected override System.Collections.IEnumerator CheckReSpin()
     {
-        Json respinData = this.CommonData.GameRunData(GameType.MAIN)["hi"];
+        Json respinData = GameRunData["hi"];
         if (respinData == null)
         {
             yield break;
         }
 
         _freeSpinRoller.resetCollectNum();
-        _freeSpinRoller.setCollectText((int)this.CommonData.GameRunData(GameType.MAIN)["hiGetNum"]);
+        _freeSpinRoller.setCollectText((int)GameRunData["hiGetNum"]);
         yield return CoroutineV2.Single(_freeSpinRoller.RunReSpin(true)).Start(this);
         if (SpinRound == 0)
         {

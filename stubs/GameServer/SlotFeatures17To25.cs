@@ -103,6 +103,7 @@ public static partial class SlotMethods
         MiniGameSpin(machine, state, grid, answer);
         GoldReels(machine, state, grid, state.FreeBet, false, answer);
         FreeHeldSpin(machine, state, grid, answer);
+        HoldSpin(machine, state, grid, state.FreeBet, answer, true);
     }
 
     private static void MiniGame(Machine machine, PlayState state, int[] grid, long bet, JsonObject answer)

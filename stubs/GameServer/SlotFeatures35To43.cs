@@ -13,6 +13,7 @@
 //   rounds left or the board full) pays every SS's value (fixed 1200 + symbol - 13, × bet; the jackpot SS from fixed 1504 on
 //   win JP 1, 2 ...: fixed 2000 + type × bet / fixed 1; a value symbol on a GM board is an SS showing it). The free spins of its 3 scatters
 //   come with its choice page: "ft": 0 (free spins), "fi": fixed 1503 (its #bonus_info row);
+//   a free spin's SS start it too ("hi": [fixed 30], "hiGetNum": the SS; the hold spin is played before that free spin's board);
 //   background board: "gs", drawn from the wheels fixed 1901 + reel (machine 40: a reel without symbol 19 there is gold).
 //   gold reels: a reel whose background shows no symbol named Sea is gold; the longest run of gold reels side by side wins:
 //   3 "a3" (fixed 1049 × total bet), 4 the coin pick ("jp": [[the coins turned], JP type, money]: coins of the JP types of
@@ -144,11 +145,12 @@ public static partial class SlotMethods
         public long HoldBet;
     }
 
-    /// <summary>A main board's SS values ("ho"), the hold spin they start ("hi2") and the choice page of its free spins ("ft", "fi").</summary>
-    private static void HoldSpin(Machine machine, PlayState state, int[] grid, long bet, JsonObject answer)
+    /// <summary>A main board's SS values ("ho"), the hold spin they start ("hi2") and the choice page of its free spins ("ft", "fi");
+    /// a free spin's (free) start it as "hi": [rounds], at the free spins' bet; "hiGetNum": the SS that start it.</summary>
+    private static void HoldSpin(Machine machine, PlayState state, int[] grid, long bet, JsonObject answer, bool free = false)
     {
         if (machine.Fixed(1502) <= 0) return;
-        if (answer["free"] != null)
+        if (answer["free"] != null && !free)
         {
             answer["ft"] = 0;
             answer["fi"] = machine.Fixed(1503);
@@ -163,7 +165,9 @@ public static partial class SlotMethods
         if (cells.Count == 0) return;
         answer["ho"] = Ho(cells);
         if (cells.Count < machine.Fixed(1501)) return;
-        answer["hi2"] = 1;
+        if (free) answer["hi"] = new JsonArray(machine.Fixed(30));
+        else answer["hi2"] = 1;
+        answer["hiGetNum"] = cells.Count;
         state.Hold = cells;
         state.HoldLeft = machine.Fixed(30);
         state.HoldBet = bet;

@@ -138,6 +138,14 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void Machine42SixSsOfAFreeSpinStartItsHoldSpinThatPaysTheirValues()
+        {
+            // the symbols beyond the main board: the first free spin's board
+            var coins = Play(42, "1,4,1,5,1,6,7,8,9,10,11,12,6,7,8, 2,2,2,4,5,2,2,2,6,7,8,9,10,11,12", true);
+            Assert.True(coins[1] - coins[0] + coins[3] >= 6 * coins[3], string.Join(",", coins));
+        }
+
+        [Fact]
         public void Machine43ThreeBonusSymbolsGiveFreeSpinsOnReelsOneToFiveThatPlayOut()
         {
             var coins = Play(43, "1,11,1,12,1,0,0,0,0", true);
