@@ -225,6 +225,8 @@ public static partial class SlotMethods
     {
         public readonly int Id, Rows, Reels;
         public readonly int Wild, Scatter, JackPot, Bonus;
+        /// <summary>Wilds named by their multiplier (fixed 1750, machine 37's Wild5, Wild3, Wild2): symbol → N.</summary>
+        public readonly Dictionary<int, int> WildTimes = new();
         private readonly string _prefix;
 
         public Machine(int id, bool free = false, int freeRows = 0)
@@ -248,7 +250,9 @@ public static partial class SlotMethods
                 else if (name == "Scatter") Scatter = (int)Tables.Long(row, 0);
                 else if (name == "JackPot") JackPot = (int)Tables.Long(row, 0);
                 else if (name == "Bonus") Bonus = (int)Tables.Long(row, 0);
+                else if (Fixed(1750) > 0 && name != null && name.StartsWith("Wild") && int.TryParse(name.Substring(4), out int times)) WildTimes[(int)Tables.Long(row, 0)] = times;
             }
+            if (Wild == 0 && WildTimes.Count > 0) Wild = WildTimes.Keys.Min();
             // a machine whose free spins another symbol than a Scatter starts (fixed 2201: its id, e.g. machine 54's Bonus)
             if (Fixed(2201) > 0) Scatter = Fixed(2201);
         }
@@ -311,6 +315,13 @@ public static partial class SlotMethods
                 }
                 if (wild.Count > 0) answer["wild"] = wild;
             }
+            // wilds named WildN (fixed 1750) stand in as the wild and multiply the wins they are in by N; the answer keeps the board
+            var board = grid;
+            if (WildTimes.Count > 0)
+            {
+                board = grid.Select(x => WildTimes.ContainsKey(x) ? Wild : x).ToArray();
+                for (int i = 0; i < grid.Length; i++) if (WildTimes.TryGetValue(grid[i], out int m)) multipliers[i] = m;
+            }
             foreach (var lineRow in lineIds)
             {
                 int lineId = (int)Tables.Long(lineRow, 1);
@@ -318,7 +329,7 @@ public static partial class SlotMethods
                 if (shape == null) continue;
                 var cells = new int[Reels];
                 for (int reel = 0; reel < Reels; reel++) cells[reel] = (int)shape[reel] * Reels + reel;
-                var (count, symbol) = LineWin(grid, cells, pays);
+                var (count, symbol) = LineWin(board, cells, pays);
                 if (count == 0) continue;
                 double times = 1;
                 for (int reel = 0; reel < count; reel++) if (multipliers.TryGetValue(cells[reel], out int m)) times *= m;
@@ -332,7 +343,7 @@ public static partial class SlotMethods
 
             answer["slot"] = new JsonArray(grid.Select(x => (JsonNode)x).ToArray());
             if (lines.Count > 0) answer["line"] = lines;
-            if (lineIds.Count == 0) total += Ways(grid, bet, pays, multipliers, answer);
+            if (lineIds.Count == 0) total += Ways(board, bet, pays, multipliers, answer);
             if (!free) total += BonusGame(grid, bet, answer);
             Background(answer);
             total += Multiplier(total, answer) + Jackpot(grid, answer) + Rewind(grid, bet, free, answer);

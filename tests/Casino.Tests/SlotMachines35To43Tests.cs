@@ -84,6 +84,15 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void Machine37AWild5InTheMiddleReelStandsInAndMultipliesEachLineItIsOn()
+        {
+            // SA, Wild5, SA on every row: 5 lines of SA × 3 (100 × line bet, 5 lines) × 5
+            var coins = Play(37, "5,2,5,5,2,5,5,2,5", false);
+            Assert.Equal(500 * coins[3], coins[2]);
+            Assert.Equal(coins[0] - coins[3] + coins[2], coins[1]);
+        }
+
+        [Fact]
         public void Machine39AScatterOnTheMiddleLineRewindsTheReelsToANewBoardThatPays()
         {
             var coins = Play(39, "3,3,3,4,1,5,6,7,8", false);
