@@ -107,6 +107,7 @@ public static partial class SlotMethods
         MiniGameSpin(machine, state, grid, answer);
         GoldReels(machine, state, grid, state.FreeBet, false, answer);
         FreeHeldSpin(machine, state, grid, answer);
+        HoldSpin(machine, state, grid, state.FreeBet, answer, true);
     }
 
     private static void MiniGame(Machine machine, PlayState state, int[] grid, long bet, JsonObject answer)
@@ -478,12 +479,14 @@ public static partial class SlotMethods
         private int[] MultiplierWilds(int[] grid, Dictionary<int, int> multipliers)
         {
             int first = Fixed(1230), last = (int)Number(Find(_prefix + "fixed", 1230), 3);
-            if (first <= 0) return grid;
+            if (first <= 0 && WildTimes.Count == 0) return grid;
             var board = (int[])grid.Clone();
             for (int i = 0; i < board.Length; i++)
             {
-                if (board[i] < first || board[i] > last) continue;
-                multipliers[i] = board[i] - first + 1;
+                // wilds named WildN (fixed 1750, machine 37) multiply by N
+                if (WildTimes.TryGetValue(board[i], out int times)) multipliers[i] = times;
+                else if (first > 0 && board[i] >= first && board[i] <= last) multipliers[i] = board[i] - first + 1;
+                else continue;
                 board[i] = Wild;
             }
             return board;

@@ -231,6 +231,8 @@ public static partial class SlotMethods
     {
         public readonly int Id, Rows, Reels;
         public readonly int Wild, Scatter, JackPot, Bonus;
+        /// <summary>Wilds named by their multiplier (fixed 1750, machine 37's Wild5, Wild3, Wild2): symbol → N.</summary>
+        public readonly Dictionary<int, int> WildTimes = new();
         private readonly string _prefix;
 
         public Machine(int id, bool free = false, int freeRows = 0)
@@ -254,7 +256,9 @@ public static partial class SlotMethods
                 else if (name == "Scatter") Scatter = (int)Tables.Long(row, 0);
                 else if (name == "JackPot") JackPot = (int)Tables.Long(row, 0);
                 else if (name == "Bonus") Bonus = (int)Tables.Long(row, 0);
+                else if (Fixed(1750) > 0 && name != null && name.StartsWith("Wild") && int.TryParse(name.Substring(4), out int times)) WildTimes[(int)Tables.Long(row, 0)] = times;
             }
+            if (Wild == 0 && WildTimes.Count > 0) Wild = WildTimes.Keys.Min();
             // a machine whose free spins another symbol than a Scatter starts (fixed 2201: its id, e.g. machine 54's Bonus)
             if (Fixed(2201) > 0) Scatter = Fixed(2201);
         }
@@ -317,7 +321,7 @@ public static partial class SlotMethods
                 }
                 if (wild.Count > 0) answer["wild"] = wild;
             }
-            // wild symbols of their own multiplier (fixed 1230, SlotFeatures17To25.cs) pay as wilds
+            // wild symbols of their own multiplier (fixed 1230, SlotFeatures17To25.cs; WildN of fixed 1750) pay as wilds
             var board = MultiplierWilds(grid, multipliers);
             foreach (var lineRow in lineIds)
             {
