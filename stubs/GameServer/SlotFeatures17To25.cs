@@ -95,6 +95,7 @@ public static partial class SlotMethods
         if (machine.Fixed(1602) > 0) answer["hat"] = machine.Fixed(1602);
         Stars(machine, state, grid, answer);
         BeadGame(machine, state, grid, state.FreeBet, true, answer);
+        WildMultiplier(machine, state, grid, answer);
         ChoiceAgain(machine, state, grid, answer);
         Bowl(machine, state, grid, state.FreeBet, answer);
         MoreFreeSpins(machine, state, grid, answer);

@@ -13,6 +13,9 @@
 //   1003 times a free game) instead of winning a pick: {free: [[positions], spins]}.
 //   dice climb (machine 51; fixed 1803: the pick that starts it, its c value the rounds): each round a #slot_NNN#dice_info
 //   row at random, won: its n_pay × total bet, pushed (res.update); slot.req {id} → {"0": id, d: [[row id of each round]]}.
+// Wild multiplier (machines 47, 48, 51; fixed 1831): a free spin whose board shows a Wild multiplies its line and way wins
+//   by one of its free game's j_wild_multi (#slot_NNN#free_info, at random): "w"; fixed 1831's c value 1: the red envelope,
+//   it adds fixed 1011 spins too (machine 47).
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -82,6 +85,7 @@ public static partial class SlotMethods
             // the free game's board rows: n_rows when the table gives them (machine 50)
             int rowsAt = Tables.Column(table, "n_rows");
             state.FreeRows = rowsAt >= 0 ? (int)Tables.Long(row, rowsAt) : 0;
+            state.FreeInfo = Tables.Long(row, 0);
             return new JsonArray(id, mystery > 0 ? Tables.Long(row, 0) : spins);
         }
     }
@@ -115,6 +119,44 @@ public static partial class SlotMethods
         state.FreeTimes++;
         state.FreeSpins += machine.Fixed(1821);
         answer["free"] = new JsonArray(Positions(grid, machine.Scatter), machine.Fixed(1821));
+    }
+
+    #endregion
+
+    #region wild multiplier (machines 47, 48, 51)
+
+    private partial class PlayState
+    {
+        /// <summary>The #free_info row of the free game picked on the choice page.</summary>
+        public long FreeInfo;
+    }
+
+    /// <summary>A free spin's Wild multiplies its line and way wins by one of the free game's j_wild_multi ("w"); with fixed
+    /// 1831's c value 1 it is a red envelope adding fixed 1011 spins.</summary>
+    private static void WildMultiplier(Machine machine, PlayState state, int[] grid, JsonObject answer)
+    {
+        if (machine.Fixed(1831) <= 0 || !grid.Contains(machine.Wild)) return;
+        string table = "#slot_" + state.SlotId.ToString("D3") + "#free_info";
+        int at = Tables.Column(table, "j_wild_multi");
+        var row = Tables.Rows(table).FirstOrDefault(r => Tables.Long(r, 0) == state.FreeInfo);
+        if (at < 0 || row == null || row[at] is not JsonArray multis || multis.Count == 0) return;
+        int w;
+        lock (Random) w = (int)(double)multis[Random.Next(multis.Count)];
+        answer["w"] = w;
+        if (machine.FixedC(1831) == 1) state.FreeSpins += machine.Fixed(1011);
+        double won = 0;
+        foreach (var key in new[] { "line", "way" })
+        {
+            if (answer[key] is not JsonArray wins) continue;
+            foreach (var win in wins)
+            {
+                var entry = win.AsArray();
+                double money = (double)entry[entry.Count - 1];
+                entry[entry.Count - 1] = money * w;
+                won += money * (w - 1);
+            }
+        }
+        AddWin(answer, won);
     }
 
     #endregion

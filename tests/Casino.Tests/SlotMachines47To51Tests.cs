@@ -32,6 +32,62 @@ namespace Casino.Tests
             Assert.True(coins[1] > coins[0] - coins[3]);
         }
 
+        #region wild multipliers (machines 47, 48)
+
+        /// <summary>
+        /// Machine 47: the free game's first board (the GM symbols beyond the main board) shows a Wild: its red envelope
+        /// multiplies the board's SA way (30 × total bet / 25) by one of the free game's j_wild_multi and adds fixed 1011 spins.
+        /// </summary>
+        [Fact]
+        public void Machine47AFreeSpinsWildIsARedEnvelopeThatMultipliesItsWinsAndAddsSpins()
+        {
+            var got = Wild("47", "1,3,1,4,1,5,6,7,8,9,10,11,12,13,5,3,2,3,6,7,8,9,10,11,12,13,8,9,10,11");
+            Assert.InRange(got[0], 2, 30);
+            Assert.Equal(30 * got[2] / 25 * got[0], got[1]);
+            Assert.Equal(5, got[3]);
+        }
+
+        /// <summary>Machine 48: a free spin's Wild multiplies its SA way (50 × total bet / 25), adding no spins.</summary>
+        [Fact]
+        public void Machine48AFreeSpinsWildMultipliesItsWins()
+        {
+            var got = Wild("48", "1,1,1,4,5,6,7,3,4,3,2,3,6,7,4,5,6,7");
+            Assert.InRange(got[0], 2, 10);
+            Assert.Equal(50 * got[2] / 25 * got[0], got[1]);
+            Assert.Equal(0, got[3]);
+        }
+
+        static long[] Wild(string machine, string board)
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                return (long[])Isolated.Run(typeof(SlotMachines47To51Tests), nameof(WildSpin), int.Parse(machine), board, coins);
+            }
+        }
+
+        /// <summary>Spins the GM board, waits for the free game's first spin answering "w", plays the free game out with the
+        /// server's coins and leaves; the multiplier, the spin's first way win, the total bet and the spins the "w" added.</summary>
+        public static long[] WildSpin(int machine, string board, Func<string, long> serverCoins)
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            string account = FirstSpin(game, machine, serverCoins);
+            GmSpin(game, board);
+            var free = (BaseFreeSpinState)SlotController.Instance.GetState(GameType.FREESPIN);
+            Assert.True(game.RunUntil(() => SlotController.Instance.IsInFreeSpin && free.SpinMaxRound > 0, 90f));
+            int spins = free.SpinMaxRound;
+            Func<Json> data = () => SlotController.CommonData.GameRunData(GameType.FREESPIN);
+            Assert.True(game.RunUntil(() => data()?["w"] != null, 30f));
+            long w = data()["w"].IntValue, win = (long)data()["way"][0][1].DoubleValue;
+            int added = free.SpinMaxRound - spins;
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 600f));
+            Leave(game);
+            return new[] { w, win, (long)SlotController.CommonData.GetTotalBet(machine), added };
+        }
+
+        #endregion
+
         #region machine 50
 
         /// <summary>
