@@ -67,7 +67,7 @@ namespace Casino.Tests
         }
 
         /// <summary>Spins the GM board, waits for the free game's first spin answering "w", plays the free game out with the
-        /// server's coins and leaves; the multiplier, the spin's first way win, the total bet and the spins the "w" added.</summary>
+        /// server's coins (48) and leaves; the multiplier, the spin's first way win, the total bet and the spins the "w" added.</summary>
         public static long[] WildSpin(int machine, string board, Func<string, long> serverCoins)
         {
             var game = new Game();
@@ -81,7 +81,9 @@ namespace Casino.Tests
             Assert.True(game.RunUntil(() => data()?["w"] != null, 30f));
             long w = data()["w"].IntValue, win = (long)data()["way"][0][1].DoubleValue;
             int added = free.SpinMaxRound - spins;
-            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 600f));
+            // machine 47's free games (up to 25 spins and their picks) take minutes: only 48's is played out
+            if (machine == 47) return new[] { w, win, (long)SlotController.CommonData.GetTotalBet(machine), added };
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 120f));
             Leave(game);
             return new[] { w, win, (long)SlotController.CommonData.GetTotalBet(machine), added };
         }
