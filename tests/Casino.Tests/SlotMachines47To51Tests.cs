@@ -32,7 +32,7 @@ namespace Casino.Tests
             Assert.True(coins[1] > coins[0] - coins[3]);
         }
 
-        #region wild multipliers (machines 47, 48)
+        #region wild multipliers (machines 47, 48, 51)
 
         /// <summary>
         /// Machine 47: the free game's first board (the GM symbols beyond the main board) shows a Wild: its red envelope
@@ -54,6 +54,16 @@ namespace Casino.Tests
             var got = Wild("48", "1,1,1,4,5,6,7,3,4,3,2,3,6,7,4,5,6,7");
             Assert.InRange(got[0], 2, 10);
             Assert.Equal(50 * got[2] / 25 * got[0], got[1]);
+            Assert.Equal(0, got[3]);
+        }
+
+        /// <summary>Machine 51: a free spin's Wild multiplies its line wins (SA along the middle row: 30 × total bet / 25).</summary>
+        [Fact]
+        public void Machine51AFreeSpinsWildMultipliesItsLineWins()
+        {
+            var got = Wild("51", "1,3,1,4,1,5,6,7,8,9,10,11,12,13,5,8,9,10,11,12,3,2,3,6,7,13,12,11,10,9");
+            Assert.InRange(got[0], 2, 10);
+            Assert.Equal(30 * got[2] / 25 * got[0], got[1]);
             Assert.Equal(0, got[3]);
         }
 
@@ -79,7 +89,9 @@ namespace Casino.Tests
             int spins = free.SpinMaxRound;
             Func<Json> data = () => SlotController.CommonData.GameRunData(GameType.FREESPIN);
             Assert.True(game.RunUntil(() => data()?["w"] != null, 30f));
-            long w = data()["w"].IntValue, win = (long)data()["way"][0][1].DoubleValue;
+            // the first way's win, or the first line's (machine 51)
+            var first = data()["way"] != null ? data()["way"][0] : data()["line"][0];
+            long w = data()["w"].IntValue, win = (long)first[first.Count - 1].DoubleValue;
             int added = free.SpinMaxRound - spins;
             // machine 47's free games (up to 25 spins and their picks) take minutes: only 48's is played out
             if (machine == 47) return new[] { w, win, (long)SlotController.CommonData.GetTotalBet(machine), added };
