@@ -14,8 +14,8 @@
 //   dice climb (machine 51; fixed 1803: the pick that starts it, its c value the rounds): each round a #slot_NNN#dice_info
 //   row at random, won: its n_pay × total bet, pushed (res.update); slot.req {id} → {"0": id, d: [[row id of each round]]}.
 // Wild multiplier (machines 47, 48, 51; fixed 1831): a free spin whose board shows a Wild multiplies its line and way wins
-//   by one of its free game's j_wild_multi (#slot_NNN#free_info, at random): "w"; fixed 1831's c value 1: the red envelope,
-//   it adds fixed 1011 spins too (machine 47).
+//   by one of its free game's j_wild_multi (#slot_NNN#free_info, at random): "w"; fixed 1831's c value: the red envelopes a
+//   free game gives (machine 47), each adding fixed 1011 spins too (the free spins after them: no "w").
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -132,7 +132,7 @@ public static partial class SlotMethods
     }
 
     /// <summary>A free spin's Wild multiplies its line and way wins by one of the free game's j_wild_multi ("w"); with fixed
-    /// 1831's c value 1 it is a red envelope adding fixed 1011 spins.</summary>
+    /// 1831's c value it is a red envelope adding fixed 1011 spins, at most that many a free game.</summary>
     private static void WildMultiplier(Machine machine, PlayState state, int[] grid, JsonObject answer)
     {
         if (machine.Fixed(1831) <= 0 || !grid.Contains(machine.Wild)) return;
@@ -140,10 +140,16 @@ public static partial class SlotMethods
         int at = Tables.Column(table, "j_wild_multi");
         var row = Tables.Rows(table).FirstOrDefault(r => Tables.Long(r, 0) == state.FreeInfo);
         if (at < 0 || row == null || row[at] is not JsonArray multis || multis.Count == 0) return;
+        // the red envelope (the client adds fixed 1011 spins for each "w"): at most fixed 1831's c value a free game
+        if (machine.FixedC(1831) > 0)
+        {
+            if (state.FreeTimes >= machine.FixedC(1831)) return;
+            state.FreeTimes++;
+            state.FreeSpins += machine.Fixed(1011);
+        }
         int w;
         lock (Random) w = (int)(double)multis[Random.Next(multis.Count)];
         answer["w"] = w;
-        if (machine.FixedC(1831) == 1) state.FreeSpins += machine.Fixed(1011);
         double won = 0;
         foreach (var key in new[] { "line", "way" })
         {
