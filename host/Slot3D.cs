@@ -113,6 +113,8 @@ namespace Host
         {
             // machine 42's wild plays its stack's height
             [42] = new[] { "SymbolEffect3/1/Wild:Animator" },
+            // machine 58's free game flies its wilds (effect "2") and Free1 symbols (effect "1") by their first child
+            [58] = new[] { "SymbolEffect2/2/0", "SymbolEffect16/1/0" },
             // machine 52's symbols' win effects (played by its little Mary roller)
             [52] = Enumerable.Range(1, 9).Select(i => "SymbolEffect" + i + "/2/0:Animator").ToArray(),
             // machine 20's scan symbols show their prize

@@ -249,7 +249,6 @@ using Engine.GameDatas;
 		public override IEnumerator Spin()
 		{
 			this.freeWildIndexCount = 0;
-			CoroutineV2.Single(this.PhoenixFlyCheck()).Start();
 			SlotCommonData.RollerEvent.AddCallback(RollerRunType.READY_HAND_RUN, new Action<object[]>(this.ReadyHandAniRun));
 			SlotCommonData.RollerEvent.AddCallback(RollerRunType.READY_HAND_STOP, new Action<object[]>(this.ReadyHandAniStop));
 			base.SetParamBeforeSpin();
@@ -277,6 +276,7 @@ using Engine.GameDatas;
 
 		public override IEnumerator Stop(Json results, Json readyHand = null)
 		{
+			yield return CoroutineV2.Single(this.PhoenixFlyCheck()).Start();
 			if (this.isFreePhoenixRealFly)
 			{
 				MonoBehaviour.print("Phoenix is flying!");

@@ -26,6 +26,8 @@
 //   poke game (ids 1001 on, the client's CasinoGameType.POKE; slotN.spin {level}): a poke costs the level's total bet
 //     (#slot_NNNN#fixed 1 × its #level#level_bet bet rate); a #poke#game card is drawn, whose reward (type 1: money) is
 //     total bet × its quantity: {poke: card id, pay, get, ext_get, coins}
+//   phoenix free game (fixed 2301, machine 58): each free spin collects the board's wilds (wild: [positions]; the client
+//     counts them into its JP stages); each Bonus symbol raises the JP level by fixed 2302: bonus: [[positions], levels]
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -233,5 +235,16 @@ public static partial class SlotMethods
         int pick;
         lock (Random) pick = Random.Next(tokens.Count);
         free.Add(new JsonArray(Tables.Long(row, 1), (long)tokens[pick]));
+    }
+
+    /// <summary>The phoenix free game's wild collection and JP levels (fixed 2301), after a free spin's wins.</summary>
+    private static void PhoenixCollect(Machine machine, int[] grid, JsonObject answer)
+    {
+        if (machine.Fixed(2301) <= 0) return;
+        var wilds = Positions(grid, machine.Wild);
+        if (wilds.Count > 0) answer["wild"] = wilds;
+        var levels = Positions(grid, machine.Bonus);
+        if (machine.Bonus != 0 && machine.Fixed(2302) > 0 && levels.Count > 0)
+            answer["bonus"] = new JsonArray(levels, levels.Count * machine.Fixed(2302));
     }
 }

@@ -133,5 +133,35 @@ namespace Casino.Tests
             var c = Play(58, "14,3,14,4,14", true);
             Assert.Equal(c[1] - c[0], c[2] - c[3]);
         }
+
+        [Fact]
+        public void Machine58sFreeGameCollectsItsWildsAndABonusSymbolRaisesItsJpLevel()
+        {
+            // the main board (3 scatters), then the first free spin's board: wilds at 1 and 6, a Bonus at 3
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var got = (string)Isolated.Run(GetType(), nameof(PhoenixFreeGame),
+                    "14,3,14,4,14,5,6,7,8,9,10,11,12,13,3,4,5,6,7,8,9,2,10,15,11,12,2,13,3,4,5,6,7,8,9,10,11,12,13,3", coins);
+                Assert.Equal("[1,6] [[3],1] 2 True", got);
+            }
+        }
+
+        /// <summary>Plays the GM board's free game out; gives the first free spin's `wild` and `bonus`, the JP level the free
+        /// game reached and whether it collected at least that spin's wilds.</summary>
+        public static string PhoenixFreeGame(string board, Func<string, long> serverCoins)
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            string account = SlotMachineTests.FirstSpin(game, 58, serverCoins);
+            SlotMachineTests.GmSpin(game, board);
+            Assert.True(game.RunUntil(() => SlotController.Instance.GetState(GameType.FREESPIN)?.GameRunData?["slot"] != null, 60f));
+            var first = SlotController.Instance.GetState(GameType.FREESPIN).GameRunData;
+            string served = first["wild"].ToString().Replace(" ", "") + " " + first["bonus"].ToString().Replace(" ", "");
+            Assert.True(game.RunUntil(() => SlotMachineTests.Idle() && SlotMachineTests.Coins() == serverCoins(account).ToString("N0"), 120f));
+            var roller = SlotController.Instance.GetGameUI(GameType.FREESPIN);
+            var field = (string name) => (int)typeof(FreeSpinRoller_58).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(roller);
+            return served + " " + field("jpLevel") + " " + (field("collectedNum") >= 2);
+        }
     }
 }
