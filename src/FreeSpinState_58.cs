@@ -15,7 +15,8 @@ public class FreeSpinState_58 : BaseFreeSpinState
             ShowResult(),
             ShowAllRewardWin(),
             CheckBigWin(),
-            ShowChangAniAfterGet()
+            ShowChangAniAfterGet(),
+            CheckRetriggerFreeSpin()
         };
     }
 

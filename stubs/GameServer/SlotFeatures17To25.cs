@@ -103,7 +103,7 @@ public static partial class SlotMethods
         MiniGameSpin(machine, state, grid, answer);
         GoldReels(machine, state, grid, state.FreeBet, false, answer);
         FreeHeldSpin(machine, state, grid, answer);
-        PhoenixCollect(machine, grid, answer);
+        PhoenixCollect(machine, state, grid, answer);
     }
 
     private static void MiniGame(Machine machine, PlayState state, int[] grid, long bet, JsonObject answer)

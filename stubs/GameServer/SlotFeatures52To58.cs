@@ -28,6 +28,7 @@
 //     total bet × its quantity: {poke: card id, pay, get, ext_get, coins}
 //   phoenix free game (fixed 2301, machine 58): each free spin collects the board's wilds (wild: [positions]; the client
 //     counts them into its JP stages); each Bonus symbol raises the JP level by fixed 2302: bonus: [[positions], levels]
+//     and each Free1 symbol (fixed 2303) gives one more free spin: free: [[positions], spins]
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -237,8 +238,8 @@ public static partial class SlotMethods
         free.Add(new JsonArray(Tables.Long(row, 1), (long)tokens[pick]));
     }
 
-    /// <summary>The phoenix free game's wild collection and JP levels (fixed 2301), after a free spin's wins.</summary>
-    private static void PhoenixCollect(Machine machine, int[] grid, JsonObject answer)
+    /// <summary>The phoenix free game's wild collection, JP levels and extra spins (fixed 2301), after a free spin's wins.</summary>
+    private static void PhoenixCollect(Machine machine, PlayState state, int[] grid, JsonObject answer)
     {
         if (machine.Fixed(2301) <= 0) return;
         var wilds = Positions(grid, machine.Wild);
@@ -246,5 +247,9 @@ public static partial class SlotMethods
         var levels = Positions(grid, machine.Bonus);
         if (machine.Bonus != 0 && machine.Fixed(2302) > 0 && levels.Count > 0)
             answer["bonus"] = new JsonArray(levels, levels.Count * machine.Fixed(2302));
+        var more = Positions(grid, SymbolId(machine, "Free1"));
+        if (machine.Fixed(2303) <= 0 || more.Count == 0) return;
+        state.FreeSpins += more.Count;
+        answer["free"] = new JsonArray(more, more.Count);
     }
 }

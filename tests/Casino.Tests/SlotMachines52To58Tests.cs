@@ -135,20 +135,20 @@ namespace Casino.Tests
         }
 
         [Fact]
-        public void Machine58sFreeGameCollectsItsWildsAndABonusSymbolRaisesItsJpLevel()
+        public void Machine58sFreeGameCollectsItsWildsABonusSymbolRaisesItsJpLevelAndAFree1GivesASpin()
         {
-            // the main board (3 scatters), then the first free spin's board: wilds at 1 and 6, a Bonus at 3
+            // the main board (3 scatters), then the first free spin's board: wilds at 1 and 6, a Bonus at 3, a Free1 at 10
             using (var server = new Server())
             {
                 Func<string, long> coins = name => server.Accounts.Find(name).Coins;
                 var got = (string)Isolated.Run(GetType(), nameof(PhoenixFreeGame),
-                    "14,3,14,4,14,5,6,7,8,9,10,11,12,13,3,4,5,6,7,8,9,2,10,15,11,12,2,13,3,4,5,6,7,8,9,10,11,12,13,3", coins);
-                Assert.Equal("[1,6] [[3],1] 2 True", got);
+                    "14,3,14,4,14,5,6,7,8,9,10,11,12,13,3,4,5,6,7,8,9,2,10,15,11,12,2,13,3,4,16,6,7,8,9,10,11,12,13,3", coins);
+                Assert.Equal("[1,6] [[3],1] [[10],1] 2 True 11", got);
             }
         }
 
-        /// <summary>Plays the GM board's free game out; gives the first free spin's `wild` and `bonus`, the JP level the free
-        /// game reached and whether it collected at least that spin's wilds.</summary>
+        /// <summary>Plays the GM board's free game out; gives the first free spin's `wild`, `bonus` and `free`, the JP level the free
+        /// game reached, whether it collected at least that spin's wilds and the free spins it played.</summary>
         public static string PhoenixFreeGame(string board, Func<string, long> serverCoins)
         {
             var game = new Game();
@@ -157,11 +157,11 @@ namespace Casino.Tests
             SlotMachineTests.GmSpin(game, board);
             Assert.True(game.RunUntil(() => SlotController.Instance.GetState(GameType.FREESPIN)?.GameRunData?["slot"] != null, 60f));
             var first = SlotController.Instance.GetState(GameType.FREESPIN).GameRunData;
-            string served = first["wild"].ToString().Replace(" ", "") + " " + first["bonus"].ToString().Replace(" ", "");
+            string served = first["wild"].ToString().Replace(" ", "") + " " + first["bonus"].ToString().Replace(" ", "") + " " + first["free"].ToString().Replace(" ", "");
             Assert.True(game.RunUntil(() => SlotMachineTests.Idle() && SlotMachineTests.Coins() == serverCoins(account).ToString("N0"), 120f));
             var roller = SlotController.Instance.GetGameUI(GameType.FREESPIN);
             var field = (string name) => (int)typeof(FreeSpinRoller_58).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(roller);
-            return served + " " + field("jpLevel") + " " + (field("collectedNum") >= 2);
+            return served + " " + field("jpLevel") + " " + (field("collectedNum") >= 2) + " " + ((BaseFreeSpinState)SlotController.Instance.GetState(GameType.FREESPIN)).SpinMaxRound;
         }
     }
 }
