@@ -109,6 +109,7 @@ public static partial class SlotMethods
         GoldReels(machine, state, grid, state.FreeBet, false, answer);
         FreeHeldSpin(machine, state, grid, answer);
         HoldSpin(machine, state, grid, state.FreeBet, answer, true);
+        PhoenixCollect(machine, state, grid, answer);
     }
 
     private static void MiniGame(Machine machine, PlayState state, int[] grid, long bet, JsonObject answer)
