@@ -35,14 +35,14 @@ public static partial class SlotMethods
         public int Collected;
     }
 
-    private static readonly Dictionary<string, PlayState> States = new();
+    private static readonly Dictionary<Account, PlayState> States = new();
     private static readonly Random Random = new();
 
     private static PlayState State(Account a)
     {
         lock (States)
         {
-            if (!States.TryGetValue(a.Name, out var s)) States[a.Name] = s = new PlayState();
+            if (!States.TryGetValue(a, out var s)) States[a] = s = new PlayState();
             return s;
         }
     }
@@ -142,7 +142,7 @@ public static partial class SlotMethods
     public static JsonNode Out(Session session, JsonNode data)
     {
         var a = session.Need();
-        lock (States) States.Remove(a.Name);
+        lock (States) States.Remove(a);
         return new JsonObject();
     }
 

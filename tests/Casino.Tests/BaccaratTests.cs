@@ -168,7 +168,8 @@ namespace Casino.Tests
         [Fact]
         public void ABetAboveTheCoinsBringsTheGetCoinsPanelAndIsNotSent()
         {
-            using (var server = ShortRounds())
+            // the game counts its betting time (BetSeconds - 2) in frames' time, which runs ahead of the server's: room for three clicks
+            using (var server = ShortRounds(12))
             {
                 Func<string, long> coins = name => server.Accounts.Find(name).Coins;
                 var left = (long[])Isolated.Run(GetType(), nameof(AboveTheCoins), coins);
