@@ -53,10 +53,11 @@ public class Roller_18 : RollerType1
     {
         yield return base.InitialUI();
         double totalBet = SlotController.CommonData.GetTotalBet(_setting.ID);
-        if (totalBet != _rankBet)
+        // 免費遊戲的滾輪不要排行 (押注不變)
+        if (totalBet != _rankBet && _baseState is MainState_18 mainState)
         {
             _rankBet = totalBet;
-            yield return ((MainState_18)_baseState).GetGameRankData((int)totalBet);
+            yield return mainState.GetGameRankData((int)totalBet);
         }
     }
 

@@ -5,6 +5,11 @@ public class Setting18 : BaseSlotSetting
         get { return 18; }
     }
 
+    public override bool IsHaveFreeSpin
+    {
+        get { return true; }
+    }
+
     public override string[] BoneBodys
     {
         get { return new string[] { "SlotMain_18.psd" }; }

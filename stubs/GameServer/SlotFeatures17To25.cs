@@ -36,6 +36,8 @@
 //     levels 1~3, and the last re-spin pays fixed 1221 + ... + fixed (1220 + level) × total bet ({cm: money})
 //   multiplier wilds (fixed 1230: the first symbol id, its c value the last): each pays as a Wild and multiplies the line
 //     wins it makes by its id less the first one's, plus one (machine 18: Wild_B 15 × 1, Wild_2X 16 × 2 ... Wild_5X 19 × 5)
+//   free spin symbols (fixed 1240: the first symbol id, its c value the last): fixed 1001 of them, any mixed, start the
+//     free spins as scatters do (machine 18's FS_1~3)
 //   wild reels (fixed 1232: the symbol, its c value the wild shown): each reel of a free spin showing that symbol turns all
 //     wild, its wins counted so; the board keeps what was drawn: {conv: {"shown wild": [reels from 0]}} (machine 21's Wild_F)
 using System.Text.Json.Nodes;
@@ -492,6 +494,19 @@ public static partial class SlotMethods
                 board[i] = Wild;
             }
             return board;
+        }
+
+        /// <summary>Whether a symbol starts free spins: the Scatter, or one of the free spin symbols of fixed 1240 (the first id,
+        /// its c value the last: machine 18's FS_1~3), counted together.</summary>
+        public bool StartsFree(int symbol) =>
+            Fixed(1240) > 0 ? symbol >= Fixed(1240) && symbol <= (int)Number(Find(_prefix + "fixed", 1240), 3) : symbol == Scatter;
+
+        /// <summary>The positions of the symbols that start free spins.</summary>
+        public JsonArray FreePositions(int[] grid)
+        {
+            var list = new JsonArray();
+            for (int i = 0; i < grid.Length; i++) if (StartsFree(grid[i])) list.Add(i);
+            return list;
         }
 
         /// <summary>Wild reels: each reel of the board showing fixed 1232 turns all Wild in the turned board, noted under its c value.</summary>

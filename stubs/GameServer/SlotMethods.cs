@@ -114,7 +114,7 @@ public static partial class SlotMethods
             {
                 state.FreeTimes++;
                 state.FreeSpins += machine.Fixed(1002);
-                answer["free"] = new JsonArray(Positions(grid, machine.Scatter), machine.Fixed(1002));
+                answer["free"] = new JsonArray(machine.FreePositions(grid), machine.Fixed(1002));
             }
             FreeFeatures(machine, state, grid, answer);
             return Pay(session, answer, 0);
@@ -190,7 +190,7 @@ public static partial class SlotMethods
                 state.FreeTimes = 0;
                 state.Collected = 0;
                 state.FreeBet = bet;
-                answer["free"] = new JsonArray(Positions(grid, machine.Scatter), state.FreeSpins);
+                answer["free"] = new JsonArray(machine.FreePositions(grid), state.FreeSpins);
                 // a machine with free game types (fixed 1004: how many) draws one: its wheels are type * 1000 + reel
                 state.FreeType = 1;
                 if (machine.Fixed(1004) > 0)
@@ -357,7 +357,7 @@ public static partial class SlotMethods
                 total += scatterWin;
             }
             answer["get"] = total > 0 ? new JsonArray(new JsonArray(Money, 0, (long)total)) : new JsonArray();
-            answer["_scatters"] = scatters;
+            answer["_scatters"] = grid.Count(StartsFree);
             return answer;
         }
 

@@ -330,5 +330,10 @@ namespace Casino.Tests
                 Assert.Equal(number(shown[0]) - 25 + number(shown[2]), number(shown[1]));
             }
         }
+
+        /// <summary>Machine 18: FS_1, FS_2 and FS_3 (20~22) on one board give its free spins (FreeSpinState_18), played out to the main game.</summary>
+        [Fact]
+        public void Machine18ThreeFreeSpinSymbolsGiveFreeSpins() =>
+            Play(18, "20,7,21,8,22");
     }
 }
