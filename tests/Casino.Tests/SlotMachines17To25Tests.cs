@@ -335,5 +335,17 @@ namespace Casino.Tests
         [Fact]
         public void Machine18ThreeFreeSpinSymbolsGiveFreeSpins() =>
             Play(18, "20,7,21,8,22");
+
+        /// <summary>Machine 25: a board all SS (its special JP board) holds every cell: the hold spin pays the 15 values at once.</summary>
+        [Fact]
+        public void Machine25AllSSBoardPaysEveryValue()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var change = (long)Isolated.Run(GetType(), nameof(HoldSpin), "2,2,2,2,2,2,2,2,2,2,2,2,2,2,2", coins);
+                Assert.InRange(change, 15 * 25 - 25, 15 * 25000);
+            }
+        }
     }
 }
