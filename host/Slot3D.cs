@@ -79,7 +79,8 @@ namespace Host
             [21] = new[] { "7/0:Animator" },
             [31] = new[] { "12/0/0/Text:Text" },
             // machine 17's star that flies to the free game's bar
-            [17] = new[] { "100/RunGetBead" },
+            // machine 17's poke bonus: the hats' boxes (money, multiplier, poke), the money shown, its total caption
+            [17] = new[] { "100/RunGetBead", "9/0:Animator", "10/0:Animator", "11/0:Animator", "14/0:Animator", "14/0/Text:Text", "16/0:Animator" },
             // machine 24's treasure bowl (its money picture third, the pictures of its 4 states beside it), flying treasure, JP info
             [24] = new[] { "2/0:Animator", "2/0/Bowl", "2/0/Light", "2/0/Money:Image", "2/1/{0-3}:Image", "5/0:Image", "6/0/Text:Text", "6/0/1", "6/0/2", "6/0/4", "6/0/5" },
             [20] = new[]
@@ -279,6 +280,8 @@ namespace Host
         {
             // machine 48's 12 coins (CoinButtons: left to right, top to bottom)
             ["SlotBonusPoke_48"] = new[] { "Coins/Coin{0-11}:PokeCoinButton!OnClickCoin>CoinButtons", "Coins/Coin{0-11}/Groups", "Coins/Coin{0-11}/Coin:Animator" },
+            // machine 17's 20 hats (each poked by its own OnClick_PokeHat), the 3 multipliers, the poke count's caption
+            ["BonusPoke_17"] = new[] { "Hats/Hat{1-20}:BonusPokeHat_17!.OnClick_PokeHat>HatContent", "OnObjs/On{0-2}:Animator>OnObjs", "DoublePokeContent:Text", "DoublePokeContent:Animator" },
         };
 
         /// <summary>Per machine, the parts of its choice page (SlotChoicePage_N), written as BonusParts rows.</summary>
@@ -449,6 +452,8 @@ namespace Host
                     var wired = click[0].Split('~');
                     var obj = Part(root, wired[0]);
                     if (wired.Length > 1) obj.AddComponent<EventCall>().Set((MonoBehaviour)game, wired[0].Split(':')[1], wired[1], click[1]);
+                    // "path:Component!.Method": the part's own component's Method
+                    else if (click.Length > 1 && click[1].StartsWith(".")) Click(obj, (MonoBehaviour)obj.GetComponent(Placeholder.FindBehaviourType(click[0].Split(':')[1])), click[1].Substring(1));
                     else if (click.Length > 1) Click(obj, (MonoBehaviour)game, click[1], range.Success ? i : (int?)null);
                     if (split.Length < 2) continue;
                     var field = type.GetField(split[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);

@@ -108,7 +108,7 @@ public class BonusPoke_17 : BaseGameUI
         OpendHatBoo = new bool[TOTAL_HAT];//初始化紀錄帽子是否被戳過陣列
         for (int i = 0; i < TOTAL_HAT; i++)//初始化帽子
         {
-            HatContent[i].init(i + 1, ClickHat, _controller);
+            HatContent[i].init(i + 1, ClickHat, _controller, BonusGameEffectID.HAT);
             OpendHatBoo[i] = false;
         }
         ResultDatas = (Json)param[0];

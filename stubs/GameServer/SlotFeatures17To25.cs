@@ -38,6 +38,10 @@
 //     wins it makes by its id less the first one's, plus one (machine 18: Wild_B 15 × 1, Wild_2X 16 × 2 ... Wild_5X 19 × 5)
 //   wild reels (fixed 1232: the symbol, its c value the wild shown): each reel of a free spin showing that symbol turns all
 //     wild, its wins counted so; the board keeps what was drawn: {conv: {"shown wild": [reels from 0]}} (machine 21's Wild_F)
+//   poke hats (fixed 1091: how many "BIG" symbols start it): fixed 1093 pokes into hats hiding fixed 1301 money, 1302 multiplier
+//     and 1303 poke hats (20 in all); a money hat holds total bet × fixed 1304 (b value ~ c value), won × the poke's number ×
+//     (int)(fixed 1306 ^ the multiplier hats poked before); a poke hat gives 3 pokes more (the client's ResultType.POKE):
+//     {big: [[positions], [[type: 0 money, 1 multiplier, 2 poke; money] ...]]}
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -72,6 +76,7 @@ public static partial class SlotMethods
         Bowl(machine, state, grid, bet, answer);
         HoldSpin(machine, state, grid, bet, answer);
         if (machine.Fixed(1601) > 0) answer["hat"] = machine.Fixed(1601);
+        PokeHats(machine, grid, bet, answer);
         BeadGame(machine, state, grid, bet, false, answer);
         LockedReSpin(machine, grid, bet, answer);
         JpReSpin(machine, state, grid, bet, false, answer);
@@ -475,8 +480,41 @@ public static partial class SlotMethods
         answer["get"] = new JsonArray(new JsonArray(Money, 0, win + (long)money));
     }
 
+    private static void PokeHats(Machine machine, int[] grid, long bet, JsonObject answer)
+    {
+        int big = SymbolId(machine, "BIG");
+        if (machine.Fixed(1091) <= 0 || big == 0 || grid.Count(x => x == big) < machine.Fixed(1091)) return;
+        // the hats by type (0 money, 1 multiplier, 2 poke), drawn one by one without putting back
+        var hats = new List<int>();
+        for (int type = 0; type < 3; type++) hats.AddRange(Enumerable.Repeat(type, machine.Fixed(1301 + type)));
+        int pokes = machine.Fixed(1093), multipliers = 0;
+        var poked = new JsonArray();
+        double total = 0;
+        for (int n = 1; n <= pokes && hats.Count > 0; n++)
+        {
+            int at;
+            lock (Random) at = Random.Next(hats.Count);
+            int type = hats[at];
+            hats.RemoveAt(at);
+            long money = 0;
+            if (type == 0)
+            {
+                lock (Random) money = bet * Random.Next(machine.Fixed(1304), Math.Max(machine.Fixed(1304), machine.FixedC(1304)) + 1);
+                total += (double)money * n * (multipliers == 0 ? 1 : (int)Math.Pow(machine.FixedB(1306), multipliers));
+            }
+            else if (type == 1) multipliers++;
+            else pokes += 3;
+            poked.Add(new JsonArray(type, money));
+        }
+        answer["big"] = new JsonArray(Positions(grid, big), poked);
+        AddWin(answer, total);
+    }
+
     private partial class Machine
     {
+        /// <summary>#slot_NNN#fixed b_value of a row as it is (a fraction too).</summary>
+        public double FixedB(int id) => Number(Find(_prefix + "fixed", id), 1);
+
         /// <summary>Multiplier wilds: the board with each of them turned into the Wild, its multiplier noted by position.</summary>
         private int[] MultiplierWilds(int[] grid, Dictionary<int, int> multipliers)
         {

@@ -330,5 +330,46 @@ namespace Casino.Tests
                 Assert.Equal(number(shown[0]) - 25 + number(shown[2]), number(shown[1]));
             }
         }
+
+        /// <summary>Machine 17: three BIG open the poke bonus; its hats poked one by one, the bonus's win shown is the server's.</summary>
+        [Fact]
+        public void Machine17ThreeBigOpenThePokeBonusWhoseHatsWinTheServersMoney()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var shown = (string[])Isolated.Run(GetType(), nameof(PokeBonus), coins);
+                Func<string, long> number = text => long.Parse(text.Replace(",", ""));
+                // no line wins on the board: the win is the hats' (total bet 20)
+                Assert.Equal(number(shown[0]) - 20 + number(shown[2]), number(shown[1]));
+                Assert.True(int.Parse(shown[3]) >= 5, "pokes " + shown[3]);
+            }
+        }
+
+        /// <summary>Enters machine 17, spins, spins three BIG, pokes the hats one by one until the bonus closes; coins before and
+        /// after, the win shown, the hats poked.</summary>
+        public static string[] PokeBonus(Func<string, long> serverCoins)
+        {
+            var game = EnterMachine(17);
+            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+            game.Click(Bottom + "/UISpinButton");
+            game.AcceptMessagesUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"));
+            string before = Coins();
+            GmSpin(game, "3,3,3,7,8,9,10,11,12,13,14,15,16,17,7");
+            Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<BonusPoke_17>() != null, 30f));
+            var poke = UnityEngine.Object.FindObjectOfType<BonusPoke_17>();
+            int poked = 0;
+            for (int i = 1; i <= 20 && UnityEngine.Object.FindObjectOfType<BonusPoke_17>() != null; i++)
+            {
+                // a hat can be poked when the last one's show is over (its mask down)
+                if (!game.RunUntil(() => UnityEngine.Object.FindObjectOfType<BonusPoke_17>() == null || !poke.MaskContent.activeSelf, 30f)) break;
+                if (UnityEngine.Object.FindObjectOfType<BonusPoke_17>() == null) break;
+                game.Click(Host.Program.Path(poke.HatContent[i - 1].gameObject));
+                poked++;
+            }
+            Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<SlotBonusGame_17>() == null, 60f));
+            game.AcceptMessagesUntil(() => Idle() && Coins() != before && Coins() == serverCoins(account).ToString("N0"));
+            return new[] { before, Coins(), game.Text(Bottom + "/UIWin"), poked.ToString() };
+        }
     }
 }
