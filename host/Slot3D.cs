@@ -281,7 +281,7 @@ namespace Host
             // machine 48's 12 coins (CoinButtons: left to right, top to bottom)
             ["SlotBonusPoke_48"] = new[] { "Coins/Coin{0-11}:PokeCoinButton!OnClickCoin>CoinButtons", "Coins/Coin{0-11}/Groups", "Coins/Coin{0-11}/Coin:Animator" },
             // machine 17's 20 hats (each poked by its own OnClick_PokeHat), the 3 multipliers, the poke count's caption
-            ["BonusPoke_17"] = new[] { "Hats/Hat{1-20}:BonusPokeHat_17!.OnClick_PokeHat>HatContent", "OnObjs/On{0-2}:Animator>OnObjs", "DoublePokeContent:Text", "DoublePokeContent:Animator" },
+            ["BonusPoke_17"] = new[] { "Hats/Hat{1-20}:BonusPokeHat_17!.OnClick_PokeHat>HatContent", "Hats/Hat{1-20}/Btn/Groups", "OnObjs/On{0-2}:Animator>OnObjs", "DoublePokeContent:Text", "DoublePokeContent:Animator" },
         };
 
         /// <summary>Per machine, the parts of its choice page (SlotChoicePage_N), written as BonusParts rows.</summary>

@@ -346,14 +346,13 @@ namespace Casino.Tests
             }
         }
 
-        /// <summary>Enters machine 17, spins, spins three BIG, pokes the hats one by one until the bonus closes; coins before and
+        /// <summary>Enters machine 17, spins (SlotMachineTests.FirstSpin), spins three BIG, pokes the hats one by one until the bonus closes; coins before and
         /// after, the win shown, the hats poked.</summary>
         public static string[] PokeBonus(Func<string, long> serverCoins)
         {
-            var game = EnterMachine(17);
-            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
-            game.Click(Bottom + "/UISpinButton");
-            game.AcceptMessagesUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"));
+            var game = new Game();
+            game.LoginAsGuest();
+            string account = FirstSpin(game, 17, serverCoins);
             string before = Coins();
             GmSpin(game, "3,3,3,7,8,9,10,11,12,13,14,15,16,17,7");
             Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<BonusPoke_17>() != null, 30f));
