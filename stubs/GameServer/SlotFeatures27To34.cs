@@ -21,6 +21,10 @@
 //     coin pick): {jp: [[each coin's type], jp type, money]}. A GM board's symbols beyond the main board are its background
 //     board (row by row; those beyond it start the free spins' boards), played without re-spins
 //   feature wheels (fixed 1971 / 1972, machine 33): the SS symbols of a spin turn into one symbol drawn for it: {fm, c}
+//   big symbols (fixed 1450: the first piece id, its c value the chance in percent a drawn board shows one; fixed 1451: b
+//     reels wide, c rows tall, machine 30): big symbol k covers b reels from a drawn reel and c rows from a drawn row (above
+//     the board's top to its bottom row), its piece at row r, reel x is id + k x b x c + r x b + x, sent in "slot" as it
+//     shows on the board (the client completes the pieces beyond it); each piece pays as the symbol of its name
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -179,6 +183,34 @@ public static partial class SlotMethods
 
     private partial class Machine
     {
+        /// <summary>A drawn board shows a big symbol (fixed 1450, 1451) with fixed 1450's c value chance: its pieces over the cells it covers.</summary>
+        private void BigSymbol(int[] grid)
+        {
+            int first = Fixed(1450), wide = Fixed(1451), tall = FixedC(1451);
+            int count = wide * tall > 0 ? Tables.Rows(_prefix + "symbol").Count(r => Tables.Long(r, 0) >= first) / (wide * tall) : 0;
+            if (first <= 0 || count == 0) return;
+            int k, reel, top;
+            lock (Random)
+            {
+                if (Random.Next(100) >= FixedC(1450)) return;
+                k = Random.Next(count);
+                reel = Random.Next(Reels - wide + 1);
+                top = Random.Next(1 - tall, Rows);
+            }
+            for (int r = Math.Max(0, -top); r < tall && top + r < Rows; r++)
+                for (int x = 0; x < wide; x++) grid[(top + r) * Reels + reel + x] = first + k * wide * tall + r * wide + x;
+        }
+
+        /// <summary>The board with each big symbol's piece (fixed 1450 on) turned into the symbol of its name, for the wins.</summary>
+        private int[] BigPieces(int[] grid)
+        {
+            if (Fixed(1450) <= 0) return grid;
+            int at = Tables.Column(_prefix + "symbol", "str_name");
+            var rows = Tables.Rows(_prefix + "symbol");
+            string Name(int id) => rows.Where(r => Tables.Long(r, 0) == id).Select(r => (string)r[at < 0 ? 3 : at]).FirstOrDefault();
+            return grid.Select(x => x < Fixed(1450) ? x : rows.Where(r => (string)r[at < 0 ? 3 : at] == Name(x)).Select(r => (int)Tables.Long(r, 0)).DefaultIfEmpty(x).Min()).ToArray();
+        }
+
         /// <summary>#slot_NNN#fixed c_value of a row (0 when missing).</summary>
         public int FixedC(int id) => (int)Number(Find(_prefix + "fixed", id), 3);
     }

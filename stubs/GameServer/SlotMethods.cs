@@ -289,6 +289,7 @@ public static partial class SlotMethods
                 lock (Random) stop = Random.Next(strip.Count);
                 for (int row = 0; row < Rows; row++) grid[row * Reels + reel] = (int)strip[(stop + row) % strip.Count];
             }
+            if (forced == null) BigSymbol(grid);
             for (int i = 0; forced != null && i < forced.Count && i < grid.Length; i++) grid[i] = forced[i];
             return grid;
         }
@@ -322,7 +323,7 @@ public static partial class SlotMethods
                 if (wild.Count > 0) answer["wild"] = wild;
             }
             // wild symbols of their own multiplier (fixed 1230, SlotFeatures17To25.cs; WildN of fixed 1750) pay as wilds
-            var board = MultiplierWilds(grid, multipliers);
+            var board = MultiplierWilds(BigPieces(grid), multipliers);
             foreach (var lineRow in lineIds)
             {
                 int lineId = (int)Tables.Long(lineRow, 1);
