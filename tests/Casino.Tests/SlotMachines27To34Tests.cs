@@ -56,6 +56,12 @@ namespace Casino.Tests
                 case "jp": return SlotController.Instance.GetState(GameType.MAIN).GameRunData?["jp"] != null;
                 case "line": return SlotController.Instance.GetState(GameType.MAIN).GameRunData?["line"] != null;
                 case "way": return SlotController.Instance.GetState(GameType.MAIN).GameRunData?["way"] != null;
+                case "big":
+                    // machine 30: reel 3's cells beyond the board, once stopped, complete its big symbols (19 above 22, 29 below 26)
+                    var big = (BaseMainState)SlotController.Instance.GetState(GameType.MAIN);
+                    var reel = ((RollerType1)big.RollerBase).GetReelType(3);
+                    Func<int, int> cell = i => reel.GetSymbolTypeByRollerIndex(reel.SymbolDicInReelByInRollerIndex[i]).NowType;
+                    return big.GameRunData?["way"] != null && !SlotController.Instance.IsSpinning && cell(1) == 19 && cell(reel.SymbolNum) == 29;
                 case "respin": return SlotController.Instance.GetState(GameType.RESPIN) != null;
                 case "bonus": return SlotController.Instance.GetState(GameType.BONUS) != null;
                 case "ji":
@@ -108,6 +114,10 @@ namespace Casino.Tests
 
         [Fact]
         public void Machine30PaysTheWaysOfASymbolOnFiveReels() => Play(30, "2,2,2,2,2", "way");
+
+        /// <summary>Big SA (rows 3, 4 on reels 1 to 3) pays as SA on reels 1 to 4; big SB's top row (26~28) on reels 3 to 5: the reels show their pieces beyond the board.</summary>
+        [Fact]
+        public void Machine30BigSymbolsPayAsTheirSymbolAndShowWhole() => Play(30, "20,21,22,2,7,23,24,25,8,9,4,5,26,27,28", "big");
 
         [Fact]
         public void Machine31PaysALineWin() => Play(31, "2,2,2,2,2", "line");
