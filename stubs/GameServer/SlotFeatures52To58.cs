@@ -23,6 +23,9 @@
 //     a GM spin's symbols beyond its board light the rounds' blocks (the ring's first block of each symbol)
 //   token pick (#slot_NNN#token rows 1001 + count - 3: the tokens one of the count free-spin symbols may show, machine 54):
 //     free spins given, the picked symbol's tokens drawn from the row: free[2]: [token type, tokens]
+//   tokens on symbols (#slot_NNN#token row 1: [id, token type, [tokens a symbol may carry], [symbols that may carry one]],
+//     fixed 2401: the most on a board, machine 54): main and free spins draw 1 to that many on the board's cells; the account keeps
+//     them (Account.CollectTokens): ct: {"type": {"tokens": [positions]}}, the tokens in ext_get
 //   poke game (ids 1001 on, the client's CasinoGameType.POKE; slotN.spin {level}): a poke costs the level's total bet
 //     (#slot_NNNN#fixed 1 × its #level#level_bet bet rate); a #poke#game card is drawn, whose reward (type 1: money) is
 //     total bet × its quantity: {poke: card id, pay, get, ext_get, coins}
@@ -225,6 +228,32 @@ public static partial class SlotMethods
             round["mary"] = new JsonArray(BonusBlockSymbol, new JsonArray(new JsonArray(closed.Select(x => (JsonNode)x).ToArray()), extras));
             return win;
         }
+    }
+
+    /// <summary>Tokens on symbols (#slot_NNN#token row 1, at most fixed 2401 on a board), added to the account's tokens of the type.</summary>
+    private static void SymbolTokens(Session session, Machine machine, int[] grid, JsonObject answer)
+    {
+        var row = Tables.Rows("#slot_" + machine.Id.ToString("D3") + "#token").FirstOrDefault(r => Tables.Long(r, 0) == 1);
+        if (row == null || machine.Fixed(2401) <= 0 || row[2] is not JsonArray tokens || row[3] is not JsonArray symbols) return;
+        var cells = Enumerable.Range(0, grid.Length).Where(i => symbols.Any(s => (int)s == grid[i])).ToList();
+        var ct = new JsonObject();
+        long total = 0;
+        lock (Random)
+            for (int n = Random.Next(1, machine.Fixed(2401) + 1); n > 0 && cells.Count > 0; n--)
+            {
+                int cell = cells[Random.Next(cells.Count)];
+                cells.Remove(cell);
+                string num = ((long)tokens[Random.Next(tokens.Count)]).ToString();
+                if (ct[num] is not JsonArray at) ct[num] = at = new JsonArray();
+                at.Add(cell);
+                total += long.Parse(num);
+            }
+        if (total == 0) return;
+        int type = (int)Tables.Long(row, 1);
+        AccountMethods.Store.Update(session.Account, x => x.CollectTokens[type] = x.CollectTokens.GetValueOrDefault(type) + total);
+        answer["ct"] = new JsonObject { [type.ToString()] = ct };
+        if (answer["ext_get"] is not JsonArray ext) answer["ext_get"] = ext = new JsonArray();
+        ext.Add(new JsonArray(CollectToken, type, total));
     }
 
     /// <summary>The tokens the picked free-spin symbol shows (free[2]), when the machine has a token row for the count.</summary>

@@ -117,6 +117,7 @@ public static partial class SlotMethods
                 answer["free"] = new JsonArray(Positions(grid, machine.Scatter), machine.Fixed(1002));
             }
             FreeFeatures(machine, state, grid, answer);
+            SymbolTokens(session, machine, grid, answer);
             return Pay(session, answer, 0);
         }
     };
@@ -200,6 +201,7 @@ public static partial class SlotMethods
                 }
             }
             MainFeatures(machine, state, grid, bet, answer);
+            SymbolTokens(session, machine, grid, answer);
             answer["pay"] = new JsonArray(new JsonArray(Money, 0, -bet));
             return Pay(session, answer, bet);
         }

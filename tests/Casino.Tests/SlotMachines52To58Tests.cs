@@ -163,5 +163,31 @@ namespace Casino.Tests
             var field = (string name) => (int)typeof(FreeSpinRoller_58).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(roller);
             return served + " " + field("jpLevel") + " " + (field("collectedNum") >= 2) + " " + ((BaseFreeSpinState)SlotController.Instance.GetState(GameType.FREESPIN)).SpinMaxRound;
         }
+
+        [Fact]
+        public void Machine54sSpinsCollectTheTokensOnTheirSymbolsIntoTheAccount()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                Func<string, long> tokens = name => server.Accounts.Find(name).CollectTokens.TryGetValue(1, out var n) ? n : 0;
+                var got = (long[])Isolated.Run(GetType(), nameof(Tokens54), coins, tokens);
+                Assert.True(got[1] > got[0]);
+                Assert.Equal(got[1], got[2]);
+            }
+        }
+
+        /// <summary>A GM board of symbols that may carry tokens: the server's tokens before and after, the client's after.</summary>
+        public static long[] Tokens54(Func<string, long> serverCoins, Func<string, long> serverTokens)
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            string account = SlotMachineTests.FirstSpin(game, 54, serverCoins);
+            long before = serverTokens(account);
+            SlotMachineTests.GmSpin(game, "9,10,11,12,13,14,9,10,11,12,13,14,9,10,11,12,13,14,9,10");
+            Assert.True(game.RunUntil(() => SlotController.Instance.IsSpinning));
+            Assert.True(game.RunUntil(() => SlotMachineTests.Idle() && SlotMachineTests.Coins() == serverCoins(account).ToString("N0"), 60f));
+            return new[] { before, serverTokens(account), Engine.GameDatas.GameDatasManager.Get<Common.Data.UserData>().GetCollectToken(1) };
+        }
     }
 }
