@@ -41,7 +41,7 @@ namespace Host
             // machine 51's dice climb: its dice by look (effect 8's children 0~6)
             [51] = new[] { "8/{0-6}:Animator" },
             // machine 54's token on a symbol (its count in the effect's Text)
-            [54] = new[] { "2/0/Content/1", "2/0/Text:Text" },
+            [54] = new[] { "2/0/Content/1", "2/0/Text:Text", "3/0:Animator", "3/0/Text:Text" },
             [42] = new[] { "4/0/0", "4/0/1", "5/0/0", "5/0/1" },
             // machine 16's griffin (effect 2's second child, JpRoller_16.RunAni) and its backgrounds up to effect 9
             [16] = new[] { "2/Column1:Animator", "9/0" },
@@ -158,6 +158,8 @@ namespace Host
             [25] = new[] { "holdSpinMoneyText1:Text", "holdSpinMoneyText2:Text" },
             // machine 49's free spin roller: a light for each of its 15 cells
             [49] = new[] { "lightAniObj/L{0-14}" },
+            // machine 54's tokens held: a click opens its collect page
+            [54] = new[] { "ObjToken!OnCollect" },
             // machine 42's hold spin opening (the free roller's own; the main roller adds its effect 6 after it)
             [42] = new[] { "holdSpinAniObj/0/0" },
         };
@@ -279,6 +281,9 @@ namespace Host
         {
             // machine 48's 12 coins (CoinButtons: left to right, top to bottom)
             ["SlotBonusPoke_48"] = new[] { "Coins/Coin{0-11}:PokeCoinButton!OnClickCoin>CoinButtons", "Coins/Coin{0-11}/Groups", "Coins/Coin{0-11}/Coin:Animator" },
+            // machine 54's collect page (Slot/UI/SlotCollectPanel_1): a lock and an open look per page, 9 cells (each its parts
+            // by field name, its token cost), its close button
+            ["SlotCollectPanel_1"] = new[] { "Locks/L{0-3}>LockSymbol", "UnLocks/U{0-3}>UnLockSymbol", "Cells/C{0-8}!OnClickObjToken>Btns", "Cells/C{0-8}/Mask", "BtnClose!OnCanel" },
         };
 
         /// <summary>Per machine, the parts of its choice page (SlotChoicePage_N), written as BonusParts rows.</summary>
@@ -337,7 +342,7 @@ namespace Host
             else if (path.StartsWith("Slot/UI/BonusGame/") && name.Contains("BGRoller_")) Roller(template, Id(name), !name.StartsWith("FreeSpin") ? "BGRoller_" : Placeholder.FindBehaviourType("FresSpinBGRoller_" + Id(name)) != null ? "FresSpinBGRoller_" : "FreeSpinBGRoller_");
             else if (path.StartsWith("Slot/UI/BonusGame/") && typeof(BaseRoller).IsAssignableFrom(Placeholder.FindBehaviourType(name) ?? typeof(object)))
                 Roller(template, Id(name), name.Substring(0, name.LastIndexOf('_') + 1));
-            else if (path.StartsWith("Slot/UI/BonusGame/")) BonusGame(template, name, Id(name));
+            else if (path.StartsWith("Slot/UI/BonusGame/") || path.StartsWith("Slot/UI/SlotCollectPanel_")) BonusGame(template, name, Id(name));
             else if (path.StartsWith("Slot/UI/Reel/McReelType_") || path.StartsWith("Slot/UI/Reel/ReelByRoller_") || path.StartsWith("Slot/UI/Reel/ReelByReSpinRoller_")) Fill<ReelBase>(template);
             else if (path.StartsWith("Slot/UI/Reel/CollectMcReelType_")) Fill<CollectReelBase>(template);
             else if (path.StartsWith("Slot/UI/Symbol/McSymbolHasTokenType_")) Symbol(template, "SymbolHasTokenType" + Id(name));
@@ -368,7 +373,9 @@ namespace Host
                 foreach (var part in parts.SelectMany(Range))
                 {
                     var split = part.Split('>');
-                    var obj = Part(root, split[0]);
+                    var click = split[0].Split('!');
+                    var obj = Part(root, click[0]);
+                    if (click.Length > 1) Click(obj, roller, click[1]);
                     if (split.Length > 1) AddTo(roller, split[1], obj);
                 }
             if (SpinsUp.TryGetValue(id, out var ups)) foreach (var up in ups) SpinUp(roller, up);
@@ -453,7 +460,7 @@ namespace Host
                     if (split.Length < 2) continue;
                     var field = type.GetField(split[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     var itemType = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
-                    object item = itemType == typeof(GameObject) ? (object)obj : obj.GetComponent(itemType);
+                    object item = itemType == typeof(GameObject) ? (object)obj : typeof(Component).IsAssignableFrom(itemType) ? obj.GetComponent(itemType) : Fields(obj, itemType);
                     var list = (System.Collections.IList)field.GetValue(game);
                     if (!field.FieldType.IsArray) { list.Add(item); continue; }
                     // an array field: one longer, the item last
@@ -463,6 +470,16 @@ namespace Host
                     field.SetValue(game, longer);
                 }
             }
+        }
+
+        /// <summary>An inspector item of a plain class (SlotCollectPanel_1.BtnToken): each field the object's own component of
+        /// its type (a button), else a child named after it.</summary>
+        static object Fields(GameObject obj, Type type)
+        {
+            var item = Activator.CreateInstance(type);
+            foreach (var f in type.GetFields())
+                f.SetValue(item, f.FieldType == typeof(GameObject) ? Part(obj, f.Name) : (object)obj.GetComponent(f.FieldType) ?? Part(obj, f.Name + ":" + f.FieldType.Name).GetComponent(f.FieldType));
+            return item;
         }
 
         /// <summary>McSymbolType_N (McSymbolHasTokenType_N): SymbolType1 (the game's SymbolTypeN, SymbolHasTokenTypeN where it has one) with its layers; the middle layer shows the symbol's sprite.</summary>

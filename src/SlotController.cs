@@ -188,6 +188,13 @@ public class SlotController : BaseStage
         var slotData = GameDatasManager.Get<SlotData>();
         slotData.SetSlotId(_setting.ID);
         CommonData = new SlotCommonData(_setting.ID, betLevel);
+        // 進入機台時的機台資料 (收集玩法的頁)
+        var inRequest = new Slot_InRequest(_setting.ID);
+        yield return NetManager.SendAsync(inRequest);
+        if (inRequest.Result.IsValid)
+        {
+            CommonData.SlotInData = inRequest.Result.Data;
+        }
         IsAutoMode = AutoMode.None;
         SpinTimes = 0;
 

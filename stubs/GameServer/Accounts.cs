@@ -29,8 +29,10 @@ public class Account
     public List<int> StampsSeen { get; set; } = new();
     public List<int> StampCollectionsClaimed { get; set; } = new();
     public List<int> StampBooksClaimed { get; set; } = new();
-    /// <summary>Collect tokens held (token type → count) and each type's collect page cells (SlotMethods.CollectPage).</summary>
+    /// <summary>Collect tokens held (token type → count) and each type's collect page cells (CollectMethods.cs), the types whose double waits.</summary>
     public Dictionary<int, long> CollectTokens { get; set; } = new();
+    public Dictionary<int, List<List<long>>> CollectPages { get; set; } = new();
+    public List<int> CollectDoubles { get; set; } = new();
     /// <summary>The shop: when the running deal ends; the billing orders already delivered.</summary>
     public DateTime DealEnd { get; set; }
     public List<string> Orders { get; set; } = new();

@@ -153,6 +153,10 @@ public static class Program
         ["slot18.rank"] = SlotMethods.Rank(18),
         // slot machines 47 to 51: the choice page's pick (SlotFeatures47To51.cs)
         ["slot.req"] = SlotMethods.Choose,
+        // machine 54's collect page and collect game, the machine's data on entering (CollectMethods.cs)
+        ["slot.in"] = SlotMethods.In,
+        ["slot54.collect_unlock"] = SlotMethods.CollectUnlock(54),
+        ["slot54.collect_spin"] = SlotMethods.CollectSpin(54),
     };
 
     static Program()

@@ -178,6 +178,7 @@ public static partial class SlotMethods
             if (state.SlotId == slotId && state.FreeSpins > 0) throw new RpcError(StatusBadBet, "free spins to play first");
             state.SlotId = slotId;
             state.FreeRows = 0;
+            state.LastBet = bet;
             var grid = machine.Draw(0, forced);
             var wheels = FeatureWheels(machine, ref grid, forced, false);
             Force(state, forced, grid.Length);

@@ -189,5 +189,44 @@ namespace Casino.Tests
             Assert.True(game.RunUntil(() => SlotMachineTests.Idle() && SlotMachineTests.Coins() == serverCoins(account).ToString("N0"), 60f));
             return new[] { before, serverTokens(account), Engine.GameDatas.GameDatasManager.Get<Common.Data.UserData>().GetCollectToken(1) };
         }
+
+        [Fact]
+        public void Machine54sCollectPageOpensACellForItsTokensWhoseBonusPlaysTheCollectGame()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                Func<string, long> tokens = name => server.Accounts.Find(name).CollectTokens.TryGetValue(1, out var n) ? n : 0;
+                Func<string, long> cell = name => server.Accounts.Find(name).CollectPages[1][0][0];
+                var got = (long[])Isolated.Run(GetType(), nameof(CollectGame54), coins, tokens, cell);
+                // page 1's cell 0 (the bonus) cost its token and showed the bonus; client and server tokens agree
+                Assert.Equal(got[0] - 1, got[1]);
+                Assert.Equal(got[1], got[2]);
+                Assert.Equal(-1, got[3]);
+            }
+        }
+
+        /// <summary>Tokens by a GM spin, the roller's tokens open the collect page, its cell 0 is opened and the collect game plays
+        /// out: the server's tokens before and after, the client's, page 1's cell 0 on the server.</summary>
+        public static long[] CollectGame54(Func<string, long> serverCoins, Func<string, long> serverTokens, Func<string, long> serverCell)
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            string account = SlotMachineTests.FirstSpin(game, 54, serverCoins);
+            SlotMachineTests.GmSpin(game, "9,10,11,12,13,14,9,10,11,12,13,14,9,10,11,12,13,14,9,10");
+            Assert.True(game.RunUntil(() => SlotController.Instance.IsSpinning));
+            Assert.True(game.RunUntil(() => SlotMachineTests.Idle() && SlotMachineTests.Coins() == serverCoins(account).ToString("N0"), 60f));
+            long before = serverTokens(account);
+            var roller = (Roller_54)SlotController.Instance.GetGameUI(GameType.MAIN);
+            Assert.True(roller.ObjToken.activeInHierarchy);
+            game.Click(Host.Program.Path(roller.ObjToken));
+            Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<SlotCollectPanel_1>()?.Btns[0].Btn.interactable == true));
+            var page = UnityEngine.Object.FindObjectOfType<SlotCollectPanel_1>();
+            game.Click(Host.Program.Path(page.Btns[0].Btn.gameObject));
+            var free = (FreeSpinState_54)SlotController.Instance.GetState(GameType.FREESPIN);
+            Assert.True(game.RunUntil(() => free.IsCollectGame && SlotController.Instance.IsInFreeSpin, 30f));
+            Assert.True(game.RunUntil(() => SlotMachineTests.Idle() && SlotMachineTests.Coins() == serverCoins(account).ToString("N0"), 120f));
+            return new[] { before, serverTokens(account), Engine.GameDatas.GameDatasManager.Get<Common.Data.UserData>().GetCollectToken(1), serverCell(account) };
+        }
     }
 }

@@ -19,6 +19,19 @@ namespace Common.Net
         public override string Method { get { return "slot.data"; } }
     }
 
+    public class Slot_InRequest : CasinoRequest
+    {
+        public Slot_InRequest(int slotId)
+        {
+            SlotId = slotId;
+        }
+
+        public override string Method { get { return "slot.in"; } }
+
+        [JsonName("id")]
+        public int SlotId { get; private set; }
+    }
+
     public class Slot_OutRequest : CasinoRequest
     {
         public Slot_OutRequest()
