@@ -78,7 +78,7 @@ public static partial class SlotMethods
                 var fixedOf = (int id) => (int)(Tables.Rows("#collect_" + type.ToString("D3") + "#fixed").FirstOrDefault(r => Tables.Long(r, 0) == id) is JsonArray r ? Tables.Long(r, 1) : 0);
                 if (value == -1) state.CollectGames.Add(new[] { -1, fixedOf(1002) });
                 if (!cells[page].Contains(-2)) state.CollectGames.Add(new[] { page, fixedOf(1000 * page + 2002) });
-                if (cells.All(c => !c.Contains(-2))) x.CollectPages.Remove(type);
+                if (cells.All(c => !c.Contains(-2))) { x.CollectPages.Remove(type); x.CollectDoubles.Remove(type); }
                 state.SlotId = slotId;
                 answer = new JsonObject
                 {
