@@ -228,5 +228,40 @@ namespace Casino.Tests
             Assert.True(game.RunUntil(() => SlotMachineTests.Idle() && SlotMachineTests.Coins() == serverCoins(account).ToString("N0"), 120f));
             return new[] { before, serverTokens(account), Engine.GameDatas.GameDatasManager.Get<Common.Data.UserData>().GetCollectToken(1), serverCell(account) };
         }
+
+        [Fact]
+        public void Machine54sDoubleCellDoublesTheCoinsOfTheNextCellOpened()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                Func<string, long> cell = name => server.Accounts.Find(name).CollectPages[1][0][2];
+                var got = (long[])Isolated.Run(GetType(), nameof(Double54), coins, cell);
+                // page 1: cell 1 the double, cell 2 500 coins
+                Assert.Equal(new long[] { 1000, 1000 }, got);
+            }
+        }
+
+        /// <summary>Opens page 1's cells 1 (the double) and 2 after a GM spin's tokens: that cell on the server, the coins it added.</summary>
+        public static long[] Double54(Func<string, long> serverCoins, Func<string, long> serverCell)
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            string account = SlotMachineTests.FirstSpin(game, 54, serverCoins);
+            SlotMachineTests.GmSpin(game, "9,10,11,12,13,14,9,10,11,12,13,14,9,10,11,12,13,14,9,10");
+            Assert.True(game.RunUntil(() => SlotController.Instance.IsSpinning));
+            Assert.True(game.RunUntil(() => SlotMachineTests.Idle() && SlotMachineTests.Coins() == serverCoins(account).ToString("N0"), 60f));
+            long before = serverCoins(account);
+            game.Click(Host.Program.Path(((Roller_54)SlotController.Instance.GetGameUI(GameType.MAIN)).ObjToken));
+            Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<SlotCollectPanel_1>()?.Btns[1].Btn.interactable == true));
+            var page = UnityEngine.Object.FindObjectOfType<SlotCollectPanel_1>();
+            var canClick = typeof(SlotCollectPanel_1).GetProperty("_canClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            game.Click(Host.Program.Path(page.Btns[1].Btn.gameObject));
+            Assert.True(game.RunUntil(() => !(bool)canClick.GetValue(page)));
+            Assert.True(game.RunUntil(() => (bool)canClick.GetValue(page)));
+            game.Click(Host.Program.Path(page.Btns[2].Btn.gameObject));
+            Assert.True(game.RunUntil(() => (bool)canClick.GetValue(page) && SlotMachineTests.Coins() == serverCoins(account).ToString("N0") && serverCoins(account) > before));
+            return new[] { serverCell(account), serverCoins(account) - before };
+        }
     }
 }
