@@ -117,6 +117,7 @@ public static partial class SlotMethods
                 answer["free"] = new JsonArray(machine.FreePositions(grid), machine.Fixed(1002));
             }
             FreeFeatures(machine, state, grid, answer);
+            SymbolTokens(session, machine, grid, answer);
             return Pay(session, answer, 0);
         }
     };
@@ -177,6 +178,7 @@ public static partial class SlotMethods
             if (state.SlotId == slotId && state.FreeSpins > 0) throw new RpcError(StatusBadBet, "free spins to play first");
             state.SlotId = slotId;
             state.FreeRows = 0;
+            state.LastBet = bet;
             var grid = machine.Draw(0, forced);
             var wheels = FeatureWheels(machine, ref grid, forced, false);
             Force(state, forced, grid.Length);
@@ -200,6 +202,7 @@ public static partial class SlotMethods
                 }
             }
             MainFeatures(machine, state, grid, bet, answer);
+            SymbolTokens(session, machine, grid, answer);
             answer["pay"] = new JsonArray(new JsonArray(Money, 0, -bet));
             return Pay(session, answer, bet);
         }

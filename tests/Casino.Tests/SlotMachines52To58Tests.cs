@@ -163,5 +163,105 @@ namespace Casino.Tests
             var field = (string name) => (int)typeof(FreeSpinRoller_58).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(roller);
             return served + " " + field("jpLevel") + " " + (field("collectedNum") >= 2) + " " + ((BaseFreeSpinState)SlotController.Instance.GetState(GameType.FREESPIN)).SpinMaxRound;
         }
+
+        [Fact]
+        public void Machine54sSpinsCollectTheTokensOnTheirSymbolsIntoTheAccount()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                Func<string, long> tokens = name => server.Accounts.Find(name).CollectTokens.TryGetValue(1, out var n) ? n : 0;
+                var got = (long[])Isolated.Run(GetType(), nameof(Tokens54), coins, tokens);
+                Assert.True(got[1] > got[0]);
+                Assert.Equal(got[1], got[2]);
+            }
+        }
+
+        /// <summary>A GM board of symbols that may carry tokens: the server's tokens before and after, the client's after.</summary>
+        public static long[] Tokens54(Func<string, long> serverCoins, Func<string, long> serverTokens)
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            string account = SlotMachineTests.FirstSpin(game, 54, serverCoins);
+            long before = serverTokens(account);
+            SlotMachineTests.GmSpin(game, "9,10,11,12,13,14,9,10,11,12,13,14,9,10,11,12,13,14,9,10");
+            Assert.True(game.RunUntil(() => SlotController.Instance.IsSpinning));
+            Assert.True(game.RunUntil(() => SlotMachineTests.Idle() && SlotMachineTests.Coins() == serverCoins(account).ToString("N0"), 60f));
+            return new[] { before, serverTokens(account), Engine.GameDatas.GameDatasManager.Get<Common.Data.UserData>().GetCollectToken(1) };
+        }
+
+        [Fact]
+        public void Machine54sCollectPageOpensACellForItsTokensWhoseBonusPlaysTheCollectGame()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                Func<string, long> tokens = name => server.Accounts.Find(name).CollectTokens.TryGetValue(1, out var n) ? n : 0;
+                Func<string, long> cell = name => server.Accounts.Find(name).CollectPages[1][0][0];
+                var got = (long[])Isolated.Run(GetType(), nameof(CollectGame54), coins, tokens, cell);
+                // page 1's cell 0 (the bonus) cost its token and showed the bonus; client and server tokens agree
+                Assert.Equal(got[0] - 1, got[1]);
+                Assert.Equal(got[1], got[2]);
+                Assert.Equal(-1, got[3]);
+            }
+        }
+
+        /// <summary>Tokens by a GM spin, the roller's tokens open the collect page, its cell 0 is opened and the collect game plays
+        /// out: the server's tokens before and after, the client's, page 1's cell 0 on the server.</summary>
+        public static long[] CollectGame54(Func<string, long> serverCoins, Func<string, long> serverTokens, Func<string, long> serverCell)
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            string account = SlotMachineTests.FirstSpin(game, 54, serverCoins);
+            SlotMachineTests.GmSpin(game, "9,10,11,12,13,14,9,10,11,12,13,14,9,10,11,12,13,14,9,10");
+            Assert.True(game.RunUntil(() => SlotController.Instance.IsSpinning));
+            Assert.True(game.RunUntil(() => SlotMachineTests.Idle() && SlotMachineTests.Coins() == serverCoins(account).ToString("N0"), 60f));
+            long before = serverTokens(account);
+            var roller = (Roller_54)SlotController.Instance.GetGameUI(GameType.MAIN);
+            Assert.True(roller.ObjToken.activeInHierarchy);
+            game.Click(Host.Program.Path(roller.ObjToken));
+            Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<SlotCollectPanel_1>()?.Btns[0].Btn.interactable == true));
+            var page = UnityEngine.Object.FindObjectOfType<SlotCollectPanel_1>();
+            game.Click(Host.Program.Path(page.Btns[0].Btn.gameObject));
+            var free = (FreeSpinState_54)SlotController.Instance.GetState(GameType.FREESPIN);
+            Assert.True(game.RunUntil(() => free.IsCollectGame && SlotController.Instance.IsInFreeSpin, 30f));
+            Assert.True(game.RunUntil(() => SlotMachineTests.Idle() && SlotMachineTests.Coins() == serverCoins(account).ToString("N0"), 120f));
+            return new[] { before, serverTokens(account), Engine.GameDatas.GameDatasManager.Get<Common.Data.UserData>().GetCollectToken(1), serverCell(account) };
+        }
+
+        [Fact]
+        public void Machine54sDoubleCellDoublesTheCoinsOfTheNextCellOpened()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                Func<string, long> cell = name => server.Accounts.Find(name).CollectPages[1][0][2];
+                var got = (long[])Isolated.Run(GetType(), nameof(Double54), coins, cell);
+                // page 1: cell 1 the double, cell 2 500 coins
+                Assert.Equal(new long[] { 1000, 1000 }, got);
+            }
+        }
+
+        /// <summary>Opens page 1's cells 1 (the double) and 2 after a GM spin's tokens: that cell on the server, the coins it added.</summary>
+        public static long[] Double54(Func<string, long> serverCoins, Func<string, long> serverCell)
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            string account = SlotMachineTests.FirstSpin(game, 54, serverCoins);
+            SlotMachineTests.GmSpin(game, "9,10,11,12,13,14,9,10,11,12,13,14,9,10,11,12,13,14,9,10");
+            Assert.True(game.RunUntil(() => SlotController.Instance.IsSpinning));
+            Assert.True(game.RunUntil(() => SlotMachineTests.Idle() && SlotMachineTests.Coins() == serverCoins(account).ToString("N0"), 60f));
+            long before = serverCoins(account);
+            game.Click(Host.Program.Path(((Roller_54)SlotController.Instance.GetGameUI(GameType.MAIN)).ObjToken));
+            Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<SlotCollectPanel_1>()?.Btns[1].Btn.interactable == true));
+            var page = UnityEngine.Object.FindObjectOfType<SlotCollectPanel_1>();
+            var canClick = typeof(SlotCollectPanel_1).GetProperty("_canClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            game.Click(Host.Program.Path(page.Btns[1].Btn.gameObject));
+            Assert.True(game.RunUntil(() => !(bool)canClick.GetValue(page)));
+            Assert.True(game.RunUntil(() => (bool)canClick.GetValue(page)));
+            game.Click(Host.Program.Path(page.Btns[2].Btn.gameObject));
+            Assert.True(game.RunUntil(() => (bool)canClick.GetValue(page) && SlotMachineTests.Coins() == serverCoins(account).ToString("N0") && serverCoins(account) > before));
+            return new[] { serverCell(account), serverCoins(account) - before };
+        }
     }
 }
