@@ -699,6 +699,13 @@ public class Roller_43 : RollerType1
         yield return base.AllLineWin(data, money);
     }
 
+    public override IEnumerator AllWayWin(Json data, double money)
+    {
+        if (_baseState.GameRunData.ContainsKey("bm"))
+            yield return ShowMultiWin(_baseState.GameRunData["bm"].IntValue);
+        yield return base.AllWayWin(data, money);
+    }
+
     /// <summary>
     /// 設定特效
     /// </summary>

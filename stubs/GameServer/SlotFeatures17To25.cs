@@ -83,6 +83,8 @@ public static partial class SlotMethods
         MiniGame(machine, state, grid, bet, answer);
         TokenPick(machine, answer);
         GoldReels(machine, state, grid, bet, true, answer);
+        BonusMultiplier(machine, grid, answer);
+        LockWilds(machine, state, grid, answer);
         if (answer["free"] != null && BirdMoney(machine) != null)
         {
             state.FreeSpins = int.MaxValue;

@@ -19,6 +19,10 @@
 //   3 "a3" (fixed 1049 × total bet), 4 the coin pick ("jp": [[the coins turned], JP type, money]: coins of the JP types of
 //   fixed 2001~2005 turned until three show one, which wins fixed 2000 + type × total bet / fixed 1), 5 "a5" (fixed 1149 ×
 //   total bet); in free spins too. A GM board's symbols beyond a board give its background board next.
+//   bonus multiplier (fixed 1261: the largest, machine 43): a main board with a Bonus symbol and a win draws one from 2 to
+//   it ("bm"): every win of the board is multiplied by it;
+//   locked wilds (machine 43: a main board of more reels than its free board, fixed 9008): the wilds of the reels beyond
+//   the free board's (shown over its last reels) that give free spins stay on those cells of every free spin's board.
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -137,8 +141,35 @@ public static partial class SlotMethods
         }
     }
 
+    /// <summary>Machine 43's bonus multiplier ("bm", fixed 1261): the board's wins (way, line, scatter, get) × it.</summary>
+    private static void BonusMultiplier(Machine machine, int[] grid, JsonObject answer)
+    {
+        if (machine.Fixed(1261) < 2 || machine.Bonus == 0 || !grid.Contains(machine.Bonus) || answer["get"] is not JsonArray get || get.Count == 0) return;
+        int bm;
+        lock (Random) bm = Random.Next(2, machine.Fixed(1261) + 1);
+        answer["bm"] = bm;
+        foreach (var (key, at) in new[] { ("way", 1), ("line", 2), ("scatter", 1) })
+            foreach (var win in answer[key] as JsonArray ?? new JsonArray()) win[at] = (double)win[at] * bm;
+        get[0][2] = (long)get[0][2] * bm;
+    }
+
+    /// <summary>The wilds of a main board that gives free spins on the reels beyond the free board's (fixed 9008), kept as
+    /// cells of the free board (those reels are shown over its last reels).</summary>
+    private static void LockWilds(Machine machine, PlayState state, int[] grid, JsonObject answer)
+    {
+        int reels = machine.Fixed(9008);
+        state.LockedWilds = null;
+        if (answer["free"] == null || reels <= 0 || reels >= machine.Reels) return;
+        state.LockedWilds = new List<int>();
+        for (int i = 0; i < grid.Length; i++)
+            if (grid[i] == machine.Wild && i % machine.Reels >= reels) state.LockedWilds.Add(i / machine.Reels * reels + i % machine.Reels - (machine.Reels - reels));
+    }
+
     private partial class PlayState
     {
+        /// <summary>Machine 43's wilds locked into the free spins: cells of the free board (null when none).</summary>
+        public List<int> LockedWilds;
+
         /// <summary>The pending hold spin: its SS cells and their value symbols (null when none), rounds left, bet.</summary>
         public Dictionary<int, int> Hold;
         public int HoldLeft;

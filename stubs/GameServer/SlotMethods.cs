@@ -70,6 +70,8 @@ public static partial class SlotMethods
             else state.FreeSpins--;
             var grid = machine.Draw(1000 * state.FreeType, TakeForced(state, machine.Rows * machine.Reels));
             var wheels = FeatureWheels(machine, ref grid, null, true);
+            // machine 43's wilds locked into its free spins (SlotFeatures35To43.cs)
+            foreach (int at in state.LockedWilds ?? new List<int>()) grid[at] = machine.Wild;
             // a machine whose free spins turn a symbol (fixed 1005) into another (fixed 1006): wins count it turned,
             // the board keeps it and "conv": {"new id": [positions]} tells the client
             var turned = (int[])grid.Clone();

@@ -163,6 +163,42 @@ namespace Casino.Tests
             Assert.True(coins[1] >= coins[0] - coins[3], string.Join(",", coins));
         }
 
+        // machine 43: the wilds of wild reel 6 (over reel 2) on the board of 3 Bonus symbols stay in each free spin
+        [Fact]
+        public void Machine43WildsOfTheWildReelsAreLockedIntoTheFreeSpins()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var seen = (int[])Isolated.Run(typeof(SlotMachines35To43Tests), nameof(LockedWilds), coins);
+                Assert.Equal(new[] { 2, 2, 2 }, seen);
+            }
+        }
+
+        /// <summary>The first free spin's symbols on the locked cells (1, 6) and the wilds the free roller shows locked.</summary>
+        public static int[] LockedWilds(Func<string, long> serverCoins)
+        {
+            var game = EnterMachine(43);
+            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+            game.Click(Bottom + "/UISpinButton");
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0")));
+            GmSpin(game, "1,11,1,12,1,2,0,0,0, 13,14,15,16,12,2,0,0,0");
+            Assert.True(game.RunUntil(() => SlotController.CommonData.GameRunData(GameType.FREESPIN)?.ContainsKey("slot") == true, 60f));
+            var slot = SlotController.CommonData.GameRunData(GameType.FREESPIN)["slot"];
+            var locked = ((Roller_43)((BaseMainState)SlotController.Instance.GetState(GameType.MAIN)).RollerBase).FreespinRoller.LockedWildContent.transform.childCount;
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 120f));
+            return new[] { (int)slot[1], (int)slot[6], locked };
+        }
+
+        // machine 43: a Bonus symbol beside a win multiplies it (bm, 2 to fixed 1261)
+        [Fact]
+        public void Machine43ABonusSymbolMultipliesTheWin()
+        {
+            var coins = Play(43, "11,11,11,11,11,0,0,0,0, 1", false);
+            Assert.Equal(coins[0] - coins[3] + coins[2], coins[1]);
+            Assert.True(coins[2] >= 12 * coins[3], string.Join(",", coins));
+        }
+
         [Fact]
         public void Machine43ShowsItsNineReelBoardAndPaysAWin()
         {
