@@ -125,6 +125,8 @@ namespace Host
             [15] = Enumerable.Range(2, 12).SelectMany(i => new[] { "SymbolEffect" + i + "/2/0:Animator", "SymbolEffect" + i + "/3/0:Animator" }).ToArray(),
             // machine 54's Bonus symbols are picked (a button) and show their tokens (Text), the others turn over (Pick_up / down)
             [54] = new[] { "SymbolEffect1/1:Button", "SymbolEffect1/1/Text:Text", "SymbolEffect1/1/Pick_up" },
+            // machine 43's Bonus symbol shows its multiplier of the wins (bm) in its effects 3 to 5
+            [43] = new[] { "SymbolEffect1/3/0/0/TxWin03:Text", "SymbolEffect1/4/0/0/TxWin03:Text", "SymbolEffect1/5/0/0/TxWin03:Text" },
             // machine 34's SS shows its prize: money (Num) or JP1~JP5
             [34] = new[] { "SymbolEffect13/1/Image", "SymbolEffect13/1/Num:Text", "SymbolEffect13/1/JP1", "SymbolEffect13/1/JP2", "SymbolEffect13/1/JP3", "SymbolEffect13/1/JP4", "SymbolEffect13/1/JP5" },
             [11] = new[]
