@@ -80,7 +80,9 @@ namespace Host
             [31] = new[] { "12/0/0/Text:Text" },
             // machine 17's star that flies to the free game's bar
             // machine 17's poke bonus: the hats' boxes (money, multiplier, poke), the money shown, its total caption
-            [17] = new[] { "100/RunGetBead", "9/0:Animator", "10/0:Animator", "11/0:Animator", "14/0:Animator", "14/0/Text:Text", "16/0:Animator" },
+            [17] = new[] { "100/RunGetBead", "9/0:Animator", "10/0:Animator", "11/0:Animator", "14/0:Animator", "14/0/Text:Text", "16/0:Animator",
+                // its hat roller's money: the flash on a hat, the money flying to the total, the total's flash
+                "5/TextEffect1", "6/TextEffect2", "7/TextEffect3" },
             // machine 24's treasure bowl (its money picture third, the pictures of its 4 states beside it), flying treasure, JP info
             [24] = new[] { "2/0:Animator", "2/0/Bowl", "2/0/Light", "2/0/Money:Image", "2/1/{0-3}:Image", "5/0:Image", "6/0/Text:Text", "6/0/1", "6/0/2", "6/0/4", "6/0/5" },
             [20] = new[]
@@ -112,6 +114,8 @@ namespace Host
         /// </summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> SymbolParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
+            // machine 17's money hats (MONEY_1~13) show their value on their win effect
+            [17] = Enumerable.Range(18, 13).Select(i => "SymbolEffect" + i + "/1/0/Text:Text").ToArray(),
             // machine 42's wild plays its stack's height
             [42] = new[] { "SymbolEffect3/1/Wild:Animator" },
             // machine 58's free game flies its wilds (effect "2") and Free1 symbols (effect "1") by their first child

@@ -315,6 +315,7 @@ public class BonusRoller_17 : RollerType1
         }
         AllSymbolAniObj.transform.Find(SymbolType1.aniName + idx + "_1").GetChild(0).GetComponentInChildren<Animator>().Play("Slot17_Bonus_hatSymbol");
     }
+    public double GetTotalMoney() { return Num; }
     public void ClearAllAni()
     {
         AllSymbolAniObj.ExRemoveAllChildren();

@@ -3,7 +3,7 @@ using HeavyDutyInspector;
 using UnityEngine;
 
 /// <summary>
-/// 機台17的 Bonus 介面 (SlotBonusGamePanel_17): type 3 戳帽子 (BonusPoke_17)
+/// 機台17的 Bonus 介面 (SlotBonusGamePanel_17): type 2 帽子滾輪 (BonusRoller_17), type 3 戳帽子 (BonusPoke_17)
 /// </summary>
 public class SlotBonusGame_17 : BaseSlotBonusGame
 {
@@ -19,6 +19,10 @@ public class SlotBonusGame_17 : BaseSlotBonusGame
     public GameObject BonusPokeObj;
     BonusPoke_17 BonusPoke;
 
+    [Comment("bonusGame帽子滾輪的容器", CommentType.Info)]
+    public GameObject BonusRollerObj;
+    BonusRoller_17 BonusRoller;
+
     Json BonusData;
 
     protected override IEnumerator ImplementReadyShow(object[] showData)
@@ -27,6 +31,9 @@ public class SlotBonusGame_17 : BaseSlotBonusGame
         BonusData = (Json)showData[1];
         switch ((GameType)type)
         {
+            case GameType.BonusRoller:
+                yield return CoroutineV2.Single(CreateBonusRoller()).Start();
+                break;
             case GameType.BonusPoke:
                 yield return CoroutineV2.Single(CreateBonusPoke()).Start();
                 break;
@@ -41,6 +48,15 @@ public class SlotBonusGame_17 : BaseSlotBonusGame
         BonusPoke.SetData(new object[] { BonusData });
     }
 
+    IEnumerator CreateBonusRoller()
+    {
+        var state = new BonusRollerState_17();
+        yield return CoroutineV2.Single(BaseGameUI.Create(BonusRollerObj, "Slot/UI/BonusGame/Bonus17/BonusRoller_17", _controller, state, _setting, (x) => BonusRoller = (BonusRoller_17)x)).Start();
+        state.SetData(_controller, _setting, BonusRoller);
+        yield return CoroutineV2.Single(state.GetGameInData()).Start();
+        BonusRoller.SetData(new object[] { _setting, state.GameInData });
+    }
+
     protected override IEnumerator ImplementShow()
     {
         CoroutineV2.Single(StartBonusGame()).Start(null);
@@ -51,6 +67,13 @@ public class SlotBonusGame_17 : BaseSlotBonusGame
     {
         switch ((GameType)type)
         {
+            case GameType.BonusRoller:
+                yield return CoroutineV2.Single(UIManager.Instance.Show(BonusRoller)).Start();
+                yield return CoroutineV2.Single(BonusRoller.RunBonus(BonusData[1])).Start();
+                _thisState.BonusGameTotalWin = BonusRoller.GetTotalMoney();
+                BonusRoller.ClearAllAni();
+                BonusRollerObj.ExRemoveAllChildren();
+                break;
             case GameType.BonusPoke:
                 yield return CoroutineV2.Single(UIManager.Instance.Show(BonusPoke)).Start();
                 yield return CoroutineV2.Single(BonusPoke.StartGame()).Start();

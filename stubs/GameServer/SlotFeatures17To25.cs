@@ -3,7 +3,7 @@
 //   scan (symbols "SS" and "Scan_0".."Scan_9"): an SS on the board scans the reels from the left; each reel scanned shows
 //     a scan symbol in its middle row, worth total bet × fixed (1005 + its number) / fixed 1, until the scan stops (the
 //     rest under "0"): {conv: {"symbol id": [positions], "0": [positions]}, sm: money}
-//   jackpot (fixed 1201: how many JackPot symbols win it): the jackpot of fixed 2001 (at bet rate 1) × total bet / fixed 1:
+//   jackpot (fixed 1201, its c value when given: how many JackPot symbols win it): the jackpot of fixed 2001 (at bet rate 1) × total bet / fixed 1:
 //     {jp: [[positions], 1, money]} (fixed 1202 = 1: {jp: money})
 //   rank (slotN.rank {pay}): the biggest wins of the machine at that bet: [[aid, name, win] ...]
 //   bird hunt (a #slot_NNN#free_money table): the free game runs until its bomb breaks or grows to 15; it starts with
@@ -44,6 +44,9 @@
 //     and 1303 poke hats (20 in all); a money hat holds total bet × fixed 1304 (b value ~ c value), won × the poke's number ×
 //     (int)(fixed 1306 ^ the multiplier hats poked before); a poke hat gives 3 pokes more (the client's ResultType.POKE):
 //     {big: [[positions], [[type: 0 money, 1 multiplier, 2 poke; money] ...]]}
+//   hat roller (fixed 1090: how many "BONUS" symbols start it): fixed 1092 spins of a board of fixed 9003 rows drawn from the
+//     wheels 2001~ (0: no hat); a money hat (MONEY_k) stays where it lands and is won at the end: total bet × fixed (1200 + k):
+//     {bonus: [[positions], [{"symbol id": [positions landed this spin]} ...]]}
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -79,6 +82,7 @@ public static partial class SlotMethods
         HoldSpin(machine, state, grid, bet, answer);
         if (machine.Fixed(1601) > 0) answer["hat"] = machine.Fixed(1601);
         PokeHats(machine, grid, bet, answer);
+        HatRoller(machine, grid, bet, answer);
         BeadGame(machine, state, grid, bet, false, answer);
         LockedReSpin(machine, grid, bet, answer);
         JpReSpin(machine, state, grid, bet, false, answer);
@@ -205,7 +209,8 @@ public static partial class SlotMethods
 
     private static void Jackpot(Machine machine, int[] grid, long bet, JsonObject answer)
     {
-        int count = machine.Fixed(1201);
+        // its c value when given (machine 17: the b value is MONEY_1's, see the hat roller)
+        int count = machine.FixedC(1201) > 0 ? machine.FixedC(1201) : machine.Fixed(1201);
         if (count <= 0 || machine.JackPot == 0 || grid.Count(x => x == machine.JackPot) < count) return;
         double money = Math.Round((double)machine.Fixed(2001) * bet / Math.Max(1, machine.Fixed(1)));
         // fixed 1202 = 1: the machine reads the money alone ({jp: money})
@@ -510,6 +515,31 @@ public static partial class SlotMethods
         }
         answer["big"] = new JsonArray(Positions(grid, big), poked);
         AddWin(answer, total);
+    }
+
+    private static void HatRoller(Machine machine, int[] grid, long bet, JsonObject answer)
+    {
+        int symbol = SymbolId(machine, "BONUS");
+        if (machine.Fixed(1090) <= 0 || symbol == 0 || grid.Count(x => x == symbol) < machine.Fixed(1090)) return;
+        var board = new Machine(machine.Id, true);
+        var held = new int[board.Rows * board.Reels];
+        var spins = new JsonArray();
+        for (int spin = 0; spin < machine.Fixed(1092); spin++)
+        {
+            var drawn = board.Draw(2000, new List<int>());
+            var landed = new JsonObject();
+            for (int at = 0; at < held.Length; at++)
+            {
+                if (held[at] != 0 || drawn[at] == 0) continue;
+                held[at] = drawn[at];
+                string key = drawn[at].ToString();
+                if (!(landed[key] is JsonArray cells)) landed[key] = cells = new JsonArray();
+                cells.Add(at);
+            }
+            spins.Add(landed);
+        }
+        answer["bonus"] = new JsonArray(Positions(grid, symbol), spins);
+        AddWin(answer, held.Where(x => x != 0).Sum(x => bet * machine.FixedB(1183 + x)));
     }
 
     private partial class Machine

@@ -387,5 +387,37 @@ namespace Casino.Tests
             game.AcceptMessagesUntil(() => Idle() && Coins() != before && Coins() == serverCoins(account).ToString("N0"));
             return new[] { before, Coins(), game.Text(Bottom + "/UIWin"), poked.ToString() };
         }
+
+        /// <summary>Machine 17: three BONUS open the hat roller; the money its hats add up to is the win the server paid.</summary>
+        [Fact]
+        public void Machine17ThreeBonusOpenTheHatRollerWhoseHatsWinTheServersMoney()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var shown = (string[])Isolated.Run(GetType(), nameof(HatRoller), coins);
+                Func<string, long> number = text => long.Parse(text.Replace(",", ""));
+                // no line wins on the board: the win is the hats' (total bet 20), as the roller summed it
+                Assert.Equal(number(shown[0]) - 20 + number(shown[2]), number(shown[1]));
+                Assert.Equal(number(shown[2]), number(shown[3]));
+            }
+        }
+
+        /// <summary>Enters machine 17, spins, spins three BONUS, waits for the hat roller to close; coins before and after, the
+        /// win shown, the roller's total.</summary>
+        public static string[] HatRoller(Func<string, long> serverCoins)
+        {
+            var game = EnterMachine(17);
+            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+            game.Click(Bottom + "/UISpinButton");
+            game.AcceptMessagesUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"));
+            string before = Coins();
+            GmSpin(game, "4,4,4,7,8,9,10,11,12,13,14,15,16,17,7");
+            Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<BonusRoller_17>() != null, 30f));
+            var roller = UnityEngine.Object.FindObjectOfType<BonusRoller_17>();
+            Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<SlotBonusGame_17>() == null, 60f));
+            game.AcceptMessagesUntil(() => Idle() && Coins() != before && Coins() == serverCoins(account).ToString("N0"));
+            return new[] { before, Coins(), game.Text(Bottom + "/UIWin"), roller.MoneyText.text };
+        }
     }
 }
