@@ -33,15 +33,16 @@ public static class GameDataMethods
     }
 
     /// <summary>
-    /// slot.data [{type}] → {type, slot: {"id": {} | {"lock": 1}}} (SlotData.SetData): every machine of the shipped
-    /// #slotset table that is not "coming soon", locked while the account's level is below its open level or, for a
-    /// guest, while the machine is not open to guests.
+    /// slot.data [{type}] → {type, slot: {"id": {} | {"lock": 1}, "jp": {"jp type": amount}}} (SlotData.SetData): every machine
+    /// of the shipped #slotset table that is not "coming soon", locked while the account's level is below its open level or,
+    /// for a guest, while the machine is not open to guests; its JPs at bet rate 1 as slot.jp gives them (fixed 2001~2005).
     /// </summary>
     public static JsonNode SlotData(Session session, JsonNode data)
     {
         var a = session.Need();
         int type = data is JsonObject o && o["type"] != null ? (int)o["type"] : 0;
         var slots = new JsonObject();
+        var jps = SlotMethods.Jp(session, null);
         foreach (var row in Tables.Rows("#slotset"))
         {
             if (Tables.Bool(row, 1)) continue;                       // ComingSoon: the client adds those itself
@@ -50,6 +51,7 @@ public static class GameDataMethods
             int openLevel = (int)Tables.Long(row, 9);                // OpenLevel
             var slot = new JsonObject();
             if (!guestOpen || a.Level < openLevel) slot["lock"] = 1;
+            if (jps[id.ToString()] is JsonNode jp) slot["jp"] = jp.DeepClone();
             slots[id.ToString()] = slot;
         }
         return new JsonObject { ["type"] = type, ["slot"] = slots };

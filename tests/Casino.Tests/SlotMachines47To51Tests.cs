@@ -180,6 +180,39 @@ namespace Casino.Tests
             Assert.True(coins[1] - coins[0] >= 6 * coins[3] - coins[3]);
         }
 
+        /// <summary>Machine 49: a JP SS (SS_big, 26) held with five SS; the client values it by the JP that slot.data brought
+        /// (#slot_049#fixed 2001 at bet rate 1: 100 × the total bet 50), and the hold spin pays it.</summary>
+        [Fact]
+        public void Machine49HeldJpSsIsValuedByItsJackpotAndPaid()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var got = (long[])Isolated.Run(GetType(), nameof(Jackpot49), coins);
+                Assert.Equal(100 * got[3], got[0]);
+                Assert.True(got[1] >= got[0] + 5 * got[3], string.Join(",", got));
+                Assert.True(got[2] >= got[0] + 5 * got[3] - got[3], string.Join(",", got));
+            }
+        }
+
+        /// <summary>Enters machine 49, spins, spins a board holding the JP SS and five SS and plays the hold spin out; the client's
+        /// JP 1, the hold money its main game counted, the coins' change and the bet.</summary>
+        public static long[] Jackpot49(Func<string, long> serverCoins)
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            string account = FirstSpin(game, 49, serverCoins);
+            long before = serverCoins(account), bet = (long)SlotController.CommonData.GetTotalBet(49);
+            var jp = Engine.GameDatas.GameDatasManager.Get<Common.Data.SlotData>().GetJP(SlotJackpotType.BIG, 49, SlotController.CommonData.GetBetLevel(49));
+            GmSpin(game, "26,2,2,4,5,2,2,2,6,7,8,9,10,11,12");
+            var main = SlotController.Instance.GetState(GameType.MAIN);
+            Assert.True(game.RunUntil(() => main.GameRunData?["hiGetMoney"] != null, 30f));
+            long held = (long)(double)main.GameRunData["hiGetMoney"];
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 120f));
+            Leave(game);
+            return new[] { (long)jp, held, serverCoins(account) - before, bet };
+        }
+
         #endregion
 
         #region machine 48's coin pick, machine 51's dice climb
