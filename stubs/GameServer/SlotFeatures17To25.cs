@@ -62,6 +62,7 @@ public static partial class SlotMethods
     /// <summary>After a main game spin's wins and free spins: the machine's own features.</summary>
     private static void MainFeatures(Machine machine, PlayState state, int[] grid, long bet, JsonObject answer)
     {
+        WildMultiplier(machine, state, grid, answer, false);
         Unlucky(machine, grid, bet, answer);
         Scan(machine, grid, bet, answer);
         Jackpot(machine, grid, bet, answer);

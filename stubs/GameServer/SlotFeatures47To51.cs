@@ -16,6 +16,7 @@
 // Wild multiplier (machines 47, 48, 51; fixed 1831): a free spin whose board shows a Wild multiplies its line and way wins
 //   by one of its free game's j_wild_multi (#slot_NNN#free_info, at random): "w"; fixed 1831's c value: the red envelopes a
 //   free game gives (machine 47), each adding fixed 1011 spins too (the free spins after them: no "w").
+//   A main spin's Wild likewise by one of #slot_NNN#main_info row 1's j_wild_multi, where the machine has it (48).
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -132,16 +133,17 @@ public static partial class SlotMethods
     }
 
     /// <summary>A free spin's Wild multiplies its line and way wins by one of the free game's j_wild_multi ("w"); with fixed
-    /// 1831's c value it is a red envelope adding fixed 1011 spins, at most that many a free game.</summary>
-    private static void WildMultiplier(Machine machine, PlayState state, int[] grid, JsonObject answer)
+    /// 1831's c value it is a red envelope adding fixed 1011 spins, at most that many a free game. A main spin's Wild (free:
+    /// false) by one of #main_info row 1's, where the machine has one (48).</summary>
+    private static void WildMultiplier(Machine machine, PlayState state, int[] grid, JsonObject answer, bool free = true)
     {
         if (machine.Fixed(1831) <= 0 || !grid.Contains(machine.Wild)) return;
-        string table = "#slot_" + state.SlotId.ToString("D3") + "#free_info";
+        string table = "#slot_" + state.SlotId.ToString("D3") + (free ? "#free_info" : "#main_info");
         int at = Tables.Column(table, "j_wild_multi");
-        var row = Tables.Rows(table).FirstOrDefault(r => Tables.Long(r, 0) == state.FreeInfo);
+        var row = Tables.Rows(table).FirstOrDefault(r => Tables.Long(r, 0) == (free ? state.FreeInfo : 1));
         if (at < 0 || row == null || row[at] is not JsonArray multis || multis.Count == 0) return;
         // the red envelope (the client adds fixed 1011 spins for each "w"): at most fixed 1831's c value a free game
-        if (machine.FixedC(1831) > 0)
+        if (free && machine.FixedC(1831) > 0)
         {
             if (state.FreeTimes >= machine.FixedC(1831)) return;
             state.FreeTimes++;

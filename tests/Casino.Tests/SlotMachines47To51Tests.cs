@@ -67,6 +67,41 @@ namespace Casino.Tests
             Assert.Equal(0, got[3]);
         }
 
+        /// <summary>Machine 48: a main spin's Wild multiplies its SA way (50 × total bet / 25) by one of #main_info row 1's
+        /// j_wild_multi ("w"); the win shown is that way's and the coins change by it less the bet.</summary>
+        [Fact]
+        public void Machine48AMainSpinsWildMultipliesItsWinsAndShowsTheMultiplier()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var got = (string[])Isolated.Run(GetType(), nameof(MainWild48), coins);
+                long w = long.Parse(got[0]), win = long.Parse(got[1]), bet = long.Parse(got[2]);
+                Assert.InRange(w, 2, 3);
+                Assert.Equal(50 * bet / 25 * w, win);
+                Assert.Equal(win - bet, long.Parse(got[3]));
+                Assert.Equal(win, long.Parse(got[4]));
+            }
+        }
+
+        /// <summary>Spins machine 48's GM board (a Wild between two SA on the top row) in the main game; its "w", its way's win,
+        /// the total bet, the coins' change and the win shown.</summary>
+        public static string[] MainWild48(Func<string, long> serverCoins)
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            string account = FirstSpin(game, 48, serverCoins);
+            long before = serverCoins(account);
+            GmSpin(game, "3,2,3,6,7,4,5,6,7");
+            var main = (BaseMainState)SlotController.Instance.GetState(GameType.MAIN);
+            Assert.True(game.RunUntil(() => main.GameRunData?["w"] != null, 30f));
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 60f));
+            var data = main.GameRunData;
+            var got = new[] { data["w"].IntValue.ToString(), ((long)data["way"][0][1].DoubleValue).ToString(), ((long)SlotController.CommonData.GetTotalBet(48)).ToString(), (serverCoins(account) - before).ToString(), game.Text(Bottom + "/UIWin").Replace(",", "") };
+            Leave(game);
+            return got;
+        }
+
         static long[] Wild(string machine, string board)
         {
             using (var server = new Server())
