@@ -67,6 +67,41 @@ namespace Casino.Tests
             Assert.Equal(0, got[3]);
         }
 
+        /// <summary>Machine 48: a main spin's Wild multiplies its SA way (50 × total bet / 25) by one of #main_info row 1's
+        /// j_wild_multi ("w"); the win shown is that way's and the coins change by it less the bet.</summary>
+        [Fact]
+        public void Machine48AMainSpinsWildMultipliesItsWinsAndShowsTheMultiplier()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var got = (string[])Isolated.Run(GetType(), nameof(MainWild48), coins);
+                long w = long.Parse(got[0]), win = long.Parse(got[1]), bet = long.Parse(got[2]);
+                Assert.InRange(w, 2, 3);
+                Assert.Equal(50 * bet / 25 * w, win);
+                Assert.Equal(win - bet, long.Parse(got[3]));
+                Assert.Equal(win, long.Parse(got[4]));
+            }
+        }
+
+        /// <summary>Spins machine 48's GM board (a Wild between two SA on the top row) in the main game; its "w", its way's win,
+        /// the total bet, the coins' change and the win shown.</summary>
+        public static string[] MainWild48(Func<string, long> serverCoins)
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            string account = FirstSpin(game, 48, serverCoins);
+            long before = serverCoins(account);
+            GmSpin(game, "3,2,3,6,7,4,5,6,7");
+            var main = (BaseMainState)SlotController.Instance.GetState(GameType.MAIN);
+            Assert.True(game.RunUntil(() => main.GameRunData?["w"] != null, 30f));
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 60f));
+            var data = main.GameRunData;
+            var got = new[] { data["w"].IntValue.ToString(), ((long)data["way"][0][1].DoubleValue).ToString(), ((long)SlotController.CommonData.GetTotalBet(48)).ToString(), (serverCoins(account) - before).ToString(), game.Text(Bottom + "/UIWin").Replace(",", "") };
+            Leave(game);
+            return got;
+        }
+
         static long[] Wild(string machine, string board)
         {
             using (var server = new Server())
@@ -178,6 +213,39 @@ namespace Casino.Tests
             // the main board's 3 Bonus give free spins, the first free spin's board (the symbols beyond the main board) 6 SS
             var coins = Play(49, "1,4,1,5,1,6,7,8,9,10,11,12,13,4,5,2,2,2,4,5,2,2,2,6,7,8,9,10,11,12");
             Assert.True(coins[1] - coins[0] >= 6 * coins[3] - coins[3]);
+        }
+
+        /// <summary>Machine 49: a JP SS (SS_big, 26) held with five SS; the client values it by the JP that slot.data brought
+        /// (#slot_049#fixed 2001 at bet rate 1: 100 × the total bet 50), and the hold spin pays it.</summary>
+        [Fact]
+        public void Machine49HeldJpSsIsValuedByItsJackpotAndPaid()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var got = (long[])Isolated.Run(GetType(), nameof(Jackpot49), coins);
+                Assert.Equal(100 * got[3], got[0]);
+                Assert.True(got[1] >= got[0] + 5 * got[3], string.Join(",", got));
+                Assert.True(got[2] >= got[0] + 5 * got[3] - got[3], string.Join(",", got));
+            }
+        }
+
+        /// <summary>Enters machine 49, spins, spins a board holding the JP SS and five SS and plays the hold spin out; the client's
+        /// JP 1, the hold money its main game counted, the coins' change and the bet.</summary>
+        public static long[] Jackpot49(Func<string, long> serverCoins)
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            string account = FirstSpin(game, 49, serverCoins);
+            long before = serverCoins(account), bet = (long)SlotController.CommonData.GetTotalBet(49);
+            var jp = Engine.GameDatas.GameDatasManager.Get<Common.Data.SlotData>().GetJP(SlotJackpotType.BIG, 49, SlotController.CommonData.GetBetLevel(49));
+            GmSpin(game, "26,2,2,4,5,2,2,2,6,7,8,9,10,11,12");
+            var main = SlotController.Instance.GetState(GameType.MAIN);
+            Assert.True(game.RunUntil(() => main.GameRunData?["hiGetMoney"] != null, 30f));
+            long held = (long)(double)main.GameRunData["hiGetMoney"];
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 120f));
+            Leave(game);
+            return new[] { (long)jp, held, serverCoins(account) - before, bet };
         }
 
         #endregion
