@@ -190,7 +190,9 @@ namespace Casino.Tests
             game.Click(Ui + "/Chips/Chip5");
             game.Click(Ui + "/Table/BankerWin/Btn");
             game.Click(Ui + "/Table/BankerWin/Btn");
-            Assert.True(game.RunUntil(() => serverCoins(account) == start - 100000));
+            // the game checks a chip against its own coins: the server's update of them waited for too
+            Assert.True(game.RunUntil(() => serverCoins(account) == start - 100000
+                && (long)Engine.GameDatas.GameDatasManager.Get<Common.Data.UserData>().Money == start - 100000));
             game.Click(Ui + "/Table/PlayerWin/Btn");
 
             Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<GetCoinsPanel>() != null));
