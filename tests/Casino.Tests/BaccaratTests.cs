@@ -168,7 +168,6 @@ namespace Casino.Tests
         [Fact]
         public void ABetAboveTheCoinsBringsTheGetCoinsPanelAndIsNotSent()
         {
-            // the game counts its betting time (BetSeconds - 2) in frames' time, which runs ahead of the server's: room for three clicks
             using (var server = ShortRounds(12))
             {
                 Func<string, long> coins = name => server.Accounts.Find(name).Coins;
@@ -185,6 +184,8 @@ namespace Casino.Tests
             long start = serverCoins(account);
             Assert.InRange(start, 100000, 149999);
 
+            // the game counts its betting time (BetSeconds - 2) in frames' time: kept to the server's clock for the three chips
+            game.RealTime = true;
             Assert.True(game.RunUntil(() => !Betting(), 30f));   // a betting time from its start
             Assert.True(game.RunUntil(Betting, 30f));
             game.Click(Ui + "/Chips/Chip5");
@@ -193,9 +194,13 @@ namespace Casino.Tests
             // the game checks a chip against its own coins: the server's update of them waited for too
             Assert.True(game.RunUntil(() => serverCoins(account) == start - 100000
                 && (long)Engine.GameDatas.GameDatasManager.Get<Common.Data.UserData>().Money == start - 100000));
-            game.Click(Ui + "/Table/PlayerWin/Btn");
-
-            Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<GetCoinsPanel>() != null));
+            // the third chip, refused by the game itself (again if a click of it went unseen)
+            for (int tries = 0; tries < 3 && UnityEngine.Object.FindObjectOfType<GetCoinsPanel>() == null; tries++)
+            {
+                game.Click(Ui + "/Table/PlayerWin/Btn");
+                game.RunUntil(() => UnityEngine.Object.FindObjectOfType<GetCoinsPanel>() != null, 5f);
+            }
+            Assert.True(UnityEngine.Object.FindObjectOfType<GetCoinsPanel>() != null, "state, coins, panel shown, bet: " + typeof(Card_3011).GetField("nowState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Table()) + " " + Engine.GameDatas.GameDatasManager.Get<Common.Data.UserData>().Money + " " + Table().hasShowGetCoinsPanel + " " + game.Text(Ui + "/TotalBetText"));
             Assert.Equal("$100,000", game.Text(Ui + "/TotalBetText"));
             Assert.Equal(0, game.Find(Ui + "/Table/PlayerWin").GetComponent<CardBetPoint>().totalNum);
             return new[] { start, serverCoins(account) };

@@ -39,6 +39,9 @@ namespace Casino.Tests
             Assert.True(UIInput.Click(Find(path)), "not clickable: " + path);
         }
 
+        /// <summary>Frames that last their time in real time too (else they run as fast as they can, ahead of the server's clock).</summary>
+        public bool RealTime { get; set; }
+
         /// <summary>Runs frames until the condition holds, for at most some seconds of real time (the server answers in real time).</summary>
         public bool RunUntil(Func<bool> condition, float seconds = 15f)
         {
@@ -47,7 +50,7 @@ namespace Casino.Tests
             {
                 if (watch.Elapsed.TotalSeconds > seconds) return false;
                 Player.Frame(1f / 30f);
-                System.Threading.Thread.Sleep(1);
+                System.Threading.Thread.Sleep(RealTime ? 33 : 1);
             }
             return true;
         }
