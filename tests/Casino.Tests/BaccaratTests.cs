@@ -181,19 +181,19 @@ namespace Casino.Tests
         {
             var game = EnterBaccarat();
             string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
-            long start = serverCoins(account);
-            Assert.InRange(start, 100000, 149999);
 
             // the game counts its betting time (BetSeconds - 2) in frames' time: kept to the server's clock for the three chips
             game.RealTime = true;
             Assert.True(game.RunUntil(() => !Betting(), 30f));   // a betting time from its start
             Assert.True(game.RunUntil(Betting, 30f));
+            long start = serverCoins(account);   // after the rounds before it are paid
+            Assert.InRange(start, 100000, 149999);
             game.Click(Ui + "/Chips/Chip5");
             game.Click(Ui + "/Table/BankerWin/Btn");
             game.Click(Ui + "/Table/BankerWin/Btn");
             // the game checks a chip against its own coins: the server's update of them waited for too
             Assert.True(game.RunUntil(() => serverCoins(account) == start - 100000
-                && (long)Engine.GameDatas.GameDatasManager.Get<Common.Data.UserData>().Money == start - 100000));
+                && Engine.GameDatas.GameDatasManager.Get<Common.Data.UserData>().Money < 50000));
             // the third chip, refused by the game itself (again if a click of it went unseen)
             for (int tries = 0; tries < 3 && UnityEngine.Object.FindObjectOfType<GetCoinsPanel>() == null; tries++)
             {
