@@ -29,14 +29,16 @@ namespace Casino.Tests
             var game = new Game();
             game.LoginAsGuest();
             game.Click(game.Machine(3011));
-            Assert.True(game.RunUntil(() => Table() != null && game.Find(Ui + "/Seats/Seat8/nameText") != null));
+            // until the table's info is in: a betting time near its end is then not taken for a new one
+            Assert.True(game.RunUntil(() => Table() != null && game.Find(Ui + "/Seats/Seat8/nameText") != null && State() != BaccaratState.Default));
             return game;
         }
 
         static Card_3011 Table() => UnityEngine.Object.FindObjectOfType<Card_3011>();
 
-        static bool Betting() =>
-            (BaccaratState)typeof(Card_3011).GetField("nowState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Table()) == BaccaratState.Bet;
+        static BaccaratState State() => (BaccaratState)typeof(Card_3011).GetField("nowState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Table());
+
+        static bool Betting() => State() == BaccaratState.Bet;
 
         static string Coins() => UnityEngine.Object.FindObjectOfType<TopBarPanel>().UIMoney.text;
 
@@ -87,7 +89,7 @@ namespace Casino.Tests
             game.Click(Ui + "/Chips/Chip2");
             game.Click(Ui + "/Table/BankerWin/Btn");
             game.Click(Ui + "/Table/PlayerWin/Btn");
-            Assert.True(game.RunUntil(() => Coins() == (start - 2000).ToString("N0") && serverCoins(account) == start - 2000));
+            Assert.True(game.RunUntil(() => Coins() == (start - 2000).ToString("N0") && serverCoins(account) == start - 2000), "DBG " + typeof(Card_3011).GetField("nowState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Table()) + " " + Coins() + " " + serverCoins(account) + " " + start + " " + game.Text(Ui + "/TotalBetText") + " " + Engine.GameDatas.GameDatasManager.Get<Common.Data.UserData>().Money);
             Assert.Equal("$2,000", game.Text(Ui + "/TotalBetText"));
             Assert.True(game.RunUntil(() => game.Text(Ui + "/TotalWinText") != "$0", 30f));
             Assert.True(game.RunUntil(() => Coins() == serverCoins(account).ToString("N0")));
@@ -193,14 +195,14 @@ namespace Casino.Tests
             game.Click(Ui + "/Table/BankerWin/Btn");
             // the game checks a chip against its own coins: the server's update of them waited for too
             Assert.True(game.RunUntil(() => serverCoins(account) == start - 100000
-                && Engine.GameDatas.GameDatasManager.Get<Common.Data.UserData>().Money < 50000));
+                && Engine.GameDatas.GameDatasManager.Get<Common.Data.UserData>().Money < 50000), "DBG2 " + typeof(Card_3011).GetField("nowState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Table()) + " " + serverCoins(account) + " " + start + " " + game.Text(Ui + "/TotalBetText") + " " + Engine.GameDatas.GameDatasManager.Get<Common.Data.UserData>().Money);
             // the third chip, refused by the game itself (again if a click of it went unseen)
             for (int tries = 0; tries < 3 && UnityEngine.Object.FindObjectOfType<GetCoinsPanel>() == null; tries++)
             {
                 game.Click(Ui + "/Table/PlayerWin/Btn");
                 game.RunUntil(() => UnityEngine.Object.FindObjectOfType<GetCoinsPanel>() != null, 5f);
             }
-            Assert.True(UnityEngine.Object.FindObjectOfType<GetCoinsPanel>() != null, "state, coins, panel shown, bet: " + typeof(Card_3011).GetField("nowState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Table()) + " " + Engine.GameDatas.GameDatasManager.Get<Common.Data.UserData>().Money + " " + Table().hasShowGetCoinsPanel + " " + game.Text(Ui + "/TotalBetText"));
+            Assert.True(UnityEngine.Object.FindObjectOfType<GetCoinsPanel>() != null, "state, coins, panel shown, bet: " + State() + " " + Engine.GameDatas.GameDatasManager.Get<Common.Data.UserData>().Money + " " + Table().hasShowGetCoinsPanel + " " + game.Text(Ui + "/TotalBetText"));
             Assert.Equal("$100,000", game.Text(Ui + "/TotalBetText"));
             Assert.Equal(0, game.Find(Ui + "/Table/PlayerWin").GetComponent<CardBetPoint>().totalNum);
             return new[] { start, serverCoins(account) };

@@ -27,7 +27,9 @@ namespace Casino.Tests
             var game = new Game();
             game.LoginAsGuest();
             game.Click(game.Machine(3021));
-            Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<Roulette_3021>() != null && game.Find(Ui + "/Seats/Seat7/nameText") != null));
+            // until the table's info is in: a betting time near its end is then not taken for a new one
+            Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<Roulette_3021>() != null && game.Find(Ui + "/Seats/Seat7/nameText") != null
+                && (RouletteState)typeof(Roulette_3021).GetField("nowState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Table()) != RouletteState.Init));
             return game;
         }
 
