@@ -312,15 +312,17 @@ public static partial class SlotMethods
             var lines = new JsonArray();
             double total = 0;
             // a machine whose wilds carry multipliers (fixed 1007: the largest) draws one for each wild: a line's win is
-            // multiplied by those of its wilds; "wild": {"multiplier": [positions]}
+            // multiplied by those of its wilds; "wild": {"multiplier": [positions]}; a machine naming its wilds WildN (fixed
+            // 1750, machine 54's Wild2~Wild8) draws 1 (a plain wild) or one of those N
             var multipliers = new Dictionary<int, int>();
             if (Fixed(1007) > 1)
             {
                 var wild = new JsonObject();
+                var drawn = Enumerable.Range(1, Fixed(1007)).Where(m => m == 1 || WildTimes.Count == 0 || WildTimes.ContainsValue(m)).ToArray();
                 for (int i = 0; i < grid.Length; i++)
                 {
                     if (grid[i] != Wild) continue;
-                    lock (Random) multipliers[i] = Random.Next(1, Fixed(1007) + 1);
+                    lock (Random) multipliers[i] = drawn[Random.Next(drawn.Length)];
                     string key = multipliers[i].ToString();
                     if (wild[key] == null) wild[key] = new JsonArray();
                     wild[key].AsArray().Add(i);

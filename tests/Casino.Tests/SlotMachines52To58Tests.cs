@@ -41,6 +41,40 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void Machine54sWildCarriesAMultiplierOfItsWaysShownAsItsWildN()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                // SA, Wild, SA, SA, SA on the top row, nothing else paying: one way of SA (200 × total bet / 50) × the wild's multiplier
+                var c = (long[])Isolated.Run(GetType(), nameof(Wild54), "4,2,4,4,4,9,10,11,12,13,5,6,7,8,14,12,13,14,10,11", coins);
+                Assert.Equal(4 * c[1] * c[2], c[0]);
+                Assert.Contains(c[2], new long[] { 1, 2, 3, 4, 5, 8 });
+                // a plain wild (×1) shows as the Wild, ×2~×5 as Wild2~Wild5 (15~18), ×8 as Wild8 (19)
+                Assert.Equal(c[2] == 1 ? 2 : c[2] == 8 ? 19 : 13 + c[2], c[3]);
+            }
+        }
+
+        /// <summary>Spins the GM board to its end with the server's coins: the win shown, the total bet, the multiplier served for
+        /// the wild at cell 1 and the symbol the roller shows there.</summary>
+        public static long[] Wild54(string board, Func<string, long> serverCoins)
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            string account = SlotMachineTests.FirstSpin(game, 54, serverCoins);
+            long before = serverCoins(account);
+            SlotMachineTests.GmSpin(game, board);
+            Assert.True(game.RunUntil(() => SlotController.Instance.IsSpinning));
+            Assert.True(game.RunUntil(() => SlotMachineTests.Idle() && SlotMachineTests.Coins() == serverCoins(account).ToString("N0"), 60f));
+            long bet = (long)SlotController.CommonData.GetTotalBet(54), times = 0;
+            foreach (var pair in SlotController.CommonData.GameRunData(GameType.MAIN)["wild"])
+                foreach (var at in pair.Value) if ((int)at.Value == 1) times = long.Parse(pair.Key);
+            var roller = (RollerType1)((BaseMainState)SlotController.Instance.GetState(GameType.MAIN)).RollerBase;
+            var symbol = (UnityEngine.GameObject)typeof(RollerType1).GetMethod("GetMcSymbol", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(roller, new object[] { 1 });
+            return new[] { serverCoins(account) - before + bet, bet, times, symbol.GetComponent<SymbolType1>().NowType };
+        }
+
+        [Fact]
         public void Machine54ThreeBonusSymbolsGiveFreeSpinsAfterAPickThatPlayOut()
         {
             var c = Play(54, "1,1,1,9,10", true);
