@@ -313,9 +313,10 @@ public static partial class SlotMethods
             double total = 0;
             // a machine whose wilds carry multipliers (fixed 1007: the largest) draws one for each wild: a line's win is
             // multiplied by those of its wilds; "wild": {"multiplier": [positions]}; a machine naming its wilds WildN (fixed
-            // 1750, machine 54's Wild2~Wild8) draws 1 (a plain wild) or one of those N
+            // 1750, machine 54's Wild2~Wild8) draws 1 (a plain wild) or one of those N; machine 20's fixed 1005~1014 are its
+            // scan symbols' rates (MainState_20), not this
             var multipliers = new Dictionary<int, int>();
-            if (Fixed(1007) > 1)
+            if (Fixed(1007) > 1 && SymbolId(this, "Scan_1") == 0)
             {
                 var wild = new JsonObject();
                 var drawn = Enumerable.Range(1, Fixed(1007)).Where(m => m == 1 || WildTimes.Count == 0 || WildTimes.ContainsValue(m)).ToArray();
