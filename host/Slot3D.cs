@@ -19,7 +19,8 @@ namespace Host
 
         /// <summary>
         /// Per machine, the parts its SourceSlotEffect holds beyond each numbered effect's "0" and Column1..5, as the machine's
-        /// code finds them: "effect number/path[:Component]" (e.g. machine 6's roulette with its Animator under effect 2).
+        /// code finds them: "effect number/path[:Component]" (e.g. machine 6's roulette with its Animator under effect 2); a leading
+        /// "+" holds the effect's child shown (a copy the code reads without showing it, machine 48's wild multiplier).
         /// </summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> EffectParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
@@ -37,7 +38,7 @@ namespace Host
                 "6/0/4", "6/0/5", "8/0:Animator", "13/0/Result/Reels/BG", "13/0/Result/Reels/R{1-4}", "13/0/Result/Times/T{0-3}",
             },
             // machine 48's treasure bowl (its money picture third), the JP info of its coin pick
-            [48] = new[] { "2/0:Animator", "2/0/Bowl", "2/0/Light", "2/0/Money:Image", "2/1/{0-3}:Image", "9/0:Text", "6/0/Text:Text", "6/0/1", "6/0/2", "6/0/4", "6/0/5" },
+            [48] = new[] { "2/0:Animator", "2/0/Bowl", "2/0/Light", "2/0/Money:Image", "2/1/{0-3}:Image", "+9/0:Text", "6/0/Text:Text", "6/0/1", "6/0/2", "6/0/4", "6/0/5" },
             // machine 51's dice climb: its dice by look (effect 8's children 0~6)
             [51] = new[] { "8/{0-6}:Animator" },
             // machine 54's token on a symbol (its count in the effect's Text)
@@ -531,7 +532,11 @@ namespace Host
                 if (number == (int)SlotController.AniType.BgEffect) Child(Child(ani, "Bg"), "back01").AddComponent<RawImage>();
                 for (int reel = 1; reel <= 5; reel++) Child(effect, "Column" + reel);
             }
-            foreach (var part in (parts ?? new string[0]).SelectMany(Range)) Part(effects, part);
+            foreach (var part in (parts ?? new string[0]).SelectMany(Range)) Part(effects, part.TrimStart('+'));
+            // a prefab holds each effect's animations hidden (the code shows them), but for the parts marked "+" (shown as copied)
+            var shown = (parts ?? new string[0]).Where(p => p.StartsWith("+")).Select(p => string.Join("/", p.Substring(1).Split(':')[0].Split('/').Take(2))).ToList();
+            foreach (Transform effect in effects.transform)
+                foreach (Transform ani in effect) ani.gameObject.SetActive(shown.Contains(effect.name + "/" + ani.name));
 
             var symbols = Child(root, "SourceMainSymbol");
             var source = symbols.AddComponent<SlotSymbolSource>();

@@ -494,10 +494,6 @@ public class SlotController : BaseStage
                 continue;
             }
             child.gameObject.SetActive(true);
-            foreach (Transform ani in child)
-            {
-                ani.gameObject.SetActive(false);
-            }
             _slotEffects.Add(index, child);
         }
     }

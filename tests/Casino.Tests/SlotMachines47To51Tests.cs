@@ -81,23 +81,29 @@ namespace Casino.Tests
                 Assert.Equal(50 * bet / 25 * w, win);
                 Assert.Equal(win - bet, long.Parse(got[3]));
                 Assert.Equal(win, long.Parse(got[4]));
+                // beside the bowl "*w", and the Wild's treasure flown into the bowl
+                Assert.Equal("*" + w + " 1", got[5]);
             }
         }
 
         /// <summary>Spins machine 48's GM board (a Wild between two SA on the top row) in the main game; its "w", its way's win,
-        /// the total bet, the coins' change and the win shown.</summary>
+        /// the total bet, the coins' change, the win shown, and the multiplier shown with the treasures the bowl gained.</summary>
         public static string[] MainWild48(Func<string, long> serverCoins)
         {
             var game = new Game();
             game.LoginAsGuest();
             string account = FirstSpin(game, 48, serverCoins);
             long before = serverCoins(account);
+            var roller = UnityEngine.Object.FindObjectOfType<Roller_48>();
+            var setting = (Setting48)typeof(BaseGameUI).GetProperty("_setting", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(roller);
+            int treasures = setting.CurTreasureCount;
             GmSpin(game, "3,2,3,6,7,4,5,6,7");
             var main = (BaseMainState)SlotController.Instance.GetState(GameType.MAIN);
             Assert.True(game.RunUntil(() => main.GameRunData?["w"] != null, 30f));
             Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 60f));
             var data = main.GameRunData;
-            var got = new[] { data["w"].IntValue.ToString(), ((long)data["way"][0][1].DoubleValue).ToString(), ((long)SlotController.CommonData.GetTotalBet(48)).ToString(), (serverCoins(account) - before).ToString(), game.Text(Bottom + "/UIWin").Replace(",", "") };
+            var got = new[] { data["w"].IntValue.ToString(), ((long)data["way"][0][1].DoubleValue).ToString(), ((long)SlotController.CommonData.GetTotalBet(48)).ToString(), (serverCoins(account) - before).ToString(), game.Text(Bottom + "/UIWin").Replace(",", ""),
+                roller.ShowWild.GetComponentInChildren<UnityEngine.UI.Text>()?.text + " " + (setting.CurTreasureCount - treasures) };
             Leave(game);
             return got;
         }
