@@ -37,8 +37,8 @@ namespace Host
                 "2/0:Animator", "2/0/Bowl", "2/0/Light", "2/0/Money:Image", "2/1/{0-3}:Image", "3/0:Animator", "5/0:Image", "6/0/Text:Text", "6/0/1", "6/0/2",
                 "6/0/4", "6/0/5", "8/0:Animator", "13/0/Result/Reels/BG", "13/0/Result/Reels/R{1-4}", "13/0/Result/Times/T{0-3}",
             },
-            // machine 48's treasure bowl (its money picture third), the JP info of its coin pick
-            [48] = new[] { "2/0:Animator", "2/0/Bowl", "2/0/Light", "2/0/Money:Image", "2/1/{0-3}:Image", "+9/0:Text", "6/0/Text:Text", "6/0/1", "6/0/2", "6/0/4", "6/0/5" },
+            // machine 48's treasure bowl (its money picture third), its wild multiplier and dragons' page animation (copied as shown), the JP info of its coin pick
+            [48] = new[] { "2/0:Animator", "2/0/Bowl", "2/0/Light", "2/0/Money:Image", "2/1/{0-3}:Image", "+9/0:Text", "+8/0:Animator", "6/0/Text:Text", "6/0/1", "6/0/2", "6/0/4", "6/0/5" },
             // machine 51's dice climb: its dice by look (effect 8's children 0~6)
             [51] = new[] { "8/{0-6}:Animator" },
             // machine 54's token on a symbol (its count in the effect's Text)
@@ -300,7 +300,7 @@ namespace Host
         static readonly System.Collections.Generic.Dictionary<int, string[]> ChoiceParts = new System.Collections.Generic.Dictionary<int, string[]>
         {
             [47] = new[] { "BTN{1-5}:Button>BTNS", "BTN{1-5}:CanvasGroup", "BtnAni{1-5}>BTN_CLICK_ANI_CON" },
-            [48] = new[] { "BTN{1-3}:Button>BTNS", "SlotChoiceAni:Animator" },
+            [48] = new[] { "BTN{1-3}:Button>BTNS" },
             // machine 50's five picks (each with its picture, dimmed and chosen looks) and the boards of the mystery pick
             [50] = new[] { ":CanvasGroup", "BTN{1-5}:Button>BTNS", "BTN{1-5}/0", "BTN{1-5}/1", "BTN{1-5}/2", "Ways/W{0-3}>Ways" },
             // machine 42's choice page (SlotChoicePage_42, its own class): two choices, each with its answers
