@@ -168,11 +168,13 @@ public class Roller_17 : RollerType1
     }
 
     /// <summary>
-    /// 一個組合獎 ([[位置], 金額]) 的表演, 同 Scatter
+    /// 一個組合獎 ([[位置], 金額]) 的表演, 同 Scatter (一筆)
     /// </summary>
     public IEnumerator CombinWin(Json combinData)
     {
-        yield return CoroutineV2.Single(ScatterWin(combinData)).Start(this);
+        Json combins = Json.Parse("[]");
+        combins.AddItem(combinData);
+        yield return CoroutineV2.Single(ScatterWin(combins)).Start(this);
     }
 
     /// <summary>

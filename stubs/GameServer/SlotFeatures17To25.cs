@@ -44,6 +44,8 @@
 //     and 1303 poke hats (20 in all); a money hat holds total bet × fixed 1304 (b value ~ c value), won × the poke's number ×
 //     (int)(fixed 1306 ^ the multiplier hats poked before); a poke hat gives 3 pokes more (the client's ResultType.POKE):
 //     {big: [[positions], [[type: 0 money, 1 multiplier, 2 poke; money] ...]]}
+//   combination (fixed 1320: the first symbol id, its c value the last): one of each of them on the board wins total bet ×
+//     fixed 1321 (machine 17's SA~SE), in free spins too: {combin: [[positions], money]}
 //   hat roller (fixed 1090: how many "BONUS" symbols start it): fixed 1092 spins of a board of fixed 9003 rows drawn from the
 //     wheels 2001~ (0: no hat); a money hat (MONEY_k) stays where it lands and is won at the end: total bet × fixed (1200 + k):
 //     {bonus: [[positions], [{"symbol id": [positions landed this spin]} ...]]}
@@ -75,6 +77,7 @@ public static partial class SlotMethods
         Unlucky(machine, grid, bet, answer);
         Scan(machine, grid, bet, answer);
         Jackpot(machine, grid, bet, answer);
+        Combination(machine, grid, bet, answer);
         FullBoard(machine, grid, bet, answer);
         Roulette(machine, state, grid, bet, answer);
         Coins(machine, grid, answer);
@@ -112,6 +115,7 @@ public static partial class SlotMethods
         JpReSpin(machine, state, grid, state.FreeBet, true, answer);
         if (machine.Fixed(1602) > 0) answer["hat"] = machine.Fixed(1602);
         Stars(machine, state, grid, answer);
+        Combination(machine, grid, state.FreeBet, answer);
         BeadGame(machine, state, grid, state.FreeBet, true, answer);
         WildMultiplier(machine, state, grid, answer);
         ChoiceAgain(machine, state, grid, answer);
@@ -218,6 +222,22 @@ public static partial class SlotMethods
         double money = Math.Round((double)machine.Fixed(2001) * bet / Math.Max(1, machine.Fixed(1)));
         // fixed 1202 = 1: the machine reads the money alone ({jp: money})
         answer["jp"] = machine.Fixed(1202) == 1 ? JsonValue.Create((long)money) : new JsonArray(Positions(grid, machine.JackPot), 1, (long)money);
+        AddWin(answer, money);
+    }
+
+    private static void Combination(Machine machine, int[] grid, long bet, JsonObject answer)
+    {
+        int first = machine.Fixed(1320), last = machine.FixedC(1320);
+        if (first <= 0) return;
+        var at = new JsonArray();
+        for (int symbol = first; symbol <= last; symbol++)
+        {
+            int cell = Array.IndexOf(grid, symbol);
+            if (cell < 0) return;
+            at.Add(cell);
+        }
+        double money = (double)bet * machine.Fixed(1321);
+        answer["combin"] = new JsonArray(at, (long)money);
         AddWin(answer, money);
     }
 

@@ -348,6 +348,30 @@ namespace Casino.Tests
             }
         }
 
+        /// <summary>Machine 17: one of each of SA~SE on a board of no line win is its combination, won as shown (2 × total bet 20).</summary>
+        [Fact]
+        public void Machine17OneOfEachOfSAToSEIsACombinationWon()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var shown = (string[])Isolated.Run(GetType(), nameof(Combination), coins);
+                Assert.Equal(new[] { "40", (long.Parse(shown[0].Replace(",", "")) + 20).ToString("N0") }, shown.Skip(1));
+            }
+        }
+
+        /// <summary>Enters machine 17, spins SA~SE on a board of no line win; coins before and after, the win shown.</summary>
+        public static string[] Combination(Func<string, long> serverCoins)
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            string account = FirstSpin(game, 17, serverCoins);
+            string before = Coins();
+            GmSpin(game, "7,12,13,14,15,16,8,17,12,13,14,15,9,10,11");
+            game.AcceptMessagesUntil(() => Idle() && Coins() != before && Coins() == serverCoins(account).ToString("N0"));
+            return new[] { before, game.Text(Bottom + "/UIWin"), Coins() };
+        }
+
         /// <summary>Machine 17: three BIG open the poke bonus; its hats poked one by one, the bonus's win shown is the server's.</summary>
         [Fact]
         public void Machine17ThreeBigOpenThePokeBonusWhoseHatsWinTheServersMoney()
@@ -371,7 +395,7 @@ namespace Casino.Tests
             game.LoginAsGuest();
             string account = FirstSpin(game, 17, serverCoins);
             string before = Coins();
-            GmSpin(game, "3,3,3,7,8,9,10,11,12,13,14,15,16,17,7");
+            GmSpin(game, "3,3,3,7,12,9,10,11,12,13,14,15,16,17,7");
             Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<BonusPoke_17>() != null, 30f));
             var poke = UnityEngine.Object.FindObjectOfType<BonusPoke_17>();
             int poked = 0;
@@ -412,7 +436,7 @@ namespace Casino.Tests
             game.Click(Bottom + "/UISpinButton");
             game.AcceptMessagesUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"));
             string before = Coins();
-            GmSpin(game, "4,4,4,7,8,9,10,11,12,13,14,15,16,17,7");
+            GmSpin(game, "4,4,4,7,12,9,10,11,12,13,14,15,16,17,7");
             Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<BonusRoller_17>() != null, 30f));
             var roller = UnityEngine.Object.FindObjectOfType<BonusRoller_17>();
             Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<SlotBonusGame_17>() == null, 60f));
