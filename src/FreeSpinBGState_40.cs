@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -20,6 +21,8 @@ public class FreeSpinBGState_40 : BGState_40 {
 
             yield return new WaitUntil(() => isReelStop);
             isReelStop = false;
+            // 各軸都轉起來了才停 (主輪拿到結果就放行背景輪; 還沒轉起來的軸先設了停輪, 轉起來後就停不下來)
+            yield return new WaitUntil(() => Enumerable.Range(1, _rollerType1.RollerColumnNum).All(i => !_rollerType1.GetReelType(i).IsRunAniEndComple));
             DebugEx.Log("FS BG ReadyHandData " + (string)ReadyHandData);
         }
     }

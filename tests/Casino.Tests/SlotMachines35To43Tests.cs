@@ -121,9 +121,9 @@ namespace Casino.Tests
         [Fact]
         public void Machine40ThreeScattersGiveFreeSpinsThatPlayOut()
         {
-            // the 8 free spins' boards given too, none with a scatter on reels 1 and 2: such a free spin's ready hand stalls
-            // the background roller (README, machine 40)
-            var free = string.Concat(System.Linq.Enumerable.Repeat(",3,4,5,6,7,8,9,10,11,12,3,4,5,6,7", 8));
+            // the 8 free spins' boards given too, each with scatters on reels 1 and 2: the ready hand of the free roller and of
+            // its background roller, whose drawn boards bring gold reels and re-spun ones (gr) now and then
+            var free = string.Concat(System.Linq.Enumerable.Repeat(",2,2,6,8,8,4,7,12,4,12,10,3,4,8,8", 8));
             var coins = Play(40, "2,4,2,5,2,10,3,10,8,7,4,8,9,6,12,18,19,18,19,18,18,18,18,18,18,18,18,18,18,18" + free, true);
             Assert.True(coins[1] >= coins[0] - coins[3], string.Join(",", coins));
         }
