@@ -115,6 +115,8 @@ namespace Host
             ["prefabs/UI/SlotWinRecord/SlotWinRecordPanel"] = new[] { "BtnClose", "OnClick_Cancel",
                 "TabButtons/Button_1/NormalButton", "OnClick_ChangeType(TabButtons/Button_1)", "TabButtons/Button_2/NormalButton", "OnClick_ChangeType(TabButtons/Button_2)" },
             ["prefabs/UI/SlotWinRecord/SlotWinRecordListObj"] = new[] { "BtnHead", "OnClick_HeadPic" },
+            // machine 55's full collection page: its start button (the gold cash game)
+            ["Slot/UI/SlotCollectPanel_2"] = new[] { "BtnStart", "OnClickStart" },
         };
 
         /// <summary>

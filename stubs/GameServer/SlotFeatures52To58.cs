@@ -8,7 +8,12 @@
 //     1 ~ fixed 1105, {"n": money}; type 4 (the pot): the JP of level type value (fixed 2000 + it at the bet's rate):
 //     bonus: [[positions], [[row id, "win" or {notes}] ...]]
 //   coins (fixed 1103: the most on a board): coins drawn on the board's cells, each one collect token of type fixed 1104:
-//     ct: {"type": coins}, the tokens in ext_get
+//     ct: {"type": coins}, the tokens in ext_get; a GM board's Coin symbols are its coins (no most)
+//   full collection (#collect_NNN#collect of the coins' token type): the account keeps the machine's tokens; when they
+//     reach the next level's row (n_tokens) the spin plays the gold cash game: n_pick notes, each total bet × 1 ~ fixed
+//     1105, the sum times a multiplier drawn from the row's j_multiple, won in the spin's get; the tokens of the level
+//     are taken by the page after its game (pay) and the levels done ("c": {"type": {"level": {"0": 0}}}, none again
+//     after the last) are the machine's collect data: collect: {level (0 on), notes: {"n": money}, mult, pay, c}
 //   little Mary (wheel 201: the ring of blocks, wheels 101..104: the 4-reel bonus roller): wilds along a line, 3 to 5 of them
 //     from either end, give fixed 998 + count lives (a board of wilds fixed 1004); each round lights a block of the ring and
 //     stops the roller; 3 or more like symbols from the left win their pay × total bet / 5; each reel showing the lit
@@ -41,6 +46,13 @@ public static partial class SlotMethods
     private const int CollectToken = 17;
 
     private const int PokeGames = 1001;
+
+    private partial class PlayState
+    {
+        /// <summary>The full collection: the tokens the account keeps and the level they fill (0 on).</summary>
+        public long Tokens;
+        public int CollectLevel;
+    }
 
     private static JsonNode Poke(Session session, int slotId, JsonNode data)
     {
@@ -116,15 +128,52 @@ public static partial class SlotMethods
         AddWin(answer, total);
     }
 
-    private static void Coins(Machine machine, int[] grid, JsonObject answer)
+    private static void Coins(Machine machine, PlayState state, int[] grid, long bet, JsonObject answer)
     {
         if (machine.Fixed(1103) <= 0) return;
-        int coins;
-        lock (Random) coins = Random.Next(machine.Fixed(1103) + 1);
+        int coin = SymbolId(machine, "Coin"), coins = grid.Count(x => x == coin);
+        if (coins == 0) lock (Random) coins = Random.Next(machine.Fixed(1103) + 1);
         if (coins == 0) return;
         string type = machine.Fixed(1104).ToString();
         answer["ct"] = new JsonObject { [type] = coins };
         answer["ext_get"] = new JsonArray(new JsonArray(CollectToken, machine.Fixed(1104), coins));
+        state.Tokens += coins;
+        FullCollection(machine, state, bet, answer);
+    }
+
+    /// <summary>The full collection: the gold cash game of the level the account's tokens reached.</summary>
+    private static void FullCollection(Machine machine, PlayState state, long bet, JsonObject answer)
+    {
+        int type = machine.Fixed(1104);
+        var levels = Tables.Rows("#collect_" + type.ToString("D3") + "#collect");
+        var row = levels.FirstOrDefault(r => Tables.Long(r, 0) == state.CollectLevel + 1);
+        if (row == null || state.Tokens < Tables.Long(row, 1)) return;
+        var notes = new JsonObject();
+        double win = 0;
+        for (int i = 0; i < Tables.Long(row, 2); i++)
+        {
+            long note;
+            lock (Random) note = bet * Random.Next(1, Math.Max(1, machine.Fixed(1105)) + 1);
+            notes[i.ToString()] = note;
+            win += note;
+        }
+        var multiples = (JsonArray)row[3];
+        long mult;
+        lock (Random) mult = (long)multiples[Random.Next(multiples.Count)];
+        state.Tokens -= Tables.Long(row, 1);
+        int level = state.CollectLevel;
+        state.CollectLevel = (level + 1) % levels.Count;
+        var done = new JsonObject();
+        for (int i = 1; i <= state.CollectLevel; i++) done[i.ToString()] = new JsonObject { ["0"] = 0 };
+        answer["collect"] = new JsonObject
+        {
+            ["level"] = level,
+            ["notes"] = notes,
+            ["mult"] = mult,
+            ["pay"] = new JsonArray(new JsonArray(CollectToken, type, -Tables.Long(row, 1))),
+            ["c"] = new JsonObject { [type.ToString()] = done },
+        };
+        AddWin(answer, win * mult);
     }
 
     private static void LittleMary(Machine machine, PlayState state, int[] grid, long bet, JsonObject answer) => machine.LittleMary(state, grid, bet, answer);

@@ -263,5 +263,14 @@ namespace Casino.Tests
             Assert.True(game.RunUntil(() => (bool)canClick.GetValue(page) && SlotMachineTests.Coins() == serverCoins(account).ToString("N0") && serverCoins(account) > before));
             return new[] { serverCell(account), serverCoins(account) - before };
         }
+
+        [Fact]
+        public void Machine55sCoinsFillingTheCollectionsLevelOpenItsPageWhoseGoldCashGamePaysTheNotesTimesTheMultiplier()
+        {
+            // a board of 15 coins (symbol 10): 15 collect tokens fill level 1 (#collect_002#collect: 15 tokens, 5 notes)
+            var c = Play(55, "10,10,10,10,10,10,10,10,10,10,10,10,10,10,10", true);
+            Assert.Equal(c[1] - c[0], c[2] - c[3]);
+            Assert.True(c[2] >= 5 * c[3]);
+        }
     }
 }
