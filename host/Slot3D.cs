@@ -256,7 +256,10 @@ namespace Host
             [55] = new[] { "wheelMod/wheelObj:Rigidbody2D", "smallWheelMod/wheelObj:Rigidbody2D", "wheelImageGroup/{0-15}:Image", "wheelMoneyGroup/{0-15}:Text",
                 // the pot's JP level pictures; the cash game's notes (their fall and new ones every second), each falling note
                 // taken by the auto mode
-                "JpPics/P{0-4}>wheelGetJpPagePics", "cashFlyTime=3", "cashGrowTime=1", "cashBaseObjs/C{0-6}:CashButton_55~OnAutoClick!CashAutoClick" },
+                "JpPics/P{0-4}>wheelGetJpPagePics", "cashFlyTime=3", "cashGrowTime=1", "cashBaseObjs/C{0-6}:CashButton_55~OnAutoClick!CashAutoClick",
+                // the full collection's multiplier page: three closed picks (each a click) and their opened faces, each with its text
+                "cashMultPage/Wait{0-2}!ClickCashMult>cashMultWaitOpenObjs", "cashMultPage/Wait{0-2}/Text:Text>cashMultWaitOpenTexts",
+                "cashMultPage/Open{0-2}>cashMultOpenObjs", "cashMultPage/Open{0-2}/Text:Text>cashMultOpenTexts" },
             // machine 58's phoenix wheel (its WheelModule's wheel turns by a Rigidbody2D), the award under its child 2 (wheelMod),
             // the result page as its child 3 (after the fields' placeholders: AllJPText): a text per language, the spins won
             [58] = new[] { "wheelMod/wheelObj:Rigidbody2D", "wheelMod/Light", "wheelMod/GetAward", "AllJPText/Bg", "AllJPText/En", "AllJPText/Tw", "AllJPText/Ch", "AllJPText/Spins/S{0-3}" },
