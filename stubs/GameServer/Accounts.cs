@@ -33,6 +33,8 @@ public class Account
     public Dictionary<int, long> CollectTokens { get; set; } = new();
     public Dictionary<int, List<List<long>>> CollectPages { get; set; } = new();
     public List<int> CollectDoubles { get; set; } = new();
+    /// <summary>The full collection (a collect table of levels, machine 55): token type → the level its tokens fill (0 on).</summary>
+    public Dictionary<int, int> CollectLevels { get; set; } = new();
     /// <summary>The shop: when the running deal ends; the billing orders already delivered.</summary>
     public DateTime DealEnd { get; set; }
     public List<string> Orders { get; set; } = new();

@@ -7,6 +7,9 @@
 //     the page's last cell its page's (fixed 1000 × (page - 1) + 2002 spins, wheels 1000 + page × 5 + reel); all pages open
 //     close again
 //   slotN.collect_spin → a collect game spin: the board from its wheels, wins by the machine's pays at the last bet
+// A machine whose coins are collect tokens (fixed 1104: their type, machine 55) fills that type's levels instead
+// (#collect_NNN#collect rows of n_tokens, n_pick, j_multiple: the full collection, SlotFeatures52To58.cs):
+//   slot.in {id} → {c: {"type": {"level": {"0": 0}}}}: the level the account's tokens fill (none at level 0)
 using System.Text.Json.Nodes;
 
 namespace GameServer;
@@ -41,8 +44,9 @@ public static partial class SlotMethods
     public static JsonNode In(Session session, JsonNode data)
     {
         var a = session.Need();
-        var (type, pages) = CollectPages((int?)data?["id"] ?? 0);
-        if (pages.Count == 0) return new JsonObject();
+        int id = (int?)data?["id"] ?? 0;
+        var (type, pages) = CollectPages(id);
+        if (pages.Count == 0) return Levels(a, id);
         var book = new JsonObject();
         AccountMethods.Store.Update(a, x =>
         {
@@ -52,6 +56,23 @@ public static partial class SlotMethods
             return book;
         });
         return new JsonObject { ["c"] = new JsonObject { [type.ToString()] = book } };
+    }
+
+    /// <summary>slot.in of a machine whose coins fill the levels of their token type (fixed 1104).</summary>
+    private static JsonNode Levels(Account a, int slotId)
+    {
+        var coin = Tables.Rows("#slot_" + slotId.ToString("D3") + "#fixed").FirstOrDefault(r => Tables.Long(r, 0) == 1104);
+        int type = coin == null ? 0 : (int)Tables.Long(coin, 1);
+        if (type <= 0) return new JsonObject();
+        return new JsonObject { ["c"] = CollectLevel(type, AccountMethods.Store.Update(a, x => x.CollectLevels.GetValueOrDefault(type))) };
+    }
+
+    /// <summary>The collect data of a level of the full collection: {"type": {"level": {"0": 0}}} (none at level 0).</summary>
+    private static JsonObject CollectLevel(int type, int level)
+    {
+        var levels = new JsonObject();
+        if (level > 0) levels[level.ToString()] = new JsonObject { ["0"] = 0 };
+        return new JsonObject { [type.ToString()] = levels };
     }
 
     public static RpcHandler CollectUnlock(int slotId) => (session, data) =>

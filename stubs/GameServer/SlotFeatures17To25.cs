@@ -77,7 +77,7 @@ public static partial class SlotMethods
         Jackpot(machine, grid, bet, answer);
         FullBoard(machine, grid, bet, answer);
         Roulette(machine, state, grid, bet, answer);
-        Coins(machine, state, grid, bet, answer);
+        Coins(machine, grid, answer);
         CoinPick(machine, grid, bet, answer);
         Bowl(machine, state, grid, bet, answer);
         HoldSpin(machine, state, grid, bet, answer);

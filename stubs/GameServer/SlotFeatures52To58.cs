@@ -9,11 +9,12 @@
 //     bonus: [[positions], [[row id, "win" or {notes}] ...]]
 //   coins (fixed 1103: the most on a board): coins drawn on the board's cells, each one collect token of type fixed 1104:
 //     ct: {"type": coins}, the tokens in ext_get; a GM board's Coin symbols are its coins (no most)
-//   full collection (#collect_NNN#collect of the coins' token type): the account keeps the machine's tokens; when they
-//     reach the next level's row (n_tokens) the spin plays the gold cash game: n_pick notes, each total bet × 1 ~ fixed
-//     1105, the sum times a multiplier drawn from the row's j_multiple, won in the spin's get; the tokens of the level
-//     are taken by the page after its game (pay) and the levels done ("c": {"type": {"level": {"0": 0}}}, none again
-//     after the last) are the machine's collect data: collect: {level (0 on), notes: {"n": money}, mult, pay, c}
+//   full collection (#collect_NNN#collect of the coins' token type, rows of levels): the account keeps the coins' tokens
+//     (Account.CollectTokens) and the level they fill (Account.CollectLevels); when they reach that level's row (n_tokens)
+//     the spin plays the gold cash game: n_pick notes, each total bet × 1 ~ fixed 1105, the sum times a multiplier drawn
+//     from the row's j_multiple, won in the spin's get; the level's tokens are taken (the page pays them after its game)
+//     and the next level is the machine's collect data (after the last one the first again; slot.in serves it too):
+//     collect: {level (0 on), notes: {"n": money}, mult, pay, c: {"type": {"level": {"0": 0}}}}
 //   little Mary (wheel 201: the ring of blocks, wheels 101..104: the 4-reel bonus roller): wilds along a line, 3 to 5 of them
 //     from either end, give fixed 998 + count lives (a board of wilds fixed 1004); each round lights a block of the ring and
 //     stops the roller; 3 or more like symbols from the left win their pay × total bet / 5; each reel showing the lit
@@ -46,13 +47,6 @@ public static partial class SlotMethods
     private const int CollectToken = 17;
 
     private const int PokeGames = 1001;
-
-    private partial class PlayState
-    {
-        /// <summary>The full collection: the tokens the account keeps and the level they fill (0 on).</summary>
-        public long Tokens;
-        public int CollectLevel;
-    }
 
     private static JsonNode Poke(Session session, int slotId, JsonNode data)
     {
@@ -128,7 +122,7 @@ public static partial class SlotMethods
         AddWin(answer, total);
     }
 
-    private static void Coins(Machine machine, PlayState state, int[] grid, long bet, JsonObject answer)
+    private static void Coins(Machine machine, int[] grid, JsonObject answer)
     {
         if (machine.Fixed(1103) <= 0) return;
         int coin = SymbolId(machine, "Coin"), coins = grid.Count(x => x == coin);
@@ -137,42 +131,49 @@ public static partial class SlotMethods
         string type = machine.Fixed(1104).ToString();
         answer["ct"] = new JsonObject { [type] = coins };
         answer["ext_get"] = new JsonArray(new JsonArray(CollectToken, machine.Fixed(1104), coins));
-        state.Tokens += coins;
-        FullCollection(machine, state, bet, answer);
     }
 
-    /// <summary>The full collection: the gold cash game of the level the account's tokens reached.</summary>
-    private static void FullCollection(Machine machine, PlayState state, long bet, JsonObject answer)
+    /// <summary>The full collection: the coins' tokens kept by the account, the gold cash game of the level they reach.</summary>
+    private static void FullCollection(Session session, Machine machine, long bet, JsonObject answer)
     {
         int type = machine.Fixed(1104);
+        if (type <= 0 || answer["ct"]?[type.ToString()] is not JsonValue coins) return;
         var levels = Tables.Rows("#collect_" + type.ToString("D3") + "#collect");
-        var row = levels.FirstOrDefault(r => Tables.Long(r, 0) == state.CollectLevel + 1);
-        if (row == null || state.Tokens < Tables.Long(row, 1)) return;
+        var collect = AccountMethods.Store.Update(session.Account, x =>
+        {
+            long tokens = x.CollectTokens[type] = x.CollectTokens.GetValueOrDefault(type) + (int)coins;
+            int level = x.CollectLevels.GetValueOrDefault(type);
+            var row = levels.FirstOrDefault(r => Tables.Long(r, 0) == level + 1);
+            if (row == null || tokens < Tables.Long(row, 1)) return null;
+            x.CollectTokens[type] = tokens - Tables.Long(row, 1);
+            x.CollectLevels[type] = (level + 1) % levels.Count;
+            return new JsonObject
+            {
+                ["level"] = level,
+                ["pay"] = new JsonArray(new JsonArray(CollectToken, type, -Tables.Long(row, 1))),
+                ["c"] = CollectLevel(type, x.CollectLevels[type]),
+                ["_row"] = row.DeepClone(),
+            };
+        });
+        if (collect == null) return;
+        var picked = collect["_row"].AsArray();
+        collect.Remove("_row");
         var notes = new JsonObject();
         double win = 0;
-        for (int i = 0; i < Tables.Long(row, 2); i++)
-        {
-            long note;
-            lock (Random) note = bet * Random.Next(1, Math.Max(1, machine.Fixed(1105)) + 1);
-            notes[i.ToString()] = note;
-            win += note;
-        }
-        var multiples = (JsonArray)row[3];
         long mult;
-        lock (Random) mult = (long)multiples[Random.Next(multiples.Count)];
-        state.Tokens -= Tables.Long(row, 1);
-        int level = state.CollectLevel;
-        state.CollectLevel = (level + 1) % levels.Count;
-        var done = new JsonObject();
-        for (int i = 1; i <= state.CollectLevel; i++) done[i.ToString()] = new JsonObject { ["0"] = 0 };
-        answer["collect"] = new JsonObject
+        lock (Random)
         {
-            ["level"] = level,
-            ["notes"] = notes,
-            ["mult"] = mult,
-            ["pay"] = new JsonArray(new JsonArray(CollectToken, type, -Tables.Long(row, 1))),
-            ["c"] = new JsonObject { [type.ToString()] = done },
-        };
+            for (int i = 0; i < Tables.Long(picked, 2); i++)
+            {
+                long note = bet * Random.Next(1, Math.Max(1, machine.Fixed(1105)) + 1);
+                notes[i.ToString()] = note;
+                win += note;
+            }
+            mult = (long)picked[3][Random.Next(picked[3].AsArray().Count)];
+        }
+        collect["notes"] = notes;
+        collect["mult"] = mult;
+        answer["collect"] = collect;
         AddWin(answer, win * mult);
     }
 

@@ -205,6 +205,7 @@ public static partial class SlotMethods
             }
             MainFeatures(machine, state, grid, bet, answer);
             SymbolTokens(session, machine, grid, answer);
+            FullCollection(session, machine, bet, answer);
             answer["pay"] = new JsonArray(new JsonArray(Money, 0, -bet));
             return Pay(session, answer, bet);
         }

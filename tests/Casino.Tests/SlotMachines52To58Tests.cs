@@ -267,10 +267,35 @@ namespace Casino.Tests
         [Fact]
         public void Machine55sCoinsFillingTheCollectionsLevelOpenItsPageWhoseGoldCashGamePaysTheNotesTimesTheMultiplier()
         {
-            // a board of 15 coins (symbol 10): 15 collect tokens fill level 1 (#collect_002#collect: 15 tokens, 5 notes)
-            var c = Play(55, "10,10,10,10,10,10,10,10,10,10,10,10,10,10,10", true);
-            Assert.Equal(c[1] - c[0], c[2] - c[3]);
-            Assert.True(c[2] >= 5 * c[3]);
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                Func<string, long> tokens = name => server.Accounts.Find(name).CollectTokens.TryGetValue(2, out var n) ? n : 0;
+                var c = (long[])Isolated.Run(GetType(), nameof(FullCollection55), coins, tokens);
+                // the page's cash game joined the spin's win: the coins changed by the win less the bet; 5 notes, each a bet or more
+                Assert.Equal(c[1] - c[0], c[2] - c[3]);
+                Assert.True(c[2] >= 5 * c[3]);
+                // the level's 15 tokens taken, client and server alike
+                Assert.Equal(new long[] { 0, 0 }, new[] { c[4], c[5] });
+            }
+        }
+
+        /// <summary>A GM board of 15 coins (symbol 10: 15 tokens, #collect_002#collect level 1) opens the full collection's page,
+        /// whose gold cash game plays out: the coins before and after, the win shown, the bet, the server's and client's tokens.</summary>
+        public static long[] FullCollection55(Func<string, long> serverCoins, Func<string, long> serverTokens)
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            string account = SlotMachineTests.FirstSpin(game, 55, serverCoins);
+            long before = serverCoins(account);
+            SlotMachineTests.GmSpin(game, "10,10,10,10,10,10,10,10,10,10,10,10,10,10,10");
+            Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<SlotCollectPanel_2>()?.gameObject.activeInHierarchy == true, 60f));
+            Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<BonusRoller_55>()?.cashMultPage.activeInHierarchy == true, 120f));
+            Assert.True(game.RunUntil(() => SlotMachineTests.Idle() && UnityEngine.Object.FindObjectOfType<SlotCollectPanel_2>()?.gameObject.activeInHierarchy != true
+                && SlotMachineTests.Coins() == serverCoins(account).ToString("N0"), 120f));
+            long win = long.Parse(game.Text("Canvas/BottomUIContent/SlotBottomUI_Main_1(Clone)/UIWin").Replace(",", ""));
+            return new[] { before, serverCoins(account), win, (long)SlotController.CommonData.GetTotalBet(55), serverTokens(account),
+                Engine.GameDatas.GameDatasManager.Get<Common.Data.UserData>().GetCollectToken(2) };
         }
     }
 }
