@@ -64,7 +64,7 @@ public static partial class SlotMethods
         var coin = Tables.Rows("#slot_" + slotId.ToString("D3") + "#fixed").FirstOrDefault(r => Tables.Long(r, 0) == 1104);
         int type = coin == null ? 0 : (int)Tables.Long(coin, 1);
         if (type <= 0) return new JsonObject();
-        return new JsonObject { ["c"] = CollectLevel(type, AccountMethods.Store.Update(a, x => x.CollectLevels.GetValueOrDefault(type))) };
+        return new JsonObject { ["c"] = CollectLevel(type, a.CollectLevels.GetValueOrDefault(type)) };
     }
 
     /// <summary>The collect data of a level of the full collection: {"type": {"level": {"0": 0}}} (none at level 0).</summary>

@@ -275,26 +275,27 @@ namespace Casino.Tests
                 // the page's cash game joined the spin's win: the coins changed by the win less the bet; 5 notes, each a bet or more
                 Assert.Equal(c[1] - c[0], c[2] - c[3]);
                 Assert.True(c[2] >= 5 * c[3]);
-                // the level's 15 tokens taken, client and server alike
-                Assert.Equal(new long[] { 0, 0 }, new[] { c[4], c[5] });
+                // the board's 15 tokens added and the level's 15 taken, client and server alike
+                Assert.Equal(new[] { c[4], c[4] }, new[] { c[5], c[6] });
             }
         }
 
         /// <summary>A GM board of 15 coins (symbol 10: 15 tokens, #collect_002#collect level 1) opens the full collection's page,
-        /// whose gold cash game plays out: the coins before and after, the win shown, the bet, the server's and client's tokens.</summary>
+        /// whose gold cash game plays out: the coins before and after, the win shown, the bet, the server's tokens before, the
+        /// server's and client's after.</summary>
         public static long[] FullCollection55(Func<string, long> serverCoins, Func<string, long> serverTokens)
         {
             var game = new Game();
             game.LoginAsGuest();
             string account = SlotMachineTests.FirstSpin(game, 55, serverCoins);
-            long before = serverCoins(account);
+            long before = serverCoins(account), tokens = serverTokens(account);
             SlotMachineTests.GmSpin(game, "10,10,10,10,10,10,10,10,10,10,10,10,10,10,10");
             Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<SlotCollectPanel_2>()?.gameObject.activeInHierarchy == true, 60f));
             Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<BonusRoller_55>()?.cashMultPage.activeInHierarchy == true, 120f));
             Assert.True(game.RunUntil(() => SlotMachineTests.Idle() && UnityEngine.Object.FindObjectOfType<SlotCollectPanel_2>()?.gameObject.activeInHierarchy != true
                 && SlotMachineTests.Coins() == serverCoins(account).ToString("N0"), 120f));
             long win = long.Parse(game.Text("Canvas/BottomUIContent/SlotBottomUI_Main_1(Clone)/UIWin").Replace(",", ""));
-            return new[] { before, serverCoins(account), win, (long)SlotController.CommonData.GetTotalBet(55), serverTokens(account),
+            return new[] { before, serverCoins(account), win, (long)SlotController.CommonData.GetTotalBet(55), tokens, serverTokens(account),
                 Engine.GameDatas.GameDatasManager.Get<Common.Data.UserData>().GetCollectToken(2) };
         }
     }
