@@ -1191,10 +1191,20 @@ public class SlotController : BaseStage
         var freeRoller = (BaseRoller)GetGameUI(GameType.FREESPIN);
         if (freeRoller == null)
         {
-            yield return CoroutineV2.Single(BaseGameUI.Create(SlotFreeSpinRollerContent, _setting.FreeSpinRollerPath, this, freeState, _setting, (x) =>
+            // 場景已放著的免費滾輪 (機台 43: 主滾輪建立時就拿它): 用它, 不另建第二個
+            var content = SlotFreeSpinRollerContent.transform;
+            freeRoller = content.childCount > 0 ? content.GetChild(0).GetComponent<BaseRoller>() : null;
+            if (freeRoller != null)
             {
-                freeRoller = (BaseRoller)x;
-            })).Start(this);
+                freeRoller.Initial(_setting.FreeSpinRollerPath, new object[] { this, freeState, _setting });
+            }
+            else
+            {
+                yield return CoroutineV2.Single(BaseGameUI.Create(SlotFreeSpinRollerContent, _setting.FreeSpinRollerPath, this, freeState, _setting, (x) =>
+                {
+                    freeRoller = (BaseRoller)x;
+                })).Start(this);
+            }
             _gameUIs[GameType.FREESPIN] = freeRoller;
             freeState.SetData(this, _setting, freeRoller);
             yield return CoroutineV2.Single(freeState.GetGameInData()).Start(this);

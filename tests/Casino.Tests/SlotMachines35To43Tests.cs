@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Casino.Tests.SlotMachineTests;
@@ -174,11 +175,11 @@ namespace Casino.Tests
             {
                 Func<string, long> coins = name => server.Accounts.Find(name).Coins;
                 var seen = (int[])Isolated.Run(typeof(SlotMachines35To43Tests), nameof(LockedWilds), coins);
-                Assert.Equal(new[] { 2, 2, 2 }, seen);
+                Assert.Equal(new[] { 2, 2, 2, 2 }, seen);
             }
         }
 
-        /// <summary>The first free spin's symbols on the locked cells (1, 6) and the wilds the free roller shows locked.</summary>
+        /// <summary>The first free spin's symbols on the locked cells (1, 6), the wilds copied locked and the W3 the free game's roller shows.</summary>
         public static int[] LockedWilds(Func<string, long> serverCoins)
         {
             var game = EnterMachine(43);
@@ -189,8 +190,11 @@ namespace Casino.Tests
             Assert.True(game.RunUntil(() => SlotController.CommonData.GameRunData(GameType.FREESPIN)?.ContainsKey("slot") == true, 60f));
             var slot = SlotController.CommonData.GameRunData(GameType.FREESPIN)["slot"];
             var locked = ((Roller_43)((BaseMainState)SlotController.Instance.GetState(GameType.MAIN)).RollerBase).FreespinRoller.LockedWildContent.transform.childCount;
+            // on the roller the free game plays on, seen: W3 (symbol 29)
+            var shown = ((FreeSpinRoller_43)SlotController.Instance.GetGameUI(GameType.FREESPIN)).LockedWildContent.GetComponentsInChildren<SymbolType1>()
+                .Count(s => s.Mg.GetComponent<UnityEngine.UI.Image>().sprite.name == "Symbol29");
             Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 120f));
-            return new[] { (int)slot[1], (int)slot[6], locked };
+            return new[] { (int)slot[1], (int)slot[6], locked, shown };
         }
 
         // machine 43: a Bonus symbol beside a win multiplies it (bm, 2 to fixed 1261)
