@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -31,5 +32,14 @@ public class FreeSpinRoller_43 : RollerType1
         AllWinFreeGameSymbolNum = 3;
         WinFreeGameNum = 3;
         FreeGameSoundIsUp = true;
+    }
+
+    /// <summary>
+    /// 免費遊戲轉輪顯示後: 主遊戲 6~9 軸的Wild鎖到這裡 (顯示中才複製: 複製的符號 Awake 時會藏起圖)
+    /// </summary>
+    public override IEnumerator StartGameAni()
+    {
+        ((Roller_43)_controller.GetGameUI(GameType.MAIN)).SetFreespinLockedWild();
+        yield break;
     }
 }

@@ -94,15 +94,6 @@ public class MainState_43 : BaseMainState
     }
 
     /// <summary>
-    /// 免費遊戲前: 6~9 軸的Wild鎖到免費遊戲轉輪上
-    /// </summary>
-    protected override IEnumerator BeforFreeSpinAni()
-    {
-        _roller.SetFreespinLockedWild();
-        yield break;
-    }
-
-    /// <summary>
     /// 6~9 軸有Wild: 演變Wild動畫
     /// </summary>
     protected override IEnumerator ShowChangAniBeforGet()

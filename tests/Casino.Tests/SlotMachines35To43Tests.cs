@@ -192,7 +192,7 @@ namespace Casino.Tests
             var locked = ((Roller_43)((BaseMainState)SlotController.Instance.GetState(GameType.MAIN)).RollerBase).FreespinRoller.LockedWildContent.transform.childCount;
             // on the roller the free game plays on, seen: W3 (symbol 29)
             var shown = ((FreeSpinRoller_43)SlotController.Instance.GetGameUI(GameType.FREESPIN)).LockedWildContent.GetComponentsInChildren<SymbolType1>()
-                .Count(s => s.Mg.GetComponent<UnityEngine.UI.Image>().sprite.name == "Symbol29");
+                .Count(s => s.Mg.activeInHierarchy && s.Mg.GetComponent<UnityEngine.UI.Image>().sprite.name == "Symbol29");
             Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 120f));
             return new[] { (int)slot[1], (int)slot[6], locked, shown };
         }
