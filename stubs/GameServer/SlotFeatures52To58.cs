@@ -139,6 +139,7 @@ public static partial class SlotMethods
         int type = machine.Fixed(1104);
         if (type <= 0 || answer["ct"]?[type.ToString()] is not JsonValue coins) return;
         var levels = Tables.Rows("#collect_" + type.ToString("D3") + "#collect");
+        JsonArray picked = null;
         var collect = AccountMethods.Store.Update(session.Account, x =>
         {
             long tokens = x.CollectTokens[type] = x.CollectTokens.GetValueOrDefault(type) + (int)coins;
@@ -147,17 +148,15 @@ public static partial class SlotMethods
             if (row == null || tokens < Tables.Long(row, 1)) return null;
             x.CollectTokens[type] = tokens - Tables.Long(row, 1);
             x.CollectLevels[type] = (level + 1) % levels.Count;
+            picked = row;
             return new JsonObject
             {
                 ["level"] = level,
                 ["pay"] = new JsonArray(new JsonArray(CollectToken, type, -Tables.Long(row, 1))),
                 ["c"] = CollectLevel(type, x.CollectLevels[type]),
-                ["_row"] = row.DeepClone(),
             };
         });
         if (collect == null) return;
-        var picked = collect["_row"].AsArray();
-        collect.Remove("_row");
         var notes = new JsonObject();
         double win = 0;
         long mult;
