@@ -11,6 +11,8 @@
 //   star (fixed 1501: cells it turns wild besides itself): the symbol named Bonus on the last reel turns itself and that
 //   many cells drawn from the other reels into wilds; the board's wins are those of the turned board, its line wins
 //   answered as the bonus's: conv: {"wild id": [positions]}, bonus: {line: [...]} (not played on a board whose scatters win).
+//   expanding wild (fixed 1600): a main board's wild expands over its reel; the wins are those of the expanded board,
+//   "slot" keeps the board drawn (the client shows the reel expanded).
 //   re-spin (fixed 1601: re-spins a wild gives): a wild on a free spin's board expands over its reel, which is held wild
 //   (the board shows it so) through the re-spins that follow; a re-spin is the next slotN.fgspin, not counted as a free
 //   spin; a wild on a reel not held gives one more: respin: [[the new wilds' positions], re-spins].
@@ -60,6 +62,18 @@ public static partial class SlotMethods
             answer.Remove("line");
             answer["bonus"] = new JsonObject { ["line"] = lines };
         }
+        return answer;
+    }
+
+    /// <summary>A main spin's board whose wilds expand over their reels (fixed 1600), answered as the expanded board's wins; null when none.</summary>
+    private static JsonObject Expanded(Machine machine, int[] grid, long bet)
+    {
+        if (machine.Fixed(1600) <= 0 || !grid.Contains(machine.Wild)) return null;
+        var turned = (int[])grid.Clone();
+        for (int i = 0; i < grid.Length; i++)
+            if (grid[i] == machine.Wild) for (int j = i % machine.Reels; j < grid.Length; j += machine.Reels) turned[j] = machine.Wild;
+        var answer = machine.Result(turned, bet, false);
+        answer["slot"] = new JsonArray(grid.Select(x => (JsonNode)x).ToArray());
         return answer;
     }
 

@@ -4,7 +4,7 @@
 //   symbol k; the spin draws one ("w": the symbol in the middle), the board's wins are multiplied by it and the line wins
 //   are answered as "scatter" entries [[positions], win] (machine 36 shows them with the multiplier reel lit);
 //   jackpot: fixed 1301 jackpot symbols (the symbol named "JackPot", else the scatter) on the board win the JP of type
-//   fixed 1302, the amount slot.jp shows for it (fixed 2000 + type): "jp": [[positions], type, amount];
+//   fixed 1302, the amount slot.jp shows for it (fixed 2000 + type) × total bet / fixed 1: "jp": [[positions], type, amount];
 //   rewind: fixed 1401 scatters on the board's middle row shake ("scatter": [[the middle row], 0]) and turn the reels
 //   back to a new board ("r": 1, "rewind": {slot, line}) whose line wins are paid too;
 //   hold spin: each SS (fixed 1502) of a main board carries a value symbol (13 on) drawn by the weights of #slot_NNN#ss row 1:
@@ -51,11 +51,11 @@ public static partial class SlotMethods
         }
 
         /// <summary>The jackpot the board wins ("jp") and its amount (0 when none).</summary>
-        private double Jackpot(int[] grid, JsonObject answer)
+        private double Jackpot(int[] grid, long bet, JsonObject answer)
         {
             int symbol = JackPot != 0 ? JackPot : Scatter, type = Fixed(1302);
             if (Fixed(1301) <= 0 || grid.Count(x => x == symbol) < Fixed(1301)) return 0;
-            long amount = Fixed(2000 + type);
+            long amount = (long)Math.Round((double)Fixed(2000 + type) * bet / Math.Max(1, Fixed(1)));
             answer["jp"] = new JsonArray(Positions(grid, symbol), type, amount);
             return amount;
         }

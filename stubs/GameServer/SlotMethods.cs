@@ -184,7 +184,7 @@ public static partial class SlotMethods
             var grid = machine.Draw(0, forced);
             var wheels = FeatureWheels(machine, ref grid, forced, false);
             Force(state, forced, grid.Length);
-            var answer = Star(machine, grid, bet) ?? Mystery(machine, grid, bet) ?? machine.Result(grid, bet, false);
+            var answer = Star(machine, grid, bet) ?? Mystery(machine, grid, bet) ?? Expanded(machine, grid, bet) ?? machine.Result(grid, bet, false);
             AddWheels(wheels, answer);
             int scatters = (int)answer["_scatters"];
             answer.Remove("_scatters");
@@ -357,7 +357,7 @@ public static partial class SlotMethods
             if (lineIds.Count == 0) total += Ways(board, bet, pays, multipliers, answer);
             if (!free) total += BonusGame(grid, bet, answer);
             Background(answer);
-            total += Multiplier(total, answer) + Jackpot(grid, answer) + Rewind(grid, bet, free, answer);
+            total += Multiplier(total, answer) + Jackpot(grid, bet, answer) + Rewind(grid, bet, free, answer);
 
             int scatters = grid.Count(x => x == Scatter);
             double scatterWin = Math.Round(bet * Pay(pays, Scatter, scatters));

@@ -108,9 +108,9 @@ namespace Casino.Tests
         [Fact]
         public void Machine29ThreeWild10WinTheJackpot() => Play(29, "0,0,0,1,1,1", "jp");
 
-        /// <summary>Its fixed 1201 is the jackpot's count, not a multiplier reel's (machine 36's own rows): its line win stays a line win.</summary>
+        /// <summary>Its fixed 1201 is the jackpot's count, not a multiplier reel's (machine 36's own rows): its line win stays a line win; Wild3 (symbol 2, the server's Wild) stands in on it.</summary>
         [Fact]
-        public void Machine29PaysItsLineAsALineWinWithoutAMultiplierReel() => Play(29, "0,0,0,3,3,3", "line");
+        public void Machine29PaysItsLineAsALineWinWithoutAMultiplierReel() => Play(29, "0,0,0,3,2,3", "line");
 
         [Fact]
         public void Machine30PaysTheWaysOfASymbolOnFiveReels() => Play(30, "2,2,2,2,2", "way");

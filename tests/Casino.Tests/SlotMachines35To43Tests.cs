@@ -12,23 +12,24 @@ namespace Casino.Tests
         const string Bottom = "Canvas/BottomUIContent/SlotBottomUI_Main_1(Clone)";
 
         /// <summary>Runs Feature in a start of its own against a server stand-in; the coins the client shows must be the server's.</summary>
-        static long[] Play(int machine, string board, bool feature)
+        static long[] Play(int machine, string board, bool feature, int upBets = 0)
         {
             using (var server = new Server())
             {
                 Func<string, long> coins = name => server.Accounts.Find(name).Coins;
-                return (long[])Isolated.Run(typeof(SlotMachines35To43Tests), nameof(Feature), machine, board, feature, coins);
+                return (long[])Isolated.Run(typeof(SlotMachines35To43Tests), nameof(Feature), machine, board, feature, coins, upBets);
             }
         }
 
         /// <summary>
-        /// Enters the machine, spins once (the server then knows the machine), spins the GM board, waits for its feature (if
+        /// Enters the machine, raises the bet upBets times, spins once (the server then knows the machine), spins the GM board, waits for its feature (if
         /// any) to start and to end back in the main game with the server's coins, then leaves to the lobby.
         /// Gives the coins before and after the GM spin, the win it showed and the bet.
         /// </summary>
-        public static long[] Feature(int machine, string board, bool feature, Func<string, long> serverCoins)
+        public static long[] Feature(int machine, string board, bool feature, Func<string, long> serverCoins, int upBets)
         {
             var game = EnterMachine(machine);
+            for (int i = 0; i < upBets; i++) game.Click(Bottom + "/BtnUpBet");
             string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
             game.Click(Bottom + "/UISpinButton");
             game.AcceptMessagesUntil(Idle);
@@ -81,9 +82,10 @@ namespace Casino.Tests
         [Fact]
         public void Machine37ScattersFillingTheReelsWinTheJackpot()
         {
-            var coins = Play(37, "1,1,1,1,1,1,1,1,1", false);
+            // at bet 10: JP 1 as SlotData.GetJP shows it, 5,000 × the bet rate 2
+            var coins = Play(37, "1,1,1,1,1,1,1,1,1", false, 1);
             Assert.Equal(coins[0] - coins[3] + coins[2], coins[1]);
-            Assert.True(coins[2] >= 5000);
+            Assert.Equal(new long[] { 10, 10000 }, new[] { coins[3], coins[2] });
         }
 
         [Fact]

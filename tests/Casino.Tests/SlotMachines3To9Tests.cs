@@ -123,6 +123,20 @@ namespace Casino.Tests
             return new[] { before, Coins(), game.Text(Bottom + "/UIWin") };
         }
 
+        /// <summary>Machine 7's main-game wild expands over its reel: the shown board's 9 lines of SA, Wild, SA pay (25 each at bet 25).</summary>
+        [Fact]
+        public void Machine7AWildExpandsOverItsReelAndTheExpandedBoardsLinesPay()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var shown = (string[])Isolated.Run(GetType(), nameof(LineWin), 7, "3,2,3,4,5,3,6,7,8,9,3,10,11,12,4", coins);
+                Func<string, long> number = text => long.Parse(text.Replace(",", ""));
+                Assert.Equal(225, number(shown[2]));
+                Assert.Equal(number(shown[0]) - 25 + number(shown[2]), number(shown[1]));
+            }
+        }
+
         /// <summary>Machine 8's star on the last reel turns cells wild: the turned board's wins pay, the coins change by them less the bet.</summary>
         [Fact]
         public void Machine8TheStarOnTheLastReelTurnsCellsWildAndTheirWinsPay()
