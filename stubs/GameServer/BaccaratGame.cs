@@ -92,6 +92,14 @@ public class BaccaratGame : TableGame
         };
     }
 
+    /// <summary>
+    /// The game's show of a round (Card_3011.Hit) deals each card in up to 2 s, pays the win 9 s after the last card and
+    /// crowns the winners until about 14 s after it (19.7 s with four cards, 23.7 s with six): the table's ResultSeconds,
+    /// and a sixth of it for each card.
+    /// </summary>
+    public override double ResultSeconds(object result) =>
+        TableMethods.ResultSeconds * (1 + (((Hands)result).Player.Count + ((Hands)result).Banker.Count) / 6.0);
+
     /// <summary>A round in the history: the bet types it hit.</summary>
     public override JsonNode HistoryValue(object result) => new JsonArray(Wins(result).Select(t => (JsonNode)t).ToArray());
 

@@ -16,7 +16,7 @@ public class SicboGame : TableGame
     private static Dictionary<int, long> Odds() => Tables.Rows("#sicbo#odds").ToDictionary(r => (int)Tables.Long(r, 0), r => Tables.Long(r, 1));
 
     /// <summary>Whether bet type wins on the dice (DiceBet: 1-6 triple n, 7 any triple, 8-13 double n, 14-28 two dice a and b,
-    /// 29 big, 30 small, 31-36 / 37-42 / 43-48 n on one / two / three dice, 49-62 total 4..17).</summary>
+    /// 29 big, 30 small, 31-36 / 37-42 / 43-48 single n: n on one, two or three dice, 49-62 total 4..17).</summary>
     public static bool Wins(int[] dice, int type)
     {
         int sum = dice.Sum();
@@ -34,7 +34,7 @@ public class SicboGame : TableGame
         }
         if (type == 29) return !triple && sum >= 11;
         if (type == 30) return !triple && sum <= 10;
-        if (type >= 31 && type <= 48) return Count((type - 31) % 6 + 1) == (type - 31) / 6 + 1;
+        if (type >= 31 && type <= 48) return Count((type - 31) % 6 + 1) > 0;
         if (type >= 49 && type <= 62) return sum == type - 45;
         return false;
     }
@@ -47,8 +47,14 @@ public class SicboGame : TableGame
 
     public override IEnumerable<int> Wins(object result) => Odds().Keys.Where(t => Wins((int[])result, t));
 
-    public override long Return(object result, int type, long stake) =>
-        Odds().TryGetValue(type, out long odds) && Wins((int[])result, type) ? stake * (odds + 1) : 0;
+    public override long Return(object result, int type, long stake)
+    {
+        var dice = (int[])result;
+        if (!Wins(dice, type)) return 0;
+        // single n is one bet (the game's string 203): it pays the odds of n on as many dice as show it (1:1, 1:2, 1:3)
+        if (type >= 31 && type <= 48) type = 25 + dice.Count(d => d == (type - 31) % 6 + 1) * 6 + (type - 31) % 6;
+        return Odds().TryGetValue(type, out long odds) ? stake * (odds + 1) : 0;
+    }
 
     public override JsonObject ResultData(object result) => new() { ["dices"] = HistoryValue(result) };
 

@@ -1,6 +1,6 @@
 // Part of the game-server stand-in: the table games (table.* and each game's <game>.* methods, roulette.* here).
 // One table per game with its seats and its own round clock (Init, Bet for BetSeconds, WaitResult, the result, Result
-// for ResultSeconds, next round), each state pushed as "<game>.state" {state, sec}. Bets take the coins at once (kept in
+// for the time the game's show of it takes (ResultSeconds unless the game has its own), next round), each state pushed as "<game>.state" {state, sec}. Bets take the coins at once (kept in
 // the account file), the result is drawn at random or as the game's GM request asked, and each bet returns stake x
 // (odds + 1) when it wins, its odds read from the game's table. A game plugs in with a TableGame (roulette: RouletteGame
 // below; baccarat and sic bo can come the same way). A session's table is the game whose methods it last called
@@ -41,6 +41,9 @@ public abstract class TableGame
 
     /// <summary>The bet types whose stakes go back on the result, pushed as "refund" (baccarat's player and banker on a tie).</summary>
     public virtual IEnumerable<int> Refunds(object result) => Enumerable.Empty<int>();
+
+    /// <summary>The seconds the game's show of a result takes, the table's Result time before the next round.</summary>
+    public virtual double ResultSeconds(object result) => TableMethods.ResultSeconds;
 
     /// <summary>The answer to "<game>.result_history" from the history's values.</summary>
     public virtual JsonNode HistoryData(JsonArray history) => new JsonObject { ["nums"] = history };
@@ -137,7 +140,12 @@ public class Table
             seat = Seats[index] = new Seat { Index = index, Session = session, Shown = session.Account.Coins };
             foreach (var other in Others(seat))
                 Push(other, "table.other_in", new JsonObject { ["index"] = View(index, other), ["data"] = PlayerData(seat) });
-            if (_loop == null) (_loop = new Thread(Run) { IsBackground = true, Name = Game.Name + " table" }).Start();
+            if (_loop == null)
+            {
+                // the first round's betting time starts now: the info answer sent next gives it, before or after the loop's pushes
+                (State, StateEnd) = (Bet, DateTime.UtcNow.AddSeconds(TableMethods.BetSeconds));
+                (_loop = new Thread(Run) { IsBackground = true, Name = Game.Name + " table" }).Start();
+            }
             return seat;
         }
     }
@@ -227,20 +235,23 @@ public class Table
     {
         while (true)
         {
-            PushState(Init, 0);
-            PushMoneyChanges();
-            PushState(Bet, TableMethods.BetSeconds);
+            lock (Lock)   // one step: an info answer never gives the Init between them
+            {
+                PushState(Init, 0);
+                PushMoneyChanges();
+                PushState(Bet, TableMethods.BetSeconds);
+            }
             Thread.Sleep(TimeSpan.FromSeconds(TableMethods.BetSeconds));
             PushState(WaitResult, TableMethods.WaitSeconds);
             Thread.Sleep(TimeSpan.FromSeconds(TableMethods.WaitSeconds));
-            Settle();
-            PushState(Result, TableMethods.ResultSeconds);
-            Thread.Sleep(TimeSpan.FromSeconds(TableMethods.ResultSeconds));
+            double show = Game.ResultSeconds(Settle());
+            PushState(Result, show);
+            Thread.Sleep(TimeSpan.FromSeconds(show));
         }
     }
 
     /// <summary>Draws the result, pays the bets, pushes each seat its result; seats idle too long are sent away.</summary>
-    private void Settle()
+    private object Settle()
     {
         lock (Lock)
         {
@@ -289,6 +300,7 @@ public class Table
                 seat.Bets = new Dictionary<int, long>();
                 if (seat.IdleRounds >= TableMethods.KickRounds) Leave(seat, "table.kick");
             }
+            return result;
         }
     }
 }

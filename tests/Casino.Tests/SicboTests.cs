@@ -45,9 +45,9 @@ namespace Casino.Tests
             {
                 Func<string, long> coins = name => server.Accounts.Find(name).Coins;
                 var shown = (string[])Isolated.Run(GetType(), nameof(WinAndLose), coins);
-                // 100 each on big (1 to 1), a total of 11 (6 to 1), small and the triple of 3: 5, 3, 3 make 11
-                Assert.Equal((long.Parse(shown[3]) - 400 + 200 + 700).ToString("N0"), shown[0]);
-                Assert.Equal("$900", shown[1]);
+                // 100 each on big (1 to 1), a total of 11 (6 to 1), small, the triple of 3 and single 3 (two dice: 1 to 2): 5, 3, 3 make 11
+                Assert.Equal((long.Parse(shown[3]) - 500 + 200 + 700 + 300).ToString("N0"), shown[0]);
+                Assert.Equal("$1,200", shown[1]);
                 Assert.Equal("11", shown[2]);
             }
         }
@@ -73,10 +73,11 @@ namespace Casino.Tests
             game.Click(Ui + "/Table/Small/Btn");
             game.Click(Ui + "/Table/Sum11/Btn");
             game.Click(Ui + "/Table/Triple3/Btn");
-            Assert.True(game.RunUntil(() => Coins() == (start - 400).ToString("N0") && serverCoins(account) == start - 400));
-            Assert.Equal("$400", game.Text(Ui + "/TotalBetText"));
+            game.Click(Ui + "/Table/One3/Btn");
+            Assert.True(game.RunUntil(() => Coins() == (start - 500).ToString("N0") && serverCoins(account) == start - 500));
+            Assert.Equal("$500", game.Text(Ui + "/TotalBetText"));
 
-            Assert.True(game.RunUntil(() => Coins() == serverCoins(account).ToString("N0") && serverCoins(account) != start - 400, 30f));
+            Assert.True(game.RunUntil(() => Coins() == serverCoins(account).ToString("N0") && serverCoins(account) != start - 500, 30f));
             Assert.True(game.RunUntil(() => game.Text(Ui + "/WinText") != "$0"));
             return new[] { Coins(), game.Text(Ui + "/WinText"), game.Text(Ui + "/RecordPage/Record0/SumText"), start.ToString() };
         }
