@@ -147,9 +147,8 @@ public static partial class SlotMethods
                 foreach (var lineRow in lineIds)
                 {
                     int lineId = (int)Tables.Long(lineRow, 1);
-                    var shape = Find("#line#line" + Rows + "x" + Reels, lineId)?[1] as JsonArray;
-                    if (shape == null) continue;
-                    var cells = Enumerable.Range(0, Reels).Select(reel => (int)shape[reel] * Reels + reel).ToArray();
+                    var cells = LineCells(lineId);
+                    if (cells == null) continue;
                     var (count, piece) = LineWin(board, cells, pays);
                     double linePay = Math.Round(lineBet * Pay(pays, piece, count));
                     if (linePay <= 0) continue;

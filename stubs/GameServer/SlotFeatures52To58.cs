@@ -199,9 +199,8 @@ public static partial class SlotMethods
             else if (lives == 0)
                 foreach (var lineRow in Tables.Rows(_prefix + "line"))
                 {
-                    var shape = Find("#line#line" + Rows + "x" + Reels, (int)Tables.Long(lineRow, 1))?[1] as JsonArray;
-                    if (shape == null) continue;
-                    var cells = Enumerable.Range(0, Reels).Select(reel => (int)shape[reel] * Reels + reel).ToArray();
+                    var cells = LineCells((int)Tables.Long(lineRow, 1));
+                    if (cells == null) continue;
                     int left = cells.TakeWhile(c => grid[c] == Wild).Count(), right = cells.Reverse().TakeWhile(c => grid[c] == Wild).Count();
                     if (Math.Max(left, right) >= 3) lives += Fixed(998 + Math.Max(left, right));
                 }

@@ -336,10 +336,8 @@ public static partial class SlotMethods
             foreach (var lineRow in lineIds)
             {
                 int lineId = (int)Tables.Long(lineRow, 1);
-                var shape = Find("#line#line" + Rows + "x" + Reels, lineId)?[1] as JsonArray;
-                if (shape == null) continue;
-                var cells = new int[Reels];
-                for (int reel = 0; reel < Reels; reel++) cells[reel] = (int)shape[reel] * Reels + reel;
+                var cells = LineCells(lineId);
+                if (cells == null) continue;
                 var (count, symbol) = LineWin(board, cells, pays);
                 if (count == 0) continue;
                 double times = 1;
@@ -422,6 +420,9 @@ public static partial class SlotMethods
             if (wilds > 0 && Pay(pays, Wild, wilds) > Pay(pays, symbol, count)) return (wilds, Wild);
             return (count, symbol);
         }
+
+        /// <summary>The board positions of a line, one a reel (#line#lineRxC j_grid, positions row by row as the board's), null when not shipped.</summary>
+        private int[] LineCells(int lineId) => (Find("#line#line" + Rows + "x" + Reels, lineId)?[1] as JsonArray)?.Select(x => (int)x).ToArray();
 
         /// <summary>x1..x6 of a symbol's pay row for a count (0 when none).</summary>
         private static double Pay(List<JsonArray> pays, int symbol, int count)

@@ -24,7 +24,7 @@ namespace Casino.Tests
 
         /// <summary>
         /// Enters the machine from its place in the lobby's list, spins once (the server then knows the machine), spins the GM
-        /// board, waits for the feature ("free": free spins, "jp": the jackpot, "line" / "way": a line / way win, "respin": the re-spin, "bonus": the bonus game, "fm": the full-board win, "ji": the IamUnlucky cells, "wild": the multiplying wilds, "c": the feature wheels' symbol) to start and to end back in the main game with the
+        /// board, waits for the feature ("free": free spins, "jp": the jackpot, "line" / "way": a line / way win, "respin": the re-spin, "bonus": the bonus game, "lives": machine 31's little Mary with one life, "fm": the full-board win, "ji": the IamUnlucky cells, "wild": the multiplying wilds, "c": the feature wheels' symbol) to start and to end back in the main game with the
         /// server's coins, then leaves to the lobby.
         /// </summary>
         public static void Feature(int machine, string board, string feature, Func<string, long> serverCoins)
@@ -64,6 +64,7 @@ namespace Casino.Tests
                     return big.GameRunData?["way"] != null && !SlotController.Instance.IsSpinning && cell(1) == 19 && cell(reel.SymbolNum) == 29;
                 case "respin": return SlotController.Instance.GetState(GameType.RESPIN) != null;
                 case "bonus": return SlotController.Instance.GetState(GameType.BONUS) != null;
+                case "lives": return UnityEngine.Object.FindObjectOfType<SlotBonusGame_31>()?.LifeTxt.text == Common.Settings.CSSettingsV3.Slot031.Fixed[1001].BValue.ToString();
                 case "ji":
                     // the IamUnlucky cells are shown as JackPots once the reels stop
                     var run = SlotController.Instance.GetState(GameType.MAIN).GameRunData;
@@ -122,8 +123,9 @@ namespace Casino.Tests
         [Fact]
         public void Machine31PaysALineWin() => Play(31, "2,2,2,2,2", "line");
 
+        /// <summary>One line of 3 Wilds (line 2): little Mary shows fixed 1001's one life, read along the line table's positions.</summary>
         [Fact]
-        public void Machine31AWildLineStartsLittleMaryThatPlaysItsLives() => Play(31, "1,1,1,5,6", "bonus");
+        public void Machine31AWildLineStartsLittleMaryThatPlaysItsLives() => Play(31, "1,1,1,5,6,7,8,9,2,3,4,5,6,7,8", "lives");
 
         /// <summary>A board of Wilds: the full-board win, then little Mary's fixed 1004 lives, whose ring's Wild cells play their extra rounds.</summary>
         [Fact]
