@@ -45,6 +45,8 @@ public static partial class SlotMethods
     {
         var a = session.Need();
         int id = (int?)data?["id"] ?? 0;
+        // the machine entered is the one slot.gm plays
+        State(a).SlotId = id;
         var (type, pages) = CollectPages(id);
         if (pages.Count == 0) return Levels(a, id);
         var book = new JsonObject();

@@ -124,7 +124,7 @@ public static partial class SlotMethods
         }
     };
 
-    /// <summary>slot.gm {pay, slot: "id,id,...", type} → a main game spin of the machine last played with the symbols asked
+    /// <summary>slot.gm {pay, slot: "id,id,...", type} → a main game spin of the machine entered or last played with the symbols asked
     /// for (row by row from the top left; fewer than the board holds: the rest come from the strips; more: those beyond the
     /// board start the boards of the free spins or re-spins that come next, one board each).</summary>
     public static JsonNode Gm(Session session, JsonNode data)

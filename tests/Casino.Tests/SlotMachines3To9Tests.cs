@@ -97,26 +97,25 @@ namespace Casino.Tests
             return shown;
         }
 
-        /// <summary>Machine 3's GM line win pays the win less the bet, then it is left.</summary>
+        /// <summary>Machine 3's GM line win, before any spin: machine 3's pays (25 lines of five M1, x600 each), the win less the bet.</summary>
         [Fact]
         public void Machine3ALineWinPaysTheWinLessTheBet()
         {
             using (var server = new Server())
             {
                 Func<string, long> coins = name => server.Accounts.Find(name).Coins;
-                var shown = (string[])Isolated.Run(GetType(), nameof(LineWin), 3, "4,4,4,4,4", coins);
+                var shown = (string[])Isolated.Run(GetType(), nameof(LineWin), 3, "4,4,4,4,4,4,4,4,4,4,4,4,4,4,4", coins);
                 Func<string, long> number = text => long.Parse(text.Replace(",", ""));
+                Assert.Equal(25 * 600, number(shown[2]));
                 Assert.Equal(number(shown[0]) - 25 + number(shown[2]), number(shown[1]));
             }
         }
 
-        /// <summary>The coins before the GM spin, after it, the win shown.</summary>
+        /// <summary>The coins before the GM spin (the machine's first), after it, the win shown.</summary>
         public static string[] LineWin(int machine, string board, Func<string, long> serverCoins)
         {
             var game = EnterMachine(machine);
             string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
-            game.Click(Bottom + "/UISpinButton");
-            game.AcceptMessagesUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"));
             string before = Coins();
             GmSpin(game, board);
             game.AcceptMessagesUntil(() => Idle() && Coins() != before && Coins() == serverCoins(account).ToString("N0"));
