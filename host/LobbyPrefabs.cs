@@ -490,11 +490,12 @@ namespace Host
             return c;
         }
 
-        /// <summary>A tab (TabButton, clicked through its NormalButton) whose changes TabWiring hands to the panel.</summary>
+        /// <summary>A tab (TabButton, clicked through its NormalButton) of the panel's one TabButtonGroup, whose changes TabWiring hands to the panel.</summary>
         static Cyrevio.UI.TabButton Tab(GameObject root, string name)
         {
             var obj = root.transform.Find(name) != null ? root.transform.Find(name).gameObject : Child(root, name);
             var tab = obj.GetComponent<Cyrevio.UI.TabButton>() ?? obj.AddComponent<Cyrevio.UI.TabButton>();
+            tab.Group = root.GetComponent<Cyrevio.UI.TabButtonGroup>() ?? root.AddComponent<Cyrevio.UI.TabButtonGroup>();
             Placeholder.Fill(tab);
             return tab;
         }

@@ -33,6 +33,8 @@ namespace Casino.Tests
             game.LoginAsGuest();
             string coins = CoinsShown(game);
             game.Click(TopBar + "/BtnPayCoin");
+            game.Click("Canvas/PaymentPanel(Clone)/TabMonthCard/NormalButton");
+            game.Click("Canvas/PaymentPanel(Clone)/TabCoin/NormalButton");    // the tabs of one group: the coin tab chosen again
             game.Click(CoinList + "item [0]/BtnBuy");
 
             Assert.True(game.RunUntil(() => game.Find(Game.SystemMessage) != null));
