@@ -716,14 +716,15 @@ namespace Host
 
         /// <summary>
         /// What the lobby's bottom bar holds besides its announcement list: the award buttons (daily, wheel, online, watch-ad:
-        /// Announcement*Obj, their button wired to their OnClick) and the hourly award (LobbyBottomPanel_HourAward), with the
-        /// timer texts their code looks up.
+        /// Announcement*Obj, their button wired to their OnClick), the hourly award (LobbyBottomPanel_HourAward) and the starter
+        /// missions' button (AnnouncementStarterMissionObj: its timer and remind held hidden, shown by its code while the account
+        /// has starter missions), with the timer texts their code looks up.
         /// </summary>
         static void BuildAwardObjs(GameObject root)
         {
             if (root.transform.Find("AwardGroup") != null) return;
             var group = Child(root, "AwardGroup");
-            foreach (var type in new[] { typeof(AnnouncementDailyAwardObj), typeof(AnnouncementWheelAwardObj), typeof(AnnouncementOnlineAwardObj), typeof(AnnouncementWatchAdObj), typeof(LobbyBottomPanel_HourAward) })
+            foreach (var type in new[] { typeof(AnnouncementDailyAwardObj), typeof(AnnouncementWheelAwardObj), typeof(AnnouncementOnlineAwardObj), typeof(AnnouncementWatchAdObj), typeof(LobbyBottomPanel_HourAward), typeof(AnnouncementStarterMissionObj) })
             {
                 var obj = Child(group, type.Name);
                 var award = (MonoBehaviour)obj.AddComponent(type);
@@ -731,6 +732,11 @@ namespace Host
                 var timeField = type.GetField("UITime");
                 if (timeField != null && timeField.FieldType == typeof(Text))
                     timeField.SetValue(award, Child(Child(obj, "Time"), "UITime").AddComponent<Text>());   // shown and hidden through its parent
+                if (award is AnnouncementStarterMissionObj starter)
+                {
+                    (starter.UITimeObj = starter.UITime.transform.parent.gameObject).SetActive(false);
+                    (starter.UIRemind = Child(obj, "UIRemind")).SetActive(false);
+                }
                 Placeholder.Fill(award);
                 var time = timeField?.GetValue(award) as GameObject;
                 if (time != null) Child(time, "TextTimer").AddComponent<Text>();

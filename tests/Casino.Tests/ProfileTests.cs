@@ -205,7 +205,7 @@ namespace Casino.Tests
         public static string[] StarterMission()
         {
             var game = Lobby();
-            StarterMissionPanel.ShowUI(MainControl.NowCanvas);
+            game.Click("Canvas/BottomContent/LobbyBottomPanel(Clone)/AwardGroup/AnnouncementStarterMissionObj/Btn");   // the lobby's starter missions button
             const string Items = "Canvas/StarterMissionPanel(Clone)/UIContainer/";
             Assert.True(game.RunUntil(() => Shown(game, Items + "StarterMissionItem(Clone)")));
             var items = game.Find("Canvas/StarterMissionPanel(Clone)/UIContainer").transform;
