@@ -61,7 +61,6 @@ public static class Program
         ["account.ip_country"] = RegisterMethods.IpCountry,
         ["account.phone_country"] = RegisterMethods.PhoneCountry,
         ["sys.report"] = RegisterMethods.Report,
-        ["ftue.set"] = RegisterMethods.Ftue,
         // mail, announcements and the marquee (MailMethods.cs; mail.list, marquee.list, announcement.lobby above)
         ["mail.read"] = MailMethods.MailRead,
         ["mail.reward"] = MailMethods.MailReward,

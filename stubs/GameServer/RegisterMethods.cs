@@ -175,9 +175,6 @@ public static class RegisterMethods
     public static JsonNode PhoneCountry(Session session, JsonNode data) =>
         new JsonArray(PhoneCountries.Select(c => (JsonNode)c).ToArray());
 
-    /// <summary>ftue.set step: the client reports a step of its first-time guides (phone registration ...); nothing to answer.</summary>
-    public static JsonNode Ftue(Session session, JsonNode data) => null;
-
     /// <summary>sys.report → the address of the report page for this account.</summary>
     public static JsonNode Report(Session session, JsonNode data) =>
         $"http://127.0.0.1:{Program.HttpPort}/report?aid={session.Need().Aid}";
