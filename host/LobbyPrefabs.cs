@@ -18,6 +18,7 @@ namespace Host
         const string DailyAwardPanel = "Lobby/UI/LobbyDailyAwardPanel";
         const string WheelAwardPanel = "Lobby/UI/LobbyWheelAwardPanel";
         const string LobbyBottomPanel = "Lobby/UI/LobbyBottomPanel";
+        const string GoldenWheelPanel = "Lobby/UI/LobbyGoldenWheelPanel";
         const string ItemDividObject = "prefabs/Effect/ItemDividObject";
         const string ItemDividEnd = "prefabs/Effect/ItemDividEnd";
         const string GiftItemListObj = "prefabs/UI/Gift/GiftItemListObj";
@@ -203,6 +204,7 @@ namespace Host
                 case PhoneInputPanel: BuildButtons(template, PanelButtons[path]); BuildCountryCodes(template); return true;
                 case DailyAwardPanel: BuildDailyAwardPanel(template); goto default;
                 case WheelAwardPanel: BuildWheelAwardPanel(template); goto default;
+                case GoldenWheelPanel: BuildGoldenWheelPanel(template); return true;
                 case LobbyBottomPanel: BuildAwardObjs(template); goto default;
                 case ItemDividObject: BuildItemFly(Child(template, "Path"), true); return true;
                 case ItemDividEnd: BuildItemFly(template, false); Child(template, "DividEnd_P"); return true;
@@ -712,6 +714,13 @@ namespace Host
             var bonus = panel.sourceBonusObjPrefab.AddComponent<LobbyWheelAwardBonusObj>();
             Placeholder.Fill(bonus);
             Child(bonus.btn.gameObject, "Groups");   // SimpleButton looks its graphics up there
+        }
+
+        /// <summary>The golden wheel (LobbyGoldenWheelPanel): the body of its wheel, which its WheelModule2 turns by a Rigidbody2D.</summary>
+        static void BuildGoldenWheelPanel(GameObject root)
+        {
+            var panel = root.GetComponent<LobbyGoldenWheelPanel>();
+            if (panel != null && panel.wheelMod.wheelObj.GetComponent<Rigidbody2D>() == null) panel.wheelMod.wheelObj.AddComponent<Rigidbody2D>();
         }
 
         /// <summary>

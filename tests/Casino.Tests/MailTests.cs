@@ -259,7 +259,7 @@ namespace Casino.Tests
                         news["lobby"]["0"].AsArray().RemoveAt(0);
                     });
                     var shown = (string[])Isolated.Run(GetType(), nameof(Pushed), push);
-                    Assert.Equal(new[] { "3", "A new line", "1" }, shown);
+                    Assert.Equal(new[] { "3", "A new line", "3" }, shown);
                 }
             });
         }
@@ -268,15 +268,35 @@ namespace Casino.Tests
         public static string[] Pushed(Action editNews)
         {
             var game = ToLobby();
-            const string carousel = Lobby + "/ADCarousel/Scroll/_itemContainer";
-            Func<int> banners = () => game.Find(carousel).GetComponentsInChildren<SourceCarouselItem>().Length;
-            Assert.True(game.RunUntil(() => banners() == 2));
+            Func<int> banners = () => game.Find(Lobby + "/ADCarousel/Scroll").GetComponent<UnityEngine.UI.ScrollRectV2>().itemCount;   // the carousel makes the items in view
+            Assert.True(game.RunUntil(() => banners() == 4));
             Assert.Equal("2", game.Text(MailCount));
             editNews();
             MarqueeTextObj line = null;
-            Assert.True(game.RunUntil(() => game.Text(MailCount) == "3" && banners() == 1
+            Assert.True(game.RunUntil(() => game.Text(MailCount) == "3" && banners() == 3
                 && (line = MarqueeLine(game)) != null && line.UIText.text == "A new line"));
             return new[] { game.Text(MailCount), line.UIText.text, banners().ToString() };
+        }
+
+        [Fact]
+        public void TheGoldenWheelBannerOpensTheWheelWhichTellsItIsSoldOut()
+        {
+            using (new Server())
+                Isolated.Run(GetType(), nameof(GoldenWheel));
+        }
+
+        /// <summary>The shipped carousel's golden wheel banner (type 14): the server offers no wheel, so the panel says so and closes, logging no error.</summary>
+        public static void GoldenWheel()
+        {
+            var game = ToLobby();
+            var errors = new System.Collections.Generic.List<string>();
+            Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(message); };
+            game.Find(Lobby + "/ADCarousel/Scroll").GetComponent<UnityEngine.UI.ScrollRectV2>().ScrollToItem(3, false);
+            game.Click(Lobby + "/ADCarousel/Scroll/_itemContainer/item [3]");
+            Assert.True(game.RunUntil(() => game.Find(Game.SystemMessage) != null));
+            Assert.Equal(Common.Settings.CSSettingsV3.String.Get(27024), game.Text(Game.SystemMessage + "/Content"));
+            Assert.Null(game.Find("Canvas/LobbyGoldenWheelPanel(Clone)"));
+            Assert.Empty(errors);
         }
 
         [Fact]
