@@ -53,13 +53,13 @@ public static class AwardMethods
     private static int NextDailyDay(Account a) =>
         a.DailyAwardTime.Date == DateTime.UtcNow.Date.AddDays(-1) && a.DailyAwardDays < 7 ? a.DailyAwardDays + 1 : 1;
 
-    /// <summary>daily_award.data → {d: day of the run (taken today: that day; else the next), s: seconds to the next day if taken} (DailyAwardData).</summary>
+    /// <summary>daily_award.data → {d: the run's day not taken yet (LobbyDailyAwardPanel checks the days before it), s: seconds to the next day if taken today} (DailyAwardData).</summary>
     public static JsonNode DailyData(Session session, JsonNode data)
     {
         var a = session.Need();
         if (!DailyTaken(a)) return new JsonObject { ["d"] = NextDailyDay(a) };
         var now = DateTime.UtcNow;
-        return new JsonObject { ["d"] = a.DailyAwardDays, ["s"] = (int)Math.Ceiling((now.Date.AddDays(1) - now).TotalSeconds) };
+        return new JsonObject { ["d"] = a.DailyAwardDays + 1, ["s"] = (int)Math.Ceiling((now.Date.AddDays(1) - now).TotalSeconds) };
     }
 
     /// <summary>daily_award.get → {d: the day taken, get: [[money, 0, #fixed 10200+d]]}; taken today already: status 11.</summary>

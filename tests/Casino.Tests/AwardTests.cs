@@ -72,6 +72,7 @@ namespace Casino.Tests
             Assert.True(game.RunUntil(() => game.Find(Game.DailyAwardPanel + "/UITime") != null));
             Player.Run(2f);
             Assert.Null(game.Find(Game.ObtainItemPanel));
+            Assert.True(game.Find(Game.DailyAwardPanel + "/AwardContent/SourceAwardObj(Clone)/CheckedObj").activeSelf);   // day 1, taken, shown checked
             return new[] { Account(), coins.ToString(), game.Text(Game.DailyAwardPanel + "/UITime"), };
         }
 
