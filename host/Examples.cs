@@ -12,14 +12,15 @@ namespace Host
 {
     public static class Examples
     {
-        /// <summary>The examples' scenes: the example's component and its methods that the scene's buttons call (Btn + method).</summary>
+        /// <summary>The examples' scenes: the example's component and its methods that the scene's buttons call (Btn + method; "Method(n)" called with n).</summary>
         public static readonly Dictionary<string, (Type Example, string[] Buttons)> All = new Dictionary<string, (Type, string[])>
         {
-            ["NetExample"] = (typeof(NetExample), new[] { "SendRequest1", "SendRequest2", "SendRequest3", "Disconnect" }),
+            ["NetExample"] = (typeof(NetExample), new[] { "SendRequest1", "SendRequest2", "SendRequest3", "SendRequest472(1)", "Disconnect" }),
             ["Loader_Test"] = (typeof(LoaderExample), new[] { "LoadGameSetting", "LoadTextureVer1", "LoadTextureVer2", "LoadText", "LoadAssetBundle", "DestoryTexture", "DestoryAssetBundle", "ChangeScene" }),
             ["Loader_Test2"] = (typeof(Loader_Test2), new[] { "Back" }),
             ["ChangePageRectDemo"] = (typeof(ChangePageRectDemo), new[] { "OnNext", "OnLast" }),
-            ["ScrollViewPage"] = (typeof(ExampleScrollViewPage), new[] { "UpDeltaTimeFrequency", "DownDeltaTimeFrequency", "UpDeltaSide", "DownDeltaSide" }),
+            ["ScrollViewPage"] = (typeof(ExampleScrollViewPage), new[] { "UpDeltaTimeFrequency", "DownDeltaTimeFrequency", "UpDeltaSide", "DownDeltaSide",
+                "OnClickBtn0", "OnClickBtn1", "OnClickBtn2" }),
             ["InfiniteLayoutGroup"] = (typeof(InfiniteLayoutGroupTestPanel), new string[0]),
         };
 
@@ -51,7 +52,12 @@ namespace Host
             if (example is ExampleScrollViewPage) ScrollViewPage(canvas);
             if (example is InfiniteLayoutGroupTestPanel panel) InfiniteList(panel);
             Placeholder.Fill(example);
-            foreach (var method in entry.Buttons) Slot3D.Click(Child(canvas, "Btn" + method, new Vector2(160, 60)), example, method);
+            foreach (var button in entry.Buttons)
+            {
+                string method = button.Split('(')[0];
+                int? arg = method != button ? int.Parse(button.Substring(method.Length + 1).TrimEnd(')')) : (int?)null;
+                Slot3D.Click(Child(canvas, "Btn" + method, new Vector2(160, 60)), example, method, arg);
+            }
             canvas.SetActive(true);
             return example;
         }

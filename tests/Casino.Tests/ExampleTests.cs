@@ -44,6 +44,9 @@ namespace Casino.Tests
             Click("Canvas/BtnSendRequest3");
             Assert.True(Player.RunUntil(() => logs.Exists(l => l.StartsWith("收到rid72回傳資料")), 10f));
             Assert.Contains("\"season\":1", logs.Find(l => l.StartsWith("收到rid72回傳資料")));
+            Click("Canvas/BtnSendRequest472");                   // the scene's button: SendRequest472(1)
+            Assert.True(Player.RunUntil(() => logs.Exists(l => l.StartsWith("收到rid472回傳資料")), 10f));
+            Assert.Contains("\"id\":1", logs.Find(l => l.StartsWith("收到rid472回傳資料")));
 
             Click("Canvas/BtnDisconnect");
             Assert.False(Engine.Net.NetManager.IsConnectToServer());
@@ -93,6 +96,8 @@ namespace Casino.Tests
 
         public static void ScrollViewPage()
         {
+            var logs = new List<string>();
+            Player.LogMessage += (type, message) => logs.Add(message);
             Start("ScrollViewPage");
             var pages = UnityEngine.Object.FindObjectOfType<ScrollViewPage_SomeItem>();
             Assert.Equal(0, pages.CurrentPage);
@@ -100,6 +105,8 @@ namespace Casino.Tests
             Player.Run(2f);
             Assert.Equal(1, pages.CurrentPage);
             Assert.Equal("2", Text("Canvas/ScrollViewPage_SomeItem/content/Page/num"));
+            Click("Canvas/BtnOnClickBtn1");
+            Assert.Contains("按下Btn 1, 目前頁面 : 1", logs);     // a page's button logs the page
             UIInput.Swipe(Host.Program.Find("Canvas/ScrollViewPage_SomeItem"), new Vector2(300, 0));
             Player.Run(2f);
             Assert.Equal(0, pages.CurrentPage);
