@@ -18,6 +18,7 @@ namespace Host
         const string DailyAwardPanel = "Lobby/UI/LobbyDailyAwardPanel";
         const string WheelAwardPanel = "Lobby/UI/LobbyWheelAwardPanel";
         const string LobbyBottomPanel = "Lobby/UI/LobbyBottomPanel";
+        const string GoldenWheelPanel = "Lobby/UI/LobbyGoldenWheelPanel";
         const string ItemDividObject = "prefabs/Effect/ItemDividObject";
         const string ItemDividEnd = "prefabs/Effect/ItemDividEnd";
         const string GiftItemListObj = "prefabs/UI/Gift/GiftItemListObj";
@@ -203,6 +204,7 @@ namespace Host
                 case PhoneInputPanel: BuildButtons(template, PanelButtons[path]); BuildCountryCodes(template); return true;
                 case DailyAwardPanel: BuildDailyAwardPanel(template); goto default;
                 case WheelAwardPanel: BuildWheelAwardPanel(template); goto default;
+                case GoldenWheelPanel: BuildGoldenWheelPanel(template); return true;
                 case LobbyBottomPanel: BuildAwardObjs(template); goto default;
                 case ItemDividObject: BuildItemFly(Child(template, "Path"), true); return true;
                 case ItemDividEnd: BuildItemFly(template, false); Child(template, "DividEnd_P"); return true;
@@ -490,11 +492,12 @@ namespace Host
             return c;
         }
 
-        /// <summary>A tab (TabButton, clicked through its NormalButton) whose changes TabWiring hands to the panel.</summary>
+        /// <summary>A tab (TabButton, clicked through its NormalButton) of the panel's one TabButtonGroup, whose changes TabWiring hands to the panel.</summary>
         static Cyrevio.UI.TabButton Tab(GameObject root, string name)
         {
             var obj = root.transform.Find(name) != null ? root.transform.Find(name).gameObject : Child(root, name);
             var tab = obj.GetComponent<Cyrevio.UI.TabButton>() ?? obj.AddComponent<Cyrevio.UI.TabButton>();
+            tab.Group = root.GetComponent<Cyrevio.UI.TabButtonGroup>() ?? root.AddComponent<Cyrevio.UI.TabButtonGroup>();
             Placeholder.Fill(tab);
             return tab;
         }
@@ -713,16 +716,24 @@ namespace Host
             Child(bonus.btn.gameObject, "Groups");   // SimpleButton looks its graphics up there
         }
 
+        /// <summary>The golden wheel (LobbyGoldenWheelPanel): the body of its wheel, which its WheelModule2 turns by a Rigidbody2D.</summary>
+        static void BuildGoldenWheelPanel(GameObject root)
+        {
+            var panel = root.GetComponent<LobbyGoldenWheelPanel>();
+            if (panel != null && panel.wheelMod.wheelObj.GetComponent<Rigidbody2D>() == null) panel.wheelMod.wheelObj.AddComponent<Rigidbody2D>();
+        }
+
         /// <summary>
         /// What the lobby's bottom bar holds besides its announcement list: the award buttons (daily, wheel, online, watch-ad:
-        /// Announcement*Obj, their button wired to their OnClick) and the hourly award (LobbyBottomPanel_HourAward), with the
-        /// timer texts their code looks up.
+        /// Announcement*Obj, their button wired to their OnClick), the hourly award (LobbyBottomPanel_HourAward) and the starter
+        /// missions' button (AnnouncementStarterMissionObj: its timer and remind held hidden, shown by its code while the account
+        /// has starter missions), with the timer texts their code looks up.
         /// </summary>
         static void BuildAwardObjs(GameObject root)
         {
             if (root.transform.Find("AwardGroup") != null) return;
             var group = Child(root, "AwardGroup");
-            foreach (var type in new[] { typeof(AnnouncementDailyAwardObj), typeof(AnnouncementWheelAwardObj), typeof(AnnouncementOnlineAwardObj), typeof(AnnouncementWatchAdObj), typeof(LobbyBottomPanel_HourAward) })
+            foreach (var type in new[] { typeof(AnnouncementDailyAwardObj), typeof(AnnouncementWheelAwardObj), typeof(AnnouncementOnlineAwardObj), typeof(AnnouncementWatchAdObj), typeof(LobbyBottomPanel_HourAward), typeof(AnnouncementStarterMissionObj) })
             {
                 var obj = Child(group, type.Name);
                 var award = (MonoBehaviour)obj.AddComponent(type);
@@ -730,6 +741,11 @@ namespace Host
                 var timeField = type.GetField("UITime");
                 if (timeField != null && timeField.FieldType == typeof(Text))
                     timeField.SetValue(award, Child(Child(obj, "Time"), "UITime").AddComponent<Text>());   // shown and hidden through its parent
+                if (award is AnnouncementStarterMissionObj starter)
+                {
+                    (starter.UITimeObj = starter.UITime.transform.parent.gameObject).SetActive(false);
+                    (starter.UIRemind = Child(obj, "UIRemind")).SetActive(false);
+                }
                 Placeholder.Fill(award);
                 var time = timeField?.GetValue(award) as GameObject;
                 if (time != null) Child(time, "TextTimer").AddComponent<Text>();
