@@ -129,7 +129,37 @@ namespace Casino.Tests
             new[] { Won(13, board, "bonus", serverCoins), SlotBonusGame_13.Self.TotalWin.text };
 
         [Fact]
-        public void Machine14ScattersOnReelsOneAndFiveStartTheKnightsWheelThatPlaysOut() => Play(14, "2,3,4,5,2");
+        public void Machine14ScattersOnReelsOneAndFiveStartTheKnightsWheelThatPlaysOut()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                Isolated.Run(GetType(), nameof(KnightsWheel14), "2,3,4,5,2", coins);
+            }
+        }
+
+        /// <summary>
+        /// Machine 14's knight's wheel: its BtnSpin starts the first turn at once (else it starts after 5 s); the wheel plays out back
+        /// to the main game with the server's coins, and its end (which stops its own routine) logs no exception.
+        /// </summary>
+        public static void KnightsWheel14(string board, Func<string, long> serverCoins)
+        {
+            var exceptions = new System.Collections.Generic.List<string>();
+            UnityEngine.Headless.Player.LogMessage += (type, message) => { if (message.Contains("Exception")) exceptions.Add(message); };
+            var game = new Game();
+            game.LoginAsGuest();
+            string account = FirstSpin(game, 14, serverCoins);
+            GmSpin(game, board);
+            Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<SlotBonusGame_14>()?.RemainSpinTxt.text.Length > 0, 30f));
+            var wheel = UnityEngine.Object.FindObjectOfType<SlotBonusGame_14>();
+            string turns = wheel.RemainSpinTxt.text;
+            game.Click(Host.Program.Path(wheel.BtnSpin.gameObject));
+            float clicked = Time.time;
+            Assert.True(game.RunUntil(() => wheel.RemainSpinTxt.text != turns) && Time.time - clicked < 1f);
+            game.AcceptMessagesUntil(() => !InFeature(14));
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 60f));
+            Assert.Empty(exceptions);
+        }
 
         [Fact]
         public void Machine15ThreeBonusSymbolsStartTheThreeLevelWheelThatPlaysOut() => Play(15, "3,3,3,4,5");

@@ -26,7 +26,12 @@ namespace Cyrevio.CoroutineV2Core
             while (_stack.Count > 0)
             {
                 IEnumerator top = _stack.Peek();
-                if (!top.MoveNext())
+                bool next = top.MoveNext();
+                if (_stack.Count == 0)
+                {
+                    break; // 這一步中被停止 (Stop 已清空)
+                }
+                if (!next)
                 {
                     _stack.Pop();
                     continue;
