@@ -80,8 +80,9 @@ namespace Host
             [21] = new[] { "7/0:Animator" },
             [31] = new[] { "12/0/0/Text:Text" },
             // machine 17's star that flies to the free game's bar
-            // machine 17's poke bonus: the hats' boxes (money, multiplier, poke), the money shown, its total caption
-            [17] = new[] { "100/RunGetBead", "9/0:Animator", "10/0:Animator", "11/0:Animator", "14/0:Animator", "14/0/Text:Text", "16/0:Animator",
+            // machine 17's poke bonus: the hats' boxes (money, multiplier, poke), the money shown (shown as copied: its text is read
+            // under MoneyAniContent), its total caption
+            [17] = new[] { "100/RunGetBead", "9/0:Animator", "10/0:Animator", "11/0:Animator", "+14/0:Animator", "14/0/Text:Text", "16/0:Animator",
                 // its hat roller's money: the flash on a hat, the money flying to the total, the total's flash
                 "5/TextEffect1", "6/TextEffect2", "7/TextEffect3" },
             // machine 24's treasure bowl (its money picture third, the pictures of its 4 states beside it), flying treasure, JP info

@@ -360,16 +360,29 @@ namespace Casino.Tests
             }
         }
 
-        /// <summary>Enters machine 17, spins SA~SE on a board of no line win; coins before and after, the win shown.</summary>
+        /// <summary>
+        /// Enters machine 17, spins SA~SE on a board of no line win; coins before and after, the win shown. Its win show (started
+        /// with no owner) stops with the next spin and with the machine: that spin and the lobby after it log no exception.
+        /// </summary>
         public static string[] Combination(Func<string, long> serverCoins)
         {
+            var exceptions = new List<string>();
+            UnityEngine.Headless.Player.LogMessage += (type, message) => { if (message.Contains("Exception")) exceptions.Add(message); };
             var game = new Game();
             game.LoginAsGuest();
             string account = FirstSpin(game, 17, serverCoins);
             string before = Coins();
             GmSpin(game, "7,12,13,14,15,16,8,17,12,13,14,15,9,10,11");
             game.AcceptMessagesUntil(() => Idle() && Coins() != before && Coins() == serverCoins(account).ToString("N0"));
-            return new[] { before, game.Text(Bottom + "/UIWin"), Coins() };
+            var shown = new[] { before, game.Text(Bottom + "/UIWin"), Coins() };
+            UnityEngine.Headless.Player.Run(3f);
+            game.Click(Bottom + "/UISpinButton");
+            game.AcceptMessagesUntil(() => Idle() && SlotController.Instance.GetState(GameType.BONUS) == null);
+            game.Click(Host.Program.Path(UnityEngine.Object.FindObjectOfType<TopBarPanel>().HomeContent.transform.Find("BtnLeave").gameObject));
+            Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController));
+            UnityEngine.Headless.Player.Run(10f);
+            Assert.Empty(exceptions);
+            return shown;
         }
 
         /// <summary>Machine 17: three BIG open the poke bonus; its hats poked one by one, the bonus's win shown is the server's.</summary>
@@ -388,9 +401,11 @@ namespace Casino.Tests
         }
 
         /// <summary>Enters machine 17, spins (SlotMachineTests.FirstSpin), spins three BIG, pokes the hats one by one until the bonus closes; coins before and
-        /// after, the win shown, the hats poked.</summary>
+        /// after, the win shown, the hats poked; the money hats' shows (their money counted up in MoneyAniContent) log no exception.</summary>
         public static string[] PokeBonus(Func<string, long> serverCoins)
         {
+            var exceptions = new List<string>();
+            UnityEngine.Headless.Player.LogMessage += (type, message) => { if (message.Contains("Exception")) exceptions.Add(message); };
             var game = new Game();
             game.LoginAsGuest();
             string account = FirstSpin(game, 17, serverCoins);
@@ -409,6 +424,7 @@ namespace Casino.Tests
             }
             Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<SlotBonusGame_17>() == null, 60f));
             game.AcceptMessagesUntil(() => Idle() && Coins() != before && Coins() == serverCoins(account).ToString("N0"));
+            Assert.Empty(exceptions);
             return new[] { before, Coins(), game.Text(Bottom + "/UIWin"), poked.ToString() };
         }
 

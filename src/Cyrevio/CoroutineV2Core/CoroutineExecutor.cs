@@ -164,11 +164,27 @@ namespace Cyrevio.CoroutineV2Core
                     break;
                 }
 
+                Adopt(entry.Target, routine.Current);
                 yield return routine.Current;
             }
 
             entry.Stopped = true;
             _entries.Remove(entry);
+        }
+
+        /// <summary>
+        /// 等待中的協程 (及它等待的) 沒有目標時屬於等待它的協程的目標, 與巢狀的 Unity 協程一樣隨之停止
+        /// </summary>
+        private void Adopt(object target, object current)
+        {
+            var coroutine = target != null ? current as Coroutine : null;
+            var awaited = coroutine != null ? _entries.Find(e => e.Coroutine == coroutine) : null;
+            while (awaited != null && awaited.Target == null)
+            {
+                awaited.Target = target;
+                coroutine = awaited.Routine.Current as Coroutine;
+                awaited = coroutine != null ? _entries.Find(e => e.Coroutine == coroutine) : null;
+            }
         }
 
         private static void StopQuietly(IEnumerator routine)
