@@ -80,8 +80,9 @@ namespace Host
             [21] = new[] { "7/0:Animator" },
             [31] = new[] { "12/0/0/Text:Text" },
             // machine 17's star that flies to the free game's bar
-            // machine 17's poke bonus: the hats' boxes (money, multiplier, poke), the money shown, its total caption
-            [17] = new[] { "100/RunGetBead", "9/0:Animator", "10/0:Animator", "11/0:Animator", "14/0:Animator", "14/0/Text:Text", "16/0:Animator",
+            // machine 17's poke bonus: the hats' boxes (money, multiplier, poke), the money shown (shown as copied: its text is read
+            // under MoneyAniContent), its total caption
+            [17] = new[] { "100/RunGetBead", "9/0:Animator", "10/0:Animator", "11/0:Animator", "+14/0:Animator", "14/0/Text:Text", "16/0:Animator",
                 // its hat roller's money: the flash on a hat, the money flying to the total, the total's flash
                 "5/TextEffect1", "6/TextEffect2", "7/TextEffect3" },
             // machine 24's treasure bowl (its money picture third, the pictures of its 4 states beside it), flying treasure, JP info
@@ -279,9 +280,10 @@ namespace Host
                 "Wheels/W{1-3}:WheelBonusGame_15>Wheels", "Wheels/W{1-3}/WheelItem:WheelItem_15", "Wheels/W{1-3}/EffectWinning/Image03", "WheelContents/C{1-3}>WheelContents", "WheelAnis/A{1-3}:Animator>WheelAniS",
                 "EffectChangeAni/Wheel01", "EffectChangeAni/Wheel02", "EffectChangeAni:Animator",
             },
+            // machine 14's knight's wheel: its fade, the spin button (a turn starts on its click, else by itself), the 11 rates
             [14] = new[]
             {
-                ":Animator", "BtnSpin/Text:Text", "Symbols/S{1-11}/Img:Image", "Symbols/S{1-11}/Light", "Symbols/S{1-11}/Upgrade1", "Symbols/S{1-11}/Upgrade2",
+                ":Animator", "BtnSpin!OnClickSpinButton", "BtnSpin/Text:Text", "Symbols/S{1-11}/Img:Image", "Symbols/S{1-11}/Light", "Symbols/S{1-11}/Upgrade1", "Symbols/S{1-11}/Upgrade2",
                 "Symbols/S{1-11}/Zone", "Symbols/S{1-11}/Effect", "Symbols/S{1-11}/levellight", "Symbols/S{1-11}:Animator", "Symbols/S{1-11}:BonusSymbol_14>_symbolList",
             },
         };
