@@ -59,10 +59,10 @@ public class Roller_10 : RollerType1
         beadGame.SetData(new object[] { wheelId, _setting.SourceBonus });
         yield return CoroutineV2.Single(UIManager.Instance.Show(beadGame)).Start();
 
-        yield return CoroutineV2.Single(beadGame.Run(stopIndex)).Start();
-
-        //停到的圖標 (#bonus_symbol 的 id)
+        //停到的圖標 (#bonus_symbol 的 id): 滾輪停在它
         int symbolId = (int)beadGame.RollerData[stopIndex];
+        yield return CoroutineV2.Single(beadGame.Run(symbolId)).Start();
+
         yield return CoroutineV2.Single(beadGame.ShowSymBolAni(symbolId)).Start();
         yield return CoroutineV2.Single(beadGame.EndSymBolAni()).Start();
 

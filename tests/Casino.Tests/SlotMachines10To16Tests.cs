@@ -73,7 +73,29 @@ namespace Casino.Tests
             || UnityEngine.Object.FindObjectOfType<SlotBonusGame_10>() != null || SlotController.Instance.GetState(GameType.RESPIN) != null;
 
         [Fact]
-        public void Machine10ThreeBonusSymbolsStartTheBeadGameThatPlaysOut() => Play(10, "1,1,1");
+        public void Machine10ThreeBonusSymbolsStartTheBeadGameThatPlaysOut()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                Isolated.Run(GetType(), nameof(Bead10), "1,1,1", coins);
+            }
+        }
+
+        /// <summary>Machine 10's bead reel stops on the bead at the server's stop (`bonus`: [.., [wheel, stop], win]), then plays out.</summary>
+        public static void Bead10(string board, Func<string, long> serverCoins)
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            string account = FirstSpin(game, 10, serverCoins);
+            GmSpin(game, board);
+            SlotBonusGame_10 bead = null;
+            Assert.True(game.RunUntil(() => (bead = UnityEngine.Object.FindObjectOfType<SlotBonusGame_10>()) != null && bead.AllSymbolAniObj.transform.childCount > 0, 30f));
+            var stop = (int)SlotController.Instance.GetState(GameType.MAIN).GameRunData["bonus"][1][1];
+            Assert.Equal((int)bead.RollerData[stop], bead.GetReelType(1).GetSymbolTypeByRollerIndex(0).NowType);
+            game.AcceptMessagesUntil(() => !InFeature(10));
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 60f));
+        }
 
         [Fact]
         public void Machine11ThreeScattersGiveFreeSpinsThatPlayOut() => Play(11, "1,3,1,4,1");
