@@ -71,7 +71,7 @@ namespace Host
             [15] = new[] { "2/0:Animator(atk=men atk)", "3/0:Animator(atk=girls_atk)", "4/door_close/Text:Text", "4/door_close:Animator", "4/door_open:Animator", "5/EffectsOpen/Wheel01", "5/EffectsOpen:Animator", "6/Slot15_BgSparkle 1", "6/Partcle", "7/WheelEffect", "8/WheelEffect_Win:Animator", "9/BonusWinMoney" },
             [13] = new[]
             {
-                "3/L/01:Animator", "3/R/01:Animator", "4/L:Animator", "4/R:Animator", "6/respin:Animator", "7/Change/{0-4}",
+                "3/L/01:Animator", "3/R/01:Animator", "4/L:Animator(clips=2)", "4/R:Animator", "6/respin:Animator", "7/Change/{0-4}",
                 // its little Mary: the loading page and its text, the multiple sign (its 5 lights after child 0, the number got), fireworks
                 "2/loadingScene/loadingBonusAnimate:Animator", "2/loadingScene/loadingBonusAnimate/tx:Text", "5/MultipleSign:Animator(clips=4)",
                 "5/MultipleSign/{0-5}:Animator(clips=3)", "5/MultipleSign/GetNum/Img:Image", "8/0",
@@ -199,13 +199,14 @@ namespace Host
             [17] = new[] { "Star:15", "Star_get_on:5", "AdditionText:5:*1" },
             // machine 10's clouds and top contents (main, free spins)
             [10] = new[] { "CloudObj:2", "contentObj:2" },
+            // machine 19's mini game B level pictures (levels 1~3)
+            [19] = new[] { "BonusBPics:3" },
         };
 
         /// <summary>Per machine, its rollers' spin settings that turn the reels up (each speed's proportion negative).</summary>
         static readonly System.Collections.Generic.Dictionary<int, string[]> SpinsUp = new System.Collections.Generic.Dictionary<int, string[]>
         {
             [39] = new[] { "UpSpinSetting" },
-            [19] = new[] { "BonusBPics:3" },
         };
 
         /// <summary>Machines whose main roller takes its free spin roller from the scene's SlotFreeSpinRollerContent when made
@@ -238,12 +239,13 @@ namespace Host
             [35] = new[] { "BtnBonus{1-3}!OnClickBonus" },
             // the poke game 1001's panel (Roller_1001): its 9 cards (each its icon and reward)
             [1001] = new[] { "Cards/Card{0-8}:PokeCoinButton!OnClickCard>Cards", "Cards/Card{0-8}/Icon:Image", "Cards/Card{0-8}/Text:Text" },
-            // machine 13's little Mary: the ring's 25 blocks (block 0's symbol under its mask), the roller's 3 pay notices, 5 multiples
+            // machine 13's little Mary: the ring's 25 blocks (block 0's symbol under its mask), the roller's 3 pay notices, 5 multiples,
+            // the reels' cover (its on and off clips)
             [13] = new[]
             {
                 "Blocks/B{0-24}>Blocks", "Blocks/B{0-24}/goal", "Blocks/B{0-24}/symbol", "Blocks/B{0-24}/mask/symbol", "Blocks/B{0-24}/black:Image",
                 "Blocks/B{0-24}/cap:Animator(clips=2)", "RollerPay/P{0-2}>RollerPay", "RollerPay/P{0-2}:Animator>RollerPayAni", "RollerPay/P{0-2}/Img:Image",
-                "Multiple/M{0-4}>MultipleObjs",
+                "Multiple/M{0-4}>MultipleObjs", "LockReelAni:Animator(clips=2)",
             },
             // machine 31's little Mary: the ring's 26 cells, the symbols' notices, the bonus reels' mask
             [31] = new[]
@@ -504,6 +506,8 @@ namespace Host
             var symbol = own != null && typeof(SymbolType1).IsAssignableFrom(own) ? (SymbolType1)(root.GetComponent(own) ?? root.AddComponent(own)) : Fill<SymbolType1>(root);
             Placeholder.Fill(symbol);
             symbol.Mg.AddComponent<Image>();
+            // the effect layer is held hidden until an effect plays in it (SymbolType2's own Awake does not hide it, as SymbolType1's does)
+            symbol.Ani.SetActive(false);
             // the layers the machine's own symbol class adds (e.g. SymbolType55.coinObj) show a sprite too
             foreach (var field in symbol.GetType().GetFields().Where(f => f.DeclaringType != typeof(SymbolType1) && f.FieldType == typeof(GameObject)))
                 if (field.GetValue(symbol) is GameObject layer && layer.GetComponent<Image>() == null) layer.AddComponent<Image>();
