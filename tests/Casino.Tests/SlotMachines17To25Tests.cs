@@ -55,6 +55,7 @@ namespace Casino.Tests
             string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
             game.Click(Bottom + "/UISpinButton");
             game.AcceptMessagesUntil(Idle);
+            long before = serverCoins(account);
             GmSpin(game, "4,4,8,9,10,11,12,13,9,5,5,5,8,9,10,11,12,13,5,5,5,8,9,10,11,12,13");
             Assert.True(game.RunUntil(() => SlotController.Instance.IsInFreeSpin, 30f));
             game.AcceptMessagesUntil(() =>
@@ -64,6 +65,8 @@ namespace Casino.Tests
                 return Idle();
             });
             Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 60f));
+            // the win shown: the server's pay of the spin and its mini game, the level award with it
+            Assert.Equal((serverCoins(account) - before + long.Parse(game.Text(Bottom + "/UITotalBet").Replace(",", ""))).ToString("N0"), game.Text(Bottom + "/UIWin"));
             return level;
         }
 
