@@ -146,9 +146,16 @@ namespace Casino.Tests
             }
         }
 
-        /// <summary>Machine 13's little Mary lighting the Nian first: the server's bonus and the total the bonus game shows.</summary>
-        public static string[] Nian13(string board, Func<string, long> serverCoins) =>
-            new[] { Won(13, board, "bonus", serverCoins), SlotBonusGame_13.Self.TotalWin.text };
+        /// <summary>Machine 13's little Mary lighting the Nian first: the server's bonus and the total the bonus game shows (its
+        /// reels' cover played without an error).</summary>
+        public static string[] Nian13(string board, Func<string, long> serverCoins)
+        {
+            var errors = new System.Collections.Generic.List<string>();
+            UnityEngine.Headless.Player.LogMessage += (type, message) => { if (type == "Error" || type == "Exception") errors.Add(message); };
+            var shown = new[] { Won(13, board, "bonus", serverCoins), SlotBonusGame_13.Self.TotalWin.text };
+            Assert.Empty(errors);
+            return shown;
+        }
 
         [Fact]
         public void Machine14ScattersOnReelsOneAndFiveStartTheKnightsWheelThatPlaysOut() => Play(14, "2,3,4,5,2");
