@@ -389,7 +389,7 @@ public class MainState_28 : BaseMainState
             R28.DoorContent.SetActive(true);
             R28.DoorContent.GetComponentInChildren<Animator>().Play("Door_Close2");
             DebugEx.Log("Bonus Game win money is " + bonusData[2]);
-            _controller.SetWinMoneyAndRunAni(this, (double)bonusData[2], true);
+            // 得分由 SlotBonusGame_28 加到 BonusGameTotalWin, OnBonusGame 加回主遊戲
         }
 
         foreach (Transform child in R28.GoldenReelAwardContent.transform)

@@ -42,6 +42,9 @@ namespace Casino.Tests
                 var main = (BaseMainState)SlotController.Instance.GetState(GameType.MAIN);
                 Assert.Equal(main.GameRunData["hs"]["m"].Values.Sum(m => (double)m[1]), main.OnReSpinState.AllSpinWinMoney);
             }
+            if (feature == "bonus")
+                // the bonus game's win is shown once: the win shown is the server's win of the spin
+                Assert.Equal(((double)SlotController.Instance.GetState(GameType.MAIN).GameRunData["get"][0][2]).ToString("N0"), game.Text(Bottom + "/UIWin"));
 
             var leave = UnityEngine.Object.FindObjectOfType<TopBarPanel>().HomeContent.transform.Find("BtnLeave").gameObject;
             game.Click(Host.Program.Path(leave));
