@@ -76,6 +76,8 @@ namespace Casino.Tests
             var coins = Play(36, "5,5,5,5,5,5,5,5,5", false);
             Assert.Equal(coins[0] - coins[3] + coins[2], coins[1]);
             Assert.True(coins[2] >= 2 * 5 * 100 * coins[3] / 5);
+            // the multiplier reel (the roller's 4th, fixed 9006) turned to the answer's multiplier
+            Assert.Equal(1, coins[4]);
         }
 
         [Fact]
