@@ -85,11 +85,6 @@ public abstract class BaseChoicePage : BaseGameUI
     protected override IEnumerator ImplementReadyShow(object[] showData)
     {
         _isChose = false;
-        yield break;
-    }
-
-    protected override IEnumerator ImplementShow()
-    {
         TimerEx.Count(this, WaitChoiceSec)
             .OnCompleted(TimingEnd)
             .Start();

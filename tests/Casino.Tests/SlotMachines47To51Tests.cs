@@ -190,6 +190,14 @@ namespace Casino.Tests
             }
         }
 
+        /// <summary>Machine 50: its choice page left alone picks a free game after 20 s.</summary>
+        [Fact]
+        public void Machine50sChoicePageLeftAlonePicksAFreeGameThatPlaysOut()
+        {
+            var coins = Play(50, "1,3,1,4,1");
+            Assert.True(coins[1] > coins[0] - coins[3]);
+        }
+
         #endregion
 
         [Fact]
