@@ -170,6 +170,8 @@ namespace Host
             [54] = new[] { "ObjToken!OnCollect" },
             // machine 42's hold spin opening (the free roller's own; the main roller adds its effect 6 after it)
             [42] = new[] { "holdSpinAniObj/0/0" },
+            // machine 58's fire on each reel a phoenix flying over the free game's board lights (one child a reel)
+            [58] = new[] { "rollerFireOpenAni/{0-4}", "rollerFireCloseAni/{0-4}" },
         };
 
 
