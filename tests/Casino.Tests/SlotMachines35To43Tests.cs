@@ -24,11 +24,13 @@ namespace Casino.Tests
         /// <summary>
         /// Enters the machine, raises the bet upBets times, spins once (the server then knows the machine), spins the GM board, waits for its feature (if
         /// any) to start and to end back in the main game with the server's coins, then leaves to the lobby.
-        /// Gives the coins before and after the GM spin, the win it showed and the bet.
+        /// Gives the coins before and after the GM spin, the win it showed, the bet, whether the board shown is the server's and the exceptions logged.
         /// </summary>
         public static long[] Feature(int machine, string board, bool feature, Func<string, long> serverCoins, int upBets)
         {
             var game = EnterMachine(machine);
+            long exceptions = 0;
+            UnityEngine.Headless.Player.LogMessage += (type, message) => { if (message.Contains("Exception")) exceptions++; };
             for (int i = 0; i < upBets; i++) game.Click(Bottom + "/BtnUpBet");
             string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
             game.Click(Bottom + "/UISpinButton");
@@ -45,7 +47,7 @@ namespace Casino.Tests
             var leave = UnityEngine.Object.FindObjectOfType<TopBarPanel>().HomeContent.transform.Find("BtnLeave").gameObject;
             game.Click(Host.Program.Path(leave));
             Assert.True(game.RunUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController));
-            return new[] { before, after, win, (long)SlotController.CommonData.GetTotalBet(machine), shown };
+            return new[] { before, after, win, (long)SlotController.CommonData.GetTotalBet(machine), shown, exceptions };
         }
 
         /// <summary>Whether the board shown (each symbol of a RollerType1, row by row from the top left) is the main game's last "slot".</summary>

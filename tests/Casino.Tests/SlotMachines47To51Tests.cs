@@ -14,7 +14,7 @@ namespace Casino.Tests
             using (var server = new Server())
             {
                 Func<string, long> coins = name => server.Accounts.Find(name).Coins;
-                return (long[])Isolated.Run(typeof(SlotMachines35To43Tests), nameof(SlotMachines35To43Tests.Feature), machine, board, true, coins);
+                return (long[])Isolated.Run(typeof(SlotMachines35To43Tests), nameof(SlotMachines35To43Tests.Feature), machine, board, true, coins, 0);
             }
         }
 
@@ -215,7 +215,7 @@ namespace Casino.Tests
             using (var server = new Server())
             {
                 Func<string, long> coins = name => server.Accounts.Find(name).Coins;
-                var played = (long[])Isolated.Run(typeof(SlotMachines35To43Tests), nameof(SlotMachines35To43Tests.Feature), 49, "2,2,2,4,5,2,2,2,6,7,8,9,10,11,12", false, coins);
+                var played = (long[])Isolated.Run(typeof(SlotMachines35To43Tests), nameof(SlotMachines35To43Tests.Feature), 49, "2,2,2,4,5,2,2,2,6,7,8,9,10,11,12", false, coins, 0);
                 // six held SS at least, worth fixed 1200 ~ 1211 (x1 to x250 the total bet) each, less the bet; the board pays no line
                 Assert.InRange(played[1] - played[0], 6 * played[3] - played[3], 15 * 250 * played[3]);
             }

@@ -13,7 +13,7 @@ namespace Casino.Tests
             using (var server = new Server())
             {
                 Func<string, long> coins = name => server.Accounts.Find(name).Coins;
-                return (long[])Isolated.Run(typeof(SlotMachines35To43Tests), nameof(SlotMachines35To43Tests.Feature), machine, board, feature, coins);
+                return (long[])Isolated.Run(typeof(SlotMachines35To43Tests), nameof(SlotMachines35To43Tests.Feature), machine, board, feature, coins, 0);
             }
         }
 
@@ -79,6 +79,7 @@ namespace Casino.Tests
         {
             var c = Play(54, "1,1,1,9,10", true);
             Assert.Equal(c[1] - c[0], c[2] - c[3]);
+            Assert.Equal(0, c[5]);
         }
 
         [Fact]
@@ -166,6 +167,7 @@ namespace Casino.Tests
         {
             var c = Play(58, "14,3,14,4,14", true);
             Assert.Equal(c[1] - c[0], c[2] - c[3]);
+            Assert.Equal(0, c[5]);
         }
 
         [Fact]
