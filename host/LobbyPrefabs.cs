@@ -716,11 +716,18 @@ namespace Host
             Child(bonus.btn.gameObject, "Groups");   // SimpleButton looks its graphics up there
         }
 
-        /// <summary>The golden wheel (LobbyGoldenWheelPanel): the body of its wheel, which its WheelModule2 turns by a Rigidbody2D.</summary>
+        /// <summary>The golden wheel (LobbyGoldenWheelPanel): the body of its wheel, which its WheelModule2 turns by a Rigidbody2D, its price's text and its 16 zones' prizes and odds.</summary>
         static void BuildGoldenWheelPanel(GameObject root)
         {
             var panel = root.GetComponent<LobbyGoldenWheelPanel>();
-            if (panel != null && panel.wheelMod.wheelObj.GetComponent<Rigidbody2D>() == null) panel.wheelMod.wheelObj.AddComponent<Rigidbody2D>();
+            if (panel == null || panel.wheelMod.wheelObj.GetComponent<Rigidbody2D>() != null) return;
+            panel.wheelMod.wheelObj.AddComponent<Rigidbody2D>();
+            Child(panel.PurchaseBtn.gameObject, "Text").AddComponent<Text>();   // the price
+            for (int i = 0; i < 16; i++)
+            {
+                Child(panel.wheelMoneyGroup, "Zone" + (i + 1)).AddComponent<Text>();
+                Child(panel.wheelPercentageGroup, "Zone" + (i + 1)).AddComponent<Text>();
+            }
         }
 
         /// <summary>

@@ -16,7 +16,8 @@ public static class ShopMethods
     // ResourceItemType
     private const int Money = 1, VipPoint = 4;
 
-    /// <summary>purchase.list → {product: info}: MoneyProductData [id, bonus %, first, coins], PackageProductData [id, buyable, seconds on sale (-1 always), mail, newbie, [coins]].</summary>
+    /// <summary>purchase.list → {product: info}: MoneyProductData [id, bonus %, first, coins], PackageProductData [id, buyable, seconds on sale (-1 always), mail, newbie, [coins]],
+    /// OtherProductData [id, buyable (its purchase_parameter: none bought here), type_parameter].</summary>
     public static JsonNode List(Session session, JsonNode data)
     {
         session.Need();
@@ -25,6 +26,8 @@ public static class ShopMethods
             list[(string)row[1]] = new JsonArray(Tables.Long(row, 0), Tables.Long(row, 6), false, MoneyCoins(row));
         foreach (var row in Tables.Rows("#shop#shop_package"))
             list[(string)row[1]] = new JsonArray(Tables.Long(row, 0), -1, -1, 0, false, new JsonArray(Item(row, 8)[2].GetValue<long>()));
+        foreach (var row in Tables.Rows("#shop#shop_other"))
+            list[(string)row[1]] = new JsonArray(Tables.Long(row, 0), Tables.Long(row, 7), row[5]?.DeepClone());
         return list;
     }
 
