@@ -279,13 +279,13 @@ namespace Casino.Tests
         }
 
         [Fact]
-        public void TheGoldenWheelBannerOpensTheWheelWhichTellsItIsSoldOut()
+        public void TheGoldenWheelBannerOpensTheWheelWithItsPrizes()
         {
             using (new Server())
                 Isolated.Run(GetType(), nameof(GoldenWheel));
         }
 
-        /// <summary>The shipped carousel's golden wheel banner (type 14): the server offers no wheel, so the panel says so and closes, logging no error.</summary>
+        /// <summary>The shipped carousel's golden wheel banner (type 14): the wheel the server offers (#shop#shop_other) shows its 16 prizes and the buys left, logging no error.</summary>
         public static void GoldenWheel()
         {
             var game = ToLobby();
@@ -293,9 +293,11 @@ namespace Casino.Tests
             Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(message); };
             game.Find(Lobby + "/ADCarousel/Scroll").GetComponent<UnityEngine.UI.ScrollRectV2>().ScrollToItem(3, false);
             game.Click(Lobby + "/ADCarousel/Scroll/_itemContainer/item [3]");
-            Assert.True(game.RunUntil(() => game.Find(Game.SystemMessage) != null));
-            Assert.Equal(Common.Settings.CSSettingsV3.String.Get(27024), game.Text(Game.SystemMessage + "/Content"));
-            Assert.Null(game.Find("Canvas/LobbyGoldenWheelPanel(Clone)"));
+            const string Wheel = "Canvas/LobbyGoldenWheelPanel(Clone)";
+            Assert.True(game.RunUntil(() => game.Find(Wheel) != null && game.Text(Wheel + "/RemainingTxt") != ""));
+            Assert.Equal(string.Format(Common.Settings.CSSettingsV3.String.Get(27020), 3, 3), game.Text(Wheel + "/RemainingTxt"));
+            Assert.Equal("50K", game.Text(Wheel + "/wheelMoneyGroup/Zone16"));
+            Assert.Equal("$50K", game.Text(Wheel + "/BigestPrizeTxt"));
             Assert.Empty(errors);
         }
 
