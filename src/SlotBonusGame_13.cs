@@ -981,8 +981,7 @@ public class SlotBonusGame_13 : BaseSlotBonusGame
         LoadingSceneContent = _controller.GetSlotEffect(2).Find("loadingScene").gameObject;
         LoadingSceneAni = LoadingSceneContent.transform.Find("loadingBonusAnimate").GetComponent<Animator>();
         
-        StateAni = _controller.GetSlotEffect(5).Find("MultipleSign").GetComponent<Animator>();
-        StateAni.gameObject.transform.SetParent(this.transform);
+        StateAni = gameObject.ExAddChild(_controller.GetSlotEffect(5).Find("MultipleSign").gameObject).GetComponent<Animator>();
 
         MultipleLightAnis = new Animator[5];
        

@@ -42,20 +42,24 @@ namespace Casino.Tests
 
         /// <summary>
         /// Enters the machine, spins once, spins the GM board, waits for the main game's answer to hold `key` ("jp": the jackpot,
-        /// "conv": the symbol change) and for the spin to end with the server's coins; returns that answer's `key` as text.
+        /// "conv": the symbol change) and for the spin to end with the server's coins, `times` times; returns the last answer's `key` as text.
         /// </summary>
-        public static string Won(int machine, string board, string key, Func<string, long> serverCoins)
+        public static string Won(int machine, string board, string key, Func<string, long> serverCoins, int times)
         {
             var game = new Game();
             game.LoginAsGuest();
             string account = FirstSpin(game, machine, serverCoins);
             var main = SlotController.Instance.GetState(GameType.MAIN);
-            var before = main.GameRunData;
-            GmSpin(game, board);
-            Assert.True(game.RunUntil(() => main.GameRunData != before && main.GameRunData?[key] != null, 30f));
-            string won = main.GameRunData[key].ToString();
-            game.AcceptMessagesUntil(() => Idle() && SlotController.Instance.GetState(GameType.BONUS) == null);
-            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 60f));
+            string won = null;
+            for (int i = 0; i < times; i++)
+            {
+                var before = main.GameRunData;
+                GmSpin(game, board);
+                Assert.True(game.RunUntil(() => main.GameRunData != before && main.GameRunData?[key] != null, 30f));
+                won = main.GameRunData[key].ToString();
+                game.AcceptMessagesUntil(() => Idle() && SlotController.Instance.GetState(GameType.BONUS) == null);
+                Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 60f));
+            }
             return won;
         }
 
@@ -64,7 +68,7 @@ namespace Casino.Tests
             using (var server = new Server())
             {
                 Func<string, long> coins = name => server.Accounts.Find(name).Coins;
-                return (string)Isolated.Run(GetType(), nameof(Won), machine, board, key, coins);
+                return (string)Isolated.Run(GetType(), nameof(Won), machine, board, key, coins, 1);
             }
         }
 
@@ -146,13 +150,13 @@ namespace Casino.Tests
             }
         }
 
-        /// <summary>Machine 13's little Mary lighting the Nian first: the server's bonus and the total the bonus game shows (its
-        /// reels' cover played without an error).</summary>
+        /// <summary>Machine 13's little Mary lighting the Nian first, twice in one visit: the server's second bonus and the total the
+        /// bonus game shows (its reels' cover and the second's multiple sign played without an error).</summary>
         public static string[] Nian13(string board, Func<string, long> serverCoins)
         {
             var errors = new System.Collections.Generic.List<string>();
             UnityEngine.Headless.Player.LogMessage += (type, message) => { if (type == "Error" || type == "Exception") errors.Add(message); };
-            var shown = new[] { Won(13, board, "bonus", serverCoins), SlotBonusGame_13.Self.TotalWin.text };
+            var shown = new[] { Won(13, board, "bonus", serverCoins, 2), SlotBonusGame_13.Self.TotalWin.text };
             Assert.Empty(errors);
             return shown;
         }
