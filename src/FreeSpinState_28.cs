@@ -421,7 +421,7 @@ public class FreeSpinState_28 : BaseFreeSpinState
             FSRoller28.DoorContent.GetComponentInChildren<Animator>().Play("Door_Close2");
 
             DebugEx.Log("Bonus Game win money is " + bonusData[2]);
-            _controller.SetWinMoneyAndRunAni(this, (double)bonusData[2],true);
+            // 得分由 SlotBonusGame_28 加到 BonusGameTotalWin, OnBonusGame 加回免費遊戲
 
         }
         foreach (Transform trans in FSRoller28.GoldenReelAwardContent.transform)

@@ -406,7 +406,7 @@ public class FreeSpinState_40 : BaseFreeSpinState
 
             FSRoller40.DoorAni.SetActive(false);
             DebugEx.Log("Bonus Game win money is " + bonusData[2]);
-            _controller.SetWinMoneyAndRunAni(this, (double)bonusData[2], true);
+            // 得分由 SlotBonusGame_40 加到 BonusGameTotalWin, OnBonusGame 加回免費遊戲
         }
 
         foreach (Transform child in FSRoller40.GoldenReelAwardContent.transform)

@@ -383,7 +383,7 @@ public class MainState_40 : BaseMainState
 
             R40.DoorAni.SetActive(false);
             DebugEx.Log("Bonus Game win money is " + bonusData[2]);
-            _controller.SetWinMoneyAndRunAni(this, (double)bonusData[2], true);
+            // 得分由 SlotBonusGame_40 加到 BonusGameTotalWin, OnBonusGame 加回主遊戲
         }
 
         foreach (Transform child in R40.GoldenReelAwardContent.transform)

@@ -1308,11 +1308,12 @@ public class SlotController : BaseStage
 
     /// <summary>
     /// 進入 Bonus 遊戲: 開機台的 Bonus 介面 (BonusGameState_N 的 SlotBonusGamePanel_N), 給它 bonusData, 等它玩完自己關閉後回主遊戲
+    /// (得分加到主遊戲, 免費遊戲中加到免費遊戲)
     /// </summary>
     /// <param name="info">(未使用)</param>
     public IEnumerator OnBonusGame(object[] bonusData, SlotDefaultSound bgSound, object info = null)
     {
-        var mainState = MainState;
+        var winState = IsInFreeSpin ? FreeSpinState : MainState;
         var bonusState = (BaseBonusState)CreateState("BonusGameState_");
         _states[GameType.BONUS] = bonusState;
 
@@ -1339,7 +1340,7 @@ public class SlotController : BaseStage
 
         SlotSoundPool.Stop(SlotCommonData.GetSoundStartId(SlotId, bgSound));
         SlotSoundPool.Play(SlotCommonData.GetSoundStartId(SlotId, SlotDefaultSound.Bg));
-        mainState.JoinWinMoney(bonusState.BonusGameTotalWin);
+        winState.JoinWinMoney(bonusState.BonusGameTotalWin);
     }
 
     /// <summary>

@@ -45,10 +45,11 @@ public static partial class SlotMethods
 {
     /// <summary>
     /// Re-spin of locked reels (fixed 1141: how many Bonus symbols start it): the reels showing a Bonus stay, the others turn
-    /// once more on the re-spin wheels (fixed 1142 + reel), whose board's wins are paid too: bonus: {r: [[locked reels from 0],
-    /// [the new board]]} (bonus: {} on the machine's other spins).
+    /// once more on the re-spin wheels (fixed 1142 + reel): bonus: {r: [[locked reels from 0], [the new board]]} (bonus: {} on
+    /// the machine's other spins). The new board only counts the Bonus symbols for the little Mary: its wins are not paid, as
+    /// the game shows none (ReSpinState_13 takes the board alone).
     /// </summary>
-    private static void LockedReSpin(Machine machine, int[] grid, long bet, JsonObject answer)
+    private static void LockedReSpin(Machine machine, int[] grid, JsonObject answer)
     {
         int start = machine.Fixed(1141);
         if (start <= 0) return;
@@ -65,9 +66,7 @@ public static partial class SlotMethods
             locked.Add(reel);
             for (int row = 0; row < machine.Rows; row++) board[row * machine.Reels + reel] = grid[row * machine.Reels + reel];
         }
-        var again = machine.Result(board, bet, false);
         bonus["r"] = new JsonArray(locked, new JsonArray(board.Select(x => (JsonNode)x).ToArray()));
-        AddWin(answer, again["get"] is JsonArray get && get.Count > 0 ? (long)get[0][2] : 0);
     }
 }
 

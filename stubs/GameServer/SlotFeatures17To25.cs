@@ -88,7 +88,7 @@ public static partial class SlotMethods
         PokeHats(machine, grid, bet, answer);
         HatRoller(machine, grid, bet, answer);
         BeadGame(machine, state, grid, bet, false, answer);
-        LockedReSpin(machine, grid, bet, answer);
+        LockedReSpin(machine, grid, answer);
         JpReSpin(machine, state, grid, bet, false, answer);
         LittleMary(machine, state, grid, bet, answer);
         HeldSpin(machine, state, grid, bet, answer);

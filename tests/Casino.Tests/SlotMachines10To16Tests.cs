@@ -111,7 +111,24 @@ namespace Casino.Tests
         public void Machine12ThreeJackPotsWinTheJackpot() => Assert.StartsWith("[[0,2,4],5,5000]", Play(12, "1,4,1,5,1,6,7,8,9,10,11,12,13,14,4", "jp").Replace(" ", ""));
 
         [Fact]
-        public void Machine13TwoBonusSymbolsLockTheirReelsAndTheOthersSpinAgain() => Play(13, "2,2,3,4,5,3,4,5,6,7,4,5,6,7,8,5,6,7,8,9");
+        public void Machine13TwoBonusSymbolsLockTheirReelsAndTheOthersSpinAgain()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                var shown = (string[])Isolated.Run(GetType(), nameof(ReSpin13), "2,2,3,4,5,3,4,5,6,7,4,5,6,7,8,5,6,7,8,9", coins);
+                Assert.Equal(shown[0], shown[1]);
+            }
+        }
+
+        /// <summary>Machine 13's re-spin (its board drawn): the server's pay of the spin and the win shown once it played out.</summary>
+        public static string[] ReSpin13(string board, Func<string, long> serverCoins)
+        {
+            Won(13, board, "bonus", serverCoins, 1);
+            var run = SlotController.Instance.GetState(GameType.MAIN).GameRunData;
+            Assert.NotNull(run["bonus"]["r"]);
+            return new[] { run["get"].Count > 0 ? ((double)run["get"][0][2]).ToString("N0") : "0", Host.Program.Find(Bottom + "/UIWin").GetComponent<UnityEngine.UI.Text>().text };
+        }
 
         [Fact]
         public void Machine13ThreeBonusReelsStartLittleMaryThatPlaysItsLivesOut()

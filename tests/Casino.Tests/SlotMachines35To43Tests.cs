@@ -123,6 +123,8 @@ namespace Casino.Tests
         {
             var coins = Play(40, "6,7,8,9,10,11,12,3,5,6,7,8,9,10,11, 18,18,18,18,19,18,18,18,18,18,18,18,18,18,18", true);
             Assert.True(coins[1] > coins[0] - coins[3], string.Join(",", coins));
+            // the coin pick's JP shown once
+            Assert.Equal(coins[0] - coins[3] + coins[2], coins[1]);
         }
 
         [Fact]

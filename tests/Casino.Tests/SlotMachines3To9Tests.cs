@@ -47,9 +47,10 @@ namespace Casino.Tests
         public void Machine6ThreeScattersSpinTheGoddessWheelAndItsFreeGamePlaysOut() =>
             Play(6, "2,4,2,5,2");
 
+        /// <summary>The whole main board given: a wild drawn under a scatter would expand over its reel.</summary>
         [Fact]
         public void Machine7ThreeScattersGiveFreeSpinsThatPlayOut() =>
-            Play(7, "1,3,1,4,1");
+            Play(7, "1,3,1,4,1,5,6,7,8,9,10,11,12,5,6");
 
         /// <summary>The first free spin's board (GM symbols beyond the main board) holds a wild: its re-spin plays out.</summary>
         [Fact]
