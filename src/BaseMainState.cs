@@ -702,7 +702,7 @@ public class BaseMainState : BaseState
             System.Collections.Generic.List<int> list = new System.Collections.Generic.List<int>();
             for (int i = 0; i < pair.Value.Count; i++)
             {
-                bool flag = ((i == 0) || ((i > 0) && ((pair.Value[i] - 1) == pair.Value[i - 1]))) && !(list.Count > continuousPic.Count);
+                bool flag = ((i == 0) || ((i > 0) && ((pair.Value[i] - 1) == pair.Value[i - 1]))) && !(list.Count >= continuousPic.Count);
                 if (flag)
                 {
                     list.Add(pair.Value[i]);

@@ -101,6 +101,24 @@ namespace Casino.Tests
             Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 60f));
         }
 
+        /// <summary>Machine 10: two Wilds stacked on a reel stay Wilds on the board shown (its one continuous picture, the Wild).</summary>
+        [Fact]
+        public void Machine10StackedWildsStayWilds()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                Assert.StartsWith("[2,3,4,2,", ((string)Isolated.Run(GetType(), nameof(Board10), "2,3,4,2,5,6,7,8,9", coins)).Replace(" ", ""));
+            }
+        }
+
+        /// <summary>Machine 10's GM board spun and played out; the board the reels stopped on.</summary>
+        public static string Board10(string board, Func<string, long> serverCoins)
+        {
+            Won(10, board, "slot", serverCoins, 1);
+            return SlotController.Instance.GetState(GameType.MAIN).GameRunData["slot"].ToString();
+        }
+
         [Fact]
         public void Machine11ThreeScattersGiveFreeSpinsThatPlayOut() => Play(11, "1,3,1,4,1");
 
