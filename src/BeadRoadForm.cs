@@ -224,6 +224,9 @@ public class BeadRoadForm : MonoBehaviour
 
         yield return CoroutineV2.WaitTime(1.25f).Start();
 
+        if (!isAskingRoad)
+            yield break;
+
         RemoveLastBet();
 
         GetBackOriginData();
@@ -663,6 +666,8 @@ public class BeadRoadForm : MonoBehaviour
         }
 
         beadPlateRoadObjs.Clear();
+
+        isAskingRoad = false;
 
         var bigRoads = bigRoadForm.GetComponentsInChildren<BigRoad>();
         foreach (var bigRoad in bigRoads)
