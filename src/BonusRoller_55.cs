@@ -413,7 +413,7 @@ public class BonusRoller_55 : BaseSlotBonusGame
             {
                 SetPokeData((Json) bonusData[1][retriggerTime][1]);
             }
-            else if (targetComboType == ComboType.money || targetComboType == ComboType.pot)
+            else if (targetComboType == ComboType.money || targetComboType == ComboType.pot || targetComboType == ComboType.respin)
             {
                 string num = (string) bonusData[1][retriggerTime][1];
                 wheelGetMoney = double.Parse(num);
