@@ -82,7 +82,7 @@ public class BonusStampPackagePanel : UIPanel
     {
         GameObject prefab = (GameObject)Resources.Load("prefabs/UI/BonusStamp/BonusStampSource");
         BonusStampSymbolSource BS = prefab.GetComponent<BonusStampSymbolSource>();
-        Sprite s = new Sprite();
+        Sprite s = null;
         _type = CSSettingsV3.StampBook.StampPack[(int)_datas[0]].Type;
         if (_type == (int)StampsPackageType.Normal)
         {
