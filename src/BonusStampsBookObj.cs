@@ -64,9 +64,9 @@ public class BonusStampsBookObj : MonoBehaviour
     /// 設置單個集郵冊子物建
     /// </summary>
     /// <param name="data"></param>
-    public void SetData(Common.Data.SingleStaCollData data)
+    public void SetData(Common.Data.SingleStaCollData data, int bid)
     {
-        _bid = Engine.GameDatas.GameDatasManager.Get<Common.Data.BonusStampsData>().CurBookID;
+        _bid = bid;
         _cid = data.Cid;
 
         StampBookMethod.SetCollectionImg(_cid, BookImg);

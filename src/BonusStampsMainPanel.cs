@@ -183,7 +183,7 @@ public class BonusStampsMainPanel : UIPanel
     /// <returns>冊數ID</returns>
     private int getCurBookID()
     {
-        return Engine.GameDatas.GameDatasManager.Get<BonusStampsData>().CurBookID;
+        return _curBookID;
     }
 
     /// <summary>
@@ -236,7 +236,7 @@ public class BonusStampsMainPanel : UIPanel
     {
         if (_allStaCollData.Count > 0)
         {
-            go.GetComponent<BonusStampsBookObj>().SetData(_allStaCollData[index]);
+            go.GetComponent<BonusStampsBookObj>().SetData(_allStaCollData[index], _curBookID);
         }
     }
 
@@ -289,7 +289,7 @@ public class BonusStampsMainPanel : UIPanel
     /// </summary>
     public void OnClick_StampBook()
     {
-        BonusStampsPagePanel.ShowUI(MainControl.NowCanvas,Engine.GameDatas.GameDatasManager.Get<BonusStampsData>().CurBookID, getCurBookID());
+        BonusStampsPagePanel.ShowUI(MainControl.NowCanvas,getCurBookID(), getCurBookID());
     }
 
     /// <summary>
