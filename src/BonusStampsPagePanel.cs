@@ -129,9 +129,9 @@ public class BonusStampsPagePanel : UIPanel
     {
         if (_collIdx == (int)_bookdatas.CollectionList[0])
         {
-            _collIdx = (int)_bookdatas.CollectionList[_bookdatas.CollectionList.Count];
+            _collIdx = (int)_bookdatas.CollectionList[_bookdatas.CollectionList.Count - 1];
         }
-        else if (_collIdx == (int)_bookdatas.CollectionList[_bookdatas.CollectionList.Count])
+        else if (_collIdx == (int)_bookdatas.CollectionList[_bookdatas.CollectionList.Count - 1])
         {
             _collIdx = (int)_bookdatas.CollectionList[0];
         }
@@ -172,7 +172,7 @@ public class BonusStampsPagePanel : UIPanel
     /// </summary>
     public void OnClick_Pre()
     {
-        if (!_lockNext)
+        if (_lockNext)
         {
             return;
         }
@@ -186,7 +186,7 @@ public class BonusStampsPagePanel : UIPanel
     /// </summary>
     public void OnClick_Next()
     {
-        if (!_lockNext)
+        if (_lockNext)
         {
             return;
         }
