@@ -563,6 +563,11 @@ public class BonusStampsReel : MonoBehaviour
 		{
 			return;
 		}
+		//==預備手計時
+		if (HadRunReadyHand && ReadyHandT > 0)
+		{
+			ReadyHandT = Math.Max(0f, ReadyHandT - Time.deltaTime);
+		}
 		//==檢查速度是否為0
 		if (_speed == 0)
 		{
@@ -663,15 +668,25 @@ public class BonusStampsReel : MonoBehaviour
 				{
 					RunSettingIndex = 0;
 					RunSettingTimes = 0;
+					HadRunReadyHand = true;
 					CheckRunSpeed(SpinSetting.ReadyHandSpeeds);
 				}
 			}
-			else
+			else if (ReadyHandT > 0)
 			{
 				_fixPos = 0;
 				CheckRunSpeed(SpinSetting.ReadyHandSpeeds);
 			}
-			return;
+			else
+			{
+				//==預備手時間結束
+				_fixPos = 0;
+				ReadyHandT = -1f;
+			}
+			if (ReadyHandT != -1)
+			{
+				return;
+			}
 		}
 		//==檢查是否需要顯示答案
 		if (ShowAnsTimes <= ShowSymbolNum)//呼叫2次以上就不會再讓出來了
