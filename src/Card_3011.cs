@@ -1230,7 +1230,7 @@ public class Card_3011 : BaseCardGameUI
                 foreach (var playerItem in _result.Data["player"])
                 {
                     if (playerItem.Value["data"].ExIsNull())
-                        break;
+                        continue;
 
                     PlayerData playerData = new PlayerData();
 
