@@ -164,7 +164,7 @@ namespace Casino.Fish
 			_canWork = false;
 			_timer.Remove();
 			TowerAniInfo towerAniInfo = new TowerAniInfo(500, 0, null, 999487d);
-			FishController.CommonData.Event.DispatchCallback(FishEventType.TOWER_ANI_END, new object[] { FishController.CommonData.IndexMine, towerAniInfo });
+			FishController.CommonData.Event.DispatchCallback(FishEventType.TOWER_ANI_END, new object[] { _bulletData.FromIndex, towerAniInfo });
 		}
 
 		private void OnDestroy()
@@ -262,7 +262,7 @@ namespace Casino.Fish
 			_canWork = false;
 			_timer.Remove();
 			TowerAniInfo towerAniInfo = new TowerAniInfo(500, 0, null, 999487d);
-			FishController.CommonData.Event.DispatchCallback(FishEventType.TOWER_ANI_END, new object[] { FishController.CommonData.IndexMine, towerAniInfo });
+			FishController.CommonData.Event.DispatchCallback(FishEventType.TOWER_ANI_END, new object[] { _bulletData.FromIndex, towerAniInfo });
 		}
 
 		private void OnDestroy()
