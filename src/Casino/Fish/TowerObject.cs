@@ -217,6 +217,7 @@ namespace Casino.Fish
             if (!this.ThisTowerData.IsUser && this.ThisTowerData.CheckFishCanAtk(sid) == null)
             {
                 this.StopFire();
+                this._nextSendFire[this.ThisTowerData.Type] = Time.time + this.Weapon.FireRate;
                 this.ThisTowerData.CutMoney();
                 return;
             }
