@@ -137,13 +137,20 @@ namespace Common.Data {
             switch (CSSettingsV3.StampBook.StampPack[((StampPackageItem)item).ID].Type) {
             case 1:
                 //normal
-                    _getPanl.Add ((int)GetPanlType.Package, ((StampPackageItem)item).IDs);
+                    addPackagePanlData ((int)GetPanlType.Package, ((StampPackageItem)item).IDs);
                 break;
             case 2:
                 //bonus
-                    _getPanl.Add ((int)GetPanlType.BonusPackage, ((StampPackageItem)item).IDs);
+                    addPackagePanlData ((int)GetPanlType.BonusPackage, ((StampPackageItem)item).IDs);
                 break;
             }
+        }
+
+        private void addPackagePanlData (int key, List<int> ids) {
+            if (_getPanl.ContainsKey (key))
+                _getPanl [key].AddRange (ids);
+            else
+                _getPanl.Add (key, new List<int> (ids));
         }
 
         public Dictionary<int, List<int>> GetPanlList () {
