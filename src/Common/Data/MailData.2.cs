@@ -147,7 +147,11 @@ namespace Common.Data
                 foreach (KeyValuePair<string, Json> pair in data)
                 {
                     SingleMailData data2 = new SingleMailData(pair.Value);
-                    this._allMail.Add(data2.ID, data2);
+                    if (this._allMail.ContainsKey(data2.ID))
+                    {
+                        this._allMail[data2.ID].Clear();
+                    }
+                    this._allMail[data2.ID] = data2;
                 }
             }
         }
