@@ -49,6 +49,7 @@ namespace Common.Data
         private string playerName = string.Empty;
         private Dictionary<int, string> _slotName = new Dictionary<int, string>();
         private Dictionary<int, string> _jpName = new Dictionary<int, string>();
+        private Dictionary<int, string> _bwName = new Dictionary<int, string>();
 
         public MarqueeData()
         {
@@ -138,14 +139,14 @@ namespace Common.Data
                 this._slotName.Add(slotId, str);
             }
             string str2 = string.Empty;
-            if (this._jpName.ContainsKey((int)type))
+            if (this._bwName.ContainsKey((int)type))
             {
-                str2 = this._jpName[(int)type];
+                str2 = this._bwName[(int)type];
             }
             else
             {
                 str2 = CSSettingsV3.String.Get(21010 + ((int)type));
-                this._jpName.Add((int)type, str2);
+                this._bwName.Add((int)type, str2);
             }
             SingleMarqueeData data = new ClientMarqueeData(string.Format(this.playerName, GameDatasManager.Get<UserData>().NickName, str, str2, num.ExFormatNumberWithComma()), 0);
             this.AddData(data);
