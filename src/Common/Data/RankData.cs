@@ -147,6 +147,7 @@ namespace Common.Data
 
         public void startTimeCount()
         {
+            lastPassT = 0f;
             timer = TimerEx.OnTimer(this, 1f, totalPassT => {
                 TimeCount(totalPassT);
             });
