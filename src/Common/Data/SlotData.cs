@@ -211,7 +211,13 @@ namespace Common.Data {
             }
         }
 
-		public void InitBetIndex() => _slotTypeBetIndex[SlotType.ToString()] = 0;
+		public void InitBetIndex() {
+			// 未初始化
+			if(_slotTypeBetIndex == null){
+				InitSlotBetIndex();
+			}
+			_slotTypeBetIndex[SlotType.ToString()] = 0;
+		}
 
 		/// <summary>設置指定SlotID的投注上(下)界index</summary>
 		/// <param name="slotId">要設置的slotId</param>
@@ -257,6 +263,10 @@ namespace Common.Data {
 		}
 
 		public int GetBetIndex() {
+			// 未初始化
+			if(_slotTypeBetIndex == null){
+				InitSlotBetIndex();
+			}
 			return (int) _slotTypeBetIndex[SlotType.ToString()];
 		}
 
