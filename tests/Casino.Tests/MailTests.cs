@@ -95,6 +95,29 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void ClaimingAnExperienceMailRaisesTheTopBarsLevel()
+        {
+            WithNews(edit =>
+            {
+                edit(news => news["mail"][0]["award"] = System.Text.Json.Nodes.JsonNode.Parse("[[3, 0, 1000]]"));   // level 2's experience (#level#level_player)
+                using (new Server())
+                    Assert.Equal("Lv.2", (string)Isolated.Run(GetType(), nameof(ClaimExperience)));
+            });
+        }
+
+        /// <summary>The top bar's level once the reward mail's experience is claimed.</summary>
+        public static string ClaimExperience()
+        {
+            var game = ToLobby();
+            var level = game.Find(TopBar).GetComponent<TopBarPanel>().UILevel;
+            Assert.Equal("Lv.1", level.text);
+            SelectRewardMail(game);
+            game.Click(Mail + "/ContentAward/BtnReward");
+            Assert.True(game.RunUntil(() => !game.Find(Mail + "/ContentAward/BtnReward").GetComponent<UnityEngine.UI.Button>().interactable));
+            return level.text;
+        }
+
+        [Fact]
         public void ClaimingAgainShowsTheGamesMessageAndPaysOnce()
         {
             using (var server = new Server())

@@ -75,7 +75,7 @@ namespace Common.Data {
 
 		/// <summary>玩家 等級</summary>
 		int _level = 1;
-		public int Level { get; set; }
+		public int Level { get { return _level; } set { _level = value; } }
 
 		/// <summary>玩家 Vip點數 並觸發事件</summary>
 		int _vipPoint;
