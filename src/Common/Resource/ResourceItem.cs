@@ -157,7 +157,9 @@ namespace Common.Resource
         public bool Merge(IResourceItem item)
         {
             var other = item as ResourceItem;
-            if (other == null || other == this || other.ResourceType != ResourceType || other.Id != Id)
+            // 樂透包各自帶有開出的章, 不合併
+            if (other == null || other == this || other.ResourceType != ResourceType || other.Id != Id
+                || ResourceType == ResourceItemType.StampPackage)
             {
                 return false;
             }
