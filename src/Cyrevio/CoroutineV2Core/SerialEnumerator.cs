@@ -60,7 +60,13 @@ namespace Cyrevio.CoroutineV2Core
                     _running = new RoutineStack(_routines[_index]);
                 }
 
-                if (_running.MoveNext())
+                bool moved = _running.MoveNext();
+                if (_stopped)
+                {
+                    return false;
+                }
+
+                if (moved)
                 {
                     _current = _running.Current;
                     return true;
