@@ -46,8 +46,9 @@ namespace Cyrevio.Timer.Core {
         public abstract void UpdateTimer(float ticks);
 
         public ITimer Circle(float sec) {
-            float diff = circleSec - sec;
+            float diff = circleSec;
             circleSec = sec <= 0 || sec > totalSeconds ? totalSeconds : sec;
+            diff -= circleSec;
             maxCircleCount = (int) (totalSeconds / circleSec);
 
             FixCounters(0, diff);
