@@ -649,7 +649,7 @@ public class Card_3011 : BaseCardGameUI
                             }
                             else
                             {
-                                _controller.NowFakeBets.Add(cardBetType, _controller.LastSuccessBets[cardBetType]);
+                                _controller.NowFakeBets[cardBetType] = _controller.LastSuccessBets[cardBetType];
                                 _controller.NowBets.Add(cardBetType, _controller.LastSuccessBets[cardBetType]);
                             }
 

@@ -530,7 +530,7 @@ public class Dice_3001 : BaseDiceGameUI
                             }
                             else
                             {
-                                this._diceController.NowFakeBets.Add(key, this._diceController.LastSuccessBets[key]);
+                                this._diceController.NowFakeBets[key] = this._diceController.LastSuccessBets[key];
                                 this._diceController.NowBets.Add(key, this._diceController.LastSuccessBets[key]);
                             }
                             this._diceController.NowAllBetRecord.AddPlayerBetDatas(key, this._diceController.LastSuccessBets[key]);
@@ -969,7 +969,7 @@ public class Dice_3001 : BaseDiceGameUI
                 {
                     if (player.Value["data"].ExIsNull())
                     {
-                        break;
+                        continue;
                     }
                     PlayerData playerData = new PlayerData();
                     playerData.name = (string)player.Value["data"]["name"];

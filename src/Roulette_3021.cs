@@ -878,7 +878,7 @@ public class Roulette_3021 : BaseRouletteGameUI
                             }
                             else
                             {
-                                _controller.NowFakeBets.Add(betTypeKey, _controller.LastSuccessBets[betTypeKey]);
+                                _controller.NowFakeBets[betTypeKey] = _controller.LastSuccessBets[betTypeKey];
                                 _controller.NowBets.Add(betTypeKey, _controller.LastSuccessBets[betTypeKey]);
                             }
 

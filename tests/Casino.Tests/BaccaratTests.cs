@@ -207,5 +207,19 @@ namespace Casino.Tests
             Assert.Equal(0, game.Find(Ui + "/Table/PlayerWin").GetComponent<CardBetPoint>().totalNum);
             return new[] { start, serverCoins(account) };
         }
+
+        [Fact]
+        public void ARebetAfterARefusedBetOnTheSameSpotIsPlaced()
+        {
+            using (var server = ShortRounds())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                Action<string, long> setCoins = (name, n) => server.Accounts.Update(server.Accounts.Find(name), a => a.Coins = n);
+                Assert.Equal("$1,000", (string)Isolated.Run(GetType(), nameof(RebetAfterRefused), coins, setCoins));
+            }
+        }
+
+        public static string RebetAfterRefused(Func<string, long> serverCoins, Action<string, long> setCoins) =>
+            EnterBaccarat().RebetAfterRefused(Ui, "/Chips/Chip2", "/Table/BankerWin/Btn", 1000, Betting, serverCoins, setCoins);
     }
 }

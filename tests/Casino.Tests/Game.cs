@@ -55,6 +55,31 @@ namespace Casino.Tests
             return true;
         }
 
+        /// <summary>At a table: a bet on a spot in a round; in the next, a bet on that spot the server refuses (the account's
+        /// coins set to 50 for it), then the rebet: the total bet shown.</summary>
+        public string RebetAfterRefused(string ui, string chip, string spot, long bet, Func<bool> betting,
+            Func<string, long> serverCoins, Action<string, long> setCoins)
+        {
+            string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+            Assert.True(RunUntil(() => !betting(), 30f));   // a betting time from its start
+            Assert.True(RunUntil(betting, 30f));
+            Click(ui + chip);
+            Click(ui + spot);
+            Assert.True(RunUntil(() => Text(ui + "/TotalBetText") == "$" + bet.ToString("N0")));
+
+            Assert.True(RunUntil(() => !betting(), 30f));
+            Assert.True(RunUntil(betting, 30f));
+            long coins = serverCoins(account);
+            setCoins(account, 50);
+            Click(ui + spot);
+            Assert.True(RunUntil(() => Find(SystemMessage) != null));
+            setCoins(account, coins);
+            Click(ui + "/BtnReBet");
+            Assert.True(RunUntil(() => serverCoins(account) == coins - bet));
+            RunUntil(() => Text(ui + "/TotalBetText") != "$0", 2f);
+            return Text(ui + "/TotalBetText");
+        }
+
         public const string DailyAwardPanel = "Canvas/LobbyDailyAwardPanel(Clone)";
         public const string ObtainItemPanel = "Canvas/ObtainItemPanel(Clone)";
 

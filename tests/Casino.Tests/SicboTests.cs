@@ -110,5 +110,19 @@ namespace Casino.Tests
             Assert.Equal(shown, game.Text(Ui + "/Seats/Seat8/moneyText"));
             return PlayerPrefs.GetString(PlayerPrefsName.Account);
         }
+
+        [Fact]
+        public void ARebetAfterARefusedBetOnTheSameSpotIsPlaced()
+        {
+            using (var server = ShortRounds())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                Action<string, long> setCoins = (name, n) => server.Accounts.Update(server.Accounts.Find(name), a => a.Coins = n);
+                Assert.Equal("$100", (string)Isolated.Run(GetType(), nameof(RebetAfterRefused), coins, setCoins));
+            }
+        }
+
+        public static string RebetAfterRefused(Func<string, long> serverCoins, Action<string, long> setCoins) =>
+            EnterSicbo().RebetAfterRefused(Ui, "/Chips/Chip1", "/Table/Big/Btn", 100, Betting, serverCoins, setCoins);
     }
 }
