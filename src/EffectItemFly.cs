@@ -107,7 +107,7 @@ public class EffectItemFly : MonoBehaviour {
             GameObject _boomObj = (GameObject)Resources.Load("prefabs/Effect/ItemDividEnd", typeof(GameObject));
             _boomObj = MainControl.NowCanvas.ExAddChild(_boomObj, false);
             CoroutineV2.Single(ShowBoom(_boomObj, type, targetPos)).Start(this);
-            for (int i = 1; i <= _nowNum; i++) {
+            for (int i = 1; i <= allFlyObj.Count; i++) {
                 CoroutineV2.Single(Flyaway(i, allFlyObj[i - 1], allFlySec[i - 1], targetPos, getSoundId)).Start(this);
             }
             yield return new WaitForSeconds(1.6f);
