@@ -83,7 +83,7 @@ namespace Engine.AudioV2.Android.Media
                 _soundIds.Add(path, soundId);
             }
 
-            if (_loadCount < count)
+            while (_loadCount < _soundIds.Count)
             {
                 yield return null;
             }
