@@ -80,7 +80,7 @@ namespace EngineU5.DatasManagerV2.Internal
         public TUnityAsset GetAsset<TUnityAsset>(string name = null) where TUnityAsset : UnityEngine.Object
         {
             if (_assets == null || _assets.Length == 0) return null;
-            return _assets.Where(w => w.IsAlive).Select(w => w.Target).OfType<TUnityAsset>().FirstOrDefault(a => a != null && a.name == name);
+            return _assets.Where(w => w.IsAlive).Select(w => w.Target).OfType<TUnityAsset>().FirstOrDefault(a => a != null && (name == null || a.name == name));
         }
 
         public bool TryGetAsset<TUnityAsset>(string name, out TUnityAsset asset) where TUnityAsset : UnityEngine.Object
