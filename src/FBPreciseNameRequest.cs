@@ -24,7 +24,7 @@ public class FBPreciseNameRequest : IFBRequest
 		if (result.ResultDictionary != null && result.ResultDictionary.ContainsKey("name") &&
 		    result.ResultDictionary.ContainsKey("id"))
 		{
-			Name = (string)result.ResultDictionary["id"];
+			Name = (string)result.ResultDictionary["name"];
 			SuccessResult = FBResultType.SUCCESS;
 		}
 		else
