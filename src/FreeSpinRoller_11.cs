@@ -115,6 +115,7 @@ public class FreeSpinRoller_11 : RollerType1
             if (WildChangeAnimTime < 0)
             {
                 UnityEngine.AnimationClip[] animationClip = obj.GetComponentInChildren<UnityEngine.Animator>().runtimeAnimatorController.animationClips;
+                WildChangeAnimTime = 0;
                 for (int i = 0; i < animationClip.Length; i++)
                     WildChangeAnimTime += animationClip[i].length;
             }
