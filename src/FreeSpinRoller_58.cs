@@ -409,7 +409,7 @@ using Engine.GameDatas;
 
 		protected override void ShowChosenSymAni(int reelIndex)
 		{
-			for (int i = -1; i < 5; i++)
+			for (int i = 0; i < 4; i++)
 			{
 				int num = (int)this._baseState.GameRunData["slot"][reelIndex - 1 + i * 5];
 				switch (num)
