@@ -159,7 +159,7 @@ public class FreeSpinState_33 : BaseFreeSpinState
     {
         int count = rollerCon.Count;
         Json json = Json.Parse("{}");
-        for (int i = 0; i <= count; i++)
+        for (int i = 0; i < count; i++)
         {
             int num2 = i % 5 + 1;
             int num3 = (int)rollerCon[i];

@@ -223,7 +223,7 @@ public class MainState_33 : BaseMainState
 		int count = rollerCon.Count;
 
 		Json json = Json.Parse("{}");
-		for (int i = 0; i <= count; i++)
+		for (int i = 0; i < count; i++)
 		{
 			int reelIndex = i % 5 + 1;
 			int item = (int)rollerCon[i];
