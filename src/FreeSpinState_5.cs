@@ -145,7 +145,9 @@ public class FreeSpinState_5 : BaseFreeSpinState
 
         if (data != null)
         {
-            foreach (var d in data) ChangeIdx = changeSlotData(d.Value, d.Key);
+            ChangeIdx = Json.Parse("[]");
+            foreach (var d in data)
+                foreach (var c in changeSlotData(d.Value, d.Key)) ChangeIdx.AddItem(c.Value);
             for (var i = 0; i < ChangeIdx.Count; i++)
             {
                 idx = (int)ChangeIdx[i];
