@@ -37,6 +37,7 @@ public class GetCoinsPanel : UIPanel
     private long nowBet;
     private List<int> _noMoneyShowList { get; set; }
     private int _showIndex { get; set; }
+    private int _failCount;
     #endregion
 
     private IEnumerator NextUIShow()
@@ -81,6 +82,7 @@ public class GetCoinsPanel : UIPanel
                 }
                 break;
         }
+        _failCount = 0;
         if (_showIndex >= _noMoneyShowList.Count - 1)
         {
             _showIndex = 0;
@@ -93,6 +95,11 @@ public class GetCoinsPanel : UIPanel
 
     private void GoNext()
     {
+        if (++_failCount >= _noMoneyShowList.Count)
+        {
+            _failCount = 0;
+            return;
+        }
         if (_showIndex >= _noMoneyShowList.Count - 1)
         {
             _showIndex = 0;
