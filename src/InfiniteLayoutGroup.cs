@@ -289,12 +289,13 @@ public class InfiniteLayoutGroup : LayoutGroup
             {
                 UpdateParamStruct param = _updateParams[i];
                 RectTransform child = param.Child;
-                if (child != null)
+                int index;
+                if (child != null && _indexMap.TryGetValue(child, out index))
                 {
-                    OnChildIndexChanged.Invoke(_indexMap[child], child.gameObject);
+                    OnChildIndexChanged.Invoke(index, child.gameObject);
                     if (ShowAfterUpdateData)
                     {
-                        if (param.IsNewInstance) { child.SetParent(rectTransform); } // 延後位置設定到產生子項目後才setParent
+                        if (param.IsNewInstance) { child.SetParent(rectTransform, false); } // 延後位置設定到產生子項目後才setParent
                         child.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, param.ShowPos.x, ChildSize.x);
                         child.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, param.ShowPos.y, ChildSize.y);
                     }
@@ -512,7 +513,7 @@ public class InfiniteLayoutGroup : LayoutGroup
                                 });
                                 if (!ShowAfterUpdateData)
                                 {
-                                    if (isNewInstance) { child.SetParent(rectTransform); } // 延後位置設定到產生子項目後才setParent
+                                    if (isNewInstance) { child.SetParent(rectTransform, false); } // 延後位置設定到產生子項目後才setParent
                                     child.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, pos.x, ChildSize.x);
                                     child.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, pos.y, ChildSize.y);
                                 }
