@@ -129,6 +129,8 @@ public class LobbyAnnouncementPanel : UIPanel
             yield return CoroutineV2.Single(IAPData.GetProductData()).Start();
 
         var productData = data.GetProductData(bundleId);
+        if (productData == null)
+            yield break;
         ShopPackageTable.Row row = CSSettingsV3.Shop.ShopPackage[productData.ID];
         UICommonBtnName.text = Engine.IAP.IAPManager.IsDebug ? "$" + row.Price.ExFormatNumberWithComma() : productData.Price;
     }
