@@ -418,7 +418,10 @@ public class LobbyGoldenWheelPanel : UIPanel
 
         // 修正贏多少錢
         moneyText.gameObject.SetActive(true);
+        GetMoneyGroup.SetActive(true);
+        VPTxt.text = tempVPTxt;
         GetMoneyBtn.enabled = true;
+        GetMoneyBtn.gameObject.SetActive(true);
 
     }
 
