@@ -46,9 +46,9 @@ public class MarqueeTextObj : MonoBehaviour
         float originalPosX = screenWidth * 0.5f;
         transform.localPosition = new Vector3(originalPosX, 0f);
 
-        yield return transform.DOMoveX(originalPosX - dis, dis * UMIT_TIME, false).SetEase(Ease.Linear).WaitForCompletion();
+        yield return transform.DOLocalMoveX(originalPosX - dis, dis * UMIT_TIME, false).SetEase(Ease.Linear).WaitForCompletion();
 
-        transform.DOMoveX(originalPosX - dis - screenWidth, screenWidth * UMIT_TIME, false).SetEase(Ease.Linear).OnComplete(() =>
+        transform.DOLocalMoveX(originalPosX - dis - screenWidth, screenWidth * UMIT_TIME, false).SetEase(Ease.Linear).OnComplete(() =>
         {
             Destroy(this.gameObject);
         });

@@ -23,6 +23,10 @@ namespace DG.Tweening
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) =>
             Tweener.Create(target, () => target.localPosition, v => target.localPosition = v, endValue, duration, Lerp(snapping), Add);
 
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false) =>
+            Tweener.Create(target, () => target.localPosition.x, x => { var p = target.localPosition; p.x = x; target.localPosition = p; },
+                endValue, duration, LerpF(snapping), AddF);
+
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false) =>
             Tweener.Create(target, () => target.localPosition.y, y => { var p = target.localPosition; p.y = y; target.localPosition = p; },
                 endValue, duration, LerpF(snapping), AddF);
