@@ -133,6 +133,11 @@ public class NetExample : MonoBehaviour
                 var session = login.Result["session"].StringValue;
                 Engine.Net.NetManager.OnLoginSuccess(ssid, session);
             }
+            else
+            {
+                var session = login.Result["session"].StringValue;
+                Engine.Net.NetManager.OnLoginSuccess(ssid, session);
+            }
         }
     }
 

@@ -53,6 +53,20 @@ namespace Casino.Tests
         }
 
         [Fact]
+        public void TheNetExampleLogsInAnAccountTheServerAlreadyHolds()
+        {
+            using (var server = new Server()) Isolated.Run(GetType(), nameof(NetExampleReturningLogin), server.Accounts.CreateGuest("", 0).Name);
+        }
+
+        public static void NetExampleReturningLogin(string account)
+        {
+            Start("NetExample");
+            UnityEngine.Object.FindObjectOfType<NetExample>().account = account;   // not a newbie: the gateway answers newbie 0
+            Click("Canvas/BtnSendRequest1");
+            Assert.True(Player.RunUntil(() => Engine.Net.NetManager.IsConnectToServer(), 10f));
+        }
+
+        [Fact]
         public void TheLoaderExampleSwitchesToItsSecondSceneAndBack()
         {
             Isolated.Run(GetType(), nameof(LoaderScenes));
