@@ -125,6 +125,8 @@ public class ObtainItemPanel : UIPanel
         CoroutineV2.StopCoroutinesBy(gameObject);
         if (OldIsFullMember)
             CoroutineV2.Single(checkVipUp()).Start();
+        else
+            CoroutineV2.Single(checkShowStamp()).Start();
         yield break;
     }
 

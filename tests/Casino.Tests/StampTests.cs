@@ -109,5 +109,21 @@ namespace Casino.Tests
             OpenAlbum(game);
             return new[] { reward, coins, game.RunUntil(() => game.Find(Complete) != null, 3f) ? "panel again" : "no panel" };
         }
+
+        [Fact]
+        public void AGuestTakingItsMembersPointsGetsTheStampPackageToo()
+        {
+            using (var server = new Server())
+            {
+                string prefs = Path.Combine(Path.GetTempPath(), "casino-tests-prefs-guest.txt");
+                var guest = server.Accounts.Find((string)Isolated.Run(typeof(FriendTests), nameof(FriendTests.Guest)));
+                File.Copy(Game.Prefs, prefs, true);
+                var member = server.Accounts.CreateGuest("member", 0);
+                server.Accounts.Update(member, m => { m.Inviter = guest.Aid; m.InvitedAt = DateTime.UtcNow; return m.PopularizePoint = 1; });
+                Func<long> coins = () => guest.Coins;
+                var shown = (string[])Isolated.Run(typeof(PopularizeTests), nameof(PopularizeTests.TakePoints), prefs, coins);
+                Assert.Equal(new[] { "Open 1 stamp package", "3 stamps won", "3 / 10" }, shown.Take(3));
+            }
+        }
     }
 }
