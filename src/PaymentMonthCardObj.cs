@@ -168,8 +168,8 @@ public class PaymentMonthCardObj : MonoBehaviour
             else
             {
                 timeStr += (sec <= OneHourSeconds)
-                    ? string.Format(strInOneHour, _productData.AvailableSec.ExFormatTimeHHMMSS())
-                    : _productData.AvailableSec.ExFormatTimeHHMMSS();
+                    ? string.Format(strInOneHour, sec.ExFormatTimeHHMMSS())
+                    : sec.ExFormatTimeHHMMSS();
             }
         }
 
