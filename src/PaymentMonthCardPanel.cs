@@ -20,16 +20,20 @@ public class PaymentMonthCardPanel : PaymentSubPanel
 
     private List<Common.Data.PackageProductData> _productDatas = new List<Common.Data.PackageProductData>();
     private int _currentIndex = 0;
+    private int _openVersion = 0;
 
     public override void Open(object[] param = null)
     {
         int id = param != null ? (int)param[1] : -1;
 
-        CoroutineV2.Serial(ShowProduct(id), CoroutineV2.Action(() => { gameObject.SetActive(true); })).Start();
+        int version = ++_openVersion;
+
+        CoroutineV2.Serial(ShowProduct(id), CoroutineV2.Action(() => { if (version == _openVersion) gameObject.SetActive(true); })).Start();
     }
 
     public override void Close(object[] param = null)
     {
+        _openVersion++;
         base.Close(param);
         ScrollRectPackage.itemCount = 0;
         TimerEx.RemoveTimer(this);
@@ -37,6 +41,8 @@ public class PaymentMonthCardPanel : PaymentSubPanel
 
     private IEnumerator ShowProduct(int id)
     {
+        int version = _openVersion;
+
         // 關閉輪播圖
         UIScrollPoint.SetActive(false);
 
@@ -45,6 +51,9 @@ public class PaymentMonthCardPanel : PaymentSubPanel
 
         yield return CoroutineV2.Single(GameDatasManager.Get<Common.Data.IAPData>()
             .GetProductDataByServer(productDatas, PaymentType.Package)).Start();
+
+        if (version != _openVersion)
+            yield break;
 
         CreatePaymentMonthObjs(productDatas, id);
 

@@ -82,6 +82,26 @@ namespace Casino.Tests
             return new[] { PlayerPrefs.GetString(PlayerPrefsName.Account), game.Text(TopBar + "/UIMoney") };
         }
 
+        [Fact]
+        public void TheCoinTabChosenWhileThePackagesLoadKeepsThePackagePageClosed()
+        {
+            using (new Server()) Isolated.Run(GetType(), nameof(QuickTabs));
+        }
+
+        /// <summary>The package tab, then at once the coin tab: the packages' answer, when it comes, opens their page no more.</summary>
+        public static void QuickTabs()
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            game.Click(TopBar + "/BtnPayCoin");
+            game.Click("Canvas/PaymentPanel(Clone)/TabMonthCard/NormalButton");
+            Assert.True(UnityEngine.Headless.UIInput.Click(game.Find("Canvas/PaymentPanel(Clone)/TabCoin/NormalButton")));
+            var coins = UnityEngine.Object.FindObjectOfType<PaymentCoinPanel>().List;
+            Assert.True(game.RunUntil(() => coins.itemCount > 0));   // the server answers in turn: the packages came before
+            UnityEngine.Headless.Player.Run(1f);
+            Assert.False(game.Find("Canvas/PaymentPanel(Clone)/MonthCardPanel").activeSelf);
+        }
+
         static string CoinsShown(Game game)
         {
             Assert.True(game.RunUntil(() => game.Find(TopBar + "/UIMoney") != null && game.Text(TopBar + "/UIMoney") != ""));
