@@ -95,7 +95,7 @@ public class RankAwardPanel : UIPanel
         }
         else
         {
-            list.SetData(awardData[index - 1].rank + 1, awardData[index - 1].resourceType, awardData[index].rewardNum,awardData[index].rank);
+            list.SetData(awardData[index - 1].rank + 1, awardData[index].resourceType, awardData[index].rewardNum,awardData[index].rank);
         }
     }
     
