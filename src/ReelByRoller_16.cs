@@ -31,8 +31,9 @@ public class ReelByRoller_16 : ReelBase {
 	}
 	protected override void CheckShiftPic(SymbolType1 symbol,int newType){
 		if(!GetChage){
-			GetChage = false;
 			base.CheckShiftPic (symbol, newType);
+		}else{
+			GetChage = false;
 		}
 	}
 }
