@@ -93,7 +93,7 @@ public abstract class RollerType2 : RollerType1
         int tLine = checkObjLayer(getContent2, "AllLine");
         for (int i = 0; i < tLine; i++)
         {
-            getContent2.transform.GetChild(i).transform.SetParent(gm.GetChild(gameTypeContentIdx), false);
+            getContent2.transform.GetChild(0).transform.SetParent(gm.GetChild(gameTypeContentIdx), false);
         }
         setLineCanvas();
     }
@@ -121,7 +121,7 @@ public abstract class RollerType2 : RollerType1
         int tLine = checkObjLayer(getContent2, "LineMoney");
         for (int i = 0; i < tLine; i++)
         {
-            getContent2.transform.GetChild(i).transform.SetParent(gm.GetChild(gameTypeContentIdx), false);
+            getContent2.transform.GetChild(0).transform.SetParent(gm.GetChild(gameTypeContentIdx), false);
         }
         SetMoneyCanvas();
     }
