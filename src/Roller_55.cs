@@ -312,14 +312,16 @@ public class Roller_55 : RollerType1
 
     public void OpenCollectPage(bool bPlayAni = false)
     {
-        while (bPlayAni)
-        {
-            if (!bPlayBonus)
-                break;
-        }
+        CoroutineV2.Single(OpenCollectPageAfterBonus(bPlayAni)).Start();
+    }
+
+    private IEnumerator OpenCollectPageAfterBonus(bool bPlayAni)
+    {
+        while (bPlayAni && bPlayBonus)
+            yield return null;
 
         if (!bAutoOpenCollect)
-            CoroutineV2.Single(CollectPage(bPlayAni)).Start();
+            yield return CoroutineV2.Single(CollectPage(bPlayAni)).Start();
     }
 
     private IEnumerator CollectPage(bool bPlayAni = false)
