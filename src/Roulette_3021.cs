@@ -1583,7 +1583,7 @@ public class Roulette_3021 : BaseRouletteGameUI
             {
                 foreach (KeyValuePair<string, Json> data in result.Data["player"])
                 {
-                    if (data.Value["data"].ExIsNull()) break;
+                    if (data.Value["data"].ExIsNull()) continue;
 
                     PlayerData player = new PlayerData();
                     player.name = (string)data.Value["data"]["name"];
