@@ -129,6 +129,10 @@ public class ScrollViewPage_SomeItem : MonoBehaviour, IBeginDragHandler, IEndDra
         {
             SetPage(max - 1);
         }
+        else if (_currentPage >= 0)
+        {
+            ToTargetPage(_currentPage);
+        }
     }
 
     private void SetPage(int num)
@@ -140,6 +144,8 @@ public class ScrollViewPage_SomeItem : MonoBehaviour, IBeginDragHandler, IEndDra
         }
         if (num > pageNum -1)
             num = pageNum -1;
+        if (num < 0)
+            return;
 
         _currentPage = num;
         _offsetCount = _currentPage;
