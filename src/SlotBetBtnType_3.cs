@@ -77,7 +77,7 @@ public class SlotBetBtnType_3 : SlotBetBtnTypeBase
     {
         for (int i = 0; i < 2; i++)
         {
-            RewardDoubleTx[i + (idx - 1)].text = tipStr((int)rightStyle[idx][i]);
+            RewardDoubleTx[(idx - 1) * 2 + i].text = tipStr((int)rightStyle[idx][i + 1]);
         }
     }
 
