@@ -1412,7 +1412,7 @@ public class SlotController : BaseStage
             DebugEx.LogWarning("機台沒有 ReSpin: ", SlotId);
             yield break;
         }
-        if (reSpinState.RollerBase == null)
+        if (reSpinState.RollerBase == null || reSpinState.RollerBase == GetGameUI(GameType.MAIN) || reSpinState.RollerBase == GetGameUI(GameType.FREESPIN))
         {
             reSpinState.SetData(this, _setting, GetGameUI(state.TypeGame));
         }

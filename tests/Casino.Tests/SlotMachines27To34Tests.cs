@@ -155,5 +155,31 @@ namespace Casino.Tests
         /// <summary>A board already full has no re-spin left to play: its one round opens the prizes.</summary>
         [Fact]
         public void Machine34AFullBoardOfCoinsOpensTheirPrizesAtOnce() => Play(34, string.Join(",", Enumerable.Repeat(2, 15)), "respin");
+
+        /// <summary>A re-spin in the main game, then one in the free spins (the GM symbols beyond the board): the free one plays on the free roller.</summary>
+        [Fact]
+        public void Machine34sReSpinInFreeSpinsAfterOneInTheMainGamePlaysOnTheFreeRoller()
+        {
+            using (var server = new Server())
+            {
+                Func<string, long> coins = name => server.Accounts.Find(name).Coins;
+                Isolated.Run(GetType(), nameof(FreeReSpin34), coins);
+            }
+        }
+
+        public static void FreeReSpin34(Func<string, long> serverCoins)
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            string account = FirstSpin(game, 34, serverCoins);
+            GmSpin(game, "2,2,2,2,2,2");
+            Assert.True(game.RunUntil(() => InFeature("respin"), 30f));
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 300f));
+            GmSpin(game, "1,4,1,5,1,6,7,8,9,10,11,12,13,4,5,2,2,2,2,2,2,4,5,6,7,8,9,10,11,12");
+            Assert.True(game.RunUntil(() => SlotController.Instance.IsInFreeSpin && InFeature("respin"), 60f));
+            Assert.Same(SlotController.Instance.GetGameUI(GameType.FREESPIN), ((BaseMainState)SlotController.Instance.GetState(GameType.RESPIN)).RollerBase);
+            game.AcceptMessagesUntil(() => !SlotController.Instance.IsInFreeSpin);
+            Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 300f));
+        }
     }
 }
