@@ -59,7 +59,7 @@ public class TableBetButton : MonoBehaviour, IPointerDownHandler, IPointerUpHand
     public void OnPointerClick(PointerEventData eventData)
     {
         // 如果有觸發長按則不觸發此事件
-        if (!_isTriggerLongPress)
+        if (!_isTriggerLongPress && !_isTriggerLongFirstPress)
         {
             AudioManagerV2.Play(OnClickSound, AudioKind.Sound);
             OnClick.Invoke();
