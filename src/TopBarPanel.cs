@@ -172,7 +172,11 @@ public class TopBarPanel : TopBarPanel_Portrait
 
         System.Array.ForEach(this.MemberObjs, x => 
         {
-            x.SetActive(true);
+            x.SetActive(IsMemberObj);
+        });
+        System.Array.ForEach(this.GuestObjs, x => 
+        {
+            x.SetActive(!IsMemberObj);
         });
     }
     //--------------------------------------------------------------------------------
@@ -212,7 +216,7 @@ public class TopBarPanel : TopBarPanel_Portrait
         {
             FacebookManager.GetUserPicture(FBID, this.UIFBHead, 150, 150, this.UpdateFBPicture);
         }
-        else
+        else if (this.UIFBHead != null)
         {
             this.UIFBHead.gameObject.SetActive(false);
         }
