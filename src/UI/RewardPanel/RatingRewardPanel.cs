@@ -64,7 +64,7 @@ namespace UI.RewardPanel
                         ()=>
                         {
                             Application.OpenURL(Config.StorePath);
-                            var js  = Json.Parse(PlayerPrefs.GetString(PlayerPrefsName.RatingsData));
+                            var js  = Json.Parse(PlayerPrefs.GetString(PlayerPrefsName.RatingsData, PlayerPrefsName.DefaultRatingsData));
                             js["flag"] = (Json)1;
                             PlayerPrefs.SetString(PlayerPrefsName.RatingsData, js.ToString());
                         }
