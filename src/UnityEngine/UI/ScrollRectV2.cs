@@ -1271,6 +1271,10 @@ namespace UnityEngine.UI
             {
                 newPos = new Vector2(containerPositionFromZeroIndex.x, _verticalScrollbar.value * (_containerLeftBounds.y - _containerRightBounds.y) + _containerRightBounds.y);
             }
+            else
+            {
+                newPos = new Vector2(containerPositionFromZeroIndex.x, (1 - _verticalScrollbar.value) * (_containerLeftBounds.y - _containerRightBounds.y) + _containerRightBounds.y);
+            }
 
             SetContainerPosition(containerPositionFromZeroIndex, newPos, false);
         }
