@@ -57,7 +57,7 @@ public class VIPExclusivePanel : UIPanel {
 		var level = GameDatasManager.Get<UserData>().VipLevel;
 		var levelNext = level + 1;
 
-		var isNextFinish = levelNext <= CSSettingsV3.Level.LevelVip.GetMaxVipLevel();
+		var isNextFinish = levelNext > CSSettingsV3.Level.LevelVip.GetMaxVipLevel();
 
 		// VIP兌換商店 (所需點數前值)
 		DescriptionFields[0].text = CSSettingsV3.String.Get(828);
