@@ -649,7 +649,7 @@ public class Card_3011 : BaseCardGameUI
                             }
                             else
                             {
-                                _controller.NowFakeBets.Add(cardBetType, _controller.LastSuccessBets[cardBetType]);
+                                _controller.NowFakeBets[cardBetType] = _controller.LastSuccessBets[cardBetType];
                                 _controller.NowBets.Add(cardBetType, _controller.LastSuccessBets[cardBetType]);
                             }
 
@@ -1230,7 +1230,7 @@ public class Card_3011 : BaseCardGameUI
                 foreach (var playerItem in _result.Data["player"])
                 {
                     if (playerItem.Value["data"].ExIsNull())
-                        break;
+                        continue;
 
                     PlayerData playerData = new PlayerData();
 
