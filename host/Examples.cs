@@ -55,7 +55,7 @@ namespace Host
             foreach (var button in entry.Buttons)
             {
                 string method = button.Split('(')[0];
-                int? arg = method != button ? int.Parse(button.Substring(method.Length + 1).TrimEnd(')')) : (int?)null;
+                int? arg = method != button ? int.Parse(button.Substring(method.Length + 1).TrimEnd(')')) : null;
                 Slot3D.Click(Child(canvas, "Btn" + method, new Vector2(160, 60)), example, method, arg);
             }
             canvas.SetActive(true);

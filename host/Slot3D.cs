@@ -477,11 +477,11 @@ namespace Host
                     if (wired.Length > 1) obj.AddComponent<EventCall>().Set((MonoBehaviour)game, wired[0].Split(':')[1], wired[1], click[1]);
                     // "path:Component!.Method": the part's own component's Method
                     else if (click.Length > 1 && click[1].StartsWith(".")) Click(obj, (MonoBehaviour)obj.GetComponent(Placeholder.FindBehaviourType(click[0].Split(':')[1])), click[1].Substring(1));
-                    else if (click.Length > 1) Click(obj, (MonoBehaviour)game, click[1], range.Success ? i : (int?)null);
+                    else if (click.Length > 1) Click(obj, (MonoBehaviour)game, click[1], range.Success ? i : null);
                     if (split.Length < 2) continue;
                     var field = type.GetField(split[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     var itemType = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
-                    object item = itemType == typeof(GameObject) ? (object)obj : typeof(Component).IsAssignableFrom(itemType) ? obj.GetComponent(itemType) : Fields(obj, itemType);
+                    object item = itemType == typeof(GameObject) ? obj : typeof(Component).IsAssignableFrom(itemType) ? obj.GetComponent(itemType) : Fields(obj, itemType);
                     var list = (System.Collections.IList)field.GetValue(game);
                     if (!field.FieldType.IsArray) { list.Add(item); continue; }
                     // an array field: one longer, the item last
@@ -747,7 +747,7 @@ namespace Host
             for (int i = 0; i < items.Length; i++)
             {
                 var obj = roller.transform.Find(split[0] + i)?.gameObject ?? Child(roller.gameObject, split[0] + i);
-                items.SetValue(type == typeof(GameObject) ? (object)obj : type == typeof(Transform) ? (object)obj.transform : typeof(Component).IsAssignableFrom(type) ? obj.AddComponent(type) : Activator.CreateInstance(type), i);
+                items.SetValue(type == typeof(GameObject) ? obj : type == typeof(Transform) ? obj.transform : typeof(Component).IsAssignableFrom(type) ? obj.AddComponent(type) : Activator.CreateInstance(type), i);
             }
             if (split.Length > 2) foreach (var text in (object[])items) ((Text)text).text = split[2];
             field.SetValue(roller, items);
@@ -759,13 +759,13 @@ namespace Host
             var field = target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (!field.FieldType.IsArray)
             {
-                field.SetValue(target, field.FieldType == typeof(GameObject) ? (object)obj : obj.GetComponent(field.FieldType));
+                field.SetValue(target, field.FieldType == typeof(GameObject) ? obj : obj.GetComponent(field.FieldType));
                 return;
             }
             var old = (Array)field.GetValue(target) ?? Array.CreateInstance(field.FieldType.GetElementType(), 0);
             var grown = Array.CreateInstance(field.FieldType.GetElementType(), old.Length + 1);
             Array.Copy(old, grown, old.Length);
-            grown.SetValue(field.FieldType.GetElementType() == typeof(GameObject) ? (object)obj : obj.GetComponent(field.FieldType.GetElementType()), old.Length);
+            grown.SetValue(field.FieldType.GetElementType() == typeof(GameObject) ? obj : obj.GetComponent(field.FieldType.GetElementType()), old.Length);
             field.SetValue(target, grown);
         }
 
