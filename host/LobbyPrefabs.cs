@@ -72,7 +72,7 @@ namespace Host
             ["prefabs/UI/FriendPanel/PopularizeMemberListObj"] = new[] { "BtnHead", "OnClick_Head" },
             ["prefabs/UI/FriendPanel/PopularizeHelp"] = new[] { "BtnClose", "OnClickClose" },
             ["prefabs/UI/FriendPanel/PopularizeSystemHelpPanel"] = new[] { "BtnCancel", "OnClick_Cancel" },
-            // awards, out of coins (p17)
+            // awards, out of coins
             [DailyAwardPanel] = new[] { "BtnCancel", "OnClick_Cancel" },
             [WheelAwardPanel] = new[] { "skipBtn", "OnClick_Skip" },
             ["prefabs/UI/ObtainItemPanel"] = new[] { "DefaultBtn", "OnClick_Enter_Default", "SecBtn", "OnClick_Enter_Ex" },
@@ -80,7 +80,7 @@ namespace Host
             ["prefabs/UI/RewardPanel/RatingRewardPanel"] = new[] { "BtnEnter", "OnClick_Enter", "BtnCancel", "OnClick_Cancel" },
             ["prefabs/UI/RewardPanel/FirstPurchaseRewardPanel"] = new[] { "BtnEnter", "OnClick_Enter", "BtnCancel", "OnClick_Cancel" },
             ["prefabs/UI/RewardPanel/FacebookRewardPanel"] = new[] { "BtnEnter", "OnClick_Enter", "BtnCancel", "OnClick_Cancel" },
-            // friends and the gift store (issue 19); a tab panel's parts are named "<panel folder>/<part's class>"
+            // friends and the gift store; a tab panel's parts are named "<panel folder>/<part's class>"
             ["Lobby/UI/LobbyBottomPanel"] = new[] { "BtnGift", "OnClick_Gift" },
             ["prefabs/UI/FriendPanel/FriendPanel"] = new[] { "BtnCancel", "OnClick_Cancel" },
             ["prefabs/UI/FriendPanel/FriendListPanel"] = new[] { "BtnSearch", "OnClick_Search" },
