@@ -89,7 +89,7 @@ namespace Casino.Tests
             game.Click(Ui + "/Chips/Chip2");
             game.Click(Ui + "/Table/BankerWin/Btn");
             game.Click(Ui + "/Table/PlayerWin/Btn");
-            Assert.True(game.RunUntil(() => Coins() == (start - 2000).ToString("N0") && serverCoins(account) == start - 2000), "DBG " + typeof(Card_3011).GetField("nowState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Table()) + " " + Coins() + " " + serverCoins(account) + " " + start + " " + game.Text(Ui + "/TotalBetText") + " " + Engine.GameDatas.GameDatasManager.Get<Common.Data.UserData>().Money);
+            Assert.True(game.RunUntil(() => Coins() == (start - 2000).ToString("N0") && serverCoins(account) == start - 2000), typeof(Card_3011).GetField("nowState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Table()) + " " + Coins() + " " + serverCoins(account) + " " + start + " " + game.Text(Ui + "/TotalBetText") + " " + Engine.GameDatas.GameDatasManager.Get<Common.Data.UserData>().Money);
             Assert.Equal("$2,000", game.Text(Ui + "/TotalBetText"));
             Assert.True(game.RunUntil(() => game.Text(Ui + "/TotalWinText") != "$0", 30f));
             Assert.True(game.RunUntil(() => Coins() == serverCoins(account).ToString("N0")));
@@ -195,7 +195,7 @@ namespace Casino.Tests
             game.Click(Ui + "/Table/BankerWin/Btn");
             // the game checks a chip against its own coins: the server's update of them waited for too
             Assert.True(game.RunUntil(() => serverCoins(account) == start - 100000
-                && Engine.GameDatas.GameDatasManager.Get<Common.Data.UserData>().Money < 50000), "DBG2 " + typeof(Card_3011).GetField("nowState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Table()) + " " + serverCoins(account) + " " + start + " " + game.Text(Ui + "/TotalBetText") + " " + Engine.GameDatas.GameDatasManager.Get<Common.Data.UserData>().Money);
+                && Engine.GameDatas.GameDatasManager.Get<Common.Data.UserData>().Money < 50000), typeof(Card_3011).GetField("nowState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Table()) + " " + serverCoins(account) + " " + start + " " + game.Text(Ui + "/TotalBetText") + " " + Engine.GameDatas.GameDatasManager.Get<Common.Data.UserData>().Money);
             // the third chip, refused by the game itself (again if a click of it went unseen)
             for (int tries = 0; tries < 3 && UnityEngine.Object.FindObjectOfType<GetCoinsPanel>() == null; tries++)
             {
