@@ -61,6 +61,7 @@ namespace Casino.Tests
             Func<string, long> serverCoins, Action<string, long> setCoins)
         {
             string account = PlayerPrefs.GetString(PlayerPrefsName.Account);
+            RealTime = true;   // the game counts its betting time in frames' time: kept to the server's clock
             Assert.True(RunUntil(() => !betting(), 30f));   // a betting time from its start
             Assert.True(RunUntil(betting, 30f));
             Click(ui + chip);
