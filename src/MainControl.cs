@@ -705,9 +705,9 @@ public class MainControl : MonoBehaviour
         if (NetManager<CasinoConnector, CasinoRequest, CasinoResponse>.IsConnected)
         {
             NetManager<CasinoConnector, CasinoRequest, CasinoResponse>.Logout();
-            NetManager<CasinoConnector, CasinoRequest, CasinoResponse>.OnDataReceived -= OnDataReceived;
-            NetManager<CasinoConnector, CasinoRequest, CasinoResponse>.OnDisconnected -= OnDisconnectReceived;
         }
+        NetManager<CasinoConnector, CasinoRequest, CasinoResponse>.OnDataReceived -= OnDataReceived;
+        NetManager<CasinoConnector, CasinoRequest, CasinoResponse>.OnDisconnected -= OnDisconnectReceived;
     }
 
     public IEnumerator Logout(SID sid = SID.LoginController, object[] param = null)

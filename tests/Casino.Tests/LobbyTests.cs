@@ -80,5 +80,38 @@ namespace Casino.Tests
             Assert.True(game.RunUntil(() => game.Find(Game.SystemMessage) == null));
             Assert.IsType<LoginController>(Engine.Stage.StageManager.GetCurrentStage());
         }
+
+        [Fact]
+        public void AfterALostConnectionAndALoginAgainTheNextLossShowsItsMessageOnce()
+        {
+            using (new Server()) Assert.Equal(1, (int)Isolated.Run(GetType(), nameof(LostTwice)));
+        }
+
+        /// <summary>The connection lost in the lobby, OK, Play Now; lost again: the lost-connection messages then shown (a request it cut short shows one of its own).</summary>
+        public static int LostTwice()
+        {
+            var game = new Game();
+            game.LoginAsGuest();
+            int shown = 0;
+            for (int i = 0; i < 2; i++)
+            {
+                if (i > 0)
+                {
+                    game.Click("Canvas/LoginBtnsObj/BtnPlayNow");
+                    game.AcceptMessagesUntil(() => Engine.Stage.StageManager.GetCurrentStage() is LobbyController);
+                }
+                var connector = typeof(EngineU5.NetManagerV2.NetManager<Common.Net.Internal.CasinoConnector, Common.Net.CasinoRequest, Common.Net.CasinoResponse>)
+                    .GetField("_connector", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+                ((Common.Net.Internal.RpcClient)typeof(Common.Net.Internal.CasinoConnector).GetField("_rpc", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .GetValue(connector)).Close();
+                for (shown = 0; game.RunUntil(() => game.Find(Game.SystemMessage) != null, 3f); )
+                {
+                    if (game.Text(Game.SystemMessage + "/Content") == DefaultString.Get(4001)) shown++;
+                    game.Click(Game.SystemMessage + "/Enter");
+                    Assert.True(game.RunUntil(() => game.Find(Game.SystemMessage) == null));
+                }
+            }
+            return shown;
+        }
     }
 }
