@@ -3,7 +3,7 @@
 // puts a check (a friend request) in the other's list until it answers; answering yes adds the asker back. A friend is
 // online while a client is logged in as it; friend.update is pushed to its friends when that changes. Facebook friends
 // come from the Facebook stand-in, which has none.
-//   friend  [aid, nickname, level, online, is Facebook friend, flag]   (SingleFriendData; its "exp" cell is read as the level)
+//   friend  [aid, nickname, exp, online, is Facebook friend, flag]   (SingleFriendData; the level is read from the exp)
 using System.Collections.Concurrent;
 using System.Text.Json.Nodes;
 
@@ -57,7 +57,7 @@ public static class FriendMethods
     private static Account Find(int aid) => AccountMethods.Store.Where(o => o.Aid == aid).FirstOrDefault();
 
     private static JsonArray Friend(Account a) =>
-        new JsonArray(a.Aid, a.Nickname, a.Level, Online.ContainsKey(a.Aid), false, a.Flag);
+        new JsonArray(a.Aid, a.Nickname, a.Exp, Online.ContainsKey(a.Aid), false, a.Flag);
 
     private static JsonObject Friends(IEnumerable<int> aids)
     {

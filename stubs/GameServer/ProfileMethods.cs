@@ -180,7 +180,7 @@ public static class ProfileMethods
     /// <summary>rank.achievement: the accounts by achievements reached.</summary>
     public static JsonNode RankAchievement(Session session, JsonNode data) => Rank(session, a => Achieved(a).Sum(x => x.Value.Count));
 
-    /// <summary>Entries [rank, level, aid, fb id, name, score, flag] of accounts with a score, best first (RankListData).</summary>
+    /// <summary>Entries [rank, exp, aid, fb id, name, score, flag] of accounts with a score, best first (RankListData).</summary>
     private static JsonNode Rank(Session session, Func<Account, long> score)
     {
         var self = session.Need();
@@ -195,7 +195,7 @@ public static class ProfileMethods
         };
     }
 
-    private static JsonArray Entry(int rank, Account a, long score) => new JsonArray(rank, a.Level, a.Aid.ToString(), "0", a.Nickname, score, a.Flag);
+    private static JsonArray Entry(int rank, Account a, long score) => new JsonArray(rank, a.Exp, a.Aid.ToString(), "0", a.Nickname, score, a.Flag);
 
     private static DateTime WeekStart()
     {

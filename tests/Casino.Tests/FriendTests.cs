@@ -51,10 +51,11 @@ namespace Casino.Tests
             using (var server = new Server())
             {
                 var second = server.Accounts.Find((string)Isolated.Run(GetType(), nameof(Guest)));
+                server.Accounts.Update(second, a => a.Exp = 3000);   // level 3's exp (#level#level_player)
                 var shown = (string[])Isolated.Run(GetType(), nameof(AddAndRemove), second.Aid.ToString());
 
                 var first = server.Accounts.Find(shown[0]);
-                Assert.Equal(second.Aid + " " + second.Nickname, shown[1]);
+                Assert.Equal(second.Aid + " " + second.Nickname + " 3", shown[1]);
                 Assert.Equal(second.Aid + " " + second.Nickname, shown[2]);
                 Assert.Equal("", shown[3]);
                 Assert.Empty(first.Friends);
@@ -62,13 +63,13 @@ namespace Casino.Tests
             }
         }
 
-        /// <summary>The account; the searched player's info; the list after adding; the list after removing.</summary>
+        /// <summary>The account; the searched player's info (id, name, level); the list after adding; the list after removing.</summary>
         public static string[] AddAndRemove(string aid)
         {
             var game = FriendList();
             Search(game, aid);
             game.Click(Info + "/BtnAdd");
-            string info = game.Text(Info + "/UIUserID") + " " + game.Text(Info + "/UINickname");
+            string info = game.Text(Info + "/UIUserID") + " " + game.Text(Info + "/UINickname") + " " + game.Text(Info + "/UILevel");
             Assert.True(game.RunUntil(() => game.Find(Info) == null));
             Player.Run(11f);                                          // FriendData asks the server again after 10 s
             game.Click(Friends + "/TabCheck/NormalButton");

@@ -121,14 +121,14 @@ namespace Casino.Tests
             using (var server = new Server())
             {
                 var rich = server.Accounts.CreateGuest("other", 0);
-                server.Accounts.Update(rich, a => { a.Nickname = "Rich"; return a.Coins = 5000000; });
+                server.Accounts.Update(rich, a => { a.Nickname = "Rich"; a.Exp = 3000; return a.Coins = 5000000; });   // level 3's exp
                 var shown = (string[])Isolated.Run(GetType(), nameof(RankByCoins));
                 var player = server.Accounts.Find(a => a.Aid == rich.Aid + 1);
-                Assert.Equal(new[] { "Rich", "5,000,000", player.Nickname, player.Coins.ToString("N0"), "Rich", rich.Aid.ToString() }, shown);
+                Assert.Equal(new[] { "Rich", "5,000,000", "3", player.Nickname, player.Coins.ToString("N0"), "Rich", rich.Aid.ToString() }, shown);
             }
         }
 
-        /// <summary>The coins tab's first two names and scores; the name and id on the profile opened from the first.</summary>
+        /// <summary>The coins tab's first two names and scores (the first's level too); the name and id on the profile opened from the first.</summary>
         public static string[] RankByCoins()
         {
             var game = Lobby();
@@ -136,11 +136,11 @@ namespace Casino.Tests
             game.Click("Canvas/RankPanel(Clone)/TabButtons/Button_3/NormalButton");
             const string List = "Canvas/RankPanel(Clone)/OtherRankLists/_itemContainer/";
             Assert.True(game.RunUntil(() => Shown(game, List + "item [1]")));
-            var shown = new[] { Text(game, List + "item [0]/TxName"), Text(game, List + "item [0]/TxCoinScore"), Text(game, List + "item [1]/TxName"), Text(game, List + "item [1]/TxCoinScore"), "", "" };
+            var shown = new[] { Text(game, List + "item [0]/TxName"), Text(game, List + "item [0]/TxCoinScore"), Text(game, List + "item [0]/TxLv"), Text(game, List + "item [1]/TxName"), Text(game, List + "item [1]/TxCoinScore"), "", "" };
             game.Click(List + "item [0]/BtnHead");
             Assert.True(game.RunUntil(() => Shown(game, Profile + "/UINickname") && Text(game, Profile + "/UINickname") == "Rich"));
-            shown[4] = Text(game, Profile + "/UINickname");
-            shown[5] = Text(game, Profile + "/UIUserID");
+            shown[5] = Text(game, Profile + "/UINickname");
+            shown[6] = Text(game, Profile + "/UIUserID");
             return shown;
         }
 

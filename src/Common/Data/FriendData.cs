@@ -33,7 +33,7 @@ namespace Common.Data {
             get
             {
 				if(_level == 0){
-					_level = (int)Exp;
+					_level = Settings.CSSettingsV3.Level.LevelPlayer.GetLevel(Exp);
 				}
 				return _level;
             }

@@ -43,7 +43,7 @@ namespace Common.Data
         {
             if (_level == 0)
             {
-                this._level = (int)EXP;
+                this._level = Settings.CSSettingsV3.Level.LevelPlayer.GetLevel(EXP);
             }
             return this._level;
         }
