@@ -138,7 +138,7 @@ public class FreeSpinRoller_21 : Roller_21
 	{
 		var ani = Dragon.transform.GetChild(0).GetComponent<Animator> ();
 		Debug.Log ("<color=red>進</color>");
-		ani.SetTrigger ("status");
+		ani.SetInteger ("status", status);
 		yield break;
 	}
 

@@ -78,21 +78,23 @@ namespace Casino.Tests
         public void Machine21ThreeScattersGiveFreeSpinsOnTheSevenRowBoard() =>
             Play(21, "2,8,2,9,2");
 
-        /// <summary>Machine 21: the first free spin's board shows a Wild on reel 2, which turns all Wild_F (conv {"7": [1]}).</summary>
+        /// <summary>Machine 21: the first free spin's board shows a Wild on reel 2, which turns all Wild_F (conv {"7": [1]});
+        /// it and the next show a Bonus_A (symbol 4) at reel 6's top: the second bonus collected puts the dragon in stage 2.</summary>
         [Fact]
         public void Machine21FreeSpinWildTurnsItsReelWildF()
         {
             using (var server = new Server())
             {
                 Func<string, long> coins = name => server.Accounts.Find(name).Coins;
-                string free = "8,9,10,11,12,13,9,10,11,12,13,14,10,11,12,13,14,15,8,6,10,11,12,13,9,10,11,12,13,14,10,11,12,13,14,15,8,9,10,11,12,13";
-                var reel = (string)Isolated.Run(GetType(), nameof(WildReel21), "2,8,2,9,2,10,11,12,13,14,15,16,8,9,10,11,12,13," + free, coins);
-                Assert.Equal("7,7,7,7,7,7,7", reel);
+                string free = "8,9,10,11,12,4,9,10,11,12,13,14,10,11,12,13,14,15,8,6,10,11,12,13,9,10,11,12,13,14,10,11,12,13,14,15,8,9,10,11,12,13";
+                var shown = (string[])Isolated.Run(GetType(), nameof(WildReel21), "2,8,2,9,2,10,11,12,13,14,15,16,8,9,10,11,12,13," + free + "," + free, coins);
+                Assert.Equal(new[] { "7,7,7,7,7,7,7", "2" }, shown);
             }
         }
 
-        /// <summary>Plays machine 21's GM board into its free game to its end; the second reel of the first free spin that turned one, as shown.</summary>
-        public static string WildReel21(string board, Func<string, long> serverCoins)
+        /// <summary>Plays machine 21's GM board into its free game to its end; the second reel of the first free spin that turned one,
+        /// as shown; the dragon's first stage.</summary>
+        public static string[] WildReel21(string board, Func<string, long> serverCoins)
         {
             var game = new Game();
             game.LoginAsGuest();
@@ -100,15 +102,19 @@ namespace Casino.Tests
             GmSpin(game, board);
             Assert.True(game.RunUntil(() => SlotController.Instance.IsInFreeSpin, 30f));
             string reel = null;
+            int stage = 0;
             game.AcceptMessagesUntil(() =>
             {
                 var data = SlotController.Instance.GetState(GameType.FREESPIN)?.GameRunData;
                 if (reel == null && data?["conv"]?[7] != null && (int)data["slot"][1] == 7)
                     reel = string.Join(",", Enumerable.Range(0, 7).Select(i => data["slot"][1 + 6 * i].ToString()));
+                var dragon = UnityEngine.Object.FindObjectOfType<FreeSpinRoller_21>()?.Dragon;
+                if (stage == 0 && dragon != null && dragon.transform.childCount > 0)
+                    stage = dragon.transform.GetChild(0).GetComponent<Animator>().GetInteger("status");
                 return !SlotController.Instance.IsInFreeSpin && Idle();
             });
             Assert.True(game.RunUntil(() => Idle() && Coins() == serverCoins(account).ToString("N0"), 60f));
-            return reel;
+            return new[] { reel, stage.ToString() };
         }
 
         [Fact]
