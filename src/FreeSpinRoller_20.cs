@@ -503,8 +503,8 @@ public class FreeSpinRoller_20 : RollerType1
 
     public IEnumerator RemoveSpecificSymbolAni(int symbolIndex, float waitTime = 0f)
     {
-        var targetTypeNum = AllSymbolAniObj.transform.childCount;
         if (waitTime != 0f) yield return CoroutineV2.WaitTime(waitTime);
+        var targetTypeNum = AllSymbolAniObj.transform.childCount;
 
         for (int i = 0; i < targetTypeNum; i++)
         {
