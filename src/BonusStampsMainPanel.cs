@@ -289,7 +289,7 @@ public class BonusStampsMainPanel : UIPanel
     /// </summary>
     public void OnClick_StampBook()
     {
-        BonusStampsPagePanel.ShowUI(MainControl.NowCanvas,getCurBookID(), getCurBookID());
+        BonusStampsPagePanel.ShowUI(MainControl.NowCanvas,getCurBookID(), (int)CSSettingsV3.StampBook.GetStampCollectionList(getCurBookID())[0]);
     }
 
     /// <summary>
