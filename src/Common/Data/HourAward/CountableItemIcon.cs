@@ -27,6 +27,11 @@ namespace Common.Data.HourAward
         {
             Item = item;
 
+            if (UIImage != null && item != null)
+            {
+                MainControl.Instance.MainSourceManager.ResourceItemIcon.Set(UIImage, item.ResourceType);
+            }
+
             if (UINumber != null)
             {
                 UINumber.text = item != null ? item.NumStr : string.Empty;
