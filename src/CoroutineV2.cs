@@ -133,9 +133,9 @@ public static class CoroutineV2
     #region Run & Stop
 
     /// <summary>
-    /// 立即執行 (不屬於任何群組)
+    /// 立即執行, target 為群組 (預設不屬於任何群組)
     /// </summary>
-    public static Coroutine StartCoroutine(IEnumerator routine)
+    public static Coroutine StartCoroutine(IEnumerator routine, object target = null)
     {
         IEnumeratorV2 v2 = Single(routine);
         if (routine != null && !ReferenceEquals(v2, routine))
@@ -143,7 +143,7 @@ public static class CoroutineV2
             _wrapped.Remove(routine);
             _wrapped.Add(routine, v2);
         }
-        return v2.Start(null);
+        return v2.Start(target);
     }
 
     /// <summary>

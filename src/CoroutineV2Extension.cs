@@ -19,7 +19,7 @@ public static class CoroutineV2Extension
     /// </summary>
     public static Coroutine Start(this IEnumerator routine, object target = null)
     {
-        return CoroutineV2.Single(routine).Start(target);
+        return CoroutineV2.StartCoroutine(routine, target);
     }
 
     /// <summary>
